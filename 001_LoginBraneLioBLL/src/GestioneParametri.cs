@@ -110,6 +110,7 @@ namespace Login.BraneLio.BLL
         private const int IS_ABILITATO_GESTIONE_SEGNALAZIONE_PRINCIPALE_BACHECA = 470;
         private const int IS_ABILITATA_GESTIONE_DATA_LETTURA_BACHECA = 471;
         private const int IS_ABILITATA_RICERCA_SOCIETA_SU_CERVED = 472;
+        private const int IS_ABILITATO_CARRELLO_STANDARD = 473;
 
         /// <summary>
         /// E utilizzato solo per il MANO MANO
@@ -461,6 +462,13 @@ namespace Login.BraneLio.BLL
             return scontoMassimoPossibile;
         }
 
+
+        public static bool IsAbilitataCarrelloStandard(IAmbiente ambiente)
+        {
+            string result = ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(ambiente.CodiceFunzione, ambiente.UtenteCorrente.Ruolo, ambiente.UtenteCorrente.CodiceInterno, IS_ABILITATO_CARRELLO_STANDARD);
+
+            return (!string.IsNullOrEmpty(result) && result == "S");
+        }
 
         public static bool IsAbilitataGestioneMultiPromo(IAmbiente ambiente)
         {

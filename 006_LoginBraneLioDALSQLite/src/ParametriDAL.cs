@@ -2728,6 +2728,13 @@ namespace Login.BraneLio.DAL.SQLite
             }
         }
 
+        public bool IsAbilitataRicercaLucene => IsAbilitataRicercaXMotoreLucene;
+
+        /// <summary>
+        /// No profile value hides the favourites column.
+        /// </summary>
+        public bool DisattivaColonnaPreferiti => false;
+
         public bool IsAbilitataRicercaLuceneGerarchica
         {
             get
@@ -3542,6 +3549,8 @@ namespace Login.BraneLio.DAL.SQLite
             // Reads price-list parameters 101 to 111 for the current role and user as a list.
             get { return Ambiente.UtilityDAL.GetProfiloUtenteListino(Ambiente.CodiceFunzione, Ambiente.UtenteCorrente.Ruolo, Ambiente.UtenteCorrente.CodiceInterno, 101, 111); }
         }
+
+        public List<Listino> ListiniAbilitatiLogin => ListaListiniSelezionabiliInInserimentoDoc;
 
         public Listino ListinoPrezziConsigliatiVenditaDiretta { get; }
 

@@ -65,6 +65,10 @@ namespace Login.BraneLio.Entity
         [PropertyWrapper("CARTI", "Codice", false)]
         public string Codice { get; set; }
 
+        public string CodiceArticolo { get => Codice; set => Codice = value; }
+
+        public List<Listino> Listini { get; set; } = new List<Listino>();
+
         [PropertyWrapper("TARTI", "Descrizione", false)]
         public string Descrizione { get; set; }
 

@@ -52,6 +52,8 @@ namespace Login.BraneLio.Entity
 
         public int NrSottoElementi { get; set; }
 
+        public string Image { get; set; }
+
         public int NrElementiDiUnCertoTipo { get; set; }
 
         public string CodiceDiRiferimento { get; set; }

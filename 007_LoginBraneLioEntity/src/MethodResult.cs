@@ -8,6 +8,11 @@ namespace Login.BraneLio.Entity
     /// </summary>
     public class MethodResult<T> : IDisposable
     {
+        public enum StatusCode
+        {
+            EXIT_CODE_OK = 0,
+        }
+
         public MethodResult() { }
 
         public MethodResult(T result, int cstat = 0, string rmess = null)

@@ -12,5 +12,13 @@ namespace Login.BraneLio.Entity
         public int IdRigaDescrizioneAggiuntiva { get; set; }
         public string TipoDescrizioneAggiuntiva { get; set; }
         public string Descrizione { get; set; }
+
+        /// <summary>
+        /// Caratteri per riga di descrizione aggiuntiva; nessun parametro li configura.
+        /// </summary>
+        public static int GetMaxLengthDescrizioneAggiuntiva(Login.BraneLio.Interface.IAmbiente ambiente)
+        {
+            return 40;
+        }
     }
 }

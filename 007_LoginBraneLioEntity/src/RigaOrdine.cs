@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using Login.BraneLio.Interface;
 
@@ -9,7 +10,7 @@ namespace Login.BraneLio.Entity
     /// Riga di un ordine o preventivo: articolo, quantita', prezzature e avanzamento dell'evasione.
     /// Le righe taglia/colore puntano alla riga madre con IdRigaDiRiferimento.
     /// </summary>
-    public class RigaOrdine : ICloneableCustom
+    public class RigaOrdine : ICloneableCustom, INotifyPropertyChanged
     {
         public int IdRiga { get; set; }
         public int IDElaborazione { get; set; }
@@ -19,7 +20,13 @@ namespace Login.BraneLio.Entity
         public TipoVisualizzazioneRiga TipoVisualizzazione { get; set; }
 
         public Articolo art { get; set; }
-        public decimal QuantitaImputata { get; set; }
+        private decimal _quantitaImputata;
+        public decimal QuantitaImputata
+        {
+            get { return _quantitaImputata; }
+            set { _quantitaImputata = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(QuantitaImputata))); }
+        }
+        public event PropertyChangedEventHandler PropertyChanged;
         public Prezzatura PrezzaturaStandard { get; set; }
         public Prezzatura PrezzaturaImputata { get; set; }
         public InfoListino InfoListinoXPrezzoMinimo { get; set; }
@@ -40,6 +47,8 @@ namespace Login.BraneLio.Entity
         public bool IsRigaOrdineEvasa { get; set; }
         public bool IsNonImpegnaDisponibilita { get; set; }
         public bool IsInserted { get; set; }
+        public bool isRigaOrdineModificata { get; set; }
+        public bool isPrezzaturaGiaCalcolata { get; set; }
 
         public string CodiceImballo { get; set; }
         public int IdImballo { get; set; }
@@ -116,6 +125,28 @@ namespace Login.BraneLio.Entity
 
         public bool IsRigaConTagliaOColore => !string.IsNullOrEmpty(CodiceTaglia) || !string.IsNullOrEmpty(CodiceColore);
 
+        /// <summary>
+        /// Codice dell'articolo della riga.
+        /// </summary>
+        public string Codice => art?.Codice;
+
+        /// <summary>
+        /// Legame con le promozioni: 1 riga libera, 2 riga di una promozione, 3 omaggio.
+        /// </summary>
+        public int FlgAssPrm => IsRigaOmaggio ? 3 : IdRigaPromozione != null ? 2 : 1;
+
+        /// <summary>
+        /// Prezzatura imputata diversa da quella calcolata (standard): netto, lordo, singolo sconto.
+        /// </summary>
+        public bool IsCambiatoPrezzoNetto => PrezzaturaImputata.PrezzoNettoXVisualizzazione != PrezzaturaStandard.PrezzoNettoXVisualizzazione;
+        public bool IsCambiatoPrezzoLordo => PrezzaturaImputata.PrezzoInValuta != PrezzaturaStandard.PrezzoInValuta;
+        public bool IsCambiatoScontoORicarica1 => PrezzaturaImputata.ScontiORicariche.ScontoORicarica1 != PrezzaturaStandard.ScontiORicariche.ScontoORicarica1;
+        public bool IsCambiatoScontoORicarica2 => PrezzaturaImputata.ScontiORicariche.ScontoORicarica2 != PrezzaturaStandard.ScontiORicariche.ScontoORicarica2;
+        public bool IsCambiatoScontoORicarica3 => PrezzaturaImputata.ScontiORicariche.ScontoORicarica3 != PrezzaturaStandard.ScontiORicariche.ScontoORicarica3;
+        public bool IsCambiatoScontoORicarica4 => PrezzaturaImputata.ScontiORicariche.ScontoORicarica4 != PrezzaturaStandard.ScontiORicariche.ScontoORicarica4;
+        public bool IsCambiatoScontoORicarica5 => PrezzaturaImputata.ScontiORicariche.ScontoORicarica5 != PrezzaturaStandard.ScontiORicariche.ScontoORicarica5;
+        public bool IsCambiatoScontoORicarica6 => PrezzaturaImputata.ScontiORicariche.ScontoORicarica6 != PrezzaturaStandard.ScontiORicariche.ScontoORicarica6;
+
         public bool IsGestitoAdImballi => !string.IsNullOrEmpty(CodiceImballo);
 
         /// <summary>
@@ -165,6 +196,7 @@ namespace Login.BraneLio.Entity
         public object Clone()
         {
             RigaOrdine r = (RigaOrdine)this.MemberwiseClone();
+            r.PropertyChanged = null;
             r.art = art?.Clone() as Articolo;
             r.PrezzaturaStandard = PrezzaturaStandard?.Clone() as Prezzatura;
             r.PrezzaturaImputata = PrezzaturaImputata?.Clone() as Prezzatura;

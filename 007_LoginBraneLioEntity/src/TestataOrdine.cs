@@ -92,6 +92,8 @@ namespace Login.BraneLio.Entity
 
         public String ContrattoApplicato { get; set; }
 
+        public string RiferimentoCliente { get; set; }
+
         public Decimal[] TotaliDocumentoQuantitaSaldata { get; set; }
         public Decimal[] TotaliDocumentoQuantitaConsegnata { get; set; }
         public Decimal[] TotaliDocumentoQuantitaPrelevataNonSpedita { get; set; }

@@ -6,7 +6,7 @@ namespace Login.BraneLio.Entity
     /// <summary>
     /// Testata di un ticket (richiesta, sopralluogo, segnalazione) con le sue note libere.
     /// </summary>
-    public class TestataTicket
+    public class TestataTicket : Login.BraneLio.Interface.IProvvisorioODefinitivo
     {
         public PKEntity PKRecord { get; set; }
         public string CodiceSocietario { get; set; }

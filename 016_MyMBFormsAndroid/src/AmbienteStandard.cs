@@ -212,5 +212,6 @@ namespace MyMBForms_Android
         public IFeatureDAL FeatureDAL { get; set; }
         public string ExternalSchemaSupervisorAPIMySQL { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
         public IStatisticheDAL StatisticheDAL { get; set; }
+        public ParametriAmbiente ParametriAmbiente { get; set; }
     }
 }

@@ -9,6 +9,11 @@ namespace Login.BraneLio
     /// </summary>
     public class Ambiente : IAmbiente
     {
+        public enum TipologiaMessaggioLucene
+        {
+            Preferiti,
+        }
+
         /// <summary>
         /// Static, so one instance is shared by the whole process and readers see whatever was
         /// assigned last. Nothing here sets it, so it is null until assigned.
@@ -71,6 +76,7 @@ namespace Login.BraneLio
         public IPlatform Platform { get; set; }
         public Login.BraneLio.Entity.Interface.IObjClassDAL ObjClassDAL { get; set; }
         public IStatisticheDAL StatisticheDAL { get; set; }
+        public ParametriAmbiente ParametriAmbiente { get; set; }
 
         public Ambiente() : base() { }
     }

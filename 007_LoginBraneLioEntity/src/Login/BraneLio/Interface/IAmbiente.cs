@@ -67,5 +67,6 @@ namespace Login.BraneLio.Interface
 
         Login.BraneLio.Entity.Interface.IObjClassDAL ObjClassDAL { get; set; }
         IStatisticheDAL StatisticheDAL { get; set; }
+        Login.BraneLio.Entity.ParametriAmbiente ParametriAmbiente { get; set; }
     }
 }

@@ -515,6 +515,8 @@ namespace Login.BraneLio.Interface
         Boolean IsVisibileSaldato { get; }
 
         Boolean IsAbilitataRicercaXMotoreLucene { get; }
+        Boolean IsAbilitataRicercaLucene { get; }
+        Boolean DisattivaColonnaPreferiti { get; }
 
         Boolean IsAbilitataRicercaLuceneGerarchica { get; }
 
@@ -755,6 +757,7 @@ namespace Login.BraneLio.Interface
         /// means there is nothing to offer for selection.
         /// </summary>
         List<Listino> ListaListiniSelezionabiliInInserimentoDoc { get; }
+        List<Listino> ListiniAbilitatiLogin { get; }
 
         Listino ListinoPrezziConsigliatiVenditaDiretta { get; }
 
