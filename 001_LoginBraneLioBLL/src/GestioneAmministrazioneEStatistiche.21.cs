@@ -188,7 +188,7 @@ namespace Login.BraneLio.BLL
         /// Each null flag means no filter on that field. The others are applied one after another,
         /// so a category must match every given flag.
         /// </summary>
-        public static List<CategoriaStatistica> GetCategorieStatistiche(IAmbiente ambiente, string codice, bool? isAttivo, bool? isUsatoXClienti, bool? isUsatoXArticoli, bool? isUsatoXVari)
+        public static List<CategoriaStatistica> GetCategorieStatistiche(IAmbiente ambiente, string codice, bool? isAttivo, bool? isUsatoXClienti, bool? isUsatoXArticoli = null, bool? isUsatoXVari = null)
         {
             List<CategoriaStatistica> listRis = ambiente.AmministrazioneEStatisticheDAL.GetCategorieStatistiche(codice);
 

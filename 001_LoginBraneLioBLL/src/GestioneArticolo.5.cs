@@ -33,7 +33,7 @@ namespace Login.BraneLio.BLL
         /// <summary>
         /// Restituisce la disponibilità per ogni punto vendita
         /// </summary>
-        public static List<Saldo> GetDisponibilitaXPuntiVendita(IAmbiente Ambiente, Articolo pArticolo, Lotto pLotto, string CodiceColore, string CodiceTaglia)
+        public static List<Saldo> GetDisponibilitaXPuntiVendita(IAmbiente Ambiente, Articolo pArticolo, Lotto pLotto = null, string CodiceColore = null, string CodiceTaglia = null)
         {
             List<Saldo> ListaSaldi = Ambiente.ArticoloDAL.GetSaldi(pArticolo, pLotto, CodiceColore, CodiceTaglia, null, null).Where(x => x.CodiceUsoMagazzino.Equals("PRIN")).ToList();
 

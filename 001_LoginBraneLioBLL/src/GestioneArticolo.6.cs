@@ -289,7 +289,7 @@ namespace Login.BraneLio.BLL
         /// <param name="CodiceInternoPadre"></param>
         /// <param name="IsArticoloDaAnagraficaProvvisori"></param>
         /// <returns></returns>
-        public static List<DistintaBase> GetListaDistinteBaseFromCodiceInternoPadre(Login.BraneLio.Interface.IAmbiente Ambiente, string CodiceInternoPadre,bool IsArticoloDaAnagraficaProvvisori, bool? IsDistintaDaAnagraficaProvvisori)
+        public static List<DistintaBase> GetListaDistinteBaseFromCodiceInternoPadre(Login.BraneLio.Interface.IAmbiente Ambiente, string CodiceInternoPadre,bool IsArticoloDaAnagraficaProvvisori, bool? IsDistintaDaAnagraficaProvvisori = null)
         {
             List<DistintaBase> lista =null;
             

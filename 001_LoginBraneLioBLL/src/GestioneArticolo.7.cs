@@ -17,6 +17,14 @@ namespace Login.BraneLio.BLL
             return GetListaCataloghiArticoliDaVisualizzare(ambiente, 60).Select(c => new CoppiaValori(c.ID.ToString(), c.Codice)).ToList();
         }
 
+        /// <summary>
+        /// I raggruppamenti del filtro di ricerca sono i cataloghi.
+        /// </summary>
+        public static List<CoppiaValori> GetListaRaggruppamentiArticoloAsListaCoppieValori(IAmbiente ambiente)
+        {
+            return GetListaCataloghiArticoliAsListaCoppieValori(ambiente);
+        }
+
 
         public static List<string> GetListaArticoliCoinvolti(IAmbiente ambiente, TestataOrdine testataOrdine, ParametroRicercaStringa codiceVendutoCliente, ParametroRicercaStringa codiceArticoliCataloghi, bool isRicercaXSaldato)
         {

@@ -48,7 +48,7 @@ namespace Login.BraneLio.BLL
             return valReturn;
         }
 
-        public static decimal GetQuantitaOmaggioXPromozione(IAmbiente ambiente, RigaOrdine rigaOrdine, TestataOrdine testataOrdine, RigaPromozioneXVisualizzazione rigaPromozione, List<RigaOrdine> ListaRigheNonInseriteInCarrello)
+        public static decimal GetQuantitaOmaggioXPromozione(IAmbiente ambiente, RigaOrdine rigaOrdine, TestataOrdine testataOrdine, RigaPromozioneXVisualizzazione rigaPromozione, List<RigaOrdine> ListaRigheNonInseriteInCarrello = null)
         {
             decimal qtaOmaggio = 0;
 
@@ -178,7 +178,7 @@ namespace Login.BraneLio.BLL
         /// <summary>
         /// Controllo, se esiste, che la quantità inserita sia corretta per una pomozione associata alla riga dell'ordine.
         /// </summary>
-        public static bool ControllaQuantitàConRigaPromozione(IAmbiente ambiente, TestataOrdine testataOrdine, RigaPromozioneXVisualizzazione rigaPromozione, RigaOrdine rigaOrdine, decimal quantitaInserita, List<RigaOrdine> listaRigheNonInseriteInCarrello)
+        public static bool ControllaQuantitàConRigaPromozione(IAmbiente ambiente, TestataOrdine testataOrdine, RigaPromozioneXVisualizzazione rigaPromozione, RigaOrdine rigaOrdine, decimal quantitaInserita, List<RigaOrdine> listaRigheNonInseriteInCarrello = null)
         {
             List<RigaOrdine> righeOmaggioDaRiferimentoNonVisibili = null;
             List<RigaOrdine> righeSecondariaPromozioneIntegrata = null;

@@ -34,7 +34,7 @@ namespace Login.BraneLio.BLL
         /// Reprices one row for an assortment discount and, when isApplicaPromozione is true,
         /// stamps the promotion on it; it returns the same row object it was given.
         /// </summary>
-        public static RigaOrdine GetPrezzaturaRigaOrdineConPromozioneRigaQuantitaAssortimentoSconto(IAmbiente ambiente, TestataOrdine testataOrdine, RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione rigaPromozione, bool isApplicaPromozione)
+        public static RigaOrdine GetPrezzaturaRigaOrdineConPromozioneRigaQuantitaAssortimentoSconto(IAmbiente ambiente, TestataOrdine testataOrdine, RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione rigaPromozione, bool isApplicaPromozione = false)
         {
             //gestione listino della prezzatura
             if (ambiente.ParametriDAL.IsUtilizzaListinoListinoBasePerPromoOListinoDocumento)

@@ -123,7 +123,7 @@ namespace Login.BraneLio.BLL
         /// <param name="ro">Riga da popolare</param>
         /// <param name="pArticolo">Articolo</param>
         /// <param name="pQuantita">Quantita</param>
-        public static void PopolaRigaDaArticolo_NoPrezzatura(IAmbiente Ambiente, ref RigaOrdine ro, Articolo pArticolo, decimal pQuantita, string codiceInternoCliente, List<string> codiciPuntoVendita)
+        public static void PopolaRigaDaArticolo_NoPrezzatura(IAmbiente Ambiente, ref RigaOrdine ro, Articolo pArticolo, decimal pQuantita, string codiceInternoCliente = null, List<string> codiciPuntoVendita = null)
         {
             // A null row is created here, and the new instance goes back to the caller through
             // ref.
@@ -386,7 +386,7 @@ namespace Login.BraneLio.BLL
         /// </summary>        
         /// <param name="Ambiente"></param>
         /// <param name="riga">Riga d'ordine diversa da tagliacolore, altrimenti non viene eseguito</param>
-        public static void InsertOrUpdateRigaOrdine(IAmbiente Ambiente,RigaOrdine riga,TestataOrdine testata, ref int IdNuovaRigaInserita, RigaPromozioneXVisualizzazione rigaPromozione,Boolean insert)
+        public static void InsertOrUpdateRigaOrdine(IAmbiente Ambiente,RigaOrdine riga,TestataOrdine testata, ref int IdNuovaRigaInserita, RigaPromozioneXVisualizzazione rigaPromozione = null,Boolean insert = false)
         {
             // Before saving, the base price is overwritten with the price in currency.
             riga.PrezzaturaImputata.Prezzo = riga.PrezzaturaImputata.PrezzoInValuta;

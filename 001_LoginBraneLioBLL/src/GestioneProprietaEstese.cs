@@ -111,7 +111,7 @@ namespace Login.BraneLio.BLL
         }
 
         public static List<CoppiaStringhe> GetListProprietaEsteseArticolo(IAmbiente ambiente, Articolo articolo,
-                                                                            bool isLoadPropertyArticoloAssociato, bool isLoadInfoImballo)
+                                                                            bool isLoadPropertyArticoloAssociato = true, bool isLoadInfoImballo = true)
         {
             List<CoppiaStringhe> listCoppiaStringhe = new List<CoppiaStringhe>();
 

@@ -2223,7 +2223,7 @@ namespace Login.BraneLio.BLL
 
 
 
-        public static List<CoppiaValori> GetListaCategorieAttivita(IAmbiente ambiente, string codiceCategoriaStatistica, string codiceCategoriaAttivita)
+        public static List<CoppiaValori> GetListaCategorieAttivita(IAmbiente ambiente, string codiceCategoriaStatistica, string codiceCategoriaAttivita = null)
         {
             List<CoppiaValori> listaRet = ambiente.SoggettoDAL.GetListaCategorieAttivita(codiceCategoriaAttivita);
             if (!string.IsNullOrEmpty(codiceCategoriaStatistica) && listaRet != null)

@@ -463,7 +463,7 @@ namespace Login.BraneLio.BLL
         /// <param name="CodiceStile"></param>
         /// <param name="tc"></param>
         /// <returns></returns>
-        public static List<StyleGUI> GetStili(IAmbiente Ambiente, string CodiceStile, Login.BraneLio.Entity.TipoCampoGui tc)
+        public static List<StyleGUI> GetStili(IAmbiente Ambiente, string CodiceStile = null, Login.BraneLio.Entity.TipoCampoGui tc = Login.BraneLio.Entity.TipoCampoGui.Empty)
         {
             return Ambiente.UtilityDAL.GetStili(CodiceStile, tc);
         }

@@ -39,6 +39,8 @@ namespace Login.BraneLio.DAL.SQLite
         private object thisLock = new object();
         #endregion
 
+        public long pTempoIndice { get; set; }
+
         #region Public Interface Methods
 
         public string SchemaName
@@ -2744,8 +2746,7 @@ namespace Login.BraneLio.DAL.SQLite
                                        ,ANA.CTIPO_DFIEL", SQLiteSingleConnection.GetConnection(this.Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(cmd, "cstil", CodiceStile);
-                // Empty binds an empty string, not null, so the type condition stays active
-                // and matches only rows whose CTIPO_DFIEL equals that string.
+                // Empty binds an empty string, which AddParameter turns into NULL: every type.
                 if (tc == TipoCampoGui.Empty)
                     SupportDAL.AddParameter(cmd, "ctipo_dfiel", string.Empty);
                 else

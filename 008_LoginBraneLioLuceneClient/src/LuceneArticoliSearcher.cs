@@ -39,7 +39,7 @@ namespace Login.BraneLio.Lucene.Client
     private Analyzer _analyzerWithStem;
     private Analyzer _analyzerNoStem;
 
-    public LuceneArticoliSearcher(IAmbiente ambiente, TipoRicerca tipoRicercaLucene,List<Property> extendedProperties,bool isAbilitataGestioneProprietaEsteseInIndicizzazione, bool? isArticoliEsclusiDaRicerca = null)
+    public LuceneArticoliSearcher(IAmbiente ambiente, TipoRicerca tipoRicercaLucene,List<Property> extendedProperties = null,bool isAbilitataGestioneProprietaEsteseInIndicizzazione = false, bool? isArticoliEsclusiDaRicerca = null)
     {
       _ambiente = ambiente;
       _tipoRicercaLucene = tipoRicercaLucene;
@@ -450,7 +450,7 @@ namespace Login.BraneLio.Lucene.Client
       }
       return listaFacetFinale;
     }
-    public List<FacetEntity> GetFacetingLivelloOrListCT(int idLivello, List<FacetEntity> listaFiltriPrecedenti, List<string> listaCodiciPromozione, List<string> listaCodiciStatoArticolo, List<string> listaCodiciCategoriaStatistica, List<string> listaCodiciMarca)
+    public List<FacetEntity> GetFacetingLivelloOrListCT(int idLivello = 0, List<FacetEntity> listaFiltriPrecedenti = null, List<string> listaCodiciPromozione = null, List<string> listaCodiciStatoArticolo = null, List<string> listaCodiciCategoriaStatistica = null, List<string> listaCodiciMarca = null)
     {
       List<FacetEntity> listaCaratteristicheTecniche = new List<FacetEntity>();
       bool isEseguiOrderCT = false;
@@ -482,7 +482,7 @@ namespace Login.BraneLio.Lucene.Client
       }
       return listaCaratteristicheTecniche;
     }
-    public void AddRiceraToFaceting(List<ParametroRicercaLucene> listParametri, List<string> listaCodiciPromozione, List<string> listaCodiciStatoArticolo, List<string> listaCodiciCategoriaStatistica, List<string> listaCodiciMarca)
+    public void AddRiceraToFaceting(List<ParametroRicercaLucene> listParametri, List<string> listaCodiciPromozione = null, List<string> listaCodiciStatoArticolo = null, List<string> listaCodiciCategoriaStatistica = null, List<string> listaCodiciMarca = null)
     {
       var listParametriInitialQuery = GetListaParametriRicercaLucenePerInitialGlobalQuery(listaCodiciPromozione, listaCodiciStatoArticolo, listaCodiciCategoriaStatistica, listaCodiciMarca);
       if (listParametriInitialQuery != null && listParametriInitialQuery.Any())
@@ -505,7 +505,23 @@ namespace Login.BraneLio.Lucene.Client
       var ds = new DrillSideways(_luceneSearcher.IndexSearcher, _luceneSearcher.FacetsConfig, _luceneSearcher.FacetReader);
       CurrentDrillSidewaysResult = ds.Search(ddq, 100000);
     }
-    public List<Articolo> GetListaArticoloXRicercaAvanzataFromCurrentFaceting(int? numeroMassimoArticoliInRicerca)
+    /// <summary>
+    /// Quick search on the three fields: the code starts with, code or description contains, the code ends with.
+    /// </summary>
+    public List<Articolo> Search(string inizia, string contiene, string finisce)
+    {
+      var parametri = new List<ParametroRicercaLucene>();
+      if (!string.IsNullOrWhiteSpace(inizia))
+        parametri.Add(new ParametroRicercaLucene(inizia, TipoRicercaStringa.IniziaCon, false));
+      if (!string.IsNullOrWhiteSpace(contiene))
+        parametri.Add(new ParametroRicercaLucene(contiene, TipoRicercaStringa.Contiene, false, false, false, false, false, false, true, false, false, false, false, false, false, false, false));
+      if (!string.IsNullOrWhiteSpace(finisce))
+        parametri.Add(new ParametroRicercaLucene(finisce, TipoRicercaStringa.Finisce, false));
+      AddRiceraToFaceting(parametri);
+      GetFacetingLivelloOrListCT();
+      return GetListaArticoloXRicercaAvanzataFromCurrentFaceting();
+    }
+    public List<Articolo> GetListaArticoloXRicercaAvanzataFromCurrentFaceting(int? numeroMassimoArticoliInRicerca = null)
     {
       List<Articolo> articoli = new List<Articolo>();
       if (CurrentDrillSidewaysResult?.Hits?.ScoreDocs != null)

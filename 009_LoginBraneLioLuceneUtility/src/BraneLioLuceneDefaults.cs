@@ -267,6 +267,7 @@ namespace Login.BraneLio.Lucene.Utility
 
         public const string CODICE_STATO = "CodiceStatoArticolo";
         public const string CODICE_MARCA = "CodiceMarca";
+        public const string CODICI_CATALOGHI = "CodiciCataloghi";
         /// <summary>
         /// The facet level names are the same strings as the tipologia field names, so the facet
         /// and the text field share a name.
@@ -304,7 +305,8 @@ namespace Login.BraneLio.Lucene.Utility
             Gerarchica=1,
             Stato=2,
             CategoriaStatistica=3,
-            Marca=4
+            Marca=4,
+            Cataloghi=5
         }
 
         public static List<SearchField> GetListaFieldsXGerarchia() 
@@ -366,7 +368,7 @@ namespace Login.BraneLio.Lucene.Utility
                 case TipoRicerca.Gerarchica:
                     result = GetFieldNameFromElementoGerarchia(index);
                     break;
-                // The index is ignored for Stato, CategoriaStatistica and Marca.
+                // The index is ignored for Stato, CategoriaStatistica, Marca and Cataloghi.
                 case TipoRicerca.Stato:
                     result = CODICE_STATO;
                     break;
@@ -375,6 +377,9 @@ namespace Login.BraneLio.Lucene.Utility
                     break;
                 case TipoRicerca.Marca:
                     result = CODICE_MARCA;
+                    break;
+                case TipoRicerca.Cataloghi:
+                    result = CODICI_CATALOGHI;
                     break;
                 // Reached only when an int outside the declared values is cast to TipoRicerca.
                 default:

@@ -213,5 +213,6 @@ namespace MyMBForms_Android
         public string ExternalSchemaSupervisorAPIMySQL { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
         public IStatisticheDAL StatisticheDAL { get; set; }
         public ParametriAmbiente ParametriAmbiente { get; set; }
+        public ParametriExtendedSearch ParametriExtendedSearch { get; set; } = new ParametriExtendedSearch();
     }
 }

@@ -14,7 +14,7 @@ namespace Login.BraneLio.Entity.Interface
         /// Nullable filters are optional: a null objClassId, isActive or isInoltratiODaInoltrare
         /// does not restrict the result, while the bool flags always pick one side.
         /// </summary>
-        List<ObjClassInstance> GetObjClassInstances(int? objClassId, string instanceId, bool isDefinitivoOProvvisorio, bool? isActive, bool isEstraiContenutoBLOB, bool? isInoltratiODaInoltrare);
+        List<ObjClassInstance> GetObjClassInstances(int? objClassId = null, string instanceId = null, bool isDefinitivoOProvvisorio = false, bool? isActive = null, bool isEstraiContenutoBLOB = false, bool? isInoltratiODaInoltrare = false);
 
         ObjClassInstance GetObjClassInstance(string instanceId, bool isDefinitivoOProvvisorio, bool isEstraiContenutoBLOB);
 

@@ -77,6 +77,7 @@ namespace Login.BraneLio
         public Login.BraneLio.Entity.Interface.IObjClassDAL ObjClassDAL { get; set; }
         public IStatisticheDAL StatisticheDAL { get; set; }
         public ParametriAmbiente ParametriAmbiente { get; set; }
+        public ParametriExtendedSearch ParametriExtendedSearch { get; set; } = new ParametriExtendedSearch();
 
         public Ambiente() : base() { }
     }

@@ -68,5 +68,6 @@ namespace Login.BraneLio.Interface
         Login.BraneLio.Entity.Interface.IObjClassDAL ObjClassDAL { get; set; }
         IStatisticheDAL StatisticheDAL { get; set; }
         Login.BraneLio.Entity.ParametriAmbiente ParametriAmbiente { get; set; }
+        Login.BraneLio.Entity.ParametriExtendedSearch ParametriExtendedSearch { get; set; }
     }
 }

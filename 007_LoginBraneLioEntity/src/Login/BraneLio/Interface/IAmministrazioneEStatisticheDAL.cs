@@ -28,7 +28,7 @@ namespace Login.BraneLio.Interface
         bool IsClienteInSofferenza(string CodiceInternoCliente);
         //Statistiche
         List<RigaVendutoXStatistica> GetStoricoVendite(string CodiceInternoCliente,string CodiceInternoArticolo,DateTime DataDocumentoIniziale,DateTime DataDocumentoFinale,
-                                                       string CodiceIndirizzo, string CodiceColore, string CodiceTaglia);
+                                                       string CodiceIndirizzo, string CodiceColore = null, string CodiceTaglia = null);
         Societa GetSocieta(string CodiceSocietario);
         /// <summary>
         /// Sales statistics with one ParametroRicercaStringa per searchable field. MeseFinale and
@@ -165,7 +165,7 @@ namespace Login.BraneLio.Interface
                                                       bool IsGetInfoXUMAlternativa = false
                                                     );
 
-        List<CategoriaStatistica> GetCategorieStatistiche(string codice);
+        List<CategoriaStatistica> GetCategorieStatistiche(string codice = null);
         void UpdateRecordEsposizioneCliente(List<EsposizioneEstesa> lee);
         List<MovimentoXStatisticheOrdinato> GetMovimentiXStatisticheOrdinato(DateTime? dataInizio, DateTime? dataFine, bool isDataRegistrazioneODataDiConsegna);
         /// <summary>

@@ -62,6 +62,17 @@ namespace Login.BraneLio.Interface
 
         string GetMarca(string codice);
 
+        /// <summary>
+        /// Ricerca veloce: codice che inizia, codice o descrizione che contiene, codice che finisce; poi i filtri della ricerca estesa.
+        /// </summary>
+        List<Login.BraneLio.Entity.Articolo> GetArticoliChe(string inizia, string contiene, string finisce, bool isOrdineDiReso = false);
+
+        /// <summary>
+        /// Anagrafiche complete degli articoli trovati (per barcode o dai filtri dell'indice), nell'ordine dato.
+        /// </summary>
+        List<Login.BraneLio.Entity.Articolo> GetArticoliFromBarcode(List<Login.BraneLio.Entity.Articolo> articoli);
+        List<Login.BraneLio.Entity.Articolo> GetArticoliByStrutturaProprietaEsteseFacette(List<Login.BraneLio.Entity.Articolo> articoli);
+
         string[] GetElencoCodiciArticolo(string prefix);
 
         string[] GetElencoDescrizioniArticolo(string prefix);

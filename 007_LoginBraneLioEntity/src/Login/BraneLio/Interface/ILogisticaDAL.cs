@@ -15,7 +15,7 @@ namespace Login.BraneLio.Interface
         /// </summary>
         List<CoppiaValori> GetGiriDiConsegna(String codiceGiroDiConsegna);
 
-        List<CoppiaValori> GetTrasporti(String codiceTrasporto);
+        List<CoppiaValori> GetTrasporti(String codiceTrasporto = null);
 
         List<Vettore> GetVettori(String codiceInternoVettore);
 

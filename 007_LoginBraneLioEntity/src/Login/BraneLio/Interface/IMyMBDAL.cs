@@ -267,7 +267,7 @@ namespace Login.BraneLio.Interface
         /// DateTime?, several strings and ints). Check argument order at every call, because a swap
         /// still compiles.
         /// </summary>
-        List<TestataTicket> GetListaTestateTicket(bool IsDefinitivoOProvvisorio, int? IdTicketProvvisorio, AreaTicket Area, string CodiceTipoTicket, int? IdUnivocoTicket, string CodiceUtenteApertura, DateTime? DataInserimentoInizio, DateTime? DataOraInserimentoFine, PKEntity PkTicketDefinitivo, string CodiceStatoTicket, bool? IsChiuso, int? IdElaborazioneDocTemporaneo, ChiaveDocumento PkDoc, DateTime? DataInizioValidita, DateTime? DataFineValidita, bool? IsNonDaDocumento, string StatoElaborazione);
+        List<TestataTicket> GetListaTestateTicket(bool IsDefinitivoOProvvisorio = false, int? IdTicketProvvisorio = null, AreaTicket areaTicket = default(AreaTicket), string CodiceTipoTicket = null, int? IdUnivocoTicket = null, string CodiceUtenteApertura = null, DateTime? DataInserimentoInizio = null, DateTime? DataOraInserimentoFine = null, PKEntity PkTicketDefinitivo = null, string CodiceStatoTicket = null, bool? IsChiuso = null, int? IdElaborazioneDocTemporaneo = null, ChiaveDocumento PkDoc = null, DateTime? DataInizioValidita = null, DateTime? DataFineValidita = null, bool? IsNonDaDocumento = null, string StatoElaborazione = null);
 
     
         void InsertTestataAllegato(TestataAllegato testataAllegato);
@@ -345,6 +345,10 @@ namespace Login.BraneLio.Interface
     public interface IUtilityDAL
     {
         DateTime GetToday();
+        /// <summary>
+        /// Millisecondi dell'ultima riapertura dell'indice Lucene.
+        /// </summary>
+        long pTempoIndice { get; set; }
         #region Database Utilities
         string SchemaName { get; }
         int GetIdElaborazione();

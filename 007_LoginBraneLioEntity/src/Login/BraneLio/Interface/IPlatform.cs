@@ -171,9 +171,9 @@ namespace Login.BraneLio.Interface
         /// <summary>
         /// Attachments can be given as streams, as paths, or both, in parallel arrays.
         /// </summary>
-        void SendEmail(object parent, string from, string obj, string msg, string[] to, string[] cc, Stream[] attach, string[] path);
+        void SendEmail(object parent, string from, string obj, string msg, string[] to, string[] cc, Stream[] attach = null, string[] path = null);
         void InstallFramework3DJS(IAmbiente ambiente);
-        MemoryStream GetPngPdfPage(string s, int p, int sizeMax);
+        MemoryStream GetPngPdfPage(string s, int p, int sizeMax = 0);
         object GetNatImgPdfPage(string s, int p, int sizeMax);
 
         void Share(string p); 

@@ -158,8 +158,8 @@ namespace Login.BraneLio.Interface
 
         List<RiferimentoAziendale> GetRiferimentiAziendaliFromIndirizzoCliente(string CodiceInternoCliente, string codiceIndirizzoCliente, string codiceRiferimentoAziendale);
 
-        List<CoppiaValori> GetListaCategorieCliente(string CodiceCategoria);
-        List<CoppiaValori> GetListaCategorieAttivita(string CodiceCategoria);
+        List<CoppiaValori> GetListaCategorieCliente(string CodiceCategoria = null);
+        List<CoppiaValori> GetListaCategorieAttivita(string CodiceCategoria = null);
 
         List<RiferimentoAziendale> GetRiferimentiAziendali(string CodiceInternoCliente, string CodiceIndirizzo);
 
