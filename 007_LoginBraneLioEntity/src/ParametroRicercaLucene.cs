@@ -141,7 +141,7 @@ namespace Login.BraneLio.Entity
         /// <param name="valore">Valore del parametro di ricerca: per esempio inizia con, contiene, finisce con</param>
         /// <param name="tipoRicercaStringa">Tipo di ricerca stringa</param>
         /// <param name="isToBoost">Vero se il campo su cui si applica il parametro di ricerca e' da boostare, falso se non deve essere boostato</param>
-        public ParametroRicercaLucene(string valore, TipoRicercaStringa tipoRicercaStringa, bool isToBoost) : base(valore, tipoRicercaStringa)
+        public ParametroRicercaLucene(string valore, TipoRicercaStringa tipoRicercaStringa, bool isToBoost = false) : base(valore, tipoRicercaStringa)
         {
             // Only the flag is set here; FieldName and ListaValori stay null, so this form carries
             // a plain value in the base class rather than a field-specific filter.
@@ -189,7 +189,7 @@ namespace Login.BraneLio.Entity
         /// <param name="isToBoost">Vero se il campo su cui si applica il parametro di ricerca e' da boostare, falso se non deve essere boostato</param>
         public ParametroRicercaLucene(string valore, TipoRicercaStringa tipoRicercaStringa, bool isToBoost, bool isAbilitataRicercaInCampiTipologici, bool isAbilitataRicercaInCampiGerarchici, bool isAbilitataRicercaInCampiCaratteristicaTecnica, bool isAbilitataRicercaInCampoCodiceInterno, bool isAbilitataRicercaInCampiCodiceFornitore,
           bool isAbilitataRicercaInCampiDescrizione, bool isAbilitataRicercaInCampiDescrizioneAggiuntive, bool isAbilitataRicercaXTitleFrontend, bool isAbilitataRicercaXShortDescription, bool isAbilitataRicercaXLongDescription, bool isAbilitataRicercaXSynonymous, bool isAbilitataRicercaXModel,
-            bool isAbilitataRicercaXBrand, bool isRicercaCodicePerContiene) : this(valore, tipoRicercaStringa, isToBoost)
+            bool isAbilitataRicercaXBrand, bool isRicercaCodicePerContiene = false) : this(valore, tipoRicercaStringa, isToBoost)
         {
             // Each field flag starts at false in the other constructors. Only this form turns
             // individual fields on, so a flag left out here is silently disabled.
