@@ -82,6 +82,11 @@ namespace Login.BraneLio.ClientService
         private readonly string _hostFirstTime;
         private readonly MyMBWebClient _service;
 
+        /// <summary>
+        /// Address of the company server named by the accepted licence (the workspace syncs with it).
+        /// </summary>
+        public string URLLink { get; private set; }
+
         public ServiceCheckLicense(Utente utente, string hostFirstTime)
         {
             _utente = utente;
@@ -125,6 +130,7 @@ namespace Login.BraneLio.ClientService
             }
 
             //Richiesta verifica stato utente/dispositivo
+            URLLink = statoRichiesta.URLLink;
             string hostFinale = statoRichiesta.URLLink + "Service/web/";
 
             Utente u = new Utente()

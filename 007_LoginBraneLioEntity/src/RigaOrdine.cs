@@ -108,6 +108,7 @@ namespace Login.BraneLio.Entity
             PrezzaturaStandard = new Prezzatura();
             PrezzaturaImputata = new Prezzatura();
             Provvigione = new RigaProvvigioneXRigaOrdine();
+            LottoSelezionato = new Lotto();
             Valore = new decimal[3];
             ValoreQuantitaSaldata = new decimal[3];
             ValoreQuantitaBollettata = new decimal[3];

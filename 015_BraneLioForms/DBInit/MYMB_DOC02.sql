@@ -1,4 +1,4 @@
--- MYMB_DOC02.s3db: documents made on the device. The A_ tables that UpdateDAL creates or alters (columns) are left to it.
+-- MYMB_DOC02.s3db: documents made on the device. The A_ tables that UpdateDAL creates or alters (columns) are left to it; A_MYDEADOC stands in its first shape, since UpdateDAL rebuilds it from a copy.
 
 CREATE TABLE A_MYALLEGA (
     CSOCI VARCHAR2,
@@ -68,6 +68,19 @@ CREATE TABLE A_MYCLIENT (
     TCLIE_NGRUP   VARCHAR2,
     TERRO         VARCHAR2,
     TRASO         VARCHAR2
+);
+
+CREATE TABLE A_MYDEADOC (
+    CSOCI       VARCHAR2,
+    CALLE       INTEGER,
+    CDIVI       VARCHAR2,
+    CUSER       VARCHAR,
+    DAGGI       DATE,
+    NPROG_IELEN INTEGER,
+    NRIGA_DDEAG INTEGER,
+    NRIGA_DDOCU INTEGER,
+    OELEN       INTEGER,
+    TRIGA_DDEAG VARCHAR2
 );
 
 CREATE TABLE A_MYINDCLI (

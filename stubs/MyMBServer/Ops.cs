@@ -51,6 +51,8 @@ namespace MyMBServer
             ["GetClienteDaPartitaIvaOCodiceFiscale"] = A(Cliente),
             ["GetIdElaborazioneBMSJS"] = A(c => S.Next("IDELA")),
             ["GetIdElaborazioneTicketBMSJS"] = A(c => S.Next("IDELA")),
+            ["CreaDocumentoJs"] = A(CreaDocumento),
+            ["GetStatoInoltroInterrottoJs"] = A(c => Soap.Stato(I(c.Q("idElaborazioneBms")))),
             ["InsertTicketJS"] = A(c => Inoltro(c, "TICKET", I(c.B("IdElaborazioneBMS")), 0, c.B("tt"))),
             ["GetStatoInoltroTicketJS"] = A(c => Stato("TICKET", I(c.Q("IdElaborazioneBMS")), 0)),
             ["InsertDistintaJS"] = A(c => Inoltro(c, "DISTINTA", I(c.B("idElaborazioneBMS")), 0, c.B("distinta"))),
@@ -86,7 +88,7 @@ namespace MyMBServer
             {
                 if (DocTec("IDCAT=@p0", I(c.B("idCatalogo"))).Count == 0) return false;
                 S.Exec("INSERT INTO SRV_SINCDOC VALUES (@p0,@p1,@p2,@p3,@p4,@p5)", I(c.B("idCatalogo")), c.User, (string)c.B("codiceAgente"),
-                    (bool?)c.B("isErrore") == true ? "S" : "N", (string)c.B("msgErrore"), DateTime.Now.ToString("s"));
+                    (bool?)c.B("isErrore") == true ? "S" : "N", (string)c.B("msgErrore"), DateTime.Now.ToString(Program.DataOra));
                 return true;
             }),
         };
@@ -208,8 +210,29 @@ namespace MyMBServer
             if (id <= 0 || id > S.Current("IDELA")) return Errore(id, prog, 10, "Id elaborazione " + id + " non assegnato da questo server");
             if (payload == null || payload.Type == JTokenType.Null) return Errore(id, prog, 10, "Nessun dato ricevuto");
             S.Exec("INSERT INTO SRV_INOLTRI (TIPO, IDELA, PROG, CINST, CUSER, DINSE, PAYLOAD, ESITO) VALUES (@p0,@p1,@p2,@p3,@p4,@p5,@p6,0)",
-                kind, id, prog, c.Inst, c.User, DateTime.Now.ToString("s"), payload.ToString(Formatting.None));
+                kind, id, prog, c.Inst, c.User, DateTime.Now.ToString(Program.DataOra), payload.ToString(Formatting.None));
             return Rec(S.Row("SELECT * FROM SRV_INOLTRI WHERE TIPO=@p0 AND IDELA=@p1 AND PROG=@p2", kind, id, prog), kind);
+        }
+
+        static string T(JToken t, string path) => (string)t?.SelectToken(path);
+
+        /// <summary>The order as ServiceInoltroOrdini sends it (OrdineDto), kept like the SOAP one.</summary>
+        static object CreaDocumento(Ctx c)
+        {
+            var o = c.B("ordineDto");
+            var t = o?["Testata"];
+            var righe = (o?["Righe"] as JArray ?? new JArray()).Select(r => new Soap.Riga
+            {
+                Articolo = T(r, "art.CodiceInterno"), Quantita = M((string)r["QuantitaImputata"]), Prezzo = M(T(r, "PrezzaturaImputata.Prezzo")),
+                Sconti = Enumerable.Range(1, 6).Select(i => M(T(r, "PrezzaturaImputata.ScontiORicariche.ScontoORicarica" + i))).ToArray(),
+            }).ToList();
+            return Soap.Ordine(c, I(t?["IDElaborazioneBMS"]), T(t, "PkDocDefinitivo.CausaleDocumento"), T(t, "ClienteDoc.CodiceInterno"), T(t, "IndirizzoDoc.Codice"),
+                (DateTime?)t?["DataRegistrazione"] ?? DateTime.Today, righe, o?.ToString(Formatting.None),
+                new Dictionary<string, object>
+                {
+                    ["CMAGA"] = T(t, "MagazzinoDoc.CodiceMagazzino"), ["CTIPO_DMAGA"] = T(t, "MagazzinoDoc.TipoMagazzino"), ["CVALU"] = T(t, "PagamentoDoc.ValutaModalitaDiPagamento.Codice"),
+                    ["CMPAG"] = T(t, "PagamentoDoc.InfoModalitaPagamento.Codice"), ["CAIVA"] = T(t, "IVATestata.Codice"), ["TNOTA_DDOCU"] = T(t, "NotaDoc"),
+                });
         }
 
         static object Stato(string kind, int id, int prog)

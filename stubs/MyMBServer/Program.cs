@@ -41,6 +41,8 @@ namespace MyMBServer
         public static Store Store;
         public static Sync Sync;
         public static string Files, Self;
+        /// <summary>How dates are written into the store and the served databases, as the device writes them.</summary>
+        public const string DataOra = "yyyy-MM-dd HH:mm:ss";
 
         static int Main(string[] args)
         {

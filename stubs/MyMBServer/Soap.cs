@@ -27,11 +27,7 @@ namespace MyMBServer
             ["GetListaPhoto"] = A(c => new Arr("Photo", MyMBServer.Ops.Foto(c, null, null).Select(f => (object)MyMBServer.Ops.Photo(f, false)))),
             ["GetPhoto"] = A(c => MyMBServer.Ops.Foto(c, c.Ps("oarti"), c.Ps("prog")).Select(f => MyMBServer.Ops.Photo(f, true)).FirstOrDefault()),
             ["GetIdElaborazioneBMS"] = A(c => S.Next("IDELA")),
-            ["GetStatoInoltroInterrotto"] = A(c =>
-            {
-                var r = S.Row("SELECT * FROM SRV_INOLTRI WHERE TIPO='ORDINE' AND IDELA=@p0", int.Parse(c.Ps("IdElaborazioneBMS")));
-                return r == null ? Esito(55, "Documento non ricevuto", null) : Esito(0, "Documento già acquisito", r);
-            }),
+            ["GetStatoInoltroInterrotto"] = A(c => Stato(int.Parse(c.Ps("IdElaborazioneBMS")))),
             ["GetSituazioneLoginByIstanza"] = c => MyMBServer.Ops.StatoLogin(c.Ps("CodInst"), c.Ps("CodiceUtente"), c.Ps("Password"), c.Ps("UDID"), true),
             ["CreaDocumentoBMS6"] = A(CreaDocumento),
             ["CreaDocumentoBMS5"] = A(CreaDocumento),
@@ -93,46 +89,55 @@ namespace MyMBServer
         static XElement Ch(XElement e, string n) => e?.Elements().FirstOrDefault(x => x.Name.LocalName == n);
         static decimal Dec(XElement e) => e == null || e.Value == "" ? 0 : decimal.Parse(e.Value, CultureInfo.InvariantCulture);
 
-        /// <summary>Takes an order: checks customer and articles, numbers it per causale and year, keeps it and its lines.</summary>
-        static object CreaDocumento(Ctx c)
-        {
-            int id = int.Parse(c.Ps("IdElaborazioneBMS"));
-            var old = S.Row("SELECT * FROM SRV_INOLTRI WHERE TIPO='ORDINE' AND IDELA=@p0", id);
-            if (old != null) return Esito(0, "Documento già acquisito", old);
-            if (id <= 0 || id > S.Current("IDELA")) return Esito(1, "Id elaborazione " + id + " non assegnato da questo server", null);
-            string csoci = c.Csoci, causale = c.Ps("CausaleDocumento"), cliente = c.Ps("CodiceInternoCliente");
-            if (S.Has("MYCLIENT") && S.Row("SELECT 1 FROM MYCLIENT WHERE CSOCI=@p0 AND CANAG_SCLIE=@p1", csoci, cliente) == null)
-                return Esito(1, "Cliente " + cliente + " non presente in anagrafica", null);
-            var righe = (Ch(c.Soap, "aro")?.Elements() ?? Enumerable.Empty<XElement>()).Select(r => new
+        public class Riga { public string Articolo; public decimal Quantita, Prezzo; public decimal[] Sconti; }
+
+        static object CreaDocumento(Ctx c) => Ordine(c, int.Parse(c.Ps("IdElaborazioneBMS")), c.Ps("CausaleDocumento"), c.Ps("CodiceInternoCliente"), c.Ps("CodiceIndirizzo"),
+            DateTime.TryParse(c.Ps("DataRegistrazione"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : DateTime.Today,
+            (Ch(c.Soap, "aro")?.Elements() ?? Enumerable.Empty<XElement>()).Select(r => new Riga
             {
                 Articolo = Ch(Ch(r, "art") ?? Ch(r, "Articolo"), "CodiceInterno")?.Value ?? Ch(r, "CodiceInternoArticolo")?.Value,
                 Quantita = Dec(Ch(r, "QuantitaImputata")),
                 Prezzo = Dec(Ch(Ch(r, "PrezzaturaImputata"), "Prezzo")),
                 Sconti = Enumerable.Range(1, 6).Select(i => Dec(Ch(Ch(Ch(r, "PrezzaturaImputata"), "ScontiORicariche"), "ScontoORicarica" + i))).ToArray(),
-            }).ToList();
+            }).ToList(), c.Soap.ToString(SaveOptions.DisableFormatting),
+            new Dictionary<string, object> { ["CMAGA"] = c.Ps("CodiceMagazzino"), ["CTIPO_DMAGA"] = c.Ps("TipoMagazzino"), ["CVALU"] = c.Ps("CodiceValuta"), ["CMPAG"] = c.Ps("ModalitaPagamento_Codice"), ["CAIVA"] = c.Ps("IVATestata_Codice"), ["TNOTA_DDOCU"] = c.Ps("notaDoc") });
+
+        public static D Stato(int id)
+        {
+            var r = S.Row("SELECT * FROM SRV_INOLTRI WHERE TIPO='ORDINE' AND IDELA=@p0", id);
+            return r == null ? Esito(55, "Documento non ricevuto", null) : Esito(0, "Documento già acquisito", r);
+        }
+
+        /// <summary>Takes an order: checks customer and articles, numbers it per causale and year, keeps it and its lines.</summary>
+        public static D Ordine(Ctx c, int id, string causale, string cliente, string indirizzo, DateTime data, List<Riga> righe, string payload, Dictionary<string, object> testata)
+        {
+            var old = S.Row("SELECT * FROM SRV_INOLTRI WHERE TIPO='ORDINE' AND IDELA=@p0", id);
+            if (old != null) return Esito(0, "Documento già acquisito", old);
+            if (id <= 0 || id > S.Current("IDELA")) return Esito(1, "Id elaborazione " + id + " non assegnato da questo server", null);
+            string csoci = c.Csoci;
+            if (S.Has("MYCLIENT") && S.Row("SELECT 1 FROM MYCLIENT WHERE CSOCI=@p0 AND CANAG_SCLIE=@p1", csoci, cliente) == null)
+                return Esito(1, "Cliente " + cliente + " non presente in anagrafica", null);
             if (righe.Count == 0) return Esito(1, "Documento senza righe", null);
             foreach (var r in righe.Where(r => S.Has("MYARTMAG") && S.Row("SELECT 1 FROM MYARTMAG WHERE CSOCI=@p0 AND OARTI=@p1", csoci, r.Articolo) == null))
                 return Esito(1, "Articolo " + r.Articolo + " non presente in anagrafica", null);
-            DateTime data = DateTime.TryParse(c.Ps("DataRegistrazione"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : DateTime.Today;
             lock (numbering)
             {
                 int numero = 1 + new[] {
                     Convert.ToInt32(S.Row("SELECT IFNULL(MAX(NPROT),0) N FROM SRV_INOLTRI WHERE TIPO='ORDINE' AND CCAUS=@p0 AND YCALE=@p1", causale, data.Year)["N"]),
                     S.Has("MYORCLTE") ? Convert.ToInt32(S.Row("SELECT IFNULL(MAX(NPROT_DDOCU),0) N FROM MYORCLTE WHERE CSOCI=@p0 AND CCAUS_SDOCU=@p1 AND YCALE=@p2", csoci, causale, data.Year)["N"]) : 0 }.Max();
                 S.Exec("INSERT INTO SRV_INOLTRI VALUES ('ORDINE',@p0,0,@p1,@p2,@p3,@p4,0,@p5,@p6,@p7)",
-                    id, c.Inst, c.User, DateTime.Now.ToString("s"), c.Soap.ToString(SaveOptions.DisableFormatting), causale, data.Year, numero);
-                var key = new Dictionary<string, object> { ["CSOCI"] = csoci, ["CCAUS_SDOCU"] = causale, ["YCALE"] = data.Year, ["NPROT_DDOCU"] = numero, ["DAGGI"] = DateTime.Now.ToString("s") };
+                    id, c.Inst, c.User, DateTime.Now.ToString(Program.DataOra), payload, causale, data.Year, numero);
+                var key = new Dictionary<string, object> { ["CSOCI"] = csoci, ["CCAUS_SDOCU"] = causale, ["YCALE"] = data.Year, ["NPROT_DDOCU"] = numero, ["DAGGI"] = DateTime.Now.ToString(Program.DataOra) };
                 if (S.Has("MYORCLTE"))
                     S.Insert("MYORCLTE", new Dictionary<string, object>(key)
                     {
-                        ["CANAG_SCLIE"] = cliente, ["CINDI_DCLIE"] = c.Ps("CodiceIndirizzo"), ["CANAG_SAGEN"] = c.U["CANAG_SAGEN"], ["CUSER"] = c.User,
-                        ["DREGI_DDOCU"] = data.ToString("yyyy-MM-dd"), ["DDOCU"] = data.ToString("yyyy-MM-dd"), ["CMAGA"] = c.Ps("CodiceMagazzino"), ["CTIPO_DMAGA"] = c.Ps("TipoMagazzino"),
-                        ["CVALU"] = c.Ps("CodiceValuta"), ["CMPAG"] = c.Ps("ModalitaPagamento_Codice"), ["CAIVA"] = c.Ps("IVATestata_Codice"), ["TNOTA_DDOCU"] = c.Ps("notaDoc"),
-                    });
+                        ["CANAG_SCLIE"] = cliente, ["CINDI_DCLIE"] = indirizzo, ["CANAG_SAGEN"] = c.U["CANAG_SAGEN"], ["CUSER"] = c.User,
+                        ["DREGI_DDOCU"] = data.ToString(Program.DataOra), ["DDOCU"] = data.ToString(Program.DataOra),
+                    }.Concat(testata).ToDictionary(x => x.Key, x => x.Value));
                 if (S.Has("MYORCLRI"))
                     for (int i = 0; i < righe.Count; i++)
                     {
-                        var row = new Dictionary<string, object>(key) { ["NRIGA_DDOCU"] = i + 1, ["OARTI"] = righe[i].Articolo, ["QMOMA_DDOCU"] = righe[i].Quantita, ["APREZ_IVALU"] = righe[i].Prezzo, ["CVALU"] = c.Ps("CodiceValuta") };
+                        var row = new Dictionary<string, object>(key) { ["NRIGA_DDOCU"] = i + 1, ["OARTI"] = righe[i].Articolo, ["QMOMA_DDOCU"] = righe[i].Quantita, ["APREZ_IVALU"] = righe[i].Prezzo, ["CVALU"] = testata["CVALU"] };
                         for (int k = 1; k <= 6; k++) row["PSCON_ORICA_" + k] = righe[i].Sconti[k - 1];
                         S.Insert("MYORCLRI", row);
                     }

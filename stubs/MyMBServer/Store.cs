@@ -17,7 +17,8 @@ namespace MyMBServer
     /// <summary>A list whose SOAP items are named Item.</summary>
     class Arr : List<object> { public string Item; public Arr(string item, IEnumerable<object> x) : base(x) { Item = item; } }
 
-    /// <summary>One template database per DBInit SQL file, and which file holds each table.</summary>
+    /// <summary>One template database per DBInit SQL file, brought to the device's current version by its own UpdateDAL
+    /// (so a served MYMB_SYS01 has the columns the device adds), and which file holds each table.</summary>
     class Schema
     {
         public Dictionary<string, string> Templates = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -31,13 +32,20 @@ namespace MyMBServer
             {
                 string name = Path.GetFileNameWithoutExtension(sql), path = Path.Combine(dir, name + ".s3db");
                 using (var cn = Store.Open(path))
-                {
-                    using (var cmd = new SqliteCommand(File.ReadAllText(sql), cn)) cmd.ExecuteNonQuery();
-                    foreach (var r in Store.Query(cn, "SELECT name, sql FROM sqlite_master WHERE type='table'"))
-                        if (!Create.ContainsKey((string)r["name"])) Create[(string)r["name"]] = (string)r["sql"];
-                }
+                using (var cmd = new SqliteCommand(File.ReadAllText(sql), cn)) cmd.ExecuteNonQuery();
                 Templates[name] = path;
             }
+            if (Templates.ContainsKey("MYMB"))
+            {
+                var amb = new Login.BraneLio.Ambiente { SQLiteConnectionString = "Data Source=" + Templates["MYMB"] + ";Version=3" };
+                amb.UtilityDAL = new Login.BraneLio.DAL.SQLite.UtilityDAL(amb);
+                new Login.BraneLio.DAL.SQLite.UpdateDAL(amb).UpdateAll();
+                Login.SQLite.Utility.SQLiteSingleConnection.Dispose();
+            }
+            foreach (var path in Templates.OrderBy(t => t.Key).Select(t => t.Value))
+                using (var cn = Store.Open(path))
+                    foreach (var r in Store.Query(cn, "SELECT name, sql FROM sqlite_master WHERE type='table'"))
+                        if (!Create.ContainsKey((string)r["name"])) Create[(string)r["name"]] = (string)r["sql"];
         }
     }
 
@@ -113,13 +121,15 @@ CREATE TABLE SRV_SINCDOC (IDCAT INTEGER, CUSER TEXT, CAGEN TEXT, BERRO TEXT, TER
         public HashSet<string> Columns(string table) =>
             new HashSet<string>(Rows("PRAGMA table_info(\"" + table.Replace("\"", "") + "\")").Select(r => (string)r["name"]), StringComparer.OrdinalIgnoreCase);
 
-        /// <summary>Inserts the values whose column the table has.</summary>
+        /// <summary>Inserts the values whose column the table has; a DATE column gets its value as the device writes dates.</summary>
         public void Insert(string table, IDictionary<string, object> row)
         {
             var cols = Columns(table);
+            var dates = new HashSet<string>(Rows("PRAGMA table_info(\"" + table.Replace("\"", "") + "\")").Where(r => ((string)r["type"]).StartsWith("DATE", StringComparison.OrdinalIgnoreCase)).Select(r => (string)r["name"]), StringComparer.OrdinalIgnoreCase);
             var keys = row.Keys.Where(cols.Contains).ToList();
             Exec("INSERT OR REPLACE INTO \"" + table + "\" (" + string.Join(",", keys.Select(k => "\"" + k + "\"")) + ") VALUES ("
-                + string.Join(",", keys.Select((k, i) => "@p" + i)) + ")", keys.Select(k => row[k]).ToArray());
+                + string.Join(",", keys.Select((k, i) => "@p" + i)) + ")", keys.Select(k => dates.Contains(k) && DateTime.TryParse(Convert.ToString(row[k], System.Globalization.CultureInfo.InvariantCulture),
+                    System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var d) ? d.ToString(Program.DataOra) : row[k]).ToArray());
         }
 
         public int Next(string seq)
