@@ -545,12 +545,12 @@ namespace BraneLio.Forms
             // installation gets the full customer category list.
             if(Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione == "RI2011")
             {
-                listaCategorieCliente = GestioneAmministrazioneEStatistiche.GetCategorieStatistiche(Ambiente.ambienteCorrente, cvCatAttivita?.CodiceDiRiferimento, true, true).Select(i => new CoppiaValori((i as CategoriaStatistica).Codice, (i as CategoriaStatistica).Descrizione)).ToList();
+                listaCategorieCliente = GestioneAmministrazioneEStatistiche.GetCategorieStatistiche(Ambiente.ambienteCorrente, cvCatAttivita?.CodiceDiRiferimento, true, true, null, null).Select(i => new CoppiaValori((i as CategoriaStatistica).Codice, (i as CategoriaStatistica).Descrizione)).ToList();
             }
 
             else
             {
-                listaCategorieCliente = Ambiente.ambienteCorrente.SoggettoDAL.GetListaCategorieCliente();
+                listaCategorieCliente = Ambiente.ambienteCorrente.SoggettoDAL.GetListaCategorieCliente(null);
             }
             
 
@@ -626,12 +626,12 @@ namespace BraneLio.Forms
             // full list.
             if (Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione == "RI2011")
             {
-                listaCategoriaAttivita = GestioneSoggetto.GetListaCategorieAttivita(Ambiente.ambienteCorrente, cvCatCliente?.Codice).Select(i => new CoppiaValori(i.Codice, i.Descrizione)).ToList();
+                listaCategoriaAttivita = GestioneSoggetto.GetListaCategorieAttivita(Ambiente.ambienteCorrente, cvCatCliente?.Codice, null).Select(i => new CoppiaValori(i.Codice, i.Descrizione)).ToList();
             }
 
             else
             {
-                listaCategoriaAttivita = Ambiente.ambienteCorrente.SoggettoDAL.GetListaCategorieAttivita();
+                listaCategoriaAttivita = Ambiente.ambienteCorrente.SoggettoDAL.GetListaCategorieAttivita(null);
             }
             
 
@@ -752,7 +752,7 @@ namespace BraneLio.Forms
         public void SetRiferimentoCategoriaStatisticaSelezionata(CoppiaValori categoriaStatistica)
         {
             cvCatCliente = categoriaStatistica;
-            listaCategoriaAttivita = GestioneSoggetto.GetListaCategorieAttivita(Ambiente.ambienteCorrente, cvCatCliente?.Codice).Select(i => new CoppiaValori(i.Codice, i.Descrizione)).ToList();
+            listaCategoriaAttivita = GestioneSoggetto.GetListaCategorieAttivita(Ambiente.ambienteCorrente, cvCatCliente?.Codice, null).Select(i => new CoppiaValori(i.Codice, i.Descrizione)).ToList();
 
             if(listaCategoriaAttivita.Count == 1)
             {

@@ -262,7 +262,7 @@ namespace BraneLio.Forms
         /// <param name="nomePopUp">Nome per titolo del popup.</param>
         /// <param name="dataPartenza">Valore della data di partenza.</param>
         /// <param name="controlloNegativi">Abilita le date negative sul calendario.</param>
-        public PopUpCalendario(string nomePopUp, DateTime dataPartenza, bool controlloNegativi)
+        public PopUpCalendario(string nomePopUp, DateTime dataPartenza, bool controlloNegativi = false)
         {
             this.InizioSettaggi(dataPartenza, controlloNegativi, false);
         }

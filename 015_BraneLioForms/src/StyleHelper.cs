@@ -103,7 +103,7 @@ namespace BraneLio.Forms
 			{
 				//24/11/2017: Si occupa di caricare tutti gli stili di default, se presenti nel db. Stili fissi, quelli con codice est = BASE
 				//Leggo dal DB tutti gli stili (restituisce quelli del software house)				
-				ListaStili = GestioneUtility.GetStili(Ambiente.ambienteCorrente);
+				ListaStili = GestioneUtility.GetStili(Ambiente.ambienteCorrente, string.Empty, TipoCampoGui.Empty);
 
 				// An empty result switches to the fallback styles. ListaStili stays as that empty
 				// list, so the next call removes the fallback keys again.

@@ -50,7 +50,7 @@ namespace BraneLio.Forms
                     {
                         PopUpManager.ClosePopUp();
                         var subject = GestioneAmministrazioneEStatistiche.GetSocieta(ambienteCorrente, ambienteCorrente.UtenteCorrente.CodiceSocietario).RagioneSociale + " CSOCI = " + ambienteCorrente.UtenteCorrente.CodiceSocietario + " errore sincronizzazione ultimo ordinato";
-                        ambienteCorrente.Platform.SendEmail(null, "", subject, messaggio, new string[] { "support@helpdesk.example" }, null);
+                        ambienteCorrente.Platform.SendEmail(null, "", subject, messaggio, new string[] { "support@helpdesk.example" }, null, null, null);
                     });
                     PopUpManager.ClosePopUpCaricamento();
                 };
@@ -69,7 +69,7 @@ namespace BraneLio.Forms
             {
                 var edit = "Per questa funzionalità occorre la connessione alla rete."
                 + "\nIn questo momento non risulta disponibile una connessione.";
-                PopUpManager.OpenAlertPopUp("Errore di connessione!", edit);
+                PopUpManager.OpenAlertPopUp("Errore di connessione!", edit, "OK");
             }
         }
 
@@ -102,7 +102,7 @@ namespace BraneLio.Forms
                         {
                             PopUpManager.ClosePopUp();
                             var subject = GestioneAmministrazioneEStatistiche.GetSocieta(ambienteCorrente, ambienteCorrente.UtenteCorrente.CodiceSocietario).RagioneSociale + " CSOCI = " + ambienteCorrente.UtenteCorrente.CodiceSocietario + " errore sincronizzazione disponibilità articolo";
-                            ambienteCorrente.Platform.SendEmail(null, "", subject, messaggio, new string[] { "support@helpdesk.example" }, null);
+                            ambienteCorrente.Platform.SendEmail(null, "", subject, messaggio, new string[] { "support@helpdesk.example" }, null, null, null);
                         });
                         PopUpManager.ClosePopUpCaricamento();
                     };
@@ -140,7 +140,7 @@ namespace BraneLio.Forms
                 {
                     var edit = "Per questa funzionalità occorre la connessione alla rete."
                     + "\nIn questo momento non risulta disponibile una connessione.";
-                    PopUpManager.OpenAlertPopUp("Errore di connessione!", edit);
+                    PopUpManager.OpenAlertPopUp("Errore di connessione!", edit, "OK");
                 }
             }
             else
@@ -174,7 +174,7 @@ namespace BraneLio.Forms
                         {
                             PopUpManager.ClosePopUp();
                             var subject = GestioneAmministrazioneEStatistiche.GetSocieta(ambienteCorrente, ambienteCorrente.UtenteCorrente.CodiceSocietario).RagioneSociale + " CSOCI = " + ambienteCorrente.UtenteCorrente.CodiceSocietario + " errore sincronizzazione disponibilità articoli";
-                            ambienteCorrente.Platform.SendEmail(null, "", subject, messaggio, new string[] { "support@helpdesk.example" }, null);
+                            ambienteCorrente.Platform.SendEmail(null, "", subject, messaggio, new string[] { "support@helpdesk.example" }, null, null, null);
                         });
                         PopUpManager.ClosePopUpCaricamento();
                     };
@@ -233,7 +233,7 @@ namespace BraneLio.Forms
                 {
                     var edit = "Per questa funzionalità occorre la connessione alla rete."
                     + "\nIn questo momento non risulta disponibile una connessione.";
-                    PopUpManager.OpenAlertPopUp("Errore di connessione!", edit);
+                    PopUpManager.OpenAlertPopUp("Errore di connessione!", edit, "OK");
                 }
             }
         }
@@ -260,7 +260,7 @@ namespace BraneLio.Forms
                         {
                             PopUpManager.ClosePopUp();
                             var subject = GestioneAmministrazioneEStatistiche.GetSocieta(ambienteCorrente, ambienteCorrente.UtenteCorrente.CodiceSocietario).RagioneSociale + " CSOCI = " + ambienteCorrente.UtenteCorrente.CodiceSocietario + " errore sincronizzazione disponibilità articoli";
-                            ambienteCorrente.Platform.SendEmail(null, "", subject, messaggio, new string[] { "support@helpdesk.example" }, null);
+                            ambienteCorrente.Platform.SendEmail(null, "", subject, messaggio, new string[] { "support@helpdesk.example" }, null, null, null);
                         });
                         PopUpManager.ClosePopUpCaricamento();
                     };
@@ -310,7 +310,7 @@ namespace BraneLio.Forms
                 {
                     var edit = "Per questa funzionalità occorre la connessione alla rete."
                     + "\nIn questo momento non risulta disponibile una connessione.";
-                    PopUpManager.OpenAlertPopUp("Errore di connessione!", edit);
+                    PopUpManager.OpenAlertPopUp("Errore di connessione!", edit, "OK");
                 }
             }
         }
@@ -712,7 +712,7 @@ namespace BraneLio.Forms
                 // Outside supervisor photo management, a valorised group article code is preferred
                 // so that articles of a group share one photo. With supervisor management on, the
                 // internal code is always used.
-                var codiceRicerca = !ambienteCorrente.ParametriDAL.IsAbilitataGestioneFotoSupervisor && articolo.CodiceInternoArticoloXgruppo.IsCodiceValorizzato() ? articolo.CodiceInternoArticoloXgruppo : articolo.CodiceInterno;
+                var codiceRicerca = !ambienteCorrente.ParametriDAL.IsAbilitataGestioneFotoSupervisor && Login.BraneLio.Entity.Utility.IsCodiceValorizzato(articolo.CodiceInternoArticoloXgruppo) ? articolo.CodiceInternoArticoloXgruppo : articolo.CodiceInterno;
 
                 if (ambienteCorrente.ParametriDAL.IsAbilitataGestioneFotoSupervisor)
                     resultFileExist = ambienteCorrente.Platform.IsFotoArticoloPresenteInLocale(codiceRicerca, mediaFormat);
@@ -803,7 +803,7 @@ namespace BraneLio.Forms
             var puntiVenditaDellUtente = GestioneLogistica.GetListaPVVisibili(ambienteCorrente).Select(c => c.Codice).ToList();
             var indexRig = 0;
             var righe = new List<RigaOrdine>();
-            var righeCollection = GestioneDocumento.GetRighe(ambienteCorrente, testata.IsDefinitivoOProvvisorio, testata.IDElaborazione, testata.ProgressivoElaborazione, testata.PkDocDefinitivo, 0, false, puntiVenditaDellUtente);
+            var righeCollection = GestioneDocumento.GetRighe(ambienteCorrente, testata.IsDefinitivoOProvvisorio, testata.IDElaborazione, testata.ProgressivoElaborazione, testata.PkDocDefinitivo, 0, false, puntiVenditaDellUtente, null, 0);
             foreach (var riga in righeCollection)
             {
                 // Display order numbers are given in load order and continue across the promotion
@@ -812,7 +812,7 @@ namespace BraneLio.Forms
                 riga.DescrizioniAggiuntive = ambienteCorrente.DocumentoDAL.GetRigheDescrizioneAggiuntiva(testata.IsDefinitivoOProvvisorio, testata.IDElaborazione, testata.ProgressivoElaborazione, testata.PkDocDefinitivo, riga.IdRiga, -1);
                 righe.Add(riga);
 
-                if (!riga.CodicePromozione.IsNullOrWhiteSpaceOrEmpty())
+                if (!string.IsNullOrWhiteSpace(riga.CodicePromozione))
                 {
                     var rigaPromo = GestioneDocumento.GetRigaPromozioneDaRigaOrdine(ambienteCorrente, testata, riga);
                     if (rigaPromo != null)
@@ -903,7 +903,7 @@ namespace BraneLio.Forms
         /// </summary>
         public static List<FieldGUI> CaricaDettaglioNuovoCliente(int IdElaborazione, string IDForm)
         {
-            var testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.SCHEDA_CLIENTE).FirstOrDefault();
+            var testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.SCHEDA_CLIENTE, null, null, null, null, null, null, null, null, null, null, null, null, null, null).FirstOrDefault();
             if (testataTicket == null)
             {
                 testataTicket = GestioneTicket.GetNewTicket_SCHEDACLIENTE(ambienteCorrente);
@@ -920,7 +920,7 @@ namespace BraneLio.Forms
         /// </summary>
         public static void CaricaDettaglioNuovoCliente(int IdElaborazione, string IDForm, EntityProfile subject, ScoreImpresaCorporate subjectScore, out TestataTicket testataTicket, out List<FieldGUI> listaCampi)
         {
-            testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.SCHEDA_CLIENTE).FirstOrDefault();
+            testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.SCHEDA_CLIENTE, null, null, null, null, null, null, null, null, null, null, null, null, null, null).FirstOrDefault();
             if (testataTicket == null)
             {
                 testataTicket = GestioneTicket.GetNewTicket_SCHEDACLIENTE(ambienteCorrente, subject, subjectScore);
@@ -934,7 +934,7 @@ namespace BraneLio.Forms
         public static MemoryStream GetStremAnteprimaPdfPAge(string pdfpath, int pag = 1)
         {
             if (ambienteCorrente.Platform.ExistFile(pdfpath))
-                return ambienteCorrente.Platform.GetPngPdfPage(pdfpath, pag);
+                return ambienteCorrente.Platform.GetPngPdfPage(pdfpath, pag, 0);
             return null;
         }
 

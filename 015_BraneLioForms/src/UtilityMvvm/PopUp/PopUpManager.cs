@@ -1,3 +1,4 @@
+using System;
 using Login.BraneLio.Entity;
 using BraneLio.Forms.PopUpMvvm;
 using Xamarin.Forms;
@@ -70,6 +71,24 @@ namespace BraneLio.Forms.UtilityMvvm.PopUp
                 _isOpenedCaricamento = true;
             }
         }
+
+        public static void OpenLoadingPopUp(string value = "") => OpenPopUpCaricamento(value);
+
+        public static Command OpenPopUpCommand { get; } = new Command<PopUpBaseViewModel>(OpenPopUp);
+
+        public static void OpenAttentionContinuePopUp(Action continua, Action annulla, string messaggio) => Device.BeginInvokeOnMainThread(()
+            => OpenPopUp(new AlertPopUpViewModel(TranslateHelper.GetLabel("PopUpManager.Attenzione"), messaggio,
+                TranslateHelper.GetLabel("PopUpManager.Annulla"), TranslateHelper.GetLabel("PopUpManager.Continua"))
+            {
+                CloseCommand = new Command(() => { ClosePopUp(); annulla?.Invoke(); }),
+                ConfirmCommand = new Command(() => { ClosePopUp(); continua?.Invoke(); }),
+            }));
+
+        public static void OpenInfoPopUp(Action completato, string messaggio) => Device.BeginInvokeOnMainThread(()
+            => OpenPopUp(new AlertPopUpViewModel(TranslateHelper.GetLabel("PopUpManager.Informazione"), messaggio, TranslateHelper.GetLabel("PopUpManager.Ok"))
+            {
+                ConfirmCommand = new Command(() => { ClosePopUp(); completato?.Invoke(); }),
+            }));
 
         public static void ClosePopUpCaricamento()
         {
