@@ -2,7 +2,6 @@ using System;
 using Login.BraneLio.BLL;
 using Login.BraneLio.Entity;
 using Xamarin.Forms;
-using static Login.BraneLio.FormsControls.MsgBox;
 
 namespace BraneLio.Forms
 {
@@ -34,7 +33,11 @@ namespace BraneLio.Forms
             }
             
         }
-        
 
+        View CreaGriglia()
+        {
+            RimuoviDataBaseTab = BloccoSuperBottoni.Tab(RimuoviDataBaseTab_Clicked, TranslateHelper.GetLabel(this, "RimuoviDataBase"));
+            return BloccoSuperBottoni.Riga(RimuoviDataBaseTab);
+        }
     }
 }

@@ -40,7 +40,6 @@ using BraneLio.Forms.VideoMvvm;
 using BraneLio.Forms.VideoMvvm.VideoTutorials;
 using Xamarin.Forms;
 using DashboardView = BraneLio.Forms.CruscottoMvvm.DashboardView;
-using FunctionArticoliJollyView = BraneLio.Forms.ArticoliJolly.ArticoliJollyTest.FunctionArticoliJollyView;
 using FunctionChiamateView = BraneLio.Forms.Garmeza.AssitecTest.FunctionChiamateView;
 using FunctionGestioneInterventoView = BraneLio.Forms.Garmeza.AssitecTest.FunctionGestioneInterventoView;
 using FunctionCatalogoView = BraneLio.Forms.CataloghiMvvm.FunctionCatalogoView;
@@ -91,8 +90,6 @@ namespace BraneLio.Forms.MenuMvvm
                     return new FunctionRicercaProspectView();
                 case "BraneLio.Forms.ConfiguratoreMescole.MescoleTest.FuctionMescoleViewModel":
                     return new FuctionMescoleView();
-                case "BraneLio.Forms.ArticoliJolly.ArticoliJollyTest.FunctionArticoliJollyViewModel":
-                    return new FunctionArticoliJollyView();
                 case "BraneLio.Forms.Garmeza.AssitecTest.FunctionChiamateViewModel":
                     return new FunctionChiamateView();
                 case "BraneLio.Forms.Garmeza.AssitecTest.FunctionInterventiInoltratiViewModel":

@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace BraneLio.Forms.CruscottoMvvm.CruscottoDettaglio
+{
+    public class CruscottoDettaglioFunctionView : ContentView
+    {
+        public CallSetFunzione CallSetFunzione { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace BraneLio.Forms
+{
+    public class ImpostazioniRentadorModel
+    {
+        public ImpostazioniRentadorView Controller { get; set; }
+
+        public ImpostazioniRentadorModel(ImpostazioniRentadorView Controller)
+        {
+            this.Controller = Controller;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace BraneLio.Forms
+{
+    public class RimuoviDataBaseModel
+    {
+        public RimuoviDataBaseView Controller { get; set; }
+
+        public RimuoviDataBaseModel(RimuoviDataBaseView Controller)
+        {
+            this.Controller = Controller;
+        }
+    }
+}
