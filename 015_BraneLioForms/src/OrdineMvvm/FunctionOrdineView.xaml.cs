@@ -40,7 +40,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     // The short delay gives the loading popup time to appear before the PDF
                     // generation blocks.
                     await Task.Delay(200);
-                    var pathAbsolute = Ambiente.ambienteCorrente.Platform.GeneraPDF().PdfSchedaNuovoCliente(_nuovoClienteView.campiNuovoCliente, null);
+                    var pathAbsolute = Ambiente.ambienteCorrente.Platform.GeneraPDF().PdfSchedaNuovoCliente(_nuovoClienteView.l, null);
                     // The generator returns a name without extension, relative to the environment
                     // base directory.
                     pathAbsolute = System.IO.Path.Combine(Ambiente.ambienteCorrente.baseDirectory, pathAbsolute + ".pdf");
@@ -134,7 +134,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 // used afterwards.
                 int idLiquidazioneGenerata = 0;
 
-                GestioneDocumento.InsertOrUpdateTestataOrdine(Ambiente.ambienteCorrente, _functionModel.TestataOrdine, out idLiquidazioneGenerata);
+                GestioneDocumento.InsertOrUpdateTestataOrdine(Ambiente.ambienteCorrente, _functionModel.TestataOrdine, ref idLiquidazioneGenerata);
             }
 
             // The toggle is recomputed after the save so it reflects the stored header.

@@ -153,7 +153,9 @@ namespace BraneLio.Forms.OrdineMvvm
             // pop is declared before construction so the confirm callback can read the values
             // typed into the popup.
             NotaRiferimentoClientePopUpViewModel pop = null;
-            pop = new NotaRiferimentoClientePopUpViewModel(TestataOrdine.IdOrdineXCliente, TestataOrdine.SuffissoOrdineXcliente, TestataOrdine.NotaDoc, () =>
+            pop = new NotaRiferimentoClientePopUpViewModel(TestataOrdine.NotaDoc, TestataOrdine.IdOrdineXCliente, TestataOrdine.SuffissoOrdineXcliente);
+            pop.CloseCommand = new Command(PopUpManager.ClosePopUp);
+            pop.ConfirmCommand = new Command(() =>
             {
                 TestataOrdine.IdOrdineXCliente = pop.ProtocolloText;
                 TestataOrdine.SuffissoOrdineXcliente = pop.SuffissoText;
@@ -165,13 +167,8 @@ namespace BraneLio.Forms.OrdineMvvm
                 RefreshSwitchNote();
 
                 PopUpManager.ClosePopUp();
-            })
-            {
-                // This flag is set on the popup after its constructor runs, so the constructor
-                // cannot read it.
-                GestioneRigaConOrdineCollegato = true
-            };
-            PopUpManager.OpenPopUpCommand.Execute(pop);
+            });
+            PopUpManager.OpenPopUp(pop);
         }
         private bool NotaTestataPopUpCmdCanExecute()
         {
@@ -199,7 +196,9 @@ namespace BraneLio.Forms.OrdineMvvm
             NotaInternaPopUpViewModel pop = null;
             // Only NotaEstesa is edited and saved here. The other header fields are written back
             // unchanged.
-            pop = new NotaInternaPopUpViewModel(TestataOrdine.NotaEstesa, () =>
+            pop = new NotaInternaPopUpViewModel(TestataOrdine.NotaEstesa);
+            pop.CloseCommand = new Command(PopUpManager.ClosePopUp);
+            pop.ConfirmCommand = new Command(() =>
             {
                 TestataOrdine.NotaEstesa = pop.NotaInternaText;
                 GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
@@ -208,7 +207,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 PopUpManager.ClosePopUp();
             });
-            PopUpManager.OpenPopUpCommand.Execute(pop);
+            PopUpManager.OpenPopUp(pop);
         }
         private bool NotaInternaPopUpCmdCanExecute()
         {
@@ -235,7 +234,9 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             NotaEsternaPopUpViewModel pop = null;
             // Only NotaDiTestataXRighe is edited and saved here.
-            pop = new NotaEsternaPopUpViewModel(TestataOrdine.NotaDiTestataXRighe, () =>
+            pop = new NotaEsternaPopUpViewModel(TestataOrdine.NotaDiTestataXRighe);
+            pop.CloseCommand = new Command(PopUpManager.ClosePopUp);
+            pop.ConfirmCommand = new Command(() =>
             {
                 TestataOrdine.NotaDiTestataXRighe = pop.NotaEsternaText;
                 GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
@@ -244,7 +245,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 PopUpManager.ClosePopUp();
             });
-            PopUpManager.OpenPopUpCommand.Execute(pop);
+            PopUpManager.OpenPopUp(pop);
         }
         private bool NotaEsternaPopUpCmdCanExecute()
         {
@@ -259,12 +260,10 @@ namespace BraneLio.Forms.OrdineMvvm
         #region ToggleIsVendutoUltimo
         private void ToggleIsVendutoUltimo()
         {
-            // A background popup is pushed before the returns view model is built. Each handler
-            // below closes one popup.
-            PopUpManager.OpenPopUpCommand.Execute(new BackgroundVisibilePopupViewModel());
-            BraneLio.Forms.DocumentiMvvm.Rischiesteresi.UltimoVendutoPerRichiestaResoPopUpViewModel UltimoVendutoPerRichiestaReso = new BraneLio.Forms.DocumentiMvvm.Rischiesteresi.UltimoVendutoPerRichiestaResoPopUpViewModel();
+            BraneLio.Forms.DocumentiMvvm.Rischiesteresi.UltimoVendutoPerRichiestaResoPopUpViewModel UltimoVendutoPerRichiestaReso = new BraneLio.Forms.DocumentiMvvm.Rischiesteresi.UltimoVendutoPerRichiestaResoPopUpViewModel(CarrelloModel.SelectedItem.RigaOrdine, TestataOrdine, FunctionId, 800, 700);
             UltimoVendutoPerRichiestaReso.IsDataVisibile = false;
-            UltimoVendutoPerRichiestaReso.ConfirmPressed += (senderAA, eventAA) =>
+            PopUpManager.OpenPopUp(UltimoVendutoPerRichiestaReso);
+            UltimoVendutoPerRichiestaReso.ConfirmCommand = new Command(() =>
             {
                 PopUpManager.ClosePopUp();
                 // Both confirm and close reset the toggle, so the switch turns off whichever way
@@ -274,16 +273,13 @@ namespace BraneLio.Forms.OrdineMvvm
                 // The cart takes the last-sold quantities only on confirm. Closing leaves the cart
                 // unchanged.
                 CarrelloModel.SettaQuantitaUltimoVendutoSuResoCarrello(UltimoVendutoPerRichiestaReso.ListaArticoliDaRedere);
+            });
 
-
-            };
-
-            UltimoVendutoPerRichiestaReso.ClosePressed += (senderAA, eventAA) =>
+            UltimoVendutoPerRichiestaReso.CloseCommand = new Command(() =>
             {
                 PopUpManager.ClosePopUp();
                 IsVendutoXResoToggled = false;
-
-            };
+            });
         }
         #endregion
         #endregion

@@ -251,6 +251,7 @@ namespace BraneLio.Forms.OrdineMvvm
     public class OpenPopUpDataConsegnaMessage
     {
         public DateTime DataConsegna { get; set; }
+        public string TipoRigaOrdine { get; set; }
     }
     
     public class OpenPopupDateMessage
@@ -261,6 +262,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
         // Gestione della le validaizoni in base al quale campo ha aperto
         public string Field { get; set; }
+        public string TipoRigaOrdine { get; set; }
     }
     
     public class OpenPopupListMessage

@@ -453,10 +453,10 @@ namespace BraneLio.Forms.OrdineMvvm
                         TestataPromozione testataPromozioneAScaglioni = listaPromoMinimo.FirstOrDefault()?.testata;
 
                         var righeOrdine = CarrelloModel.DatabaseRowCollection.ToList();
-                        // The same variable is passed by ref for both of the last two arguments,
+                        // The same variable is passed as out for both of the last two arguments,
                         // so whichever write the callee makes last is the value shown in the
                         // minimum-order pop-up.
-                        IsMinimoOrdineSoddisfatto = GestioneDocumento.GetDatiXTestataMinimoOrdineESpeseTrasportoXScontoMedio(Ambiente.ambienteCorrente, TestataOrdine, ref righeOrdine, null, testataPromozioneAScaglioni, ref minimoPromozionato, ref speseDiTrasportoEsenti, ref sommaScontoMedioRigheMinimoOrdine, ref valoreScontoXigliaDaTerzi, ref speseScontateXMinimoOrdinePromo, ref speseScontateXMinimoOrdinePromo);
+                        IsMinimoOrdineSoddisfatto = GestioneDocumento.GetDatiXTestataMinimoOrdineESpeseTrasportoXScontoMedio(Ambiente.ambienteCorrente, TestataOrdine, ref righeOrdine, null, testataPromozioneAScaglioni, out minimoPromozionato, out speseDiTrasportoEsenti, out sommaScontoMedioRigheMinimoOrdine, out valoreScontoXigliaDaTerzi, out speseScontateXMinimoOrdinePromo, out speseScontateXMinimoOrdinePromo);
                     }
                     if (IsMinimoOrdineSoddisfatto)
                     {

@@ -47,10 +47,10 @@ namespace BraneLio.Forms.OrdineMvvm
                 decimal valoreOrdineAlNettoSconti = 0;
                 decimal percentualeMediaSconto = 0;
                 decimal valoreOrdineNetto = 0;
-                // righeNormaliOrdine and the other ref arguments are filled or replaced by the
+                // righeNormaliOrdine and the out arguments are filled or replaced by the
                 // call. Only the values read after it (totals, missing amount, difference rows,
                 // average discount) drive the popup.
-                importoMinimoSuperato = GestioneDocumento.GetDatiXTestataMinimoOrdineESpeseTrasportoXScontoMedio(Ambiente.ambienteCorrente, this.TestataOrdine, ref righeNormaliOrdine, null, testataPromo, ref rigaPromoApplicabile, ref valoreOrdineAlNettoSconti, ref importoMancante, ref listaRigheDifferenza, ref percentualeMediaSconto, ref valoreOrdineNetto);
+                importoMinimoSuperato = GestioneDocumento.GetDatiXTestataMinimoOrdineESpeseTrasportoXScontoMedio(Ambiente.ambienteCorrente, this.TestataOrdine, ref righeNormaliOrdine, null, testataPromo, out rigaPromoApplicabile, out valoreOrdineAlNettoSconti, out importoMancante, out listaRigheDifferenza, out percentualeMediaSconto, out valoreOrdineNetto);
 
                 // Even when the check above reports the minimum as met, a missing applicable row
                 // or a row that still charges transport counts as not met, so the shipping popup
@@ -277,7 +277,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 {
                     PopUpManager.ClosePopUp();
 
-                    ChiusuraDocumento_SestoLivello(chiusuraDocumento.IsVisualizzaPDF);
+                    ChiusuraDocumento_SestoLivello(chiusuraDocumento.IsVisualizzaPDFDocumento);
                 });
             }
         }
@@ -307,7 +307,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataStampaNuovoPDF)
                 {
-                    string pdfPath = Utility_view.GenerazioneTestataPerPDF(testataOrdine, false, false, false, false, false, false, false, false, false, false, null, null, this.IsOrdineDiReso);
+                    string pdfPath = Utility_view.GenerazioneTestataPerPDF(testataOrdine, false, false, false, false, false, false, false, false, false, false, null, null, this.IsOrdineDiReso, false, false, false, false);
 
                     AperturaPdfDocumento(pdfPath, true);
                 }
@@ -318,7 +318,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     // as opposites.
                     bool isFatturaAccompagnatoria = GestioneParametri.CausaleDocumentoOffertaFotografica(Ambiente.ambienteCorrente) == TestataOrdine.PkDocDefinitivo.CausaleDocumento;
 
-                    ConfigurazioneStampaOrdinePDFMvvmPopUpViewModel configurazionePDF = new ConfigurazioneStampaOrdinePDFMvvmPopUpViewModel(!isFatturaAccompagnatoria, isFatturaAccompagnatoria, testataOrdine.IndirizzoDoc, this.IsOrdineDiReso);
+                    ConfigurazioneStampaOrdinePDFMvvmPopUpViewModel configurazionePDF = new ConfigurazioneStampaOrdinePDFMvvmPopUpViewModel(!isFatturaAccompagnatoria, isFatturaAccompagnatoria, testataOrdine.IndirizzoDoc, this.IsOrdineDiReso, false, false, false, false);
 
                     PopUpManager.OpenPopUp(configurazionePDF);
 
@@ -342,7 +342,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                         await Task.Delay(150);
 
-                        string pdfPath = Utility_view.GenerazioneTestataPerPDF(testataOrdine, false, configurazionePDF.IsVisualizzaSoloNetto, changeImgModPDF: false, isStampaPDFFotoMod: configurazionePDF.IsVisualizzaPDFConFoto, isStampaPDFBarcode: configurazionePDF.IsVisualizzaBarcode, isStampaPDFOrdMod: configurazionePDF.IsActivePDFOrdine, isStampaPDFOffertaMod: configurazionePDF.IsActivePDFOfferta, isStampaPDFFotoModOfferta: configurazionePDF.IsVisualizzaPDFOffertaConFoto, isStampaPDFForzaSoloNettoOfferta: configurazionePDF.IsVisualizzaSoloNettoPDFOfferta, isStampaPDFBarcodeOfferta: configurazionePDF.IsVisualizzaBarcodePDFOfferta, linguaSelezionataCV: configurazionePDF.LinguaSelezionataCV, linguaSelezionataCVOrdine: configurazionePDF.LinguaSelezionataCVOrdine, isOrdineDiReso: this.IsOrdineDiReso);
+                        string pdfPath = Utility_view.GenerazioneTestataPerPDF(testataOrdine, false, configurazionePDF.IsVisualizzaSoloNetto, isInoltrato: false, isConFoto: configurazionePDF.IsVisualizzaPDFConFoto, isVisualizzaBarcode: configurazionePDF.IsVisualizzaBarcode, isStampaPDFOrdine: configurazionePDF.IsActivePDFOrdine, isStampaPDFOfferta: configurazionePDF.IsActivePDFOfferta, isConFotoPDFOfferta: configurazionePDF.IsVisualizzaPDFOffertaConFoto, isMostraSoloNettoPDFOfferta: configurazionePDF.IsVisualizzaSoloNettoPDFOfferta, isVisualizzaBarcodePDFOfferta: configurazionePDF.IsVisualizzaBarcodePDFOfferta, codiceLingua: configurazionePDF.LinguaSelezionataCV, codiceLinguaOrdine: configurazionePDF.LinguaSelezionataCVOrdine, isOrdineDiReso: this.IsOrdineDiReso, IsStampaConsegnato: configurazionePDF.IsStampaConsegnato, IsStampaSaldato: configurazionePDF.IsStampaSaldato, IsStampaResiduo: configurazionePDF.IsStampaResiduo, IsStampaEvadibile: configurazionePDF.IsStampaEvadibile);
                         // In this branch the generator's result is treated as a name relative to
                         // the base directory, and the .pdf extension is added here.
                         string temporaryPath = System.IO.Path.Combine(Ambiente.ambienteCorrente.baseDirectory, pdfPath + ".pdf");
@@ -405,7 +405,7 @@ namespace BraneLio.Forms.OrdineMvvm
             }
 
             VisualizzatoreAllegatoViewModel visualizzatoreAllegato = new VisualizzatoreAllegatoViewModel(bodyMex, path);
-            visualizzatoreAllegato.SetRiferimentiMail(new string[] { mailAdressCliente }, null, bodyMex);
+            visualizzatoreAllegato.SetRiferimentiMail(new string[] { mailAdressCliente }, null, bodyMex, string.Empty);
 
             // The attachment viewer is opened through MessagingCenter with the
             // "openAllegatoBacheca" message, so a subscriber to that message must be registered.
@@ -558,22 +558,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     PopUpManager.ClosePopUp();
                 });
 
-                rigaOrdineGiaInseritaPopUp.ConfirmCommand = new Command(() =>
-                {
-                    PopUpManager.ClosePopUp();
-
-                    if (Ambiente.ambienteCorrente.ParametriDAL.IsGestionePrezzaturaEPromozioniPerSingolaTagliaOColore)
-                    {
-                        // Confirming calls this method again with the same arguments, so the
-                        // multi-promotion and inserted-row checks run again before a panel opens.
-                        OpenPannelloTagliaColorePromozioneXRicerca(rigaOrdine, listaRigheRicera, isAggiuntaPromoDiretta, isDaPromo);
-                    }
-                    else
-                    {
-                        OpenPannellTagliaColorePromozioneXRicercaApartPromo(rigaOrdine, listaRigheRicera, isAggiuntaPromoDiretta, isDaPromo);
-                    }
-
-                });
+                rigaOrdineGiaInseritaPopUp.ConfirmCommand = new Command(() => ConfermaRigaOrdineGiaInserita(rigaOrdineGiaInseritaPopUp, rigaOrdine, listaRigheRicera, isAggiuntaPromoDiretta, isDaPromo));
 
 
 
@@ -593,41 +578,10 @@ namespace BraneLio.Forms.OrdineMvvm
                 this.TagliaColoreRicercaModel = new NuovoGestioneTagliaColoreEPromozioniViewModel(this.TestataOrdine, rigaOrdine, listaRigheRicera, true, isAggiuntaPromoDiretta, isDaPromo, this.FunctionId);
 
                 if (TagliaColoreRicercaModel.PannelloPromozioni != null)
-                {
-                    TagliaColoreRicercaModel.PannelloPromozioni.PromozioneSelected += (_sender, args) =>
-                    {
-                        // An earlier search promotion is deselected only when no tile is in insert
-                        // mode, so a selection made while inserting is kept.
-                        if (RicercaModel.SelezionePromozioneModel.SelectedItem != null && !RicercaModel.SelezionePromozioneModel.ListaTileInsertMode.Any())
-                        {
-                            RicercaModel.SelezionePromozioneModel.DeselezionaPromozioneRicerca(RicercaModel.SelezionePromozioneModel.SelectedItem);
-                        }
+                    TagliaColoreRicercaModel.PannelloPromozioni.PromozioneSelected += PannelloPromozioniRicerca_PromozioneSelected;
 
-                        RicercaModel.SelezionePromozioneModel.SelectedItem = args.NewValue as RigaPromozione;
-                        RicercaModel.SelezionePromozioneModel.SetSelectionBorderTilePromo();
-                    };
-                }
-
-                TagliaColoreRicercaModel.ClosePressed += (sender, e) =>
-                {
-                    // Rows left at zero quantity are removed before the panel reference is
-                    // cleared, because the handlers read the panel through this property.
-                    TagliaColoreRicercaModel.DeselezionaCliccatoByQuantityControlAndRemoveItemQuantityIsZero();
-                    TagliaColoreRicercaModel = null;
-                    PopUpManager.ClosePopUp();
-                };
-
-                TagliaColoreRicercaModel.ConfirmPressed += (sender, e) =>
-                {
-                    // Confirm writes the panel's changes into the document first, then removes
-                    // zero-quantity selections. Swapping these steps would drop rows before they
-                    // are saved.
-                    TagliaColoreRicercaModel.InserisceOpdatesElementiNelDocumento();
-                    TagliaColoreRicercaModel.DeselezionaCliccatoByQuantityControlAndRemoveItemQuantityIsZero();
-                    TagliaColoreRicercaModel = null;
-
-                    PopUpManager.ClosePopUp();
-                };
+                TagliaColoreRicercaModel.ClosePressed += PannelloTaglieColoriRicerca_ClosePressed;
+                TagliaColoreRicercaModel.ConfirmPressed += (s, e) => PannelloTaglieColoriRicerca_ConfirmPressed(listaRigheRicera);
 
                 PopUpManager.ClosePopUpCaricamento();
 
@@ -642,42 +596,11 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 OldPanelTCePromoRicerca = new GestionePannelloTagliaColoreEPromoViewModel(this.TestataOrdine, rigaOrdine, listaRigheRicera, true, isAggiuntaPromoDiretta, isDaPromo, this.FunctionId);
 
-                OldPanelTCePromoRicerca.PannelloPromozioni.PromozioneSelected += (_sender, args) =>
-                {
-                    if (RicercaModel.SelezionePromozioneModel.SelectedItem != null && !RicercaModel.SelezionePromozioneModel.ListaTileInsertMode.Any())
-                    {
-                        RicercaModel.SelezionePromozioneModel.DeselezionaPromozioneRicerca(RicercaModel.SelezionePromozioneModel.SelectedItem);
-                    }
+                OldPanelTCePromoRicerca.PannelloPromozioni.PromozioneSelected += PannelloPromozioniRicerca_PromozioneSelected;
 
-                    RicercaModel.SelezionePromozioneModel.SelectedItem = args.NewValue as RigaPromozione;
-                    RicercaModel.SelezionePromozioneModel.SetSelectionBorderTilePromo();
-                };
-
-                OldPanelTCePromoRicerca.ClosePressed += (sender, e) =>
-                {
-                    OldPanelTCePromoRicerca.DeselezionaCliccatoByQuantityControlAndRemoveItemQuantityIsZero();
-                    OldPanelTCePromoRicerca = null;
-                    PopUpManager.ClosePopUp();
-                };
-
-                OldPanelTCePromoRicerca.ConfirmPressed += (sender, e) =>
-                {
-                    OldPanelTCePromoRicerca.InserisceOpdatesElementiNelDocumento();
-                    OldPanelTCePromoRicerca.DeselezionaCliccatoByQuantityControlAndRemoveItemQuantityIsZero();
-                    OldPanelTCePromoRicerca = null;
-
-                    PopUpManager.ClosePopUp();
-                };
-
-                OldPanelTCePromoRicerca.AggiungiAlCarrelloPressed += (sender, e) =>
-                {
-                    // Rows are copied from the old panel into the cart before the reference is
-                    // cleared, since the rows are read through it.
-                    CarrelloModel.AggiungiRigheDaRicercaCarrello(OldPanelTCePromoRicerca.RigheOrdineXVariazioneTagliaColore);
-
-                    OldPanelTCePromoRicerca = null;
-                    PopUpManager.ClosePopUp();
-                };
+                OldPanelTCePromoRicerca.ClosePressed += PannelloTaglieColoriRicerca_ClosePressed2;
+                OldPanelTCePromoRicerca.ConfirmPressed += (s, e) => PannelloTaglieColoriRicerca_ConfirmPressed2(listaRigheRicera);
+                OldPanelTCePromoRicerca.AggiungiAlCarrelloPressed += (s, e) => PannelloTaglieColoriRicerca_AggiungiAlCarrelloPressed(listaRigheRicera);
 
                 PopUpManager.ClosePopUpCaricamento();
             }

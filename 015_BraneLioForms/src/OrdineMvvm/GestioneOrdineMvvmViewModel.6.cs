@@ -32,7 +32,7 @@ namespace BraneLio.Forms.OrdineMvvm
             // no row is handled twice.
             foreach (RigaOrdine riga in righe.Where(i => i.IsInserted))
             {
-                CarrelloModel.SalvaRigaOrdineSuDatabase(riga);
+                CarrelloModel.SalvaRigaOrdineSuDatabase(riga, null);
             }
 
             RicercaModel.AddListaRigheAlCarrello(righe.Where(i => !i.IsInserted).ToList());

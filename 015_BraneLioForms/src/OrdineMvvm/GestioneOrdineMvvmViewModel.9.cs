@@ -21,6 +21,9 @@ namespace BraneLio.Forms.OrdineMvvm
     {
         private Command<object> messageVisualizzaContratti;
         private Command<string> messageContrattoSelezionato;
+        private Command commandSwitchNoteInterna, commandOpenNotaInterna, commandSwitchNoteEsterna, commandOpenNotaEsterna, commandSwitchDataConsegna, commandOpenDataConsegna, commandSwitchSelectedRegistry, commandOpenSelectedRegistry, commandOpenSizeGrid, commandTryOpenSizeGrid, commandOpenSizeRightCarrello, commandSwitchRicalcolaPrezzi, commandAggiornaTotali, commandUltimoVenduto, commandRicalcolaPrezziDaContratti, commandChangeSocket, commandScrollToRiga;
+        private Command<string> messageSelectedtCartRow, messageSelectRicercaRow, messageSelectedRowCarrello;
+        private Command<ResultValueMessage> messageAggiornaTotali, messageApriSelezioneTipoDiGiacenza, messageOpenSelectRow;
 
         /// <summary>
         /// Switcha il colore della nota interna (rosso se la nota non esiste)

@@ -142,7 +142,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     searcher.Initialize();
                     searcher.GetFacetingLivelloOrListCT(0, null, _promozioniDisponibili.Select(i => i.CodicePromozione).ToList(), null, null, null);
 
-                    _articoliInPromozioneDisponibili = searcher.GetListaArticoloXRicercaAvanzataFromCurrentFaceting().Select(i => i.CodiceInterno).ToList();
+                    _articoliInPromozioneDisponibili = searcher.GetListaArticoloXRicercaAvanzataFromCurrentFaceting(null).Select(i => i.CodiceInterno).ToList();
                 }
             }
 
@@ -236,7 +236,7 @@ namespace BraneLio.Forms.OrdineMvvm
             MessagingCenter.Subscribe<string>(this, $"ManageLoadAlternativiAccessoriArticolo_{FunctionId}",
                 delegate (string sender)
                 {
-                    ManageLoadAlternativiAccessoriArticolo();
+                    PrepareForPanelAlternativiAccessori(sender);
                 });
 
             ShowHeader = new Command(ShowHeaderPanel);
@@ -247,7 +247,7 @@ namespace BraneLio.Forms.OrdineMvvm
             MessagingCenter.Subscribe<string>(this, $"CloseAllPannels_{FunctionId}",
                 delegate (string sender)
                 {
-                    CloseAllPanel();
+                    CloseSettingsAndLinks();
                 });
             MessagingCenter.Subscribe<string>(this, $"ShowTabRicercaArticolo_{FunctionId}",
                 delegate (string sender)
@@ -316,7 +316,7 @@ namespace BraneLio.Forms.OrdineMvvm
             MessagingCenter.Subscribe<string>(this, $"RicercaToCarrello_{FunctionId}",
                 delegate (string sender)
                 {
-                    RicercaToCarrello();
+                    SelectRigaCarrelloAndScrollTo(sender);
                 });
             MessagingCenter.Subscribe<string>(this, $"UpdateTotaliDocumento_{FunctionId}",
                 delegate (string sender)
@@ -393,14 +393,14 @@ namespace BraneLio.Forms.OrdineMvvm
                 {
                     // The sender string is stored as the form id before closing, so the close flow
                     // knows which tabbed view to shut.
-                    IdForm = sender;
+                    IDForm = sender;
                     ChiusuraDocumentoCommand.Execute(null);
                 });
 
             // ChiusuraDocumentoCommand is created after the CloseDocument subscription that
             // executes it, so a CloseDocument message arriving before this line runs finds the
             // command still null.
-            ChiusuraDocumentoCommand = new Command(delegate
+            ChiusuraDocumentoCommand = new Command(delegate ()
             {
                 // Search preferences are saved before the exit check, so they are kept even when
                 // leaving is refused.
@@ -408,7 +408,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 // Leaving is allowed only when the check on rows left in favourites permits it.
                 if (IsAllowUscitaFromOrdineIfHaveRigheInPreferiti())
-                    GestioneNavigazioneViewModel.CloseApsOrdine(Ambiente.ambienteCorrente, false);
+                    ChiusuraDocumento_PrimoLivello();
             });
 
             ShowPDFCommand = new Command(ShowPDFExecute);
@@ -417,7 +417,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
             ChiamataWebCommand = new Command(ChiamataWeb);
 
-            TopPanelLeftCommand = new Command(delegate
+            TopPanelLeftCommand = new Command(delegate ()
             {
                 // The left button first closes whichever customer-contact top panel is open, the
                 // cart one taking priority; the catalogue check below runs in every case.
@@ -440,7 +440,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 }
             });
 
-            TopPanelRightCommand = new Command(delegate
+            TopPanelRightCommand = new Command(delegate ()
             {
                 if (CarrelloModel.IsTopPanelContattoClienteVisible)
                 {
@@ -482,7 +482,7 @@ namespace BraneLio.Forms.OrdineMvvm
             MessagingCenter.Subscribe<OpenPopUpDataConsegnaMessage>(this, $"OpenPopUpDataConsegna_{FunctionId}",
                 delegate (OpenPopUpDataConsegnaMessage sender)
                 {
-                    if (sender.IsNotNullAndNotEmptyOrInvalid())
+                    if (sender != null)
                     {
                         _tipoRigaOrdineSelezionata = sender.TipoRigaOrdine;
                         // For the header row type the date comes from the document; for any other
@@ -526,9 +526,9 @@ namespace BraneLio.Forms.OrdineMvvm
                delegate (List<RigaOrdineCarrelloViewModel> sender)
                {
                    // A null list is ignored, leaving the mini-cart as it was.
-                   if (sender.IsNull())
+                   if (sender == null)
                        return;
-                   ListaCarrellino.Clear();
+                   CarrelloModel.CarrellinoItems.Clear();
                    foreach (var item in sender)
                    {
                        // Discount rows are skipped by type name, so the mini-cart lists only
@@ -536,7 +536,7 @@ namespace BraneLio.Forms.OrdineMvvm
                        if (item.GetType().Name == "ScontoViewModel")
                            continue;
 
-                       ListaCarrellino.Add(new CellCarrellinoViewModel(TestataOrdine, item, FunctionId));
+                       CarrelloModel.CarrellinoItems.Add(new CellCarrellinoViewModel(item.RigaOrdine, _promozioniDisponibili));
                    }
 
                    // Tick marks are set again only after the list is rebuilt, because the cells
@@ -547,22 +547,22 @@ namespace BraneLio.Forms.OrdineMvvm
             MessagingCenter.Subscribe<RigaOrdine>(this, $"OpenPannelloVarianti_{FunctionId}",
             delegate (RigaOrdine sender)
             {
-                ManageFullScreenNavigationPannelloVarianti(sender);
+                OpenVariantiPanelRicerca(sender, false);
             });
             MessagingCenter.Subscribe<RigaOrdine>(this, $"OpenPannelloVariantiFromPromo_{FunctionId}",
             delegate (RigaOrdine sender)
             {
-                ManageFullScreenNavigationPannelloVarianti(sender);
+                OpenVariantiPanelRicerca(sender, true);
             });
             MessagingCenter.Subscribe<RigaOrdine>(this, $"OpenPannelloVariantiCarrello_{FunctionId}",
             delegate (RigaOrdine sender)
             {
-                ManageFullScreenNavigationPannelloVarianti(sender);
+                OpenVariantiPanelCarrello(sender);
             });
             MessagingCenter.Subscribe<RigaOrdine>(this, $"OpenPromozioniXVarianti_{FunctionId}",
             delegate (RigaOrdine sender)
             {
-                ManageFullScreenNavigationPromozioniVarianti(sender);
+                OpenPromozioniXVarianti(sender);
             });
 
             RicercaModel.SceltaNuovoClienteCommand = new Command(SelezioneClienteModello);
@@ -572,31 +572,31 @@ namespace BraneLio.Forms.OrdineMvvm
             {
                 IsOpenPanelVarianti = false;
             });
-            ClosePanelVariantiCommand = new Command(delegate
+            ClosePanelVariantiCommand = new Command(delegate ()
             {
                 MessagingCenter.Send(string.Empty, $"ClosePanelVarianti{FunctionId}");
             });
-            ClosePanelAlternativiAccessoriCommand = new Command(delegate
+            ClosePanelAlternativiAccessoriCommand = new Command(delegate ()
             {
                 IsOpenAlternativiAccessori = false;
             });
-            ClosePanelPromozioniCommand = new Command(delegate
+            ClosePanelPromozioniCommand = new Command(delegate ()
             {
                 IsOpenPanelPromozioni = false;
             });
-            ClosePanelRicercaTagliaColoreCommand = new Command(delegate
+            ClosePanelRicercaTagliaColoreCommand = new Command(delegate ()
             {
                 IsOpenTagliaColore = false;
                 // Marks the search panel as not initialised, so it is built again the next time it
                 // opens.
                 OldPanelTCePromoRicerca.IsInitialized = false;
             });
-            ClosePanelCarrelloTagliaColoreCommand = new Command(delegate
+            ClosePanelCarrelloTagliaColoreCommand = new Command(delegate ()
             {
                 IsOpenTagliaColore = false;
                 OldPanelTCePromoCarrello.IsInitialized = false;
             });
-            SetVisibilitaFiltroCommand = new Command(SetVisibilitaFiltroExecuted);
+            SetVisibilitaFiltroCommand = new Command(CarrelloModel.SetVisibilityFilterBar);
 
             MessagingCenter.Subscribe<RigaOrdine>(this, $"CheckChiusuraRicalcoloPannelloVarianti_{FunctionId}",
             delegate (RigaOrdine sender)

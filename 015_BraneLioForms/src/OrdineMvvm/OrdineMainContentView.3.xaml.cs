@@ -23,5 +23,6 @@ namespace BraneLio.Forms.OrdineMvvm
         /// </summary>
         public object Value { get; set; }
         public String Field { get; set; }
+        public string Message { get; set; }
     }
 }

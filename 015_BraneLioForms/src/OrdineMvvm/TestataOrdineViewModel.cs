@@ -432,7 +432,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         // The transport cell also needs the parameter that enables showing
                         // transport on the customer card. Without it, the layout entry is ignored.
                         if (BLL.GestioneParametri.IsAbilitataVisualizzazioneTrasportoSuSchedaCliente(Ambiente.ambienteCorrente))
-                            ItemsDettaglioCliente.Add(new FieldTestataOrdine.FieldTrasportoCellViewModel(TranslateHelper.GetLabel("TestataOrdine.Trasporto"), TestataOrdine.Trasporto.Codice, Ambiente.ambienteCorrente.LogisticaDAL.GetTrasporti(), campoTestata.IsModificabile, !campoTestata.IsNonUtilizzabile, _conversationId));
+                            ItemsDettaglioCliente.Add(new FieldTestataOrdine.FieldTrasportoCellViewModel(TranslateHelper.GetLabel("TestataOrdine.Trasporto"), TestataOrdine.Trasporto.Codice, Ambiente.ambienteCorrente.LogisticaDAL.GetTrasporti(null), campoTestata.IsModificabile, !campoTestata.IsNonUtilizzabile, _conversationId));
                         break;
                     case TipoCampoGui.ModalitaDiPagamento:
                         // Payment mode is editable only when the global parameter and the layout
@@ -742,6 +742,19 @@ namespace BraneLio.Forms.OrdineMvvm
         /// Releases references and disposes the contracts view model. Message subscriptions are not
         /// removed here.
         /// </summary>
+        public void SetCarrelloContratto(bool isContrattiVisualizzati)
+        {
+            if (!isContrattiVisualizzati || ContrattiModel?.SelectedContract == null)
+                return;
+
+            TestataOrdine.ContrattoApplicato = ContrattiModel.SelectedContract.Contratto.Id;
+            BLL.GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
+            BLL.GestioneDocumento.AggiornaPrezzaturaRigheOrdine(Ambiente.ambienteCorrente, TestataOrdine);
+            RaisePropertyChanged(() => LabelHeaderContratti);
+            MessagingCenter.Send(string.Empty, string.Format("RicaticaListaArticoliCarrello{0}", _conversationId));
+            MessagingCenter.Send(string.Empty, $"UpdateTotaliDocumento_{_conversationId}");
+        }
+
         public void Dispose()
         {
             Cliente = null;

@@ -1,0 +1,293 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Input;
+using Login.BraneLio;
+using Login.BraneLio.BLL;
+using Login.BraneLio.Entity;
+using BraneLio.Forms.OrdineMvvm.ChiusuraDocumento;
+using BraneLio.Forms.PopUpMvvm;
+using BraneLio.Forms.UtilityMvvm.PopUp;
+using Xamarin.Forms;
+
+namespace BraneLio.Forms.OrdineMvvm
+{
+    public partial class GestioneOrdineMvvmViewModel
+    {
+        public Command ContattaSviluppatoreCommand { get; set; }
+
+        public string FullScreenFocusTarget { get; set; }
+
+        public int IndiceNuovaRigaInFullScreenFocus { get; set; }
+
+        private bool CanExecuteChangeSearchType => TagliaColoreRicercaModel == null && OldPanelTCePromoRicerca == null && AlternativiAccessoriModel == null;
+
+        private bool IsOpenAlternativiAccessori
+        {
+            get => IsOpenPanelAlternativiAccessori;
+            set { if (!value) AlternativiAccessoriModel?.CloseCommand?.Execute(null); }
+        }
+
+        private bool IsOpenTagliaColore
+        {
+            get => IsOpenPanelRicercaTagliaColore || IsOpenPanelCarrelloTagliaColore;
+            set
+            {
+                if (value) return;
+                TagliaColoreRicercaModel?.CloseCommand?.Execute(null);
+                TagliaColoreCarrelloModel?.CloseCommand?.Execute(null);
+            }
+        }
+
+        private void SetTabAttivo(bool header, bool search, bool cart)
+        {
+            IsActiveHeader = header;
+            IsActiveSearch = search;
+            IsActiveCart = cart;
+            IsOpenRight = IsOpenRight;
+            IsIconaOrdinamentoVisibile = IsActiveSearch && RicercaModel.IsEnabledOrdinamentoArticoli;
+            RaisePropertyChanged(nameof(HideLateralPanel));
+            RaisePropertyChanged(nameof(IsActiveChiamataWebBottomBar));
+        }
+
+        private void ShowHeaderPanel() => SetTabAttivo(true, false, false);
+
+        private void ShowSearchPanel() => SetTabAttivo(false, true, false);
+
+        private void ShowCartPanel(object idRiga)
+        {
+            SetTabAttivo(false, false, true);
+            if (idRiga is string id)
+                MessagingCenter.Send(id, $"SetRigaSelezionataDaRicerca_{FunctionId}");
+        }
+
+        private void ChangeSearchTypePanel()
+        {
+            if (!IsActiveSearch)
+                ShowSearchPanel();
+            IsOpenLeft = !IsOpenLeft;
+        }
+
+        private void CloseSettingsAndLinks()
+        {
+            IsOpenLeft = false;
+            IsOpenRight = false;
+        }
+
+        private void CloseFiltroVisibilitaArticoli()
+        {
+            if (CarrelloModel.IsVisibileFiltro)
+                CarrelloModel.IsVisibileFiltro = false;
+        }
+
+        private void ShowFullScreenPanel()
+        {
+            HideTopBottomBar = !HideTopBottomBar;
+            CloseSettingsAndLinks();
+        }
+
+        private void ShowCarrellinoPanel()
+        {
+            IsActiveCarrellino = true;
+            IsActivePreferitiRicerca = false;
+        }
+
+        private void ShowPreferitiRicercaPanel()
+        {
+            IsActiveCarrellino = false;
+            IsActivePreferitiRicerca = true;
+        }
+
+        private void ShowNoteCarrelloPanel()
+        {
+            IsActiveNoteCarrello = true;
+            IsActivePreferitiCarrello = false;
+        }
+
+        private void ShowPreferitiCarrelloPanel()
+        {
+            IsActiveNoteCarrello = false;
+            IsActivePreferitiCarrello = true;
+        }
+
+        private void GoToRigaCarrelloPanel()
+        {
+            if (ItemCarrellinoSelected != null)
+                SelectRigaCarrelloAndScrollTo(ItemCarrellinoSelected.RigaOrdine.IdRiga.ToString());
+        }
+
+        private void SetSpuntaCarrellinoFromCarrello() =>
+            ItemCarrellinoSelected = CarrelloModel.CarrellinoItems.FirstOrDefault(i => i.RigaOrdine.IdRiga == CarrelloModel.SelectedItem?.RigaOrdine.IdRiga);
+
+        private void ManageCheckChiusuraPannelloVarianti(RigaOrdine rigaOrdine)
+        {
+            if (IsOpenPanelVarianti)
+                CloseVariantiPanel();
+        }
+
+        private void ManageCheckChiusuraPannelloPromozioni(RigaOrdine rigaOrdine)
+        {
+            if (IsOpenPanelPromozioni)
+                ClosePromozioniPanel(false);
+        }
+
+        private void ShowImageSelectedCarrelloPanel()
+        {
+            if (IsVisibleFotoCarrellino)
+                PopUpManager.OpenFileMultimedialePopUp(ItemCarrellinoSelected.RigaOrdine.art);
+        }
+
+        private void SwitchNota(bool isToggled, ICommand apriNota, Action svuotaNota)
+        {
+            if (isToggled)
+            {
+                apriNota.Execute(null);
+                return;
+            }
+
+            AlertPopUpViewModel pop = new AlertPopUpViewModel(TranslateHelper.GetLabel("GestioneOrdineMvvm.Attenzione"), TranslateHelper.GetLabel("GestioneOrdineMvvm.MessaggioEliminazioneNoteInserite"), TranslateHelper.GetLabel("GestioneOrdineMvvm.Annulla"), TranslateHelper.GetLabel("GestioneOrdineMvvm.Conferma"), 250, 400);
+            PopUpManager.OpenPopUp(pop);
+            pop.ConfirmCommand = new Command(() =>
+            {
+                PopUpManager.ClosePopUp();
+                svuotaNota();
+                GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
+                RefreshSwitchNote();
+            });
+            pop.CloseCommand = new Command(() =>
+            {
+                PopUpManager.ClosePopUp();
+                RefreshSwitchNote();
+            });
+        }
+
+        private void NotaRiferimentoClienteExecuted() => SwitchNota(IsNotaRifClienteToggled, NotaTestataPopUpCmd, () =>
+        {
+            TestataOrdine.IdOrdineXCliente = 0;
+            TestataOrdine.SuffissoOrdineXcliente = string.Empty;
+            TestataOrdine.NotaDoc = string.Empty;
+        });
+
+        private void ShowNotaRiferimentoClienteExecuted()
+        {
+            if (IsNotaRifClienteToggled)
+                NotaTestataPopUpCmd.Execute(null);
+        }
+
+        private void NotaInternaExecuted() => SwitchNota(IsNotaInternaToggled, NotaInternaPopUpCmd, () => TestataOrdine.NotaEstesa = string.Empty);
+
+        private void ShowNotaInternaExecuted()
+        {
+            if (IsNotaInternaToggled)
+                NotaInternaPopUpCmd.Execute(null);
+        }
+
+        private void NotaEstesaExecuted() => SwitchNota(IsNotaEsternaToggled, NotaEsternaPopUpCmd, () => TestataOrdine.NotaDiTestataXRighe = string.Empty);
+
+        private void ShowNotaEstesaExecuted()
+        {
+            if (IsNotaEsternaToggled)
+                NotaEsternaPopUpCmd.Execute(null);
+        }
+
+        private void DataConsegnaExecuted()
+        {
+            if (IsDataConsegnaToggled)
+            {
+                ShowDataConsegnaExecuted();
+                return;
+            }
+
+            TestataOrdine.DataConsegna = DateTime.ParseExact(DataConsegnaOriginal, "dd/MM/yyyy", CultureInfo.InvariantCulture);
+            GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
+            CarrelloModel.SetDataConsegnaTestata();
+            LabelDataConsegna = DataConsegnaOriginal;
+        }
+
+        private void ShowDataConsegnaExecuted()
+        {
+            if (IsDataConsegnaToggled)
+                MessagingCenter.Send(new OpenPopUpDataConsegnaMessage { DataConsegna = TestataOrdine.DataConsegna, TipoRigaOrdine = "Testata" }, $"OpenPopUpDataConsegna_{FunctionId}");
+        }
+
+        private void NuovoClienteExecuted()
+        {
+            if (IsNuovoClienteToggled)
+                ShowNuovoClienteExecuted();
+        }
+
+        private void ShowNuovoClienteExecuted()
+        {
+            var datiCliente = GestioneDocumento.GetTicketClienteFromDocumento(Ambiente.ambienteCorrente, TestataOrdine);
+            if (datiCliente == null)
+            {
+                SelezioneClienteModelloInChiusura();
+                return;
+            }
+
+            if (string.IsNullOrEmpty(IDForm))
+                IDForm = "SchedaCliente";
+            MessagingCenter.Send(new OpenSchedaNuovoCLienteMessage { CampiNuovoCliente = Utility_view.CaricaDettaglioNuovoCliente(datiCliente.IdElaborazione, IDForm), IdElaborazioneNuovoCliente = datiCliente.IdElaborazione }, $"OpenSchedaNuovoCliente_{FunctionId}");
+        }
+
+        private void ShowUltimoVendutoXResoExecuted()
+        {
+            if (IsOrdineDiReso && CarrelloModel.SelectedItem != null)
+                ToggleIsVendutoUltimo();
+        }
+
+        private bool IsAllowUscitaFromOrdineIfHaveRigheInPreferiti() => true;
+
+        private void ShowPDFExecute()
+        {
+            if (TestataOrdine == null || !CarrelloModel.DatabaseRowCollection.Any())
+                return;
+
+            if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataStampaNuovoPDF)
+            {
+                string percorsoPdf = Utility_view.GenerazioneTestataPerPDF(TestataOrdine, false, false, false, false, false, false, false, false, false, false, null, null, IsOrdineDiReso, false, false, false, false);
+                AperturaPdfDocumento(System.IO.Path.Combine(Ambiente.ambienteCorrente.baseDirectory, percorsoPdf + ".pdf"), true);
+                return;
+            }
+
+            bool isOffertaFotografica = GestioneParametri.CausaleDocumentoOffertaFotografica(Ambiente.ambienteCorrente) == TestataOrdine.PkDocDefinitivo.CausaleDocumento;
+            var configurazionePDF = new ConfigurazioneStampaOrdinePDFMvvmPopUpViewModel(!isOffertaFotografica, isOffertaFotografica, TestataOrdine.IndirizzoDoc, IsOrdineDiReso, false, false, false, false);
+            PopUpManager.OpenPopUp(configurazionePDF);
+            configurazionePDF.CloseCommand = new Command(PopUpManager.ClosePopUp);
+            configurazionePDF.ConfirmCommand = new Command(() => AperturaPdfOrdineSalvato(TestataOrdine, configurazionePDF));
+        }
+
+        private void RicercaOrdinatoriModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(RicercaModel.SelectedItem))
+            {
+                if (IsActiveSearch)
+                    IsVisibleRightButtonTopPanel = RicercaModel.SelectedItem != null;
+                RaisePropertyChanged(nameof(IsActiveChiamataWebBottomBar));
+                SetVisibilitaResetSelezione();
+            }
+        }
+
+        private void CarrelloModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(CarrelloModel.TotalCartCount))
+            {
+                RaisePropertyChanged(nameof(NumberArticoli));
+                RaisePropertyChanged(nameof(IsVisibleCart));
+                RaisePropertyChanged(nameof(IsActivePdfBottomBar));
+            }
+            else if (e.PropertyName == nameof(CarrelloModel.SelectedItem))
+            {
+                if (IsActiveCart)
+                    IsVisibleRightButtonTopPanel = CarrelloModel.SelectedItem != null;
+                RaisePropertyChanged(nameof(IsActiveChiamataWebBottomBar));
+                SetVisibilitaResetSelezione();
+            }
+            else if (e.PropertyName == nameof(CarrelloModel.IsVisibileFiltro))
+            {
+                RaisePropertyChanged(nameof(IsVisibleSfontoFiltro));
+            }
+        }
+    }
+}
