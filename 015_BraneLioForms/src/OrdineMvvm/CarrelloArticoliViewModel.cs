@@ -370,6 +370,36 @@ namespace BraneLio.Forms.OrdineMvvm
             }
         }
 
+        private bool _topheaderVisible;
+        public bool TopheaderVisible
+        {
+            get { return this._topheaderVisible; }
+            set { this._topheaderVisible = value; RaisePropertyChanged("TopheaderVisible"); }
+        }
+
+        private bool _isTopPanelContattoClienteVisible;
+        public bool IsTopPanelContattoClienteVisible
+        {
+            get { return this._isTopPanelContattoClienteVisible; }
+            set { this._isTopPanelContattoClienteVisible = value; RaisePropertyChanged("IsTopPanelContattoClienteVisible"); }
+        }
+
+        private bool _isOpenCampiVisualizzabili;
+        public bool IsOpenCampiVisualizzabili
+        {
+            get { return this._isOpenCampiVisualizzabili; }
+            set { this._isOpenCampiVisualizzabili = value; RaisePropertyChanged("IsOpenCampiVisualizzabili"); }
+        }
+
+        public bool AbilitaPromozioni { get; set; }
+
+        public RigaOrdineCarrelloViewModel PreferitiSelected { get; set; }
+
+        public void ResetSelezioneCarrello()
+        {
+            this.SelectedItem = null;
+        }
+
         public RigaOrdineCarrelloViewModel SelectedItem
         {
             get { return this._selectedItem; }
@@ -1045,7 +1075,7 @@ namespace BraneLio.Forms.OrdineMvvm
         /// passed but the line carries a promotion code, the promotion shown on the matching cart
         /// cell is used.
         /// </summary>
-        public void SalvaRigaOrdineSuDatabase(RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione promoApplicata)
+        public void SalvaRigaOrdineSuDatabase(RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione promoApplicata = null)
         {
             if (promoApplicata == null && !String.IsNullOrWhiteSpace(rigaOrdine.CodicePromozione))
             {

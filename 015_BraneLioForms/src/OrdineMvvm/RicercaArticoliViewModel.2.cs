@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Linq;
 using GalaSoft.MvvmLight;
@@ -104,6 +105,50 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             get;
             set;
+        }
+
+        private bool _topheaderVisible;
+        public bool TopheaderVisible
+        {
+            get { return _topheaderVisible; }
+            set { _topheaderVisible = value; RaisePropertyChanged(nameof(TopheaderVisible)); }
+        }
+
+        private bool _isTopPanelContattoClienteVisible;
+        public bool IsTopPanelContattoClienteVisible
+        {
+            get { return _isTopPanelContattoClienteVisible; }
+            set { _isTopPanelContattoClienteVisible = value; RaisePropertyChanged(nameof(IsTopPanelContattoClienteVisible)); }
+        }
+
+        private bool _isOpenCampiVisualizzabili;
+        public bool IsOpenCampiVisualizzabili
+        {
+            get { return _isOpenCampiVisualizzabili; }
+            set { _isOpenCampiVisualizzabili = value; RaisePropertyChanged(nameof(IsOpenCampiVisualizzabili)); }
+        }
+
+        private bool _emptyMessageVisible;
+        public bool EmptyMessageVisible
+        {
+            get { return _emptyMessageVisible; }
+            set { _emptyMessageVisible = value; RaisePropertyChanged(nameof(EmptyMessageVisible)); }
+        }
+
+        public TestataOrdine TestataRicercaArticoli
+        {
+            get { return TestataOrdine; }
+            set { TestataOrdine = value; }
+        }
+
+        public ObservableCollection<RigaOrdineRicercaViewModel> ListResult
+        {
+            get { return Results; }
+        }
+
+        public void RemoveAllResult()
+        {
+            ClearResults();
         }
 
         public bool IsVisibleAddCarrello

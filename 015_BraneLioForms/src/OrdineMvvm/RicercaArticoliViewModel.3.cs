@@ -80,7 +80,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         ModificaQuantita(SelectedItem.RigaOrdine, quantita);
                         // Raised by hand because the minus button's visibility depends on the
                         // quantity that was just changed.
-                        RaisePropertyChanged(nameof(IsMenoVisible));
+                        RaisePropertyChanged(nameof(RigaOrdineRicercaViewModel.IsMenoVisible));
                         break;
 
                     //Check se la riga è già inserita nel carrello
@@ -130,7 +130,7 @@ namespace BraneLio.Forms.OrdineMvvm
                                     //Incremento contenuto
                                     decimal quantita1 = SelectedItem.RigaOrdine.QuantitaImputata + Login.BraneLio.BLL.GestioneDocumento.GetImballoMinimo(Login.BraneLio.Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
                                     ModificaQuantita(SelectedItem.RigaOrdine, quantita1);
-                                    RaisePropertyChanged(nameof(IsMenoVisible));
+                                    RaisePropertyChanged(nameof(RigaOrdineRicercaViewModel.IsMenoVisible));
                                 }
                             });
 
@@ -174,7 +174,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 }
 
                 ModificaQuantita(SelectedItem.RigaOrdine, quantita);
-                RaisePropertyChanged(nameof(IsMenoVisible));
+                RaisePropertyChanged(nameof(RigaOrdineRicercaViewModel.IsMenoVisible));
             }
         }
 
@@ -325,7 +325,7 @@ namespace BraneLio.Forms.OrdineMvvm
                             MessagingCenter.Send<RigaOrdine>(SelectedItem.RigaOrdine, string.Format("OpenRicercaPromozioni_{0}", ConversationId));
                         }
 
-                        RaisePropertyChanged(nameof(IsMenoVisible));
+                        RaisePropertyChanged(nameof(RigaOrdineRicercaViewModel.IsMenoVisible));
                     });
 
                     // Returns right after opening the keypad, so the row is not also shown in the
@@ -359,7 +359,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     decimal quantita = tastierinoXImballiPopUp.InputNumber;
 
                     ModificaQuantita(SelectedItem.RigaOrdine, quantita);
-                    RaisePropertyChanged(nameof(IsMenoVisible));
+                    RaisePropertyChanged(nameof(RigaOrdineRicercaViewModel.IsMenoVisible));
                 });
 
                 return;

@@ -35,8 +35,8 @@ namespace BraneLio.Forms.OrdineMvvm
                     // last.
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine);
 
-                    (SelectedItem as ArticoloFilter).LoadPrezzaturaRigaOrdine();
-                    (SelectedItem as ArticoloFilter).LoadVisibilitaDisegnoGrafico();
+                    (SelectedItem as ModelliRiga.RigaOrdineViewModelBase).LoadPrezzaturaRigaOrdine();
+                    (SelectedItem as ModelliRiga.RigaOrdineViewModelBase).LoadVisibilitaDisegnoGrafico();
 
                     RefreshBindingPulsanteAggiungiCarrello();
                     return;
@@ -47,8 +47,8 @@ namespace BraneLio.Forms.OrdineMvvm
                     rigaOrdine.QuantitaImputata = dummy;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine);
 
-                    (SelectedItem as ArticoloFilter).LoadPrezzaturaRigaOrdine();
-                    (SelectedItem as ArticoloFilter).LoadVisibilitaDisegnoGrafico();
+                    (SelectedItem as ModelliRiga.RigaOrdineViewModelBase).LoadPrezzaturaRigaOrdine();
+                    (SelectedItem as ModelliRiga.RigaOrdineViewModelBase).LoadVisibilitaDisegnoGrafico();
 
                     RefreshBindingPulsanteAggiungiCarrello();
                     title = TranslateHelper.GetLabel("RicercaArticoli.Attenzione");
@@ -68,8 +68,8 @@ namespace BraneLio.Forms.OrdineMvvm
                     rigaOrdine.QuantitaImputata = dummy;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine);
 
-                    (SelectedItem as ArticoloFilter).LoadPrezzaturaRigaOrdine();
-                    (SelectedItem as ArticoloFilter).LoadVisibilitaDisegnoGrafico();
+                    (SelectedItem as ModelliRiga.RigaOrdineViewModelBase).LoadPrezzaturaRigaOrdine();
+                    (SelectedItem as ModelliRiga.RigaOrdineViewModelBase).LoadVisibilitaDisegnoGrafico();
 
                     RefreshBindingPulsanteAggiungiCarrello();
                     break;
@@ -381,7 +381,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 var bodyString = TranslateHelper.GetLabel("RicercaArticoli.LeQuantitaNonAggiunteAlCarrello") + " \n" +
                                  TranslateHelper.GetLabel("RicercaArticoli.VerrannoEliminate");
 
-                var popUp = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione!"), bodyString, TranslateHelper.GetLabel("RicercaArticoli.Annulla"), TranslateHelper.GetLabel("RicercaArticoli.Conferma"), colHeight: 250, width: 400);
+                var popUp = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione!"), bodyString, TranslateHelper.GetLabel("RicercaArticoli.Annulla"), TranslateHelper.GetLabel("RicercaArticoli.Conferma"), height: 250, width: 400);
                 PopUpManager.OpenPopUp(popUp);
                 popUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
                 popUp.ConfirmCommand = new Command(() =>
@@ -436,15 +436,15 @@ namespace BraneLio.Forms.OrdineMvvm
             nuovoArticoloPopUp.ConfirmCommand = new Command(async () =>
             {
                     PopUpManager.ClosePopUp();
-                PopUpManager.OpenLoadingPopUp(TranslateHelper.GetLabel("LoadingPopUp.Sync.PleaseWait"));
-                // The short delay gives the loading popup time to render before LoadArticoli runs
+                PopUpManager.OpenPopUpCaricamento(TranslateHelper.GetLabel("LoadingPopUp.Sync.PleaseWait"));
+                // The short delay gives the loading popup time to render before LoadArticoliFromBarcode runs
                 // on the UI thread.
                 await Task.Delay(80);
 
                 Articolo articolo = new Articolo()
-                    {CodiceArticolo = nuovoArticoloPopUp.Codice, Descrizione = nuovoArticoloPopUp.Descrizione};
+                    {Codice = nuovoArticoloPopUp.LabelCodice, Descrizione = nuovoArticoloPopUp.LabelDescrizione};
                 
-                LoadArticoli(articolo);
+                LoadArticoliFromBarcode(new List<Articolo> { articolo });
             });
         }
 
@@ -459,7 +459,7 @@ namespace BraneLio.Forms.OrdineMvvm
                    TranslateHelper.GetLabel("RicercaArticoli.VerrannoEliminate");
 
 
-                var popUp = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione!"), bodyString, TranslateHelper.GetLabel("RicercaArticoli.Annulla"), TranslateHelper.GetLabel("RicercaArticoli.Conferma"), colHeight: 250, width: 400);
+                var popUp = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione!"), bodyString, TranslateHelper.GetLabel("RicercaArticoli.Annulla"), TranslateHelper.GetLabel("RicercaArticoli.Conferma"), height: 250, width: 400);
                 PopUpManager.OpenPopUp(popUp);
                 popUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
                 popUp.ConfirmCommand = new Command(() =>
@@ -487,7 +487,7 @@ namespace BraneLio.Forms.OrdineMvvm
                    TranslateHelper.GetLabel("RicercaArticoli.VerrannoEliminate");
 
 
-                var popUp = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione!"), bodyString, TranslateHelper.GetLabel("RicercaArticoli.Annulla"), TranslateHelper.GetLabel("RicercaArticoli.Conferma"), colHeight: 250, width: 400);
+                var popUp = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione!"), bodyString, TranslateHelper.GetLabel("RicercaArticoli.Annulla"), TranslateHelper.GetLabel("RicercaArticoli.Conferma"), height: 250, width: 400);
                 PopUpManager.OpenPopUp(popUp);
                 popUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
                 popUp.ConfirmCommand = new Command(() =>

@@ -205,7 +205,7 @@ namespace BraneLio.Forms.OrdineMvvm
             if (ResultCount == 0)
             {
                 StatoPannello = CustomView.PannelloCaricamentoLista.StatePanel.InserisciParametri;
-                var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, heightRequest: 400);
+                var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, width: 400);
                 PopUpManager.OpenPopUp(popUpViewModel);
                 // Confirming the "no articles found" alert runs SearchCommandMethod, the DAL
                 // search. This happens even though the empty result came from the indexed search.
@@ -314,7 +314,7 @@ namespace BraneLio.Forms.OrdineMvvm
             if (ResultCount == 0)
             {
                 StatoPannello = CustomView.PannelloCaricamentoLista.StatePanel.InserisciParametri;
-                var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, heightRequest: 400);
+                var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, width: 400);
                 PopUpManager.OpenPopUp(popUpViewModel);
 
                 popUpViewModel.ConfirmCommand = new Command(SearchCommandMethod);
@@ -451,7 +451,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 if (ResultCount == 0)
                 {
                     StatoPannello = CustomView.PannelloCaricamentoLista.StatePanel.InserisciParametri;
-                    var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, heightRequest: 425);
+                    var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, width: 425);
                     PopUpManager.OpenPopUp(popUpViewModel);
                 }
                 else
@@ -554,7 +554,7 @@ namespace BraneLio.Forms.OrdineMvvm
             if (ResultCount == 0)
             {
                 StatoPannello = CustomView.PannelloCaricamentoLista.StatePanel.InserisciParametri;
-                var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, heightRequest: 400);
+                var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, width: 400);
                 PopUpManager.OpenPopUp(popUpViewModel);
             }
             else
@@ -651,7 +651,7 @@ namespace BraneLio.Forms.OrdineMvvm
             if (ResultCount == 0)
             {
                 StatoPannello = CustomView.PannelloCaricamentoLista.StatePanel.InserisciParametri;
-                var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, heightRequest: 400);
+                var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, width: 400);
                 PopUpManager.OpenPopUp(popUpViewModel);
             }
             else

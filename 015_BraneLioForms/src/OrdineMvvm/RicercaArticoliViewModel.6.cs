@@ -293,7 +293,7 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             #region Start Page Container
 
-            CurrentPageContainerViewModel.StartPageContainerSearchArticoliXUltimiOrdini(filtroCodice,
+            GetArticoliDaDocumentoVenditaAsync(filtroCodice,
                                                                                         filtroDescrizione,
                                                                                         codicePeriodoSelezionato,
                                                                                         codiceFiltroValoreSelezionato,

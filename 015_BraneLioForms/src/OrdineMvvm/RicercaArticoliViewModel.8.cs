@@ -381,14 +381,14 @@ namespace BraneLio.Forms.OrdineMvvm
                 return;
             }
 
-            var conferma = new ConfermaOmaggioHandler();
-            conferma.Owner = this;
+            var conferma = new OmaggioAggiuntaContext();
+            conferma.viewModel = this;
             conferma.omaggioArticoloPopUp = new OmaggioArticoloPopUpViewModel(TestataOrdine, SelectedItem.RigaOrdine, false, 650, 450);
 
             PopUpManager.OpenPopUp(conferma.omaggioArticoloPopUp);
 
             conferma.omaggioArticoloPopUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
-            conferma.omaggioArticoloPopUp.ConfirmCommand = new Command(conferma.OnConferma);
+            conferma.omaggioArticoloPopUp.ConfirmCommand = new Command(conferma.ConfermaOmaggio);
         }
 
         private void ApriPopUpDescrizioniAggiuntive(string msg)
@@ -410,14 +410,14 @@ namespace BraneLio.Forms.OrdineMvvm
                 return;
             }
 
-            var conferma = new ConfermaDescrizioniAggiuntiveHandler();
-            conferma.Owner = this;
+            var conferma = new OmaggioModificaContext();
+            conferma.viewModel = this;
             conferma.omaggioArticoloPopUp = new OmaggioArticoloPopUpViewModel(TestataOrdine, SelectedItem.RigaOrdine, true, 650, 450);
 
             PopUpManager.OpenPopUp(conferma.omaggioArticoloPopUp);
 
             conferma.omaggioArticoloPopUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
-            conferma.omaggioArticoloPopUp.ConfirmCommand = new Command(conferma.OnConferma);
+            conferma.omaggioArticoloPopUp.ConfirmCommand = new Command(conferma.ConfermaOmaggio);
         }
 
         private void ApriArrivoMerci(string isDefaultTabSaldi)

@@ -28,6 +28,21 @@ namespace BraneLio.Forms.OrdineMvvm
             return new Tuple<Articolo, DateTime>(i, this.GetDataRegistrazioneUltimoOrdinato(i));
         }
 
+        private static string GetChiaveUltimoOrdinato(RigaOrdineUltimoOrdinato riga)
+        {
+            return riga.art_CodiceInterno;
+        }
+
+        private static string GetChiaveGruppoUltimoOrdinato(IGrouping<string, RigaOrdineUltimoOrdinato> gruppo)
+        {
+            return gruppo.Key;
+        }
+
+        private static RigaOrdineUltimoOrdinato GetRigaGruppoUltimoOrdinato(IGrouping<string, RigaOrdineUltimoOrdinato> gruppo)
+        {
+            return gruppo.OrderByDescending(i => i.DataRegistrazione).First();
+        }
+
         private sealed class CaricamentoPaginaContext
         {
             public bool isLoading;

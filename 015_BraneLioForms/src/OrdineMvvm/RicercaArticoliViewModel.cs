@@ -17,6 +17,7 @@ using BraneLio.Forms.UtilityMvvm.PopUp;
 using static Login.BraneLio.Ambiente;
 using BraneLio.Forms.UtilityMvvm.Collegamenti;
 using static BraneLio.Forms.CustomView.PannelloCaricamentoLista;
+using static Login.BraneLio.Entity.NodoListaFieldGUI;
 
 namespace BraneLio.Forms.OrdineMvvm
 {
@@ -213,50 +214,50 @@ namespace BraneLio.Forms.OrdineMvvm
             Search = new Command(SearchCommandMethod);
             Clear = new Command(ClearCommandMethod);
 
-            MessagingCenter.Subscribe<ExtendedSearchResultsMessage>(this, $"ExtendedSearch_{ConversationId}", OnExtendedSearchResults);
-            MessagingCenter.Subscribe<string>(this, $"ExtendedClear_{ConversationId}", OnExtendedClear);
+            MessagingCenter.Subscribe<ExtendedSearchResultsMessage>(this, $"ExtendedSearch_{ConversationId}", OnExtendedSearchResultsReceived);
+            MessagingCenter.Subscribe<string>(this, $"ExtendedClear_{ConversationId}", EventHandler_ChangeKeyboard);
 
             // UWP pages through a command that receives the row that triggered it. Other platforms
             // use a parameterless command. Only one of NextPage and NextPageXUWP is ever created.
             if (Device.RuntimePlatform == Device.UWP)
             {
-                NextPageXUWP = new Command<RigaOrdineRicercaViewModel>(NextPageXUWPCommandMethod);
+                NextPageXUWP = new Command<RigaOrdineRicercaViewModel>(new CaricamentoPaginaContext { viewModel = this }.OnItemAppearing);
             }
             else
             {
-                NextPage = new Command(NextPageCommandMethod);
+                NextPage = new Command(CaricaAltriRisultati);
             }
 
-            ChangeParametroRicercaVeloce = new Command(ChangeParametroRicercaVeloceCommandMethod);
-            ShowRicercaEstesa = new Command(ShowRicercaEstesaCommandMethod);
+            ChangeParametroRicercaVeloce = new Command(ApriSelezioneTipoRicercaVeloce);
+            ShowRicercaEstesa = new Command(MostraRicercaEstesa);
 
-            MessagingCenter.Subscribe<string>(this, $"ControlloQuantitaRisultati{ConversationId}", OnControlloQuantitaRisultati);
+            MessagingCenter.Subscribe<string>(this, $"ControlloQuantitaRisultati{ConversationId}", InviaControlloQuantitaRisultati);
 
             // CanAddToCart decides whether the command is enabled. Callers such as
             // SetRicercaBarcode still call Execute directly.
-            AddToCart = new Command(AddToCartCommandMethod, CanAddToCart);
+            AddToCart = new Command(AggiungiRigheAlCarrello, CanAggiungiCarrello);
 
-            MessagingCenter.Subscribe<string>(this, $"OpenPopUpUltimoVendutoRicercaArticolo_{ConversationId}", OnOpenPopUpUltimoVenduto);
+            MessagingCenter.Subscribe<string>(this, $"OpenPopUpUltimoVendutoRicercaArticolo_{ConversationId}", ApriPopUpUltimoVenduto);
 
-            InserimentoMultiploCommand = new Command(InserimentoMultiploCommandMethod);
+            InserimentoMultiploCommand = new Command(ApriInserimentoMassivo);
 
-            MessagingCenter.Subscribe<string>(this, $"OpenPopUpOmaggioRicerca_{ConversationId}", OnOpenPopUpOmaggio);
-            MessagingCenter.Subscribe<string>(this, $"OpenPopUpDescrAggiuntiveRicerca_{ConversationId}", OnOpenPopUpDescrAggiuntive);
-            MessagingCenter.Subscribe<string>(this, $"OpenPopUpArrivoMerciRicerca_{ConversationId}", OnOpenPopUpArrivoMerci);
-            MessagingCenter.Subscribe<string>(this, $"TipoRigaOrdineSelezionato_{ConversationId}", OnTipoRigaOrdineSelezionato);
+            MessagingCenter.Subscribe<string>(this, $"OpenPopUpOmaggioRicerca_{ConversationId}", ApriPopUpOmaggio);
+            MessagingCenter.Subscribe<string>(this, $"OpenPopUpDescrAggiuntiveRicerca_{ConversationId}", ApriPopUpDescrizioniAggiuntive);
+            MessagingCenter.Subscribe<string>(this, $"OpenPopUpArrivoMerciRicerca_{ConversationId}", ApriArrivoMerci);
+            MessagingCenter.Subscribe<string>(this, $"TipoRigaOrdineSelezionato_{ConversationId}", CambiaTipoRigaOrdine);
 
             ChangeKeyboardCommand = new Command(ChangeKeyboard);
 
-            MessagingCenter.Subscribe<string>(this, $"UpdateRiferimentoNumeroRigheCarrello_{ConversationId}", OnUpdateRiferimentoNumeroRigheCarrello);
+            MessagingCenter.Subscribe<string>(this, $"UpdateRiferimentoNumeroRigheCarrello_{ConversationId}", AggiornaNumeroRigheCarrello);
 
             AddRicercaXUltimiOrdiniCommand = new Command(AddRicercaXUltimiOrdini);
             RemoveRicercaXUltimiOrdiniCommand = new Command(RemoveRicercaXUltimiOrdini);
             NuovoArticoloCommand = new Command(AddNuovoArticolo);
 
-            MessagingCenter.Subscribe<List<Articolo>>(this, $"LoadArticoliLuceneFromBarcode_{ConversationId}", OnLoadArticoliLuceneFromBarcode);
-            MessagingCenter.Subscribe<List<Articolo>>(this, $"LoadArticoliLuceneFromFacet_{ConversationId}", OnLoadArticoliLuceneFromFacet);
-            MessagingCenter.Subscribe<string>(this, $"GetListaArticoliFiltrataXCaricamentoVarianti_{ConversationId}", OnGetListaArticoliFiltrataXCaricamentoVarianti);
-            MessagingCenter.Subscribe<List<RigaDDTConInfo>>(this, $"SettaQuantitaUltimoVendutoSuReso{conversationId}", OnSettaQuantitaUltimoVendutoSuReso);
+            MessagingCenter.Subscribe<List<Articolo>>(this, $"LoadArticoliLuceneFromBarcode_{ConversationId}", OnArticoliDaBarcode);
+            MessagingCenter.Subscribe<List<Articolo>>(this, $"LoadArticoliLuceneFromFacet_{ConversationId}", OnArticoliDaFacet);
+            MessagingCenter.Subscribe<string>(this, $"GetListaArticoliFiltrataXCaricamentoVarianti_{ConversationId}", InviaArticoliNonSostituiti);
+            MessagingCenter.Subscribe<List<RigaDDTConInfo>>(this, $"SettaQuantitaUltimoVendutoSuReso{conversationId}", AggiungiNoteDaRigheDDT);
 
             SetOrdinamentoRicercaCommand = new Command(SetOrdinamentoRicerca);
         }

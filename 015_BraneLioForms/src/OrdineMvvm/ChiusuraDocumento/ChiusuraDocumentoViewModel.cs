@@ -192,6 +192,8 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
 
         public bool IsOrdineDiReso { get; set; }
 
+        public bool IsVisualizzaPDF => IsVisualizzaPDFDocumento;
+
         #region SelezioneCommand
 
         public Command ShowSave { get; set; }

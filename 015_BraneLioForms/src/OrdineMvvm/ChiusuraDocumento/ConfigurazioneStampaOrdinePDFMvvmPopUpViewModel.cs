@@ -105,7 +105,7 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
         /// isStampaOrdine decides whether the order PDF tab is shown. indirizzoDocumento is read
         /// only when the price choice is locked.
         /// </summary>
-        public ConfigurazioneStampaOrdinePDFMvvmPopUpViewModel(bool isStampaOrdine, bool isStampaListino, Indirizzo indirizzoDocumento, bool isOrdineRichiestaDiReso, bool isStampaConsegnato, bool isStampaSaldato, bool isStampaResiduo, bool isStampaEvadibile, int width = 650, int height = 500)
+        public ConfigurazioneStampaOrdinePDFMvvmPopUpViewModel(bool isStampaOrdine, bool isStampaListino, Indirizzo indirizzoDocumento, bool isOrdineRichiestaDiReso, bool isStampaConsegnato = false, bool isStampaSaldato = false, bool isStampaResiduo = false, bool isStampaEvadibile = false, int width = 650, int height = 500)
         {
             WidthRequest = width;
             HeightRequest = height;
@@ -176,19 +176,19 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
             // The three tab commands each turn one of the three flags on and the other two off.
             // This keeps exactly one print layout active at a time. A new tab command must clear
             // all the other flags in the same way.
-            ShowPDFOrdine = new Command(delegate
+            ShowPDFOrdine = new Command(delegate ()
             {
                 IsActivePDFOrdine = true;
                 IsActivePDFOfferta = false;
                 IsActiveNuovaStampaPDF = false;
             });
-            ShowPDFOfferta = new Command(delegate
+            ShowPDFOfferta = new Command(delegate ()
             {
                 IsActivePDFOrdine = false;
                 IsActivePDFOfferta = true;
                 IsActiveNuovaStampaPDF = false;
             });
-            ShowPdfOrdinePeltetec = new Command(delegate
+            ShowPdfOrdinePeltetec = new Command(delegate ()
             {
                 IsActiveNuovaStampaPDF = true;
                 IsActivePDFOfferta = false;
@@ -580,7 +580,7 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
             // The commands are assigned after OpenPopUp and before any user action, so the close
             // and confirm buttons are bound by the time they can be pressed.
             listaGenericaPopUpLingue.CloseCommand = new Command(PopUpManager.ClosePopUp);
-            listaGenericaPopUpLingue.ConfirmCommand = new Command(delegate
+            listaGenericaPopUpLingue.ConfirmCommand = new Command(delegate ()
             {
                 // The code and the description are updated together on confirm, so
                 // LinguaSelezionataCV and LinguaSelezionata name the same language after a pick.
@@ -731,7 +731,7 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
             ListaGenericaPopUpViewModel listaGenericaPopUpLingue = new ListaGenericaPopUpViewModel(TranslateHelper.GetLabel("ConfigurazioneStampaOrdinePDFMvvmPopUp.SelezioneLingua"), ListaLingueCVOrdine.OrderBy((CoppiaValori i) => i.Codice).ToList(), ListaLingueCVOrdine.Where((CoppiaValori i) => i.Codice == ambienteCorrente.UtenteCorrente.userCulture).FirstOrDefault(), 450, 500);
             PopUpManager.OpenPopUp(listaGenericaPopUpLingue);
             listaGenericaPopUpLingue.CloseCommand = new Command(PopUpManager.ClosePopUp);
-            listaGenericaPopUpLingue.ConfirmCommand = new Command(delegate
+            listaGenericaPopUpLingue.ConfirmCommand = new Command(delegate ()
             {
                 LinguaSelezionataCVOrdine = listaGenericaPopUpLingue.ItemSelezionato.Codice;
                 LinguaSelezionataOrdine = listaGenericaPopUpLingue.ItemSelezionato.Descrizione;

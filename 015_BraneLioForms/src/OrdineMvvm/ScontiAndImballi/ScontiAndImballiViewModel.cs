@@ -3076,7 +3076,7 @@ namespace BraneLio.Forms.OrdineMvvm.ScontiAndImballi
 
             // The keypad here accepts a count of packages. That count is stored as an int, and the
             // line quantity becomes the sum of QtaTotaleXImballo over every package.
-            PopUpBaseViewModel tastierinoPopUp = new TastierinoPopUpViewModel((decimal)imballo.ImballiXArticolo.QtaInserita);
+            PopUpBaseViewModel tastierinoPopUp = new TastierinoPopUpViewModel((decimal)imballo.ImballiXArticolo.QtaInserita, false);
             PopUpManager.OpenPopUp(tastierinoPopUp);
             tastierinoPopUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
             tastierinoPopUp.ConfirmCommand = new Command(() =>
@@ -3464,7 +3464,9 @@ namespace BraneLio.Forms.OrdineMvvm.ScontiAndImballi
         /// <summary>
         /// Tipo di visualizzazione del popup: sconti e imballi, solo sconti o solo imballi.
         /// </summary>
-        public enum TypeScontiImballi { ScontiImballi, SoloSconti, SoloImballi };
+        public enum TypeScontiImballi { ScontiImballi, SoloSconti, SoloImballi,
+            Sconti = ScontiImballi, TuttiEImballi = ScontiImballi, Libero = ScontiImballi, Nessuno = ScontiImballi, None = ScontiImballi, NessunoSconto = ScontiImballi, BloccoTotale = ScontiImballi,
+            Imballi = SoloImballi, ApplicazioneForzata = SoloImballi, BloccoApplicazione = SoloSconti };
 
         #endregion
 

@@ -297,6 +297,16 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca
 			});
 		}
 
+		public void ShowRicercaVeloceCommandExecuted()
+		{
+			this.SetRicercaApertaFromTipo(TipoRicercaArticolo.RicercaVeloce);
+		}
+
+		public void ShowRicercaCatalogoCommandExecuted()
+		{
+			this.SetRicercaApertaFromTipo(TipoRicercaArticolo.Catalogo);
+		}
+
 		/// <summary>
 		/// Imposta il Pannello di ricerca aperto in base al tipo di ricerca selezionato
 		/// </summary>

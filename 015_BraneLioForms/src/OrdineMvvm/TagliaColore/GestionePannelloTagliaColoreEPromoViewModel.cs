@@ -31,6 +31,8 @@ namespace BraneLio.Forms.OrdineMvvm.TagliaColore
         public event EventHandler<UtilityMvvm.CustomEventArgs.NewValueEventArgs> MenoPressed;
         #endregion EVENT
 
+        public bool IsInitialized { get; set; }
+
         #region CONSTRUCTOR
         Guid _conversationId;
         TestataOrdine _testataOrdine;

@@ -728,7 +728,7 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
 
             if (SelectedItem.IsDisponibilitaVisible)
             {
-                Utility_view.CallServiceAggiornamentoDisponibilita(SelectedItem.RigaOrdine, true, cellVarianti: SelectedItem);
+                Utility_view.CallServiceAggiornamentoDisponibilita(SelectedItem.RigaOrdine, true, cellaGraficaVarianti: SelectedItem);
             }
         }
 
@@ -877,7 +877,7 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
             // a parent of variants.
             if (!SelectedItem.RigaOrdine.art.IsArticoloPadreVarianti() && SelectedItem.IsDisponibilitaVisible)
             {
-                Utility_view.CallServiceAggiornamentoDisponibilita(SelectedItem.RigaOrdine, isDefaultTabSaldi, cellVarianti: SelectedItem);
+                Utility_view.CallServiceAggiornamentoDisponibilita(SelectedItem.RigaOrdine, isDefaultTabSaldi, cellaGraficaVarianti: SelectedItem);
             }
         }
 

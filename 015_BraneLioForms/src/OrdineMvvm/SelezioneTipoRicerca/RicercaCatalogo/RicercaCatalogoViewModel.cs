@@ -151,6 +151,16 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaCatalogo
             }
         }
 
+        public bool VpnVisibilitaCollegamento
+        {
+            get { return IsOpenCollegamenti; }
+            set { IsOpenCollegamenti = value; }
+        }
+
+        public bool CanCloseVie { get; set; }
+
+        public bool IsXCatalogoVisible { get; set; }
+
         public string LabelCollegamenti => TranslateHelper.GetLabel("RicercaCatalogo", IsOpenCollegamenti ? "Collegamenti>" : "<Collegamenti");
 
         #region CONSTRUCTOR
