@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BraneLio.Forms.OrdineMvvm
 {
-    [XamlFilePath("OrdineMvvm\\CarrelloArticoliView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CarrelloArticoliView : ContentView
     {

@@ -56,11 +56,11 @@ namespace BraneLio.Forms.OrdineMvvm
             #region Collegamenti
             if (IsOrdineDiReso == false)
             {
-                this.CollegamentiModel = new PannelloCollegamentiArticoloViewModel(testataOrdine.AgenteDoc, testataOrdine.ClienteDoc, null, null, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCollegamenti.CollegamentoEsterno, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoria.GenericoOrdine_NM_Magazzino, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoriaDocumenti.Default, doInitCollegamentiSenzaEsterni: true, conversationId: ConversationId);
+                this.CollegamentiModel = new PannelloCollegamentiArticoloViewModel(testataOrdine.AgenteDoc, testataOrdine.ClienteDoc, null, null, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCollegamenti.CollegamentoEsterno, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoria.GenericoOrdine_NM_Magazzino, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoriaDocumenti.Default, isPreferitiAttivo: true, conversationId: ConversationId);
             }
             else
             {
-                this.CollegamentiModel = new PannelloCollegamentiArticoloViewModel(testataOrdine.AgenteDoc, testataOrdine.ClienteDoc, null, null, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCollegamenti.CollegamentoEsterno, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoria.GenericoResi, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoriaDocumenti.Default , doInitCollegamentiSenzaEsterni: true, conversationId: ConversationId);
+                this.CollegamentiModel = new PannelloCollegamentiArticoloViewModel(testataOrdine.AgenteDoc, testataOrdine.ClienteDoc, null, null, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCollegamenti.CollegamentoEsterno, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoria.GenericoResi, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoriaDocumenti.Default , isPreferitiAttivo: true, conversationId: ConversationId);
             }
             #endregion
 
@@ -1726,7 +1726,7 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             SelectedItem = rigaOrdineCarrello;
             PopUpManager.HidePopUp();
-            PopUpCalendario pop = new PopUpCalendario("DataDiConsegna", SelectedItem.RigaOrdine.DataConsegna, isShowButtonOk: true, isActiveCalendar: true, testataDocumento: TestataOrdine) { WidthRequest = 650, HeightRequest = 580 };
+            PopUpCalendario pop = new PopUpCalendario("DataDiConsegna", SelectedItem.RigaOrdine.DataConsegna, controlloNegativi: true, isAttivoControllGiorniGiroConsegna: true, testata: TestataOrdine) { WidthRequest = 650, HeightRequest = 580 };
             PopUpManager.OpenOldPopUp(pop);
             pop.ClickedOk += (object sender, EventArgs e) =>
             {

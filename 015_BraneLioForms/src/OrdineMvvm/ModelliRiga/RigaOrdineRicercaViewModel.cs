@@ -20,7 +20,7 @@ namespace BraneLio.Forms.OrdineMvvm.ModelliRiga
         public int NumeroFigliInerenti;
         public List<string> ListaCodiciFigli;
 
-        public RigaOrdineRicercaViewModel(RigaOrdine rigaOrdine, bool isPrezzaturaMancante, string descrizioneMarca, bool isVisibleCodiceLungo, bool isPrezzaturaOmogeneaFigli, int numeroFigliInerenti, bool isOrdineDiReso, Guid conversationId, int contatorePosizione, string codiceOrdinamento, List<string> listaCodiciFigli = null) : base(rigaOrdine, descrizioneMarca, isOrdineDiReso, codiceOrdinamento, conversationId)
+        public RigaOrdineRicercaViewModel(RigaOrdine rigaOrdine, bool isPrezzaturaMancante, string descrizioneMarca, bool isVisibleCodiceLungo, bool isPrezzaturaOmogeneaFigli, int numeroFigliInerenti, bool isOrdineDiReso, Guid conversationId, int contatorePosizione = 0, string codiceOrdinamento = null, List<string> listaCodiciFigli = null) : base(rigaOrdine, descrizioneMarca, isOrdineDiReso, codiceOrdinamento, conversationId)
         {
             IsPrezzaturaMancante = isPrezzaturaMancante;
             IsVisibleCodiceLungo = isVisibleCodiceLungo;

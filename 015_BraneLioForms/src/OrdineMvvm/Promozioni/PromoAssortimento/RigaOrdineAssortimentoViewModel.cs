@@ -227,16 +227,16 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.PromoAssortimento
             {
                 var statoEccezione = RigaOrdine.art.GetStatoEccezioneArticolo(null);
                 if (!string.IsNullOrEmpty(statoEccezione))
-                    return TranslateHelper.GetLabel(nameof(GrigliaArticoliView)
+                    return TranslateHelper.GetLabel("GrigliaArticoliView"
                                                     + "."
                                                     + statoEccezione);
                 else
-                    return TranslateHelper.GetLabel(nameof(GrigliaArticoliView)
+                    return TranslateHelper.GetLabel("GrigliaArticoliView"
                                                     + "."
                                                     + "lbQuantita");
             }
             else
-                return TranslateHelper.GetLabel(nameof(GrigliaArticoliView)
+                return TranslateHelper.GetLabel("GrigliaArticoliView"
                                                 + "."
                                                 + "lbQuantita");
         }
