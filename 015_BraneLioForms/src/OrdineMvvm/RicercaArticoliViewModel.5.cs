@@ -279,10 +279,10 @@ namespace BraneLio.Forms.OrdineMvvm
             var tempResultItems = new List<Articolo>();
             await Task.Factory.StartNew(() =>
             {
-                // When searching by last orders, the articoli come from UltimiOrdini, and a null
-                // UltimiOrdini or list counts as an empty result. Otherwise the three text filters
+                // When searching by last orders, the articoli come from the last-orders list kept
+                // in _articoliNonSostituitiXRicerca, and a null list counts as an empty result. Otherwise the three text filters
                 // and IsOrdineDiReso drive the DAL query.
-                tempResultItems = IsRicercaXUltimiOrdini ? UltimiOrdini?.Articoli ?? new List<Articolo>() : Ambiente.ambienteCorrente.ArticoloDAL.GetArticoliChe(Inizia_SearchCriteria, Contiene_SearchCriteria, Finisce_SearchCriteria, IsOrdineDiReso);
+                tempResultItems = IsRicercaXUltimiOrdini ? _articoliNonSostituitiXRicerca ?? new List<Articolo>() : Ambiente.ambienteCorrente.ArticoloDAL.GetArticoliChe(Inizia_SearchCriteria, Contiene_SearchCriteria, Finisce_SearchCriteria, IsOrdineDiReso);
                 tempResultItems = XElementHelper.GetCopyOfObject(tempResultItems);
                 tempResultItems = GestioneParametri.IsAbilitataCarrelloStandard(Ambiente.ambienteCorrente) ? GetListaArticoliOrdinati(tempResultItems) : tempResultItems;
                 _resultItems = tempResultItems;
@@ -579,7 +579,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         // The row whose article code equals those four characters moves to the
                         // front of the current page. Both scroll messages follow so the moved row
                         // is visible at the top.
-                        Results = new ObservableCollection<RigaOrdineRicercaViewModel>(Results.MoveToFront(a => a.Articolo.Codice.Equals(codiceArticolo)));
+                        Results = new ObservableCollection<RigaOrdineRicercaViewModel>(Results.MoveToFront(a => a.RigaOrdine.art.Codice.Equals(codiceArticolo)));
                         MessagingCenter.Send(string.Empty, string.Format("ScrollToStartCollectionView{0}", ConversationId));
                         MessagingCenter.Send(string.Empty, string.Format("ScrollToStartOrderPage{0}", ConversationId));
                     }

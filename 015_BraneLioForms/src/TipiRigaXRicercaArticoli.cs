@@ -1,0 +1,7 @@
+namespace BraneLio.Forms
+{
+    public enum TipiRigaXRicercaArticoli
+    {
+        TipoRigaOrdine
+    }
+}
