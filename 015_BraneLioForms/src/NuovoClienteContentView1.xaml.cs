@@ -55,6 +55,25 @@ namespace BraneLio.Forms
             catch { }
         }
 
+        void CreaSchedaNuovoCliente()
+        {
+            var form = new GenericFormContenView(l);
+            form.DatiModificati += fka;
+            scrollView = new ScrollView { Content = form, VerticalOptions = LayoutOptions.FillAndExpand };
+
+            var conferma = new Button { Text = TranslateHelper.GetLabel(this, "lbConferma") };
+            conferma.SetBinding(IsVisibleProperty, nameof(NuovoClienteContentModel1.confermaIsVisible));
+            conferma.Clicked += fkb;
+            var chiudi = new Button { Text = TranslateHelper.GetLabel(this, "lbChiudi") };
+            chiudi.Clicked += fkc;
+            grigliaPulsanti = new Grid();
+            grigliaPulsanti.Children.Add(chiudi, 0, 0);
+            grigliaPulsanti.Children.Add(conferma, 1, 0);
+
+            stackLayout = new StackLayout { Children = { scrollView, grigliaPulsanti } };
+            SchedaNuovoCliente.Content = stackLayout;
+        }
+
         /// <summary>
         /// Required fields whose value is null or empty; any entry here hides the confirm button.
         /// </summary>

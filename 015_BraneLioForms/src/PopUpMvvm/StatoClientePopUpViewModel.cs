@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Login.BraneLio;
 using Login.BraneLio.Entity;
 using Login.BraneLio.BLL;
@@ -15,6 +16,35 @@ namespace BraneLio.Forms.PopUpMvvm
     public class StatoClientePopUpViewModel : PopUpBaseViewModel
     {
         private readonly Login.BraneLio.Entity.Cliente _clienteSelezionato;
+
+        public StatoClientePopUpViewModel(Login.BraneLio.Entity.Cliente clienteSelezionato, int width = 900, int height = 600)
+        {
+            WidthRequest = width;
+            HeightRequest = height;
+            _clienteSelezionato = clienteSelezionato;
+            OpenPdfEsposizioneCommand = new Command(OpenPdfEsposizione);
+            Cliente = clienteSelezionato.Codice + " - " + clienteSelezionato.Descrizione;
+            DataAnnoCorrente = DateTime.Today;
+            DataAnnoPrecedente = DateTime.Today.AddYears(-1);
+            Data2nniPrecedente = DateTime.Today.AddYears(-2);
+
+            var agenti = GestioneUtility.GetListaAgentiSelezionatiCache(Ambiente.ambienteCorrente);
+            Esposizione = Ambiente.ambienteCorrente.AmministrazioneEStatisticheDAL.GetEsposizione(clienteSelezionato.CodiceInterno);
+            DatiAmministrativiCliente = GestioneAmministrazioneEStatistiche.GetDatiAmministrativiCliente(Ambiente.ambienteCorrente, clienteSelezionato.CodiceInterno, null, null, agenti,
+                false, false, false, false, null, null, null, null, null, null, false).FirstOrDefault();
+            if (DatiAmministrativiCliente != null)
+            {
+                PercentualeMontanteAC = GetPercentualeFromVenduto(DatiAmministrativiCliente.FatturatoTotaleAC, DatiAmministrativiCliente.FatturatoTotaleAPAdOggi);
+                PercentualeIncrementoAC = GetPercentualeFromVenduto(DatiAmministrativiCliente.FatturatoTotaleAC, DatiAmministrativiCliente.FatturatoTotaleAP);
+                PercentualeMontanteAP = GetPercentualeFromVenduto(DatiAmministrativiCliente.FatturatoTotaleAPAdOggi, DatiAmministrativiCliente.FatturatoTotaleA2PAdOggi);
+                PercentualeIncrementoAP = GetPercentualeFromVenduto(DatiAmministrativiCliente.FatturatoTotaleAP, DatiAmministrativiCliente.FatturatoTotaleA2P);
+                Differenza = DatiAmministrativiCliente.FidoTotale - DatiAmministrativiCliente.EsposizioneTotale;
+            }
+
+            var ordini = GestioneDocumento.GetListaOrdiniInoltrati(Ambiente.ambienteCorrente, TipoDocumento.OrdineCliente, false, true, "T", null, 0, 0,
+                clienteSelezionato.CodiceInterno, null, null, null, null, null, agenti, "S").Where(o => o.TotaliDocumentoQuantitaResidua[0] > 0).ToList();
+            ResiduoCliente = GestioneDocumento.GetListaTotaliTestateOrdineRaggruppateXCliente(ordini, null).Sum(i => i.TotaliDocumentoQuantitaResidua[0]);
+        }
 
         #region Binding
 

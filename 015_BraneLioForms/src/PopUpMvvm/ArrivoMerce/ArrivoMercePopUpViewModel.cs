@@ -290,7 +290,7 @@ namespace BraneLio.Forms.PopUpMvvm.ArrivoMerce
                     PopUpManager.OpenPopUp(alertPopUp);
 
                     alertPopUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
-                    alertPopUp.ConfirmCommand = new Command(delegate
+                    alertPopUp.ConfirmCommand = new Command(delegate ()
                     {
                         PopUpManager.ClosePopUp();
 

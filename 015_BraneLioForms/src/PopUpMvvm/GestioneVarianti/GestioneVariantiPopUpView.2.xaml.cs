@@ -45,16 +45,16 @@ namespace BraneLio.Forms.PopUpMvvm.GestioneVarianti
             var selezioneFrame = CreateFrame("IsActiveTabSelezione");
             var selezioneStack = new StackLayout { Spacing = 10, Orientation = StackOrientation.Horizontal };
             selezioneStack.Children.Add(CreateSelezioneColumn("Prima",
-                values => new SelezionePrimaVarianteTemplate { parentValues = values, root = this }.LoadDataTemplate,
+                values => CreateDescrizioneCellTemplate().CreateContent,
                 selezioneStack, selezioneFrame, mainGrid));
             selezioneStack.Children.Add(CreateSelezioneColumn("Seconda",
-                values => new SelezioneSecondaVarianteTemplate { parentValues = values, root = this }.LoadDataTemplate,
+                values => CreateDescrizioneCellTemplate().CreateContent,
                 selezioneStack, selezioneFrame, mainGrid));
             selezioneStack.Children.Add(CreateSelezioneColumn("Terza",
-                values => new SelezioneTerzaVarianteTemplate { parentValues = values, root = this }.LoadDataTemplate,
+                values => CreateDescrizioneCellTemplate().CreateContent,
                 selezioneStack, selezioneFrame, mainGrid));
             var quartaSelezione = CreateSelezioneColumn("Quarta",
-                values => new SelezioneQuartaVarianteTemplate { parentValues = values, root = this }.LoadDataTemplate,
+                values => CreateDescrizioneCellTemplate().CreateContent,
                 selezioneStack, selezioneFrame, mainGrid);
             quartaSelezione.SetBinding(IsVisibleProperty, "IsAbilitataQuartaVariante");
             selezioneStack.Children.Add(quartaSelezione);
@@ -64,16 +64,16 @@ namespace BraneLio.Forms.PopUpMvvm.GestioneVarianti
             var filtroFrame = CreateFrame("IsActiveTabFiltro");
             var filtroStack = new StackLayout { Spacing = 10, Orientation = StackOrientation.Horizontal };
             filtroStack.Children.Add(CreateFiltroColumn("Prima",
-                values => new FiltroPrimaVarianteTemplate { parentValues = values, root = this }.LoadDataTemplate,
+                values => CreateFiltroVariantiCellTemplate().CreateContent,
                 filtroStack, filtroFrame, mainGrid));
             filtroStack.Children.Add(CreateFiltroColumn("Seconda",
-                values => new FiltroSecondaVarianteTemplate { parentValues = values, root = this }.LoadDataTemplate,
+                values => CreateFiltroVariantiCellTemplate().CreateContent,
                 filtroStack, filtroFrame, mainGrid));
             filtroStack.Children.Add(CreateFiltroColumn("Terza",
-                values => new FiltroTerzaVarianteTemplate { parentValues = values, root = this }.LoadDataTemplate,
+                values => CreateFiltroVariantiCellTemplate().CreateContent,
                 filtroStack, filtroFrame, mainGrid));
             var quartaFiltro = CreateFiltroColumn("Quarta",
-                values => new FiltroQuartaVarianteTemplate { parentValues = values, root = this }.LoadDataTemplate,
+                values => CreateFiltroVariantiCellTemplate().CreateContent,
                 filtroStack, filtroFrame, mainGrid);
             quartaFiltro.SetBinding(IsVisibleProperty, "IsAbilitataQuartaVariante");
             filtroStack.Children.Add(quartaFiltro);
@@ -276,9 +276,6 @@ namespace BraneLio.Forms.PopUpMvvm.GestioneVarianti
             variantiList.SetBinding(ListView.SelectedItemProperty, "SelectedVariante");
             variantiList.SetBinding(IsVisibleProperty, "IsSelected" + variante + "Variante");
 
-            // This object array is handed to the template as parentValues, so keep its entries and
-            // their order in step with the selection templates. The selection column passes seven
-            // entries, starting with the template itself and the list.
             var itemTemplate = new DataTemplate();
             ((IDataTemplate)itemTemplate).LoadTemplate = createTemplateLoader(
                 new object[] { itemTemplate, variantiList, columnGrid, stack, frame, mainGrid, this });
@@ -329,9 +326,6 @@ namespace BraneLio.Forms.PopUpMvvm.GestioneVarianti
             // breaks the binding silently, without any error.
             valoriStack.SetBinding(RepeatableStack.ItemsSourceProperty, variante + "VarianteValueCollection");
 
-            // The filter column passes eight entries rather than seven. The repeatable stack and
-            // the scroll come before the column grid, which is a different order from the
-            // selection column.
             var itemTemplate = new DataTemplate();
             ((IDataTemplate)itemTemplate).LoadTemplate = createTemplateLoader(
                 new object[] { itemTemplate, valoriStack, valoriScroll, columnGrid, stack, frame, mainGrid, this });

@@ -23,11 +23,11 @@ namespace BraneLio.Forms.PopUpMvvm.ImpostazioniCruscotto
                 // When a custom logo stream is set it wins; otherwise the default logo2.png from
                 // the app's base directory is shown.
                 if (App.ForceLogoBackground != null) 
-                    return ImageSource.FromStream(() => {
+                    return Xamarin.Forms.ImageSource.FromStream(() => {
                         // The factory returns the same stream instance on every load.
                         return App.ForceLogoBackground;
                     });
-                return ImageSource.FromFile(Path.Combine(Login.BraneLio.Ambiente.ambienteCorrente.baseDirectory, "logo_img", "logo2.png"));
+                return Xamarin.Forms.ImageSource.FromFile(Path.Combine(Login.BraneLio.Ambiente.ambienteCorrente.baseDirectory, "logo_img", "logo2.png"));
             }
         }
     }

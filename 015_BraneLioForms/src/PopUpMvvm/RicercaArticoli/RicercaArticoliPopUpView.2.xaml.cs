@@ -189,7 +189,7 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoli
 			var paginazione = CreaEventoComando("ItemAppearing", "NextPageCommand");
 			paginazione.Converter = Risorsa<IValueConverter>("ItemApparingArgsConverter");
 			listaArticoli.Behaviors.Add(paginazione);
-			listaArticoli.ItemTemplate = new DataTemplate(CreaCellaArticolo);
+			listaArticoli.ItemTemplate = CreateArticoloTemplate();
 
 			var contenitoreArticoli = new ContentView
 			{
@@ -279,7 +279,7 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoli
 			listaVarianti.BackgroundColor = Color.Transparent;
 			listaVarianti.HasUnevenRows = true;
 			listaVarianti.SeparatorVisibility = SeparatorVisibility.None;
-			listaVarianti.ItemTemplate = new DataTemplate(CreaCellaVariante);
+			listaVarianti.ItemTemplate = new DataTemplate(new bed().LoadDataTemplate);
 
 			var contenitoreVarianti = new ContentView
 			{

@@ -8,6 +8,8 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoli
     {
         private sealed partial class bed
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var cell = new CustomViewCell();

@@ -7,6 +7,7 @@ using Login.BraneLio;
 using Login.BraneLio.BLL;
 using Login.BraneLio.Entity;
 using BraneLio.Forms.MenuMvvm;
+using static BraneLio.Forms.MenuMvvm.MenuView;
 using BraneLio.Forms.PopUpMvvm;
 using BraneLio.Forms.PopUpMvvm.SceltaPeriodoImpostazioni;
 using BraneLio.Forms.StatisticheUtente.Venduto.StatAgente;

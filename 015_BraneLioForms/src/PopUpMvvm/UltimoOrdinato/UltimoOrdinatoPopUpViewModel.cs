@@ -181,7 +181,7 @@ namespace BraneLio.Forms.PopUpMvvm.UltimoOrdinato
 
             _indirizziClienteCollection = Ambiente.ambienteCorrente.SoggettoDAL.GetListaIndirizziClienteSemplice(
                 _testataOrdine.ClienteDoc.CodiceInterno,
-                listaAgenti: listaAgenti);
+                AgentiCoinvolti: listaAgenti);
         }
 
         /// <summary>
