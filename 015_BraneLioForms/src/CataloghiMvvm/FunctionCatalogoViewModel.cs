@@ -299,7 +299,7 @@ namespace BraneLio.Forms.CataloghiMvvm
                 }
                 // Replaces this function with the order screen for the new header, placed in the
                 // cart group.
-                MessagingCenter.Send(new CurrentModelMessage(new GestioneOrdineMvvmViewModel(nuovaTestata)
+                MessagingCenter.Send(new CurrentModelMessage(new GestioneOrdineMvvmViewModel(nuovaTestata, false)
                 {
                     Group = TranslateHelper.GetLabel("FunctionCatalogo.Carrello"),
                     FunctionEnum = functionEnum

@@ -412,7 +412,7 @@ namespace BraneLio.Forms.CataloghiMvvm.Carrello
             // A null result opens the discounts view. True opens the discounts-only view and false
             // opens the packaging view. Only the discounts-only view skips the packaging keypad
             // below.
-            OrdineMvvm.ScontiAndImballi.ScontiAndImballiViewModel.TypeScontiImballi type = applicabilitaScontiImballi == null ? OrdineMvvm.ScontiAndImballi.ScontiAndImballiViewModel.TypeScontiImballi.Sconti : applicabilitaScontiImballi.Value ? OrdineMvvm.ScontiAndImballi.ScontiAndImballiViewModel.TypeScontiImballi.SoloSconti : OrdineMvvm.ScontiAndImballi.ScontiAndImballiViewModel.TypeScontiImballi.Imballi;
+            OrdineMvvm.ScontiAndImballi.ScontiAndImballiViewModel.TypeScontiImballi type = applicabilitaScontiImballi == null ? OrdineMvvm.ScontiAndImballi.ScontiAndImballiViewModel.TypeScontiImballi.ScontiImballi : applicabilitaScontiImballi.Value ? OrdineMvvm.ScontiAndImballi.ScontiAndImballiViewModel.TypeScontiImballi.SoloSconti : OrdineMvvm.ScontiAndImballi.ScontiAndImballiViewModel.TypeScontiImballi.SoloImballi;
             if (isApertoTabImballi && type != OrdineMvvm.ScontiAndImballi.ScontiAndImballiViewModel.TypeScontiImballi.SoloSconti && GestioneParametri.IsAbilitatoUtilizzoTastierinoXImballi(Ambiente.ambienteCorrente))
             {
                 BraneLio.Forms.PopUpMvvm.TastierinoXImballiPopUpViewModel tastierinoXImballiPopUp = new BraneLio.Forms.PopUpMvvm.TastierinoXImballiPopUpViewModel(SelectedItem.RigaOrdine, 450, 450);

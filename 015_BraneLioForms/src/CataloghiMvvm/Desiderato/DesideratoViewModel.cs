@@ -421,7 +421,7 @@ namespace BraneLio.Forms.CataloghiMvvm.Desiderato
 
             // An unknown brand code, or no brand list, leaves the description null.
             var marcaDescrizione = _listaMarcheArticolo?.Find(m => m.Codice == rigaOrdine.art.CodiceMarca)?.Descrizione;
-            var rigaRicerca = new RigaOrdineRicercaViewModel(rigaOrdine, isPrezzaturaMancante, marcaDescrizione, _isVisibleCodiceLungo, isPrezzaturaVariantiOmogenea, numeroVarianti, functionId: _functionId, count: countPosizione);
+            var rigaRicerca = new RigaOrdineRicercaViewModel(rigaOrdine, isPrezzaturaMancante, marcaDescrizione, _isVisibleCodiceLungo, isPrezzaturaVariantiOmogenea, numeroVarianti, false, _functionId, countPosizione, null);
             rigaRicerca.LoadPromozioneRigaOrdine(TestataOrdine, _promozioniDisponibili, _articoliInPromozioneDisponibili);
 
             rigaRicerca.LoadUnitaPrezzo(_isActiveUnitaDiPrezzo, _isAbilitataVisualizzazioneUnitaDiPrezzo, _isVisualizzaLordo, _isVisualizzaNetto);
@@ -552,8 +552,8 @@ namespace BraneLio.Forms.CataloghiMvvm.Desiderato
             }
 
             bool? typeScontiImballi = GestioneDocumento.GetApplicabilitaScontiImballi(Ambiente.ambienteCorrente, TestataOrdine, SelectedItem.RigaOrdine);
-            // null maps to NessunoSconto, true to TuttiEImballi, false to SoloSconti.
-            TypeScontiImballi tipo = typeScontiImballi.HasValue ? (typeScontiImballi.Value ? TypeScontiImballi.TuttiEImballi : TypeScontiImballi.SoloSconti) : TypeScontiImballi.NessunoSconto;
+            // null maps to ScontiImballi, true to SoloSconti, false to SoloImballi.
+            TypeScontiImballi tipo = typeScontiImballi.HasValue ? (typeScontiImballi.Value ? TypeScontiImballi.SoloSconti : TypeScontiImballi.SoloImballi) : TypeScontiImballi.ScontiImballi;
 
             // The numeric keypad replaces the full popup only on the packaging tab, when packaging
             // is allowed and the keypad parameter is on. Its value becomes the new quantity, not

@@ -1,5 +1,6 @@
 namespace BraneLio.Forms.CataloghiMvvm.LibreriaCataloghi {
     using Xamarin.Forms;
+    using BraneLio.Forms.CustomRenderer;
 
     public partial class LibreriaCataloghiView : Xamarin.Forms.ContentView {
         

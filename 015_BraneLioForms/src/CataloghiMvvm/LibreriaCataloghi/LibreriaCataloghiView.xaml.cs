@@ -1,3 +1,5 @@
+using BraneLio.Forms.CustomRenderer;
+using BraneLio.Forms.UtilityMvvm.Behaviors;
 using System.Reflection;
 using Xamarin.Forms;
 

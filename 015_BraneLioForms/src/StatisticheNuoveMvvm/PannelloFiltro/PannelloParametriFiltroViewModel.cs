@@ -95,8 +95,8 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.PannelloFiltro
         /// </summary>
         public void LoadParametriIniziali(string codiceCliente, string codiceNazione, string codiceRegione, string codiceProvincia, string codiceZona,
             string codiceCategoriaStatistica, string codiceCategoriaAttivita, bool isStatisticaDaPeriodi, bool isDettaglioDatatGriglia,
-            CoppiaValori tipoPeriodo, DateTime? dataInizio, DateTime? dataFine, string codiceArticolo, string codiceMarca, string codiceTipoTipologia,
-            string codiceTipologia, string codiceGruppo, string codiceStato, bool isDataConsegna, int positionTabVendutoMargine = 0)
+            CoppiaValori tipoPeriodo, DateTime? dataInizio, DateTime? dataFine, string codiceArticolo, string codiceMarca = null, string codiceTipoTipologia = null,
+            string codiceTipologia = null, string codiceGruppo = null, string codiceStato = null, bool isDataConsegna = false, int positionTabVendutoMargine = 0)
         {
             var ambiente = Ambiente.ambienteCorrente;
             var filtroCliente = ParametriFiltroCliente;

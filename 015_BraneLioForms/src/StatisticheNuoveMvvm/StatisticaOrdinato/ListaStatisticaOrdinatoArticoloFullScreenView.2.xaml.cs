@@ -18,6 +18,15 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
             ListView.ItemTemplate = new DataTemplate(CreateItemCell);
         }
 
+        private ListView ListView;
+
+        private class asj
+        {
+            internal object[] parentValues;
+            internal ListaStatisticaOrdinatoArticoloFullScreenView root;
+            internal object LoadDataTemplate() => root.CreateItemCell();
+        }
+
         private object CreateItemCell()
         {
             var cella = new CellaStatisticaOrdinatoArticoloFullScreenView();

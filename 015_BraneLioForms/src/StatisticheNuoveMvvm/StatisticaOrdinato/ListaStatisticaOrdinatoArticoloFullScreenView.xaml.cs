@@ -1,5 +1,6 @@
 using System;
 using BraneLio.Forms.CustomView;
+using BraneLio.Forms.UtilityMvvm.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

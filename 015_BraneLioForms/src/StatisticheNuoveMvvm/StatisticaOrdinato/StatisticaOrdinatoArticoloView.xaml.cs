@@ -5,15 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListaStatisticaOrdinatoArticoloFullScreenView : ContentView
     {
         private ListaStatisticaOrdinatoArticoloViewModel _model;
-        public ListaStatisticaOrdinatoArticoloFullScreenView()
-        {
-            InitializeComponent();
-
-        }
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
