@@ -6,6 +6,7 @@ using Login.BraneLio;
 using Login.BraneLio.Entity;
 
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using GalaSoft.MvvmLight.Messaging;
 using Login.BraneLio.DAL;
 using Login.BraneLio.BLL;
@@ -233,9 +234,9 @@ namespace BraneLio.Forms
                 BraneLio.Forms.UtilityMvvm.PopUp.PopUpManager.ClosePopUpCaricamento();
             }
 
-            TopPanel.LabelTitle.Text = this.GetLabel("EstrattoConto");
+            TopPanel.LabelTitle.Text = TranslateHelper.GetLabel(this, "EstrattoConto");
 
-            TopPanel.leftButtonText = this.GetLabel("Impostazioni>");
+            TopPanel.leftButtonText = TranslateHelper.GetLabel(this, "Impostazioni>");
 
             TopPanel.isVisibleLeftButton = true;
 
@@ -281,7 +282,7 @@ namespace BraneLio.Forms
 
                     MessagingCenter.Send(new Forms.MenuMvvm.CurrentViewMessage(this), "OldClose");
             
-                    MyMBContent = null;
+                    BraneLioContent = null;
 
                     (dettaglioEstrattoContoClienteView?.BindingContext as IDisposable)?.Dispose();
                     (estrattoContoClienteView?.BindingContext as IDisposable)?.Dispose();
@@ -306,7 +307,7 @@ namespace BraneLio.Forms
 
             if (!isLeftPanelClosed)
             {
-                TopPanel.leftButtonText = this.GetLabel("Impostazioni>"); 
+                TopPanel.leftButtonText = TranslateHelper.GetLabel(this, "Impostazioni>"); 
                 await CloseLateralPanel();
                 isLeftPanelClosed = true;
             }
@@ -321,7 +322,7 @@ namespace BraneLio.Forms
         {
             if (!isLeftPanelClosed)
             {
-                TopPanel.leftButtonText = this.GetLabel("Impostazioni>");
+                TopPanel.leftButtonText = TranslateHelper.GetLabel(this, "Impostazioni>");
                 await CloseLateralPanel();
                 isLeftPanelClosed = true;
             }
@@ -593,14 +594,14 @@ namespace BraneLio.Forms
         {
             if (!isRightPanelClosed)
             {
-                TopPanel.rightButtonText = this.GetLabel("<Collegamenti");
+                TopPanel.rightButtonText = TranslateHelper.GetLabel(this, "<Collegamenti");
                 await CloseRightPanel();
                 isRightPanelClosed = true;
             }
 
             if (isLeftPanelClosed)
             {
-                TopPanel.leftButtonText = this.GetLabel( "<Impostazioni");
+                TopPanel.leftButtonText = TranslateHelper.GetLabel(this, "<Impostazioni");
 
                 // In portrait the settings panel takes the full width; in landscape it takes 65%,
                 // so a 1000-wide content gives a 650-wide panel.
@@ -617,7 +618,7 @@ namespace BraneLio.Forms
             }
             else
             {
-                TopPanel.leftButtonText = this.GetLabel("Impostazioni>");
+                TopPanel.leftButtonText = TranslateHelper.GetLabel(this, "Impostazioni>");
                 await CloseLateralPanel();
                 isLeftPanelClosed = true;
             }
