@@ -4,7 +4,6 @@ using System.Linq;
 using Login.BraneLio.Entity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Login.BraneLio.BLL.MyMB_BLL;
 
 namespace BraneLio.Forms
 {

@@ -24,9 +24,19 @@ namespace BraneLio.Forms
         public bool IsVerticale;
         public readonly Guid ConversationId;
 
-        public ListaChiamateAssiTecView()
+        public ListaChiamateAssiTecView(Guid conversationId)
         {
             this.InitializeComponent();
+            ConversationId = conversationId;
+            model = new ListaChiamateAssiTecModel(this);
+            BindingContext = model;
+            var sbGestione = new SuperButton(1) { Stroke = Color.Black, StrokeThickness = 1, CornerRadius = 15, Margin = 0 };
+            sbGestione.FillColor = Color.FromHex("FFFFFF");
+            sbGestione.Text1 = model.btGestione;
+            sbGestione.style1 = StyleHelper.GetStileFromCodice("labelBluSuperB");
+            sbGestione.SetBinding(SuperButton.IsVisibleProperty, "btGestione_isVisible");
+            sbGestione.Clicked += BtGestione_Clicked;
+            bottoneGestione.Content = sbGestione;
         }
 
         public event EventHandler chiamataSelezionataEvent;

@@ -17,6 +17,21 @@ namespace BraneLio.Forms
 
         public event EventHandler interventoSelezionatoEvent;
 
+        public ListaInterventiAssiTecView(Guid conversationId)
+        {
+            InitializeComponent();
+            ConversationId = conversationId;
+            model = new ListaInterventiAssiTecModel(this);
+            BindingContext = model;
+            var sbGestione = new SuperButton(1) { Stroke = Color.Black, StrokeThickness = 1, CornerRadius = 15, Margin = 0 };
+            sbGestione.FillColor = Color.FromHex("FFFFFF");
+            sbGestione.Text1 = model.btGestione;
+            sbGestione.style1 = StyleHelper.GetStileFromCodice("labelBluSuperB");
+            sbGestione.SetBinding(SuperButton.IsVisibleProperty, "btGestione_isVisible");
+            sbGestione.Clicked += __ToDoItemCell_MasterMinusTap;
+            bottoneGestione.Content = sbGestione;
+        }
+
         protected override void OnParentSet()
         {
             base.OnParentSet();

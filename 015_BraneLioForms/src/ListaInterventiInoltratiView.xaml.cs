@@ -27,6 +27,24 @@ namespace BraneLio.Forms
         SuperButton sbGestione;
         public Guid ConversationId;
         public bool isInterventoInoltrato = false;
+
+        public ListaInterventiInoltratiView(Guid conversationId)
+        {
+            InitializeComponent();
+            ConversationId = conversationId;
+            model = new ListaInterventiInoltratiModel(this);
+            BindingContext = model;
+
+            sbGestione = new SuperButton(1) { Stroke = Color.Black, StrokeThickness = 1, CornerRadius = 15, Margin = 0 };
+            sbGestione.FillColor = Color.FromHex("FFFFFF");
+            sbGestione.Text1 = TranslateHelper.GetLabel(this, "Gestione");
+            sbGestione.style1 = StyleHelper.GetStileFromCodice("labelBluSuperB");
+            sbGestione.SetBinding(SuperButton.IsVisibleProperty, "IsBottoneGesioneVisibile");
+            sbGestione.Clicked += sbGestione_Clicked;
+            bottoneGestione.Content = sbGestione;
+
+            model.LoadData();
+        }
       
         public void sbGestione_Clicked(object sender, EventArgs e)
         {

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using DLToolkit.Forms.Controls;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
-using static Login.BraneLio.Ambiente;
+using AmbienteCorrente = Login.BraneLio.Ambiente;
 using Login.BraneLio.BLL;
 using Login.BraneLio.Entity;
 using BraneLio.Forms.Garmeza.AssitecTest;
@@ -37,6 +37,24 @@ namespace BraneLio.Forms
         }
 
         public event EventHandler interventoSelezionatoEvent;
+
+        public ListaInterventiNonInoltratiView(Guid conversationId)
+        {
+            InitializeComponent();
+            ConversationId = conversationId;
+            model = new ListaInterventiNonInoltratiModel(this);
+            BindingContext = model;
+
+            sbGestione = new SuperButton(1) { Stroke = Color.Black, StrokeThickness = 1, CornerRadius = 15, Margin = 0 };
+            sbGestione.FillColor = Color.FromHex("FFFFFF");
+            sbGestione.Text1 = TranslateHelper.GetLabel(this, "Gestione");
+            sbGestione.style1 = StyleHelper.GetStileFromCodice("labelBluSuperB");
+            sbGestione.SetBinding(SuperButton.IsVisibleProperty, "IsBottoneGesioneVisibile");
+            sbGestione.Clicked += sbGestione_Clicked;
+            bottoneGestione.Content = sbGestione;
+
+            model.LoadData();
+        }
 
         void Handle_FlowItemTapped(object sender, ItemTappedEventArgs e)
         {
@@ -256,7 +274,7 @@ namespace BraneLio.Forms
         {
             // The popup shows why sending this entry was blocked. It closes through its own close
             // event.
-            Assitec.InterventiNonInoltrati.PopUpMessaggioErroreInoltroInterventoView popup = new Assitec.InterventiNonInoltrati.PopUpMessaggioErroreInoltroInterventoView(intervento.interventoXVisualizzazione)
+            Garmeza.InterventiNonInoltrati.PopUpMessaggioErroreInoltroInterventoView popup = new Garmeza.InterventiNonInoltrati.PopUpMessaggioErroreInoltroInterventoView(intervento.interventoXVisualizzazione)
             {
                 WidthRequest = 400d,
                 HeightRequest = 400d

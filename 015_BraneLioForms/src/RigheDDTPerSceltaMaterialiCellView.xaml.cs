@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BraneLio.Forms.HomePageView;
 
 namespace BraneLio.Forms
 {

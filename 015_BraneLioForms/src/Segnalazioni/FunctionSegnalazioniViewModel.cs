@@ -66,7 +66,7 @@ namespace BraneLio.Forms.Segnalazioni
             ListaSegnalazioniModel = new ListaSegnalazioniViewModel(this.FunctionId);
             ListaSegnalazioniModel.PropertyChanged += ListaSegnalazioniModel_PropertyChanged;
 
-            PannelloCollegamentiCliente = new PannelloCollegamentiClienteViewModel(functionId: this.FunctionId);
+            PannelloCollegamentiCliente = new PannelloCollegamentiClienteViewModel(null, null, null, null, default, default, default, false, this.FunctionId);
             // Sets the initial tab labels and link state from whatever the customer list already
             // has selected. With nothing selected, the tab shows the "select a customer" prompt.
             SetRiferimentoClienteSelezionato();

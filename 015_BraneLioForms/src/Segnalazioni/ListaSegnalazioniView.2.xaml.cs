@@ -37,15 +37,6 @@ namespace BraneLio.Forms.Segnalazioni
             set => SetValue(SegnalazioneSelectedItemProperty, value);
         }
 
-        public ListaSegnalazioniView()
-        {
-            InitializeComponent();
-
-            // Must follow InitializeComponent, which creates RefillableSegnalazioniListView.
-            // Construction fails if no business tipologia is available.
-            RefillableSegnalazioniListView.TipologiaItem = HelperMethod.GetBusinessTipologia() ?? throw new Exception("Tipologia not find");
-        }
-
         /// <summary>
         /// Resources on this view win over application-wide ones; null when the key is in neither.
         /// </summary>

@@ -12,6 +12,12 @@ namespace BraneLio.Forms.Segnalazioni
 	public partial class ListaSegnalazioniView : ContentView
 	{
 		private static readonly Color ColoreTestoPulsante = Color.FromHex("#093D6B");
+		private ListView RefillableSegnalazioniListView;
+
+		public ListaSegnalazioniView()
+		{
+			InitializeComponent();
+		}
 
 
 		private void InitializeComponent()
@@ -49,7 +55,7 @@ namespace BraneLio.Forms.Segnalazioni
 			var listaTipi = new RepeatableStack();
 			Grid.SetRow(listaTipi, 1);
 			listaTipi.SetBinding(RepeatableStack.ItemsSourceProperty, new Binding("ListaTipiSegnalazioni"));
-			listaTipi.SetValue(RepeatableStack.ItemTemplateProperty, new DataTemplate(CaricaTemplateTipoSegnalazione));
+			listaTipi.SetValue(RepeatableStack.ItemTemplateProperty, CreateTipoSegnalazioneTemplate());
 			scrollTipi.Content = listaTipi;
 			grigliaTipi.Children.Add(scrollTipi);
 			grigliaPrincipale.Children.Add(grigliaTipi);
@@ -107,8 +113,9 @@ namespace BraneLio.Forms.Segnalazioni
 			};
 			listaSegnalazioni.SetBinding(ListView.ItemsSourceProperty, new Binding("ListaSegnalazioni"));
 			listaSegnalazioni.SetBinding(ListView.SelectedItemProperty, new Binding("ItemSelected", BindingMode.TwoWay));
-			listaSegnalazioni.ItemTemplate = new DataTemplate(CaricaTemplateSegnalazione);
+			listaSegnalazioni.ItemTemplate = new DataTemplate(new avo().LoadDataTemplate);
 			contenitoreLista.Content = listaSegnalazioni;
+			RefillableSegnalazioniListView = listaSegnalazioni;
 			grigliaSegnalazioni.Children.Add(contenitoreLista);
 
 			var pannelloCaricamento = new PannelloCaricamentoLista();

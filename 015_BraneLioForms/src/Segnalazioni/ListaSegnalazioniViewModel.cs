@@ -267,7 +267,7 @@ namespace BraneLio.Forms.Segnalazioni
                 if (Ambiente.ambienteCorrente.Platform.CheckNetworkConnectivity())
                 {
                     var sincronizzazione = new SincronizzazioneView(Ambiente.ambienteCorrente.ParametriDAL.BaseAddressHostServices + "Service/", Ambiente.ambienteCorrente.UtenteCorrente,
-                        SincronizzazioneView.CALLER.INOLTRASEGNALAZIONI, showMessageNoChanges: false, isModal: true)
+                        SincronizzazioneView.CALLER.INOLTRASEGNALAZIONI, false, true)
                     {
                         listaSegnalazioniDaInoltrare = datiDaInoltrare,
                         HeightRequest = 550 - 15,

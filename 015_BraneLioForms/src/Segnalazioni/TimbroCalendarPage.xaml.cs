@@ -1,5 +1,6 @@
 using System;
 using Xamarin.Forms;
+using BraneLio.Forms.CustomRenderer;
 using Grid = Xamarin.Forms.Grid;
 
 namespace BraneLio.Forms.Segnalazioni
@@ -8,6 +9,7 @@ namespace BraneLio.Forms.Segnalazioni
     {
         private sealed partial class avo
         {
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 var cell = new CustomViewCell();

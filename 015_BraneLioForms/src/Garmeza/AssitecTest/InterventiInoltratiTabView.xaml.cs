@@ -20,7 +20,7 @@ namespace BraneLio.Forms
             ConversationId = conversationId;
 
             ContentSuperBottoni.Content = CreaBloccoSuperBottoni();
-            listaInterventiInoltratiView = new ListaInterventiInoltratiView { ConversationId = ConversationId };
+            listaInterventiInoltratiView = new ListaInterventiInoltratiView(ConversationId);
             listaInterventiInoltratiView.interventoSelezionatoEvent += (sender, e) => interventoSelezionato = sender as InterventoNonInoltratoCellModel;
             InterventiInoltratiPanels.Add(listaInterventiInoltratiView);
 

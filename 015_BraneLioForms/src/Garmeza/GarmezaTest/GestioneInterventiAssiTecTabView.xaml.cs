@@ -11,6 +11,8 @@ namespace BraneLio.Forms
     {
         public GestioneInterventiAssiTecModel model;
         public Guid ConversationId;
+        public ChiamataAssTec chiamata;
+        public event EventHandler ChiusuraGestioneIntervento;
 
         public string MyMBId => nameof(GestioneInterventiAssiTecTabView);
 
@@ -20,6 +22,7 @@ namespace BraneLio.Forms
             ConversationId = conversationId;
             model = new GestioneInterventiAssiTecModel(this, intervento);
             BindingContext = model;
+            chiamata = GestioneAssistenzaTecnica.GetChiamata(Ambiente.ambienteCorrente, intervento.IdChiamata);
 
             var materiali = GestioneAssistenzaTecnica.GetListaMateriale(Ambiente.ambienteCorrente, intervento.IsDefinitivoOProvvisorio, intervento.PKRecord.Id,
                 intervento.IdElaborazione, intervento.ProgressivoElaborazione, null);

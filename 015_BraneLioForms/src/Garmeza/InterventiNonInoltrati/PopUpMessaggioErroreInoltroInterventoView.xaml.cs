@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace BraneLio.Forms.Garmeza.InterventiNonInoltrati
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PopUpMessaggioErroreInoltroInterventoView : Xamarin.Forms.ContentView, MyMB.Interface.IIdentity
+    public partial class PopUpMessaggioErroreInoltroInterventoView : Xamarin.Forms.ContentView, IIdentity
     {
         public PopUpMessaggioErroreInoltroInterventoViewModel model;
         private InterventoXVisualizzazione _interventoXVisualizzazione;
