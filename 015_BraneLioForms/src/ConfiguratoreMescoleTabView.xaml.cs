@@ -34,6 +34,20 @@ namespace BraneLio.Forms
         public event EventHandler percentualeStratoModificata;
         public event EventHandler Apricollegamenti;
 
+        public ConfiguratoreMescoleTabView(BaseLayout firstBaseLayout, DistintaBase distinta, KeyValuePair<string, decimal> strato)
+        {
+            InitializeComponent();
+            FirstBaseLayout = firstBaseLayout;
+            this.distinta = distinta;
+            this.strato = strato;
+            model = new ConfiguratoreMescoleModel(this);
+            BindingContext = model;
+            percentualeStrato = BloccoSuperBottoni.Tab(TapPercentualColor, null, "percentualeMaterialiTxt");
+            bottonePerc.Content = percentualeStrato;
+            LoadData();
+            SetColorePercentualeStratoeMescola();
+        }
+
         public virtual void Dispose(bool disposing)
         {
         }

@@ -994,7 +994,7 @@ namespace BraneLio.Forms
                 return;
             }
 
-            PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView("0", true)
+            PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView("0", true, false)
             {
                 WidthRequest = 500,
                 HeightRequest = 500
@@ -1822,7 +1822,7 @@ namespace BraneLio.Forms
                 rigaCostoSelezionata.IsVoloON = true;
                 // A null amount turns into an empty string here, so the keypad opens blank.
                 var k = (decimal?)this.rigaCostoSelezionata.ValVolo;
-                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true)
+                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true, false)
                 {
                     WidthRequest = 500,
                     HeightRequest = 500
@@ -1857,7 +1857,7 @@ namespace BraneLio.Forms
             {
                 rigaCostoSelezionata.IsNoleggioON = true;
                 var k = (decimal?)this.rigaCostoSelezionata.ValNoleggio;
-                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true)
+                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true, false)
                 {
                     WidthRequest = 500,
                     HeightRequest = 500
@@ -1890,7 +1890,7 @@ namespace BraneLio.Forms
             {
                 rigaCostoSelezionata.IsVarieON = true;
                 var k = (decimal?)this.rigaCostoSelezionata.ValVarie;
-                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true)
+                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true, false)
                 {
                     WidthRequest = 500,
                     HeightRequest = 500
@@ -1980,7 +1980,7 @@ namespace BraneLio.Forms
                 return;
             }
 
-            PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView("0", true)
+            PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView("0", true, false)
             {
                 WidthRequest = 500,
                 HeightRequest = 500
@@ -2782,7 +2782,7 @@ namespace BraneLio.Forms
                 rigaCostoSelezionata.IsVoloONAttesa = true;
 
                 var k = (decimal?)this.rigaCostoSelezionata.ValVoloAttesa;
-                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true)
+                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true, false)
                 {
                     WidthRequest = 500,
                     HeightRequest = 500
@@ -2817,7 +2817,7 @@ namespace BraneLio.Forms
                 rigaCostoSelezionata.IsNoleggioONAttesa = true;
 
                 var k = (decimal?)this.rigaCostoSelezionata.ValNoleggioAttesa;
-                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true)
+                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true, false)
                 {
                     WidthRequest = 500,
                     HeightRequest = 500
@@ -2851,7 +2851,7 @@ namespace BraneLio.Forms
                 rigaCostoSelezionata.IsVarieONAttesa = true;
 
                 var k = (decimal?)this.rigaCostoSelezionata.ValVarieAttesa;
-                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true)
+                PopUpTastierinoNumericoView popUpT = new PopUpTastierinoNumericoView(k.ToString(), true, false)
                 {
                     WidthRequest = 500,
                     HeightRequest = 500
@@ -2886,7 +2886,7 @@ namespace BraneLio.Forms
             }
 
             // The calendar starts on the original planned start, not on a date already modified.
-            PopUpCalendario popUp = new PopUpCalendario("Data inizio", model.intervento.DataInzizioPianificazione)
+            PopUpCalendario popUp = new PopUpCalendario("Data inizio", model.intervento.DataInzizioPianificazione, false)
             {
                 WidthRequest = 650,
                 HeightRequest = 580
@@ -2949,7 +2949,7 @@ namespace BraneLio.Forms
                 return;
             }
 
-            PopUpCalendario popUp = new PopUpCalendario("Data fine", model.intervento.DataFinePianificazione)
+            PopUpCalendario popUp = new PopUpCalendario("Data fine", model.intervento.DataFinePianificazione, false)
             {
                 WidthRequest = 650,
                 HeightRequest = 580
@@ -3050,7 +3050,7 @@ namespace BraneLio.Forms
             {
                 model.isCheckData = true;
 
-                PopUpCalendario popUp = new PopUpCalendario("Selezionare data", DateTime.Today)
+                PopUpCalendario popUp = new PopUpCalendario("Selezionare data", DateTime.Today, false)
                 {
                     WidthRequest = 650,
                     HeightRequest = 580

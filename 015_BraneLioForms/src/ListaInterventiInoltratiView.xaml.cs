@@ -98,7 +98,7 @@ namespace BraneLio.Forms
                 varModel.Group = TranslateHelper.GetLabel("LateralPanelView.Interventi");
                 varModel.Title = Intervento.PKRecord.Id;
                 varModel.FunctionEnum = IndicatoriFunzioniItemType.GestioneIntervento;
-                View view = OldViewFactory.GetViewFormTypeModel("BraneLio.Forms.Garmeza.AssitecTest.FunctionGestioneInterventoViewModel", true);
+                ContentView view = OldViewFactory.GetViewFormTypeModel("BraneLio.Forms.Garmeza.AssitecTest.FunctionGestioneInterventoViewModel", true);
                 view.BindingContext = varModel;
 
                 (view as FunctionGestioneInterventoView)?.SetContent(content);

@@ -28,7 +28,7 @@ namespace BraneLio.Forms
             this.intervento = intervento;
             // Starts as an empty list so the bindings have a non-null source before LoadData runs.
             this.ListViewItemsFilter = new List<MaterialeInterventoAssiTecModel>();
-            this.CellType = typeof(MaterialeInterventoAssiTecCellView);
+            this.CellType = typeof(MaterialeInterventoGarmeZaCellView);
             this.numRow = 0;
             this.numCol = 1;
             // The button label is translated once, here, and not refreshed afterwards.

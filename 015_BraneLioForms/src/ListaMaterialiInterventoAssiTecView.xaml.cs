@@ -608,7 +608,7 @@ namespace BraneLio.Forms
                 return;
             }
 
-            var popTastierino = new PopUpTastierinoNumericoView(((MaterialeInterventoAssiTecModel)rigaMaterialeSelezionata).Quantita)
+            var popTastierino = new PopUpTastierinoNumericoView(((MaterialeInterventoAssiTecModel)rigaMaterialeSelezionata).Quantita, true, false)
             {
                 WidthRequest = 400,
                 HeightRequest = 400
@@ -666,7 +666,7 @@ namespace BraneLio.Forms
                 return;
             }
 
-            var popTastierino = new PopUpTastierinoNumericoView(((MaterialeInterventoAssiTecModel)rigaMaterialeSelezionata).QuantitaReso)
+            var popTastierino = new PopUpTastierinoNumericoView(((MaterialeInterventoAssiTecModel)rigaMaterialeSelezionata).QuantitaReso, true, false)
             {
                 WidthRequest = 400,
                 HeightRequest = 400
@@ -717,7 +717,7 @@ namespace BraneLio.Forms
                 return;
             }
 
-            var popTastierino = new PopUpTastierinoNumericoView(((MaterialeInterventoAssiTecModel)rigaMaterialeSelezionata).QuantitaNonConforme)
+            var popTastierino = new PopUpTastierinoNumericoView(((MaterialeInterventoAssiTecModel)rigaMaterialeSelezionata).QuantitaNonConforme, true, false)
             {
                 WidthRequest = 400,
                 HeightRequest = 400
@@ -768,7 +768,7 @@ namespace BraneLio.Forms
                 return;
             }
 
-            var popTastierino = new PopUpTastierinoNumericoView(((MaterialeInterventoAssiTecModel)rigaMaterialeSelezionata).QuantitaGuasto)
+            var popTastierino = new PopUpTastierinoNumericoView(((MaterialeInterventoAssiTecModel)rigaMaterialeSelezionata).QuantitaGuasto, true, false)
             {
                 WidthRequest = 400,
                 HeightRequest = 400

@@ -1,4 +1,5 @@
 using MR.Gestures;
+using MaterialeInterventoGarmeZaModel = BraneLio.Forms.MaterialeInterventoAssiTecModel;
 using Login.BraneLio.Entity;
 using System;
 using Login.BraneLio.Lucene.Utility;

@@ -103,7 +103,7 @@ namespace BraneLio.Forms
             #region Panel
 
             //Colonna destra
-            collArticoli = new PulsantiCollegamenti(PulsantiCollegamenti.TipoCollegamenti.Articolo);
+            collArticoli = new PulsantiCollegamenti(PulsantiCollegamenti.TipoCollegamenti.Articolo, false);
             // The event passes the column count as the sender, not as the event args.
             collArticoli.NumeroColonneSelezionato += (s, e) =>
             {
@@ -211,7 +211,7 @@ namespace BraneLio.Forms
                 UtilityCollegamenti.ApriCollegamentoArticolo_DocumentoTecnico(codiceArticoloSelezionato, TipoDocumento.ImmagineDocumentoTecnicoArticolo, "bImmagineDocumentoTecnicoArticolo");
             };
 
-            collMescole = new PulsantiCollegamenti(PulsantiCollegamenti.TipoCollegamenti.Mescole);
+            collMescole = new PulsantiCollegamenti(PulsantiCollegamenti.TipoCollegamenti.Mescole, false);
             collMescole.NumeroColonneSelezionato += (s, e) =>
             {
                 var column = (int)s;
@@ -593,6 +593,28 @@ namespace BraneLio.Forms
         }
         #endregion ricette
 
+        View BloccoGestioneTab()
+        {
+            buttonRicette = BloccoSuperBottoni.Tab(TabButtonElenco_Clicked, null, "RicettaSelezionato_Codice", "RicettaSelezionato_Descrizione");
+            buttonMescole = BloccoSuperBottoni.Tab(TabButtonMescole_Clicked, null, "MescolaSelezionato_Codice", "MescolaSelezionato_Descrizione");
+            buttonMescole.IsEnabled = isButtonMescole;
+            buttonMiscele = BloccoSuperBottoni.Tab(TabButtonMiscele_Clicked, null, "Titolo_Miscele");
+            buttonMiscele.IsEnabled = isButtonMiscele;
+            return BloccoSuperBottoni.Riga(buttonRicette, buttonMescole, buttonMiscele);
+        }
+
+        View CreaScrollViewMiscele(DistintaBase mescola)
+        {
+            percentualeGenerale = BloccoSuperBottoni.Tab(null, TranslateHelper.GetLabel(this, "PercentualeGenerale"), "PercentualeGenerale");
+            percentualeGenerale.label2.SetBinding(Label.TextColorProperty, "ColorePercentualeGenerale");
+            var totali = BloccoSuperBottoni.Tab(null, TranslateHelper.GetLabel(this, "TotaleCostoMescola"), "TotaleCostoMescola");
+            var strati = BloccoSuperBottoni.Tab(null, TranslateHelper.GetLabel(this, "NumeroStrati"), "NumeroStrati");
+            var stack = new StackLayout { Spacing = 10, VerticalOptions = LayoutOptions.FillAndExpand };
+            stack.Children.Add(BloccoSuperBottoni.Riga(percentualeGenerale, totali, strati));
+            stack.Children.Add(CreaStratiView(mescola));
+            return stack;
+        }
+
         private void ResetGestioneTabs()
         {
             buttonMescole.isAlert = false;
@@ -963,7 +985,7 @@ namespace BraneLio.Forms
         public List<Login.BraneLio.Entity.DistintaBase> DBLoadMescoleData(Login.BraneLio.Entity.Articolo ricetta, string filtro, int TipoOrdinamento)
         {
 
-            List<Login.BraneLio.Entity.DistintaBase> listaMescole = GestioneArticolo.GetListaDistinteBaseFromCodiceInternoPadre(Ambiente.ambienteCorrente, ricetta.CodiceInterno, ricetta.IsArticoloDaAnagraficaProvvisori);
+            List<Login.BraneLio.Entity.DistintaBase> listaMescole = GestioneArticolo.GetListaDistinteBaseFromCodiceInternoPadre(Ambiente.ambienteCorrente, ricetta.CodiceInterno, ricetta.IsArticoloDaAnagraficaProvvisori, null);
             // Set before filtering, so it always holds the unfiltered count.
             model.TotaleMescole_Value = listaMescole.Count.ToString();
 
@@ -1311,9 +1333,9 @@ namespace BraneLio.Forms
         /// </summary>
         public void AggiornaDatiMescola()
         {
-            decimal costoTotale;
-            decimal percentualeGenerale;
-            GestioneArticolo.CalcolaTotaliMescola(Ambiente.ambienteCorrente, model.MescolaSelezionata, out costoTotale, out percentualeGenerale);
+            decimal costoTotale = 0;
+            decimal percentualeGenerale = 0;
+            GestioneArticolo.CalcolaTotaliMescola(Ambiente.ambienteCorrente, model.MescolaSelezionata, ref costoTotale, ref percentualeGenerale);
             model.PercentualeGenerale = percentualeGenerale;
             model.TotaleCostoMescola = costoTotale.ToString("N3", System.Globalization.CultureInfo.CurrentCulture);
             // The layer count shown is the stored NrRevisione2, not the number of layer views.

@@ -99,6 +99,45 @@ namespace BraneLio.Forms
             this.SetDataDefault();
         }
 
+        public View CreaGrigliaImpostazioi(List<FieldGUI> campi)
+        {
+            lPeriodoInizio_Text = new LabelExt { Text = TranslateHelper.GetLabel(this, "DataInizioPianificazione"), VerticalTextAlignment = TextAlignment.Center };
+            bDataInizio = new ButtonExt();
+            bDataInizio.SetBinding(Button.TextProperty, "bDataInizio_Text");
+            bDataInizio.Clicked += SelezioneDataInizioPianificazione;
+            lPeriodoFine_Text = new LabelExt { Text = TranslateHelper.GetLabel(this, "DataFinePianificazione"), VerticalTextAlignment = TextAlignment.Center };
+            bDataFine = new ButtonExt();
+            bDataFine.SetBinding(Button.TextProperty, "bDataFine_Text");
+            bDataFine.Clicked += SelezioneDataFinePianificazione;
+            codiceMacchina = new LabelExt { Text = TranslateHelper.GetLabel(this, "CodiceMacchina"), VerticalTextAlignment = TextAlignment.Center };
+            CodiceMacchina_Text = new Entry();
+            CodiceMacchina_Text.SetBinding(Entry.TextProperty, "IdMacchina");
+            matricolaMacchina = new LabelExt { Text = TranslateHelper.GetLabel(this, "MatricolaMacchina"), VerticalTextAlignment = TextAlignment.Center };
+            MatricolaMacchina_Text = new Entry();
+            MatricolaMacchina_Text.SetBinding(Entry.TextProperty, "MatricolaMacchina");
+            switchRicercaCliente = new SuperSwitch();
+            switchRicercaCliente.SetBinding(Switch.IsToggledProperty, "switchRicercaClienteIsOn");
+            switchRicercaCliente.Clicked += swRicercaClienteClicked;
+            RicercaCliente_Text = new ButtonExt();
+            RicercaCliente_Text.SetBinding(Button.TextProperty, "ClienteSelezionato");
+            RicercaCliente_Text.Clicked += OpenRicercaCliente;
+            switchStatoChiamata = new SuperSwitch();
+            switchStatoChiamata.SetBinding(Switch.IsToggledProperty, "swStatoChiamataIsOn");
+            switchStatoChiamata.Clicked += swStatoChiamataClicked;
+            StatoChiamata_Text = new ButtonExt();
+            StatoChiamata_Text.SetBinding(Button.TextProperty, "StatoChiamata");
+            StatoChiamata_Text.Clicked += ShowPopUpSatatoChiamata;
+
+            var griglia = new StackLayout { Spacing = 0 };
+            griglia.Children.Add(CreaGrigliaDataInizioPianificazione(lPeriodoInizio_Text, bDataInizio));
+            griglia.Children.Add(CreaGrigliaDataFinePianificazione(lPeriodoFine_Text, bDataFine));
+            griglia.Children.Add(CreaGrigliaCodiceMacchina(codiceMacchina, CodiceMacchina_Text));
+            griglia.Children.Add(CreaGrigliaMarticolaMacchina(matricolaMacchina, MatricolaMacchina_Text));
+            griglia.Children.Add(CreaGrigliaRicercaCliente(switchRicercaCliente, RicercaCliente_Text));
+            griglia.Children.Add(CreaGrigliaStatoChiamata(switchStatoChiamata, StatoChiamata_Text));
+            return griglia;
+        }
+
         /// <summary>
         /// Each row builder makes a single 32-unit row that splits the width 35:65 between a label
         /// or switch and its value control. All the rows share this layout so their columns line

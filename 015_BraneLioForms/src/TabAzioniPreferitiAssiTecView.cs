@@ -130,6 +130,15 @@ namespace BraneLio.Forms
             TabAzioni_Clicked(null, null);
         }
 
+        View NewGestioneTabs()
+        {
+            azioniTab = BloccoSuperBottoni.Tab(TabAzioni_Clicked, TranslateHelper.GetLabel(this, "Azioni"));
+            azioniTab.IsVisible = isAttivoTabAzioni;
+            preferitiTab = BloccoSuperBottoni.Tab(TabPreferiti_Clicked, TranslateHelper.GetLabel(this, "Preferiti"));
+            preferitiTab.IsVisible = isAttivoTabPreferiti;
+            return BloccoSuperBottoni.Riga(azioniTab, preferitiTab);
+        }
+
         /// <summary>
         /// Selects the favourites tab. Clicking it again while it is already selected does nothing,
         /// so the content is not reopened.

@@ -341,5 +341,14 @@ namespace BraneLio.Forms.Garmeza.GestioneIntervento.Materiali
             Xamarin.Forms.MessagingCenter.Send<string>(string.Empty, $"ChiudiSceltaMaterialiDaDDT{ConversationId}");
        
         }
+    
+
+        View CreaBloccoSuperBottoni()
+        {
+            sbListaDDT = BloccoSuperBottoni.Tab(ListaDDT_Clicked, TranslateHelper.GetLabel(this, "ListaDDT"), "sbLista_Text2");
+            sbDettaglioRigheDDT = BloccoSuperBottoni.Tab(DettaglioRigheDDT_Clicked, TranslateHelper.GetLabel(this, "DettaglioRigheDDT"), "sbDettaglioRighe_Text2");
+            sbDettaglioRigheDDT.SetBinding(IsVisibleProperty, "IsDettaglioRigheDDTVisibile");
+            return BloccoSuperBottoni.Riga(sbListaDDT, sbDettaglioRigheDDT);
+        }
     }
 }
