@@ -56,11 +56,11 @@ namespace BraneLio.Forms.OrdineMvvm
             #region Collegamenti
             if (IsOrdineDiReso == false)
             {
-                this.CollegamentiModel = new PannelloCollegamentiArticoloViewModel(testataOrdine.AgenteDoc, testataOrdine.ClienteDoc, null, null, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCollegamenti.CollegamentoEsterno, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoria.GenericoOrdine_NM_Magazzino, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoriaDocumenti.Default, doInitCollegamentiSenzaEsterni: true, conversationId: ConversationId);
+                this.CollegamentiModel = new PannelloCollegamentiArticoloViewModel(testataOrdine.AgenteDoc, testataOrdine.ClienteDoc, null, null, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCollegamenti.CollegamentoEsterno, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoria.GenericoOrdine_NM_Magazzino, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoriaDocumenti.Default, isPreferitiAttivo: true, conversationId: ConversationId);
             }
             else
             {
-                this.CollegamentiModel = new PannelloCollegamentiArticoloViewModel(testataOrdine.AgenteDoc, testataOrdine.ClienteDoc, null, null, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCollegamenti.CollegamentoEsterno, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoria.GenericoResi, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoriaDocumenti.Default , doInitCollegamentiSenzaEsterni: true, conversationId: ConversationId);
+                this.CollegamentiModel = new PannelloCollegamentiArticoloViewModel(testataOrdine.AgenteDoc, testataOrdine.ClienteDoc, null, null, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCollegamenti.CollegamentoEsterno, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoria.GenericoResi, Login.BraneLio.Entity.NodoListaFieldGUI.TipoCategoriaDocumenti.Default , isPreferitiAttivo: true, conversationId: ConversationId);
             }
             #endregion
 
@@ -368,6 +368,36 @@ namespace BraneLio.Forms.OrdineMvvm
                 this._testataOrdine = value;
                 this.RaisePropertyChanged("TestataOrdine");
             }
+        }
+
+        private bool _topheaderVisible;
+        public bool TopheaderVisible
+        {
+            get { return this._topheaderVisible; }
+            set { this._topheaderVisible = value; RaisePropertyChanged("TopheaderVisible"); }
+        }
+
+        private bool _isTopPanelContattoClienteVisible;
+        public bool IsTopPanelContattoClienteVisible
+        {
+            get { return this._isTopPanelContattoClienteVisible; }
+            set { this._isTopPanelContattoClienteVisible = value; RaisePropertyChanged("IsTopPanelContattoClienteVisible"); }
+        }
+
+        private bool _isOpenCampiVisualizzabili;
+        public bool IsOpenCampiVisualizzabili
+        {
+            get { return this._isOpenCampiVisualizzabili; }
+            set { this._isOpenCampiVisualizzabili = value; RaisePropertyChanged("IsOpenCampiVisualizzabili"); }
+        }
+
+        public bool AbilitaPromozioni { get; set; }
+
+        public RigaOrdineCarrelloViewModel PreferitiSelected { get; set; }
+
+        public void ResetSelezioneCarrello()
+        {
+            this.SelectedItem = null;
         }
 
         public RigaOrdineCarrelloViewModel SelectedItem
@@ -1045,7 +1075,7 @@ namespace BraneLio.Forms.OrdineMvvm
         /// passed but the line carries a promotion code, the promotion shown on the matching cart
         /// cell is used.
         /// </summary>
-        public void SalvaRigaOrdineSuDatabase(RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione promoApplicata)
+        public void SalvaRigaOrdineSuDatabase(RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione promoApplicata = null)
         {
             if (promoApplicata == null && !String.IsNullOrWhiteSpace(rigaOrdine.CodicePromozione))
             {
@@ -1696,7 +1726,7 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             SelectedItem = rigaOrdineCarrello;
             PopUpManager.HidePopUp();
-            PopUpCalendario pop = new PopUpCalendario("DataDiConsegna", SelectedItem.RigaOrdine.DataConsegna, isShowButtonOk: true, isActiveCalendar: true, testataDocumento: TestataOrdine) { WidthRequest = 650, HeightRequest = 580 };
+            PopUpCalendario pop = new PopUpCalendario("DataDiConsegna", SelectedItem.RigaOrdine.DataConsegna, controlloNegativi: true, isAttivoControllGiorniGiroConsegna: true, testata: TestataOrdine) { WidthRequest = 650, HeightRequest = 580 };
             PopUpManager.OpenOldPopUp(pop);
             pop.ClickedOk += (object sender, EventArgs e) =>
             {
