@@ -26,6 +26,8 @@ namespace Login.BraneLio.Entity
             StatoCliente = 9,
             Scadenziario = 10,
             Residuo = 11,
+            // The article search of the order and of a return order: put first, Mono's ToString keeps the other names.
+            RicercaArticoli = 12,
             RicercaArticolo = 12,
             Ricerca = 12,
             Carrello = 13,
@@ -58,6 +60,7 @@ namespace Login.BraneLio.Entity
             NonCategorizzati = 40,
             Pulsantiera = 41,
             RESIDUO_CONSEGNA = 42,
+            RicercaArticoliReso = 43,
             Reso = 43,
             RiferimentoDati = 44,
             Riga = 45,

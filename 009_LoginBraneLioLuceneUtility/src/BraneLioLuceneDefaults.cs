@@ -301,7 +301,10 @@ namespace Login.BraneLio.Lucene.Utility
         /// </summary>
         public enum TipoRicerca
         {
+            // Alias names first: Mono's ToString keeps giving the first names.
+            NONGERARCHICA=0,
             TipoTipologiaETipologia=0,
+            GERARCHICA=1,
             Gerarchica=1,
             Stato=2,
             CategoriaStatistica=3,
