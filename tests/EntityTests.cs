@@ -80,6 +80,20 @@ namespace BraneLio.Tests
                 Enumerable.Range(0, 5).Select(i => ((TipoRicercaStringa)i).ToString()));
         }
 
+        // A line the agent changed (imputed price or a discount other than the calculated one) counts as
+        // already in the cart and styles the changed discount; a discount leaves the gross price as calculated.
+        [Fact]
+        public void RigaOrdine_ImputedDiscountMarksTheLineChanged()
+        {
+            var r = new RigaOrdine();
+            r.PrezzaturaStandard.PrezzoInValuta = r.PrezzaturaImputata.PrezzoInValuta = 100;
+            Assert.False(r.IsCambiatoPrezzoNetto || r.IsCambiatoPrezzoLordo || r.IsCambiatoScontoORicarica1);
+
+            r.PrezzaturaImputata.ScontiORicariche.ScontoORicarica2 = -10;
+            Assert.True(r.IsCambiatoPrezzoNetto && r.IsCambiatoScontoORicarica2);
+            Assert.False(r.IsCambiatoPrezzoLordo || r.IsCambiatoScontoORicarica1);
+        }
+
         // The notice-board cell stores "attachment read" as an event code and looks for the same
         // event among those read back: the code written must read back as that event.
         [Fact]
