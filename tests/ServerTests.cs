@@ -102,14 +102,15 @@ namespace BraneLio.Tests
             Assert.Equal("Ferramenta Verdi srl", GestioneSoggetto.GetClienteFromCodiceInterno(amb, "C001", false).RagioneSociale);
             Assert.NotNull(amb.UtilityDAL.GetFieldsOfGUI("TestataOrdine", null));
 
-            // An order of 3 pieces of A100 for the synced customer, forwarded as the sync does.
+            // An order of 3 pieces of the article found by the quick search, forwarded as the sync does.
+            var trovato = Assert.Single(amb.ArticoloDAL.GetArticoliChe(null, "trapano", null));
             var testata = GestioneDocumento.GetTestataOrdineFromDatiCLiente(amb, new Cliente { CodiceInterno = "C001" }, new Indirizzo { Codice = "0" }, TipoDocumento.Ordine_Cliente);
             testata.PkDocDefinitivo.CausaleDocumento = "OC";
             int id = 0;
             GestioneDocumento.InsertTestataOrdine(amb, testata, ref id);
             testata.IDElaborazione = id;
             var riga = new RigaOrdine { IDElaborazione = id, ProgressivoElaborazione = testata.ProgressivoElaborazione };
-            GestioneDocumento.PopolaRigaDaArticolo(amb, ref riga, amb.ArticoloDAL.GetArticoloFromCodiceInterno("A100"), 3, testata);
+            GestioneDocumento.PopolaRigaDaArticolo(amb, ref riga, trovato, 3, testata);
             riga.QuantitaImputata = 3;
             int idRiga = 0;
             GestioneDocumento.InsertOrUpdateRigaOrdine(amb, riga, testata, ref idRiga);
