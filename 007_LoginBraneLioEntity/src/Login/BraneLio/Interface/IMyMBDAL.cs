@@ -346,7 +346,7 @@ namespace Login.BraneLio.Interface
     {
         DateTime GetToday();
         /// <summary>
-        /// Millisecondi dell'ultima riapertura dell'indice Lucene.
+        /// Millisecondi presi dall'ultimo aggiornamento degli indici (foto, articoli) dopo la sincronizzazione.
         /// </summary>
         long pTempoIndice { get; set; }
         #region Database Utilities
