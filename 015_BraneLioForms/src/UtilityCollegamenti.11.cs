@@ -329,7 +329,7 @@ namespace BraneLio.Forms
 
             // The row is filled from the item without pricing, with quantity 0, so that the
             // availability service has the item data it needs.
-            Login.BraneLio.BLL.GestioneDocumento.PopolaRigaDaArticolo_NoPrezzatura(Ambiente.ambienteCorrente, ref rigaDoc, art, 0, null);
+            Login.BraneLio.BLL.GestioneDocumento.PopolaRigaDaArticolo_NoPrezzatura(Ambiente.ambienteCorrente, ref rigaDoc, art, 0, null, null);
             // isDefaultTabSaldi selects which tab the availability view opens on.
             Utility_view.CallServiceAggiornamentoDisponibilita(rigaDoc, isDefaultTabSaldi);
         }

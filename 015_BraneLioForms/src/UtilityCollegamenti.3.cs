@@ -126,7 +126,7 @@ namespace BraneLio.Forms
         {
             // The constructor flags here are fixed. They are not taken from the isDataConsegna
             // argument, which is passed on separately to the filter panel below.
-            FunctionVendutoAgenteViewModel funzVenduto = new FunctionVendutoAgenteViewModel(isDataConsegnaFunction: true, isMarginePercentuale: false);
+            FunctionVendutoAgenteViewModel funzVenduto = new FunctionVendutoAgenteViewModel(true, false);
             funzVenduto.Group = TranslateHelper.GetLabel("FunctionLancioVenduto.Statistiche");
             funzVenduto.Title = TranslateHelper.GetLabel("FunctionLancioVenduto.ConsegnatoAgente");
             funzVenduto.FunctionEnum = Login.BraneLio.Entity.IndicatoriFunzioniItemType.FunctionVendutoAgente;
@@ -243,7 +243,7 @@ namespace BraneLio.Forms
         {
             // Margin percentage on and delivery-date mode off. The view is found by this type's
             // name, so it resolves to the same view as the delivered-sales statistics.
-            FunctionVendutoAgenteViewModel funzVenduto = new FunctionVendutoAgenteViewModel(isDataConsegnaFunction: false, isMarginePercentuale: true);
+            FunctionVendutoAgenteViewModel funzVenduto = new FunctionVendutoAgenteViewModel(false, true);
             funzVenduto.Group = TranslateHelper.GetLabel("FunctionLancioMargine.Statistiche");
             funzVenduto.Title = TranslateHelper.GetLabel("FunctionLancioMargine.MargineAgente");
             // FunctionEnum is what tells this instance apart from a delivered-sales instance of
@@ -353,7 +353,7 @@ namespace BraneLio.Forms
         {
             // Built with delivery-date mode on and margin percentage off, while isDataConsegna,
             // which reaches the filter panel, arrives as false from every caller shown here.
-            FunctionStatisticaOrdinatoAgenteViewModel funzOrdinato = new FunctionStatisticaOrdinatoAgenteViewModel(isDataConsegnaFunction: true, isMarginePercentuale: false);
+            FunctionStatisticaOrdinatoAgenteViewModel funzOrdinato = new FunctionStatisticaOrdinatoAgenteViewModel(true, false);
             funzOrdinato.Group = TranslateHelper.GetLabel("FunctionLancioOrdinato.Statistiche");
             funzOrdinato.Title = TranslateHelper.GetLabel("FunctionLancioOrdinato.StatisticaOrdinatoAgente");
             funzOrdinato.FunctionEnum = Login.BraneLio.Entity.IndicatoriFunzioniItemType.FunctionOrdinatoAgente;

@@ -115,7 +115,7 @@ namespace BraneLio.Forms
                 FunctionEnum = IndicatoriFunzioniItemType.StatisticaResiduoAgente
             };
             function.PannelloParametriFiltro.LoadParametriIniziali(codiceCli, CodiceNazione, CodiceRegione, CodiceProvincia, codiceZona, codiceCategoriaStatistica, codiceCategoriaAttivita,
-            isVenuto: false, isDaSvuotare: false, tipoPeriodo, DataIniz, DataFine, codiceArt, CodiceMarca, CodiceTipoTipologia, CodiceTipologia, CodiceGruppo, CodiceStato, isDataConsegna, 0);
+            false, false, tipoPeriodo, DataIniz, DataFine, codiceArt, CodiceMarca, CodiceTipoTipologia, CodiceTipologia, CodiceGruppo, CodiceStato, isDataConsegna, 0);
             // Data is loaded before the view is created, so the screen opens already populated.
             function.LoadDatiFunzione();
 
@@ -206,7 +206,7 @@ namespace BraneLio.Forms
                 FunctionEnum = IndicatoriFunzioniItemType.StatisticaSaldatoAgente
             };
             function.PannelloParametriFiltro.LoadParametriIniziali(codiceCli, CodiceNazione, CodiceRegione, CodiceProvincia, codiceZona, codiceCategoriaStatistica, codiceCategoriaAttivita,
-            isVenuto: false, isDaSvuotare: false, tipoPeriodo, DataIniz, DataFine, codiceArt, CodiceMarca, CodiceTipoTipologia, CodiceTipologia, CodiceGruppo, CodiceStato, isDataConsegna, 0);
+            false, false, tipoPeriodo, DataIniz, DataFine, codiceArt, CodiceMarca, CodiceTipoTipologia, CodiceTipologia, CodiceGruppo, CodiceStato, isDataConsegna, 0);
             function.LoadDatiFunzione();
 
             ContentView contentVe = OldViewFactory.GetViewFormTypeModel(function.GetType().ToString(), true);

@@ -328,7 +328,7 @@ namespace BraneLio.Forms
         {
             // The customer is read here only to build the success message, so it must not be null
             // by the time the user confirms.
-            Cliente cliente = Ambiente.ambienteCorrente.GetClienteFromCodiceInterno(codiceInternoCliente, false);
+            Cliente cliente = Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodiceInterno(codiceInternoCliente, false);
 
             // popUpPersonalizzato
             GestioneIncassoPopUpViewModel vm = new GestioneIncassoPopUpViewModel(codiceInternoCliente, 800, 700);

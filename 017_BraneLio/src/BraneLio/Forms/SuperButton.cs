@@ -28,6 +28,8 @@ namespace BraneLio.Forms
         public event EventHandler Clicked;
 
         public LabelExtControl label1, label2, label3;
+        public Label imgStella;
+        public string Tag { get; set; }
         Image imgButton;
         string pathImgAttivo, pathImgDisattivo;
 
@@ -88,7 +90,8 @@ namespace BraneLio.Forms
             label2 = new LabelExtControl { HorizontalTextAlignment = TextAlignment.Center, IsVisible = numeroLabelVisibili > 1 };
             label3 = new LabelExtControl { HorizontalTextAlignment = TextAlignment.Center, IsVisible = numeroLabelVisibili > 2 };
             imgButton = new Image { IsVisible = false, Aspect = Aspect.AspectFit };
-            Content = new StackLayout { Spacing = 0, VerticalOptions = LayoutOptions.Center, Children = { imgButton, label1, label2, label3 } };
+            imgStella = new Label { IsVisible = isPreferito, Text = "\u2605", HorizontalOptions = LayoutOptions.End };
+            Content = new StackLayout { Spacing = 0, VerticalOptions = LayoutOptions.Center, Children = { imgStella, imgButton, label1, label2, label3 } };
 
             var tap = new TapGestureRecognizer();
             tap.Tapped += (s, e) =>
