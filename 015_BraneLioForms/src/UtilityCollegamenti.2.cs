@@ -22,51 +22,51 @@ namespace BraneLio.Forms
                     // Only customer and article contexts open documents; any other link type does
                     // nothing.
                     if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Cliente)
-                        ApriCollegamentoCliente_GestDocumenti(codCliente: clienteSelezionato?.CodiceInterno);
+                        ApriCollegamentoCliente_GestDocumenti(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null);
                     else if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Articolo)
-                        ApriCollegamentoArticolo_GestDocumenti(codCliente: clienteSelezionato?.CodiceInterno, codArticolo: articoloSelezionato?.CodiceInterno);
+                        ApriCollegamentoArticolo_GestDocumenti(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, articoloSelezionato?.CodiceInterno, null, null);
                     break;
 
                 case "bStatoCliente":
                     // The article branch and the fallback open the same customer state popup; only
                     // the agent context differs.
                     if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Agente)
-                        ApriCollegamentoAgente_StatoCliente(codAgente: agenteSelezionato?.CodiceInterno);
+                        ApriCollegamentoAgente_StatoCliente(null, agenteSelezionato?.CodiceInterno);
                     else if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Articolo)
-                        ApriCollegamentoCliente_PopUpStatoClienteNuovaGestione(codCliente: clienteSelezionato?.CodiceInterno);
+                        ApriCollegamentoCliente_PopUpStatoClienteNuovaGestione(null, clienteSelezionato?.CodiceInterno);
                     else
-                        ApriCollegamentoCliente_PopUpStatoClienteNuovaGestione(codCliente: clienteSelezionato?.CodiceInterno);
+                        ApriCollegamentoCliente_PopUpStatoClienteNuovaGestione(null, clienteSelezionato?.CodiceInterno);
                     break;
 
                 case "bEstrattoConto":
                     // Statement, discount, contacts and other customer links pass only the
                     // customer code, which is null when no customer is selected.
-                    ApriCollegamentoCliente_PopUpEstrattoConto(codCliente: clienteSelezionato?.CodiceInterno);
+                    ApriCollegamentoCliente_PopUpEstrattoConto(null, clienteSelezionato?.CodiceInterno);
                     break;
 
                 case "bScontoPerCliente":
-                    ApriCollegamentoCliente_ScontoPerCliente(codCliente: clienteSelezionato?.CodiceInterno);
+                    ApriCollegamentoCliente_ScontoPerCliente(null, clienteSelezionato?.CodiceInterno);
                     break;
 
                 case "bEsposizione":
                     // Any context other than agent opens the customer exposure popup.
                     if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Agente)
-                        ApriCollegamentoAgente_Esposizione(codAgente: agenteSelezionato?.CodiceInterno);
+                        ApriCollegamentoAgente_Esposizione(null, agenteSelezionato?.CodiceInterno);
                     else
-                        ApriCollegamentoCliente_PopUpEsposizioneNuovaGestione(codCliente: clienteSelezionato?.CodiceInterno);
+                        ApriCollegamentoCliente_PopUpEsposizioneNuovaGestione(null, clienteSelezionato?.CodiceInterno);
                     break;
 
                 case "bStatVenduto":
                     switch (tipoCollegamenti)
                     {
                         case NodoListaFieldGUI.TipoCollegamenti.Agente:
-                            ApriCollegamentoAgente_Venduto(codAgente: agenteSelezionato?.CodiceInterno);
+                            ApriCollegamentoAgente_Venduto(null, agenteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Cliente:
                             // The null-conditional stops at clienteSelezionato; if a customer is
                             // given but IndirizzoSelezionato is null, reading Codice throws.
-                            ApriCollegamentoCliente_Venduto(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Venduto(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Articolo:
@@ -77,14 +77,14 @@ namespace BraneLio.Forms
                             // codCliente is always null.
                             string codCliente = !GestioneSoggetto.IsClienteDiDefault(clienteSelezionato?.Codice) ? clienteSelezionato?.CodiceInterno : null;
                             if (codCliente != null)
-                                ApriCollegamentoCliente_Venduto(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                                ApriCollegamentoCliente_Venduto(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             else
-                                ApriCollegamentoArticolo_Venduto(codCliente: codCliente, codArticolo: articoloSelezionato?.CodiceInterno);
+                                ApriCollegamentoArticolo_Venduto(null, null, codCliente, null, null, null, null, null, null, articoloSelezionato?.CodiceInterno, null, null, null, false);
                             break;
                         case NodoListaFieldGUI.TipoCollegamenti.DocumentoTestata:
                             // Both ClienteDoc and its IndirizzoSelezionato must be set on a
                             // non-null document, or reading CodiceInterno or Codice throws.
-                            ApriCollegamentoCliente_Venduto(codCliente: documentoSelezionato?.ClienteDoc.CodiceInterno, codDestinazione: documentoSelezionato?.ClienteDoc.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Venduto(null, null, documentoSelezionato?.ClienteDoc.CodiceInterno, null, null, null, null, null, null, null, null, documentoSelezionato?.ClienteDoc.IndirizzoSelezionato.Codice, null, false);
                             break;
                     }
                     // A tipoCollegamenti with no case in the inner switch opens nothing.
@@ -94,11 +94,11 @@ namespace BraneLio.Forms
                     switch (tipoCollegamenti)
                     {
                         case NodoListaFieldGUI.TipoCollegamenti.Agente:
-                            ApriCollegamentoAgente_Margine(codAgente: agenteSelezionato?.CodiceInterno);
+                            ApriCollegamentoAgente_Margine(null, agenteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Cliente:
-                            ApriCollegamentoCliente_Margine(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Margine(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Articolo:
@@ -107,16 +107,16 @@ namespace BraneLio.Forms
                             // null customer.
                             string codCliente = !GestioneSoggetto.IsClienteDiDefault(clienteSelezionato?.Codice) ? clienteSelezionato?.CodiceInterno : null;
                             if (codCliente != null)
-                                ApriCollegamentoCliente_Margine(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                                ApriCollegamentoCliente_Margine(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             else
-                                ApriCollegamentoArticolo_Margine(codCliente: codCliente, codArticolo: articoloSelezionato?.CodiceInterno);
+                                ApriCollegamentoArticolo_Margine(null, null, codCliente, null, null, null, null, null, null, articoloSelezionato?.CodiceInterno, null, null, null, false);
                             break;
                         case NodoListaFieldGUI.TipoCollegamenti.DocumentoTestata:
                             // Unlike the other statistics, the document-header margin link reads
                             // the customer from clienteSelezionato, not from
                             // documentoSelezionato.ClienteDoc, so the caller must pass the
                             // document's customer here.
-                            ApriCollegamentoCliente_Margine(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Margine(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             break;
                     }
                     break;
@@ -125,11 +125,11 @@ namespace BraneLio.Forms
                     switch (tipoCollegamenti)
                     {
                         case NodoListaFieldGUI.TipoCollegamenti.Agente:
-                            ApriCollegamentoAgente_Ordinato(codAgente: agenteSelezionato?.CodiceInterno);
+                            ApriCollegamentoAgente_Ordinato(null, agenteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Cliente:
-                            ApriCollegamentoCliente_Ordinato(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Ordinato(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Articolo:
@@ -137,12 +137,12 @@ namespace BraneLio.Forms
                             // ordered quantities.
                             string codCliente = !GestioneSoggetto.IsClienteDiDefault(clienteSelezionato?.Codice) ? clienteSelezionato?.CodiceInterno : null;
                             if (codCliente != null)
-                                ApriCollegamentoCliente_Ordinato(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                                ApriCollegamentoCliente_Ordinato(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             else
-                                ApriCollegamentoArticolo_Ordinato(codCliente: codCliente, codArticolo: articoloSelezionato?.CodiceInterno);
+                                ApriCollegamentoArticolo_Ordinato(null, null, codCliente, null, null, null, null, null, null, articoloSelezionato?.CodiceInterno, null, null, null, false);
                             break;
                         case NodoListaFieldGUI.TipoCollegamenti.DocumentoTestata:
-                            ApriCollegamentoCliente_Ordinato(codCliente: documentoSelezionato?.ClienteDoc.CodiceInterno, codDestinazione: documentoSelezionato?.ClienteDoc.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Ordinato(null, null, documentoSelezionato?.ClienteDoc.CodiceInterno, null, null, null, null, null, null, null, null, documentoSelezionato?.ClienteDoc.IndirizzoSelezionato.Codice, null, false);
                             break;
                     }
                     break;
@@ -151,11 +151,11 @@ namespace BraneLio.Forms
                     switch (tipoCollegamenti)
                     {
                         case NodoListaFieldGUI.TipoCollegamenti.Agente:
-                            ApriCollegamentoAgente_Residuo(codAgente: agenteSelezionato?.CodiceInterno);
+                            ApriCollegamentoAgente_Residuo(null, agenteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Cliente:
-                            ApriCollegamentoCliente_Residuo(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Residuo(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Articolo:
@@ -163,12 +163,12 @@ namespace BraneLio.Forms
                             // outstanding quantities.
                             string codCliente = !GestioneSoggetto.IsClienteDiDefault(clienteSelezionato?.Codice) ? clienteSelezionato?.CodiceInterno : null;
                             if (codCliente != null)
-                                ApriCollegamentoCliente_Residuo(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                                ApriCollegamentoCliente_Residuo(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             else
-                                ApriCollegamentoArticolo_Residuo(codCliente: codCliente, codArticolo: articoloSelezionato?.CodiceInterno);
+                                ApriCollegamentoArticolo_Residuo(null, null, codCliente, null, null, null, null, null, null, articoloSelezionato?.CodiceInterno, null, null, null, false);
                             break;
                         case NodoListaFieldGUI.TipoCollegamenti.DocumentoTestata:
-                            ApriCollegamentoCliente_Residuo(codCliente: documentoSelezionato?.ClienteDoc.CodiceInterno, codDestinazione: documentoSelezionato?.ClienteDoc.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Residuo(null, null, documentoSelezionato?.ClienteDoc.CodiceInterno, null, null, null, null, null, null, null, null, documentoSelezionato?.ClienteDoc.IndirizzoSelezionato.Codice, null, false);
                             break;
                     }
                     break;
@@ -177,11 +177,11 @@ namespace BraneLio.Forms
                     switch (tipoCollegamenti)
                     {
                         case NodoListaFieldGUI.TipoCollegamenti.Agente:
-                            ApriCollegamentoAgente_Saldato(codAgente: agenteSelezionato?.CodiceInterno);
+                            ApriCollegamentoAgente_Saldato(null, agenteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Cliente:
-                            ApriCollegamentoCliente_Saldato(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Saldato(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             break;
 
                         case NodoListaFieldGUI.TipoCollegamenti.Articolo:
@@ -189,12 +189,12 @@ namespace BraneLio.Forms
                             // settled amounts.
                             string codCliente = !GestioneSoggetto.IsClienteDiDefault(clienteSelezionato?.Codice) ? clienteSelezionato?.CodiceInterno : null;
                             if (codCliente != null)
-                                ApriCollegamentoCliente_Saldato(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                                ApriCollegamentoCliente_Saldato(null, null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null, null, null, clienteSelezionato?.IndirizzoSelezionato.Codice, null, false);
                             else
-                                ApriCollegamentoArticolo_Saldato(codCliente: codCliente, codArticolo: articoloSelezionato?.CodiceInterno);
+                                ApriCollegamentoArticolo_Saldato(null, null, codCliente, null, null, null, null, null, null, articoloSelezionato?.CodiceInterno, null, null, null, false);
                             break;
                         case NodoListaFieldGUI.TipoCollegamenti.DocumentoTestata:
-                            ApriCollegamentoCliente_Saldato(codCliente: documentoSelezionato?.ClienteDoc.CodiceInterno, codDestinazione: documentoSelezionato?.ClienteDoc.IndirizzoSelezionato.Codice);
+                            ApriCollegamentoCliente_Saldato(null, null, documentoSelezionato?.ClienteDoc.CodiceInterno, null, null, null, null, null, null, null, null, documentoSelezionato?.ClienteDoc.IndirizzoSelezionato.Codice, null, false);
                             break;
                     }
                     break;
@@ -202,11 +202,11 @@ namespace BraneLio.Forms
                 case "bContatti":
                     // Contacts and destinations open the same read-only customer record, differing
                     // only in the flag that selects the section.
-                    ApriCollegamentoCliente_PopUpAnagraficaCliente(codCliente: clienteSelezionato?.CodiceInterno, modifica: false, noteDest: true);
+                    ApriCollegamentoCliente_PopUpAnagraficaCliente(clienteSelezionato?.CodiceInterno, false, true, false);
                     break;
 
                 case "bDestinazioni":
-                    ApriCollegamentoCliente_PopUpAnagraficaCliente(codCliente: clienteSelezionato?.CodiceInterno, modifica: false, dest: true);
+                    ApriCollegamentoCliente_PopUpAnagraficaCliente(clienteSelezionato?.CodiceInterno, false, false, true);
                     break;
 
                 case "bDisponibilitaArticoli":
@@ -236,11 +236,11 @@ namespace BraneLio.Forms
                 case "bCaratteristicheTecniche":
                     // Article popups opened from here receive no customer, so they never show
                     // customer-specific data.
-                    ApriCollegamentoArticolo_PopUpCaratTecnicheNew(codCliente: null, codArticolo: articoloSelezionato?.CodiceInterno);
+                    ApriCollegamentoArticolo_PopUpCaratTecnicheNew(null, articoloSelezionato?.CodiceInterno);
                     break;
 
                 case "bImballiArticolo":
-                    ApriCollegamentoArticolo_PopUpImballoNew(codCliente: null, codArticolo: articoloSelezionato?.CodiceInterno);
+                    ApriCollegamentoArticolo_PopUpImballoNew(null, articoloSelezionato?.CodiceInterno);
                     break;
 
                 case "bUltimoVenduto":
@@ -261,14 +261,14 @@ namespace BraneLio.Forms
                 case "bScadenzarioCliente":
                     // Any context other than agent opens the customer due-date schedule.
                     if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Agente)
-                        ApriCollegamentoAgente_Scadenziario(codAgente: agenteSelezionato?.CodiceInterno);
+                        ApriCollegamentoAgente_Scadenziario(null, agenteSelezionato?.CodiceInterno);
                     else
-                        ApriCollegamentoCliente_ScadenzarioNew(codCliente: clienteSelezionato?.CodiceInterno);
+                        ApriCollegamentoCliente_ScadenzarioNew(null, clienteSelezionato?.CodiceInterno);
                     break;
 
                 case "bClientiBlocco":
                     // Blocked customers are always read from the agent, whatever the context.
-                    ApriCollegamentoAgente_ClientiBloccati(codAgente: agenteSelezionato?.CodiceInterno);
+                    ApriCollegamentoAgente_ClientiBloccati(null, agenteSelezionato?.CodiceInterno);
                     break;
 
                 case "bCatalogo":
@@ -277,25 +277,25 @@ namespace BraneLio.Forms
                     if (tipoCategoria == NodoListaFieldGUI.TipoCategoria.Ricerca || tipoCategoria == NodoListaFieldGUI.TipoCategoria.Carrello)
                         MessagingCenter.Send<Articolo>(articoloSelezionato, $"OpenRicercaCatalogo_{conversationId}");
                     else
-                        ApriCollegamentoArticolo_NewCatalogo(codArticolo: articoloSelezionato?.CodiceInterno);
+                        ApriCollegamentoArticolo_NewCatalogo(articoloSelezionato?.CodiceInterno);
                     break;
 
                 case "bResiduo":
                     // Only customer and article contexts open outstanding quantities; other link
                     // types do nothing.
                     if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Cliente)
-                        ApriCollegamentoCliente_ResiduoNew(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice);
+                        ApriCollegamentoCliente_ResiduoNew(null, clienteSelezionato?.CodiceInterno, clienteSelezionato?.IndirizzoSelezionato.Codice);
                     else if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Articolo)
-                        ApriCollegamentoArticolo_ResiduoNew(codCliente: clienteSelezionato?.CodiceInterno, codDestinazione: clienteSelezionato?.IndirizzoSelezionato.Codice, codArticolo: articoloSelezionato?.CodiceInterno);
+                        ApriCollegamentoArticolo_ResiduoNew(null, clienteSelezionato?.CodiceInterno, clienteSelezionato?.IndirizzoSelezionato.Codice, articoloSelezionato?.CodiceInterno);
                     break;
 
                 case "bAnagraficaCliente":
                     // Same customer record as contacts, but opened for editing.
-                    ApriCollegamentoCliente_PopUpAnagraficaCliente(codCliente: clienteSelezionato?.CodiceInterno, modifica: true);
+                    ApriCollegamentoCliente_PopUpAnagraficaCliente(clienteSelezionato?.CodiceInterno, true, false, false);
                     break;
 
                 case "bImmagine3D":
-                    ApriCollegamentoArticolo_Immagine3D(codCliente: null, codArticolo: articoloSelezionato?.CodiceInterno);
+                    ApriCollegamentoArticolo_Immagine3D(null, articoloSelezionato?.CodiceInterno);
                     break;
 
                 case "bOmaggio":
@@ -319,35 +319,35 @@ namespace BraneLio.Forms
                     // articoloSelezionato is dereferenced without a null check, so every technical
                     // document link requires a selected article. idField is passed through
                     // alongside the document type.
-                    ApriCollegamentoArticolo_DocumentoTecnico(codArticolo: articoloSelezionato.CodiceInterno, tipoDocumento: TipoDocumento.DocumentoTecnico, idField: idField);
+                    ApriCollegamentoArticolo_DocumentoTecnico(articoloSelezionato.CodiceInterno, TipoDocumento.DocumentoTecnico, idField);
                     break;
 
                 case "bImmagineDocumentoTecnico":
-                    ApriCollegamentoArticolo_DocumentoTecnico(codArticolo: articoloSelezionato.CodiceInterno, tipoDocumento: TipoDocumento.ImmagineDocumentoTecnico, idField: idField);
+                    ApriCollegamentoArticolo_DocumentoTecnico(articoloSelezionato.CodiceInterno, TipoDocumento.ImmagineDocumentoTecnico, idField);
                     break;
 
                 case "bSchedaTecnicaArticolo":
-                    ApriCollegamentoArticolo_DocumentoTecnico(codArticolo: articoloSelezionato.CodiceInterno, tipoDocumento: TipoDocumento.SchedaTecnica, idField: idField);
+                    ApriCollegamentoArticolo_DocumentoTecnico(articoloSelezionato.CodiceInterno, TipoDocumento.SchedaTecnica, idField);
                     break;
 
                 case "bDocumentoGenericoArticolo":
-                    ApriCollegamentoArticolo_DocumentoTecnico(codArticolo: articoloSelezionato.CodiceInterno, tipoDocumento: TipoDocumento.Generico, idField: idField);
+                    ApriCollegamentoArticolo_DocumentoTecnico(articoloSelezionato.CodiceInterno, TipoDocumento.Generico, idField);
                     break;
 
                 case "bCertificazioneArticolo":
-                    ApriCollegamentoArticolo_DocumentoTecnico(codArticolo: articoloSelezionato.CodiceInterno, tipoDocumento: TipoDocumento.Certificazione, idField: idField);
+                    ApriCollegamentoArticolo_DocumentoTecnico(articoloSelezionato.CodiceInterno, TipoDocumento.Certificazione, idField);
                     break;
 
                 case "bSchedaGraficaArticolo":
-                    ApriCollegamentoArticolo_DocumentoTecnico(codArticolo: articoloSelezionato.CodiceInterno, tipoDocumento: TipoDocumento.SchedaGrafica, idField: idField);
+                    ApriCollegamentoArticolo_DocumentoTecnico(articoloSelezionato.CodiceInterno, TipoDocumento.SchedaGrafica, idField);
                     break;
 
                 case "bDichiarazioneConformitaArticolo":
-                    ApriCollegamentoArticolo_DocumentoTecnico(codArticolo: articoloSelezionato.CodiceInterno, tipoDocumento: TipoDocumento.DichiarazioneConformita, idField: idField);
+                    ApriCollegamentoArticolo_DocumentoTecnico(articoloSelezionato.CodiceInterno, TipoDocumento.DichiarazioneConformita, idField);
                     break;
 
                 case "bImmagineDocumentoTecnicoArticolo":
-                    ApriCollegamentoArticolo_DocumentoTecnico(codArticolo: articoloSelezionato.CodiceInterno, tipoDocumento: TipoDocumento.ImmagineDocumentoTecnicoArticolo, idField: idField);
+                    ApriCollegamentoArticolo_DocumentoTecnico(articoloSelezionato.CodiceInterno, TipoDocumento.ImmagineDocumentoTecnicoArticolo, idField);
                     break;
 
 
@@ -421,15 +421,15 @@ namespace BraneLio.Forms
                 case "bTestataOrdine":
                     // The cast gives null when the selected document is not a TestataOrdine, and
                     // that null is passed on.
-                    ApriCollegamentiDocumenti_TestataOrdine(documento: documentoSelezionato as TestataOrdine);
+                    ApriCollegamentiDocumenti_TestataOrdine(null, documentoSelezionato as TestataOrdine);
                     break;
 
                 case "bPDFListino":
-                    ApriCollegamentiDocumenti_PDFListino(documento: documentoSelezionato as TestataOrdine);
+                    ApriCollegamentiDocumenti_PDFListino(null, documentoSelezionato as TestataOrdine);
                     break;
 
                 case "bCostiAlternativi":
-                    ApriCollegamentoArticolo_CostiAlternativi(articolo:articoloSelezionato);
+                    ApriCollegamentoArticolo_CostiAlternativi(articoloSelezionato);
                     break;
 
                 case "bCreaDocumento":
@@ -458,16 +458,16 @@ namespace BraneLio.Forms
                     break;
 
                 case "bDescrizioniEstese":
-                    ApriCollegamentoArticolo_DescrizioniEstese(articolo:articoloSelezionato);
+                    ApriCollegamentoArticolo_DescrizioniEstese(articoloSelezionato);
                     break;
 
                 case "bIncasso":
                     // Outside customer context the agent collections open, yet the code passed is
                     // the customer's internal code, not the agent's.
                     if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Cliente)
-                        ApriCollegamentoCliente_Incassi(codCliente: clienteSelezionato?.CodiceInterno);
+                        ApriCollegamentoCliente_Incassi(null, clienteSelezionato?.CodiceInterno);
                     else
-                        ApriCollegamentoAgente_Incassi(codAgente: clienteSelezionato?.CodiceInterno);
+                        ApriCollegamentoAgente_Incassi(null, clienteSelezionato?.CodiceInterno, null, null, null, null, null, null);
                     break;
 
                 case "bUltimoVendutoReso":
@@ -476,7 +476,7 @@ namespace BraneLio.Forms
                 case "bCreaIncasso":
                     // conversationId is forwarded so the collection page can reply to the page
                     // that opened it.
-                    ApriCollegamentoCliente_CreaIncasso(Cod_Cliente: clienteSelezionato?.CodiceInterno, conversationId: conversationId);
+                    ApriCollegamentoCliente_CreaIncasso(clienteSelezionato?.CodiceInterno, conversationId);
                     break;
             }
         }
