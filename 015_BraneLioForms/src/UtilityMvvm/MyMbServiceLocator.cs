@@ -62,9 +62,6 @@ namespace BraneLio.Forms.UtilityMvvm
             //Mescole
             SimpleIoc.Default.Register<FuctionMescoleViewModel>();
 
-            //Articoli Jolly
-            SimpleIoc.Default.Register<FunctionArticoliJollyViewModel>();
-
             //Assitec
             SimpleIoc.Default.Register<FunctionChiamateViewModel>();
             SimpleIoc.Default.Register<FunctionInterventiInoltratiViewModel>();
