@@ -59,7 +59,7 @@ namespace BraneLio.Forms
         {
             
 
-            if (model.enCodInst.ToUpper().Trim().Equals("MYMBSUPPORTDB") && model.enUser.ToUpper().Trim().Equals("MYMBSUPPORTDB"))
+            if (model.enCodInst?.ToUpper().Trim() == "MYMBSUPPORTDB" && model.enUser?.ToUpper().Trim() == "MYMBSUPPORTDB")
             {
                 PopUpManager.OpenPopUpCaricamento("");
                 IAmbiente ambienteRegistri = Ambiente.ambienteCorrente.Platform.GetNewAmbiente();

@@ -19,7 +19,10 @@ namespace MyMBForms_Android
             base.OnCreate(savedInstanceState);
             Instance = this;
             Xamarin.Forms.Forms.Init(this, savedInstanceState);
-            LoadApplication(new App(new AmbienteStandard { Platform = new Platform() }));
+            var ambiente = new AmbienteStandard { Platform = new Platform() };
+            ambiente.Platform.Init(ambiente);
+            ambiente.Platform.SetAmbienteDAL(ambiente, false);
+            LoadApplication(new App(ambiente));
         }
 
         public static void Main() => Run(new MainActivity());
