@@ -5,7 +5,6 @@ using Xamarin.Forms;
 namespace BraneLio.Forms {
     public partial class SincronizzazioneView {
         public SincronizzazioneView(string host, Utente utente, CALLER caller, bool showProgressBar = false, bool showCompleteButton = true) {
-            InitializeComponent();
             this.host = host;
             this.utente = utente;
             this.caller = caller;
@@ -29,6 +28,8 @@ namespace BraneLio.Forms {
             isAbilitataSincronizzazioneDistinte = caller == CALLER.INOLTRADISTINTE;
             isAbilitataSincronizzazioneSegnalazioni = caller == CALLER.INOLTRASEGNALAZIONI;
             syncroObbligatoria = caller == CALLER.FIRSTTIME;
+
+            InitializeComponent();
 
             btConferma.Content = NuovoBottone("btConferma_Text", eventoConfermaClicked);
             btAnnulla.Content = NuovoBottone("btAnnulla_Text", eventoAnnullaClicked);
