@@ -458,7 +458,7 @@ namespace BraneLio.Forms.OrdineMvvm
             // Only lines whose article state is among the visible point-of-sale codes are loaded.
             var listaCodiceStatoArticoloFiltro = GestioneLogistica.GetListaPVVisibili(Ambiente.ambienteCorrente).Select(i => i.Codice).ToList();
 
-            DatabaseRowCollection = GestioneDocumento.GetRighe(Ambiente.ambienteCorrente, TestataOrdine.IsDefinitivoOProvvisorio, TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione, TestataOrdine.PkDocDefinitivo, IdDocumentoPartenzaDefinitivo: 0, IsGetDettaglioTagliaColore: false, JoinCodiceStatoArticoloList: listaCodiceStatoArticoloFiltro, false, idRiga: 0, loadPromozioneAssociata: true);
+            DatabaseRowCollection = GestioneDocumento.GetRighe(Ambiente.ambienteCorrente, TestataOrdine.IsDefinitivoOProvvisorio, TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione, TestataOrdine.PkDocDefinitivo, NumeroRiga: 0, IsEvitaPopolamentoSottoEntita: false, codiciPuntoVendita: listaCodiceStatoArticoloFiltro, false, IdRigaDiRiferimento: 0, isActiveSostituzioneDescrizione: true);
             DatabaseCartItems = (from i in (from i in DatabaseRowCollection orderby i.IdRiga descending select i) 
                                  select CreaRigaOrdine(i)).ToList();
 
@@ -513,7 +513,7 @@ namespace BraneLio.Forms.OrdineMvvm
             Task.Run(() =>
             {
                 var listaCodiceStatoArticoloFiltro = GestioneLogistica.GetListaPVVisibili(Ambiente.ambienteCorrente).Select(i => i.Codice).ToList();
-                DatabaseRowCollection = GestioneDocumento.GetRighe(Ambiente.ambienteCorrente, TestataOrdine.IsDefinitivoOProvvisorio, TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione, TestataOrdine.PkDocDefinitivo, IdDocumentoPartenzaDefinitivo: 0, IsGetDettaglioTagliaColore: false, JoinCodiceStatoArticoloList: listaCodiceStatoArticoloFiltro, false, idRiga: 0, loadPromozioneAssociata: true);
+                DatabaseRowCollection = GestioneDocumento.GetRighe(Ambiente.ambienteCorrente, TestataOrdine.IsDefinitivoOProvvisorio, TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione, TestataOrdine.PkDocDefinitivo, NumeroRiga: 0, IsEvitaPopolamentoSottoEntita: false, codiciPuntoVendita: listaCodiceStatoArticoloFiltro, false, IdRigaDiRiferimento: 0, isActiveSostituzioneDescrizione: true);
 
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                 {
@@ -1101,9 +1101,9 @@ namespace BraneLio.Forms.OrdineMvvm
             else
             {
                 Int32 idRiga = rigaOrdine.IdRiga;
-                // isCreareRigaRiferimento is false here, unlike the list variants below, which
+                // insert is false here, unlike the list variants below, which
                 // pass true only for new lines (id 0).
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, this.TestataOrdine, ref idRiga, promoApplicata, isCreareRigaRiferimento: false);
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, this.TestataOrdine, ref idRiga, promoApplicata, insert: false);
                 // The id is written back, so a newly inserted line keeps its database id for later
                 // saves.
                 rigaOrdine.IdRiga = idRiga;
@@ -1136,7 +1136,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 Int32 idRiga = rigaOrdine.IdRiga;
                 // A reference line is created only for lines that have no id yet.
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, this.TestataOrdine, ref idRiga, null, isCreareRigaRiferimento: idRiga == 0);
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, this.TestataOrdine, ref idRiga, null, insert: idRiga == 0);
                 rigaOrdine.IdRiga = idRiga;
             }
 
@@ -1174,7 +1174,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 else
                 {
                     Int32 idRiga = rigaOrdine.IdRiga;
-                    GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, this.TestataOrdine, ref idRiga, promoApplicata, isCreareRigaRiferimento: idRiga == 0);
+                    GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, this.TestataOrdine, ref idRiga, promoApplicata, insert: idRiga == 0);
                     rigaOrdine.IdRiga = idRiga;
                 }
             }
@@ -1253,16 +1253,16 @@ namespace BraneLio.Forms.OrdineMvvm
             if (rigaOrdineCommercialePerPromo.QuantitaImputata > 0)
             {
                 int idRigaReturnDA = 0;
-                // The id starts at 0 and isCreareRigaRiferimento is true, so each side is written
+                // The id starts at 0 and insert is true, so each side is written
                 // as a brand-new line.
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineCommercialePerPromo, this.TestataOrdine, ref idRigaReturnDA, promoApplicata, isCreareRigaRiferimento: true);
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineCommercialePerPromo, this.TestataOrdine, ref idRigaReturnDA, promoApplicata, insert: true);
             }
 
             rigaOrdineStandard.QuantitaImputata = rigaOrdineStandard.listaRigheTagliaColore.Sum(i => i.QuantitaImputata);
             if (rigaOrdineStandard.QuantitaImputata > 0)
             {
                 int idRigaReturnDA = 0;
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineStandard, this.TestataOrdine, ref idRigaReturnDA, null, isCreareRigaRiferimento: true);
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineStandard, this.TestataOrdine, ref idRigaReturnDA, null, insert: true);
             }
         }
 

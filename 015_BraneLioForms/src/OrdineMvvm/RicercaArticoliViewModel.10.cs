@@ -55,20 +55,20 @@ namespace BraneLio.Forms.OrdineMvvm
             {
                 List<ParametroRicercaLucene> parametriDiRicerca = new List<ParametroRicercaLucene>()
                 {
-                    new ParametroRicercaLucene(articoliFromBarcode.FirstOrDefault().CodiceInterno, TipoRicercaStringa.Uguale, isEscludiRicercaInArtsinonimi: false,
-                                                            isRicercaInTipologieArticolo: _isActiveRicercaLucentiXTipologia, isRicercaInGruppiMerceologici: _isActiveRicercaLucentiXGruppo,
-                                                            isRicercaInCT: _isActiveRicercaLucentiXCT,
-                                                            isAbilitataRicercaArticoloPerOarti: _isAbilitataRicercaArticoloPerOarti,
-                                                            isRicercaInCodiceFornitore: _isActiveRicercaLucentiXCodiceFornitore,
-                                                            isRicercaInDescrizione: _isActiveRicercaLucentiXDescrizione,
-                                                            isRicercaInDescrizioniAggiuntive: _isActiveRicercaLucentiXDescrizioniAggiuntive,
-                                                            isRicercaInTitleFrontend: _isActiveRicercaLucentiXTitleFrontend,
-                                                            isRicercaInShortDescription: _isActiveRicercaLucentiXShortDescription,
-                                                            isRicercaInLongDescription: _isActiveRicercaLucentiXLongDescription,
-                                                            isRicercaInSynonymous: _isActiveRicercaLucentiXSynonymous,
-                                                            isRicercaInModel: _isActiveRicercaLucentiXModel,
-                                                            isRicercaInBrand: _isActiveRicercaLucentiXBrand,
-                                                            isRicercaInCodiceArticolo: true)
+                    new ParametroRicercaLucene(articoliFromBarcode.FirstOrDefault().CodiceInterno, TipoRicercaStringa.Uguale, isToBoost: false,
+                                                            isAbilitataRicercaInCampiTipologici: _isActiveRicercaLucentiXTipologia, isAbilitataRicercaInCampiGerarchici: _isActiveRicercaLucentiXGruppo,
+                                                            isAbilitataRicercaInCampiCaratteristicaTecnica: _isActiveRicercaLucentiXCT,
+                                                            isAbilitataRicercaInCampoCodiceInterno: _isAbilitataRicercaArticoloPerOarti,
+                                                            isAbilitataRicercaInCampiCodiceFornitore: _isActiveRicercaLucentiXCodiceFornitore,
+                                                            isAbilitataRicercaInCampiDescrizione: _isActiveRicercaLucentiXDescrizione,
+                                                            isAbilitataRicercaInCampiDescrizioneAggiuntive: _isActiveRicercaLucentiXDescrizioniAggiuntive,
+                                                            isAbilitataRicercaXTitleFrontend: _isActiveRicercaLucentiXTitleFrontend,
+                                                            isAbilitataRicercaXShortDescription: _isActiveRicercaLucentiXShortDescription,
+                                                            isAbilitataRicercaXLongDescription: _isActiveRicercaLucentiXLongDescription,
+                                                            isAbilitataRicercaXSynonymous: _isActiveRicercaLucentiXSynonymous,
+                                                            isAbilitataRicercaXModel: _isActiveRicercaLucentiXModel,
+                                                            isAbilitataRicercaXBrand: _isActiveRicercaLucentiXBrand,
+                                                            isRicercaCodicePerContiene: true)
                 };
 
                 _luceneArticoliSearcher.AddRiceraToFaceting(parametriDiRicerca, null, null, null, null);
@@ -91,19 +91,19 @@ namespace BraneLio.Forms.OrdineMvvm
                 // Aggiunta del parametro per la ricerca nei campi descrizione, ....
                 if (!string.IsNullOrWhiteSpace(this.Contiene_SearchCriteria))
                 {
-                    ParametroRicercaLucene parametroRicercaDescrizione = new ParametroRicercaLucene(this.Contiene_SearchCriteria, TipoRicercaStringa.Contiene, isEscludiRicercaInArtsinonimi: false,
-                                                                                                  isRicercaInTipologieArticolo: _isActiveRicercaLucentiXTipologia, isRicercaInGruppiMerceologici: _isActiveRicercaLucentiXGruppo,
-                                                                                                  isRicercaInCT: _isActiveRicercaLucentiXCT,
-                                                                                                  isAbilitataRicercaArticoloPerOarti: _isAbilitataRicercaArticoloPerOarti,
-                                                                                                  isRicercaInCodiceFornitore: _isActiveRicercaLucentiXCodiceFornitore,
-                                                                                                  isRicercaInDescrizione: _isActiveRicercaLucentiXDescrizione,
-                                                                                                  isRicercaInDescrizioniAggiuntive: _isActiveRicercaLucentiXDescrizioniAggiuntive,
-                                                                                                  isRicercaInTitleFrontend: _isActiveRicercaLucentiXTitleFrontend,
-                                                                                                  isRicercaInShortDescription: _isActiveRicercaLucentiXShortDescription,
-                                                                                                  isRicercaInLongDescription: _isActiveRicercaLucentiXLongDescription,
-                                                                                                  isRicercaInSynonymous: _isActiveRicercaLucentiXSynonymous,
-                                                                                                  isRicercaInModel: _isActiveRicercaLucentiXModel,
-                                                                                                  isRicercaInBrand: _isActiveRicercaLucentiXBrand);
+                    ParametroRicercaLucene parametroRicercaDescrizione = new ParametroRicercaLucene(this.Contiene_SearchCriteria, TipoRicercaStringa.Contiene, isToBoost: false,
+                                                                                                  isAbilitataRicercaInCampiTipologici: _isActiveRicercaLucentiXTipologia, isAbilitataRicercaInCampiGerarchici: _isActiveRicercaLucentiXGruppo,
+                                                                                                  isAbilitataRicercaInCampiCaratteristicaTecnica: _isActiveRicercaLucentiXCT,
+                                                                                                  isAbilitataRicercaInCampoCodiceInterno: _isAbilitataRicercaArticoloPerOarti,
+                                                                                                  isAbilitataRicercaInCampiCodiceFornitore: _isActiveRicercaLucentiXCodiceFornitore,
+                                                                                                  isAbilitataRicercaInCampiDescrizione: _isActiveRicercaLucentiXDescrizione,
+                                                                                                  isAbilitataRicercaInCampiDescrizioneAggiuntive: _isActiveRicercaLucentiXDescrizioniAggiuntive,
+                                                                                                  isAbilitataRicercaXTitleFrontend: _isActiveRicercaLucentiXTitleFrontend,
+                                                                                                  isAbilitataRicercaXShortDescription: _isActiveRicercaLucentiXShortDescription,
+                                                                                                  isAbilitataRicercaXLongDescription: _isActiveRicercaLucentiXLongDescription,
+                                                                                                  isAbilitataRicercaXSynonymous: _isActiveRicercaLucentiXSynonymous,
+                                                                                                  isAbilitataRicercaXModel: _isActiveRicercaLucentiXModel,
+                                                                                                  isAbilitataRicercaXBrand: _isActiveRicercaLucentiXBrand);
 
                     // In three-field quick filter mode the description term is kept out of the
                     // article code, so the prefix alone decides the code match.
@@ -182,19 +182,19 @@ namespace BraneLio.Forms.OrdineMvvm
                                 // Aggiunta del parametro per la ricerca nei campi descrizione, ....
                                 if (!string.IsNullOrWhiteSpace(parserizzatoPerRicercheAlternative))
                                 {
-                                    ParametroRicercaLucene parametroRicercaDescrizione = new ParametroRicercaLucene(parserizzatoPerRicercheAlternative, TipoRicercaStringa.Contiene, isEscludiRicercaInArtsinonimi: false,
-                                                                                                                  isRicercaInTipologieArticolo: _isActiveRicercaLucentiXTipologia, isRicercaInGruppiMerceologici: _isActiveRicercaLucentiXGruppo,
-                                                                                                                  isRicercaInCT: _isActiveRicercaLucentiXCT,
-                                                                                                                  isAbilitataRicercaArticoloPerOarti: _isAbilitataRicercaArticoloPerOarti,
-                                                                                                                  isRicercaInCodiceFornitore: _isActiveRicercaLucentiXCodiceFornitore,
-                                                                                                                  isRicercaInDescrizione: _isActiveRicercaLucentiXDescrizione,
-                                                                                                                  isRicercaInDescrizioniAggiuntive: _isActiveRicercaLucentiXDescrizioniAggiuntive,
-                                                                                                                  isRicercaInTitleFrontend: _isActiveRicercaLucentiXTitleFrontend,
-                                                                                                                  isRicercaInShortDescription: _isActiveRicercaLucentiXShortDescription,
-                                                                                                                  isRicercaInLongDescription: _isActiveRicercaLucentiXLongDescription,
-                                                                                                                  isRicercaInSynonymous: _isActiveRicercaLucentiXSynonymous,
-                                                                                                                  isRicercaInModel: _isActiveRicercaLucentiXModel,
-                                                                                                                  isRicercaInBrand: _isActiveRicercaLucentiXBrand);
+                                    ParametroRicercaLucene parametroRicercaDescrizione = new ParametroRicercaLucene(parserizzatoPerRicercheAlternative, TipoRicercaStringa.Contiene, isToBoost: false,
+                                                                                                                  isAbilitataRicercaInCampiTipologici: _isActiveRicercaLucentiXTipologia, isAbilitataRicercaInCampiGerarchici: _isActiveRicercaLucentiXGruppo,
+                                                                                                                  isAbilitataRicercaInCampiCaratteristicaTecnica: _isActiveRicercaLucentiXCT,
+                                                                                                                  isAbilitataRicercaInCampoCodiceInterno: _isAbilitataRicercaArticoloPerOarti,
+                                                                                                                  isAbilitataRicercaInCampiCodiceFornitore: _isActiveRicercaLucentiXCodiceFornitore,
+                                                                                                                  isAbilitataRicercaInCampiDescrizione: _isActiveRicercaLucentiXDescrizione,
+                                                                                                                  isAbilitataRicercaInCampiDescrizioneAggiuntive: _isActiveRicercaLucentiXDescrizioniAggiuntive,
+                                                                                                                  isAbilitataRicercaXTitleFrontend: _isActiveRicercaLucentiXTitleFrontend,
+                                                                                                                  isAbilitataRicercaXShortDescription: _isActiveRicercaLucentiXShortDescription,
+                                                                                                                  isAbilitataRicercaXLongDescription: _isActiveRicercaLucentiXLongDescription,
+                                                                                                                  isAbilitataRicercaXSynonymous: _isActiveRicercaLucentiXSynonymous,
+                                                                                                                  isAbilitataRicercaXModel: _isActiveRicercaLucentiXModel,
+                                                                                                                  isAbilitataRicercaXBrand: _isActiveRicercaLucentiXBrand);
 
                                     parametroRicercaDescrizione.IsEscludiRicercaInCodiceArticolo = this.IsAbilitataRicercaVeloceConFiltroTreCampi;
                                     parametriDiRicercaPerRicercheAlternative.Add(parametroRicercaDescrizione);
@@ -340,9 +340,9 @@ namespace BraneLio.Forms.OrdineMvvm
             {
                 try
                 {
-                    tempResultItems = GestioneArticolo.GetListaArticoliVeloce(Ambiente.ambienteCorrente, this.SearchCriteria, this.TipoRicercaVeloce, onlyFirstLevel: true,
-                                                                                                  getAllFoundArticoliPadre: Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataGestioneProprietaEstese, tipoDocumento: "APP",
-                                                                                                  culture: Ambiente.ambienteCorrente.UtenteCorrente.userCulture);
+                    tempResultItems = GestioneArticolo.GetListaArticoliVeloce(Ambiente.ambienteCorrente, this.SearchCriteria, this.TipoRicercaVeloce, isArticoliInseribiliInOrdine: true,
+                                                                                                  isGestioneCanali: Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataGestioneProprietaEstese, channelId: "APP",
+                                                                                                  localeId: Ambiente.ambienteCorrente.UtenteCorrente.userCulture);
 
                     this.Clear_articoliNonSostituitiXRicerca();
                     // The list is kept as it was before the variant-parent adjustment, in addition

@@ -196,11 +196,11 @@ namespace BraneLio.Forms.OrdineMvvm
             // Returns and orders open the same links panel and differ only in the category passed.
             if (IsOrdineDiReso)
             {
-                CollegamentiModel = new PannelloCollegamentiArticoloViewModel(TestataOrdine.AgenteDoc, TestataOrdine.ClienteDoc, null, null, TipoCollegamenti.Articolo, TipoCategoria.RicercaArticoliReso, TipoCategoriaDocumenti.Nessuna, true, ConversationId);
+                CollegamentiModel = new PannelloCollegamentiArticoloViewModel(TestataOrdine.AgenteDoc, TestataOrdine.ClienteDoc, null, null, TipoCollegamenti.Articolo, TipoCategoria.Reso, TipoCategoriaDocumenti.Nessuna, true, ConversationId);
             }
             else
             {
-                CollegamentiModel = new PannelloCollegamentiArticoloViewModel(TestataOrdine.AgenteDoc, TestataOrdine.ClienteDoc, null, null, TipoCollegamenti.Articolo, TipoCategoria.RicercaArticoli, TipoCategoriaDocumenti.Nessuna, true, ConversationId);
+                CollegamentiModel = new PannelloCollegamentiArticoloViewModel(TestataOrdine.AgenteDoc, TestataOrdine.ClienteDoc, null, null, TipoCollegamenti.Articolo, TipoCategoria.RicercaArticolo, TipoCategoriaDocumenti.Nessuna, true, ConversationId);
             }
 
             // The panel starts in parameter-entry state before any search runs.

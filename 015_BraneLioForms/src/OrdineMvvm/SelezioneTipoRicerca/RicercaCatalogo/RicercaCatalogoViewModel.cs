@@ -541,7 +541,7 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaCatalogo
             int rowNr = 0;
             // obj must hold at least two elements: the order row at index 0 and the promotion row
             // at index 1. Any other shape throws an exception from the indexing or the cast.
-            Login.BraneLio.BLL.GestioneDocumento.InsertOrUpdateRigaOrdine(Login.BraneLio.Ambiente.ambienteCorrente, (RigaOrdine)obj[0], DesideratoViewModel.TestataOrdine, ref rowNr, (RigaPromozioneXVisualizzazione)obj[1], isForceAllArt: false);
+            Login.BraneLio.BLL.GestioneDocumento.InsertOrUpdateRigaOrdine(Login.BraneLio.Ambiente.ambienteCorrente, (RigaOrdine)obj[0], DesideratoViewModel.TestataOrdine, ref rowNr, (RigaPromozioneXVisualizzazione)obj[1], insert: false);
             MessagingCenter.Send(string.Empty, $"UpdateTotaliDocumento_{FunctionId}");
             MessagingCenter.Send(string.Empty, $"AddCarrello_{FunctionId}");
             IsSaltaControllo = true;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Login.BraneLio.Entity;
 
 namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaEstesa
@@ -71,5 +72,7 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaEstesa
 		/// Filter restricting the search to catalogue articles.
 		/// </summary>
 		public ParametroRicercaStringa ArticoliXCatalogo { get; set; }
+
+		public List<ExtendedSearchProperty> ExtendedProperties { get; set; }
 	}
 }
