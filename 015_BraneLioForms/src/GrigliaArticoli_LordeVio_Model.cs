@@ -11,7 +11,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Utils = BraneLio.Forms.Controls.Utils;
 using Xamarin.Forms;
 
 namespace BraneLio.Forms
@@ -168,7 +167,7 @@ namespace BraneLio.Forms
             ParametroRicercaStringa tipoMateriale = new ParametroRicercaStringa("matg", TipoRicercaStringa.UgualeA);
             LoadDataDaRicercaAvanzata(null, null, null, null, null, null, null,
                                                             null, null, null, tipoMateriale,
-                                                            null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, isRicercaVeloce: false);
+                                                            null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, isRicercaVeloce: false);
 
         }
         public void LoadAdditivi()
@@ -177,7 +176,7 @@ namespace BraneLio.Forms
             ParametroRicercaStringa tipoMateriale = new ParametroRicercaStringa("mata", TipoRicercaStringa.UgualeA);
             LoadDataDaRicercaAvanzata(null, null, null, null, null, null, null,
                                                             null, null, null, tipoMateriale,
-                                                            null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, isRicercaVeloce: false);
+                                                            null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, isRicercaVeloce: false);
 
         }
         public void LoadSemilavorati()
@@ -186,7 +185,7 @@ namespace BraneLio.Forms
             ParametroRicercaStringa tipoMateriale = new ParametroRicercaStringa("matm", TipoRicercaStringa.UgualeA);
             LoadDataDaRicercaAvanzata(null, null, null, null, null, null, null,
                                                             null, null, null, tipoMateriale,
-                                                            null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, isRicercaVeloce: false);
+                                                            null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, isRicercaVeloce: false);
 
         }
         public List<RigaOrdineBaseCellModel> listaArticoliFiltrati;

@@ -13,10 +13,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static BraneLio.Forms.ClsConetxtMenus;
-using static BraneLio.Forms.ComponenteDenySuperPulsante;
 using static BraneLio.Forms.SuperListView;
-using static BraneLio.Forms.Utilities.GestioneConcorrenza;
 
 namespace BraneLio.Forms
 {
@@ -259,7 +256,7 @@ namespace BraneLio.Forms
             if (codiceVendutoCliente != null || codiceArticoliCataloghi != null)
             {
                 //prendiamo gli articoli coinvolti per il venduto cliente e i cataloghi
-                azzeccati = Utility_RicercaArticolo.GetListaArticoliCoinvolti(codiceVendutoCliente, codiceArticoliCataloghi, null, null);
+                azzeccati = GestioneArticolo.GetListaArticoliCoinvolti(Ambiente.ambienteCorrente, null, codiceVendutoCliente, codiceArticoliCataloghi, false);
             }
 
             bool isPrendoIDNorm = true;

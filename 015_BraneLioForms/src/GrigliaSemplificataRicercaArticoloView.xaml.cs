@@ -61,7 +61,7 @@ namespace BraneLio.Forms {
 			// Prices are not calculated here; the row is refilled from its article with a fresh
 			// RigaOrdine that replaces the old one.
 			var nuovaRiga = new RigaOrdine();
-			BLL.GestioneDocumento.PopolaRigaDaArticolo_NoPrezzatura(Ambiente.ambienteCorrente, ref nuovaRiga, rigadata.rigaOrdine.art, 0);
+			Login.BraneLio.BLL.GestioneDocumento.PopolaRigaDaArticolo_NoPrezzatura(Ambiente.ambienteCorrente, ref nuovaRiga, rigadata.rigaOrdine.art, 0);
 			(e.Item as RigaOrdineModel).rigaOrdine = nuovaRiga;
 			(e.Item as RigaOrdineModel).rigaOrdine.isPrezzaturaGiaCalcolata = true;
 

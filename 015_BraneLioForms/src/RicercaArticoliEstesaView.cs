@@ -449,6 +449,96 @@ namespace BraneLio.Forms
             this.grid.Children.Add(grid, item.IdColonna, item.IdRiga);
         }
 
+        private SuperSwitch AddRigaSelettore(FieldGUI item, string pathIsToggled, string pathDescrizione, EventHandler clicked, EventHandler toggled)
+        {
+            Grid grid = new Grid
+            {
+                Padding = new Thickness(10, 2, 10, 2)
+            };
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(22, GridUnitType.Absolute) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(78, GridUnitType.Absolute) });
+
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50, GridUnitType.Absolute) });
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50, GridUnitType.Absolute) });
+
+            LabelExt lTitolo = new LabelExt
+            {
+                Text = TranslateHelper.GetLabel(this, item.IdField),
+                VerticalTextAlignment = TextAlignment.Center,
+                HorizontalTextAlignment = TextAlignment.Start
+            };
+            grid.Children.Add(lTitolo, 1, 0);
+
+            LabelExt lDescrizione = new LabelExt
+            {
+                VerticalTextAlignment = TextAlignment.Center,
+                HorizontalTextAlignment = TextAlignment.Start
+            };
+            lDescrizione.SetBinding(Label.TextProperty, pathDescrizione);
+            grid.Children.Add(lDescrizione, 1, 1);
+
+            SuperSwitch swSelettore = new SuperSwitch
+            {
+                ColorBKOff = Color.FromHex("DDDDDD"),
+                ColorBKOn = Color.FromHex("00A9E4"),
+                SizeWidth = 60,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Start
+            };
+            swSelettore.SetBinding(Switch.IsToggledProperty, pathIsToggled);
+            swSelettore.Clicked += clicked;
+            swSelettore.Toggled += (s, e) => toggled(s, e);
+            grid.Children.Add(swSelettore, 0, 1, 0, 2);
+
+            this.grid.Children.Add(grid, item.IdColonna, item.IdRiga);
+            return swSelettore;
+        }
+
+        public void AddRigaSelettoreMarca(FieldGUI item)
+        {
+            sMarca = AddRigaSelettore(item, "Marca_Istoggled", "lDescMarca_Text", OnMarcaClicked, OnMarcaToggled);
+        }
+
+        public void AddRigaSelettoreTipoTipologia(FieldGUI item)
+        {
+            sTipoTipologia = AddRigaSelettore(item, "TipoTipologia_Istoggled", "lDescTipoTipologia_Text", OnTipoTipologiaClicked, OnTipoTipologiaToggled);
+        }
+
+        public void AddRigaSelettoreTipologia(FieldGUI item)
+        {
+            sTipologia = AddRigaSelettore(item, "Tipologia_Istoggled", "lDescTipologia_Text", OnTipologiaClicked, OnTipologiaToggled);
+        }
+
+        public void AddRigaSelettoreGruppo(FieldGUI item)
+        {
+            sGruppo = AddRigaSelettore(item, "Gruppo_Istoggled", "lDescGruppo_Text", OnGruppoClicked, OnGruppoToggled);
+        }
+
+        public void AddRigaSelettoreStato(FieldGUI item)
+        {
+            sStato = AddRigaSelettore(item, "Stato_Istoggled", "lDescStato_Text", OnStatoClicked, OnStatoToggled);
+        }
+
+        public void AddRigaSelettoreCategoriaStoccaggio(FieldGUI item)
+        {
+            sCStoccaggio = AddRigaSelettore(item, "CStoccaggio_Istoggled", "lDescCStoccaggio_Text", OnCStoccaggioClicked, OnCStoccaggioToggled);
+        }
+
+        public void AddRigaSelettoreVendutoClientePeriodo(FieldGUI item)
+        {
+            sVendutoCliente = AddRigaSelettore(item, "VendutoCliente_isToggled", "lDescVendutoCliente_Text", OnVendutoClienteClicked, OnVendutoClienteToggled);
+        }
+
+        public void AddRigaSelettoreArticoliXCataloghi(FieldGUI item)
+        {
+            sArticoliXCataloghi = AddRigaSelettore(item, "ArticoliCataloghi_isToggled", "lDescArticoliCataloghi_Text", OnArticoliXCataloghiClicked, OnArticoliXCataloghiToggled);
+        }
+
+        public void AddRigaSelettoreArticolo(FieldGUI item)
+        {
+            swCodArticolo = AddRigaSelettore(item, "CodiceArticolo_IsToggled", "lDescrCodArticolo_Text", OnCodArticoloClicked, OnCodArticoloToggled);
+        }
+
         /// <summary>
         /// Each entry binds its text, keyboard, focus and criterion label by names built from
         /// IdField, so the model needs properties named IdField, "tastiera_"+IdField,

@@ -10,8 +10,6 @@ using SkiaSharp;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Login.BraneLio.Entity.BaseDocVenCliFor;
-using static MyMB.DropDownMenu;
 
 namespace BraneLio.Forms
 {

@@ -582,6 +582,11 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaCatalogo
 
         #endregion
 
+        public void LoadRicercaXCatalogo(Articolo articolo)
+        {
+            MessagingCenter.Send(articolo, $"OpenRicercaCatalogo_{FunctionId}");
+        }
+
         public void SetCollegamentoEsterno(Articolo articolo)
         {
             if (IsActiveDesiderato)

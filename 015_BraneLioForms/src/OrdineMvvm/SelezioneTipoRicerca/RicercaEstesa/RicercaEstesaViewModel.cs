@@ -128,6 +128,14 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaEstesa
             }
         }
 
+        public void ResetPreference()
+        {
+            if (ListaCampi == null)
+            {
+                PrepareListaFieldRicercaEstesa();
+            }
+        }
+
         public void PrepareListaFieldRicercaEstesa()
         {
             // The layout fields are sorted by IdRiga so the extra fields appended below always end
