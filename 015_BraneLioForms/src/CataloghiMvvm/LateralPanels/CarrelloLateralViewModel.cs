@@ -181,7 +181,7 @@ namespace BraneLio.Forms.CataloghiMvvm.LateralPanels
                     DateTime primoGiornoUtileXconsegna = GestioneDocumento.GetPrimoGiornoUtileXconsegna(Ambiente.ambienteCorrente, DateTime.Now.AddDays(numeroGiorni), TestataOrdine.CodicPuntoVendita, TestataOrdine.GiroDiConsegna.Codice);
 
 
-                    PopUpCalendario popUp = new UtilityMvvm.PopUp.PopUpCalendario(TranslateHelper.GetLabel("CarrelloLateral.DataConsegna"), primoGiornoUtileXconsegna, true, true, TestataOrdine)
+                    PopUpCalendario popUp = new PopUpCalendario(TranslateHelper.GetLabel("CarrelloLateral.DataConsegna"), primoGiornoUtileXconsegna, true, true, TestataOrdine)
                     {
                         WidthRequest = 650,
                         HeightRequest = 580

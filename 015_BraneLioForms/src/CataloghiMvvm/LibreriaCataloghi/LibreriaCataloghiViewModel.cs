@@ -715,7 +715,7 @@ namespace BraneLio.Forms.CataloghiMvvm.LibreriaCataloghi
             if (IsActiveRicercaIndicizzata)
             {
                 // Hierarchical or flat search follows the environment parameter.
-                Login.BraneLio.Lucene.Utility.BraneLioLuceneDefaults.TipoRicerca ricerca = Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataRicercaLuceneGerarchica ? Login.BraneLio.Lucene.Utility.BraneLioLuceneDefaults.TipoRicerca.GERARCHICA : Login.BraneLio.Lucene.Utility.BraneLioLuceneDefaults.TipoRicerca.NONGERARCHICA;
+                Login.BraneLio.Lucene.Utility.BraneLioLuceneDefaults.TipoRicerca ricerca = Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataRicercaLuceneGerarchica ? Login.BraneLio.Lucene.Utility.BraneLioLuceneDefaults.TipoRicerca.Gerarchica : Login.BraneLio.Lucene.Utility.BraneLioLuceneDefaults.TipoRicerca.TipoTipologiaETipologia;
 
                 List<Login.BraneLio.Entity.Property> propertyList = Ambiente.ambienteCorrente.SupervisorDAL.GetPropertyList("APP", "product", "RicercaArticoli", null);
 

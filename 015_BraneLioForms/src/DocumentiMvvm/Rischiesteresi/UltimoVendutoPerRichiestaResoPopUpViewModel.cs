@@ -338,6 +338,8 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
             }
         }
 
+        public bool IsDataVisibile { get; set; } = true;
+
         private void CheckConfirmVisibility()
         {
             // Confirm is shown only when there is no error and either at least one delivery is
