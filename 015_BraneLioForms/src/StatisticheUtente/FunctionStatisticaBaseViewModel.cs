@@ -24,8 +24,8 @@ namespace BraneLio.Forms.StatisticheUtente
         private readonly bool _isUtenteMultiAgente;
         private int _indiceAnnoSelezionato;
         private int _indiceMeseSelezionato = -1;
-        private int _indiceMeseInizio;
-        private int _indiceMeseFine = 11;
+        private int _indiceMeseInizio = 1;
+        private int _indiceMeseFine = 12;
 
         protected FunctionStatisticaBaseViewModel(NodoListaFieldGUI.TipoCategoria tipoCategoria)
         {
@@ -193,7 +193,7 @@ namespace BraneLio.Forms.StatisticheUtente
             var mesi = CultureInfo.CurrentCulture.DateTimeFormat;
             LabelPeriodoSelezionato = _indiceMeseSelezionato >= 0
                 ? $"{mesi.GetMonthName(_indiceMeseSelezionato + 1)} {anno}"
-                : $"{mesi.GetMonthName(_indiceMeseInizio + 1)} - {mesi.GetMonthName(_indiceMeseFine + 1)} {anno}";
+                : $"{mesi.GetMonthName(_indiceMeseInizio)} - {mesi.GetMonthName(_indiceMeseFine)} {anno}";
         }
 
         /// <summary>
@@ -225,8 +225,8 @@ namespace BraneLio.Forms.StatisticheUtente
             };
             foreach (var lista in Liste)
                 lista?.SetParametriDiLancio(parametri);
-            _indiceMeseInizio = cliente.DataInzioPeriodo.Month - 1;
-            _indiceMeseFine = cliente.DataFinePeriodo.Month - 1;
+            _indiceMeseInizio = cliente.DataInzioPeriodo.Month;
+            _indiceMeseFine = cliente.DataFinePeriodo.Month;
             SetPeriodoSelezionato(PannelloParametriFiltro.PositionTabVendutoMargine, -1);
         }
         #endregion

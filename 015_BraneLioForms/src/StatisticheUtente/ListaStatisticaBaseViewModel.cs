@@ -39,8 +39,8 @@ namespace BraneLio.Forms.StatisticheUtente
         protected ParametriListaStatistica parametri = new ParametriListaStatistica();
         protected int indiceAnno;
         protected int indiceMese = -1;
-        protected int indiceMeseInizio;
-        protected int indiceMeseFine = 11;
+        protected int indiceMeseInizio = 1;
+        protected int indiceMeseFine = 12;
         private List<StatisticaVenduto> _statistiche = new List<StatisticaVenduto>();
         private TCella _itemSelezionato;
         private bool _isActiveSelectedAll;
