@@ -8,6 +8,7 @@ namespace BraneLio.Forms
     {
         private bool _isSelezionato;
         private bool _isMaterialeDDTChecked;
+        private bool _isCheckVisibile = true;
         private decimal _qtaRiga;
         private decimal _quantitaReso;
         private decimal _quantitaNonConforme;
@@ -22,6 +23,7 @@ namespace BraneLio.Forms
 
         public bool isSelezionato { get => _isSelezionato; set => Set(ref _isSelezionato, value); }
         public bool isMaterialeDDTChecked { get => _isMaterialeDDTChecked; set => Set(ref _isMaterialeDDTChecked, value); }
+        public bool isCheckVisibile { get => _isCheckVisibile; set => Set(ref _isCheckVisibile, value); }
         public decimal QtaRiga { get => _qtaRiga; set => Set(ref _qtaRiga, value); }
         public decimal QuantitaReso { get => _quantitaReso; set => Set(ref _quantitaReso, value); }
         public decimal QuantitaNonConforme { get => _quantitaNonConforme; set => Set(ref _quantitaNonConforme, value); }

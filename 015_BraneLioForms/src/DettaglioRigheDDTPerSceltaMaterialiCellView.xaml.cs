@@ -1,0 +1,25 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BraneLio.Forms
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DettaglioRigheDDTPerSceltaMaterialiCellView : ContentViewExt, IIdentity
+    {
+        public string MyMBId { get { return "DettaglioRigheDDTPerSceltaMaterialiCellView"; } }
+
+        public DettaglioRigheDDTPerSceltaMaterialiCellView()
+        {
+            InitializeComponent();
+        }
+
+        void Invia(string comando) => Utility_view.GetCurrentResponderView(this)?.Command(this, comando, BindingContext);
+
+        void Selezionata_Changed(object sender, CheckedChangedEventArgs e) => Invia("SelezionataCella");
+        void Quantita_Clicked(object sender, EventArgs e) => Invia("ApriPopUpQuantita");
+        void QuantitaReso_Clicked(object sender, EventArgs e) => Invia("ApriPopUpQuantitaReso");
+        void QuantitaNonConforme_Clicked(object sender, EventArgs e) => Invia("ApriPopUpQuantitaNonConforme");
+        void QuantitaGuasto_Clicked(object sender, EventArgs e) => Invia("ApriPopUpQuantitaGuasto");
+    }
+}
