@@ -2,6 +2,8 @@ using System;
 using Login.BraneLio;
 using Login.BraneLio.BLL;
 using Login.BraneLio.Entity;
+using BraneLio.Forms.Garmeza.GestioneIntervento;
+using BraneLio.Forms.UtilityMvvm.PopUp;
 using Xamarin.Forms.Xaml;
 
 namespace BraneLio.Forms
@@ -24,9 +26,49 @@ namespace BraneLio.Forms
             BindingContext = model;
             chiamata = GestioneAssistenzaTecnica.GetChiamata(Ambiente.ambienteCorrente, intervento.IdChiamata);
 
+            ContentSuperBottoni.Content = BloccoSuperBottoni.Riga(
+                BloccoSuperBottoni.Tab((s, e) => ApriMateriali(), model.lbMateriali),
+                BloccoSuperBottoni.Tab((s, e) => ContentMateriali.Content = new GestioneCostiView(model.Intervento, null), TranslateHelper.GetLabel(this, "Costi")),
+                BloccoSuperBottoni.Tab((s, e) => ContentMateriali.Content = new CentriDiLavoroView(model.Intervento), TranslateHelper.GetLabel(this, "CentriDiLavoro")),
+                BloccoSuperBottoni.Tab((s, e) => ApriNota(), TranslateHelper.GetLabel(this, "Note")),
+                BloccoSuperBottoni.Tab((s, e) => ApriFirma(), TranslateHelper.GetLabel(this, "Firma")));
+            ApriMateriali();
+        }
+
+        void ApriMateriali()
+        {
+            var intervento = model.Intervento;
             var materiali = GestioneAssistenzaTecnica.GetListaMateriale(Ambiente.ambienteCorrente, intervento.IsDefinitivoOProvvisorio, intervento.PKRecord.Id,
                 intervento.IdElaborazione, intervento.ProgressivoElaborazione, null);
-            ContentMateriali.Content = new ListaMaterialiInterventoAssiTecView(conversationId, intervento, materiali);
+            ContentMateriali.Content = new ListaMaterialiInterventoAssiTecView(ConversationId, intervento, materiali);
+        }
+
+        void ApriNota()
+        {
+            var nota = new PopUpNotaXInterventoView(model.Intervento, false, true, false, false) { WidthRequest = 500, HeightRequest = 300 };
+            PopUpManager.OpenOldPopUp(nota);
+            nota.Annulla += (s, e) => PopUpManager.CloseOldPopUp();
+            nota.Conferma += (s, e) =>
+            {
+                var intervento = model.Intervento;
+                intervento.NotaXIntervento = nota.model.NotaIntervento;
+                GestioneAssistenzaTecnica.InsertOrUpdateIntervento(Ambiente.ambienteCorrente, ref intervento);
+                model.Intervento = intervento;
+                PopUpManager.CloseOldPopUp();
+            };
+        }
+
+        void ApriFirma()
+        {
+            var firma = new PopUpFirmaDigitaleView(model.Intervento) { WidthRequest = 600, HeightRequest = 450 };
+            PopUpManager.OpenOldPopUp(firma);
+            firma.eventoChiudi += (s, e) => PopUpManager.CloseOldPopUp();
+            firma.eventoConferma += (s, e) =>
+            {
+                PopUpManager.CloseOldPopUp();
+                GestioneAssistenzaTecnica.FlussoGestioneChiusuraIntervento(Ambiente.ambienteCorrente, model.Intervento.PKRecord.Id, false);
+                ChiusuraGestioneIntervento?.Invoke(this, EventArgs.Empty);
+            };
         }
     }
 }
