@@ -15,6 +15,11 @@ namespace BraneLio.Forms.OrdineMvvm
 {
     public partial class GestioneOrdineMvvmViewModel
     {
+        // Part .10, which holds the first parameterless constructor, stays out (see README); AnagraficaArticoliViewModel starts here.
+        public GestioneOrdineMvvmViewModel()
+        {
+        }
+
         public Command ContattaSviluppatoreCommand { get; set; }
 
         public string FullScreenFocusTarget { get; set; }
