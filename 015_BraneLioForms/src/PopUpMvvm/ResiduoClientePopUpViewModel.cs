@@ -40,10 +40,9 @@ namespace BraneLio.Forms.PopUpMvvm
             // Created before the load so the binding target exists when rows are filled in.
             ResiduoArticoli = new ListaResiduoArticoloViewModel(Guid.Empty);
 
-            // A null client passes a null holder code instead of throwing. Index 0 with page size
-            // 0 is passed as given, and only orders for the selected agents, the given delivery
-            // address and promo filter "S" are requested.
-            List<TestataOrdine> listaOrdini = GestioneDocumento.GetListaOrdiniInoltrati(Ambiente.ambienteCorrente, TipoDocumento.Ordine, false, true, "T", CodiceMagazzinoSelezionato: null, _index: 0, _pageSize: 0, CodiceSoggettoIntestatario: _clienteSelezionato?.CodiceInterno, CodiceSoggettoSpedizione: codiceIndirizzo, DataDa: null, DataA: null, DataConsegnaDa: null, DataConsegnaA: null, ListaCodiceAgente: GestioneUtility.GetListaAgentiSelezionatiCache(Ambiente.ambienteCorrente), FiltroPecPromo: "S");
+            // A null client passes a null holder code instead of throwing. Only open orders ("S")
+            // for the selected agents and the given delivery address are requested.
+            List<TestataOrdine> listaOrdini = GestioneDocumento.GetListaOrdiniInoltrati(Ambiente.ambienteCorrente, TipoDocumento.Ordine, false, true, "T", null, 0, 0, _clienteSelezionato?.CodiceInterno, codiceIndirizzo, null, null, null, null, GestioneUtility.GetListaAgentiSelezionatiCache(Ambiente.ambienteCorrente), "S");
 
             // The selected article is passed along with the orders; a null client again passes a
             // null code.

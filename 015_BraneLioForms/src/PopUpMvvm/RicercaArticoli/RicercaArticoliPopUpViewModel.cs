@@ -390,21 +390,21 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoli
             {
                 var par = new ParametroRicercaLucene(Inizia_SearchCriteria
                     , TipoRicercaStringa.IniziaCon
-                    , isEscludiRicercaXSinonimi: false
-                    , isActiveRicercaLucentiXTipologia: false
-                    , isActiveRicercaLucentiXGruppo: false
-                    , isActiveRicercaLucentiXCT: false
-                    , isActiveRicercaArticoloPerOarti: false
-                    , isActiveRicercaLucentiXCodiceFornitore: false
-                    , isActiveRicercaLucentiXDescrizione: false
-                    , isActiveRicercaLucentiXDescrizioniAggiuntive: false
-                    , isActiveRicercaLucentiXTitleFrontend: false
-                    , isActiveRicercaLucentiXShortDescription: false
-                    , isActiveRicercaLucentiXLongDescription: false
-                    , isActiveRicercaLucentiXSynonymous: false
-                    , isActiveRicercaLucentiXModel: false
-                    , isActiveRicercaLucentiXBrand: false
-                    , isActiveRicercaLucentiXCodiceInterno: true);
+                    , isToBoost: false
+                    , isAbilitataRicercaInCampiTipologici: false
+                    , isAbilitataRicercaInCampiGerarchici: false
+                    , isAbilitataRicercaInCampiCaratteristicaTecnica: false
+                    , isAbilitataRicercaInCampoCodiceInterno: false
+                    , isAbilitataRicercaInCampiCodiceFornitore: false
+                    , isAbilitataRicercaInCampiDescrizione: false
+                    , isAbilitataRicercaInCampiDescrizioneAggiuntive: false
+                    , isAbilitataRicercaXTitleFrontend: false
+                    , isAbilitataRicercaXShortDescription: false
+                    , isAbilitataRicercaXLongDescription: false
+                    , isAbilitataRicercaXSynonymous: false
+                    , isAbilitataRicercaXModel: false
+                    , isAbilitataRicercaXBrand: false
+                    , isRicercaCodicePerContiene: true);
                 // The "starts with" value is only matched against the internal article code. Every
                 // other field flag on this parameter is false.
                 par.IsAbilitataSoloRicercaInCodiceArticolo = true;
@@ -446,21 +446,21 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoli
 
                 var par = new ParametroRicercaLucene(Contiene_SearchCriteria
                     , TipoRicercaStringa.Contiene
-                    , isEscludiRicercaXSinonimi: false
-                    , isActiveRicercaLucentiXTipologia: isActiveRicercaLucentiXTipologia
-                    , isActiveRicercaLucentiXGruppo: isActiveRicercaLucentiXGruppo
-                    , isActiveRicercaLucentiXCT: isActiveRicercaLucentiXCT
-                    , isActiveRicercaArticoloPerOarti: isActiveRicercaArticoloPerOarti
-                    , isActiveRicercaLucentiXCodiceFornitore: isActiveRicercaLucentiXCodiceFornitore
-                    , isActiveRicercaLucentiXDescrizione: isActiveRicercaLucentiXDescrizione
-                    , isActiveRicercaLucentiXDescrizioniAggiuntive: isActiveRicercaLucentiXDescrizioniAggiuntive
-                    , isActiveRicercaLucentiXTitleFrontend: isActiveRicercaLucentiXTitleFrontend
-                    , isActiveRicercaLucentiXShortDescription: isActiveRicercaLucentiXShortDescription
-                    , isActiveRicercaLucentiXLongDescription: isActiveRicercaLucentiXLongDescription
-                    , isActiveRicercaLucentiXSynonymous: isActiveRicercaLucentiXSynonymous
-                    , isActiveRicercaLucentiXModel: isActiveRicercaLucentiXModel
-                    , isActiveRicercaLucentiXBrand: isActiveRicercaLucentiXBrand
-                    , isActiveRicercaLucentiXCodiceInterno: true);
+                    , isToBoost: false
+                    , isAbilitataRicercaInCampiTipologici: isActiveRicercaLucentiXTipologia
+                    , isAbilitataRicercaInCampiGerarchici: isActiveRicercaLucentiXGruppo
+                    , isAbilitataRicercaInCampiCaratteristicaTecnica: isActiveRicercaLucentiXCT
+                    , isAbilitataRicercaInCampoCodiceInterno: isActiveRicercaArticoloPerOarti
+                    , isAbilitataRicercaInCampiCodiceFornitore: isActiveRicercaLucentiXCodiceFornitore
+                    , isAbilitataRicercaInCampiDescrizione: isActiveRicercaLucentiXDescrizione
+                    , isAbilitataRicercaInCampiDescrizioneAggiuntive: isActiveRicercaLucentiXDescrizioniAggiuntive
+                    , isAbilitataRicercaXTitleFrontend: isActiveRicercaLucentiXTitleFrontend
+                    , isAbilitataRicercaXShortDescription: isActiveRicercaLucentiXShortDescription
+                    , isAbilitataRicercaXLongDescription: isActiveRicercaLucentiXLongDescription
+                    , isAbilitataRicercaXSynonymous: isActiveRicercaLucentiXSynonymous
+                    , isAbilitataRicercaXModel: isActiveRicercaLucentiXModel
+                    , isAbilitataRicercaXBrand: isActiveRicercaLucentiXBrand
+                    , isRicercaCodicePerContiene: true);
                 // With the three-field quick filter enabled, the "contains" value does not search
                 // the article code, which the "starts with" parameter already covers.
                 par.IsEscludiRicercaInCodiceArticolo = IsAbilitataRicercaVeloceConFiltroTreCampi;
