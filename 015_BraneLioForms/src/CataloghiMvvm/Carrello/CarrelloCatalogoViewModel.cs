@@ -402,7 +402,7 @@ namespace BraneLio.Forms.CataloghiMvvm.Carrello
 
             // A line that already carries a promotion cannot take manual discounts. The agent is
             // warned instead.
-            if (!isApertoTabImballi && SelectedItem.RigaOrdine.CodicePromozione.IsCodiceValorizzato())
+            if (!isApertoTabImballi && Login.BraneLio.Entity.Utility.IsCodiceValorizzato(SelectedItem.RigaOrdine.CodicePromozione))
             {
                 PopUpManager.OpenAlertPopUp(TranslateHelper.GetLabel("CarrelloCatalogo.Attenzione"), TranslateHelper.GetLabel("CarrelloCatalogo.MessaggioScontiBloccatiPerPromoInserita"), TranslateHelper.GetLabel("PopUpAlert.Ok"), 400, 250);
                 return;

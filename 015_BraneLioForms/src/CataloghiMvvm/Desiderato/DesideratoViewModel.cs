@@ -543,7 +543,7 @@ namespace BraneLio.Forms.CataloghiMvvm.Desiderato
             if (!isApertoTabImballi && ((SelectedItem.RigaOrdine.PrezzaturaImputata.IsPrezzoNetto && Ambiente.ambienteCorrente.ParametriDAL.IsBloccoScontiConPrezzoNettoRigaOrdine) || SelectedItem.RigaOrdine.art.IsUsatoXCodificaNuoviArticoli))
                 return;
 
-            if (!isApertoTabImballi && SelectedItem.RigaOrdine.CodicePromozione.IsCodiceValorizzato())
+            if (!isApertoTabImballi && Login.BraneLio.Entity.Utility.IsCodiceValorizzato(SelectedItem.RigaOrdine.CodicePromozione))
             {
                 PopUpManager.OpenAlertPopUp(TranslateHelper.GetLabel("Desiderato.Attenzione"),
                                             TranslateHelper.GetLabel("Desiderato.MessaggioScontiBloccatiPerPromoInserita"),
