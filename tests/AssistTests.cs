@@ -38,7 +38,7 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void InterventoSalvatoCompareTraINonInoltrati()
+        public void InterventoSalvatoCompareTraINonInoltratiESoloConLaFirmaDiventaSpedibile()
         {
             var amb = Workspace(@"
 INSERT INTO MYASCTIN (CSOCI, CCATE_DINTE, TCATE_DINTE) VALUES ('01', 'M', 'Manutenzione');
@@ -49,9 +49,15 @@ INSERT INTO MYASINTE (CSOCI, OINTE, OCHIA, CCATE_DINTE, BSTAT_DINTE, DREGI_DINTE
             var intervento = GestioneAssistenzaTecnica.GetListaInterventi(amb, "IN1", null, null, null).Single();
             Assert.True(GestioneAssistenzaTecnica.InsertOrUpdateIntervento(amb, ref intervento));
 
-            var nonInoltrati = GestioneAssistenzaTecnica.GetListaInterventi(amb, false);
-            Assert.Equal("IN1", nonInoltrati.Single().Intervento.PKRecord.Id);
+            var nonInoltrato = GestioneAssistenzaTecnica.GetListaInterventi(amb, false).Single().Intervento;
+            Assert.Equal("IN1", nonInoltrato.PKRecord.Id);
             Assert.Empty(GestioneAssistenzaTecnica.GetListaInterventi(amb, true));
+
+            GestioneAssistenzaTecnica.FlussoGestioneChiusuraIntervento(amb, "IN1", false);
+            Assert.False(GestioneAssistenzaTecnica.GetListaInterventi(amb, false).Single().Intervento.IsSpedibile);
+            amb.AssistenzaTecnicaDAL.SetFirmaIntervento(nonInoltrato.IdElaborazione, nonInoltrato.ProgressivoElaborazione, new byte[] { 1 });
+            GestioneAssistenzaTecnica.FlussoGestioneChiusuraIntervento(amb, "IN1", false);
+            Assert.True(GestioneAssistenzaTecnica.GetListaInterventi(amb, false).Single().Intervento.IsSpedibile);
             SQLiteSingleConnection.Dispose();
         }
     }
