@@ -192,7 +192,7 @@ namespace BraneLio.Forms.CataloghiMvvm.Carrello
 
             await Task.Run(() =>
             {
-                lDb = GestioneDocumento.GetRighe(Ambiente.ambienteCorrente, TestataOrdine.IsDefinitivoOProvvisorio, TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione, TestataOrdine.PkDocDefinitivo, 0, false, lCodiciPV, false, loadListaRigheTagliaColore: true);
+                lDb = GestioneDocumento.GetRighe(Ambiente.ambienteCorrente, TestataOrdine.IsDefinitivoOProvvisorio, TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione, TestataOrdine.PkDocDefinitivo, 0, false, lCodiciPV, false, 0, true, null, null);
             });
 
             // Both counters start at the full row count, since a fresh load shows every row.
