@@ -19,7 +19,7 @@ namespace MyMBForms_Android
             base.OnCreate(savedInstanceState);
             Instance = this;
             Xamarin.Forms.Forms.Init(this, savedInstanceState);
-            var ambiente = new AmbienteStandard { Platform = new Platform() };
+            var ambiente = new AmbienteStandard { Platform = new Platform(), FolderInstance = "Base" };
             ambiente.Platform.Init(ambiente);
             ambiente.Platform.SetAmbienteDAL(ambiente, false);
             LoadApplication(new App(ambiente));
