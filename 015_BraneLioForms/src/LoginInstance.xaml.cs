@@ -180,7 +180,7 @@ namespace BraneLio.Forms
                 utente.CodiceSocietario = cs;
                 utente.CodiceInstallazione = model.enCodInst;
                 utente.userCulture = App.AmbienteBase.UserCulture;
-                this.host = this.host + "Service/";
+                this.host = s.URLLink + "Service/";
 
                 App.AmbienteBase.Platform.DisposeConnection();
 
@@ -246,7 +246,7 @@ namespace BraneLio.Forms
             utente.CodiceSocietario = cs;
             utente.CodiceInstallazione = model.enCodInst;
             utente.userCulture = App.AmbienteBase.UserCulture;
-            this.host = this.host + "Service/";
+            this.host = s.URLLink + "Service/";
 
             App.AmbienteBase.Platform.DisposeConnection();
 
