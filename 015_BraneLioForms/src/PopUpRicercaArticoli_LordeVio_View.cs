@@ -3,29 +3,31 @@ using Xamarin.Forms;
 
 namespace BraneLio.Forms
 {
-    public class PopUpRicercaArticoli_LordeVio_View : ContentView
+    public class PopUpRicercaArticoli_LordeVio_View : ContentView, IIdentity
     {
+        public string MyMBId => "PopUpRicercaArticoli_LordeVio_View";
+
         public event EventHandler eventoOk;
         public event EventHandler eventoChiudi;
 
-        string codiceArticoloSelezionato;
+        string codiceSelezionato;
 
         public PopUpRicercaArticoli_LordeVio_View()
         {
-            var ricerca = new TabGestioneRicercaArticoli_Jolly_View { VerticalOptions = LayoutOptions.FillAndExpand };
-            ricerca.SetCollegamentiVisibili += (s, e) => codiceArticoloSelezionato = (string)s;
+            var griglia = new GrigliaSemplificataRicercaArticoloView(PopUpRicercaArticoliSemplificataView.TipoVisualizzazione.RicercaArticolo, null, true) { VerticalOptions = LayoutOptions.FillAndExpand };
+            griglia.rigaSelezionata_Event += (s, e) => codiceSelezionato = (s as RigaOrdineModel)?.rigaOrdine?.art?.CodiceInterno;
 
-            var btChiudi = new Button { Text = "Chiudi" };
-            btChiudi.Clicked += (s, e) => eventoChiudi?.Invoke(this, EventArgs.Empty);
+            var filtro = new Entry { Placeholder = TranslateHelper.GetLabel(this, "Cerca") };
+            filtro.Completed += (s, e) => griglia.model.LoadDataDaFiltro(filtro.Text);
 
-            var btOk = new Button { Text = "Ok" };
-            btOk.Clicked += (s, e) => { if (codiceArticoloSelezionato != null) eventoOk?.Invoke(codiceArticoloSelezionato, EventArgs.Empty); };
-
-            Content = new StackLayout
+            var footer = new PopOverFooterView { isChiudiButtonVisible = true, isConfermaButtonVisible = true };
+            footer.eventoChiudi += (s, e) => eventoChiudi?.Invoke(this, e);
+            footer.eventoConferma += (s, e) =>
             {
-                Padding = 10,
-                Children = { ricerca, new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.End, Children = { btChiudi, btOk } } }
+                if (codiceSelezionato != null) eventoOk?.Invoke(codiceSelezionato, e);
             };
+
+            Content = new StackLayout { Padding = 10, Children = { filtro, griglia, footer } };
         }
     }
 }
