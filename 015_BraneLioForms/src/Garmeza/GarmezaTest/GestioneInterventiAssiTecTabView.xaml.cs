@@ -33,6 +33,13 @@ namespace BraneLio.Forms
                 BloccoSuperBottoni.Tab((s, e) => ApriNota(), TranslateHelper.GetLabel(this, "Note")),
                 BloccoSuperBottoni.Tab((s, e) => ApriFirma(), TranslateHelper.GetLabel(this, "Firma")));
             ApriMateriali();
+            Xamarin.Forms.MessagingCenter.Subscribe<OpenSceltaRigheMaterialiDaDDTMessage>(this, $"ApriSceltaMaterialeDaDDT{ConversationId}", m =>
+            {
+                var scelta = new Garmeza.GestioneIntervento.Materiali.SceltaMaterialiDarigheDDTView(m.Intervento, m.Chiamata);
+                scelta.eventoOk += (s, e) => ApriMateriali();
+                scelta.eventoChiudi += (s, e) => ApriMateriali();
+                ContentMateriali.Content = scelta;
+            });
         }
 
         void ApriMateriali()

@@ -36,6 +36,36 @@ namespace BraneLio.Forms.Garmeza.GestioneIntervento.Materiali
         public event EventHandler eventoChiudi;
         public event EventHandler eventoOk;
 
+        public SceltaMaterialiDarigheDDTView(InterventoAssTec intervento, ChiamataAssTec chiamata)
+        {
+            InitializeComponent();
+            this.intervento = intervento;
+            model = new SceltaMaterialiDarigheDDTModel(this);
+            BindingContext = model;
+
+            righeDDTPerSceltaMaterialiView = new RigheDDTPerSceltaMaterialiView(chiamata);
+            righeDDTPerSceltaMaterialiView.DDTSelezionato += DDTSelezionatoChanged;
+            righeDDTPerSceltaMaterialiView.SelezionaTuttiIDDT += TuttiDDTSelezionati;
+            righeDDTPerSceltaMaterialiView.DeselezionaTuttiIDDT += DDTDeselezionati;
+            righeDDTPerSceltaMaterialiView.DTTChecked += CheckDDTCambiato;
+            dettaglioRigheDDTPerSceltaMaterialiView = new DettaglioRigheDDTPerSceltaMaterialiView(intervento);
+            dettaglioRigheDDTPerSceltaMaterialiView.rigaDDTSelezionato += RigaDDTSelezionataChanged;
+            dettaglioRigheDDTPerSceltaMaterialiView.SetBottoneConfermaVisibile += SetBottoneVisibile;
+            dettaglioRigheDDTPerSceltaMaterialiView.SelezionaTuttiIMateriali += TuttiMaterialiSelezionati;
+            dettaglioRigheDDTPerSceltaMaterialiView.DeselezionaTuttiIMateriali += MaterialiDeselezionati;
+            ContentDDTPanel.Add(righeDDTPerSceltaMaterialiView);
+            ContentDDTPanel.Add(dettaglioRigheDDTPerSceltaMaterialiView);
+
+            var chiudi = BloccoSuperBottoni.Tab(ChiudiClicked, null, "lbChiudi");
+            bottoneChiudi.Content = chiudi;
+            var conferma = BloccoSuperBottoni.Tab(ConfermaClicked, null, "lbConferma");
+            conferma.SetBinding(IsVisibleProperty, "IsButtonConfermaVisibile");
+            bottoneConferma.Content = conferma;
+
+            ContentSuperBottoni.Content = CreaBloccoSuperBottoni();
+            ContentDDTPanel.Open(righeDDTPerSceltaMaterialiView);
+        }
+
         /// <summary>
         /// Shared selection setter: a null EventArgs stores the sender as the current DDT or line,
         /// any non-null EventArgs clears it. The other handlers pass null to re-assert the current
