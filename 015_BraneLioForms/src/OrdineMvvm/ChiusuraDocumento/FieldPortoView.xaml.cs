@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FieldPortoView : ContentView
+    {
+        public FieldPortoView()
+        {
+            InitializeComponent();
+        }
+    }
+}
