@@ -13,7 +13,7 @@ namespace BraneLio.Tests
 {
     public class StartTests
     {
-        static string Run(string home, string comandi)
+        internal static string Run(string home, string comandi)
         {
             var exe = Path.Combine(AppContext.BaseDirectory, "../../../../016_MyMBFormsAndroid/bin/Debug/net48/MyMBForms_Android.exe");
             var psi = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(exe) + "\"")
@@ -50,7 +50,7 @@ namespace BraneLio.Tests
             Assert.Contains("alert \"ATTENZIONE\" \"DIGCODINST\"", schermo);
         }
 
-        static string Workspace(string utente, string password)
+        internal static string Workspace(string utente, string password)
         {
             var home = NuovaCartella();
             var dir = Path.Combine(home, "MyMB_TEST");
