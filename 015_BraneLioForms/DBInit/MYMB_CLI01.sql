@@ -49,6 +49,7 @@ CREATE TABLE OBJ_CLASS (
 );
 
 CREATE TABLE OBJ_CLASS_INST (
+    ID              VARCHAR,
     BANNU_DINOL     VARCHAR2,
     BERRO_DINOL     VARCHAR2,
     BLOCK_DSERV     VARCHAR2,
@@ -65,28 +66,28 @@ CREATE TABLE OBJ_CLASS_INST (
 );
 
 CREATE TABLE OBJ_CLASS_PROPERTY (
-    ATTACHMENTADMITTED             REAL,
-    DESCRIPTION                    DATE,
+    ATTACHMENTADMITTED             BOOLEAN,
+    DESCRIPTION                    VARCHAR2,
     EXT_CLASS_ID_X_PROPERTY        VARCHAR2,
     EXT_REFERRED_CLASS_PROPERTY_ID VARCHAR2,
-    FREEINPUTADMITTED              VARCHAR2,
+    FREEINPUTADMITTED              BOOLEAN,
     ISACTIVE                       BOOLEAN,
-    ISCOLLECTION                   REAL,
-    ISNAVIGATIONPROPERTY           REAL,
-    ISNOTNULLABLE                  REAL,
-    LABEL                          BLOB,
-    LENGTH                         BLOB,
-    MAXVALUE                       VARCHAR2,
-    MINVALUE                       VARCHAR2,
-    NAME                           INTEGER,
+    ISCOLLECTION                   BOOLEAN,
+    ISNAVIGATIONPROPERTY           BOOLEAN,
+    ISNOTNULLABLE                  BOOLEAN,
+    LABEL                          VARCHAR2,
+    LENGTH                         INTEGER,
+    MAXVALUE                       REAL,
+    MINVALUE                       REAL,
+    NAME                           VARCHAR2,
     OBJ_CLASS_ID                   INT,
     OBJ_CLASS_ID_X_PROPERTY        INTEGER,
     OBJ_CLASS_PROPERTY_ID          INT,
     OBJ_CLASS_PROPERTY_ID_RELATED  INTEGER,
-    OBJ_DATA_TYPE_ID               INTEGER,
+    OBJ_DATA_TYPE_ID               VARCHAR2,
     OBJ_PROPERTY_TYPE_ID           INTEGER,
     OBJ_REFERRED_CLASS_PROPERTY_ID INTEGER,
-    SORTING                        VARCHAR2
+    SORTING                        INTEGER
 );
 
 CREATE TABLE OBJ_CLASS_PROPERTY_INST (
@@ -107,10 +108,10 @@ CREATE TABLE OBJ_CLASS_PROPERTY_INST (
 );
 
 CREATE TABLE OBJ_DATA_TYPE (
-    DESCRIPTION           DATE,
-    DOTNET_TYPE           DATE,
+    DESCRIPTION           VARCHAR2,
+    DOTNET_TYPE           VARCHAR2,
     OBJ_BASE_DATA_TYPE_ID INTEGER,
-    OBJ_DATA_TYPE_ID      INTEGER
+    OBJ_DATA_TYPE_ID      VARCHAR2
 );
 
 CREATE TABLE PROPERTY (
