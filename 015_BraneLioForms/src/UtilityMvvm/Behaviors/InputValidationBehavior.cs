@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace BraneLio.Forms.UtilityMvvm.Behaviors
@@ -7,10 +8,12 @@ namespace BraneLio.Forms.UtilityMvvm.Behaviors
     {
         public static readonly BindableProperty MaxStringLenghtProperty = BindableProperty.Create(nameof(MaxStringLenght), typeof(int), typeof(InputValidationBehavior<T>), 0);
         public static readonly BindableProperty IsNumericValidationProperty = BindableProperty.Create(nameof(IsNumericValidation), typeof(bool), typeof(InputValidationBehavior<T>), false);
+        public static readonly BindableProperty IsAlfaNumericValidationProperty = BindableProperty.Create(nameof(IsAlfaNumericValidation), typeof(bool), typeof(InputValidationBehavior<T>), false);
         public static readonly BindableProperty IsEnabledDecimalValuesProperty = BindableProperty.Create(nameof(IsEnabledDecimalValues), typeof(bool), typeof(InputValidationBehavior<T>), true);
 
         public int MaxStringLenght { get => (int)GetValue(MaxStringLenghtProperty); set => SetValue(MaxStringLenghtProperty, value); }
         public bool IsNumericValidation { get => (bool)GetValue(IsNumericValidationProperty); set => SetValue(IsNumericValidationProperty, value); }
+        public bool IsAlfaNumericValidation { get => (bool)GetValue(IsAlfaNumericValidationProperty); set => SetValue(IsAlfaNumericValidationProperty, value); }
         public bool IsEnabledDecimalValues { get => (bool)GetValue(IsEnabledDecimalValuesProperty); set => SetValue(IsEnabledDecimalValuesProperty, value); }
 
         protected override void OnAttachedTo(T bindable)
@@ -34,6 +37,7 @@ namespace BraneLio.Forms.UtilityMvvm.Behaviors
         public bool IsValido(string testo)
         {
             if (MaxStringLenght > 0 && testo.Length > MaxStringLenght) return false;
+            if (IsAlfaNumericValidation && !testo.All(char.IsLetterOrDigit)) return false;
             if (!IsNumericValidation) return true;
             var stile = IsEnabledDecimalValues ? NumberStyles.Number : NumberStyles.Integer;
             return decimal.TryParse(testo, stile, CultureInfo.CurrentCulture, out _);
