@@ -10,6 +10,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Inoltrati
         {
             // Builds the declared layout; named elements stay null until this runs.
             InitializeComponent();
+            ListaTC.ItemTemplate = new DataTemplate(new cdt { parentValues = new object[] { ListaTC, this } }.LoadDataTemplate);
         }
     }
 }
