@@ -8,13 +8,13 @@ namespace BraneLio.Forms.UtilityMvvm.Behaviors
     {
         public static readonly BindableProperty MaxStringLenghtProperty = BindableProperty.Create(nameof(MaxStringLenght), typeof(int), typeof(InputValidationBehavior<T>), 0);
         public static readonly BindableProperty IsNumericValidationProperty = BindableProperty.Create(nameof(IsNumericValidation), typeof(bool), typeof(InputValidationBehavior<T>), false);
-        public static readonly BindableProperty IsAlfaNumericValidationProperty = BindableProperty.Create(nameof(IsAlfaNumericValidation), typeof(bool), typeof(InputValidationBehavior<T>), false);
         public static readonly BindableProperty IsEnabledDecimalValuesProperty = BindableProperty.Create(nameof(IsEnabledDecimalValues), typeof(bool), typeof(InputValidationBehavior<T>), true);
+        public static readonly BindableProperty IsAlfaNumericValidationProperty = BindableProperty.Create(nameof(IsAlfaNumericValidation), typeof(bool), typeof(InputValidationBehavior<T>), false);
 
         public int MaxStringLenght { get => (int)GetValue(MaxStringLenghtProperty); set => SetValue(MaxStringLenghtProperty, value); }
         public bool IsNumericValidation { get => (bool)GetValue(IsNumericValidationProperty); set => SetValue(IsNumericValidationProperty, value); }
-        public bool IsAlfaNumericValidation { get => (bool)GetValue(IsAlfaNumericValidationProperty); set => SetValue(IsAlfaNumericValidationProperty, value); }
         public bool IsEnabledDecimalValues { get => (bool)GetValue(IsEnabledDecimalValuesProperty); set => SetValue(IsEnabledDecimalValuesProperty, value); }
+        public bool IsAlfaNumericValidation { get => (bool)GetValue(IsAlfaNumericValidationProperty); set => SetValue(IsAlfaNumericValidationProperty, value); }
 
         protected override void OnAttachedTo(T bindable)
         {
