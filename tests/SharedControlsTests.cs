@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using BraneLio.Forms;
 using BraneLio.Forms.CustomView;
+using BraneLio.Forms.UtilityMvvm.PopUp;
+using Login.BraneLio.BLL;
 using Xamarin.Forms;
 using Xunit;
 
@@ -29,6 +33,38 @@ namespace BraneLio.Tests
             vista.ValorePercentuale = null;
             Assert.Equal(string.Empty, testo.Text);
             Assert.False(box.IsVisible);
+        }
+    
+        [Fact]
+        public void TraduzioneDagliUltimiDueSegmentiAltrimentiCodiceMaiuscolo()
+        {
+            var prima = CacheUtility.LabelDictionary;
+            CacheUtility.LabelDictionary = new Dictionary<string, string> { ["Vista.Titolo"] = "Titolo tradotto" };
+            try
+            {
+                Assert.Equal("Titolo tradotto", TranslateHelper.GetLabel("Padre.Vista.Titolo"));
+                Assert.Equal("Titolo tradotto", TranslateHelper.GetLabel("Vista", "Titolo"));
+                Assert.Equal("VISTA.MANCANTE", TranslateHelper.GetLabel("Vista.Mancante"));
+            }
+            finally
+            {
+                CacheUtility.LabelDictionary = prima;
+            }
+        }
+
+        [Fact]
+        public void CaricamentoNonSiImpilaEUnaChiusuraLoToglie()
+        {
+            var presenter = new PopUpPresenterViewModel();
+            PopUpManager.OpenPopUpCaricamento("primo");
+            var primo = presenter.LoadingProgressViewModel;
+            PopUpManager.OpenPopUpCaricamento("secondo");
+            Assert.Same(primo, presenter.LoadingProgressViewModel);
+            Assert.True(presenter.IsOpened);
+
+            PopUpManager.ClosePopUpCaricamento();
+            Assert.Null(presenter.LoadingProgressViewModel);
+            Assert.False(presenter.IsOpened);
         }
     }
 }
