@@ -9,14 +9,14 @@ namespace BraneLio.Tests
     public class MenuTests
     {
         // The menu's groups and functions as the screen shows them (labels the workspace does not translate).
-        // Left out: the statistics launch panels (their filter finds no period for the stored default, so
-        // LoadTipiPeriodo throws) and Impostazioni, whose title is its group's own, so a tap by text opens the group.
+        // Left out: Impostazioni, whose title is its group's own, so a tap by text opens the group.
         static readonly string[][] Menu =
         {
             new[] { "ASSISTENZATECNICA", "CHIAMATE", "INTERVENTIINOLTRATI", "INTERVENTINONINOLTRATI" },
             new[] { "ANAGRAFICHE", "CLIENTI", "ARTICOLI", "PROSPECT", "MESCOLE" },
             new[] { "DOCUMENTI", "NUOVODOCUMENTO", "ULTIMIGESTITI", "NONINOLTRATI", "INOLTRATI", "DDT", "FATTURE", "TUTTI", "PROVVIGIONI", "RICHIESTERESOINOLTRATE" },
             new[] { "STATOCLIENTI", "ESTRATTOCONTO", "MENUVIEW.INCASSI", "RESIDUO", "RESIDUODATACONSEGNA" },
+            new[] { "STATISTICHE", "PARAMETRIDILANCIO.VENDUTO", "PARAMETRIDILANCIO.MARGINE", "PARAMETRIDILANCIO.ORDINATO", "PARAMETRIDILANCIO.RESIDUO", "PARAMETRIDILANCIO.SALDATO" },
             new[] { "LIBRERIA", "CATALOGHI", "VIDEO", "TUTORIALSMYMB" },
             new[] { "IMPOSTAZIONI", "SINCRONIZZAZIONE", "HELP", "USCITA" },
         };
