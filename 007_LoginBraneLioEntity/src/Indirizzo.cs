@@ -198,7 +198,7 @@ namespace Login.BraneLio.Entity
         public decimal? ValoreMinimoTassabileTrasporto { get; set; }
         public decimal PercentualeProvvigioneAgente { get; set; }
         public InfoInoltroRecord InfoInoltro { get; set; }
-        public Agente AgenteXIndirizzo { get; set; }
+        public Agente AgenteXIndirizzo { get; set; } = new Agente();
         public string CodiceTemporaneo { get; set; }
         public string EmailPEC { get; set; }
         public string IdSDI { get; set; }

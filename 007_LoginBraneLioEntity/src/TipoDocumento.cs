@@ -152,7 +152,6 @@ namespace Login.BraneLio.Entity
         ImpegnoDiProduzione = 303, // IMPEGNO DI PRODUZIONE (NON C'È NELLA TABELLA)
 
         VenditePreDocumentoMagazzino = 110, // DOCUMENTO MAGAZZINO
-        DOCUMENTO = 110,
 
         OrdineGenerico = 703, // ORDINE GENERICO CLIENTE
 
@@ -198,6 +197,7 @@ namespace Login.BraneLio.Entity
         Undefined = 0,
         NonDefinito = 0,
         NonValorizzato = 0,
+        DOCUMENTO = 0,
 
         CatalogoArticoli = 912,
         Catalogo = 912,

@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Login.BraneLio;
+using Login.BraneLio.BLL;
+using Login.BraneLio.ClientService;
+using Login.BraneLio.Entity;
+using Login.BraneLio.Utility;
+using Login.SQLite.Utility;
+using BraneLio.Forms.GestioneDocumenti.NuovoDocumento;
+using BraneLio.Forms.MenuMvvm;
+using BraneLio.Forms.OrdineMvvm;
+using BraneLio.Forms.RicercaClientiMvvm;
+using BraneLio.Forms.UtilityMvvm;
+using GalaSoft.MvvmLight.Ioc;
+using Xunit;
+
+namespace BraneLio.Tests
+{
+    public class OrderTests : IClassFixture<MyMBServerProcess>
+    {
+        readonly MyMBServerProcess server;
+        public OrderTests(MyMBServerProcess server) { this.server = server; }
+
+        // A workspace MyMB_DEMO01 laid as Platform.Init and SetAmbienteDAL leave it, then synced from the stand-in as AGENTE1.
+        internal static Ambiente Workspace(string home, string url) => Task.Run(() => Sincronizza(home, url)).Result;
+
+        static Ambiente Sincronizza(string home, string url)
+        {
+            var ws = Path.Combine(home, "MyMB_DEMO01");
+            Directory.CreateDirectory(ws);
+            var utente = new Utente { Codice = "AGENTE1", Password = "demo1", CodiceInstallazione = "DEMO01", CodiceSocietario = "01" };
+            var amb = new Ambiente { baseDirectory = ws, SQLiteConnectionString = "Data Source=" + Path.Combine(ws, "MYMB.s3db") + ";Version=3", UtenteCorrente = utente, CodiceSocietario = "01", CodiceFunzione = 9101 };
+            var platform = new MyMBForms_Android.Platform();
+            platform.Init(amb);
+            platform.SetAmbienteDAL(amb, true);
+            Ambiente.ambienteCorrente = amb;
+            GestioneLogin.SetUtenteEPassword(amb, utente.Codice, utente.Password);
+            var download = new DownloadDBZip2(url + "Service/", utente);
+            var fine = new TaskCompletionSource<string>();
+            download.eventoTerminato += () => fine.TrySetResult(null);
+            download.eventoErrore += m => fine.TrySetResult(m);
+            download.start();
+            Assert.True(fine.Task.Wait(120000));
+            Assert.Null(fine.Task.Result);
+            // The login: the environment again, then the user read from the synced databases.
+            platform.SetAmbienteDAL(amb, true);
+            amb.UtenteCorrente = GestioneSoggetto.GetUtente(amb, "01", utente.Codice);
+            amb.UtenteCorrente.CodiceInstallazione = "DEMO01";
+            CacheUtility.InitCache();
+            CacheUtility.GetClientiCache(amb, true);
+            CacheUtility.GetAgenteCache(amb, true);
+            File.WriteAllText(Path.Combine(ws, "instance.txt"), new Instance
+            {
+                CodiceSocietario = "01", CodiceInstallazione = "DEMO01", Descrizione = "Azienda demo", Folder = ws, IsDefault = true
+            }.XmlSerializeToString());
+            return amb;
+        }
+
+        // The device's main looper (stubs/Android) on this thread: what the view models post to the main thread runs in Attendi.
+        static object looper;
+
+        static T Apri<T>(string model) where T : class
+        {
+            Xamarin.Forms.Forms.Init(null, null);
+            var tipo = typeof(Xamarin.Forms.Platform.Android.FormsApplicationActivity).Assembly.GetType("Xamarin.Forms.Platform.Android.Looper");
+            tipo.GetMethod("Prepare").Invoke(null, null);
+            looper = tipo.GetProperty("MainLooper").GetValue(null);
+            Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
+            SimpleIoc.Default.Reset();
+            new MyMbServiceLocator();
+            return (T)SimpleIoc.Default.GetInstanceWithoutCaching(typeof(BraneLio.Forms.App).Assembly.GetType(model));
+        }
+
+        static void Attendi(Func<bool> fatto)
+        {
+            Assert.True((bool)looper.GetType().GetMethod("Pump").Invoke(looper, new object[] { fatto, TimeSpan.FromSeconds(60) }));
+        }
+
+        static string NuovaCartella()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [Fact]
+        public void J17LaRicercaClientiTrovaIlClienteDelFiltro()
+        {
+            Workspace(NuovaCartella(), server.Url);
+            var vm = Apri<RicercaClientiViewModel>("BraneLio.Forms.RicercaClientiMvvm.RicercaClientiViewModel");
+
+            vm.SelezioneClientiViewModel.Filtro = "verdi";
+            vm.SelezioneClientiViewModel.Search.Execute(null);
+            Attendi(() => !vm.SelezioneClientiViewModel.IsBusy);
+
+            Assert.Equal("Ferramenta Verdi srl", Assert.Single(vm.SelezioneClientiViewModel.ListaClienti).Cliente.Descrizione);
+            SQLiteSingleConnection.Dispose();
+        }
+
+        [Fact]
+        public void J24IlNuovoDocumentoPerIlClienteApreIlCarrelloConLaSuaTestata()
+        {
+            var amb = Workspace(NuovaCartella(), server.Url);
+            var vm = Apri<NuovoDocumentoViewModel>("BraneLio.Forms.GestioneDocumenti.NuovoDocumento.NuovoDocumentoViewModel");
+            object aperto = null;
+            vm.SelezioneClientiViewModel.ChiusuraFunzione += (s, e) => aperto = s;
+
+            vm.SelezioneClientiViewModel.ControlloClienteInSofferenza(amb.SoggettoDAL.GetClienteFromCodiceInterno("C001", false), false, null, IndicatoriFunzioniItemType.CarrelloOrdine1);
+            Attendi(() => aperto != null);
+
+            var ordine = (GestioneOrdineMvvmViewModel)((CurrentModelMessage)aperto).CurrentModel;
+            Assert.Equal("C001", ordine.TestataOrdine.ClienteDoc.CodiceInterno);
+            SQLiteSingleConnection.Dispose();
+        }
+    }
+}
