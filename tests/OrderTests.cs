@@ -22,39 +22,61 @@ namespace BraneLio.Tests
         readonly MyMBServerProcess server;
         public OrderTests(MyMBServerProcess server) { this.server = server; }
 
-        // A workspace MyMB_DEMO01 laid as Platform.Init and SetAmbienteDAL leave it, then synced from the stand-in as AGENTE1.
-        internal static Ambiente Workspace(string home, string url) => Task.Run(() => Sincronizza(home, url)).Result;
+        // A workspace MyMB_DEMO01 laid as Platform.Init and SetAmbienteDAL leave it and synced from the stand-in as AGENTE1 (once a run),
+        // copied under home, then logged in as the login view does.
+        static string sincronizzato;
 
-        static Ambiente Sincronizza(string home, string url)
+        internal static Ambiente Workspace(string home, string url)
         {
+            if (sincronizzato == null)
+                sincronizzato = Task.Run(() => Sincronizza(NuovaCartella(), url)).Result;
             var ws = Path.Combine(home, "MyMB_DEMO01");
+            foreach (var f in Directory.GetFiles(sincronizzato, "*", SearchOption.AllDirectories))
+            {
+                var dest = Path.Combine(ws, f.Substring(sincronizzato.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(dest));
+                File.Copy(f, dest);
+            }
+            File.WriteAllText(Path.Combine(ws, "instance.txt"), new Instance
+            {
+                CodiceSocietario = "01", CodiceInstallazione = "DEMO01", Descrizione = "Azienda demo", Folder = ws, IsDefault = true
+            }.XmlSerializeToString());
+            var amb = Ambiente(ws);
+            new MyMBForms_Android.Platform().SetAmbienteDAL(amb, true);
+            Login.BraneLio.Ambiente.ambienteCorrente = amb;
+            amb.UtenteCorrente = GestioneSoggetto.GetUtente(amb, "01", "AGENTE1");
+            amb.UtenteCorrente.CodiceInstallazione = "DEMO01";
+            CacheUtility.InitCache();
+            CacheUtility.GetClientiCache(amb, true);
+            CacheUtility.GetAgenteCache(amb, true);
+            return amb;
+        }
+
+        static Ambiente Ambiente(string ws) => new Ambiente
+        {
+            baseDirectory = ws, SQLiteConnectionString = "Data Source=" + Path.Combine(ws, "MYMB.s3db") + ";Version=3", CodiceSocietario = "01", CodiceFunzione = 9101,
+            UtenteCorrente = new Utente { Codice = "AGENTE1", Password = "demo1", CodiceInstallazione = "DEMO01", CodiceSocietario = "01" }
+        };
+
+        static string Sincronizza(string dir, string url)
+        {
+            var ws = Path.Combine(dir, "MyMB_DEMO01");
             Directory.CreateDirectory(ws);
-            var utente = new Utente { Codice = "AGENTE1", Password = "demo1", CodiceInstallazione = "DEMO01", CodiceSocietario = "01" };
-            var amb = new Ambiente { baseDirectory = ws, SQLiteConnectionString = "Data Source=" + Path.Combine(ws, "MYMB.s3db") + ";Version=3", UtenteCorrente = utente, CodiceSocietario = "01", CodiceFunzione = 9101 };
+            var amb = Ambiente(ws);
             var platform = new MyMBForms_Android.Platform();
             platform.Init(amb);
             platform.SetAmbienteDAL(amb, true);
-            Ambiente.ambienteCorrente = amb;
-            GestioneLogin.SetUtenteEPassword(amb, utente.Codice, utente.Password);
-            var download = new DownloadDBZip2(url + "Service/", utente);
+            Login.BraneLio.Ambiente.ambienteCorrente = amb;
+            GestioneLogin.SetUtenteEPassword(amb, "AGENTE1", "demo1");
+            var download = new DownloadDBZip2(url + "Service/", amb.UtenteCorrente);
             var fine = new TaskCompletionSource<string>();
             download.eventoTerminato += () => fine.TrySetResult(null);
             download.eventoErrore += m => fine.TrySetResult(m);
             download.start();
             Assert.True(fine.Task.Wait(120000));
             Assert.Null(fine.Task.Result);
-            // The login: the environment again, then the user read from the synced databases.
-            platform.SetAmbienteDAL(amb, true);
-            amb.UtenteCorrente = GestioneSoggetto.GetUtente(amb, "01", utente.Codice);
-            amb.UtenteCorrente.CodiceInstallazione = "DEMO01";
-            CacheUtility.InitCache();
-            CacheUtility.GetClientiCache(amb, true);
-            CacheUtility.GetAgenteCache(amb, true);
-            File.WriteAllText(Path.Combine(ws, "instance.txt"), new Instance
-            {
-                CodiceSocietario = "01", CodiceInstallazione = "DEMO01", Descrizione = "Azienda demo", Folder = ws, IsDefault = true
-            }.XmlSerializeToString());
-            return amb;
+            SQLiteSingleConnection.Dispose();
+            return ws;
         }
 
         // The device's main looper (stubs/Android) on this thread: what the view models post to the main thread runs in Attendi.
@@ -111,6 +133,22 @@ namespace BraneLio.Tests
 
             var ordine = (GestioneOrdineMvvmViewModel)((CurrentModelMessage)aperto).CurrentModel;
             Assert.Equal("C001", ordine.TestataOrdine.ClienteDoc.CodiceInterno);
+            SQLiteSingleConnection.Dispose();
+        }
+
+        [Fact]
+        public void J19LAnagraficaArticoliMostraIlPrezzoDellArticoloTrovato()
+        {
+            Workspace(NuovaCartella(), server.Url);
+            var vm = Apri<AnagraficaArticoliViewModel>("BraneLio.Forms.OrdineMvvm.AnagraficaArticoliViewModel");
+
+            Assert.Equal("C000", vm.TestataOrdine.ClienteDoc.CodiceInterno);
+            vm.RicercaModel.SearchCriteria = "TR-100";
+            vm.RicercaModel.Search.Execute(null);
+            Attendi(() => vm.RicercaModel.ListResult.Count > 0);
+
+            var riga = Assert.Single(vm.RicercaModel.ListResult, r => r.RigaOrdine.art.Codice == "TR-100").RigaOrdine;
+            Assert.Equal(89.90m, riga.PrezzaturaImputata.PrezzoInValuta);
             SQLiteSingleConnection.Dispose();
         }
     }
