@@ -55,6 +55,7 @@ namespace BraneLio.Tests
         [Fact]
         public void CaricamentoNonSiImpilaEUnaChiusuraLoToglie()
         {
+            PopUpManager.ClosePopUpCaricamento(); // a loading left open by an earlier test
             var presenter = new PopUpPresenterViewModel();
             PopUpManager.OpenPopUpCaricamento("primo");
             var primo = presenter.LoadingProgressViewModel;
