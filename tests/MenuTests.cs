@@ -58,11 +58,12 @@ namespace BraneLio.Tests
                 .Select(p => p.Select(t => t.Contains(".") ? t : "LATERALPANELVIEW." + t).ToArray()).ToArray();
             var homes = funzioni.Select(f => WorkspaceConfigurato()).ToArray();
             var esiti = new string[funzioni.Length];
-            Parallel.For(0, funzioni.Length, new ParallelOptions { MaxDegreeOfParallelism = 8 }, i =>
+            Parallel.For(0, funzioni.Length, new ParallelOptions { MaxDegreeOfParallelism = 4 }, i =>
             {
-                var schermi = StartTests.Run(homes[i], "tap ACCEDI\ntap " + funzioni[i][0] + "\ntap " + funzioni[i][1] + "\n").Split(new[] { "\n> " }, System.StringSplitOptions.None);
+                // "show" once more: a view that loads in the background is on the screen by then.
+                var schermi = StartTests.Run(homes[i], "tap ACCEDI\ntap " + funzioni[i][0] + "\ntap " + funzioni[i][1] + "\nshow\n").Split(new[] { "\n> " }, System.StringSplitOptions.None);
                 var aperta = schermi[schermi.Length - 2];
-                if (aperta.Contains("Exception throw") || !Contenuto(aperta).Except(Contenuto(schermi[schermi.Length - 3])).Any())
+                if ((aperta + schermi[schermi.Length - 3]).Contains("Exception throw") || !Contenuto(aperta).Except(Contenuto(schermi[schermi.Length - 4])).Any())
                     esiti[i] = funzioni[i][1] + ": " + aperta;
             });
 
