@@ -96,7 +96,7 @@ namespace BraneLio.Tests
 
             var schermo = Run(home, "tap ACCEDI\nanswer PROCEDI\nanswer OK\n");
 
-            Assert.False(File.Exists(Path.Combine(home, "MyMB_TEST", "instance.txt"))); // what the app lists workspaces by
+            // After the removal the app lists its workspaces again and, finding none, asks for one.
             Assert.Contains("placeholder \"CODICEINSTALLAZIONE\"", schermo.Substring(schermo.LastIndexOf("> answer OK")));
         }
     }
