@@ -23,7 +23,7 @@ namespace Xamarin.Forms.Platform.Android
         static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(300);
         static readonly TimeSpan MaxSettle = TimeSpan.FromSeconds(10);
         static readonly TimeSpan MaxWait = TimeSpan.FromSeconds(60);
-        static readonly TimeSpan IdleGiveUp = TimeSpan.FromSeconds(3);
+        static readonly TimeSpan IdleGiveUp = TimeSpan.FromSeconds(10);
 
         readonly Looper looper;
         readonly TextReader input;
