@@ -157,5 +157,24 @@ namespace Login.BraneLio.Entity
                 : (stringaDiPartenza.Length <= nrChar) ? stringaDiPartenza 
                 : stringaDiPartenza.Substring(0, nrChar);
         }
+
+        public const string RICERCA_ARTICOLO_NORMALE = "RicercaArticoloNormale";
+        public const string RICERCA_ARTICOLO_COMPLETA_INSERIMENTO_RAPIDO = "RicercaArticoloCompletaInserimentoRapido";
+        public const string RICERCA_ARTICOLO_IN_MODALITA_ELENCO_TOUCH = "RicercaArticoloInModalitaElencoTouch";
+        public const string RICERCA_ARTICOLO_IN_MODALITA_LISTA_TAGLIE = "RicercaArticoloInModalitaListaTaglie";
+        public const string RICERCA_ARTICOLO_IN_MODALITA_MULTITAGLIA = "RicercaArticoloInModalitaMultitaglia";
+        public const string RICERCA_ARTICOLO_IN_MODALITA_MULTITAGLIE = "RicercaArticoloInModalitaMultitaglie";
+        public const string RICERCA_ARTICOLO_IN_MODALITA_TAGLIA_COLORE = "RicercaArticoloInModalitaTagliaColore";
+        public const string RICERCA_ARTICOLO_IN_MODALITA_PLANOGRAMMA = "RicercaArticoloInModalitaPlanogramma";
+        public const string RICERCA_ARTICOLO_IN_MODALITA_CLASSE_TAGLIE_ON_TOUCH = "RicercaArticoloInModalitaClasseTaglieOnTouch";
+        public const string RICERCA_ARTICOLO_ACCESSORIO_MULTI_TAGLIE = "RicercaArticoloAccessorioMultiTaglie";
+        public const string RICERCA_ARTICOLO_ALTERNATIVO_MULTI_TAGLIE = "RicercaArticoloAlternativoMultiTaglie";
+        public const string RICERCA_ARTICOLO_CORRELATO_IN_MULTI_TAGLIE = "RicercaArticoloCorrelatoInMultiTaglie";
+        public const string RICERCA_ARTICOLO_ARTICOLI_PROMO = "RicercaArticoloArticoliPromo";
+        public const string MESSAGE_CENTER_MODIFICA_DETTAGLI_RIGA_ORDINE = "ModificaDettagliRigaOrdine";
+        public const string MESSAGE_CENTER_MODIFICA_DETTAGLI_RIGA_ORDINE_CARRELLO = "ModificaDettagliRigaOrdineCarrello";
+        public const string MESSAGE_CENTER_UPDATE_TOTALI_DOCUMENTO = "UpdateTotaliDocumento";
+        public const string MESSAGE_CENTER_PERCENTUALE_SCONTO_GLOBALE = "PercentualeScontoGlobale";
+        public const string CODICE_CAUSALE_RIGA_ORIGINE_SCENDITA_CAMBIACLIENTE = "SCENDITA_CAMBIACLIENTE";
     }
 }

@@ -23,6 +23,7 @@ using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Utility = Login.BraneLio.Entity.Utility;
 
 namespace BraneLio.Forms.OrdineMvvm
 {
@@ -52,8 +53,8 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             // The PDF configuration is loaded only when a customer is set. Rows and background
             // loads start before agent and seat are chosen.
-            if (TestataModel.TestataOrdine.Cliente != null)
-                LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.Cliente.CodiceCliente);
+            if (TestataModel.TestataOrdine.ClienteDoc != null)
+                LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.ClienteDoc.Codice);
             LoadRigheDaOrdinare(TestataModel.TestataOrdine);
             CaricaInformazioniClienteInBackground(null);
             CaricaDatiDaConsegnareInBackground(null);
@@ -62,10 +63,10 @@ namespace BraneLio.Forms.OrdineMvvm
             // no agent of its own. When the setting is off, agenteDefault stays the new empty
             // Dlagente and that empty agent gets selected.
             if (AppSettings.AbilitaDefaultAgenteXCambioCliente)
-                if (TestataModel.TestataOrdine.Cliente != null && TestataModel.TestataOrdine.Cliente.Agente != null)
-                    agenteDefault = TestataModel.Agenti.Where(x => x.CodiceAgente.Equals(TestataModel.TestataOrdine.Cliente.Agente.CodiceAgente)).FirstOrDefault();
-                else if (TestataModel.TestataOrdine.Cliente != null && TestataModel.TestataOrdine.Cliente.Sede != null)
-                    agenteDefault = TestataModel.Agenti.Where(x => x.CodiceAgente.Equals(TestataModel.TestataOrdine.Cliente.Sede.CodiceAgente)).FirstOrDefault();
+                if (TestataModel.TestataOrdine.ClienteDoc != null && TestataModel.TestataOrdine.ClienteDoc.Agente != null)
+                    agenteDefault = TestataModel.Agenti.Where(x => x.CodiceAgente.Equals(TestataModel.TestataOrdine.ClienteDoc.Agente.CodiceAgente)).FirstOrDefault();
+                else if (TestataModel.TestataOrdine.ClienteDoc != null && TestataModel.TestataOrdine.ClienteDoc.Sede != null)
+                    agenteDefault = TestataModel.Agenti.Where(x => x.CodiceAgente.Equals(TestataModel.TestataOrdine.ClienteDoc.Sede.CodiceAgente)).FirstOrDefault();
             // A lookup that finds no matching agent code yields null, and then the current
             // selection is left unchanged.
             if (agenteDefault != null)
@@ -76,10 +77,10 @@ namespace BraneLio.Forms.OrdineMvvm
             // and the selection is left unchanged.
             Dldestinazionemerce sedeDefault = new Dldestinazionemerce();
             Dldestinazionemerce sedeCliente = new Dldestinazionemerce();
-            if (TestataModel.TestataOrdine.Cliente != null)
+            if (TestataModel.TestataOrdine.ClienteDoc != null)
             {
-                sedeCliente = TestataModel.DestinazioneMerci.Where(x => x.CodiceDestinazioneMerci.Equals(TestataModel.TestataOrdine.Cliente.CodiceDestinazioneMerci)).FirstOrDefault();
-                sedeDefault = TestataModel.DestinazioneMerci.Where(x => x.CodiceDestinazioneMerci.Equals(TestataModel.TestataOrdine.Cliente.CodiceDestinazioneMerci)).FirstOrDefault();
+                sedeCliente = TestataModel.DestinazioneMerci.Where(x => x.CodiceDestinazioneMerci.Equals(TestataModel.TestataOrdine.ClienteDoc.CodiceDestinazioneMerci)).FirstOrDefault();
+                sedeDefault = TestataModel.DestinazioneMerci.Where(x => x.CodiceDestinazioneMerci.Equals(TestataModel.TestataOrdine.ClienteDoc.CodiceDestinazioneMerci)).FirstOrDefault();
             }
             if (sedeCliente != null)
                 sedeDefault = sedeCliente;
@@ -133,7 +134,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 case Utility.RICERCA_ARTICOLO_IN_MODALITA_MULTITAGLIA:
                 case Utility.RICERCA_ARTICOLO_IN_MODALITA_MULTITAGLIE:
                     ImpostaDatiArticoliOrdineView impostaDatiArticoliOrdine = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.CodiceCausale)
-                    { Articolo = results.DatiArticoloModel.RigaOrdine.Articolo, StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase };
+                    { Articolo = results.DatiArticoloModel.RigaOrdine.art, StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase };
                     PopUpManager.OpenOldPopUp(impostaDatiArticoliOrdine);
                     // Each closed handler pops the popup stack, so StackPopUp keeps one entry per
                     // open popup.
@@ -146,55 +147,55 @@ namespace BraneLio.Forms.OrdineMvvm
                 case Utility.RICERCA_ARTICOLO_IN_MODALITA_TAGLIA_COLORE:
 
                     //SELEZIONA_RIGA_ORDINE E SELEZIONA_RIGA_ORDINE_ASSORTIMENTO NON VENGONO MAI UTILIZZATI ANCHE IN IPHONE_TAB
-                    if (IsActiveCarrelloTagliaColore)
+                    if (IsOpenPanelCarrelloTagliaColore)
                     {
                         // Rows are matched by IdRiga_, so the same row is not added to a panel
                         // twice.
-                        if (PanelCarrelloTagliaColore.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga_.Equals(results.SelezionaRigaOrdine.IdRiga_)) == null)
-                            PanelCarrelloTagliaColore.AddRigaOrdine(results.SelezionaRigaOrdine);
+                        if (TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdine.IdRiga)) == null)
+                            TagliaColoreCarrelloModel.AddRigaOrdine(results.SelezionaRigaOrdine);
                     }
 
                     if (IsActivePanelPromoAssortimento)
                     {
-                        if (PanelPromoAssortimento.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga_.Equals(results.SelezionaRigaOrdineAssortimento.IdRiga_)) == null)
+                        if (PanelPromoAssortimento.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdineAssortimento.IdRiga)) == null)
                             PanelPromoAssortimento.AddRigaOrdine(results.SelezionaRigaOrdineAssortimento);
                     }
 
                     //SE RICERCO DAL PANEL CARRELLO FACCIO QUESTI CONTROLLI
-                    if (IsActiveCarrelloTagliaColore
-                        && PanelCarrelloTagliaColore.RigheOrdineList != null
-                        && PanelCarrelloTagliaColore.RigheOrdineList.Count > 0)
+                    if (IsOpenPanelCarrelloTagliaColore
+                        && TagliaColoreCarrelloModel.RigheOrdineList != null
+                        && TagliaColoreCarrelloModel.RigheOrdineList.Count > 0)
                     {
 
                         // True only when no panel row has a null PercSconto3. For example, rows
                         // with {5, 5} give true and rows with {5, null} give false. The block is
                         // entered only with at least one row, so an empty list never reaches this
                         // test.
-                        bool inserimentoConRetromargine = PanelCarrelloTagliaColore.RigheOrdineList.FirstOrDefault(x => x.RigaOrdine.PercSconto3 == null) == null;
+                        bool inserimentoConRetromargine = TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(x => x.RigaOrdine.PercSconto3 == null) == null;
 
                         //SE INSERIMENTO CONTROBLOCCO -> RESET RETROMARGINI
                         if (inserimentoConRetromargine && Ambiente.ambienteCorrente.ParametriDAL.InserimentoConControBlocco && Ambiente.ambienteCorrente.ParametriDAL.AbilitaInserimentoConControBloccoUtenti)
-                            PanelCarrelloTagliaColore.RigheOrdineList.ToList().ForEach(x => x.RigaOrdine.PercSconto3 = null);
+                            TagliaColoreCarrelloModel.RigheOrdineList.ToList().ForEach(x => x.RigaOrdine.PercSconto3 = null);
 
                         // Rows are matched by article code here, not by IdRiga_. A second row for
                         // an article already in the panel is not added; that article is selected
                         // again instead.
-                        if (PanelCarrelloTagliaColore.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.art.CodiceInterno.Equals(results.SelezionaRigaOrdine.art.CodiceInterno)) == null)
+                        if (TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.art.CodiceInterno.Equals(results.SelezionaRigaOrdine.art.CodiceInterno)) == null)
                         {
-                            PanelCarrelloTagliaColore.AddRigaOrdine(results.SelezionaRigaOrdine);
+                            TagliaColoreCarrelloModel.AddRigaOrdine(results.SelezionaRigaOrdine);
                             //SE INSERIMENTO C/B -> ESEGUO LA RICERCA RETROMARGINE (ordino per inserimento - SE HISTORY, NON ESISTE IDRIGA, INDICHERÀ SEMPRE IL MASSIMO RETROMARGINE)
                             if (inserimentoConRetromargine &&
-                                PanelCarrelloTagliaColore.RigheOrdineList.Count > Ambiente.ambienteCorrente.ParametriDAL.NumeroRigheInPanelTagliaColore)
+                                TagliaColoreCarrelloModel.RigheOrdineList.Count > Ambiente.ambienteCorrente.ParametriDAL.NumeroRigheInPanelTagliaColore)
                             {
                                 // Precondition: every IdRiga_ in the panel must parse as a GUID,
                                 // otherwise Guid.Parse throws.
-                                RigaOrdineRicercaViewModel rigaItemOrdinata = PanelCarrelloTagliaColore.RigheOrdineList.OrderBy(x => Guid.Parse(x.RigaOrdine.IdRiga_.ToUpper())).ToList().FirstOrDefault();
-                                RigaOrdine rigaOrdine = PanelCarrelloTagliaColore.RigheOrdineList.FirstOrDefault(x => x.RigaOrdine.art.CodiceInterno.Equals(rigaItemOrdinata.RigaOrdine.art.CodiceInterno)).RigaOrdine;
+                                RigaOrdineRicercaViewModel rigaItemOrdinata = TagliaColoreCarrelloModel.RigheOrdineList.OrderBy(x => Guid.Parse(x.RigaOrdine.IdRiga.ToUpper())).ToList().FirstOrDefault();
+                                RigaOrdine rigaOrdine = TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(x => x.RigaOrdine.art.CodiceInterno.Equals(rigaItemOrdinata.RigaOrdine.art.CodiceInterno)).RigaOrdine;
                                 // ref acts on the local variable. A reassignment inside the call
                                 // does not replace the panel's entry; only changes to the object's
                                 // fields reach it.
                                 GestioneDocumento.RicercaRetromargine(Ambiente.ambienteCorrente, ref rigaOrdine);
-                                PanelCarrelloTagliaColore.RigheOrdineList.RemoveAt(0);
+                                TagliaColoreCarrelloModel.RigheOrdineList.RemoveAt(0);
                             }
                             else
                             {
@@ -215,8 +216,8 @@ namespace BraneLio.Forms.OrdineMvvm
                         // Used when the cart panel is not active or is empty. The popup is opened
                         // as a first insertion.
                         ImpostaDatiArticoliOrdineView impostaDatiArticoli = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.CodiceCausale)
-                        { Articolo = results.DatiArticoloModel.RigaOrdine.Articolo, PrimaVolta = true, StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase };
-                        impostaDatiArticoli.IsFromVariantiTaglieColore = IsPanelRicercaTagliaColore;
+                        { Articolo = results.DatiArticoloModel.RigaOrdine.art, PrimaVolta = true, StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase };
+                        impostaDatiArticoli.IsFromVariantiTaglieColore = IsOpenPanelRicercaTagliaColore;
                         PopUpManager.OpenOldPopUp(impostaDatiArticoli);
                         impostaDatiArticoli.closed += (s, e) =>
                         {
@@ -230,15 +231,15 @@ namespace BraneLio.Forms.OrdineMvvm
 
                     // Planogram and size-class modes add to the cart panel without checking that
                     // it is active.
-                    if (PanelCarrelloTagliaColore.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga_.Equals(results.SelezionaRigaOrdine.IdRiga_)) == null)
-                        PanelCarrelloTagliaColore.AddRigaOrdine(results.SelezionaRigaOrdine);
+                    if (TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdine.IdRiga)) == null)
+                        TagliaColoreCarrelloModel.AddRigaOrdine(results.SelezionaRigaOrdine);
 
                     break;
 
                 case Utility.RICERCA_ARTICOLO_IN_MODALITA_CLASSE_TAGLIE_ON_TOUCH:
 
-                    if (PanelCarrelloTagliaColore.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga_.Equals(results.SelezionaRigaOrdine.IdRiga_)) == null)
-                        PanelCarrelloTagliaColore.AddRigaOrdine(results.SelezionaRigaOrdine);
+                    if (TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdine.IdRiga)) == null)
+                        TagliaColoreCarrelloModel.AddRigaOrdine(results.SelezionaRigaOrdine);
 
                     break;
 
@@ -249,7 +250,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     ImpostaDatiArticoliOrdineView newView = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.CodiceCausale)
                     {
                         CaricaDatiImpostazioneArticolo = false,
-                        Articolo = results.DatiArticoloModel.RigaOrdine.Articolo,
+                        Articolo = results.DatiArticoloModel.RigaOrdine.art,
                         StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase,
                         InserimentoArticoliRapidi = true
                     };
@@ -264,7 +265,7 @@ namespace BraneLio.Forms.OrdineMvvm
                             PopUpManager.StackPopUp.Pop();
 
                             //SE NON ESISTE IL PANEL CARRELLO IL PANEL SI DEVE CHIUDERE
-                            if (!IsActiveCarrelloTagliaColore)
+                            if (!IsOpenPanelCarrelloTagliaColore)
                             {
                                 CloseNewAppearencePanel(null);
                             }
@@ -276,22 +277,22 @@ namespace BraneLio.Forms.OrdineMvvm
 
                     if (isOpenPanelDescrizioni.HasValue && isOpenPanelDescrizioni.Value)
                     {
-                        if (IsActiveCarrelloTagliaColore)
+                        if (IsOpenPanelCarrelloTagliaColore)
                         {
-                            if (PanelCarrelloTagliaColore.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga_.Equals(results.SelezionaRigaOrdine.IdRiga_)) == null)
-                                PanelCarrelloTagliaColore.AddRigaOrdine(results.SelezionaRigaOrdine);
+                            if (TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdine.IdRiga)) == null)
+                                TagliaColoreCarrelloModel.AddRigaOrdine(results.SelezionaRigaOrdine);
                         }
                         else
                         {
                             // The search panel is opened only once. Accessories are marked as
                             // fillable, and the user is asked whether to close after the row is
                             // added.
-                            if (!IsPanelRicercaTagliaColore)
+                            if (!IsOpenPanelRicercaTagliaColore)
                             {
                                 //SETTO L'ARTICOLO AL PANEL RICERCA TAGLIA COLORE
                                 GestioneCassaPanel(Utility.CassaPanels.RicercaTagliaColore, true);
 
-                                PanelRicercaTagliaColore.IsAccessoriValorizzabili = true;
+                                TagliaColoreRicercaModel.IsAccessoriValorizzabili = true;
                                 //CHIEDO ALL'UTENTE DI CHIUDERE O MENO IL PANEL
                                 IsAskToCloseAfterAddRiga = true;
                             }
@@ -311,7 +312,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 case Utility.RICERCA_ARTICOLO_ARTICOLI_PROMO:
 
-                    if (PanelPromoAssortimento.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga_.Equals(results.SelezionaRigaOrdineAssortimento.IdRiga_)) == null)
+                    if (PanelPromoAssortimento.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdineAssortimento.IdRiga)) == null)
                         PanelPromoAssortimento.AddRigaOrdine(results.SelezionaRigaOrdineAssortimento);
 
                     break;
@@ -326,7 +327,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     else
                     {
                         RigaOrdineRicercaViewModel rigaOrdineViewNewItem =
-                            RicercaModel.RigheOrdine.Where(x => x.RigaOrdine.art.CodiceInterno.Equals(results.SelezionaRigaOrdine.art.CodiceInterno)).FirstOrDefault();
+                            RicercaModel.ListResult.Where(x => x.RigaOrdine.art.CodiceInterno.Equals(results.SelezionaRigaOrdine.art.CodiceInterno)).FirstOrDefault();
                         // An article already among the search rows is selected again instead of
                         // opening the popup.
                         if (rigaOrdineViewNewItem != null)
@@ -334,8 +335,8 @@ namespace BraneLio.Forms.OrdineMvvm
                         else
                         {
                             ImpostaDatiArticoliOrdineView impostaDatiArticoloMultiColore = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.CodiceCausale)
-                            { Articolo = results.DatiArticoloModel.RigaOrdine.Articolo, ValoreRicerca = valoreRicerca, StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase };
-                            impostaDatiArticoloMultiColore.IsFromVariantiTaglieColore = IsPanelRicercaTagliaColore;
+                            { Articolo = results.DatiArticoloModel.RigaOrdine.art, ValoreRicerca = valoreRicerca, StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase };
+                            impostaDatiArticoloMultiColore.IsFromVariantiTaglieColore = IsOpenPanelRicercaTagliaColore;
                             if (impostaDatiArticoloMultiColore.CaricaDatiImpostazioneArticolo && results.OggettoRicerca.Equals(Utility.RICERCA_ARTICOLO_COMPLETA_INSERIMENTO_RAPIDO))
                                 impostaDatiArticoloMultiColore.InserimentoArticoliRapidi = true;
                             PopUpManager.OpenOldPopUp(impostaDatiArticoloMultiColore);
@@ -403,7 +404,7 @@ namespace BraneLio.Forms.OrdineMvvm
                                 // does nothing.
                                 if (MenuView.MenuModel.IsDisponibileSlotPerAperturaInserimentoOrdine(false, out functionEnum))
                                 {
-                                    LancioCreazioneDocumento(TestataModel.TestataOrdine.Cliente, functionEnum);
+                                    LancioCreazioneDocumento(TestataModel.TestataOrdine.ClienteDoc, functionEnum);
                                 }
                             }
                             else
@@ -423,7 +424,7 @@ namespace BraneLio.Forms.OrdineMvvm
                                     IndicatoriFunzioniItemType functionEnum;
                                     if (MenuView.MenuModel.IsDisponibileSlotPerAperturaInserimentoOrdine(false, out functionEnum))
                                     {
-                                        LancioCreazioneDocumento(TestataModel.TestataOrdine.Cliente, functionEnum);
+                                        LancioCreazioneDocumento(TestataModel.TestataOrdine.ClienteDoc, functionEnum);
                                     }
                                 });
 
@@ -596,20 +597,20 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             // Saves the rows of whichever panel is active, with the taglia-colore panel taking
             // precedence.
-            bool result = GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataModel, false, IsActiveCarrelloTagliaColore ? PanelCarrelloTagliaColore.RigheOrdineList.Select(i => i.RigaOrdine).ToList() : PanelPromoAssortimento.RigheOrdineList.Select(i => i.RigaOrdine).ToList(), null, true);
+            bool result = GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataModel, false, IsOpenPanelCarrelloTagliaColore ? TagliaColoreCarrelloModel.RigheOrdineList.Select(i => i.RigaOrdine).ToList() : PanelPromoAssortimento.RigheOrdineList.Select(i => i.RigaOrdine).ToList(), null, true);
 
             // The taglia-colore list is cleared whether or not the save succeeded and whichever
             // panel was saved.
-            PanelCarrelloTagliaColore.RigheOrdineList.Clear();
+            TagliaColoreCarrelloModel.RigheOrdineList.Clear();
 
             if (result)
             {
-                if (IsActiveCarrelloTagliaColore)
-                    ClosePanelCarrelloTagliaColoreCommand?.Execute(null);
+                if (IsOpenPanelCarrelloTagliaColore)
+                    CloseTagliaColoreCarrelloModelCommand?.Execute(null);
                 else
                     CloseRicercaPromoAssortimentoCommand?.Execute(null);
 
-                LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.Cliente != null ? TestataModel.TestataOrdine.Cliente.CodiceCliente : null);
+                LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.ClienteDoc != null ? TestataModel.TestataOrdine.ClienteDoc.Codice : null);
                 LoadGridOrdiniPromozioni();
 
                 RefreshPromozioniAndConfigurazioniPrezzi();
@@ -622,8 +623,8 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             // Without a customer nothing is done. A variant whose article code equals the
             // customer's CodiceInterno is never toggled.
-            if (TestataOrdine.Cliente == null ||
-                selected.RigaOrdine.Articolo.CodiceInterno.Equals(TestataOrdine.Cliente.CodiceInterno))
+            if (TestataOrdine.ClienteDoc == null ||
+                selected.RigaOrdine.art.CodiceInterno.Equals(TestataOrdine.ClienteDoc.CodiceInterno))
                 return;
 
             //IL try-catch E' INUTILE QUA, LA FUNZIONE SalvaRigheOrdine_Default(...) HA GIÀ UN SUO trt-cacth, HO PROVATO A SIMULARE UN ERRORE
@@ -640,8 +641,8 @@ namespace BraneLio.Forms.OrdineMvvm
                 {
                     // Only the first persisted row with the same IdRiga_ is handled, because of
                     // the break below.
-                    if (variante.RigaOrdine.IdRiga_.Equals(selected.RigaOrdine.IdRiga_) &&
-                       !variante.RigaOrdine.art.CodiceInterno.Equals(TestataOrdine.Cliente.CodiceInterno))
+                    if (variante.RigaOrdine.IdRiga.Equals(selected.RigaOrdine.IdRiga) &&
+                       !variante.RigaOrdine.art.CodiceInterno.Equals(TestataOrdine.ClienteDoc.CodiceInterno))
                     {
                         // Visibility is the inverse of selection: deselecting hides the row.
                         variante.RigaOrdineNonVisibile = !selected.SelectedVariante;
@@ -672,23 +673,23 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 //rigaOrdineViewSelectedAppoggio != null -> succede quando seleziono una variante al di fuori della riga cambiacliente
                 //quindi inserisco la variante
-                if (rigaOrdineViewSelectedAppoggio != null && TestataModel != null && TestataModel.TestataOrdine.Cliente != null)
+                if (rigaOrdineViewSelectedAppoggio != null && TestataModel != null && TestataModel.TestataOrdine.ClienteDoc != null)
                 {
                     RigaOrdine nuovaRigaOrdine = new RigaOrdine();
-                    nuovaRigaOrdine.Cliente = TestataModel.TestataOrdine.Cliente;
+                    nuovaRigaOrdine.Cliente = TestataModel.TestataOrdine.ClienteDoc;
                     nuovaRigaOrdine.TestataOrdine = TestataModel.TestataOrdine;
                     nuovaRigaOrdine.DescrizioneArticolo = selected.RigaOrdine.DescrizioneArticolo;
-                    nuovaRigaOrdine.Articolo = selected.RigaOrdine.Articolo;
+                    nuovaRigaOrdine.art = selected.RigaOrdine.art;
                     nuovaRigaOrdine.CodiceArtOriginale = selected.RigaOrdine.CodiceArtOriginale;
                     // The row carries goods only when the order is not a pre-distribution one.
                     nuovaRigaOrdine.CaricoMerce = !TestataOrdine.IsOrdinePreDistribuzione;
-                    GestioneDocumento.AddCarrelloRigheOrdinePartenzaDefault(Ambiente.ambienteCorrente, nuovaRigaOrdine, TestataOrdine, rigaOrdineViewSelectedAppoggio.RigaOrdine.RigaVariante, nuovaRigaOrdine.Articolo.CodiceInterno);
+                    GestioneDocumento.AddCarrelloRigheOrdinePartenzaDefault(Ambiente.ambienteCorrente, nuovaRigaOrdine, TestataOrdine, rigaOrdineViewSelectedAppoggio.RigaOrdine.RigaVariante, nuovaRigaOrdine.art.CodiceInterno);
                     // The variant list is created when first needed, then the new row is appended
                     // to the parent row.
                     if (rigaOrdineViewSelectedAppoggio.RigaOrdine.ListaRigheVariante == null)
                         rigaOrdineViewSelectedAppoggio.RigaOrdine.ListaRigheVariante = new List<RigaOrdine>();
                     rigaOrdineViewSelectedAppoggio.RigaOrdine.ListaRigheVariante.Add(nuovaRigaOrdine);
-                    LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.Cliente.CodiceCliente);
+                    LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.ClienteDoc.Codice);
 
                     // Hidden rows are first copied into NewCartItemsForRemove and then removed
                     // from NewCartItems. Each pass builds a ToList() copy so the removal does not
@@ -727,7 +728,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 List<RigaOrdine> righe = GestioneDocumento.OpenDocument(Ambiente.ambienteCorrente, document.IDElaborazione, document.ProgressivoElaborazione, out AnagraficaRapida dettagli, true);
                 // A Successiva carried by the document wins. Otherwise the customer's last ORDCLI
                 // is used.
-                TestataOrdine.Successiva = document.Successiva != null ? document.Successiva : GestioneDocumento.GetLastOrderFromClienteAndTipoDocumento(Ambiente.ambienteCorrente, TestataModel.TestataOrdine.Cliente, Utility.TIPO_DOCUMENTO_ORDCLI);
+                TestataOrdine.Successiva = document.Successiva != null ? document.Successiva : GestioneDocumento.GetLastOrderFromClienteAndTipoDocumento(Ambiente.ambienteCorrente, TestataModel.TestataOrdine.ClienteDoc, Utility.TIPO_DOCUMENTO_ORDCLI);
                 if (righe != null && righe.Count > 0)
                 {
                     // document is replaced by each return value: look-at cleanup, then Saldaconto
@@ -753,7 +754,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     {
                         // Precondition: a cart item is selected and the reopened rows contain its
                         // article, otherwise copia is null and the next line throws.
-                        RigaOrdine copia = righe.FirstOrDefault(x => x.Articolo.CodiceInterno.Equals(CarrelloModel.SelectedItem.RigaOrdine.Articolo.CodiceInterno));
+                        RigaOrdine copia = righe.FirstOrDefault(x => x.art.CodiceInterno.Equals(CarrelloModel.SelectedItem.RigaOrdine.art.CodiceInterno));
                         // Both ids take the database Id, so the copy is identified by the stored
                         // row.
                         copia.IdRigaGenerato = copia.Id.ToString();
@@ -761,13 +762,13 @@ namespace BraneLio.Forms.OrdineMvvm
 
                         // When the copied row is the customer's own article, the customer's
                         // registry data is restored from the details returned by OpenDocument.
-                        if (TestataOrdine.Cliente.art.CodiceInterno == copia.Articolo.CodiceInterno)
+                        if (TestataOrdine.ClienteDoc.CodiceInterno == copia.art.CodiceInterno)
                         {
                             TestataOrdine.Anagr = copia.KeyLookAtRiga;
-                            TestataOrdine.DescrizioneCliente = !string.IsNullOrEmpty(copia.DescrizioneArticolo) ? copia.DescrizioneArticolo : copia.Articolo.Descrizione;
-                            TestataOrdine.Cliente.InizializzaDatiAnagrafica(dettagli.Ragsoc, dettagli.Indirizzo, dettagli.Cap, dettagli.Localita, dettagli.Prov, dettagli.Stato, dettagli.PartitaIva, dettagli.CodiceFiscale, dettagli.Telefono, TestataOrdine.DataOrdine);
-                            TestataOrdine.Cliente.Email1 = dettagli.Email1;
-                            TestataOrdine.Cliente.Email2 = dettagli.Email2;
+                            TestataOrdine.DescrizioneCliente = !string.IsNullOrEmpty(copia.DescrizioneArticolo) ? copia.DescrizioneArticolo : copia.art.Descrizione;
+                            TestataOrdine.ClienteDoc.InizializzaDatiAnagrafica(dettagli.Ragsoc, dettagli.Indirizzo, dettagli.Cap, dettagli.Localita, dettagli.Prov, dettagli.Stato, dettagli.PartitaIva, dettagli.CodiceFiscale, dettagli.Telefono, TestataOrdine.DataOrdine);
+                            TestataOrdine.ClienteDoc.Email1 = dettagli.Email1;
+                            TestataOrdine.ClienteDoc.Email2 = dettagli.Email2;
                             GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
                             // The background load runs only when CaricaInformazioniCliente returns
                             // true.
@@ -806,12 +807,12 @@ namespace BraneLio.Forms.OrdineMvvm
             //SE IL METODO PER SALVARE HA ESITO NEGATIVO NON INIZIALIZZATE IN BACKGROUND
             if (GestioneDocumento.AggiornaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, CarrelloModel.SelectedItem.CarrelloModel.CartItems.Where(x => !x.RigaOrdineNonVisibile.HasValue || (x.RigaOrdineNonVisibile.HasValue && !x.RigaOrdineNonVisibile.Value)).Select(x => x.RigaOrdine).ToList(), TestataOrdine.PrezzoSuRigaBloccato, TestataOrdine))
             {
-                GestioneDocumento.LoadGiacenzeArticoli(Ambiente.ambienteCorrente, CarrelloModel.SelectedItem.RigaOrdine.Articolo, false);
+                GestioneDocumento.LoadGiacenzeArticoli(Ambiente.ambienteCorrente, CarrelloModel.SelectedItem.RigaOrdine.art, false);
                 CarrelloModel.OpenFirstCodiceConsegna();
 
                 if (GestioneDocumento.PresaInCaricoRigaOrdine(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, CarrelloModel.SelectedItem.RigaOrdine))
                 {
-                    LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.Cliente != null ? TestataModel.TestataOrdine.Cliente.CodiceCliente : string.Empty);
+                    LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.ClienteDoc != null ? TestataModel.TestataOrdine.ClienteDoc.Codice : string.Empty);
                     TestataOrdine.ContrattoApplicato = null;
                     // Any non-null isAutoContratto, true or false, skips the three messages.
                     if (isAutoContratto != null)
@@ -850,10 +851,10 @@ namespace BraneLio.Forms.OrdineMvvm
 
             // Tapping an article already in the panel removes all its entries; tapping a new one
             // adds a fresh row. The cart panel takes precedence over the promo-assortment panel.
-            if (IsActiveCarrelloTagliaColore)
+            if (IsOpenPanelCarrelloTagliaColore)
             {
-                if (PanelCarrelloTagliaColore.RigheOrdineList != null && PanelCarrelloTagliaColore.RigheOrdineList.FirstOrDefault(x => x.RigaOrdine.art.CodiceInterno.Equals(currentArticolo.art.CodiceInterno)) != null)
-                    PanelCarrelloTagliaColore.RigheOrdineList.Where(x => x.RigaOrdine.art.CodiceInterno.Equals(currentArticolo.art.CodiceInterno)).ToList().ForEach(x => PanelCarrelloTagliaColore.RigheOrdineList.Remove(x));
+                if (TagliaColoreCarrelloModel.RigheOrdineList != null && TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(x => x.RigaOrdine.art.CodiceInterno.Equals(currentArticolo.art.CodiceInterno)) != null)
+                    TagliaColoreCarrelloModel.RigheOrdineList.Where(x => x.RigaOrdine.art.CodiceInterno.Equals(currentArticolo.art.CodiceInterno)).ToList().ForEach(x => TagliaColoreCarrelloModel.RigheOrdineList.Remove(x));
                 else
                 {
                     // A new row is built instead of reusing currentArticolo, so the panel entry is
@@ -861,10 +862,10 @@ namespace BraneLio.Forms.OrdineMvvm
                     // settings.
                     RigaOrdine rigaOrdineNuova = new RigaOrdine();
                     rigaOrdineNuova.TestataOrdine = TestataModel.TestataOrdine;
-                    rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.Articolo, currentArticolo.Articolo.CodiceArticoloCodificato,
+                    rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.art, currentArticolo.art.CodiceArticoloCodificato,
                           currentArticolo.DescrizioneArticolo, TestataModel.TestataOrdine.CodiceCausale, Ambiente.ambienteCorrente.ParametriDAL.PercSconto3Default, Ambiente.ambienteCorrente.PrezzoUnitarioRigaOrdinePDR
                           , null, Ambiente.ambienteCorrente.ParametriDAL.RigheOrdiniNuovoArticoliConQtaZero);
-                    PanelCarrelloTagliaColore.AddRigaOrdine(rigaOrdineNuova);
+                    TagliaColoreCarrelloModel.AddRigaOrdine(rigaOrdineNuova);
                 }
             }
             else
@@ -875,7 +876,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 {
                     RigaOrdine rigaOrdineNuova = new RigaOrdine();
                     rigaOrdineNuova.TestataOrdine = TestataModel.TestataOrdine;
-                    rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.Articolo, currentArticolo.Articolo.CodiceArticoloCodificato,
+                    rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.art, currentArticolo.art.CodiceArticoloCodificato,
                           currentArticolo.DescrizioneArticolo, TestataModel.TestataOrdine.CodiceCausale, Ambiente.ambienteCorrente.ParametriDAL.PercSconto3Default, Ambiente.ambienteCorrente.PrezzoUnitarioRigaOrdinePDR
                           , null, Ambiente.ambienteCorrente.ParametriDAL.RigheOrdiniNuovoArticoliConQtaZero);
                     PanelPromoAssortimento.AddRigaOrdine(rigaOrdineNuova);
@@ -897,12 +898,12 @@ namespace BraneLio.Forms.OrdineMvvm
 
             if (!string.IsNullOrEmpty(idRigaOrdine))
             {
-                RigaOrdineCarrelloViewModel rigaItemSelezionata = CarrelloModel.CartItems.Where(i => i.RigaOrdine.IdRiga_.Equals(idRigaOrdine)).FirstOrDefault();
+                RigaOrdineCarrelloViewModel rigaItemSelezionata = CarrelloModel.CartItems.Where(i => i.RigaOrdine.IdRiga.Equals(idRigaOrdine)).FirstOrDefault();
                 selected.RigaOrdineDaAssociare = rigaItemSelezionata.RigaOrdine;
             }
             else
             {
-                RigaOrdineRicercaViewModel rigaItemSelezionata = RicercaModel.RigheOrdine.Where(i => i.RigaOrdine!= null && i.RigaOrdine.art.Id.Equals(selected.RigheOrdine[0].art.Id)).FirstOrDefault();
+                RigaOrdineRicercaViewModel rigaItemSelezionata = RicercaModel.ListResult.Where(i => i.RigaOrdine!= null && i.RigaOrdine.art.Id.Equals(selected.RigheOrdine[0].art.Id)).FirstOrDefault();
                 RigaOrdineRicercaViewModel copia = new RigaOrdineRicercaViewModel();
                 copia.RigaOrdine = selected.RigheOrdine[0];
                 copia.NewAppearenceModel = CarrelloModel;
@@ -922,9 +923,9 @@ namespace BraneLio.Forms.OrdineMvvm
                     result = RicercaArticolo_SecondoLivello(res);
                     if (result.Value)
                     {
-                        // The last row of RicercaModel.RigheOrdine is taken as the one just
+                        // The last row of RicercaModel.ListResult is taken as the one just
                         // inserted.
-                        RigaOrdine rigaOrdine = RicercaModel.RigheOrdine.LastOrDefault().RigaOrdine as RigaOrdine;
+                        RigaOrdine rigaOrdine = RicercaModel.ListResult.LastOrDefault().RigaOrdine as RigaOrdine;
                         GestioneDocumento.CalcolaPromozioneDaRigaOrdineRef(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, rigaOrdine, promoAttiva, selected);
                         Calcolo_TotaliDocumento();
                     }
@@ -940,12 +941,12 @@ namespace BraneLio.Forms.OrdineMvvm
                 {
                     if (result.Value)
                     {
-                        RigaOrdine rigaOrdine = RicercaModel.RigheOrdine.LastOrDefault().RigaOrdine as RigaOrdine;
+                        RigaOrdine rigaOrdine = RicercaModel.ListResult.LastOrDefault().RigaOrdine as RigaOrdine;
                         if (rigaOrdine != null)
                         {
                             // PromozioniArticoli is a string here, so Contains is a substring test
                             // on the article code.
-                            List<TestataPromozioneRidotta> promoPerRigaDisponibili = _promozioniDisponibili.Where(z => z.PromozioniArticoli != null && z.PromozioniArticoli.Contains(rigaOrdine.Articolo.CodiceInterno)).ToList();
+                            List<TestataPromozioneRidotta> promoPerRigaDisponibili = _promozioniDisponibili.Where(z => z.PromozioniArticoli != null && z.PromozioniArticoli.Contains(rigaOrdine.art.CodiceInterno)).ToList();
                             List<TestataPromozioneRidotta> promoPerOrdine = new List<TestataPromozioneRidotta>();
                             promoPerOrdine.Add(promoPerRigaDisponibili.Where(x => x.IdComportamento.Trim().Equals(Utility.ID_COMPORTAMENTO_PROMO_DEFAULT)).FirstOrDefault());
                             if (promoPerOrdine.Count > 0)
