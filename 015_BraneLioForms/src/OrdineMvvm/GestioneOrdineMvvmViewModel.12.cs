@@ -149,16 +149,16 @@ namespace BraneLio.Forms.OrdineMvvm
                     //SELEZIONA_RIGA_ORDINE E SELEZIONA_RIGA_ORDINE_ASSORTIMENTO NON VENGONO MAI UTILIZZATI ANCHE IN IPHONE_TAB
                     if (IsOpenPanelCarrelloTagliaColore)
                     {
-                        // Rows are matched by IdRiga_, so the same row is not added to a panel
+                        // Rows are matched by IdRiga, so the same row is not added to a panel
                         // twice.
                         if (TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdine.IdRiga)) == null)
                             TagliaColoreCarrelloModel.AddRigaOrdine(results.SelezionaRigaOrdine);
                     }
 
-                    if (IsActivePanelPromoAssortimento)
+                    if (IsOpenPanelPromozioni)
                     {
-                        if (PanelPromoAssortimento.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdineAssortimento.IdRiga)) == null)
-                            PanelPromoAssortimento.AddRigaOrdine(results.SelezionaRigaOrdineAssortimento);
+                        if (PromozioniPanelViewModel.PanelAssortimento.ListaRigheAssortimento.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdineAssortimento.IdRiga)) == null)
+                            PromozioniPanelViewModel.PanelAssortimento.AddRigaOrdine(results.SelezionaRigaOrdineAssortimento);
                     }
 
                     //SE RICERCO DAL PANEL CARRELLO FACCIO QUESTI CONTROLLI
@@ -177,7 +177,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         if (inserimentoConRetromargine && Ambiente.ambienteCorrente.ParametriDAL.InserimentoConControBlocco && Ambiente.ambienteCorrente.ParametriDAL.AbilitaInserimentoConControBloccoUtenti)
                             TagliaColoreCarrelloModel.RigheOrdineList.ToList().ForEach(x => x.RigaOrdine.PercSconto3 = null);
 
-                        // Rows are matched by article code here, not by IdRiga_. A second row for
+                        // Rows are matched by article code here, not by IdRiga. A second row for
                         // an article already in the panel is not added; that article is selected
                         // again instead.
                         if (TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.art.CodiceInterno.Equals(results.SelezionaRigaOrdine.art.CodiceInterno)) == null)
@@ -187,9 +187,7 @@ namespace BraneLio.Forms.OrdineMvvm
                             if (inserimentoConRetromargine &&
                                 TagliaColoreCarrelloModel.RigheOrdineList.Count > Ambiente.ambienteCorrente.ParametriDAL.NumeroRigheInPanelTagliaColore)
                             {
-                                // Precondition: every IdRiga_ in the panel must parse as a GUID,
-                                // otherwise Guid.Parse throws.
-                                RigaOrdineRicercaViewModel rigaItemOrdinata = TagliaColoreCarrelloModel.RigheOrdineList.OrderBy(x => Guid.Parse(x.RigaOrdine.IdRiga.ToUpper())).ToList().FirstOrDefault();
+                                RigaOrdineRicercaViewModel rigaItemOrdinata = TagliaColoreCarrelloModel.RigheOrdineList.OrderBy(x => x.RigaOrdine.IdRiga).ToList().FirstOrDefault();
                                 RigaOrdine rigaOrdine = TagliaColoreCarrelloModel.RigheOrdineList.FirstOrDefault(x => x.RigaOrdine.art.CodiceInterno.Equals(rigaItemOrdinata.RigaOrdine.art.CodiceInterno)).RigaOrdine;
                                 // ref acts on the local variable. A reassignment inside the call
                                 // does not replace the panel's entry; only changes to the object's
@@ -312,8 +310,8 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 case Utility.RICERCA_ARTICOLO_ARTICOLI_PROMO:
 
-                    if (PanelPromoAssortimento.RigheOrdineList.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdineAssortimento.IdRiga)) == null)
-                        PanelPromoAssortimento.AddRigaOrdine(results.SelezionaRigaOrdineAssortimento);
+                    if (PromozioniPanelViewModel.PanelAssortimento.ListaRigheAssortimento.FirstOrDefault(i => i.RigaOrdine.IdRiga.Equals(results.SelezionaRigaOrdineAssortimento.IdRiga)) == null)
+                        PromozioniPanelViewModel.PanelAssortimento.AddRigaOrdine(results.SelezionaRigaOrdineAssortimento);
 
                     break;
 
@@ -597,7 +595,7 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             // Saves the rows of whichever panel is active, with the taglia-colore panel taking
             // precedence.
-            bool result = GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataModel, false, IsOpenPanelCarrelloTagliaColore ? TagliaColoreCarrelloModel.RigheOrdineList.Select(i => i.RigaOrdine).ToList() : PanelPromoAssortimento.RigheOrdineList.Select(i => i.RigaOrdine).ToList(), null, true);
+            bool result = GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataModel, false, IsOpenPanelCarrelloTagliaColore ? TagliaColoreCarrelloModel.RigheOrdineList.Select(i => i.RigaOrdine).ToList() : PromozioniPanelViewModel.PanelAssortimento.ListaRigheAssortimento.Select(i => i.RigaOrdine).ToList(), null, true);
 
             // The taglia-colore list is cleared whether or not the save succeeded and whichever
             // panel was saved.
@@ -606,9 +604,9 @@ namespace BraneLio.Forms.OrdineMvvm
             if (result)
             {
                 if (IsOpenPanelCarrelloTagliaColore)
-                    CloseTagliaColoreCarrelloModelCommand?.Execute(null);
+                    ClosePanelCarrelloTagliaColoreCommand?.Execute(null);
                 else
-                    CloseRicercaPromoAssortimentoCommand?.Execute(null);
+                    PromozioniPanelViewModel.PanelAssortimento.CloseAssortimentoCommand?.Execute(null);
 
                 LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.ClienteDoc != null ? TestataModel.TestataOrdine.ClienteDoc.Codice : null);
                 LoadGridOrdiniPromozioni();
@@ -639,21 +637,21 @@ namespace BraneLio.Forms.OrdineMvvm
                 RigaOrdineCarrelloViewModel rigaOrdineViewSelectedAppoggio = null;
                 foreach (RigaOrdineCarrelloViewModel variante in CarrelloModel.DatabaseCartItems)
                 {
-                    // Only the first persisted row with the same IdRiga_ is handled, because of
+                    // Only the first persisted row with the same IdRiga is handled, because of
                     // the break below.
                     if (variante.RigaOrdine.IdRiga.Equals(selected.RigaOrdine.IdRiga) &&
                        !variante.RigaOrdine.art.CodiceInterno.Equals(TestataOrdine.ClienteDoc.CodiceInterno))
                     {
                         // Visibility is the inverse of selection: deselecting hides the row.
-                        variante.RigaOrdineNonVisibile = !selected.SelectedVariante;
+                        variante.RigaOrdineNonVisibile = !selected.IsSelected;
 
                         //LA RIMOZIONE di scendita cambiacliente VIENE ESEGUITA AL CLICK SULLA CELL
-                        if (variante.RigaOrdineNonVisibile.Value && !selected.SelectedVariante &&
+                        if (variante.RigaOrdineNonVisibile.Value && !selected.IsSelected &&
                            variante.RigaOrdine.CodiceCausaleRigaOrigine.Equals(Utility.CODICE_CAUSALE_RIGA_ORIGINE_SCENDITA_CAMBIACLIENTE))
                             Instance_SalvaRigheOrdine_Default(null, false);
                         else if (!variante.RigaOrdineNonVisibile.Value && IsOrdineDiReso)
                         {
-                            CarrelloModel.CartItems.Where(x => x.RigaOrdine.RifRigaOrdineOrig != null &&
+                            CarrelloModel.FilteredCartItems.Where(x => x.RigaOrdine.RifRigaOrdineOrig != null &&
                                                                   x.RigaOrdine.RifRigaOrdineOrig.Equals(variante.RigaOrdine.IdRigaGenerato)).ToList().ForEach(i => i.RigaOrdineNonVisibile = true);
                             Instance_SalvaRigheOrdine_Default(null, false);
                         }
@@ -781,8 +779,8 @@ namespace BraneLio.Forms.OrdineMvvm
                         // shape other code reads through variante.CarrelloModel.CartItems.
                         model.CarrelloModel = new CarrelloViewModel();
                         model.CarrelloModel.CartItems.Add(model);
-                        CarrelloModel.CartItems.Add(model);
-                        CarrelloModel.SelectItem(model);
+                        CarrelloModel.FilteredCartItems.Add(model);
+                        CarrelloModel.SelectedItem = model;
                         SelectedOrdineCliente(copia);
                     }
                 }
@@ -870,8 +868,8 @@ namespace BraneLio.Forms.OrdineMvvm
             }
             else
             {
-                if (PanelPromoAssortimento.RigheOrdineList != null && PanelPromoAssortimento.RigheOrdineList.FirstOrDefault(x => x.RigaOrdine.art.CodiceInterno.Equals(currentArticolo.art.CodiceInterno)) != null)
-                    PanelPromoAssortimento.RigheOrdineList.Where(x => x.RigaOrdine.art.CodiceInterno.Equals(currentArticolo.art.CodiceInterno)).ToList().ForEach(x => PanelPromoAssortimento.RigheOrdineList.Remove(x));
+                if (PromozioniPanelViewModel.PanelAssortimento.ListaRigheAssortimento != null && PromozioniPanelViewModel.PanelAssortimento.ListaRigheAssortimento.FirstOrDefault(x => x.RigaOrdine.art.CodiceInterno.Equals(currentArticolo.art.CodiceInterno)) != null)
+                    PromozioniPanelViewModel.PanelAssortimento.ListaRigheAssortimento.Where(x => x.RigaOrdine.art.CodiceInterno.Equals(currentArticolo.art.CodiceInterno)).ToList().ForEach(x => PromozioniPanelViewModel.PanelAssortimento.ListaRigheAssortimento.Remove(x));
                 else
                 {
                     RigaOrdine rigaOrdineNuova = new RigaOrdine();
@@ -879,7 +877,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.art, currentArticolo.art.CodiceArticoloCodificato,
                           currentArticolo.DescrizioneArticolo, TestataModel.TestataOrdine.CodiceCausale, Ambiente.ambienteCorrente.ParametriDAL.PercSconto3Default, Ambiente.ambienteCorrente.PrezzoUnitarioRigaOrdinePDR
                           , null, Ambiente.ambienteCorrente.ParametriDAL.RigheOrdiniNuovoArticoliConQtaZero);
-                    PanelPromoAssortimento.AddRigaOrdine(rigaOrdineNuova);
+                    PromozioniPanelViewModel.PanelAssortimento.AddRigaOrdine(rigaOrdineNuova);
                 }
             }
         }
@@ -898,12 +896,12 @@ namespace BraneLio.Forms.OrdineMvvm
 
             if (!string.IsNullOrEmpty(idRigaOrdine))
             {
-                RigaOrdineCarrelloViewModel rigaItemSelezionata = CarrelloModel.CartItems.Where(i => i.RigaOrdine.IdRiga.Equals(idRigaOrdine)).FirstOrDefault();
+                RigaOrdineCarrelloViewModel rigaItemSelezionata = CarrelloModel.FilteredCartItems.Where(i => i.RigaOrdine.IdRiga.ToString().Equals(idRigaOrdine)).FirstOrDefault();
                 selected.RigaOrdineDaAssociare = rigaItemSelezionata.RigaOrdine;
             }
             else
             {
-                RigaOrdineRicercaViewModel rigaItemSelezionata = RicercaModel.ListResult.Where(i => i.RigaOrdine!= null && i.RigaOrdine.art.Id.Equals(selected.RigheOrdine[0].art.Id)).FirstOrDefault();
+                RigaOrdineRicercaViewModel rigaItemSelezionata = RicercaModel.ListResult.Where(i => i.RigaOrdine!= null && i.RigaOrdine.art.CodiceInterno.Equals(selected.RigheOrdine[0].art.CodiceInterno)).FirstOrDefault();
                 RigaOrdineRicercaViewModel copia = new RigaOrdineRicercaViewModel();
                 copia.RigaOrdine = selected.RigheOrdine[0];
                 copia.NewAppearenceModel = CarrelloModel;
@@ -912,7 +910,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
             if (!string.IsNullOrEmpty(idPromozione))
             {
-                TestataPromozioneRidotta promoAttiva = _promozioniDisponibili.FirstOrDefault(p => p.IDPromozione.Equals(idPromozione));
+                TestataPromozioneRidotta promoAttiva = _promozioniDisponibili.FirstOrDefault(p => p.CodicePromozione.Equals(idPromozione));
                 // Header-level promotions (ID_COMPORTAMENTO_PROMO_TESTA, compared after Trim) are
                 // not applied to a row here.
                 if (promoAttiva != null &&
@@ -980,7 +978,7 @@ namespace BraneLio.Forms.OrdineMvvm
             {
                 //SE LA PROMO PROPOSTA NON E ATTIVABILE DALL'UTENTE (PROMO GIÀ APPLICATA IN DOCUMENTO) 
                 if ((!selectedPromozione.Bloccante ||
-                      (selectedPromozione.Bloccante && !TestataOrdine.PromozioniBloccanti.Any(x => x.IDPromozione.Equals(selectedPromozione.IDPromozione) && x.Applicata)))
+                      (selectedPromozione.Bloccante && !TestataOrdine.PromozioniBloccanti.Any(x => x.CodicePromozione.Equals(selectedPromozione.CodicePromozione) && x.Applicata)))
                     && String.IsNullOrEmpty(selectedPromozione.NomeAzione))
                 {
 

@@ -320,5 +320,11 @@ namespace BraneLio.Forms.OrdineMvvm.TagliaColore
             // the selection handler.
             IsVisibilePannelloPromozioni = isRigaOrdinePromozionabileRicerca && !isGestitoTaglieColori;
         }
+
+        public System.Collections.ObjectModel.ObservableCollection<ModelliRiga.RigaOrdineRicercaViewModel> RigheOrdineList { get; } = new System.Collections.ObjectModel.ObservableCollection<ModelliRiga.RigaOrdineRicercaViewModel>();
+
+        public bool IsAccessoriValorizzabili { get; set; }
+
+        public void AddRigaOrdine(RigaOrdine rigaOrdine) => RigheOrdineList.Add(new ModelliRiga.RigaOrdineRicercaViewModel(rigaOrdine, false, null, false, false, 0, false, _functionId));
     }
 }

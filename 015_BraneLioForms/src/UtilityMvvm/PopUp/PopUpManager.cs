@@ -120,5 +120,8 @@ namespace BraneLio.Forms.UtilityMvvm.PopUp
         /// </summary>
         public static void OpenOldPopUp(ContentView contentView) => MessagingCenter.Send(new OpenPopUpMessage(contentView, false), "OpenOldPopUp");
         public static void CloseOldPopUp() => MessagingCenter.Send(string.Empty, "CloseOldPopUp");
+
+        public const int HEIGHT_POPUP = 250;
+        public const int WIDTH_POPUP = 400;
     }
 }

@@ -654,5 +654,7 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.PromoAssortimento
             }
         }
         #endregion
+
+        public void AddRigaOrdine(RigaOrdine rigaOrdine) => ListaRigheAssortimento.Add(new RigaOrdineAssortimentoViewModel(rigaOrdine, null, GestioneDocumento.IsPrezzaturaMancanteRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, _testataOrdine), false));
     }
 }
