@@ -294,5 +294,9 @@ namespace BraneLio.Forms.OrdineMvvm
                 RaisePropertyChanged(nameof(IsVisibleSfontoFiltro));
             }
         }
+
+        private bool IsAskToCloseAfterAddRiga { get; set; }
+
+        private void Calcolo_TotaliDocumento(bool aggiornaVista = true) => MessagingCenter.Send(string.Empty, $"UpdateTotaliDocumento_{FunctionId}");
     }
 }

@@ -608,5 +608,7 @@ namespace BraneLio.Forms.OrdineMvvm.ModelliRiga
 
             }
         }
+
+        public bool? RigaOrdineNonVisibile { get; set; }
     }
 }
