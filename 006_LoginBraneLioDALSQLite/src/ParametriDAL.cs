@@ -3608,5 +3608,12 @@ namespace Login.BraneLio.DAL.SQLite
         public string IsEstraiSoloCapoAreaOSoloSubAgentiXCruscotto => throw new NotImplementedException();
 
         public bool IsAbilitatoControlloDisponibilitaVisibileMinima => throw new NotImplementedException();
+
+        public bool InserimentoConControBlocco { get; set; }
+        public bool AbilitaInserimentoConControBloccoUtenti { get; set; }
+        public int NumeroRigheInPanelTagliaColore { get; set; }
+        public bool InserimentoArticoliTestPerTrack { get; set; }
+        public decimal? PercSconto3Default { get; set; }
+        public bool RigheOrdiniNuovoArticoliConQtaZero { get; set; }
     }
 }

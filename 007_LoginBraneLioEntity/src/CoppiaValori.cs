@@ -128,5 +128,7 @@ namespace Login.BraneLio.Entity
         {
             return !(a == b);
         }
+
+        public static bool IsNullOrEmpty(CoppiaValori coppia) => coppia == null || string.IsNullOrEmpty(coppia.Codice);
     }
 }

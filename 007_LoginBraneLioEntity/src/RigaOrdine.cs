@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Login.BraneLio.Interface;
+using Newtonsoft.Json;
 
 namespace Login.BraneLio.Entity
 {
@@ -208,6 +209,28 @@ namespace Login.BraneLio.Entity
             r.ValoreQuantitaResiduaDaPreparare = (decimal[])ValoreQuantitaResiduaDaPreparare?.Clone();
             r.ValoreQuantitaAssegnata = (decimal[])ValoreQuantitaAssegnata?.Clone();
             return r;
+        }
+
+        [JsonIgnore]
+        public TestataOrdine TestataOrdine { get; set; }
+        [JsonIgnore]
+        public Cliente Cliente { get; set; }
+        public string DescrizioneArticolo { get; set; }
+        public bool CaricoMerce { get; set; }
+        public string RigaVariante { get; set; }
+        public string CodiceCausaleRigaOrigine { get; set; }
+        public string IdRigaGenerato { get; set; }
+        public string RiferimentoContatto { get; set; }
+        public List<PromozioneBloccante> PromozioniBloccanteApplicata { get; set; } = new List<PromozioneBloccante>();
+        public decimal? PercSconto3 { get; set; }
+
+        public void InizializzazioneImpostaDatiArticoliOrdineView(Articolo articolo, string codiceArticolo, string descrizioneArticolo, string codiceCausale, decimal? percSconto3, decimal? prezzoUnitario, string nota, bool isQuantitaZero)
+        {
+            art = articolo;
+            DescrizioneArticolo = descrizioneArticolo;
+            PercSconto3 = percSconto3;
+            Nota = nota;
+            QuantitaImputata = isQuantitaZero ? 0 : 1;
         }
     }
 }

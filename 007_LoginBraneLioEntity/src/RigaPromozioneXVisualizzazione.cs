@@ -15,5 +15,9 @@ namespace Login.BraneLio.Entity
         public bool IsApplicabile { get; set; }
 
         public List<RigaOrdine> ListaRigheOmaggio { get; set; }
+
+        public RigaOrdine RigaOrdineDaAssociare { get; set; }
+
+        public List<RigaOrdine> RigheOrdine { get; set; }
     }
 }

@@ -456,6 +456,15 @@ namespace Login.BraneLio.Entity
         }
 
         public Boolean IsPresentiSegnalazioni { get; set; }
+
+        public bool IsPrezzoBase { get; set; }
+        [JsonIgnore]
+        public CoppiaValori DescrizionePagamento => PagamentoDoc?.InfoModalitaPagamento == null ? null : new CoppiaValori(PagamentoDoc.InfoModalitaPagamento.Codice, PagamentoDoc.InfoModalitaPagamento.Descrizione);
+        public System.Collections.Generic.List<PromozioneBloccante> PromozioniBloccanti { get; set; }
+        public bool PromozioneBloccanteCambioCliente { get; set; }
+        public bool PrezzoSuRigaBloccato { get; set; }
+        public bool IsOrdinePreDistribuzione { get; set; }
+        public string IdPromozioneTestata { get; set; }
     }
 
     /// <summary>

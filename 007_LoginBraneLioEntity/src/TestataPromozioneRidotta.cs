@@ -19,5 +19,13 @@ namespace Login.BraneLio.Entity
         public string DescrizionePromozione { get; set; }
 
         public TipoTestataPromozione TipoPromozione { get; set; }
+
+        public string IdComportamento { get; set; }
+
+        public string PromozioniArticoli { get; set; }
+
+        public bool Bloccante { get; set; }
+
+        public string NomeAzione { get; set; }
     }
 }

@@ -176,5 +176,12 @@ namespace Login.BraneLio.Entity
         public const string MESSAGE_CENTER_UPDATE_TOTALI_DOCUMENTO = "UpdateTotaliDocumento";
         public const string MESSAGE_CENTER_PERCENTUALE_SCONTO_GLOBALE = "PercentualeScontoGlobale";
         public const string CODICE_CAUSALE_RIGA_ORIGINE_SCENDITA_CAMBIACLIENTE = "SCENDITA_CAMBIACLIENTE";
+        public const string ID_COMPORTAMENTO_PROMO_TESTA = "PromoTesta";
+        public const string ID_COMPORTAMENTO_PROMO_DEFAULT = "PromoDefault";
+
+        public enum CassaPanels
+        {
+            RicercaTagliaColore
+        }
     }
 }

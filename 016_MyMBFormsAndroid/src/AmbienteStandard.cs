@@ -214,5 +214,8 @@ namespace MyMBForms_Android
         public IStatisticheDAL StatisticheDAL { get; set; }
         public ParametriAmbiente ParametriAmbiente { get; set; }
         public ParametriExtendedSearch ParametriExtendedSearch { get; set; } = new ParametriExtendedSearch();
+
+        public bool AbilitaCambioClienteConPromoApplicata { get; set; }
+        public decimal? PrezzoUnitarioRigaOrdinePDR { get; set; }
     }
 }

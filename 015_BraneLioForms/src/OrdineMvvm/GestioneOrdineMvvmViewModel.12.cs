@@ -55,18 +55,18 @@ namespace BraneLio.Forms.OrdineMvvm
             // loads start before agent and seat are chosen.
             if (TestataModel.TestataOrdine.ClienteDoc != null)
                 LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.ClienteDoc.Codice);
-            LoadRigheDaOrdinare(TestataModel.TestataOrdine);
+            CarrelloModel.CaricaDatiDatabase();
             CaricaInformazioniClienteInBackground(null);
             CaricaDatiDaConsegnareInBackground(null);
-            Dlagente agenteDefault = new Dlagente();
+            Agente agenteDefault = new Agente();
             // The else binds to the inner if. The seat's agent is used only when the customer has
             // no agent of its own. When the setting is off, agenteDefault stays the new empty
-            // Dlagente and that empty agent gets selected.
+            // Agente and that empty agent gets selected.
             if (AppSettings.AbilitaDefaultAgenteXCambioCliente)
-                if (TestataModel.TestataOrdine.ClienteDoc != null && TestataModel.TestataOrdine.ClienteDoc.Agente != null)
-                    agenteDefault = TestataModel.Agenti.Where(x => x.CodiceAgente.Equals(TestataModel.TestataOrdine.ClienteDoc.Agente.CodiceAgente)).FirstOrDefault();
-                else if (TestataModel.TestataOrdine.ClienteDoc != null && TestataModel.TestataOrdine.ClienteDoc.Sede != null)
-                    agenteDefault = TestataModel.Agenti.Where(x => x.CodiceAgente.Equals(TestataModel.TestataOrdine.ClienteDoc.Sede.CodiceAgente)).FirstOrDefault();
+                if (TestataModel.TestataOrdine.ClienteDoc != null && TestataModel.TestataOrdine.ClienteDoc.IndirizzoSedeLegale?.AgenteXIndirizzo != null)
+                    agenteDefault = TestataModel.Agenti.Where(x => x.CodiceInterno.Equals(TestataModel.TestataOrdine.ClienteDoc.IndirizzoSedeLegale.AgenteXIndirizzo.CodiceInterno)).FirstOrDefault();
+                else if (TestataModel.TestataOrdine.ClienteDoc != null && TestataModel.TestataOrdine.ClienteDoc.IndirizzoSelezionato != null)
+                    agenteDefault = TestataModel.Agenti.Where(x => x.CodiceInterno.Equals(TestataModel.TestataOrdine.ClienteDoc.IndirizzoSelezionato.CodiceInternoAgente)).FirstOrDefault();
             // A lookup that finds no matching agent code yields null, and then the current
             // selection is left unchanged.
             if (agenteDefault != null)
@@ -75,12 +75,12 @@ namespace BraneLio.Forms.OrdineMvvm
             // With no customer, both values stay new empty objects and an empty destination gets
             // selected. With a customer whose destination code is not in the list, both are null
             // and the selection is left unchanged.
-            Dldestinazionemerce sedeDefault = new Dldestinazionemerce();
-            Dldestinazionemerce sedeCliente = new Dldestinazionemerce();
+            Indirizzo sedeDefault = new Indirizzo();
+            Indirizzo sedeCliente = new Indirizzo();
             if (TestataModel.TestataOrdine.ClienteDoc != null)
             {
-                sedeCliente = TestataModel.DestinazioneMerci.Where(x => x.CodiceDestinazioneMerci.Equals(TestataModel.TestataOrdine.ClienteDoc.CodiceDestinazioneMerci)).FirstOrDefault();
-                sedeDefault = TestataModel.DestinazioneMerci.Where(x => x.CodiceDestinazioneMerci.Equals(TestataModel.TestataOrdine.ClienteDoc.CodiceDestinazioneMerci)).FirstOrDefault();
+                sedeCliente = TestataModel.DestinazioneMerci.Where(x => x.Codice.Equals(TestataModel.TestataOrdine.ClienteDoc.IndirizzoSelezionato?.Codice)).FirstOrDefault();
+                sedeDefault = TestataModel.DestinazioneMerci.Where(x => x.Codice.Equals(TestataModel.TestataOrdine.ClienteDoc.IndirizzoSelezionato?.Codice)).FirstOrDefault();
             }
             if (sedeCliente != null)
                 sedeDefault = sedeCliente;
@@ -88,9 +88,9 @@ namespace BraneLio.Forms.OrdineMvvm
                 TestataModel.SelectedSede = sedeDefault;
 
             LoadTestataOrdine();
-            // The header is reloaded first so DescrizioneCliente reflects the new selection. An
+            // The header is reloaded first so the customer description reflects the new selection. An
             // empty description clears the return-order flag.
-            if (string.IsNullOrEmpty(TestataOrdine.DescrizioneCliente))
+            if (string.IsNullOrEmpty(TestataOrdine.ClienteDoc?.Descrizione))
                 IsOrdineDiReso = false;
 
         }
@@ -133,7 +133,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 case Utility.RICERCA_ARTICOLO_IN_MODALITA_LISTA_TAGLIE:
                 case Utility.RICERCA_ARTICOLO_IN_MODALITA_MULTITAGLIA:
                 case Utility.RICERCA_ARTICOLO_IN_MODALITA_MULTITAGLIE:
-                    ImpostaDatiArticoliOrdineView impostaDatiArticoliOrdine = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.CodiceCausale)
+                    ImpostaDatiArticoliOrdineView impostaDatiArticoliOrdine = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.PkDocDefinitivo.CausaleDocumento)
                     { Articolo = results.DatiArticoloModel.RigaOrdine.art, StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase };
                     PopUpManager.OpenOldPopUp(impostaDatiArticoliOrdine);
                     // Each closed handler pops the popup stack, so StackPopUp keeps one entry per
@@ -213,7 +213,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     {
                         // Used when the cart panel is not active or is empty. The popup is opened
                         // as a first insertion.
-                        ImpostaDatiArticoliOrdineView impostaDatiArticoli = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.CodiceCausale)
+                        ImpostaDatiArticoliOrdineView impostaDatiArticoli = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.PkDocDefinitivo.CausaleDocumento)
                         { Articolo = results.DatiArticoloModel.RigaOrdine.art, PrimaVolta = true, StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase };
                         impostaDatiArticoli.IsFromVariantiTaglieColore = IsOpenPanelRicercaTagliaColore;
                         PopUpManager.OpenOldPopUp(impostaDatiArticoli);
@@ -245,7 +245,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 //PER ALTERNATIVI SOSTITUIBILI GESTITI IN: SelectedAlternativo_RicercaTagliaColore
                 case Utility.RICERCA_ARTICOLO_ACCESSORIO_MULTI_TAGLIE:
 
-                    ImpostaDatiArticoliOrdineView newView = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.CodiceCausale)
+                    ImpostaDatiArticoliOrdineView newView = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.PkDocDefinitivo.CausaleDocumento)
                     {
                         CaricaDatiImpostazioneArticolo = false,
                         Articolo = results.DatiArticoloModel.RigaOrdine.art,
@@ -332,7 +332,7 @@ namespace BraneLio.Forms.OrdineMvvm
                             SelectedArticoloRicercaTagliaColore(results.SelezionaRigaOrdine.art);
                         else
                         {
-                            ImpostaDatiArticoliOrdineView impostaDatiArticoloMultiColore = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.CodiceCausale)
+                            ImpostaDatiArticoliOrdineView impostaDatiArticoloMultiColore = new ImpostaDatiArticoliOrdineView(Ambiente.ambienteCorrente, results.DatiArticoloModel.RigaOrdine.TestataOrdine, Ambiente.ambienteCorrente.ParametriDAL, results.OggettoRicerca, TestataModel.TestataOrdine.PkDocDefinitivo.CausaleDocumento)
                             { Articolo = results.DatiArticoloModel.RigaOrdine.art, ValoreRicerca = valoreRicerca, StampaPrezzoBase = TestataModel.TestataOrdine.IsPrezzoBase };
                             impostaDatiArticoloMultiColore.IsFromVariantiTaglieColore = IsOpenPanelRicercaTagliaColore;
                             if (impostaDatiArticoloMultiColore.CaricaDatiImpostazioneArticolo && results.OggettoRicerca.Equals(Utility.RICERCA_ARTICOLO_COMPLETA_INSERIMENTO_RAPIDO))
@@ -651,8 +651,8 @@ namespace BraneLio.Forms.OrdineMvvm
                             Instance_SalvaRigheOrdine_Default(null, false);
                         else if (!variante.RigaOrdineNonVisibile.Value && IsOrdineDiReso)
                         {
-                            CarrelloModel.FilteredCartItems.Where(x => x.RigaOrdine.RifRigaOrdineOrig != null &&
-                                                                  x.RigaOrdine.RifRigaOrdineOrig.Equals(variante.RigaOrdine.IdRigaGenerato)).ToList().ForEach(i => i.RigaOrdineNonVisibile = true);
+                            CarrelloModel.FilteredCartItems.Where(x => x.RigaOrdine.IdRigaDiRiferimento != null &&
+                                                                  x.RigaOrdine.IdRigaDiRiferimento.Equals(variante.RigaOrdine.IdRiga)).ToList().ForEach(i => i.RigaOrdineNonVisibile = true);
                             Instance_SalvaRigheOrdine_Default(null, false);
                         }
                         else if (!variante.RigaOrdineNonVisibile.Value)
@@ -678,15 +678,15 @@ namespace BraneLio.Forms.OrdineMvvm
                     nuovaRigaOrdine.TestataOrdine = TestataModel.TestataOrdine;
                     nuovaRigaOrdine.DescrizioneArticolo = selected.RigaOrdine.DescrizioneArticolo;
                     nuovaRigaOrdine.art = selected.RigaOrdine.art;
-                    nuovaRigaOrdine.CodiceArtOriginale = selected.RigaOrdine.CodiceArtOriginale;
+                    nuovaRigaOrdine.CodiceInternoArticoloDiRiferimento = selected.RigaOrdine.CodiceInternoArticoloDiRiferimento;
                     // The row carries goods only when the order is not a pre-distribution one.
                     nuovaRigaOrdine.CaricoMerce = !TestataOrdine.IsOrdinePreDistribuzione;
                     GestioneDocumento.AddCarrelloRigheOrdinePartenzaDefault(Ambiente.ambienteCorrente, nuovaRigaOrdine, TestataOrdine, rigaOrdineViewSelectedAppoggio.RigaOrdine.RigaVariante, nuovaRigaOrdine.art.CodiceInterno);
                     // The variant list is created when first needed, then the new row is appended
                     // to the parent row.
-                    if (rigaOrdineViewSelectedAppoggio.RigaOrdine.ListaRigheVariante == null)
-                        rigaOrdineViewSelectedAppoggio.RigaOrdine.ListaRigheVariante = new List<RigaOrdine>();
-                    rigaOrdineViewSelectedAppoggio.RigaOrdine.ListaRigheVariante.Add(nuovaRigaOrdine);
+                    if (rigaOrdineViewSelectedAppoggio.RigaOrdine.listaRigheTagliaColore == null)
+                        rigaOrdineViewSelectedAppoggio.RigaOrdine.listaRigheTagliaColore = new List<RigaOrdine>();
+                    rigaOrdineViewSelectedAppoggio.RigaOrdine.listaRigheTagliaColore.Add(nuovaRigaOrdine);
                     LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.ClienteDoc.Codice);
 
                     // Hidden rows are first copied into NewCartItemsForRemove and then removed
@@ -702,7 +702,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 Calcolo_TotaliDocumento(false);
 
                 //SE ESISTE UN CONTRATTO, BISOGNA RICALCOLARE LA PRAZZATURA
-                if (!TestataOrdine.IsTestataPreventivo && !CoppiaValori.IsNullOrEmpty(TestataOrdine.DescrizionePagamento) && !String.IsNullOrEmpty(TestataOrdine.DescrizionePagamento.Codice) &&
+                if (TestataOrdine.TipoDoc != TipoDocumento.VenditePreventivo && !CoppiaValori.IsNullOrEmpty(TestataOrdine.DescrizionePagamento) && !String.IsNullOrEmpty(TestataOrdine.DescrizionePagamento.Codice) &&
                       !"VUOTO".Equals(TestataOrdine.DescrizionePagamento.Codice.ToUpper()))
                     GestioneDocumento.SalvaRigheOrdine_Default(Ambiente.ambienteCorrente, TestataModel, null, false);
             }
@@ -726,7 +726,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 List<RigaOrdine> righe = GestioneDocumento.OpenDocument(Ambiente.ambienteCorrente, document.IDElaborazione, document.ProgressivoElaborazione, out AnagraficaRapida dettagli, true);
                 // A Successiva carried by the document wins. Otherwise the customer's last ORDCLI
                 // is used.
-                TestataOrdine.Successiva = document.Successiva != null ? document.Successiva : GestioneDocumento.GetLastOrderFromClienteAndTipoDocumento(Ambiente.ambienteCorrente, TestataModel.TestataOrdine.ClienteDoc, Utility.TIPO_DOCUMENTO_ORDCLI);
+                TestataOrdine.Successiva = document.Successiva != null ? document.Successiva : GestioneDocumento.GetLastOrderFromClienteAndTipoDocumento(Ambiente.ambienteCorrente, TestataModel.TestataOrdine.ClienteDoc, TipoDocumento.OrdineCliente);
                 if (righe != null && righe.Count > 0)
                 {
                     // document is replaced by each return value: look-at cleanup, then Saldaconto
@@ -763,7 +763,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         if (TestataOrdine.ClienteDoc.CodiceInterno == copia.art.CodiceInterno)
                         {
                             TestataOrdine.Anagr = copia.KeyLookAtRiga;
-                            TestataOrdine.DescrizioneCliente = !string.IsNullOrEmpty(copia.DescrizioneArticolo) ? copia.DescrizioneArticolo : copia.art.Descrizione;
+                            TestataOrdine.ClienteDoc.Descrizione = !string.IsNullOrEmpty(copia.DescrizioneArticolo) ? copia.DescrizioneArticolo : copia.art.Descrizione;
                             TestataOrdine.ClienteDoc.InizializzaDatiAnagrafica(dettagli.Ragsoc, dettagli.Indirizzo, dettagli.Cap, dettagli.Localita, dettagli.Prov, dettagli.Stato, dettagli.PartitaIva, dettagli.CodiceFiscale, dettagli.Telefono, TestataOrdine.DataOrdine);
                             TestataOrdine.ClienteDoc.Email1 = dettagli.Email1;
                             TestataOrdine.ClienteDoc.Email2 = dettagli.Email2;
@@ -861,7 +861,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     RigaOrdine rigaOrdineNuova = new RigaOrdine();
                     rigaOrdineNuova.TestataOrdine = TestataModel.TestataOrdine;
                     rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.art, currentArticolo.art.CodiceArticoloCodificato,
-                          currentArticolo.DescrizioneArticolo, TestataModel.TestataOrdine.CodiceCausale, Ambiente.ambienteCorrente.ParametriDAL.PercSconto3Default, Ambiente.ambienteCorrente.PrezzoUnitarioRigaOrdinePDR
+                          currentArticolo.DescrizioneArticolo, TestataModel.TestataOrdine.PkDocDefinitivo.CausaleDocumento, Ambiente.ambienteCorrente.ParametriDAL.PercSconto3Default, Ambiente.ambienteCorrente.PrezzoUnitarioRigaOrdinePDR
                           , null, Ambiente.ambienteCorrente.ParametriDAL.RigheOrdiniNuovoArticoliConQtaZero);
                     TagliaColoreCarrelloModel.AddRigaOrdine(rigaOrdineNuova);
                 }
@@ -875,7 +875,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     RigaOrdine rigaOrdineNuova = new RigaOrdine();
                     rigaOrdineNuova.TestataOrdine = TestataModel.TestataOrdine;
                     rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.art, currentArticolo.art.CodiceArticoloCodificato,
-                          currentArticolo.DescrizioneArticolo, TestataModel.TestataOrdine.CodiceCausale, Ambiente.ambienteCorrente.ParametriDAL.PercSconto3Default, Ambiente.ambienteCorrente.PrezzoUnitarioRigaOrdinePDR
+                          currentArticolo.DescrizioneArticolo, TestataModel.TestataOrdine.PkDocDefinitivo.CausaleDocumento, Ambiente.ambienteCorrente.ParametriDAL.PercSconto3Default, Ambiente.ambienteCorrente.PrezzoUnitarioRigaOrdinePDR
                           , null, Ambiente.ambienteCorrente.ParametriDAL.RigheOrdiniNuovoArticoliConQtaZero);
                     PromozioniPanelViewModel.PanelAssortimento.AddRigaOrdine(rigaOrdineNuova);
                 }
@@ -924,7 +924,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         // The last row of RicercaModel.ListResult is taken as the one just
                         // inserted.
                         RigaOrdine rigaOrdine = RicercaModel.ListResult.LastOrDefault().RigaOrdine as RigaOrdine;
-                        GestioneDocumento.CalcolaPromozioneDaRigaOrdineRef(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, rigaOrdine, promoAttiva, selected);
+                        GestioneDocumento.GestisciPromozioneDiRiga(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, rigaOrdine, selected);
                         Calcolo_TotaliDocumento();
                     }
                 }
@@ -949,7 +949,7 @@ namespace BraneLio.Forms.OrdineMvvm
                             promoPerOrdine.Add(promoPerRigaDisponibili.Where(x => x.IdComportamento.Trim().Equals(Utility.ID_COMPORTAMENTO_PROMO_DEFAULT)).FirstOrDefault());
                             if (promoPerOrdine.Count > 0)
                             {
-                                GestioneDocumento.CalcolaPromozioneDaRigaOrdineRef(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, rigaOrdine, promoPerOrdine.FirstOrDefault(), selected);
+                                GestioneDocumento.GestisciPromozioneDiRiga(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, rigaOrdine, selected);
                                 Calcolo_TotaliDocumento();
                             }
                         }

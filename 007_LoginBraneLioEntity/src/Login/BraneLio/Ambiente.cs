@@ -80,5 +80,8 @@ namespace Login.BraneLio
         public ParametriExtendedSearch ParametriExtendedSearch { get; set; } = new ParametriExtendedSearch();
 
         public Ambiente() : base() { }
+
+        public bool AbilitaCambioClienteConPromoApplicata { get; set; }
+        public decimal? PrezzoUnitarioRigaOrdinePDR { get; set; }
     }
 }

@@ -69,5 +69,8 @@ namespace Login.BraneLio.Interface
         IStatisticheDAL StatisticheDAL { get; set; }
         Login.BraneLio.Entity.ParametriAmbiente ParametriAmbiente { get; set; }
         Login.BraneLio.Entity.ParametriExtendedSearch ParametriExtendedSearch { get; set; }
+
+        bool AbilitaCambioClienteConPromoApplicata { get; set; }
+        decimal? PrezzoUnitarioRigaOrdinePDR { get; set; }
     }
 }

@@ -773,6 +773,12 @@ namespace Login.BraneLio.Interface
 
         string CausaleDocumentoDiOfferta { get; }
 
+        Boolean InserimentoConControBlocco { get; }
+        Boolean AbilitaInserimentoConControBloccoUtenti { get; }
+        int NumeroRigheInPanelTagliaColore { get; }
+        Boolean InserimentoArticoliTestPerTrack { get; }
+        decimal? PercSconto3Default { get; }
+        Boolean RigheOrdiniNuovoArticoliConQtaZero { get; }
     }
 
     #endregion
