@@ -486,5 +486,120 @@ namespace Login.BraneLio.BLL
         }
         #endregion
         #endregion
+
+        public static void RicercaRetromargine(Interface.IAmbiente Ambiente, ref RigaOrdine rigaOrdine)
+        {
+            if (rigaOrdine.PercSconto3 == null)
+                rigaOrdine.PercSconto3 = Ambiente.ParametriDAL.PercSconto3Default;
+        }
+
+        public static void LoadInfoSedeGpOfCliente(Interface.IAmbiente Ambiente, string codiceInternoCliente) => CacheUtility.GetClientiCache(Ambiente, true);
+
+        public static int RefreshPromoBloccanti(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine)
+        {
+            testataOrdine.PromozioniBloccanti = GetListaTestatePromozionePotenzialmenteApplicabili(Ambiente, testataOrdine, true)
+                .Where(r => r.IsApplicabile)
+                .Select(r => new PromozioneBloccante { IDPromozione = r.testata.Codice, Applicata = IsPromozioneGiaApplicata(Ambiente, testataOrdine, r.testata) })
+                .ToList();
+            return testataOrdine.PromozioniBloccanti.Count;
+        }
+
+        public static void ChangeCliente(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine)
+        {
+            testataOrdine.PromozioniBloccanti?.ForEach(p => p.Applicata = false);
+            UpdateTestataOrdine(Ambiente, testataOrdine);
+        }
+
+        public static bool RicalcolaPromozioneBloccante(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine, PromozioneBloccante promozioneBloccante)
+        {
+            RigaPromozioneXVisualizzazione rigaPromozione = GetListaTestatePromozionePotenzialmenteApplicabili(Ambiente, testataOrdine, true)
+                .FirstOrDefault(r => r.testata.Codice == promozioneBloccante.IDPromozione);
+            if (rigaPromozione == null || !rigaPromozione.IsApplicabile)
+                return false;
+            ApplicaPromozioneTestata(Ambiente, testataOrdine, rigaPromozione.testata);
+            promozioneBloccante.Applicata = true;
+            return true;
+        }
+
+        public static bool SalvaRigheOrdineDaCarrello(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine, bool isPrezzoSuRigaBloccato, List<RigaOrdine> righeOrdine, bool? isInserimento, bool isAggiornaTotali)
+        {
+            foreach (RigaOrdine riga in righeOrdine)
+            {
+                int idRiga = riga.IdRiga;
+                InsertOrUpdateRigaOrdine(Ambiente, riga, testataOrdine, ref idRiga, null, isInserimento ?? riga.IdRiga == 0);
+                riga.IdRiga = idRiga;
+            }
+            if (isAggiornaTotali)
+                SetTotaliDocumento(Ambiente, ref testataOrdine);
+            return true;
+        }
+
+        public static bool AggiornaRigheOrdineDaCarrello(Interface.IAmbiente Ambiente, List<RigaOrdine> righeOrdine, bool isPrezzoSuRigaBloccato, TestataOrdine testataOrdine)
+        {
+            bool esito = true;
+            foreach (RigaOrdine riga in righeOrdine)
+                esito &= UpdateRigaOrdine(Ambiente, riga, testataOrdine);
+            return esito;
+        }
+
+        public static void AddCarrelloRigheOrdinePartenzaDefault(Interface.IAmbiente Ambiente, RigaOrdine rigaOrdine, TestataOrdine testataOrdine, string rigaVariante, string codiceInternoArticolo)
+        {
+            rigaOrdine.RigaVariante = rigaVariante;
+            int idRiga = 0;
+            InsertOrUpdateRigaOrdine(Ambiente, rigaOrdine, testataOrdine, ref idRiga, null, true);
+            rigaOrdine.IdRiga = idRiga;
+        }
+
+        public static void SalvaRigheOrdine_Default(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine, List<RigaOrdine> righeOrdine, bool isAggiornaTotali)
+        {
+            AggiornaPrezzaturaRigheOrdine(Ambiente, testataOrdine);
+            if (isAggiornaTotali)
+                SetTotaliDocumento(Ambiente, ref testataOrdine);
+        }
+
+        public static bool PresaInCaricoRigaOrdine(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine, RigaOrdine rigaOrdine) => UpdateRigaOrdine(Ambiente, rigaOrdine, testataOrdine);
+
+        public static void RicalcolaImportiDocumento(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine, List<RigaOrdine> righeOrdine) => SetTotaliDocumento(Ambiente, ref testataOrdine);
+
+        public static List<RigaOrdine> OpenDocument(Interface.IAmbiente Ambiente, int idElaborazione, int progressivoElaborazione, out AnagraficaRapida dettagliCliente, bool isDefinitivoOProvvisorio)
+        {
+            TestataOrdine testata = GetTestata(Ambiente, isDefinitivoOProvvisorio, idElaborazione, progressivoElaborazione);
+            dettagliCliente = testata?.ClienteDoc == null ? null : new AnagraficaRapida(testata.ClienteDoc);
+            return testata == null ? null : GetRighe(Ambiente, testata);
+        }
+
+        public static TestataOrdine GetLastOrderFromClienteAndTipoDocumento(Interface.IAmbiente Ambiente, Cliente cliente, TipoDocumento tipoDocumento)
+        {
+            return GetListaTestateOrdini(Ambiente, "T", tipoDocumento, "T", null, null, 0, 0, cliente.CodiceInterno, null, null, null, null, false, null, null, null, null, null, null, null, null, false, null)
+                .OrderByDescending(t => t.DataRegistrazione)
+                .FirstOrDefault();
+        }
+
+        public static TestataOrdine CleanLookAtRighe(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine, List<RigaOrdine> righeOrdine)
+        {
+            righeOrdine.RemoveAll(r => r.art == null);
+            return testataOrdine;
+        }
+
+        public static TestataOrdine CheckPromoApplicateOnTestata(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine, List<RigaOrdine> righeOrdine)
+        {
+            if (testataOrdine.IdPromozioneTestata != null && !righeOrdine.Any(r => r.CodicePromozione == testataOrdine.IdPromozioneTestata))
+                testataOrdine.IdPromozioneTestata = null;
+            return testataOrdine;
+        }
+
+        public static void LoadCliente(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine)
+        {
+            if (testataOrdine.ClienteDoc != null)
+                testataOrdine.ClienteDoc = Ambiente.SoggettoDAL.GetClienteFromCodiceInterno(testataOrdine.ClienteDoc.CodiceInterno) ?? testataOrdine.ClienteDoc;
+        }
+
+        public static bool CaricaInformazioniCliente(Interface.IAmbiente Ambiente, TestataOrdine testataOrdine)
+        {
+            LoadCliente(Ambiente, testataOrdine);
+            return testataOrdine.ClienteDoc != null;
+        }
+
+        public static List<Saldo> LoadGiacenzeArticoli(Interface.IAmbiente Ambiente, Articolo articolo, bool isRicaricaSaldi) => Ambiente.ArticoloDAL.GetSaldi(articolo.CodiceInterno, null);
     }
 }

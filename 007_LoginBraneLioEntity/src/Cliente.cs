@@ -119,5 +119,20 @@ namespace Login.BraneLio.Entity
 
 
         public List<TestataTicket> InfoAggiuntive { get; set; }
+
+        public void InizializzaDatiAnagrafica(string ragioneSociale, string indirizzo, string cap, string localita, string provincia, string nazione, string partitaIva, string codiceFiscale, string telefono, DateTime dataRiferimento)
+        {
+            RagioneSociale = ragioneSociale;
+            PartitaIVA = partitaIva;
+            CodiceFiscale = codiceFiscale;
+            if (IndirizzoSedeLegale == null)
+                IndirizzoSedeLegale = new Indirizzo();
+            IndirizzoSedeLegale.IndirizzoEsteso = indirizzo;
+            IndirizzoSedeLegale.CAP = cap;
+            IndirizzoSedeLegale.Citta = localita;
+            IndirizzoSedeLegale.Provincia = provincia;
+            IndirizzoSedeLegale.Nazione = nazione;
+            IndirizzoSedeLegale.NrTelefono = telefono;
+        }
     }
 }

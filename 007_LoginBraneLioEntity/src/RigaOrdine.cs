@@ -232,5 +232,9 @@ namespace Login.BraneLio.Entity
             Nota = nota;
             QuantitaImputata = isQuantitaZero ? 0 : 1;
         }
+
+        public string KeyLookAtRiga { get; set; }
+        [JsonIgnore]
+        public LookAtModello LookAtModello { get; } = new LookAtModello();
     }
 }

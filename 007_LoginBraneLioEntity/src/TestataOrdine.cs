@@ -465,6 +465,9 @@ namespace Login.BraneLio.Entity
         public bool PrezzoSuRigaBloccato { get; set; }
         public bool IsOrdinePreDistribuzione { get; set; }
         public string IdPromozioneTestata { get; set; }
+        [JsonIgnore]
+        public TestataOrdine Successiva { get; set; }
+        public string Anagr { get; set; }
     }
 
     /// <summary>

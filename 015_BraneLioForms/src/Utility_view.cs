@@ -1044,5 +1044,7 @@ namespace BraneLio.Forms
             }
             return listCombination;
         }
+
+        public static void ShowMessageAlert(string messaggio, string chiaveTitolo) => PopUpManager.OpenAlertPopUp(TranslateHelper.GetLabel(chiaveTitolo), messaggio, TranslateHelper.GetLabel("GestioneCarrello.Ok"));
     }
 }

@@ -1889,5 +1889,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 this.CarrellinoItems.Clear();
             }
         }
+
+        public void OpenFirstCodiceConsegna() => SelectedItem = FilteredCartItems.FirstOrDefault();
     }
 }

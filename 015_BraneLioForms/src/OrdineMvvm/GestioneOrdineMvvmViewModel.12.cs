@@ -265,7 +265,7 @@ namespace BraneLio.Forms.OrdineMvvm
                             //SE NON ESISTE IL PANEL CARRELLO IL PANEL SI DEVE CHIUDERE
                             if (!IsOpenPanelCarrelloTagliaColore)
                             {
-                                CloseNewAppearencePanel(null);
+                                IsOpenAlternativiAccessori = false;
                             }
                         };
                     }
@@ -321,7 +321,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     // With this setting the search result is not used; the flow goes straight to
                     // the cart row details.
                     if (Ambiente.ambienteCorrente.ParametriDAL.InserimentoArticoliTestPerTrack)
-                        RigaOrdine_Dettagli_Carrello_SecondoLivello();
+                        ShowCartPanel(null);
                     else
                     {
                         RigaOrdineRicercaViewModel rigaOrdineViewNewItem =
@@ -383,7 +383,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     // blocking-promotions popup below is skipped by the break.
                     if (promozioniBloccanti == 0)
                     {
-                        AlertPopUpViewModel alert = new AlertPopUpViewModel(TranslateHelper.GetLabel("GestioneOrdineMvvm.ModificaCliente"), TranslateHelper.GetLabel("GestioneOrdineMvvm.ConfermareModificaCliente"), TranslateHelper.GetLabel("GestioneOrdineMvvm.Ok"), true, true, PopUpManager.HEIGHT_POPUP, PopUpManager.WIDTH_POPUP);
+                        AlertPopUpViewModel alert = new AlertPopUpViewModel(TranslateHelper.GetLabel("GestioneOrdineMvvm.ModificaCliente"), TranslateHelper.GetLabel("GestioneOrdineMvvm.ConfermareModificaCliente"), null, TranslateHelper.GetLabel("GestioneOrdineMvvm.Ok"), true, true, PopUpManager.HEIGHT_POPUP, PopUpManager.WIDTH_POPUP);
                         PopUpManager.OpenPopUp(alert);
                         alert.CloseCommand = new Command(() =>
                         {
@@ -402,7 +402,7 @@ namespace BraneLio.Forms.OrdineMvvm
                                 // does nothing.
                                 if (MenuView.MenuModel.IsDisponibileSlotPerAperturaInserimentoOrdine(false, out functionEnum))
                                 {
-                                    LancioCreazioneDocumento(TestataModel.TestataOrdine.ClienteDoc, functionEnum);
+                                    LancioCreazioneDocumento(CacheUtility.GetClientiCache(Ambiente.ambienteCorrente).FirstOrDefault(c => c.CodiceInterno == TestataModel.TestataOrdine.ClienteDoc.CodiceInterno), functionEnum);
                                 }
                             }
                             else
@@ -422,7 +422,7 @@ namespace BraneLio.Forms.OrdineMvvm
                                     IndicatoriFunzioniItemType functionEnum;
                                     if (MenuView.MenuModel.IsDisponibileSlotPerAperturaInserimentoOrdine(false, out functionEnum))
                                     {
-                                        LancioCreazioneDocumento(TestataModel.TestataOrdine.ClienteDoc, functionEnum);
+                                        LancioCreazioneDocumento(CacheUtility.GetClientiCache(Ambiente.ambienteCorrente).FirstOrDefault(c => c.CodiceInterno == TestataModel.TestataOrdine.ClienteDoc.CodiceInterno), functionEnum);
                                     }
                                 });
 
@@ -501,9 +501,9 @@ namespace BraneLio.Forms.OrdineMvvm
 
                             // Prices, totals and the global discount are refreshed only when the
                             // save succeeds.
-                            if (GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataModel, false, rigaOrdineListDaRipristinareNelCarrello, false, false))
+                            if (GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, false, new List<RigaOrdine> { rigaOrdineListDaRipristinareNelCarrello }, false, false))
                             {
-                                RefreshPromozioniAndConfigurazioniPrezzi();
+                                CarrelloModel.RicaricaListaPerCambioPromozione();
 
                                 Xamarin.Forms.MessagingCenter.Send<string>(string.Empty, $"{Utility.MESSAGE_CENTER_MODIFICA_DETTAGLI_RIGA_ORDINE_CARRELLO}_{FunctionId}");
                                 Xamarin.Forms.MessagingCenter.Send<string>(string.Empty, $"{Utility.MESSAGE_CENTER_UPDATE_TOTALI_DOCUMENTO}_{FunctionId}");
@@ -573,7 +573,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     // closing step does.
                     foreach (var item in CarrelloModel.DatabaseCartItems)
                     {
-                        if (GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, item.RigaOrdine))
+                        if (GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, item.RigaOrdine) != null)
                             item.LoadPrezzaturaRigaOrdine();
                         item.LoadVisibilitaDisegnoGrafico();
                         item.LoadPromozioneRigaOrdine(TestataModel.TestataOrdine, _promozioniDisponibili, _articoliInPromozioneDisponibili);
@@ -595,7 +595,7 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             // Saves the rows of whichever panel is active, with the taglia-colore panel taking
             // precedence.
-            bool result = GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataModel, false, IsOpenPanelCarrelloTagliaColore ? TagliaColoreCarrelloModel.RigheOrdineList.Select(i => i.RigaOrdine).ToList() : PromozioniPanelViewModel.PanelAssortimento.ListaRigheAssortimento.Select(i => i.RigaOrdine).ToList(), null, true);
+            bool result = GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, false, IsOpenPanelCarrelloTagliaColore ? TagliaColoreCarrelloModel.RigheOrdineList.Select(i => i.RigaOrdine).ToList() : PromozioniPanelViewModel.PanelAssortimento.ListaRigheAssortimento.Select(i => i.RigaOrdine).ToList(), null, true);
 
             // The taglia-colore list is cleared whether or not the save succeeded and whichever
             // panel was saved.
@@ -611,7 +611,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.ClienteDoc != null ? TestataModel.TestataOrdine.ClienteDoc.Codice : null);
                 LoadGridOrdiniPromozioni();
 
-                RefreshPromozioniAndConfigurazioniPrezzi();
+                CarrelloModel.RicaricaListaPerCambioPromozione();
             }
         }
         #endregion
@@ -690,10 +690,10 @@ namespace BraneLio.Forms.OrdineMvvm
                     LoadConfigurazioneStampePDF(TestataModel.TestataOrdine.ClienteDoc.Codice);
 
                     // Hidden rows are first copied into NewCartItemsForRemove and then removed
-                    // from NewCartItems. Each pass builds a ToList() copy so the removal does not
+                    // from FilteredCartItems. Each pass builds a ToList() copy so the removal does not
                     // change the sequence being enumerated.
-                    CarrelloModel.NewCartItems.Where(x => x.RigaOrdineNonVisibile != null && x.RigaOrdineNonVisibile.HasValue && x.RigaOrdineNonVisibile.Value).ToList().ForEach(j => NewCartItemsForRemove.Add(j));
-                    CarrelloModel.NewCartItems.Where(x => x.RigaOrdineNonVisibile != null && x.RigaOrdineNonVisibile.HasValue && x.RigaOrdineNonVisibile.Value).ToList().ForEach(j => CarrelloModel.NewCartItems.Remove(j));
+                    CarrelloModel.FilteredCartItems.Where(x => x.RigaOrdineNonVisibile != null && x.RigaOrdineNonVisibile.HasValue && x.RigaOrdineNonVisibile.Value).ToList().ForEach(j => NewCartItemsForRemove.Add(j));
+                    CarrelloModel.FilteredCartItems.Where(x => x.RigaOrdineNonVisibile != null && x.RigaOrdineNonVisibile.HasValue && x.RigaOrdineNonVisibile.Value).ToList().ForEach(j => CarrelloModel.FilteredCartItems.Remove(j));
 
                 }
 
@@ -704,7 +704,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 //SE ESISTE UN CONTRATTO, BISOGNA RICALCOLARE LA PRAZZATURA
                 if (TestataOrdine.TipoDoc != TipoDocumento.VenditePreventivo && !CoppiaValori.IsNullOrEmpty(TestataOrdine.DescrizionePagamento) && !String.IsNullOrEmpty(TestataOrdine.DescrizionePagamento.Codice) &&
                       !"VUOTO".Equals(TestataOrdine.DescrizionePagamento.Codice.ToUpper()))
-                    GestioneDocumento.SalvaRigheOrdine_Default(Ambiente.ambienteCorrente, TestataModel, null, false);
+                    GestioneDocumento.SalvaRigheOrdine_Default(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, null, false);
             }
             catch (Exception e)
             {
@@ -729,10 +729,10 @@ namespace BraneLio.Forms.OrdineMvvm
                 TestataOrdine.Successiva = document.Successiva != null ? document.Successiva : GestioneDocumento.GetLastOrderFromClienteAndTipoDocumento(Ambiente.ambienteCorrente, TestataModel.TestataOrdine.ClienteDoc, TipoDocumento.OrdineCliente);
                 if (righe != null && righe.Count > 0)
                 {
-                    // document is replaced by each return value: look-at cleanup, then Saldaconto
+                    // document is replaced by each return value: look-at cleanup, then TipoSaldoOrdine
                     // fallback, then the promotion check, then the header save.
                     document = GestioneDocumento.CleanLookAtRighe(Ambiente.ambienteCorrente, document, righe);
-                    document.Saldaconto = document.Saldaconto != null ? document.Saldaconto : TestataOrdine.Saldaconto;
+                    document.TipoSaldoOrdine = document.TipoSaldoOrdine != null ? document.TipoSaldoOrdine : TestataOrdine.TipoSaldoOrdine;
                     document = GestioneDocumento.CheckPromoApplicateOnTestata(Ambiente.ambienteCorrente, document, righe);
                     GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, document);
 
@@ -746,27 +746,26 @@ namespace BraneLio.Forms.OrdineMvvm
                     // rows; any other state copies just one row.
                     if (state == "TESTATA" || state == "Modifica")
                     {
-                        righe.InsertMassiveRightsFromList(true);
+                        GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataOrdine, false, righe, true, true);
                     }
                     else
                     {
                         // Precondition: a cart item is selected and the reopened rows contain its
                         // article, otherwise copia is null and the next line throws.
                         RigaOrdine copia = righe.FirstOrDefault(x => x.art.CodiceInterno.Equals(CarrelloModel.SelectedItem.RigaOrdine.art.CodiceInterno));
-                        // Both ids take the database Id, so the copy is identified by the stored
-                        // row.
-                        copia.IdRigaGenerato = copia.Id.ToString();
-                        copia.IdRiga = copia.Id.ToString();
+                        // The generated id takes the database IdRiga, so the copy is identified by
+                        // the stored row.
+                        copia.IdRigaGenerato = copia.IdRiga.ToString();
 
                         // When the copied row is the customer's own article, the customer's
                         // registry data is restored from the details returned by OpenDocument.
                         if (TestataOrdine.ClienteDoc.CodiceInterno == copia.art.CodiceInterno)
                         {
                             TestataOrdine.Anagr = copia.KeyLookAtRiga;
-                            TestataOrdine.ClienteDoc.Descrizione = !string.IsNullOrEmpty(copia.DescrizioneArticolo) ? copia.DescrizioneArticolo : copia.art.Descrizione;
-                            TestataOrdine.ClienteDoc.InizializzaDatiAnagrafica(dettagli.Ragsoc, dettagli.Indirizzo, dettagli.Cap, dettagli.Localita, dettagli.Prov, dettagli.Stato, dettagli.PartitaIva, dettagli.CodiceFiscale, dettagli.Telefono, TestataOrdine.DataOrdine);
-                            TestataOrdine.ClienteDoc.Email1 = dettagli.Email1;
-                            TestataOrdine.ClienteDoc.Email2 = dettagli.Email2;
+                            TestataOrdine.ClienteDoc.RagioneSociale = !string.IsNullOrEmpty(copia.DescrizioneArticolo) ? copia.DescrizioneArticolo : copia.art.Descrizione;
+                            TestataOrdine.ClienteDoc.InizializzaDatiAnagrafica(dettagli.Ragsoc, dettagli.Indirizzo, dettagli.Cap, dettagli.Localita, dettagli.Prov, dettagli.Stato, dettagli.PartitaIva, dettagli.CodiceFiscale, dettagli.Telefono, TestataOrdine.DataRegistrazione);
+                            TestataOrdine.ClienteDoc.IndirizzoSedeLegale.EMailAddress = dettagli.Email1;
+                            TestataOrdine.ClienteDoc.EmailPEC = dettagli.Email2;
                             GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
                             // The background load runs only when CaricaInformazioniCliente returns
                             // true.
@@ -774,19 +773,19 @@ namespace BraneLio.Forms.OrdineMvvm
                                 CaricaInformazioniClienteInBackground(null);
                         }
                         copia.LookAtModello.SetStatoPrezzoRigaOrdine(document.PrezzoSuRigaBloccato);
-                        RigaOrdineCarrelloViewModel model = new RigaOrdineCarrelloViewModel(copia);
+                        RigaOrdineCarrelloViewModel model = new RigaOrdineCarrelloViewModel(copia, null, false, false, IsOrdineDiReso, FunctionId);
                         // The row gets its own CarrelloViewModel holding just itself, the same
                         // shape other code reads through variante.CarrelloModel.CartItems.
                         model.CarrelloModel = new CarrelloViewModel();
                         model.CarrelloModel.CartItems.Add(model);
                         CarrelloModel.FilteredCartItems.Add(model);
                         CarrelloModel.SelectedItem = model;
-                        SelectedOrdineCliente(copia);
+                        SelectRigaCarrelloAndScrollTo(copia.IdRiga.ToString());
                     }
                 }
                 else
                 {
-                    AlertPopUpViewModel alert = new AlertPopUpViewModel("Attenzione", "Non è stato possibile recuperare il documento storico", 300, 400);
+                    AlertPopUpViewModel alert = new AlertPopUpViewModel("Attenzione", "Non è stato possibile recuperare il documento storico", TranslateHelper.GetLabel("GestioneCarrello.Ok"), 300, 400);
                     PopUpManager.OpenPopUp(alert);
                     alert.CloseCommand = new Command(() =>
                     {
@@ -860,7 +859,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     // settings.
                     RigaOrdine rigaOrdineNuova = new RigaOrdine();
                     rigaOrdineNuova.TestataOrdine = TestataModel.TestataOrdine;
-                    rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.art, currentArticolo.art.CodiceArticoloCodificato,
+                    rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.art, currentArticolo.art.Codice,
                           currentArticolo.DescrizioneArticolo, TestataModel.TestataOrdine.PkDocDefinitivo.CausaleDocumento, Ambiente.ambienteCorrente.ParametriDAL.PercSconto3Default, Ambiente.ambienteCorrente.PrezzoUnitarioRigaOrdinePDR
                           , null, Ambiente.ambienteCorrente.ParametriDAL.RigheOrdiniNuovoArticoliConQtaZero);
                     TagliaColoreCarrelloModel.AddRigaOrdine(rigaOrdineNuova);
@@ -874,7 +873,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 {
                     RigaOrdine rigaOrdineNuova = new RigaOrdine();
                     rigaOrdineNuova.TestataOrdine = TestataModel.TestataOrdine;
-                    rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.art, currentArticolo.art.CodiceArticoloCodificato,
+                    rigaOrdineNuova.InizializzazioneImpostaDatiArticoliOrdineView(currentArticolo.art, currentArticolo.art.Codice,
                           currentArticolo.DescrizioneArticolo, TestataModel.TestataOrdine.PkDocDefinitivo.CausaleDocumento, Ambiente.ambienteCorrente.ParametriDAL.PercSconto3Default, Ambiente.ambienteCorrente.PrezzoUnitarioRigaOrdinePDR
                           , null, Ambiente.ambienteCorrente.ParametriDAL.RigheOrdiniNuovoArticoliConQtaZero);
                     PromozioniPanelViewModel.PanelAssortimento.AddRigaOrdine(rigaOrdineNuova);
@@ -902,7 +901,7 @@ namespace BraneLio.Forms.OrdineMvvm
             else
             {
                 RigaOrdineRicercaViewModel rigaItemSelezionata = RicercaModel.ListResult.Where(i => i.RigaOrdine!= null && i.RigaOrdine.art.CodiceInterno.Equals(selected.RigheOrdine[0].art.CodiceInterno)).FirstOrDefault();
-                RigaOrdineRicercaViewModel copia = new RigaOrdineRicercaViewModel();
+                RigaOrdineRicercaViewModel copia = new RigaOrdineRicercaViewModel(selected.RigheOrdine[0], false, null, false, false, 0, IsOrdineDiReso, FunctionId);
                 copia.RigaOrdine = selected.RigheOrdine[0];
                 copia.NewAppearenceModel = CarrelloModel;
                 res = new MessageResult(copia, selected.RigheOrdine[0], new List<RigaOrdineRicercaViewModel>(new List<RigaOrdineRicercaViewModel>() { copia }), Utility.RICERCA_ARTICOLO_NORMALE);
@@ -978,12 +977,12 @@ namespace BraneLio.Forms.OrdineMvvm
             {
                 //SE LA PROMO PROPOSTA NON E ATTIVABILE DALL'UTENTE (PROMO GIÀ APPLICATA IN DOCUMENTO) 
                 if ((!selectedPromozione.Bloccante ||
-                      (selectedPromozione.Bloccante && !TestataOrdine.PromozioniBloccanti.Any(x => x.CodicePromozione.Equals(selectedPromozione.CodicePromozione) && x.Applicata)))
+                      (selectedPromozione.Bloccante && !TestataOrdine.PromozioniBloccanti.Any(x => x.IDPromozione.Equals(selectedPromozione.CodicePromozione) && x.Applicata)))
                     && String.IsNullOrEmpty(selectedPromozione.NomeAzione))
                 {
 
                     AlertPopUpViewModel alert = new AlertPopUpViewModel("Attenzione", "Promozione non attivabile",
-                                   TranslateHelper.GetLabel("LabelSi"), true, true, 200, 350);
+                                   null, TranslateHelper.GetLabel("LabelSi"), true, true, 200, 350);
 
                     PopUpManager.OpenPopUp(alert);
 

@@ -298,5 +298,58 @@ namespace BraneLio.Forms.OrdineMvvm
         private bool IsAskToCloseAfterAddRiga { get; set; }
 
         private void Calcolo_TotaliDocumento(bool aggiornaVista = true) => MessagingCenter.Send(string.Empty, $"UpdateTotaliDocumento_{FunctionId}");
+
+        private string LabelHeaderContratti { get; set; }
+
+        private System.Collections.Generic.List<ModelliRiga.RigaOrdineCarrelloViewModel> NewCartItemsForRemove { get; } = new System.Collections.Generic.List<ModelliRiga.RigaOrdineCarrelloViewModel>();
+
+        private void LoadTestataOrdine() => TestataOrdine = TestataModel.TestataOrdine;
+
+        private void LoadConfigurazioneStampePDF(string codiceCliente) => RaisePropertyChanged(nameof(IsActivePdfBottomBar));
+
+        private void CaricaInformazioniClienteInBackground(object sender) => MessagingCenter.Send(string.Empty, $"ReloadInfoDocumento_{FunctionId}");
+
+        private void CaricaDatiDaConsegnareInBackground(object sender) => MessagingCenter.Send(string.Empty, $"ReloadInfoDocumento_{FunctionId}");
+
+        private void LoadGridOrdiniPromozioni() => CarrelloModel.CaricaDatiDatabase();
+
+        private void SelectedArticoloRicercaTagliaColore(Articolo articolo) => RicercaModel.SelectedItem = RicercaModel.ListResult.FirstOrDefault(r => r.RigaOrdine.art.CodiceInterno == articolo.CodiceInterno);
+
+        private void GestioneCassaPanel(Utility.CassaPanels panel, bool isOpen)
+        {
+            if (panel == Utility.CassaPanels.RicercaTagliaColore && isOpen)
+                TagliaColoreRicercaModel = new TagliaColore.NuovoGestioneTagliaColoreEPromozioniViewModel(TestataOrdine, RicercaModel.SelectedItem.RigaOrdine, RicercaModel.ListResult.Select(r => r.RigaOrdine).ToList(), true, false, false, FunctionId);
+        }
+
+        private void RemoveRigaOrdineCarrello(RigaOrdine rigaOrdine, bool isRicaricaCarrello)
+        {
+            GestioneDocumento.DeleteRighe(Ambiente.ambienteCorrente, rigaOrdine.IDElaborazione, rigaOrdine.ProgressivoElaborazione, rigaOrdine.IdRiga);
+            if (isRicaricaCarrello)
+                CarrelloModel.CaricaDatiDatabase();
+        }
+
+        private void Instance_SalvaRigheOrdine_Default(object sender, bool isAggiornaTotali)
+        {
+            GestioneDocumento.SalvaRigheOrdine_Default(Ambiente.ambienteCorrente, TestataOrdine, null, isAggiornaTotali);
+            CarrelloModel.CaricaDatiDatabase();
+        }
+
+        private bool? RicercaArticolo_SecondoLivello(MessageResult results)
+        {
+            if (results.DatiArticoloModel == null)
+                return false;
+            RicercaModel.ListResult.Add(results.DatiArticoloModel);
+            RicercaArticolo_TerzoLivello(results, false, null);
+            return true;
+        }
+
+        private void SelectedRigheOrdineInPromozione_SecondoLivello(System.Collections.Generic.List<RigaOrdine> righeOrdine, TestataPromozioneRidotta selectedPromozione, string idPromozione, Promozioni.PromozioniView promozioniView)
+        {
+            righeOrdine.ForEach(r => r.CodicePromozione = idPromozione ?? selectedPromozione.CodicePromozione);
+            if (GestioneDocumento.SalvaRigheOrdineDaCarrello(Ambiente.ambienteCorrente, TestataOrdine, false, righeOrdine, null, true))
+                Calcolo_TotaliDocumento();
+        }
+
+        private void LoadPromozioneTestataOrdine() => CarrelloModel.RicaricaListaPerCambioPromozione();
     }
 }

@@ -796,5 +796,19 @@ namespace BraneLio.Forms.OrdineMvvm
                 ItemsDettaglioCliente.Clear();
             }
         }
+
+        public System.Collections.Generic.List<Agente> Agenti => BLL.CacheUtility.GetAgenteCache(Ambiente.ambienteCorrente);
+
+        public Agente SelectedAgente { get; set; }
+
+        public System.Collections.Generic.List<Indirizzo> DestinazioneMerci => TestataOrdine.ClienteDoc?.ListaIndirizzi ?? new System.Collections.Generic.List<Indirizzo>();
+
+        public Indirizzo SelectedSede { get; set; }
+
+        public void ClienteSelezionatoInRicerca(string codiceInternoCliente)
+        {
+            Cliente cliente = Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodiceInterno(codiceInternoCliente);
+            CambioCliente_RicalcoloPrezzature(TestataOrdine, cliente, cliente.IndirizzoSelezionato);
+        }
     }
 }

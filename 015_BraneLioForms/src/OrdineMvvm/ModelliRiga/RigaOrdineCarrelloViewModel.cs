@@ -610,5 +610,12 @@ namespace BraneLio.Forms.OrdineMvvm.ModelliRiga
         }
 
         public bool? RigaOrdineNonVisibile { get; set; }
+
+        private CarrelloViewModel _carrelloModel;
+        public CarrelloViewModel CarrelloModel
+        {
+            get => _carrelloModel ?? (_carrelloModel = new CarrelloViewModel { CartItems = { this } });
+            set => _carrelloModel = value;
+        }
     }
 }

@@ -173,5 +173,7 @@ namespace BraneLio.Forms.OrdineMvvm.ModelliRiga
             }
         }
         #endregion
+
+        public CarrelloArticoliViewModel NewAppearenceModel { get; set; }
     }
 }

@@ -123,5 +123,15 @@ namespace BraneLio.Forms.UtilityMvvm.PopUp
 
         public const int HEIGHT_POPUP = 250;
         public const int WIDTH_POPUP = 400;
+
+        public static System.Collections.Generic.Stack<ContentView> StackPopUp { get; } = new System.Collections.Generic.Stack<ContentView>();
+
+        public static void CloseAllTypePopups()
+        {
+            CloseOldPopUp();
+            ClosePopUp();
+        }
+
+        public static void OpenPopUpHistory(PopUpBaseViewModel viewModel) => OpenPopUp(viewModel);
     }
 }

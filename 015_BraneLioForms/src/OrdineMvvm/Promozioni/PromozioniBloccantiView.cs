@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using Login.BraneLio.Entity;
+
+namespace BraneLio.Forms.OrdineMvvm.Promozioni
+{
+    public class PromozioniBloccantiView : UtilityMvvm.PopUp.PopUpBaseViewModel
+    {
+        public PromozioniBloccantiView(bool isCambioCliente)
+        {
+            IsCambioCliente = isCambioCliente;
+        }
+
+        public bool IsCambioCliente { get; }
+
+        public string CustomTitle { get; set; }
+
+        public bool ConfermatoCambioCliente { get; set; }
+
+        public List<PromozioneBloccante> PromozioniBloccanti { get; set; }
+    }
+}

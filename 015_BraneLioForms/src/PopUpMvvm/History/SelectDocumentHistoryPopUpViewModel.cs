@@ -1,0 +1,17 @@
+using System;
+using Login.BraneLio.Entity;
+
+namespace BraneLio.Forms.PopUpMvvm.History
+{
+    public class SelectDocumentHistoryPopUpViewModel : UtilityMvvm.PopUp.PopUpBaseViewModel
+    {
+        public SelectDocumentHistoryPopUpViewModel(TestataOrdine ultimoOrdine)
+        {
+            UltimoOrdine = ultimoOrdine;
+        }
+
+        public event Action<TestataOrdine, string> OpenDetailDocument;
+
+        public TestataOrdine UltimoOrdine { get; }
+    }
+}
