@@ -12,6 +12,7 @@ using BraneLio.Forms.MenuMvvm;
 using BraneLio.Forms.OrdineMvvm;
 using BraneLio.Forms.RicercaClientiMvvm;
 using BraneLio.Forms.UtilityMvvm;
+using BraneLio.Forms.UtilityMvvm.PopUp;
 using GalaSoft.MvvmLight.Ioc;
 using Xunit;
 
@@ -120,19 +121,68 @@ namespace BraneLio.Tests
             SQLiteSingleConnection.Dispose();
         }
 
-        [Fact]
-        public void J24IlNuovoDocumentoPerIlClienteApreIlCarrelloConLaSuaTestata()
+        // J24 as the customer list does it: the chosen customer, through the credit check, opens a cart.
+        GestioneOrdineMvvmViewModel Carrello(bool isOrdineDiReso)
         {
             var amb = Workspace(NuovaCartella(), server.Url);
             var vm = Apri<NuovoDocumentoViewModel>("BraneLio.Forms.GestioneDocumenti.NuovoDocumento.NuovoDocumentoViewModel");
             object aperto = null;
             vm.SelezioneClientiViewModel.ChiusuraFunzione += (s, e) => aperto = s;
 
-            vm.SelezioneClientiViewModel.ControlloClienteInSofferenza(amb.SoggettoDAL.GetClienteFromCodiceInterno("C001", false), false, null, IndicatoriFunzioniItemType.CarrelloOrdine1);
+            vm.SelezioneClientiViewModel.ControlloClienteInSofferenza(amb.SoggettoDAL.GetClienteFromCodiceInterno("C001", false), isOrdineDiReso, null, IndicatoriFunzioniItemType.CarrelloOrdine1);
             Attendi(() => aperto != null);
+            return (GestioneOrdineMvvmViewModel)((CurrentModelMessage)aperto).CurrentModel;
+        }
 
-            var ordine = (GestioneOrdineMvvmViewModel)((CurrentModelMessage)aperto).CurrentModel;
+        [Fact]
+        public void J24IlNuovoDocumentoPerIlClienteApreIlCarrelloConLaSuaTestata()
+        {
+            var ordine = Carrello(false);
+
             Assert.Equal("C001", ordine.TestataOrdine.ClienteDoc.CodiceInterno);
+            SQLiteSingleConnection.Dispose();
+        }
+
+        [Fact]
+        public void J25LArticoloCercatoConLaQuantitaEntraNelCarrelloColSuoPrezzo()
+        {
+            var ordine = Carrello(false);
+            ordine.RicercaModel.SearchCriteria = "TR-100";
+            ordine.RicercaModel.Search.Execute(null);
+            Attendi(() => ordine.RicercaModel.ListResult.Count > 0);
+
+            Assert.Single(ordine.RicercaModel.ListResult, r => r.RigaOrdine.art.Codice == "TR-100").PiuCommand.Execute(null);
+            ordine.RicercaModel.AddToCart.Execute(null);
+            Attendi(() => ordine.CarrelloModel.TotalCartCount > 0);
+
+            var riga = Assert.Single(ordine.CarrelloModel.DatabaseRowCollection);
+            Assert.Equal("TR-100", riga.art.Codice);
+            Assert.Equal(89.90m, riga.PrezzaturaImputata.PrezzoInValuta);
+            SQLiteSingleConnection.Dispose();
+        }
+
+        [Fact]
+        public void J26LaRichiestaDiResoChiusaEConfermataRestaChiusaNelDatabase()
+        {
+            var ordine = Carrello(true);
+            PopUpBaseViewModel popUp = null;
+            object chiuso = null;
+            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
+            Xamarin.Forms.MessagingCenter.Subscribe<CurrentModelMessage>(this, "CloseFunction", m => chiuso = m.CurrentModel);
+
+            // Every popup of the chain is confirmed, as the user does, until the cart closes.
+            ordine.ChiusuraDocumentoCommand.Execute(null);
+            for (var p = popUp; chiuso == null && p != null; p = popUp)
+            {
+                popUp = null;
+                p.ConfirmCommand.Execute(null);
+            }
+            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
+            Xamarin.Forms.MessagingCenter.Unsubscribe<CurrentModelMessage>(this, "CloseFunction");
+
+            Assert.Same(ordine, chiuso);
+            var t = ordine.TestataOrdine;
+            Assert.True(Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).IsOrdineChiuso);
             SQLiteSingleConnection.Dispose();
         }
 
