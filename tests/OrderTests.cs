@@ -144,6 +144,20 @@ namespace BraneLio.Tests
         }
 
         [Fact]
+        public void J24DalMenuIlClienteSceltoApreIlSuoCarrelloSulloSchermo()
+        {
+            var home = NuovaCartella();
+            Workspace(home, server.Url);
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype Filtro verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\nshow\n");
+
+            var carrello = schermo.Substring(schermo.LastIndexOf("> show"));
+            Assert.Contains("label titolo \" - Ferramenta Verdi srl\"", carrello);
+            Assert.Contains("label - \"ORDINEMAINCONTENT.TOTALE\"", carrello);
+        }
+
+        [Fact]
         public void J25LArticoloCercatoConLaQuantitaEntraNelCarrelloColSuoPrezzo()
         {
             var ordine = Carrello(false);

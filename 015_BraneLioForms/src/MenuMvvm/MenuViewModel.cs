@@ -1945,12 +1945,12 @@ namespace BraneLio.Forms.MenuMvvm
         }
 
         /// <summary>
-        /// Agents refresh the Interventi group and other users refresh the Carrello group; every
+        /// Technicians refresh the Interventi group and other users refresh the Carrello group; every
         /// listed group is always refreshed.
         /// </summary>
         private void UpdateOpenedFunctions(bool isRealodOpenedFunctions)
         {
-            if (Ambiente.ambienteCorrente.UtenteCorrente.TipoUtente == TipoUtente.Agenti)
+            if (Ambiente.ambienteCorrente.UtenteCorrente.TipoUtente == TipoUtente.Tecnico)
                 Interventi.SetNewOpenedFunctions(isRealodOpenedFunctions);
             else
                 Carrello.SetNewOpenedFunctions(isRealodOpenedFunctions);
