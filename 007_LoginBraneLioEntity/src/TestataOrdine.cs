@@ -456,6 +456,10 @@ namespace Login.BraneLio.Entity
         }
 
         public Boolean IsPresentiSegnalazioni { get; set; }
+
+        public PkTestataDocTemporaneo PkDocProvvisorio => new PkTestataDocTemporaneo { CodiceSocietario = CodiceSocietario, IdElaborazione = IDElaborazione, ProgressivoElaborazione = ProgressivoElaborazione };
+
+        public CarrelloMultilivello CarrelloMultilivello { get; set; } = new CarrelloMultilivello();
     }
 
     /// <summary>

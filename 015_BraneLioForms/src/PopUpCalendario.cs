@@ -1403,5 +1403,7 @@ namespace BraneLio.Forms
             }
         }
         #endregion
+
+        public void CloseRicercaCliente() => this.ClickedChiudi?.Invoke(null, null);
     }
 }

@@ -4,6 +4,7 @@ using Login.BraneLio.BLL;
 using Login.BraneLio.Entity;
 using BraneLio.Forms.OrdineMvvm;
 using BraneLio.Forms.OrdineMvvm.ModelliRiga;
+using BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca;
 using BraneLio.Forms.PopUpMvvm;
 using BraneLio.Forms.PopUpMvvm.RicercaClienti;
 using BraneLio.Forms.UtilityMvvm;
@@ -33,20 +34,20 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             try
             {
-                CarrelloModel = new GestioneCarrelloMvvmViewModel();
+                CarrelloModel = new CarrelloArticoliViewModel(TestataOrdine, _promozioniDisponibili, _articoliInPromozioneDisponibili, IsOrdineDiReso, FunctionId);
 
-                RicercaModel = new GestioneRicercaMvvmViewModel();
+                RicercaModel = new RicercaArticoliViewModel(TestataOrdine, _promozioniDisponibili, _articoliInPromozioneDisponibili, IsOrdineDiReso, FunctionId);
 
-                OrdiniPrenotatiModel = new OrdinePrenotatoViewModel();
+                TestataModel = new TestataOrdineViewModel(cliente, TestataOrdine, IsOrdineDiReso, FunctionId);
 
-                SelezioneTipoModel = new OrdineMvvmViewModel();
+                SelezioneTipoModel = new SelezioneTipoRicercaViewModel(cliente, TestataOrdine, false, FunctionId);
 
                 CarrelloModel.AbilitaPromozioni = true;
 
                 //Abilitazione dei comandi
-                RicercaRestartCommand = new Command(RestartRicerca);
-                RicercaLanciaCommand = new Command(LanciaRicerca);
-                UscitaTastiDigitaliPromoCommand = new Command(UscitaTastiDigitaliPromo);
+                RicercaRestartCommand = new Command(() => RicercaModel.Clear.Execute(null));
+                RicercaLanciaCommand = new Command(() => RicercaModel.Search.Execute(null));
+                UscitaTastiDigitaliPromoCommand = new Command(() => ClosePanelPromozioniCommand?.Execute(null));
 
                 TipoRicercaArticolo tipoRicercaCache = RicercaModel.TipoRicercaArticolo;
 
@@ -95,7 +96,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 });
 
                 //Altri Comandi
-                ChiusuraCommand = new Command<string>(msg =>
+                ChiusuraDocumentoCommand = new Command<string>(msg =>
                 {
                     GestioneDocumento.UpdateDataUltimaModifica(Ambiente.ambienteCorrente, TestataOrdine);
 
@@ -215,7 +216,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     });
                 });
 
-                StampaPDFCommand = new Command(() =>
+                ShowPDFCommand = new Command(() =>
                 {
                     if (TestataOrdine == null || CarrelloModel.DatabaseRowCollection != null && !CarrelloModel.DatabaseRowCollection.Any())
                         return;
@@ -238,10 +239,10 @@ namespace BraneLio.Forms.OrdineMvvm
                     var configurazionePDF = new ConfigurazioneStampaOrdinePDFMvvmPopUpViewModel(!isOffertaFotografica, isOffertaFotografica, TestataOrdine.IndirizzoDoc, IsOrdineDiReso, false, false, false, false, 650, 500);
                     PopUpManager.OpenPopUp(configurazionePDF);
                     configurazionePDF.CloseCommand = new Command(PopUpManager.ClosePopUp);
-                    configurazionePDF.ConfirmCommand = new Command(() => ConfermaStampaPDF(configurazionePDF));
+                    configurazionePDF.ConfirmCommand = new Command(() => AperturaPdfOrdineSalvato(TestataOrdine, configurazionePDF));
                 });
 
-                ToggleLeftPanelCommand = new Command(() =>
+                ChangeSearchType = new Command(() =>
                 {
                     if (SelezioneTipoModel.IsVisibleRicercaAvanzata || SelezioneTipoModel.IsVisibleRicercaLucene)
                     {
@@ -255,41 +256,41 @@ namespace BraneLio.Forms.OrdineMvvm
                     IsOpenLeft = !IsOpenLeft;
                 });
 
-                FullScreenSearchCommand = new Command(() => ToggleFullScreen(SearchBarFullScreen, "IsFullScreenSearch"));
-                FullScreenCartCommand = new Command(() => ToggleFullScreen(DataGridFullScreen, "IsFullScreenCart"));
-                FullScreenDetailCommand = new Command(() => ToggleFullScreen(DetailFullScreen, "IsFullScreenDetail"));
+                FullScreenSearchCommand = new Command(() => ShowFullScreenPanel());
+                FullScreenCartCommand = new Command(() => ShowFullScreenPanel());
+                FullScreenDetailCommand = new Command(() => ShowFullScreenPanel());
 
                 if (!Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataRicercaLucene)
                 {
-                    ShowSearch = new Command(ChangeFase);
+                    ShowSearch = new Command(ShowSearchPanel);
 
-                    ShowCarrellino = new Command(ChangeFase);
+                    ShowCarrellino = new Command(ShowCarrellinoPanel);
 
-                    AllClick_Search = new Command(() => SelezioneTipoModel.AllClick());
-                    FaviteClick_Search = new Command(() => SelezioneTipoModel.FaviteClick());
-                    FilterClick_Search = new Command(() => SelezioneTipoModel.FilterClick());
-                    NewsClick_Search = new Command(() => SelezioneTipoModel.NewsClick());
-                    RandomClick_Search = new Command(() => SelezioneTipoModel.RandomClick());
+                    AllClick_Search = new Command(() => SelezioneTipoModel.ShowRicercaVeloceCommandExecuted());
+                    FaviteClick_Search = new Command(() => SelezioneTipoModel.SetRicercaApertaFromTipo(GestioneUtility.GetCache_TipoRicercaArticoliDefault(Ambiente.ambienteCorrente)));
+                    FilterClick_Search = new Command(() => SelezioneTipoModel.SetRicercaApertaFromTipo(TipoRicercaArticolo.RicercaAvanzata));
+                    NewsClick_Search = new Command(() => ContattaSviluppatoreCommand?.Execute(null));
+                    RandomClick_Search = new Command(() => ContattaSviluppatoreCommand?.Execute(null));
 
                     if (!Ambiente.ambienteCorrente.ParametriDAL.DisattivaColonnaPreferiti)
                     {
-                        ShowPreferitiRicerca = new Command(ChangeFase);
-                        ShowCatalogoRicerca = new Command(OpenCatalogoRicerca);
+                        ShowPreferitiRicerca = new Command(ShowPreferitiRicercaPanel);
+                        ShowCatalogoRicerca = new Command(() => SelezioneTipoModel.ShowRicercaCatalogoCommandExecuted());
                     }
                     ShowCatalogoCarrello = new Command(OpenCatalogoCarrello);
 
-                    TempiCommand = new Command(Tempi);
+                    TempiCommand = new Command(ShowDataConsegnaExecuted);
 
                     CloseSearchCommand = new Command<bool>(CloseSearch);
                     CloseCartCommand = new Command<bool>(CloseCart);
 
-                    OpenTipoRicercaCommand = new Command(OpenTipoRicerca);
+                    OpenTipoRicercaCommand = new Command(ChangeSearchTypePanel);
                 }
                 else
                 {
-                    ShowSearch = new Command(() => ShowFaseCommand(true));
-                    ShowCarrellino = new Command(() => ShowFaseCommand(false));
-                    ShowCatalogoRicerca = new Command(OpenCatalogoRicerca);
+                    ShowSearch = new Command(() => ShowSearchPanel());
+                    ShowCarrellino = new Command(() => ShowCarrellinoPanel());
+                    ShowCatalogoRicerca = new Command(() => SelezioneTipoModel.ShowRicercaCatalogoCommandExecuted());
 
 
                     var msg = new MessaggioAperturaRicercaLucene();
@@ -382,18 +383,18 @@ namespace BraneLio.Forms.OrdineMvvm
                 }
 
                 //Bottoni in fondo al Documento
-                PrintCommand = new Command(StampaOrdine);
-                PhotoCommmand = new Command(ScattaFotografiaDoc);
-                AccessoriGenericiCommand = new Command(AccessoriGenerici);
-                SummaryCommand = new Command(Summary);
-                UltimiVenutiCommand = new Command(UltimiVenduti);
-                UltimiVenutiContoResoCommand = new Command(UltimiVenutiContoReso);
+                PrintCommand = new Command(ShowPDFExecute);
+                PhotoCommmand = new Command(() => ContattaSviluppatoreCommand?.Execute(null));
+                AccessoriGenericiCommand = new Command(() => PrepareForPanelAlternativiAccessori("bAccessori"));
+                SummaryCommand = new Command(ShowHeaderPanel);
+                UltimiVenutiCommand = new Command(() => MessagingCenter.Send(string.Empty, $"OpenPopUpUltimoVendutoCarrello_{FunctionId}"));
+                ClickVendutoXReso = new Command(ShowUltimoVendutoXResoExecuted);
 
-                ResetSelezioneCarrelloCommand = new Command(ResetSelezioneCarrello);
+                ResetSelezioneCommand = new Command(ResetSelezione);
 
                 TornaIndietroChiamataWebCommand = new Command(OpenCatalogoCarrello);
-                RechiamaCatalogo = new Command(InserisciCatalogoAperto);
-                ApriFoto = new Command(VisualizzaImmagine);
+                RechiamaCatalogo = new Command(() => SelezioneTipoModel.ShowRicercaCatalogoCommandExecuted());
+                ShowImageSelected = new Command(ShowImageSelectedCarrelloPanel);
 
 
                 PropertyChanged += (c, d) =>
@@ -413,8 +414,8 @@ namespace BraneLio.Forms.OrdineMvvm
 
                         SetVisibilitaResetSelezione();
                     }
-                    if (d.PropertyName == nameof(IsVisibleCatalogo))
-                        IsInRicercaCatalogo = IsVisibleCatalogo;
+                    if (d.PropertyName == nameof(IsOpenRicercaCatalogo))
+                        IsInRicercaCatalogo = IsOpenRicercaCatalogo;
 
                 };
 
@@ -630,7 +631,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 {
                     switch (TestataOrdine.IsDefinitivoOProvvisorio)
                     {
-                        case ProvenienzaOrdine.Provvisorio:
+                        case false:
                             if (TestataOrdine.CarrelloMultilivello.ChiaveCarrelloProvenienzaPerChiusura == null)
                                 TestataOrdine.CarrelloMultilivello.ChiaveCarrelloProvenienzaPerChiusura = TestataOrdine.PkDocProvvisorio;
                             break;
@@ -643,12 +644,12 @@ namespace BraneLio.Forms.OrdineMvvm
                 }
                 else
                 {
-                    var scad = TestataOrdine.Scadenza.Date;
+                    var scad = TestataOrdine.DataConsegna.Date;
                     if (scad == new DateTime(1900, 1, 1) || CarrelloModel.DatabaseRowCollection.Count == 0)
                     {
                         var msgScadenza = new OpenPopupDateMessage();
                         msgScadenza.Title = TranslateHelper.GetLabel("MultilivelloViewModel_StampaDatiRentador");
-                        msgScadenza.SelectedDate = TestataOrdine.Scadenza.Date;
+                        msgScadenza.SelectedDate = TestataOrdine.DataConsegna.Date;
                         msgScadenza.IsFuture = true;
                         msgScadenza.ConversationId = "DateMultilivelloForDateOpen" + FunctionId;
                         msgScadenza.Field = "Scadenza";
@@ -658,10 +659,10 @@ namespace BraneLio.Forms.OrdineMvvm
                         MessagingCenter.Send(msgScadenza, "OpenPopupDateScadenza");
                         MessagingCenter.Subscribe<ResultValueMessage>(this, "DateMultilivelloForDateOpen" + FunctionId, value =>
                         {
-                            scad = DateUtilityManager.ConvertToCurrentDate(TestataOrdine.Scadenza.Date);
-                            TestataOrdine.Scadenza = Convert.ToDateTime(scad);
+                            scad = Login.BraneLio.Share.Format.DateTimeCurrentCulture(TestataOrdine.DataConsegna.Date.ToString());
+                            TestataOrdine.DataConsegna = Convert.ToDateTime(scad);
                             InitializeMultiLivello();
-                            (value.Value as DatePickerPopUp)?.CloseRicercaCliente();
+                            (value.Value as PopUpCalendario)?.CloseRicercaCliente();
                             MessagingCenter.Unsubscribe<ResultValueMessage>(this, "DateMultilivelloForDateOpen" + FunctionId);
                         });
                     }

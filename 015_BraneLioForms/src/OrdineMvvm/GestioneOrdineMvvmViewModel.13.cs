@@ -263,6 +263,9 @@ namespace BraneLio.Forms.OrdineMvvm
         // Gestione della le validaizoni in base al quale campo ha aperto
         public string Field { get; set; }
         public string TipoRigaOrdine { get; set; }
+        public bool IsFuture { get; set; }
+        public bool CloseLaunchers { get; set; }
+        public bool NuoviLauncher { get; set; }
     }
     
     public class OpenPopupListMessage

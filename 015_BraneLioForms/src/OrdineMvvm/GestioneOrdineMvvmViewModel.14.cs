@@ -15,11 +15,6 @@ namespace BraneLio.Forms.OrdineMvvm
 {
     public partial class GestioneOrdineMvvmViewModel
     {
-        // Part .10, which holds the first parameterless constructor, stays out (see README); AnagraficaArticoliViewModel starts here.
-        public GestioneOrdineMvvmViewModel()
-        {
-        }
-
         public Command ContattaSviluppatoreCommand { get; set; }
 
         public string FullScreenFocusTarget { get; set; }
@@ -294,5 +289,59 @@ namespace BraneLio.Forms.OrdineMvvm
                 RaisePropertyChanged(nameof(IsVisibleSfontoFiltro));
             }
         }
+
+        public Command RicercaRestartCommand { get; set; }
+        public Command RicercaLanciaCommand { get; set; }
+        public Command UscitaTastiDigitaliPromoCommand { get; set; }
+        public Command UscitaCommand { get; set; }
+        public Command FullScreenSearchCommand { get; set; }
+        public Command FullScreenCartCommand { get; set; }
+        public Command FullScreenDetailCommand { get; set; }
+        public Command AllClick_Search { get; set; }
+        public Command FaviteClick_Search { get; set; }
+        public Command FilterClick_Search { get; set; }
+        public Command NewsClick_Search { get; set; }
+        public Command RandomClick_Search { get; set; }
+        public Command ShowCatalogoRicerca { get; set; }
+        public Command ShowCatalogoCarrello { get; set; }
+        public Command TempiCommand { get; set; }
+        public Command CloseSearchCommand { get; set; }
+        public Command CloseCartCommand { get; set; }
+        public Command OpenTipoRicercaCommand { get; set; }
+        public Command CartelloClienteCommand { get; set; }
+        public Command AlertScontiCommand { get; set; }
+        public Command PrintCommand { get; set; }
+        public Command PhotoCommmand { get; set; }
+        public Command AccessoriGenericiCommand { get; set; }
+        public Command SummaryCommand { get; set; }
+        public Command UltimiVenutiCommand { get; set; }
+        public Command TornaIndietroChiamataWebCommand { get; set; }
+        public Command RechiamaCatalogo { get; set; }
+        public Command RicercaCatalogoClosedCommand { get; set; }
+        public bool IsInRicercaCatalogo { get; set; }
+
+        private void OpenCatalogoCarrello() => RicercaCatalogoViewModel?.ShowCarrello?.Execute(null);
+
+        private void CloseSearch(bool isFullScreen)
+        {
+            HideTopBottomBar = isFullScreen;
+            ShowCartPanel(null);
+        }
+
+        private void CloseCart(bool isFullScreen)
+        {
+            HideTopBottomBar = isFullScreen;
+            ShowSearchPanel();
+        }
+
+        private void OpenCartelloCliente() => CarrelloModel.IsTopPanelContattoClienteVisible = true;
+
+        private void ShowAlertSconti() => PopUpManager.OpenAlertPopUp(TranslateHelper.GetLabel("CarrelloArticoli.Attenzione"), TranslateHelper.GetLabel("CarrelloArticoli.MessaggioScontiBloccatiPerPromoInserita"), TranslateHelper.GetLabel("CarrelloArticoli.Ok"), 400, 250);
+
+        private void ShowPdfToggle() => RaisePropertyChanged(nameof(IsActivePdfBottomBar));
+
+        private void ShowFotoToggle() => RaisePropertyChanged(nameof(IsVisibleFotoCarrellino));
+
+        private void SetCommandBarForLuceneSearch() => IsIconaOrdinamentoVisibile = IsActiveSearch && RicercaModel.IsEnabledOrdinamentoArticoli;
     }
 }

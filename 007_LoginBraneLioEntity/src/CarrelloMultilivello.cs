@@ -1,0 +1,7 @@
+namespace Login.BraneLio.Entity
+{
+    public class CarrelloMultilivello
+    {
+        public PkTestataDocTemporaneo ChiaveCarrelloProvenienzaPerChiusura { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace BraneLio.Forms.OrdineMvvm
+{
+    public class MessaggioAperturaRicercaLucene
+    {
+    }
+}
