@@ -31,5 +31,22 @@ namespace Login.BraneLio.BLL
         {
             return ambiente.DocumentoDAL.GetListaRigheOrdiniFornitoreArrivate(daData, listaArtDaFiltrare);
         }
+
+        // The device commits no stock (the server does, once the order is forwarded), so a document holds none here to release.
+        public static bool LiberaGiacenzaPerDocumento(Cliente cliente, decimal giacenzaImpegnata, decimal giacenzaProgrammata, bool isImpegnaGiacenza)
+        {
+            return true;
+        }
+
+        // As when the header is created: the route of the document's address, else of the registered office.
+        public static void SetGiroDiConsegnaXDocumento(IAmbiente ambiente, TestataOrdine testata)
+        {
+            testata.GiroDiConsegna = new CoppiaValori { Codice = !ambiente.ParametriDAL.IsPrezzaturaDaSedeLegaleODaIndirizzoCorrente && Utility.IsCodiceValorizzato(testata.IndirizzoDoc.GiroDiConsegna) ? testata.IndirizzoDoc.GiroDiConsegna : testata.ClienteDoc.IndirizzoSedeLegale.GiroDiConsegna };
+            List<CoppiaValori> giri = ambiente.LogisticaDAL.GetGiriDiConsegna(testata.GiroDiConsegna.Codice);
+            if (giri.Count > 0)
+            {
+                testata.GiroDiConsegna = giri[0];
+            }
+        }
     }
 }

@@ -294,5 +294,23 @@ namespace BraneLio.Forms.OrdineMvvm
                 RaisePropertyChanged(nameof(IsVisibleSfontoFiltro));
             }
         }
+
+        private Command<ModelliRiga.RigaOrdineCarrelloViewModel> _cartSizeGridCommand, _cartSizeGridCatalogCommand;
+
+        private EventTrigger _showCartSizeGridTrigger, _showCartSizeGridCatalogTrigger;
+
+        private Page _destRigaCard;
+
+        private Page BackPage => Application.Current.MainPage;
+
+        public bool IsMinimumSizeGridRicercaRow { get; set; }
+
+        private void SetHeightRicercaModelXPAndamento() => RaisePropertyChanged(nameof(RicercaModel));
+
+        private void SetHeightCartModelXPAndamento() => RaisePropertyChanged(nameof(CarrelloModel));
+
+        private void RefreshSwitchRicalcolaPrezzi() => TestataModel.RaisePropertyChanged(nameof(TestataModel.LabelHeaderContratti));
+
+        private void RefreshSwitchSocket() => TestataModel.RaisePropertyChanged(nameof(TestataModel.Indirizzo));
     }
 }

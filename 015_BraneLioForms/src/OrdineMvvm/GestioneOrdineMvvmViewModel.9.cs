@@ -382,7 +382,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     // command is kept in its field for the grid that fires the trigger.
                     var commandOpenSizeGrid = _cartSizeGridCommand ?? (_cartSizeGridCommand = new Command<RigaOrdineCarrelloViewModel>((c) => {
 
-                        OpenPannelloTagliaColorePromozioneXCarrello(c.RigaOrdine, isQuantitaNegativa: false);
+                        OpenPannelloTagliaColorePromozioneXCarrello(c.RigaOrdine, false, true);
 
                     }));
 
@@ -396,7 +396,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                     var commandOpenSizeGridCatalog = _cartSizeGridCatalogCommand ?? (_cartSizeGridCatalogCommand = new Command<RigaOrdineCarrelloViewModel>((c) => {
 
-                        OpenPannelloTagliaColorePromozioneXCarrelloCatalogo(c.RigaOrdine, isQuantitaNegativa: false, isReso: true);
+                        OpenPannelloTagliaColorePromozioneXCarrelloCatalogo(c.RigaOrdine, false, true);
 
                     }));
 
@@ -409,12 +409,12 @@ namespace BraneLio.Forms.OrdineMvvm
                     // The search grid opens only for a selected item that already has a quantity.
                     // The other rows passed on are those with a positive quantity different from
                     // the selected one.
-                    if (!RicercaModel.SelectedItem.RigaOrdine.QuantitaImputata.IsZero())
+                    if (RicercaModel.SelectedItem.RigaOrdine.QuantitaImputata != 0)
                     {
                         var lstRigheTagliaColoreDaPassare = RicercaModel.Results.Where(r => r.RigaOrdine.QuantitaImputata > 0 && r.RigaOrdine.QuantitaImputata != RicercaModel.SelectedItem.RigaOrdine.QuantitaImputata)
                                                                                         .Select(r => r.RigaOrdine).ToList();
 
-                        OpenPannelloTagliaColorePromozioneXRicerca(RicercaModel.SelectedItem.RigaOrdine, lstRigheTagliaColoreDaPassare);
+                        OpenPannelloTagliaColorePromozioneXRicerca(RicercaModel.SelectedItem.RigaOrdine, lstRigheTagliaColoreDaPassare, false, true);
                     }
                 }
             }));
@@ -450,7 +450,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 var lstRigheTagliaColoreDaPassare = RicercaModel.Results.Where(r => r.RigaOrdine.QuantitaImputata > 0 && r.RigaOrdine.art.CodiceInterno != rigaOrdine.art.CodiceInterno)
                                                                .Select(r => r.RigaOrdine).ToList();
 
-                OpenPannelloTagliaColorePromozioneXRicerca(rigaOrdine, lstRigheTagliaColoreDaPassare);
+                OpenPannelloTagliaColorePromozioneXRicerca(rigaOrdine, lstRigheTagliaColoreDaPassare, false, true);
             }));
         }
 
@@ -475,7 +475,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 }
                 else
                 {
-                    OpenPannelloTagliaColorePromozioneXCarrello(rigaOrdine);
+                    OpenPannelloTagliaColorePromozioneXCarrello(rigaOrdine, false, true);
                 }
             }));
         }
@@ -506,7 +506,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                     GestioneDocumento.AggiornaPrezzaturaRigheOrdine(Ambiente.ambienteCorrente, TestataOrdine);
 
-                    ((ModelliRiga.RigaOrdineCarrelloViewModel)RicercaModel.SelectedItem).LoadPrezzaturaRigaOrdine();
+                    ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).LoadPrezzaturaRigaOrdine();
 
 
                     RaisePropertyChanged("LabelHeaderContratti");
@@ -524,7 +524,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 PopUpManager.ClosePopUp();
 
-                PopUpManager.OpenAttentionContinuePopUp(DefaultActionTask, null, GestioneOrdineMvvmViewModelBrokenRules.MESSAGGIO_RICALCOLA_PREZZI_AL_CAMBIO_CONTRATTI);
+                PopUpManager.OpenAttentionContinuePopUp(DefaultActionTask, null, TranslateHelper.GetLabel("GestioneOrdineMvvm.SonoPresentiArticoliNelCarrelloRicalcoloPrezzContinuare"));
             }));
         }
 
@@ -598,17 +598,16 @@ namespace BraneLio.Forms.OrdineMvvm
             {
                 Task.Factory.StartNew(() =>
                 {
-                    // The selected search item is read as a RigaOrdineRicercaViewModel here and as
-                    // a RigaOrdineCarrelloViewModel further down. Both casts must hold for the
-                    // same object, or an InvalidCastException faults the task.
                     RigaOrdine rigaOrdineToMove = ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).RigaOrdine;
 
-                    // The row gets its IdRiga from CreateStampaOrdine before stock is released, so
+                    // The row gets its IdRiga from InsertRigaOrdine before stock is released, so
                     // the row that is repriced and saved below carries the new id.
-                    rigaOrdineToMove.IdRiga = (int)GestioneDocumento.CreateStampaOrdine(Ambiente.ambienteCorrente, rigaOrdineToMove);
+                    int idNuovaRiga = 0;
+                    GestioneDocumento.InsertRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineToMove, TestataOrdine, ref idNuovaRiga);
+                    rigaOrdineToMove.IdRiga = idNuovaRiga;
 
-                    bool result = GestioneDocumento.LiberaGiacenzaPerDocumento(Ambiente.ambienteCorrente.Cliente, rigaOrdineToMove.GiacenzaImpegnata,
-                                                                                rigaOrdineToMove.GiacenzaProgrammata, !TestataOrdine.IsDocumentoDiTrasferimento);
+                    bool result = GestioneDocumento.LiberaGiacenzaPerDocumento(Cliente, rigaOrdineToMove.QuantitaAssegnata,
+                                                                                rigaOrdineToMove.QuantitaInArrivo, !TestataOrdine.IsDocumentoDiTrasferimento);
 
                     // The contract is applied only if releasing the committed and scheduled stock
                     // succeeds. On false, nothing is changed and only the web service error is
@@ -621,13 +620,13 @@ namespace BraneLio.Forms.OrdineMvvm
 
                         GestioneDocumento.AggiornaPrezzaturaRigheOrdine(Ambiente.ambienteCorrente, TestataOrdine);
 
-                        GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdineToMove, false);
+                        GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdineToMove);
 
-                        GestioneDocumento.SalvaRigheDaCarrello(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdineToMove);
+                        GestioneDocumento.UpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineToMove, TestataOrdine);
 
-                        ((ModelliRiga.RigaOrdineCarrelloViewModel)RicercaModel.SelectedItem).LoadPrezzaturaRigaOrdine();
-                        ((ModelliRiga.RigaOrdineCarrelloViewModel)RicercaModel.SelectedItem).LoadVisibilitaDisegnoGrafico();
-                        ((ModelliRiga.RigaOrdineCarrelloViewModel)RicercaModel.SelectedItem).LoadPromozioneRigaOrdine(TestataOrdine, _promozioniDisponibili, _articoliInPromozioneDisponibili);
+                        ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).LoadPrezzaturaRigaOrdine();
+                        ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).LoadVisibilitaDisegnoGrafico();
+                        ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).LoadPromozioneRigaOrdine(TestataOrdine, _promozioniDisponibili, _articoliInPromozioneDisponibili);
 
                         RaisePropertyChanged("LabelHeaderContratti");
 
@@ -646,7 +645,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     }
                     else if (result == false)
                     {
-                        MessagingCenter.Send(Constanti.ERRORE_INIZIALIZATION_PROXY, $"ErroreWS_{FunctionId}");
+                        MessagingCenter.Send(TranslateHelper.GetLabel("GestioneOrdineMvvm.ErroreInizializzazioneProxy"), $"ErroreWS_{FunctionId}");
                     }
 
                 }).ContinueWith((e) =>
@@ -677,8 +676,8 @@ namespace BraneLio.Forms.OrdineMvvm
             {
                 Action OnCompleteTaskAction = () =>
                 {
-                    TestataModel.SoggettoTrasportoModel.SelectedSocket = null;
-                    TestataModel.VettoriModel.SelectedVector = null;
+                    TestataModel.SoggettoTrasportoModel.Trasporto = null;
+                    TestataModel.VettoriModel.Vettore = null;
 
                     RefreshSwitchSocket();
                     PopUpManager.ClosePopUp();
@@ -689,16 +688,15 @@ namespace BraneLio.Forms.OrdineMvvm
                 pop.ConfirmCommand = new Command(() =>
                 {
                     PopUpManager.ClosePopUp();
-                    TestataOrdine.ClienteModDest.Codice = TestataOrdine.ClienteModDest.xCodiceSoggettoTrasporto;
+                    TestataOrdine.IndirizzoDoc.Codice = TestataOrdine.IndirizzoDoc.CodiceInternoSpedizioniere;
                     GestioneDocumento.SetGiroDiConsegnaXDocumento(Ambiente.ambienteCorrente, TestataOrdine);
-                    TestataOrdine.IDTrasportatore = string.Empty;
+                    TestataOrdine.VettoreDoc.Codice = string.Empty;
 
                     GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
-                    // Only the first row returned is used to fetch the till price, and the same
-                    // price is passed twice to AggiornaListiniDaCarrello.
-                    RigaOrdine riga = GestioneDocumento.GetRigheOrdine(ambiente: Ambiente.ambienteCorrente, idElaborazione: TestataOrdine.IDElaborazione, progressivoElaborazione: TestataOrdine.ProgressivoElaborazione, idRiga: 0, idAttivita: TestataOrdine.IDAttivita).FirstOrDefault();                    
-                    InfoPrezzoListinoRetrieveInfoPrezzoListinoCassa infoPrezzo = OrderClientServiceManager.MyVebManagerRetrieveInfo_PrezzoListinoCassa(Ambiente.ambienteCorrente, riga.art.CodiceInterno, tipoIVA:TestataOrdine.TipoIva, lstAcq: false, modifica: false);
-                    GestioneDocumento.AggiornaListiniDaCarrello(Ambiente.ambienteCorrente, TestataOrdine, riga, infoPrezzo.result.movimentoCassa_Prezzo, infoPrezzo.result.movimentoCassa_Prezzo);
+                    // Only the first row returned is repriced from the price lists and saved.
+                    RigaOrdine riga = GestioneDocumento.GetRighe(Ambiente.ambienteCorrente, TestataOrdine).FirstOrDefault();                    
+                    GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, riga);
+                    GestioneDocumento.UpdateRigaOrdine(Ambiente.ambienteCorrente, riga, TestataOrdine);
 
                     TestataModel.ContrattiModel.SelectedContract = null;
 
@@ -719,7 +717,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 // flag list makes First() throw.
                 FlagViewCatoModeOrdine ordine = TestataOrdine.FlagCatOModeOrdine.First();
 
-                var vmCatalogo = new CatalogoOrdineViewModelPage(_tipoOrdineXOrdini, CarrelloModel.SelectedItem.RigaOrdine, TestataOrdine, TypeCatalog.Ordine, ordine.TipoDocumento, FunctionId, false, ordine.Report, ordine.TipoPeriodoRicerca, ordine.GruppoEvasione, ordine.DescGruppoEvasione);
+                var vmCatalogo = new CatalogoOrdineViewModelPage(TestataOrdine.TipoDoc, CarrelloModel.SelectedItem.RigaOrdine, TestataOrdine, TypeCatalog.Ordine, ordine.TipoDocumento, FunctionId, false, ordine.Report, ordine.TipoPeriodoRicerca, ordine.GruppoEvasione, ordine.DescGruppoEvasione);
 
                 _destRigaCard = new DrillDownPage(vmCatalogo);
 
@@ -898,7 +896,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 MessagingCenter.Send(new TipoGiacenzaMessage
                 {
-                    ProdottoPadre = RicercaModel.Results.Where(r => r.art.id == idProduct).FirstOrDefault()
+                    ProdottoPadre = RicercaModel.Results.Where(r => r.RigaOrdine.IdRiga == idProduct).FirstOrDefault()
 
                 }, $"ApriPopUpTipoGiacenza_{FunctionId}");
             }));
@@ -919,7 +917,7 @@ namespace BraneLio.Forms.OrdineMvvm
             }
 
             //Messaggio che aggiorna il modello taglia/colore/promo (viene chiamato anche per il modello dettaglio per usare la stessa chiamata nella doppia cattura dalla videata dettagli)
-            MessagingCenter.Send(new UpdateRigheTagliaColoreMessage((DocumentoGrid)(object)message.Value, _catalogoPromozioni.ListaPromozioniRigaGriglia), $"GetResultValuesForRiga_{FunctionId}");
+            MessagingCenter.Send(new UpdateRigheTagliaColoreMessage((DocumentoGrid)(object)message.Value, _promozioniDisponibili), $"GetResultValuesForRiga_{FunctionId}");
         }
 
         /// <summary>
@@ -939,7 +937,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                     // The message has to be a DrillDownMessage, which carries the row to open in
                     // the catalogue.
-                    var vmCatalogo = new CatalogoOrdineViewModelPage(_tipoOrdineXOrdini, ((DrillDownMessage)message).RigaOrdine, TestataOrdine,
+                    var vmCatalogo = new CatalogoOrdineViewModelPage(TestataOrdine.TipoDoc, ((DrillDownMessage)message).RigaOrdine, TestataOrdine,
                     TypeCatalog.Ordine, funzione.TipoDocumento, FunctionId, false, funzione.Report, funzione.TipoPeriodoRicerca, funzione.GruppoEvasione, funzione.DescGruppoEvasione);
 
                     var destVM = new DrillDownPage(vmCatalogo);

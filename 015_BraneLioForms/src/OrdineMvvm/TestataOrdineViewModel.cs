@@ -796,5 +796,9 @@ namespace BraneLio.Forms.OrdineMvvm
                 ItemsDettaglioCliente.Clear();
             }
         }
+
+        public FieldTestataOrdine.FieldTrasportoCellViewModel SoggettoTrasportoModel => ItemsDettaglioCliente.OfType<FieldTestataOrdine.FieldTrasportoCellViewModel>().FirstOrDefault();
+
+        public FieldTestataOrdine.FieldVettoreCellViewModel VettoriModel => ItemsDettaglioCliente.OfType<FieldTestataOrdine.FieldVettoreCellViewModel>().FirstOrDefault();
     }
 }

@@ -134,5 +134,7 @@ namespace BraneLio.Forms.OrdineMvvm.Contratti
                 ListaContratti = null;
             }
         }
+
+        public string SelectedIDContract { get; set; }
     }
 }
