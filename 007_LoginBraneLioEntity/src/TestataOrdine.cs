@@ -457,8 +457,6 @@ namespace Login.BraneLio.Entity
 
         public Boolean IsPresentiSegnalazioni { get; set; }
 
-        public bool IsDocumentoDiTrasferimento { get; set; }
-
         public System.Collections.Generic.List<FlagViewCatoModeOrdine> FlagCatOModeOrdine { get; set; } = new System.Collections.Generic.List<FlagViewCatoModeOrdine>();
     }
 

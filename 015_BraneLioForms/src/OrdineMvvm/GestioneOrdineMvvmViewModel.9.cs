@@ -607,7 +607,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     rigaOrdineToMove.IdRiga = idNuovaRiga;
 
                     bool result = GestioneDocumento.LiberaGiacenzaPerDocumento(Cliente, rigaOrdineToMove.QuantitaAssegnata,
-                                                                                rigaOrdineToMove.QuantitaInArrivo, !TestataOrdine.IsDocumentoDiTrasferimento);
+                                                                                rigaOrdineToMove.QuantitaInArrivo, !rigaOrdineToMove.IsNonImpegnaDisponibilita);
 
                     // The contract is applied only if releasing the committed and scheduled stock
                     // succeeds. On false, nothing is changed and only the web service error is
