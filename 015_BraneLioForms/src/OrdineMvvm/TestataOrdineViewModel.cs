@@ -797,6 +797,10 @@ namespace BraneLio.Forms.OrdineMvvm
             }
         }
 
+        public FieldTestataOrdine.FieldTrasportoCellViewModel SoggettoTrasportoModel => ItemsDettaglioCliente.OfType<FieldTestataOrdine.FieldTrasportoCellViewModel>().FirstOrDefault();
+
+        public FieldTestataOrdine.FieldVettoreCellViewModel VettoriModel => ItemsDettaglioCliente.OfType<FieldTestataOrdine.FieldVettoreCellViewModel>().FirstOrDefault();
+
         public System.Collections.Generic.List<Agente> Agenti => BLL.CacheUtility.GetAgenteCache(Ambiente.ambienteCorrente);
 
         public Agente SelectedAgente { get; set; }
