@@ -224,12 +224,11 @@ namespace Login.BraneLio.Entity
         public List<PromozioneBloccante> PromozioniBloccanteApplicata { get; set; } = new List<PromozioneBloccante>();
         public decimal? PercSconto3 { get; set; }
 
-        public void InizializzazioneImpostaDatiArticoliOrdineView(Articolo articolo, string codiceArticolo, string descrizioneArticolo, string codiceCausale, decimal? percSconto3, decimal? prezzoUnitario, string nota, bool isQuantitaZero)
+        public void InizializzazioneImpostaDatiArticoliOrdineView(Articolo articolo, string codiceArticolo, string descrizioneArticolo, string codiceCausale, decimal? percSconto3, decimal? prezzoUnitario, string parametroAggiuntivo, bool isQuantitaZero)
         {
             art = articolo;
             DescrizioneArticolo = descrizioneArticolo;
             PercSconto3 = percSconto3;
-            Nota = nota;
             QuantitaImputata = isQuantitaZero ? 0 : 1;
         }
 

@@ -1,7 +1,6 @@
 using System;
 using Login.BraneLio.Entity;
 using Login.BraneLio.Interface;
-using BraneLio.Forms.UtilityMvvm.PopUp;
 using Xamarin.Forms;
 
 namespace BraneLio.Forms.OrdineMvvm
@@ -10,17 +9,10 @@ namespace BraneLio.Forms.OrdineMvvm
     {
         public ImpostaDatiArticoliOrdineView(IAmbiente ambiente, TestataOrdine testataOrdine, IParametriDAL parametri, string oggettoRicerca, string codiceCausale)
         {
-            TestataOrdine = testataOrdine;
-            OggettoRicerca = oggettoRicerca;
-            CodiceCausale = codiceCausale;
-            PopUpManager.StackPopUp.Push(this);
         }
 
         public event EventHandler closed;
 
-        public TestataOrdine TestataOrdine { get; }
-        public string OggettoRicerca { get; }
-        public string CodiceCausale { get; }
         public Articolo Articolo { get; set; }
         public bool StampaPrezzoBase { get; set; }
         public bool PrimaVolta { get; set; }

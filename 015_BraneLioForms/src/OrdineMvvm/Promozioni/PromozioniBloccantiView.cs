@@ -7,10 +7,7 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni
     {
         public PromozioniBloccantiView(bool isCambioCliente)
         {
-            IsCambioCliente = isCambioCliente;
         }
-
-        public bool IsCambioCliente { get; }
 
         public string CustomTitle { get; set; }
 

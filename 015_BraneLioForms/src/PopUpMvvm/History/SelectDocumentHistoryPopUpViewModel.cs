@@ -7,11 +7,8 @@ namespace BraneLio.Forms.PopUpMvvm.History
     {
         public SelectDocumentHistoryPopUpViewModel(TestataOrdine ultimoOrdine)
         {
-            UltimoOrdine = ultimoOrdine;
         }
 
         public event Action<TestataOrdine, string> OpenDetailDocument;
-
-        public TestataOrdine UltimoOrdine { get; }
     }
 }
