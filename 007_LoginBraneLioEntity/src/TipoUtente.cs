@@ -16,7 +16,6 @@ namespace Login.BraneLio.Entity
         Agente = 20,
         AgenteUtente = 20,
         AGENTE = 20,
-        Agenti = 20,
 
         Capoarea = 30,
         CapoAreaUtente = 30,
