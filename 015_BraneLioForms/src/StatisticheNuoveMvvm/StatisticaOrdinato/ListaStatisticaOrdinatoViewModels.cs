@@ -21,7 +21,7 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
             string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato)
         {
             var dettaglio = new List<StatisticaVenduto>();
-            GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato03(Ambiente.ambienteCorrente, tipoQta, p.IsDataConsegna, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
+            GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato03(Ambiente.ambienteCorrente, tipoQta, !p.IsDataConsegna, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
                 null, null, null, null, null, Uguale(codiceInternoArticolo ?? p.CodiceArticolo), null, Uguale(codiceStato ?? p.CodiceStato), null,
                 Uguale(codiceTipoTipologia ?? p.CodiceTipoTipologia), Uguale(codiceTipologia ?? p.CodiceTipologia), null, Uguale(p.CodiceGruppo), Uguale(codiceMarca ?? p.CodiceMarca),
                 agenti, 1, 12, ref dettaglio, null, false, false, null,
@@ -33,7 +33,7 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
             string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato)
         {
             var dettaglio = new List<StatisticaVenduto>();
-            GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato02(Ambiente.ambienteCorrente, tipoQta, p.IsDataConsegna, Uguale(p.CodiceCliente), Uguale(p.CodiceIndirizzo),
+            GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato02(Ambiente.ambienteCorrente, tipoQta, !p.IsDataConsegna, Uguale(p.CodiceCliente), Uguale(p.CodiceIndirizzo),
                 null, null, null, null, null, Uguale(codiceInternoArticolo ?? p.CodiceArticolo), null, Uguale(codiceStato ?? p.CodiceStato), null,
                 Uguale(codiceTipoTipologia ?? p.CodiceTipoTipologia), Uguale(codiceTipologia ?? p.CodiceTipologia), null, Uguale(p.CodiceGruppo), Uguale(codiceMarca ?? p.CodiceMarca),
                 agenti, 1, 12, ref dettaglio, null, false, false, null, p.IsVisualizzaIndirizzo,
@@ -44,7 +44,7 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         internal static List<StatisticaVenduto> GetArticoli(TipoQtaXStatisticaOrdinato tipoQta, ParametriListaStatistica p, List<Agente> agenti, string codiceInternoCliente,
             string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato)
         {
-            return GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato01(Ambiente.ambienteCorrente, tipoQta, p.IsDataConsegna, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
+            return GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato01(Ambiente.ambienteCorrente, tipoQta, !p.IsDataConsegna, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
                 null, null, null, null, null, Uguale(p.CodiceArticolo), null, Uguale(codiceStato ?? p.CodiceStato), null,
                 Uguale(codiceTipoTipologia ?? p.CodiceTipoTipologia), Uguale(codiceTipologia ?? p.CodiceTipologia), null, Uguale(p.CodiceGruppo), Uguale(codiceMarca ?? p.CodiceMarca),
                 1, 12, agenti, null, false, false, null,

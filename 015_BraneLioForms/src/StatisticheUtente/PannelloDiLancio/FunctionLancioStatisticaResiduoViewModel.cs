@@ -26,13 +26,13 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
             // Each launch choice is blocked when a view of the same kind is already open in the
             // menu. These flags are computed once, here, so a view opened or closed later does not
             // update them while this panel stays alive.
-            this.IsBloccoLancioXAgente = MenuModel.FunzioniAperte.Any((FunctionViewModelBase i) => i.FunctionEnum == IndicatoriFunzioniItemType.StatisticaResiduoAgenteProdotto);
+            this.IsBloccoLancioXAgente = MenuModel.FunzioniAperte.Any((FunctionViewModelBase i) => i.FunctionEnum == IndicatoriFunzioniItemType.StatisticaResiduoAgente);
             // The second line under each choice explains the block. It stays empty when the choice
             // is free.
             this.SecondTextAgente = this.IsBloccoLancioXAgente ? TranslateHelper.GetLabel("FunctionLancioStatisticaResiduo.FunzioneAperta") : string.Empty;
             this.IsBloccoLancioXCliente = MenuModel.FunzioniAperte.Any((FunctionViewModelBase i) => i.FunctionEnum == IndicatoriFunzioniItemType.StatisticaResiduoCliente);
             this.SecondTextCliente = this.IsBloccoLancioXCliente ? TranslateHelper.GetLabel("FunctionLancioStatisticaResiduo.FunzioneAperta") : string.Empty;
-            this.IsBloccoLancioXArticolo = MenuModel.FunzioniAperte.Any((FunctionViewModelBase i) => i.FunctionEnum == IndicatoriFunzioniItemType.StatisticaResiduoProdotto);
+            this.IsBloccoLancioXArticolo = MenuModel.FunzioniAperte.Any((FunctionViewModelBase i) => i.FunctionEnum == IndicatoriFunzioniItemType.StatisticaResiduoXArticolo);
             this.SecondTextArticolo = this.IsBloccoLancioXArticolo ? TranslateHelper.GetLabel("FunctionLancioStatisticaResiduo.FunzioneAperta") : string.Empty;
 
             // A stored value of 0 selects the agent view, 1 the customer view and 2 the item view.
@@ -194,11 +194,10 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
             // blocks the UI thread.
             await Task.Delay(200);
             // When a view of this kind is already open, a close message is sent for a matching
-            // open function before the new one is created. FirstOrDefault can yield null when
-            // nothing matches, and null is then sent as the message model.
+            // open function before the new one is created.
             if (this.IsBloccoLancioXAgente)
             {
-                var f = MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.ListinoRiepilogativo);
+                var f = MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.StatisticaResiduoAgente);
                 Xamarin.Forms.MessagingCenter.Send(new CurrentModelMessage(f), "CloseFunction");
             }
 
@@ -209,7 +208,7 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
             {
                 Group = TranslateHelper.GetLabel("FunctionLancioStatisticaResiduo.Statistiche"),
                 Title = TranslateHelper.GetLabel("FunctionLancioStatisticaResiduo.StatisticaResiduoAgente"),
-                FunctionEnum = IndicatoriFunzioniItemType.StatisticaResiduoAgenteProdotto
+                FunctionEnum = IndicatoriFunzioniItemType.StatisticaResiduoAgente
             };
 
             // Every unselected filter resolves to null through ?. so the new view receives no
@@ -287,7 +286,7 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
             {
                 // This is the customer-side counterpart of the close step in the agent launch. A
                 // null result is sent on unchanged.
-                var f = MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.ListinoVenduto);
+                var f = MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.StatisticaResiduoCliente);
                 Xamarin.Forms.MessagingCenter.Send(new CurrentModelMessage(f), "CloseFunction");
             }
 
@@ -359,7 +358,7 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
             {
                 // This is the item-side counterpart of the close step in the agent launch. A null
                 // result is sent on unchanged.
-                var f = MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.ListinoVendutoPerArticolo);
+                var f = MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.StatisticaResiduoXArticolo);
                 Xamarin.Forms.MessagingCenter.Send(new CurrentModelMessage(f), "CloseFunction");
             }
 
@@ -367,7 +366,7 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
             {
                 Group = TranslateHelper.GetLabel("FunctionLancioStatisticaResiduo.Statistiche"),
                 Title = TranslateHelper.GetLabel("FunctionLancioStatisticaResiduo.StatisticaResiduoArticolo"),
-                FunctionEnum = IndicatoriFunzioniItemType.StatisticaResiduoProdotto
+                FunctionEnum = IndicatoriFunzioniItemType.StatisticaResiduoXArticolo
             };
 
             var codiceInterno_Cliente = this.ParametriFiltroStatistica.ParametriFiltroCliente.Cliente?.CodiceInterno;
