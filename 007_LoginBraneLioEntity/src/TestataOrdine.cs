@@ -456,6 +456,12 @@ namespace Login.BraneLio.Entity
         }
 
         public Boolean IsPresentiSegnalazioni { get; set; }
+
+        public System.Collections.Generic.List<FlagViewCatoModeOrdine> FlagCatOModeOrdine { get; set; } = new System.Collections.Generic.List<FlagViewCatoModeOrdine>();
+
+        public PkTestataDocTemporaneo PkDocProvvisorio => new PkTestataDocTemporaneo { CodiceSocietario = CodiceSocietario, IdElaborazione = IDElaborazione, ProgressivoElaborazione = ProgressivoElaborazione };
+
+        public CarrelloMultilivello CarrelloMultilivello { get; set; } = new CarrelloMultilivello();
     }
 
     /// <summary>
