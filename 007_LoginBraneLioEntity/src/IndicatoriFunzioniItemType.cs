@@ -648,8 +648,6 @@ namespace Login.BraneLio.Entity
         StatisticaClientiAcquistoNonConfermati = 1147,
         StatisticaPercentualeScaduto = 1148,
         StatisticaPercentualeScadutoDueLinee = 1149,
-        StatisticaResiduoAgenteProdotto = 1150,
-        StatisticaResiduoProdotto = 1151,
         Statistiche = 1152,
         StatisticheArticoloVenduto = 1153,
         Statistiche_Andamentale = 1154,
