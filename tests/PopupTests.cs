@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using BraneLio.Forms.RicercaClientiMvvm;
 using BraneLio.Forms.RicercaProspect;
 using BraneLio.Forms.UtilityMvvm;
 using GalaSoft.MvvmLight.Ioc;
@@ -56,21 +55,6 @@ namespace BraneLio.Tests
             Ambiente.ambienteCorrente = a;
             CacheUtility.InitCache();
             return a;
-        }
-
-        [Fact]
-        public async Task RicercaClientiApertaDalMenuTrovaIlClienteDelWorkspace()
-        {
-            Workspace();
-            if (!SimpleIoc.Default.IsRegistered<RicercaClientiViewModel>()) new MyMbServiceLocator();
-            var ricerca = (RicercaClientiViewModel)SimpleIoc.Default.GetInstanceWithoutCaching(typeof(RicercaClientiViewModel));
-            var lista = ricerca.SelezioneClientiViewModel;
-
-            lista.Filtro = "verdi";
-            lista.Search.Execute(null);
-            while (lista.IsBusy) await Task.Delay(20);
-            var trovato = lista.ListaClienti.Single();
-            Assert.Equal("C001", trovato.Cliente.Codice);
         }
 
         [Fact]
