@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Text.RegularExpressions;
 using GalaSoft.MvvmLight;
+using Login.BraneLio.BLL;
 using Login.BraneLio.Entity;
+using Xamarin.Forms;
+using static BraneLio.Forms.CustomView.PannelloCaricamentoLista;
 
 namespace BraneLio.Forms.StatisticheUtente
 {
@@ -46,12 +51,23 @@ namespace BraneLio.Forms.StatisticheUtente
         private bool _isActiveSelectedAll;
         private bool _isVisibileFiltro;
         private bool _isGestioneFullScreen;
+        private List<KeyValuePair<StatisticaVenduto, TCella>> _righe = new List<KeyValuePair<StatisticaVenduto, TCella>>();
+        private List<TCella> _visibili = new List<TCella>();
+        protected int dimensionePagina = int.MaxValue;
+        private int _page;
+        private string _textFilter;
+        private int _tipoOrdinamento;
+        private bool _isOrdinamentoCrescente;
+        private StatePanel _statoPannello;
 
         protected ListaStatisticaBaseViewModel(List<Agente> agentiSelezionati, bool isAbilitatoTerzoAnno, Guid functionId)
         {
             this.agentiSelezionati = agentiSelezionati;
             this.isAbilitatoTerzoAnno = isAbilitatoTerzoAnno;
             this.functionId = functionId;
+            SearchCommand = new Command(() => MostraCelle(false));
+            ClearManualFilterCommand = new Command(() => { TextFilter = string.Empty; MostraCelle(false); });
+            NextPageCommand = new Command<TCella>(NextPage);
             ResetDatiCaricati();
         }
 
@@ -83,11 +99,14 @@ namespace BraneLio.Forms.StatisticheUtente
                 _isActiveSelectedAll = value;
                 if (value)
                     ItemSelezionato = null;
-                foreach (var cella in Celle)
+                foreach (var cella in _visibili)
                     SetSelectedAll(cella, value);
                 RaisePropertyChanged(nameof(IsActiveSelectedAll));
+                RaisePropertyChanged(nameof(LabelSelectedAll));
             }
         }
+
+        public string LabelSelectedAll => IsActiveSelectedAll ? TranslateHelper.GetLabel("ListaStatistica.DeselezionaTutti") : TranslateHelper.GetLabel("ListaStatistica.SelezionaTutti");
 
         public bool IsVisibileFiltro { get => _isVisibileFiltro; set { _isVisibileFiltro = value; RaisePropertyChanged(nameof(IsVisibileFiltro)); } }
         public bool IsGestioneFullScreen { get => _isGestioneFullScreen; set { _isGestioneFullScreen = value; RaisePropertyChanged(nameof(IsGestioneFullScreen)); } }
@@ -127,6 +146,8 @@ namespace BraneLio.Forms.StatisticheUtente
             _statistiche = new List<StatisticaVenduto>();
             ItemSelezionato = null;
             _isActiveSelectedAll = false;
+            _righe.Clear();
+            _visibili.Clear();
             Celle.Clear();
         }
 
@@ -164,6 +185,7 @@ namespace BraneLio.Forms.StatisticheUtente
             _statistiche = statistiche ?? new List<StatisticaVenduto>();
             _isActiveSelectedAll = false;
             RaisePropertyChanged(nameof(IsActiveSelectedAll));
+            RaisePropertyChanged(nameof(LabelSelectedAll));
             ItemSelezionato = null;
             CaricaCelle();
         }
@@ -180,10 +202,100 @@ namespace BraneLio.Forms.StatisticheUtente
 
         private void CaricaCelle()
         {
+            _righe = _statistiche.Select(i => new KeyValuePair<StatisticaVenduto, TCella>(i, CreaCella(i))).ToList();
+            TipoOrdinamento = 0;
+            IsOrdinamentoCrescente = false;
+            MostraCelle(false);
+        }
+
+        public string TextFilter { get => _textFilter; set { _textFilter = value; RaisePropertyChanged(nameof(TextFilter)); } }
+        public Command SearchCommand { get; private set; }
+        public Command ClearManualFilterCommand { get; private set; }
+        public Command<TCella> NextPageCommand { get; private set; }
+        public StatePanel StatoPannello { get => _statoPannello; set { _statoPannello = value; RaisePropertyChanged(nameof(StatoPannello)); } }
+        public int TipoOrdinamento { get => _tipoOrdinamento; set { _tipoOrdinamento = value; RaisePropertyChanged(nameof(TipoOrdinamento)); } }
+        public bool IsOrdinamentoCrescente { get => _isOrdinamentoCrescente; set { _isOrdinamentoCrescente = value; RaisePropertyChanged(nameof(IsOrdinamentoCrescente)); } }
+        public DateTime DataAnnoSelezionato => new DateTime(DateTime.Today.Year - indiceAnno, 1, 1);
+
+        /// <summary>
+        /// Code and description a row is searched by; null keeps every row visible.
+        /// </summary>
+        protected virtual string[] TestiFiltro(StatisticaVenduto statistica) => null;
+
+        protected virtual void SetTotali(List<TCella> visibili) { }
+
+        /// <summary>
+        /// Shows the first page of the rows that match the filter, and the pages up to the selected row when it is kept.
+        /// </summary>
+        private void MostraCelle(bool isMantieniSelezione)
+        {
+            var selezionato = isMantieniSelezione ? ItemSelezionato : null;
+            string[] filtri = GestioneUtility.GetSplitFilterStandard(TextFilter, out Regex rex);
+            _visibili = _righe.Where(r => filtri == null || TestiFiltro(r.Key) == null
+                || filtri.All(f => TestiFiltro(r.Key).Any(t => rex.Replace(t ?? string.Empty, "").ToUpper().Contains(f)))).Select(r => r.Value).ToList();
+            _page = selezionato == null ? 0 : _visibili.IndexOf(selezionato) / dimensionePagina;
+            if (!isMantieniSelezione && _isActiveSelectedAll)
+                IsActiveSelectedAll = false;
+            ItemSelezionato = null;
             Celle.Clear();
-            foreach (var statistica in _statistiche)
-                Celle.Add(CreaCella(statistica));
+            foreach (var cella in _visibili.Take(dimensionePagina == int.MaxValue ? int.MaxValue : (_page + 1) * dimensionePagina))
+                Celle.Add(cella);
+            if (selezionato != null && Celle.Contains(selezionato))
+                ItemSelezionato = selezionato;
+            SetTotali(_visibili);
+            StatoPannello = _visibili.Count > 0 ? StatePanel.Visualizzazione : StatePanel.NessunElemento;
             ScollListToStart?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void NextPage(TCella cella)
+        {
+            if (dimensionePagina != int.MaxValue && Celle.IndexOf(cella) == ((_page + 1) * dimensionePagina) - 5)
+            {
+                _page++;
+                foreach (var i in _visibili.Skip(_page * dimensionePagina).Take(dimensionePagina))
+                    Celle.Add(i);
+            }
+        }
+
+        protected Command ComandoOrdinamento(int campo, Func<TCella, object> chiave)
+        {
+            return new Command(() =>
+            {
+                if (Math.Abs(TipoOrdinamento) == campo)
+                {
+                    TipoOrdinamento *= -1;
+                    IsOrdinamentoCrescente = !IsOrdinamentoCrescente;
+                }
+                else
+                    TipoOrdinamento = IsOrdinamentoCrescente ? campo : -campo;
+                _righe = (IsOrdinamentoCrescente ? _righe.OrderBy(r => chiave(r.Value)) : _righe.OrderByDescending(r => chiave(r.Value))).ToList();
+                MostraCelle(true);
+            });
+        }
+
+        /// <summary>
+        /// The change of the summed rows for the year shown against the year before it; none for the oldest year.
+        /// </summary>
+        protected string TotalePercentuale(List<TCella> visibili, Func<TCella, decimal> annoCorrente, Func<TCella, decimal> annoPrecedente, Func<TCella, decimal> terzoAnno)
+        {
+            if (indiceAnno == 0)
+                return Variazione(visibili.Sum(annoCorrente), visibili.Sum(annoPrecedente));
+            return indiceAnno == 1 ? Variazione(visibili.Sum(annoPrecedente), visibili.Sum(terzoAnno)) : string.Empty;
+        }
+
+        protected static string Conteggio(int numero, string labelSingolare, string labelPlurale)
+        {
+            return numero.ToString("#,0") + " " + TranslateHelper.GetLabel(numero == 1 ? labelSingolare : labelPlurale);
+        }
+
+        /// <summary>
+        /// Change from the base to the value in percent, by the rule of StatisticaVenduto.StringPercentualeTraMesiAC_AP.
+        /// </summary>
+        protected static string Variazione(decimal valore, decimal valoreBase)
+        {
+            if (valoreBase == 0)
+                return valore == 0 ? "0" : "n.c.";
+            return Math.Round((valore - valoreBase) / Math.Abs(valoreBase) * 100, 1).ToString();
         }
 
         protected abstract TCella CreaCella(StatisticaVenduto statistica);

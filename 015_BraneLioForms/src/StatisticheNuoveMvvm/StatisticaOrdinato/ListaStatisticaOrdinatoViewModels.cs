@@ -5,6 +5,7 @@ using System.Linq;
 using Login.BraneLio;
 using Login.BraneLio.BLL;
 using Login.BraneLio.Entity;
+using Xamarin.Forms;
 using BraneLio.Forms.StatisticheUtente;
 using BraneLio.Forms.StatisticheUtente.Venduto;
 
@@ -82,9 +83,35 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         {
             _isOrdinato = isOrdinato;
             _isResiduo = isResiduo;
+            dimensionePagina = 30;
+            CodiceAgenteOrderCommand = ComandoOrdinamento(1, c => c.StatisticaOrdinato.CodiceAgente);
+            DescrizioneAgenteOrderCommand = ComandoOrdinamento(2, c => c.StatisticaOrdinato.DescrizioneAgente);
+            ValoreOrdinatoOrderCommand = ComandoOrdinamento(3, c => c.ValoreOrdinato);
+            PercentualeOrdinatoOrderCommand = ComandoOrdinamento(4, c => c.PercentualeOrdinato);
         }
 
         public ObservableCollection<CellaStatisticaOrdinatoAgenteViewModel> ListaStatistichePerAgente => Celle;
+
+        public Command CodiceAgenteOrderCommand { get; private set; }
+        public Command DescrizioneAgenteOrderCommand { get; private set; }
+        public Command ValoreOrdinatoOrderCommand { get; private set; }
+        public Command PercentualeOrdinatoOrderCommand { get; private set; }
+
+        private string _totaleAgenti;
+        private string _totaleValoreOrdinato;
+        private string _totalePercentualeOrdinato;
+        public string TotaleAgenti { get => _totaleAgenti; private set { _totaleAgenti = value; RaisePropertyChanged(nameof(TotaleAgenti)); } }
+        public string TotaleValoreOrdinato { get => _totaleValoreOrdinato; private set { _totaleValoreOrdinato = value; RaisePropertyChanged(nameof(TotaleValoreOrdinato)); } }
+        public string TotalePercentualeOrdinato { get => _totalePercentualeOrdinato; private set { _totalePercentualeOrdinato = value; RaisePropertyChanged(nameof(TotalePercentualeOrdinato)); } }
+
+        protected override string[] TestiFiltro(StatisticaVenduto statistica) => new[] { statistica.CodiceAgente, statistica.DescrizioneAgente };
+
+        protected override void SetTotali(List<CellaStatisticaOrdinatoAgenteViewModel> visibili)
+        {
+            TotaleAgenti = Conteggio(visibili.Count, "ListaStatisticaOrdinatoAgente.agente", "ListaStatisticaOrdinatoAgente.agenti");
+            TotaleValoreOrdinato = visibili.Sum(i => i.ValoreOrdinato).ToString("#,0.00");
+            TotalePercentualeOrdinato = TotalePercentuale(visibili, i => i.ValoreOrdinatoAnnoCorrente, i => i.ValoreOrdinatoAnnoPrecedente, i => i.ValoreOrdinatoTerzoAnno);
+        }
 
         public void LoadListaAgenti(string codiceInternoCliente, bool isSelectedAllClienti, string codiceInternoArticolo, string unitaDiMisuraArticolo, bool isSelectedAllArticoli,
             string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato)
@@ -119,9 +146,38 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         {
             _isOrdinato = isOrdinato;
             _isResiduo = isResiduo;
+            dimensionePagina = 30;
+            DescrizioneAgenteOrderCommand = ComandoOrdinamento(1, c => c.StatisticaOrdinato.DescrizioneAgente);
+            DescrizioneClienteOrderCommand = ComandoOrdinamento(2, c => c.StatisticaOrdinato.DescrizioneCliente);
+            ValoreOrdinatoOrderCommand = ComandoOrdinamento(3, c => c.ValoreOrdinato);
+            PercentualeOrdinatoOrderCommand = ComandoOrdinamento(4, c => c.PercentualeOrdinato);
         }
 
         public ObservableCollection<CellaStatisticaOrdinatoClienteViewModel> ListaStatistichePerCliente => Celle;
+
+        public Command DescrizioneAgenteOrderCommand { get; private set; }
+        public Command DescrizioneClienteOrderCommand { get; private set; }
+        public Command ValoreOrdinatoOrderCommand { get; private set; }
+        public Command PercentualeOrdinatoOrderCommand { get; private set; }
+
+        private string _totaleAgenti;
+        private string _totaleClienti;
+        private string _totaleValoreOrdinato;
+        private string _totalePercentualeOrdinato;
+        public string TotaleAgenti { get => _totaleAgenti; private set { _totaleAgenti = value; RaisePropertyChanged(nameof(TotaleAgenti)); } }
+        public string TotaleClienti { get => _totaleClienti; private set { _totaleClienti = value; RaisePropertyChanged(nameof(TotaleClienti)); } }
+        public string TotaleValoreOrdinato { get => _totaleValoreOrdinato; private set { _totaleValoreOrdinato = value; RaisePropertyChanged(nameof(TotaleValoreOrdinato)); } }
+        public string TotalePercentualeOrdinato { get => _totalePercentualeOrdinato; private set { _totalePercentualeOrdinato = value; RaisePropertyChanged(nameof(TotalePercentualeOrdinato)); } }
+
+        protected override string[] TestiFiltro(StatisticaVenduto statistica) => new[] { statistica.CodiceCliente, statistica.DescrizioneCliente };
+
+        protected override void SetTotali(List<CellaStatisticaOrdinatoClienteViewModel> visibili)
+        {
+            TotaleAgenti = Conteggio(visibili.Select(i => i.StatisticaOrdinato.CodiceInternoAgente).Distinct().Count(), "ListaStatisticaOrdinatoCliente.agente", "ListaStatisticaOrdinatoCliente.agenti");
+            TotaleClienti = Conteggio(visibili.Count, "ListaStatisticaOrdinatoCliente.cliente", "ListaStatisticaOrdinatoCliente.clienti");
+            TotaleValoreOrdinato = visibili.Sum(i => i.ValoreOrdinato).ToString("#,0.00");
+            TotalePercentualeOrdinato = TotalePercentuale(visibili, i => i.ValoreOrdinatoAnnoCorrente, i => i.ValoreOrdinatoAnnoPrecedente, i => i.ValoreOrdinatoTerzoAnno);
+        }
 
         public void LoadListaClienti(string codiceInternoAgente = null, bool isSelectedAllAgenti = false, string codiceInternoArticolo = null, string unitaDiMisuraArticolo = null,
             bool isSelectedAllArticoli = false, string codiceTipoTipologia = null, string codiceTipologia = null, string codiceMarca = null, string codiceStato = null)
@@ -156,9 +212,35 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         {
             _isOrdinato = isOrdinato;
             _isResiduo = isResiduo;
+            dimensionePagina = 30;
+            CodiceArticoloOrderCommand = ComandoOrdinamento(1, c => c.StatisticaOrdinato.CodiceArticolo);
+            DescrizioneArticoloOrderCommand = ComandoOrdinamento(2, c => c.StatisticaOrdinato.DescrizioneArticolo);
+            ValoreOrdinatoOrderCommand = ComandoOrdinamento(3, c => c.ValoreOrdinato);
+            PercentualeOrdinatoOrderCommand = ComandoOrdinamento(4, c => c.PercentualeOrdinato);
         }
 
         public ObservableCollection<CellaStatisticaOrdinatoArticoloViewModel> ListaStatistichePerArticolo => Celle;
+
+        public Command CodiceArticoloOrderCommand { get; private set; }
+        public Command DescrizioneArticoloOrderCommand { get; private set; }
+        public Command ValoreOrdinatoOrderCommand { get; private set; }
+        public Command PercentualeOrdinatoOrderCommand { get; private set; }
+
+        private string _totaleArticoli;
+        private string _totaleValoreOrdinato;
+        private string _totalePercentualeOrdinato;
+        public string TotaleArticoli { get => _totaleArticoli; private set { _totaleArticoli = value; RaisePropertyChanged(nameof(TotaleArticoli)); } }
+        public string TotaleValoreOrdinato { get => _totaleValoreOrdinato; private set { _totaleValoreOrdinato = value; RaisePropertyChanged(nameof(TotaleValoreOrdinato)); } }
+        public string TotalePercentualeOrdinato { get => _totalePercentualeOrdinato; private set { _totalePercentualeOrdinato = value; RaisePropertyChanged(nameof(TotalePercentualeOrdinato)); } }
+
+        protected override string[] TestiFiltro(StatisticaVenduto statistica) => new[] { statistica.CodiceArticolo, statistica.DescrizioneArticolo };
+
+        protected override void SetTotali(List<CellaStatisticaOrdinatoArticoloViewModel> visibili)
+        {
+            TotaleArticoli = Conteggio(visibili.Count, "ListaStatisticaOrdinatoArticolo.articolo", "ListaStatisticaOrdinatoArticolo.articoli");
+            TotaleValoreOrdinato = visibili.Sum(i => i.ValoreOrdinato).ToString("#,0.00");
+            TotalePercentualeOrdinato = TotalePercentuale(visibili, i => i.ValoreOrdinatoAnnoCorrente, i => i.ValoreOrdinatoAnnoPrecedente, i => i.ValoreOrdinatoTerzoAnno);
+        }
 
         public void LoadListaArticoli(string codiceInternoAgente = null, bool isSelectedAllAgenti = false, string codiceInternoCliente = null, bool isSelectedAllClienti = false,
             string codiceTipoTipologia = null, string codiceTipologia = null, string codiceMarca = null, string codiceStato = null)
@@ -191,13 +273,57 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         {
             _isOrdinato = isOrdinato;
             _isResiduo = isResiduo;
-            ListaRaggruppamenti = ListaStatisticaRaggruppataViewModel.GetListaRaggruppamenti();
-            _raggruppamentoSelezionato = ListaRaggruppamenti.First();
+            ListaTipiRaggruppamento = ListaStatisticaRaggruppataViewModel.GetListaRaggruppamenti();
+            _raggruppamentoSelezionato = ListaTipiRaggruppamento.First();
+            CodiceRaggruppamentoOrderCommand = ComandoOrdinamento(1, c => c.StatisticaOrdinato.CodicePerRottura);
+            NumeroArticoliOrderCommand = ComandoOrdinamento(2, c => c.StatisticaOrdinato.NumeroArticoli);
+            ValoreOrdinatoCorrenteOrderCommand = ComandoOrdinamento(3, c => c.ValoreOrdinatoAnnoCorrente);
+            ValoreOrdinatoPrecedenteOrderCommand = ComandoOrdinamento(4, c => c.ValoreOrdinatoAnnoPrecedente);
+            ValoreOrdinatoTerzoAnnoOrderCommand = ComandoOrdinamento(5, c => c.ValoreOrdinatoTerzoAnno);
+            PercentualeOrdinatoCorrenteOrderCommand = ComandoOrdinamento(6, c => c.PercentualeOrdinatoAnnoCorrente);
+            PercentualeOrdinatoPrecedenteOrderCommand = ComandoOrdinamento(7, c => c.PercentualeOrdinatoAnnoPrecedente);
         }
 
         public ObservableCollection<CellStatisticaOrdinatoRaggruppataViewModel> ListaStatistichePerArticoloRaggruppato => Celle;
 
-        public List<CoppiaValori> ListaRaggruppamenti { get; private set; }
+        public Command CodiceRaggruppamentoOrderCommand { get; private set; }
+        public Command NumeroArticoliOrderCommand { get; private set; }
+        public Command ValoreOrdinatoCorrenteOrderCommand { get; private set; }
+        public Command ValoreOrdinatoPrecedenteOrderCommand { get; private set; }
+        public Command ValoreOrdinatoTerzoAnnoOrderCommand { get; private set; }
+        public Command PercentualeOrdinatoCorrenteOrderCommand { get; private set; }
+        public Command PercentualeOrdinatoPrecedenteOrderCommand { get; private set; }
+
+        public bool IsAbilitatoTerzoAnno => isAbilitatoTerzoAnno;
+        public DateTime RiferimentoAnnoCorrente => new DateTime(DateTime.Today.Year - 0, 1, 1);
+
+        private string _totaleGruppi;
+        private string _totaleArticoli;
+        private string _totaleOrdinatoCorrente;
+        private string _totaleOrdinatoPrecedente;
+        private string _totaleOrdinatoTerzoAnno;
+        private string _totalePercentualeOrdinatoCorrente;
+        private string _totalePercentualeOrdinatoPrecedente;
+        public string TotaleGruppi { get => _totaleGruppi; private set { _totaleGruppi = value; RaisePropertyChanged(nameof(TotaleGruppi)); } }
+        public string TotaleArticoli { get => _totaleArticoli; private set { _totaleArticoli = value; RaisePropertyChanged(nameof(TotaleArticoli)); } }
+        public string TotaleOrdinatoCorrente { get => _totaleOrdinatoCorrente; private set { _totaleOrdinatoCorrente = value; RaisePropertyChanged(nameof(TotaleOrdinatoCorrente)); } }
+        public string TotaleOrdinatoPrecedente { get => _totaleOrdinatoPrecedente; private set { _totaleOrdinatoPrecedente = value; RaisePropertyChanged(nameof(TotaleOrdinatoPrecedente)); } }
+        public string TotaleOrdinatoTerzoAnno { get => _totaleOrdinatoTerzoAnno; private set { _totaleOrdinatoTerzoAnno = value; RaisePropertyChanged(nameof(TotaleOrdinatoTerzoAnno)); } }
+        public string TotalePercentualeOrdinatoCorrente { get => _totalePercentualeOrdinatoCorrente; private set { _totalePercentualeOrdinatoCorrente = value; RaisePropertyChanged(nameof(TotalePercentualeOrdinatoCorrente)); } }
+        public string TotalePercentualeOrdinatoPrecedente { get => _totalePercentualeOrdinatoPrecedente; private set { _totalePercentualeOrdinatoPrecedente = value; RaisePropertyChanged(nameof(TotalePercentualeOrdinatoPrecedente)); } }
+
+        protected override void SetTotali(List<CellStatisticaOrdinatoRaggruppataViewModel> visibili)
+        {
+            TotaleGruppi = visibili.Count.ToString("#,0");
+            TotaleArticoli = visibili.Sum(i => i.StatisticaOrdinato.NumeroArticoli).ToString("#,0");
+            TotaleOrdinatoCorrente = visibili.Sum(i => i.ValoreOrdinatoAnnoCorrente).ToString("#,0.00");
+            TotaleOrdinatoPrecedente = visibili.Sum(i => i.ValoreOrdinatoAnnoPrecedente).ToString("#,0.00");
+            TotaleOrdinatoTerzoAnno = visibili.Sum(i => i.ValoreOrdinatoTerzoAnno).ToString("#,0.00");
+            TotalePercentualeOrdinatoCorrente = Variazione(visibili.Sum(i => i.ValoreOrdinatoAnnoCorrente), visibili.Sum(i => i.ValoreOrdinatoAnnoPrecedente));
+            TotalePercentualeOrdinatoPrecedente = Variazione(visibili.Sum(i => i.ValoreOrdinatoAnnoPrecedente), visibili.Sum(i => i.ValoreOrdinatoTerzoAnno));
+        }
+
+        public List<CoppiaValori> ListaTipiRaggruppamento { get; private set; }
 
         public CoppiaValori RaggruppamentoSelezionato
         {

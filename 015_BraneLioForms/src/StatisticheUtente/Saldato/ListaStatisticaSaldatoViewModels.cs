@@ -5,6 +5,7 @@ using System.Linq;
 using Login.BraneLio;
 using Login.BraneLio.BLL;
 using Login.BraneLio.Entity;
+using Xamarin.Forms;
 using BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato;
 using BraneLio.Forms.StatisticheUtente.Venduto;
 
@@ -18,9 +19,35 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
         public ListaStatisticaSaldatoAgentiViewModel(List<Agente> agentiSelezionati, bool isAbilitatoTerzoAnno, bool isListaPrincipale, bool isDaArticolo, Guid functionId)
             : base(agentiSelezionati, isAbilitatoTerzoAnno, functionId)
         {
+            dimensionePagina = 30;
+            CodiceAgenteOrderCommand = ComandoOrdinamento(1, c => c.StatisticaSaldato.CodiceAgente);
+            DescrizioneAgenteOrderCommand = ComandoOrdinamento(2, c => c.StatisticaSaldato.DescrizioneAgente);
+            ValoreSaldatoOrderCommand = ComandoOrdinamento(3, c => c.ValoreSaldato);
+            PercentualeSaldatoOrderCommand = ComandoOrdinamento(4, c => c.PercentualeSaldato);
         }
 
         public ObservableCollection<CellaListaSatisticaSaldatoAgentiViewModel> ListaStatistichePerAgente => Celle;
+
+        public Command CodiceAgenteOrderCommand { get; private set; }
+        public Command DescrizioneAgenteOrderCommand { get; private set; }
+        public Command ValoreSaldatoOrderCommand { get; private set; }
+        public Command PercentualeSaldatoOrderCommand { get; private set; }
+
+        private string _totaleAgenti;
+        private string _totaleValoreSaldato;
+        private string _totalePercentualeSaldato;
+        public string TotaleAgenti { get => _totaleAgenti; private set { _totaleAgenti = value; RaisePropertyChanged(nameof(TotaleAgenti)); } }
+        public string TotaleValoreSaldato { get => _totaleValoreSaldato; private set { _totaleValoreSaldato = value; RaisePropertyChanged(nameof(TotaleValoreSaldato)); } }
+        public string TotalePercentualeSaldato { get => _totalePercentualeSaldato; private set { _totalePercentualeSaldato = value; RaisePropertyChanged(nameof(TotalePercentualeSaldato)); } }
+
+        protected override string[] TestiFiltro(StatisticaVenduto statistica) => new[] { statistica.CodiceAgente, statistica.DescrizioneAgente };
+
+        protected override void SetTotali(List<CellaListaSatisticaSaldatoAgentiViewModel> visibili)
+        {
+            TotaleAgenti = Conteggio(visibili.Count, "ListaStatisticaSaldatoAgente.agente", "ListaStatisticaSaldatoAgente.agenti");
+            TotaleValoreSaldato = visibili.Sum(i => i.ValoreSaldato).ToString("#,0.00");
+            TotalePercentualeSaldato = TotalePercentuale(visibili, i => i.ValoreSaldatoAnnoCorrente, i => i.ValoreSaldatoAnnoPrecedente, i => i.ValoreSaldatoTerzoAnno);
+        }
 
         public void LoadListaAgenti(string codiceInternoCliente, bool isSelectedAllClienti, string codiceInternoArticolo, string unitaDiMisuraArticolo, bool isSelectedAllArticoli,
             string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato)
@@ -51,9 +78,38 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
         public ListaStatisticaSaldatoClientiViewModel(List<Agente> agentiSelezionati, bool isAbilitatoTerzoAnno, bool isListaPrincipale, bool isDaArticolo, Guid functionId)
             : base(agentiSelezionati, isAbilitatoTerzoAnno, functionId)
         {
+            dimensionePagina = 30;
+            DescrizioneAgenteOrderCommand = ComandoOrdinamento(1, c => c.StatisticaSaldato.DescrizioneAgente);
+            DescrizioneClienteOrderCommand = ComandoOrdinamento(2, c => c.StatisticaSaldato.DescrizioneCliente);
+            ValoreSaldatoOrderCommand = ComandoOrdinamento(3, c => c.ValoreSaldato);
+            PercentualeSaldatoOrderCommand = ComandoOrdinamento(4, c => c.PercentualeSaldato);
         }
 
         public ObservableCollection<CellaListaSatisticaSaldatoClientiViewModel> ListaStatistichePerCliente => Celle;
+
+        public Command DescrizioneAgenteOrderCommand { get; private set; }
+        public Command DescrizioneClienteOrderCommand { get; private set; }
+        public Command ValoreSaldatoOrderCommand { get; private set; }
+        public Command PercentualeSaldatoOrderCommand { get; private set; }
+
+        private string _totaleAgenti;
+        private string _totaleClienti;
+        private string _totaleValoreSaldato;
+        private string _totalePercentualeSaldato;
+        public string TotaleAgenti { get => _totaleAgenti; private set { _totaleAgenti = value; RaisePropertyChanged(nameof(TotaleAgenti)); } }
+        public string TotaleClienti { get => _totaleClienti; private set { _totaleClienti = value; RaisePropertyChanged(nameof(TotaleClienti)); } }
+        public string TotaleValoreSaldato { get => _totaleValoreSaldato; private set { _totaleValoreSaldato = value; RaisePropertyChanged(nameof(TotaleValoreSaldato)); } }
+        public string TotalePercentualeSaldato { get => _totalePercentualeSaldato; private set { _totalePercentualeSaldato = value; RaisePropertyChanged(nameof(TotalePercentualeSaldato)); } }
+
+        protected override string[] TestiFiltro(StatisticaVenduto statistica) => new[] { statistica.CodiceCliente, statistica.DescrizioneCliente };
+
+        protected override void SetTotali(List<CellaListaSatisticaSaldatoClientiViewModel> visibili)
+        {
+            TotaleAgenti = Conteggio(visibili.Select(i => i.StatisticaSaldato.CodiceInternoAgente).Distinct().Count(), "ListaStatisticaSaldatoClienti.agente", "ListaStatisticaSaldatoClienti.agenti");
+            TotaleClienti = Conteggio(visibili.Count, "ListaStatisticaSaldatoClienti.cliente", "ListaStatisticaSaldatoClienti.clienti");
+            TotaleValoreSaldato = visibili.Sum(i => i.ValoreSaldato).ToString("#,0.00");
+            TotalePercentualeSaldato = TotalePercentuale(visibili, i => i.ValoreSaldatoAnnoCorrente, i => i.ValoreSaldatoAnnoPrecedente, i => i.ValoreSaldatoTerzoAnno);
+        }
 
         public void LoadListaClienti(string codiceInternoAgente = null, bool isSelectedAllAgenti = false, string codiceInternoArticolo = null, string unitaDiMisuraArticolo = null,
             bool isSelectedAllArticoli = false, string codiceTipoTipologia = null, string codiceTipologia = null, string codiceMarca = null, string codiceStato = null)
@@ -84,9 +140,35 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
         public ListaStatisticaSaldatoArticoliViewModel(List<Agente> agentiSelezionati, bool isAbilitatoTerzoAnno, bool isListaPrincipale, Guid functionId)
             : base(agentiSelezionati, isAbilitatoTerzoAnno, functionId)
         {
+            dimensionePagina = 30;
+            CodiceArticoloOrderCommand = ComandoOrdinamento(1, c => c.StatisticaSaldato.CodiceArticolo);
+            DescrizioneArticoloOrderCommand = ComandoOrdinamento(2, c => c.StatisticaSaldato.DescrizioneArticolo);
+            ValoreSaldatoOrderCommand = ComandoOrdinamento(3, c => c.ValoreSaldato);
+            PercentualeSaldatoOrderCommand = ComandoOrdinamento(4, c => c.PercentualeSaldato);
         }
 
         public ObservableCollection<CellaListaStatisticaSaldatoArticoliViewModel> ListaStatistichePerArticolo => Celle;
+
+        public Command CodiceArticoloOrderCommand { get; private set; }
+        public Command DescrizioneArticoloOrderCommand { get; private set; }
+        public Command ValoreSaldatoOrderCommand { get; private set; }
+        public Command PercentualeSaldatoOrderCommand { get; private set; }
+
+        private string _totaleArticoli;
+        private string _totaleValoreSaldato;
+        private string _totalePercentualeSaldato;
+        public string TotaleArticoli { get => _totaleArticoli; private set { _totaleArticoli = value; RaisePropertyChanged(nameof(TotaleArticoli)); } }
+        public string TotaleValoreSaldato { get => _totaleValoreSaldato; private set { _totaleValoreSaldato = value; RaisePropertyChanged(nameof(TotaleValoreSaldato)); } }
+        public string TotalePercentualeSaldato { get => _totalePercentualeSaldato; private set { _totalePercentualeSaldato = value; RaisePropertyChanged(nameof(TotalePercentualeSaldato)); } }
+
+        protected override string[] TestiFiltro(StatisticaVenduto statistica) => new[] { statistica.CodiceArticolo, statistica.DescrizioneArticolo };
+
+        protected override void SetTotali(List<CellaListaStatisticaSaldatoArticoliViewModel> visibili)
+        {
+            TotaleArticoli = Conteggio(visibili.Count, "ListaStatisticaSaldatoArticoli.articolo", "ListaStatisticaSaldatoArticoli.articoli");
+            TotaleValoreSaldato = visibili.Sum(i => i.ValoreSaldato).ToString("#,0.00");
+            TotalePercentualeSaldato = TotalePercentuale(visibili, i => i.ValoreSaldatoAnnoCorrente, i => i.ValoreSaldatoAnnoPrecedente, i => i.ValoreSaldatoTerzoAnno);
+        }
 
         public void LoadListaArticoli(string codiceInternoAgente = null, bool isSelectedAllAgenti = false, string codiceInternoCliente = null, bool isSelectedAllClienti = false,
             string codiceTipoTipologia = null, string codiceTipologia = null, string codiceMarca = null, string codiceStato = null)
@@ -115,13 +197,59 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
         public ListaStatisticaRaggruppataSaldatoViewModel(List<Agente> agentiSelezionati, bool isAbilitatoTerzoAnno)
             : base(agentiSelezionati, isAbilitatoTerzoAnno, Guid.Empty)
         {
-            ListaRaggruppamenti = ListaStatisticaRaggruppataViewModel.GetListaRaggruppamenti();
-            _raggruppamentoSelezionato = ListaRaggruppamenti.First();
+            ListaTipiRaggruppamento = ListaStatisticaRaggruppataViewModel.GetListaRaggruppamenti();
+            _raggruppamentoSelezionato = ListaTipiRaggruppamento.First();
+            CodiceRaggruppamentoOrderCommand = ComandoOrdinamento(1, c => c.StatisticaSaldato.CodicePerRottura);
+            NumeroArticoliOrderCommand = ComandoOrdinamento(2, c => c.StatisticaSaldato.NumeroArticoli);
+            ValoreSaldatoCorrenteOrderCommand = ComandoOrdinamento(3, c => c.ValoreSaldatoAnnoCorrente);
+            ValoreSaldatoPrecedenteOrderCommand = ComandoOrdinamento(4, c => c.ValoreSaldatoAnnoPrecedente);
+            ValoreSaldatoTerzoAnnoOrderCommand = ComandoOrdinamento(5, c => c.ValoreSaldatoTerzoAnno);
+            PercentualeSaldatoCorrenteOrderCommand = ComandoOrdinamento(6, c => c.PercentualeSaldatoAnnoCorrente);
+            PercentualeSaldatoPrecedenteOrderCommand = ComandoOrdinamento(7, c => c.PercentualeSaldatoAnnoPrecedente);
         }
 
         public ObservableCollection<CellaListaStatisticaRaggruppataSaldatoViewModel> ListaStatistichePerArticoloRaggruppato => Celle;
 
-        public List<CoppiaValori> ListaRaggruppamenti { get; private set; }
+        public Command CodiceRaggruppamentoOrderCommand { get; private set; }
+        public Command NumeroArticoliOrderCommand { get; private set; }
+        public Command ValoreSaldatoCorrenteOrderCommand { get; private set; }
+        public Command ValoreSaldatoPrecedenteOrderCommand { get; private set; }
+        public Command ValoreSaldatoTerzoAnnoOrderCommand { get; private set; }
+        public Command PercentualeSaldatoCorrenteOrderCommand { get; private set; }
+        public Command PercentualeSaldatoPrecedenteOrderCommand { get; private set; }
+
+        public bool IsAbilitatoTerzoAnno => isAbilitatoTerzoAnno;
+        public DateTime RiferimentoAnnoCorrente => new DateTime(DateTime.Today.Year - 0, 1, 1);
+        public DateTime RiferimentoAnnoPrecedente => new DateTime(DateTime.Today.Year - 1, 1, 1);
+        public DateTime RiferimentoTerzoAnno => new DateTime(DateTime.Today.Year - 2, 1, 1);
+
+        private string _totaleGruppi;
+        private string _totaleArticoli;
+        private string _totaleSaldatoCorrente;
+        private string _totaleSaldatoPrecedente;
+        private string _totaleSaldatoTerzoAnno;
+        private string _totalePercentualeSaldatoCorrente;
+        private string _totalePercentualeSaldatoPrecedente;
+        public string TotaleGruppi { get => _totaleGruppi; private set { _totaleGruppi = value; RaisePropertyChanged(nameof(TotaleGruppi)); } }
+        public string TotaleArticoli { get => _totaleArticoli; private set { _totaleArticoli = value; RaisePropertyChanged(nameof(TotaleArticoli)); } }
+        public string TotaleSaldatoCorrente { get => _totaleSaldatoCorrente; private set { _totaleSaldatoCorrente = value; RaisePropertyChanged(nameof(TotaleSaldatoCorrente)); } }
+        public string TotaleSaldatoPrecedente { get => _totaleSaldatoPrecedente; private set { _totaleSaldatoPrecedente = value; RaisePropertyChanged(nameof(TotaleSaldatoPrecedente)); } }
+        public string TotaleSaldatoTerzoAnno { get => _totaleSaldatoTerzoAnno; private set { _totaleSaldatoTerzoAnno = value; RaisePropertyChanged(nameof(TotaleSaldatoTerzoAnno)); } }
+        public string TotalePercentualeSaldatoCorrente { get => _totalePercentualeSaldatoCorrente; private set { _totalePercentualeSaldatoCorrente = value; RaisePropertyChanged(nameof(TotalePercentualeSaldatoCorrente)); } }
+        public string TotalePercentualeSaldatoPrecedente { get => _totalePercentualeSaldatoPrecedente; private set { _totalePercentualeSaldatoPrecedente = value; RaisePropertyChanged(nameof(TotalePercentualeSaldatoPrecedente)); } }
+
+        protected override void SetTotali(List<CellaListaStatisticaRaggruppataSaldatoViewModel> visibili)
+        {
+            TotaleGruppi = visibili.Count.ToString("#,0");
+            TotaleArticoli = visibili.Sum(i => i.StatisticaSaldato.NumeroArticoli).ToString("#,0");
+            TotaleSaldatoCorrente = visibili.Sum(i => i.ValoreSaldatoAnnoCorrente).ToString("#,0.00");
+            TotaleSaldatoPrecedente = visibili.Sum(i => i.ValoreSaldatoAnnoPrecedente).ToString("#,0.00");
+            TotaleSaldatoTerzoAnno = visibili.Sum(i => i.ValoreSaldatoTerzoAnno).ToString("#,0.00");
+            TotalePercentualeSaldatoCorrente = Variazione(visibili.Sum(i => i.ValoreSaldatoAnnoCorrente), visibili.Sum(i => i.ValoreSaldatoAnnoPrecedente));
+            TotalePercentualeSaldatoPrecedente = Variazione(visibili.Sum(i => i.ValoreSaldatoAnnoPrecedente), visibili.Sum(i => i.ValoreSaldatoTerzoAnno));
+        }
+
+        public List<CoppiaValori> ListaTipiRaggruppamento { get; private set; }
 
         public CoppiaValori RaggruppamentoSelezionato
         {
