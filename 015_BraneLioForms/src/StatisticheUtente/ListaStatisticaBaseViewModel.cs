@@ -213,9 +213,14 @@ namespace BraneLio.Forms.StatisticheUtente
         public Command ClearManualFilterCommand { get; private set; }
         public Command<TCella> NextPageCommand { get; private set; }
         public StatePanel StatoPannello { get => _statoPannello; set { _statoPannello = value; RaisePropertyChanged(nameof(StatoPannello)); } }
-        public int TipoOrdinamento { get => _tipoOrdinamento; set { _tipoOrdinamento = value; RaisePropertyChanged(nameof(TipoOrdinamento)); } }
+        public int TipoOrdinamento { get => _tipoOrdinamento; set { _tipoOrdinamento = value; RaisePropertyChanged(nameof(TipoOrdinamento)); RaisePropertyChanged(nameof(TipoOrdinamentoFiltro)); } }
+        public int TipoOrdinamentoFiltro => TipoOrdinamento;
         public bool IsOrdinamentoCrescente { get => _isOrdinamentoCrescente; set { _isOrdinamentoCrescente = value; RaisePropertyChanged(nameof(IsOrdinamentoCrescente)); } }
         public DateTime DataAnnoSelezionato => new DateTime(DateTime.Today.Year - indiceAnno, 1, 1);
+        public DateTime RiferimentoAnnoCorrente => new DateTime(DateTime.Today.Year, 1, 1);
+        public DateTime RiferimentoAnnoPrecedente => new DateTime(DateTime.Today.Year - 1, 1, 1);
+        public DateTime RiferimentoTerzoAnno => new DateTime(DateTime.Today.Year - 2, 1, 1);
+        public bool IsAbilitatoTerzoAnno => isAbilitatoTerzoAnno;
 
         /// <summary>
         /// Code and description a row is searched by; null keeps every row visible.

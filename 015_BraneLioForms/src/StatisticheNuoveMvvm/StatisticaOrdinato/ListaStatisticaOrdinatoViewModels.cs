@@ -217,6 +217,14 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
             DescrizioneArticoloOrderCommand = ComandoOrdinamento(2, c => c.StatisticaOrdinato.DescrizioneArticolo);
             ValoreOrdinatoOrderCommand = ComandoOrdinamento(3, c => c.ValoreOrdinato);
             PercentualeOrdinatoOrderCommand = ComandoOrdinamento(4, c => c.PercentualeOrdinato);
+            ValoreOrdinatoCorrenteOrderCommand = ComandoOrdinamento(5, c => c.ValoreOrdinatoAnnoCorrente);
+            ValoreOrdinatoPrecedenteOrderCommand = ComandoOrdinamento(6, c => c.ValoreOrdinatoAnnoPrecedente);
+            ValoreOrdinatoTerzoAnnoOrderCommand = ComandoOrdinamento(7, c => c.ValoreOrdinatoTerzoAnno);
+            PercentualeOrdinatoCorrenteOrderCommand = ComandoOrdinamento(8, c => c.PercentualeOrdinatoAnnoCorrente);
+            PercentualeOrdinatoPrecedenteOrderCommand = ComandoOrdinamento(9, c => c.PercentualeOrdinatoAnnoPrecedente);
+            QuantitaCorrenteOrderCommand = ComandoOrdinamento(10, c => c.QuantitaAnnoCorrente);
+            QuantitaPrecedenteOrderCommand = ComandoOrdinamento(11, c => c.QuantitaAnnoPrecedente);
+            QuantitaTerzoAnnoOrderCommand = ComandoOrdinamento(12, c => c.QuantitaTerzoAnno);
         }
 
         public ObservableCollection<CellaStatisticaOrdinatoArticoloViewModel> ListaStatistichePerArticolo => Celle;
@@ -225,13 +233,33 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         public Command DescrizioneArticoloOrderCommand { get; private set; }
         public Command ValoreOrdinatoOrderCommand { get; private set; }
         public Command PercentualeOrdinatoOrderCommand { get; private set; }
+        public Command ValoreOrdinatoCorrenteOrderCommand { get; private set; }
+        public Command ValoreOrdinatoPrecedenteOrderCommand { get; private set; }
+        public Command ValoreOrdinatoTerzoAnnoOrderCommand { get; private set; }
+        public Command PercentualeOrdinatoCorrenteOrderCommand { get; private set; }
+        public Command PercentualeOrdinatoPrecedenteOrderCommand { get; private set; }
+        public Command QuantitaCorrenteOrderCommand { get; private set; }
+        public Command QuantitaPrecedenteOrderCommand { get; private set; }
+        public Command QuantitaTerzoAnnoOrderCommand { get; private set; }
+        public string LabelOrderByValore => TranslateHelper.GetLabel(_isResiduo ? "ListaStatisticaOrdinatoArticolo.ValoreResiduo" : "ListaStatisticaOrdinatoArticolo.ValoreOrdinato");
+        public string LabelOrderByPercentuale => TranslateHelper.GetLabel(_isResiduo ? "ListaStatisticaOrdinatoArticolo.PercentualeResiduo" : "ListaStatisticaOrdinatoArticolo.PercentualeOrdinato");
 
         private string _totaleArticoli;
         private string _totaleValoreOrdinato;
         private string _totalePercentualeOrdinato;
+        private string _totaleOrdinatoCorrente;
+        private string _totaleOrdinatoPrecedente;
+        private string _totaleOrdinatoTerzoAnno;
+        private string _totalePercentualeOrdinatoCorrente;
+        private string _totalePercentualeOrdinatoPrecedente;
         public string TotaleArticoli { get => _totaleArticoli; private set { _totaleArticoli = value; RaisePropertyChanged(nameof(TotaleArticoli)); } }
         public string TotaleValoreOrdinato { get => _totaleValoreOrdinato; private set { _totaleValoreOrdinato = value; RaisePropertyChanged(nameof(TotaleValoreOrdinato)); } }
         public string TotalePercentualeOrdinato { get => _totalePercentualeOrdinato; private set { _totalePercentualeOrdinato = value; RaisePropertyChanged(nameof(TotalePercentualeOrdinato)); } }
+        public string TotaleOrdinatoCorrente { get => _totaleOrdinatoCorrente; private set { _totaleOrdinatoCorrente = value; RaisePropertyChanged(nameof(TotaleOrdinatoCorrente)); } }
+        public string TotaleOrdinatoPrecedente { get => _totaleOrdinatoPrecedente; private set { _totaleOrdinatoPrecedente = value; RaisePropertyChanged(nameof(TotaleOrdinatoPrecedente)); } }
+        public string TotaleOrdinatoTerzoAnno { get => _totaleOrdinatoTerzoAnno; private set { _totaleOrdinatoTerzoAnno = value; RaisePropertyChanged(nameof(TotaleOrdinatoTerzoAnno)); } }
+        public string TotalePercentualeOrdinatoCorrente { get => _totalePercentualeOrdinatoCorrente; private set { _totalePercentualeOrdinatoCorrente = value; RaisePropertyChanged(nameof(TotalePercentualeOrdinatoCorrente)); } }
+        public string TotalePercentualeOrdinatoPrecedente { get => _totalePercentualeOrdinatoPrecedente; private set { _totalePercentualeOrdinatoPrecedente = value; RaisePropertyChanged(nameof(TotalePercentualeOrdinatoPrecedente)); } }
 
         protected override string[] TestiFiltro(StatisticaVenduto statistica) => new[] { statistica.CodiceArticolo, statistica.DescrizioneArticolo };
 
@@ -240,6 +268,11 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
             TotaleArticoli = Conteggio(visibili.Count, "ListaStatisticaOrdinatoArticolo.articolo", "ListaStatisticaOrdinatoArticolo.articoli");
             TotaleValoreOrdinato = visibili.Sum(i => i.ValoreOrdinato).ToString("#,0.00");
             TotalePercentualeOrdinato = TotalePercentuale(visibili, i => i.ValoreOrdinatoAnnoCorrente, i => i.ValoreOrdinatoAnnoPrecedente, i => i.ValoreOrdinatoTerzoAnno);
+            TotaleOrdinatoCorrente = visibili.Sum(i => i.ValoreOrdinatoAnnoCorrente).ToString("#,0.00");
+            TotaleOrdinatoPrecedente = visibili.Sum(i => i.ValoreOrdinatoAnnoPrecedente).ToString("#,0.00");
+            TotaleOrdinatoTerzoAnno = visibili.Sum(i => i.ValoreOrdinatoTerzoAnno).ToString("#,0.00");
+            TotalePercentualeOrdinatoCorrente = Variazione(visibili.Sum(i => i.ValoreOrdinatoAnnoCorrente), visibili.Sum(i => i.ValoreOrdinatoAnnoPrecedente));
+            TotalePercentualeOrdinatoPrecedente = Variazione(visibili.Sum(i => i.ValoreOrdinatoAnnoPrecedente), visibili.Sum(i => i.ValoreOrdinatoTerzoAnno));
         }
 
         public void LoadListaArticoli(string codiceInternoAgente = null, bool isSelectedAllAgenti = false, string codiceInternoCliente = null, bool isSelectedAllClienti = false,
@@ -294,8 +327,6 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         public Command PercentualeOrdinatoCorrenteOrderCommand { get; private set; }
         public Command PercentualeOrdinatoPrecedenteOrderCommand { get; private set; }
 
-        public bool IsAbilitatoTerzoAnno => isAbilitatoTerzoAnno;
-        public DateTime RiferimentoAnnoCorrente => new DateTime(DateTime.Today.Year - 0, 1, 1);
 
         private string _totaleGruppi;
         private string _totaleArticoli;

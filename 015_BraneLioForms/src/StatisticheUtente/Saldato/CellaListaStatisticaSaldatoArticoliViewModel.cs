@@ -187,5 +187,9 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato {
          // this runs before the cell is bound.
          SetValoriSaldato_FullScreen();
       }
+
+      public string Codice => StatisticaSaldato.CodiceArticolo;
+      public string Descrizione => StatisticaSaldato.DescrizioneArticolo;
+      public decimal Quantita => _indiceAnno == 0 ? QuantitaAnnoCorrente : _indiceAnno == 1 ? QuantitaAnnoPrecedente : QuantitaTerzoAnno;
    }
 }

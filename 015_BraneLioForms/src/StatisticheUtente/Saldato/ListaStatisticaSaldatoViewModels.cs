@@ -145,6 +145,14 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
             DescrizioneArticoloOrderCommand = ComandoOrdinamento(2, c => c.StatisticaSaldato.DescrizioneArticolo);
             ValoreSaldatoOrderCommand = ComandoOrdinamento(3, c => c.ValoreSaldato);
             PercentualeSaldatoOrderCommand = ComandoOrdinamento(4, c => c.PercentualeSaldato);
+            ValoreSaldatoCorrenteOrderCommand = ComandoOrdinamento(5, c => c.ValoreSaldatoAnnoCorrente);
+            ValoreSaldatoPrecedenteOrderCommand = ComandoOrdinamento(6, c => c.ValoreSaldatoAnnoPrecedente);
+            ValoreSaldatoTerzoAnnoOrderCommand = ComandoOrdinamento(7, c => c.ValoreSaldatoTerzoAnno);
+            PercentualeSaldatoCorrenteOrderCommand = ComandoOrdinamento(8, c => c.PercentualeSaldatoAnnoCorrente);
+            PercentualeSaldatoPrecedenteOrderCommand = ComandoOrdinamento(9, c => c.PercentualeSaldatoAnnoPrecedente);
+            QuantitaCorrenteOrderCommand = ComandoOrdinamento(10, c => c.QuantitaAnnoCorrente);
+            QuantitaPrecedenteOrderCommand = ComandoOrdinamento(11, c => c.QuantitaAnnoPrecedente);
+            QuantitaTerzoAnnoOrderCommand = ComandoOrdinamento(12, c => c.QuantitaTerzoAnno);
         }
 
         public ObservableCollection<CellaListaStatisticaSaldatoArticoliViewModel> ListaStatistichePerArticolo => Celle;
@@ -153,13 +161,31 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
         public Command DescrizioneArticoloOrderCommand { get; private set; }
         public Command ValoreSaldatoOrderCommand { get; private set; }
         public Command PercentualeSaldatoOrderCommand { get; private set; }
+        public Command ValoreSaldatoCorrenteOrderCommand { get; private set; }
+        public Command ValoreSaldatoPrecedenteOrderCommand { get; private set; }
+        public Command ValoreSaldatoTerzoAnnoOrderCommand { get; private set; }
+        public Command PercentualeSaldatoCorrenteOrderCommand { get; private set; }
+        public Command PercentualeSaldatoPrecedenteOrderCommand { get; private set; }
+        public Command QuantitaCorrenteOrderCommand { get; private set; }
+        public Command QuantitaPrecedenteOrderCommand { get; private set; }
+        public Command QuantitaTerzoAnnoOrderCommand { get; private set; }
 
         private string _totaleArticoli;
         private string _totaleValoreSaldato;
         private string _totalePercentualeSaldato;
+        private string _totaleSaldatoCorrente;
+        private string _totaleSaldatoPrecedente;
+        private string _totaleSaldatoTerzoAnno;
+        private string _totalePercentualeSaldatoCorrente;
+        private string _totalePercentualeSaldatoPrecedente;
         public string TotaleArticoli { get => _totaleArticoli; private set { _totaleArticoli = value; RaisePropertyChanged(nameof(TotaleArticoli)); } }
         public string TotaleValoreSaldato { get => _totaleValoreSaldato; private set { _totaleValoreSaldato = value; RaisePropertyChanged(nameof(TotaleValoreSaldato)); } }
         public string TotalePercentualeSaldato { get => _totalePercentualeSaldato; private set { _totalePercentualeSaldato = value; RaisePropertyChanged(nameof(TotalePercentualeSaldato)); } }
+        public string TotaleSaldatoCorrente { get => _totaleSaldatoCorrente; private set { _totaleSaldatoCorrente = value; RaisePropertyChanged(nameof(TotaleSaldatoCorrente)); } }
+        public string TotaleSaldatoPrecedente { get => _totaleSaldatoPrecedente; private set { _totaleSaldatoPrecedente = value; RaisePropertyChanged(nameof(TotaleSaldatoPrecedente)); } }
+        public string TotaleSaldatoTerzoAnno { get => _totaleSaldatoTerzoAnno; private set { _totaleSaldatoTerzoAnno = value; RaisePropertyChanged(nameof(TotaleSaldatoTerzoAnno)); } }
+        public string TotalePercentualeSaldatoCorrente { get => _totalePercentualeSaldatoCorrente; private set { _totalePercentualeSaldatoCorrente = value; RaisePropertyChanged(nameof(TotalePercentualeSaldatoCorrente)); } }
+        public string TotalePercentualeSaldatoPrecedente { get => _totalePercentualeSaldatoPrecedente; private set { _totalePercentualeSaldatoPrecedente = value; RaisePropertyChanged(nameof(TotalePercentualeSaldatoPrecedente)); } }
 
         protected override string[] TestiFiltro(StatisticaVenduto statistica) => new[] { statistica.CodiceArticolo, statistica.DescrizioneArticolo };
 
@@ -168,6 +194,11 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
             TotaleArticoli = Conteggio(visibili.Count, "ListaStatisticaSaldatoArticoli.articolo", "ListaStatisticaSaldatoArticoli.articoli");
             TotaleValoreSaldato = visibili.Sum(i => i.ValoreSaldato).ToString("#,0.00");
             TotalePercentualeSaldato = TotalePercentuale(visibili, i => i.ValoreSaldatoAnnoCorrente, i => i.ValoreSaldatoAnnoPrecedente, i => i.ValoreSaldatoTerzoAnno);
+            TotaleSaldatoCorrente = visibili.Sum(i => i.ValoreSaldatoAnnoCorrente).ToString("#,0.00");
+            TotaleSaldatoPrecedente = visibili.Sum(i => i.ValoreSaldatoAnnoPrecedente).ToString("#,0.00");
+            TotaleSaldatoTerzoAnno = visibili.Sum(i => i.ValoreSaldatoTerzoAnno).ToString("#,0.00");
+            TotalePercentualeSaldatoCorrente = Variazione(visibili.Sum(i => i.ValoreSaldatoAnnoCorrente), visibili.Sum(i => i.ValoreSaldatoAnnoPrecedente));
+            TotalePercentualeSaldatoPrecedente = Variazione(visibili.Sum(i => i.ValoreSaldatoAnnoPrecedente), visibili.Sum(i => i.ValoreSaldatoTerzoAnno));
         }
 
         public void LoadListaArticoli(string codiceInternoAgente = null, bool isSelectedAllAgenti = false, string codiceInternoCliente = null, bool isSelectedAllClienti = false,
@@ -218,10 +249,6 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
         public Command PercentualeSaldatoCorrenteOrderCommand { get; private set; }
         public Command PercentualeSaldatoPrecedenteOrderCommand { get; private set; }
 
-        public bool IsAbilitatoTerzoAnno => isAbilitatoTerzoAnno;
-        public DateTime RiferimentoAnnoCorrente => new DateTime(DateTime.Today.Year - 0, 1, 1);
-        public DateTime RiferimentoAnnoPrecedente => new DateTime(DateTime.Today.Year - 1, 1, 1);
-        public DateTime RiferimentoTerzoAnno => new DateTime(DateTime.Today.Year - 2, 1, 1);
 
         private string _totaleGruppi;
         private string _totaleArticoli;
