@@ -65,8 +65,8 @@ namespace BraneLio.Forms.StatisticheUtente
             this.agentiSelezionati = agentiSelezionati;
             this.isAbilitatoTerzoAnno = isAbilitatoTerzoAnno;
             this.functionId = functionId;
-            SearchCommand = new Command(() => MostraCelle(false));
-            ClearManualFilterCommand = new Command(() => { TextFilter = string.Empty; MostraCelle(false); });
+            SearchCommand = new Command(() => { IsActiveSelectedAll = false; MostraCelle(false); });
+            ClearManualFilterCommand = new Command(() => { IsActiveSelectedAll = false; TextFilter = string.Empty; MostraCelle(false); });
             NextPageCommand = new Command<TCella>(NextPage);
             ResetDatiCaricati();
         }
@@ -168,6 +168,7 @@ namespace BraneLio.Forms.StatisticheUtente
             this.indiceMese = indiceMese;
             this.indiceMeseInizio = indiceMeseInizio;
             this.indiceMeseFine = indiceMeseFine;
+            RaisePropertyChanged(nameof(DataAnnoSelezionato));
         }
 
         protected internal static ParametroRicercaStringa Uguale(string valore)
@@ -239,8 +240,6 @@ namespace BraneLio.Forms.StatisticheUtente
             _visibili = _righe.Where(r => filtri == null || TestiFiltro(r.Key) == null
                 || filtri.All(f => TestiFiltro(r.Key).Any(t => rex.Replace(t ?? string.Empty, "").ToUpper().Contains(f)))).Select(r => r.Value).ToList();
             _page = selezionato == null ? 0 : _visibili.IndexOf(selezionato) / dimensionePagina;
-            if (!isMantieniSelezione && _isActiveSelectedAll)
-                IsActiveSelectedAll = false;
             ItemSelezionato = null;
             Celle.Clear();
             foreach (var cella in _visibili.Take(dimensionePagina == int.MaxValue ? int.MaxValue : (_page + 1) * dimensionePagina))
