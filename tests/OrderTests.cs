@@ -7,9 +7,13 @@ using Login.BraneLio.ClientService;
 using Login.BraneLio.Entity;
 using Login.BraneLio.Utility;
 using Login.SQLite.Utility;
+using BraneLio.Forms.GestioneDocumenti.Documenti.Tutti;
 using BraneLio.Forms.GestioneDocumenti.NuovoDocumento;
 using BraneLio.Forms.MenuMvvm;
 using BraneLio.Forms.OrdineMvvm;
+using BraneLio.Forms.PopUpMvvm;
+using BraneLio.Forms.PopUpMvvm.RicercaClienti;
+using BraneLio.Forms.GestioneDocumenti;
 using BraneLio.Forms.RicercaClientiMvvm;
 using BraneLio.Forms.UtilityMvvm;
 using BraneLio.Forms.UtilityMvvm.PopUp;
@@ -213,6 +217,49 @@ namespace BraneLio.Tests
 
             var riga = Assert.Single(vm.RicercaModel.ListResult, r => r.RigaOrdine.art.Codice == "TR-100").RigaOrdine;
             Assert.Equal(89.90m, riga.PrezzaturaImputata.PrezzoInValuta);
+            SQLiteSingleConnection.Dispose();
+        }
+
+        [Fact]
+        public void J20DalCollegamentoLaSchedaArticoloMostraIDatiDellArticolo()
+        {
+            Workspace(NuovaCartella(), server.Url);
+            Apri<AnagraficaArticoliViewModel>("BraneLio.Forms.OrdineMvvm.AnagraficaArticoliViewModel");
+            PopUpBaseViewModel popUp = null;
+            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
+
+            var art = Login.BraneLio.Ambiente.ambienteCorrente.ArticoloDAL.GetArticoloFromCodiceInterno("A100");
+            BraneLio.Forms.UtilityCollegamenti.SelezioneCollegamento("bSchedaArticolo", null, null, art, null, NodoListaFieldGUI.TipoCollegamenti.Articolo, NodoListaFieldGUI.TipoCategoria.Tutti, null, null, null, Guid.NewGuid());
+            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
+
+            var scheda = Assert.IsType<SchedaArticoloPopUpViewModel>(popUp);
+            Assert.Equal("TR-100  - Trapano 800W", scheda.InfoArt);
+            Assert.Equal("22", scheda.ListaDatiAnagraficiArticolo.IVA);
+            SQLiteSingleConnection.Dispose();
+        }
+
+        // J30 from the document list's links: the default customer's document passes to the customer chosen in the search popup.
+        [Fact]
+        public void J30IlCambioClienteDallaListaDocumentiAggiornaIlDocumento()
+        {
+            Workspace(NuovaCartella(), server.Url);
+            var t = Apri<AnagraficaArticoliViewModel>("BraneLio.Forms.OrdineMvvm.AnagraficaArticoliViewModel").TestataOrdine;
+            var documenti = new FunctionDocumentiTuttiViewModel();
+            PopUpBaseViewModel popUp = null;
+            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
+
+            BraneLio.Forms.UtilityCollegamenti.SelezioneCollegamento("bCambioCliente", null, null, null, t, NodoListaFieldGUI.TipoCollegamenti.Documento, NodoListaFieldGUI.TipoCategoria.Documenti, null, null, null, documenti.FunctionId);
+            var ricerca = Assert.IsType<RicercaClientiPopUpViewModel>(popUp);
+            ricerca.Filtro = "verdi";
+            ricerca.SearchFilterCommand.Execute(null);
+            Attendi(() => ricerca.ListaClienti.Count > 0);
+            ricerca.ItemSelezionato = Assert.Single(ricerca.ListaClienti);
+            ricerca.ConfirmCommand.Execute(null);
+            Attendi(() => popUp is RicalcoloPrezzaturaPopUpViewModel);
+            popUp.ConfirmCommand.Execute(null);
+            var dal = Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL;
+            Attendi(() => dal.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).ClienteDoc.CodiceInterno == "C001");
+            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
             SQLiteSingleConnection.Dispose();
         }
     }
