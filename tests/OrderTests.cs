@@ -7,6 +7,7 @@ using Login.BraneLio.ClientService;
 using Login.BraneLio.Entity;
 using Login.BraneLio.Utility;
 using Login.SQLite.Utility;
+using BraneLio.Forms;
 using BraneLio.Forms.GestioneDocumenti.Documenti.Tutti;
 using BraneLio.Forms.GestioneDocumenti.NuovoDocumento;
 using BraneLio.Forms.MenuMvvm;
@@ -18,6 +19,7 @@ using BraneLio.Forms.RicercaClientiMvvm;
 using BraneLio.Forms.UtilityMvvm;
 using BraneLio.Forms.UtilityMvvm.PopUp;
 using GalaSoft.MvvmLight.Ioc;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace BraneLio.Tests
@@ -51,6 +53,7 @@ namespace BraneLio.Tests
             Login.BraneLio.Ambiente.ambienteCorrente = amb;
             amb.UtenteCorrente = GestioneSoggetto.GetUtente(amb, "01", "AGENTE1");
             amb.UtenteCorrente.CodiceInstallazione = "DEMO01";
+            amb.FolderInstance = "MyMB_DEMO01";
             CacheUtility.InitCache();
             CacheUtility.GetClientiCache(amb, true);
             CacheUtility.GetAgenteCache(amb, true);
@@ -126,14 +129,15 @@ namespace BraneLio.Tests
         }
 
         // J24 as the customer list does it: the chosen customer, through the credit check, opens a cart.
-        GestioneOrdineMvvmViewModel Carrello(bool isOrdineDiReso)
+        GestioneOrdineMvvmViewModel Carrello(bool isOrdineDiReso, string cliente = "C001", Action<Ambiente> profilo = null)
         {
             var amb = Workspace(NuovaCartella(), server.Url);
+            profilo?.Invoke(amb);
             var vm = Apri<NuovoDocumentoViewModel>("BraneLio.Forms.GestioneDocumenti.NuovoDocumento.NuovoDocumentoViewModel");
             object aperto = null;
             vm.SelezioneClientiViewModel.ChiusuraFunzione += (s, e) => aperto = s;
 
-            vm.SelezioneClientiViewModel.ControlloClienteInSofferenza(amb.SoggettoDAL.GetClienteFromCodiceInterno("C001", false), isOrdineDiReso, null, IndicatoriFunzioniItemType.CarrelloOrdine1);
+            vm.SelezioneClientiViewModel.ControlloClienteInSofferenza(amb.SoggettoDAL.GetClienteFromCodiceInterno(cliente, false), isOrdineDiReso, null, IndicatoriFunzioniItemType.CarrelloOrdine1);
             Attendi(() => aperto != null);
             return (GestioneOrdineMvvmViewModel)((CurrentModelMessage)aperto).CurrentModel;
         }
@@ -260,6 +264,33 @@ namespace BraneLio.Tests
             var dal = Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL;
             Attendi(() => dal.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).ClienteDoc.CodiceInterno == "C001");
             Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
+            SQLiteSingleConnection.Dispose();
+        }
+
+        // J28 in the model customer's cart: the notes panel's "new customer" box, when ticked, opens the sheet, which is confirmed.
+        // The sheet is built here as FunctionOrdineView.OpenSchedaNuovoCliente does (that view needs the App's resources, not loaded in a test).
+        [Fact]
+        public void J28LaSchedaNuovoClienteConfermataRestaColDocumento()
+        {
+            // The agent's profile enables the new-customer sheet (parameter 241), written through the app's own connection.
+            var ordine = Carrello(false, "C000", amb =>
+            {
+                var cmd = new SqliteCommand("INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 241, '0', '0', @s)", SQLiteSingleConnection.GetConnection(amb.SQLiteConnectionString));
+                cmd.Parameters.AddWithValue("@s", "S");
+                cmd.ExecuteNonQuery();
+            });
+            NuovoClienteContentView1 scheda = null;
+            Xamarin.Forms.MessagingCenter.Subscribe<OpenSchedaNuovoCLienteMessage>(this, $"OpenSchedaNuovoCliente_{ordine.FunctionId}", m => scheda = new NuovoClienteContentView1(ordine.TestataOrdine, m.CampiNuovoCliente, m.IdElaborazioneNuovoCliente));
+
+            Assert.True(ordine.IsNuovoClienteVisible);
+            ordine.IsNuovoClienteToggled = true;
+            ordine.ClickNuovoCliente.Execute(true);
+            var pulsanti = (Xamarin.Forms.Grid)((Xamarin.Forms.StackLayout)((Xamarin.Forms.ContentView)scheda.FindByName("SchedaNuovoCliente")).Content).Children[1];
+            ((Xamarin.Forms.IButtonController)pulsanti.Children[1]).SendClicked();
+            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenSchedaNuovoCLienteMessage>(this, $"OpenSchedaNuovoCliente_{ordine.FunctionId}");
+
+            Assert.True(GestioneDocumento.IsToggledNuovoCliente(Login.BraneLio.Ambiente.ambienteCorrente, ordine.TestataOrdine));
+            Assert.Equal(ordine.TestataOrdine.IDElaborazione, GestioneTicket.GetTestataTicketClienteFromDocumento(Login.BraneLio.Ambiente.ambienteCorrente, ordine.TestataOrdine).IdElaborazioneDocTemporaneo);
             SQLiteSingleConnection.Dispose();
         }
     }
