@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Login.BraneLio;
 using Login.BraneLio.BLL;
@@ -272,10 +273,11 @@ namespace BraneLio.Tests
         [Fact]
         public void J28LaSchedaNuovoClienteConfermataRestaColDocumento()
         {
-            // The agent's profile enables the new-customer sheet (parameter 241), written through the app's own connection.
+            // The agent's profile enables the new-customer sheet (parameter 241) and the sheet's form has one field, written through the app's own connection.
             var ordine = Carrello(false, "C000", amb =>
             {
-                var cmd = new SqliteCommand("INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 241, '0', '0', @s)", SQLiteSingleConnection.GetConnection(amb.SQLiteConnectionString));
+                var cmd = new SqliteCommand("INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 241, '0', '0', @s);"
+                    + "INSERT INTO GEFIEXFO (CSOCI, BATTI, BWRIT_OREAD, NCARA_DFIEL, CFIEL, CFORM, CTIPO_DFIEL, KLABE_DFIEL, KRIFE_DFIEL, NRIGA_DPOSI, NCOLO_DPOSI, NLUNG, NRIGH) VALUES ('01', @s, @s, 50, 'RagioneSociale', 'SchedaCliente', 'T', 'Ragione sociale', 'NoteAlfaNumeriche[0]', 1, 1, 12, 1)", SQLiteSingleConnection.GetConnection(amb.SQLiteConnectionString));
                 cmd.Parameters.AddWithValue("@s", "S");
                 cmd.ExecuteNonQuery();
             });
@@ -285,12 +287,16 @@ namespace BraneLio.Tests
             Assert.True(ordine.IsNuovoClienteVisible);
             ordine.IsNuovoClienteToggled = true;
             ordine.ClickNuovoCliente.Execute(true);
-            var pulsanti = (Xamarin.Forms.Grid)((Xamarin.Forms.StackLayout)((Xamarin.Forms.ContentView)scheda.FindByName("SchedaNuovoCliente")).Content).Children[1];
+            var contenuto = (Xamarin.Forms.StackLayout)((Xamarin.Forms.ContentView)scheda.FindByName("SchedaNuovoCliente")).Content;
+            Xamarin.Forms.Entry Campo(Xamarin.Forms.Element e) => e as Xamarin.Forms.Entry ?? ((Xamarin.Forms.IElementController)e).LogicalChildren.Select(Campo).FirstOrDefault(c => c != null);
+            Campo(contenuto.Children[0]).Text = "Nuova Ditta srl";
+            var pulsanti = (Xamarin.Forms.Grid)contenuto.Children[1];
             ((Xamarin.Forms.IButtonController)pulsanti.Children[1]).SendClicked();
             Xamarin.Forms.MessagingCenter.Unsubscribe<OpenSchedaNuovoCLienteMessage>(this, $"OpenSchedaNuovoCliente_{ordine.FunctionId}");
 
-            Assert.True(GestioneDocumento.IsToggledNuovoCliente(Login.BraneLio.Ambiente.ambienteCorrente, ordine.TestataOrdine));
-            Assert.Equal(ordine.TestataOrdine.IDElaborazione, GestioneTicket.GetTestataTicketClienteFromDocumento(Login.BraneLio.Ambiente.ambienteCorrente, ordine.TestataOrdine).IdElaborazioneDocTemporaneo);
+            var ticket = GestioneTicket.GetTestataTicketClienteFromDocumento(Login.BraneLio.Ambiente.ambienteCorrente, ordine.TestataOrdine);
+            Assert.Equal(ordine.TestataOrdine.IDElaborazione, ticket.IdElaborazioneDocTemporaneo);
+            Assert.Equal("Nuova Ditta srl", ticket.NoteAlfaNumeriche[0]);
             SQLiteSingleConnection.Dispose();
         }
     }
