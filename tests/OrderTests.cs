@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Login.BraneLio;
 using Login.BraneLio.BLL;
@@ -7,13 +8,19 @@ using Login.BraneLio.ClientService;
 using Login.BraneLio.Entity;
 using Login.BraneLio.Utility;
 using Login.SQLite.Utility;
+using BraneLio.Forms;
+using BraneLio.Forms.GestioneDocumenti.Documenti.Tutti;
 using BraneLio.Forms.GestioneDocumenti.NuovoDocumento;
 using BraneLio.Forms.MenuMvvm;
 using BraneLio.Forms.OrdineMvvm;
+using BraneLio.Forms.PopUpMvvm;
+using BraneLio.Forms.PopUpMvvm.RicercaClienti;
+using BraneLio.Forms.GestioneDocumenti;
 using BraneLio.Forms.RicercaClientiMvvm;
 using BraneLio.Forms.UtilityMvvm;
 using BraneLio.Forms.UtilityMvvm.PopUp;
 using GalaSoft.MvvmLight.Ioc;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace BraneLio.Tests
@@ -47,6 +54,7 @@ namespace BraneLio.Tests
             Login.BraneLio.Ambiente.ambienteCorrente = amb;
             amb.UtenteCorrente = GestioneSoggetto.GetUtente(amb, "01", "AGENTE1");
             amb.UtenteCorrente.CodiceInstallazione = "DEMO01";
+            amb.FolderInstance = "MyMB_DEMO01";
             CacheUtility.InitCache();
             CacheUtility.GetClientiCache(amb, true);
             CacheUtility.GetAgenteCache(amb, true);
@@ -122,14 +130,15 @@ namespace BraneLio.Tests
         }
 
         // J24 as the customer list does it: the chosen customer, through the credit check, opens a cart.
-        GestioneOrdineMvvmViewModel Carrello(bool isOrdineDiReso)
+        GestioneOrdineMvvmViewModel Carrello(bool isOrdineDiReso, string cliente = "C001", Action<Ambiente> profilo = null)
         {
             var amb = Workspace(NuovaCartella(), server.Url);
+            profilo?.Invoke(amb);
             var vm = Apri<NuovoDocumentoViewModel>("BraneLio.Forms.GestioneDocumenti.NuovoDocumento.NuovoDocumentoViewModel");
             object aperto = null;
             vm.SelezioneClientiViewModel.ChiusuraFunzione += (s, e) => aperto = s;
 
-            vm.SelezioneClientiViewModel.ControlloClienteInSofferenza(amb.SoggettoDAL.GetClienteFromCodiceInterno("C001", false), isOrdineDiReso, null, IndicatoriFunzioniItemType.CarrelloOrdine1);
+            vm.SelezioneClientiViewModel.ControlloClienteInSofferenza(amb.SoggettoDAL.GetClienteFromCodiceInterno(cliente, false), isOrdineDiReso, null, IndicatoriFunzioniItemType.CarrelloOrdine1);
             Attendi(() => aperto != null);
             return (GestioneOrdineMvvmViewModel)((CurrentModelMessage)aperto).CurrentModel;
         }
@@ -213,6 +222,81 @@ namespace BraneLio.Tests
 
             var riga = Assert.Single(vm.RicercaModel.ListResult, r => r.RigaOrdine.art.Codice == "TR-100").RigaOrdine;
             Assert.Equal(89.90m, riga.PrezzaturaImputata.PrezzoInValuta);
+            SQLiteSingleConnection.Dispose();
+        }
+
+        [Fact]
+        public void J20DalCollegamentoLaSchedaArticoloMostraIDatiDellArticolo()
+        {
+            Workspace(NuovaCartella(), server.Url);
+            Apri<AnagraficaArticoliViewModel>("BraneLio.Forms.OrdineMvvm.AnagraficaArticoliViewModel");
+            PopUpBaseViewModel popUp = null;
+            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
+
+            var art = Login.BraneLio.Ambiente.ambienteCorrente.ArticoloDAL.GetArticoloFromCodiceInterno("A100");
+            BraneLio.Forms.UtilityCollegamenti.SelezioneCollegamento("bSchedaArticolo", null, null, art, null, NodoListaFieldGUI.TipoCollegamenti.Articolo, NodoListaFieldGUI.TipoCategoria.Tutti, null, null, null, Guid.NewGuid());
+            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
+
+            var scheda = Assert.IsType<SchedaArticoloPopUpViewModel>(popUp);
+            Assert.Equal("TR-100  - Trapano 800W", scheda.InfoArt);
+            Assert.Equal("22", scheda.ListaDatiAnagraficiArticolo.IVA);
+            SQLiteSingleConnection.Dispose();
+        }
+
+        // J30 from the document list's links: the default customer's document passes to the customer chosen in the search popup.
+        [Fact]
+        public void J30IlCambioClienteDallaListaDocumentiAggiornaIlDocumento()
+        {
+            Workspace(NuovaCartella(), server.Url);
+            var t = Apri<AnagraficaArticoliViewModel>("BraneLio.Forms.OrdineMvvm.AnagraficaArticoliViewModel").TestataOrdine;
+            var documenti = new FunctionDocumentiTuttiViewModel();
+            PopUpBaseViewModel popUp = null;
+            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
+
+            BraneLio.Forms.UtilityCollegamenti.SelezioneCollegamento("bCambioCliente", null, null, null, t, NodoListaFieldGUI.TipoCollegamenti.Documento, NodoListaFieldGUI.TipoCategoria.Documenti, null, null, null, documenti.FunctionId);
+            var ricerca = Assert.IsType<RicercaClientiPopUpViewModel>(popUp);
+            ricerca.Filtro = "verdi";
+            ricerca.SearchFilterCommand.Execute(null);
+            Attendi(() => ricerca.ListaClienti.Count > 0);
+            ricerca.ItemSelezionato = Assert.Single(ricerca.ListaClienti);
+            ricerca.ConfirmCommand.Execute(null);
+            Attendi(() => popUp is RicalcoloPrezzaturaPopUpViewModel);
+            popUp.ConfirmCommand.Execute(null);
+            var dal = Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL;
+            Attendi(() => dal.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).ClienteDoc.CodiceInterno == "C001");
+            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
+            SQLiteSingleConnection.Dispose();
+        }
+
+        // J28 in the model customer's cart: the notes panel's "new customer" box, when ticked, opens the sheet, which is confirmed.
+        // The sheet is built here as FunctionOrdineView.OpenSchedaNuovoCliente does (that view needs the App's resources, not loaded in a test).
+        [Fact]
+        public void J28LaSchedaNuovoClienteConfermataRestaColDocumento()
+        {
+            // The agent's profile enables the new-customer sheet (parameter 241) and the sheet's form has one field, written through the app's own connection.
+            var ordine = Carrello(false, "C000", amb =>
+            {
+                var cmd = new SqliteCommand("INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 241, '0', '0', @s);"
+                    + "INSERT INTO GEFIEXFO (CSOCI, BATTI, BWRIT_OREAD, NCARA_DFIEL, CFIEL, CFORM, CTIPO_DFIEL, KLABE_DFIEL, KRIFE_DFIEL, NRIGA_DPOSI, NCOLO_DPOSI, NLUNG, NRIGH) VALUES ('01', @s, @s, 50, 'RagioneSociale', 'SchedaCliente', 'T', 'Ragione sociale', 'NoteAlfaNumeriche[0]', 1, 1, 12, 1)", SQLiteSingleConnection.GetConnection(amb.SQLiteConnectionString));
+                cmd.Parameters.AddWithValue("@s", "S");
+                cmd.ExecuteNonQuery();
+            });
+            NuovoClienteContentView1 scheda = null;
+            Xamarin.Forms.MessagingCenter.Subscribe<OpenSchedaNuovoCLienteMessage>(this, $"OpenSchedaNuovoCliente_{ordine.FunctionId}", m => scheda = new NuovoClienteContentView1(ordine.TestataOrdine, m.CampiNuovoCliente, m.IdElaborazioneNuovoCliente));
+
+            Assert.True(ordine.IsNuovoClienteVisible);
+            ordine.IsNuovoClienteToggled = true;
+            ordine.ClickNuovoCliente.Execute(true);
+            var contenuto = (Xamarin.Forms.StackLayout)((Xamarin.Forms.ContentView)scheda.FindByName("SchedaNuovoCliente")).Content;
+            Xamarin.Forms.Entry Campo(Xamarin.Forms.Element e) => e as Xamarin.Forms.Entry ?? ((Xamarin.Forms.IElementController)e).LogicalChildren.Select(Campo).FirstOrDefault(c => c != null);
+            Campo(contenuto.Children[0]).Text = "Nuova Ditta srl";
+            var pulsanti = (Xamarin.Forms.Grid)contenuto.Children[1];
+            ((Xamarin.Forms.IButtonController)pulsanti.Children[1]).SendClicked();
+            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenSchedaNuovoCLienteMessage>(this, $"OpenSchedaNuovoCliente_{ordine.FunctionId}");
+
+            var ticket = GestioneTicket.GetTestataTicketClienteFromDocumento(Login.BraneLio.Ambiente.ambienteCorrente, ordine.TestataOrdine);
+            Assert.Equal(ordine.TestataOrdine.IDElaborazione, ticket.IdElaborazioneDocTemporaneo);
+            Assert.Equal("Nuova Ditta srl", ticket.NoteAlfaNumeriche[0]);
             SQLiteSingleConnection.Dispose();
         }
     }
