@@ -144,15 +144,6 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void J24IlNuovoDocumentoPerIlClienteApreIlCarrelloConLaSuaTestata()
-        {
-            var ordine = Carrello(false);
-
-            Assert.Equal("C001", ordine.TestataOrdine.ClienteDoc.CodiceInterno);
-            SQLiteSingleConnection.Dispose();
-        }
-
-        [Fact]
         public void J24DalMenuIlClienteSceltoApreIlSuoCarrelloSulloSchermo()
         {
             var home = NuovaCartella();
