@@ -9,6 +9,7 @@ using Login.BraneLio.Entity;
 using Login.BraneLio.Utility;
 using Login.SQLite.Utility;
 using BraneLio.Forms;
+using BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati;
 using BraneLio.Forms.GestioneDocumenti.Documenti.Tutti;
 using BraneLio.Forms.GestioneDocumenti.NuovoDocumento;
 using BraneLio.Forms.MenuMvvm;
@@ -255,6 +256,36 @@ namespace BraneLio.Tests
             popUp.ConfirmCommand.Execute(null);
             var dal = Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL;
             Attendi(() => dal.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).ClienteDoc.CodiceInterno == "C001");
+            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
+            SQLiteSingleConnection.Dispose();
+        }
+
+        // J33 opened as the menu does: the filter's search, then the customer's unsent count, list the cart's document, which the list's management popup deletes (J29).
+        [Fact]
+        public void J33INonInoltratiMostranoIlProvvisorioCheLaGestioneElimina()
+        {
+            var t = Carrello(false).TestataOrdine;
+            var documenti = Apri<FunctionDocumentiNonInoltratiViewModel>("BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati.FunctionDocumentiNonInoltratiViewModel");
+            PopUpBaseViewModel popUp = null;
+            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
+
+            documenti.PannelloParametriFiltro.CercaCommand.Execute(null);
+            Attendi(() => documenti.ListaDocumentiXCliente.ListaDocumentiPerCliente.Count > 0);
+            Assert.Single(documenti.ListaDocumentiXCliente.ListaDocumentiPerCliente).NonInoltratiSelectedCommand.Execute(null);
+            documenti.ShowListaDocumenti.Execute(null);
+            var lista = documenti.GestioneTipoDocumento.ListaDocumentiNonInoltrati;
+            Attendi(() => lista.ListaDocumentiNonInoltrati.Count > 0);
+            var cella = Assert.Single(lista.ListaDocumentiNonInoltrati);
+            Assert.Equal(t.IDElaborazione, cella.TestataOrdine.IDElaborazione);
+
+            cella.IsSelected = true;
+            lista.GestioneCommand.Execute(null);
+            var gestione = Assert.IsType<GestioneDocumentoPopUpViewModel>(popUp);
+            Assert.True(gestione.IsVisibleElimina);
+            gestione.EliminaCommand.Execute(null);
+            Assert.IsType<AlertPopUpViewModel>(popUp).ConfirmCommand.Execute(null);
+            var dal = Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL;
+            Attendi(() => dal.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).IDElaborazione != t.IDElaborazione);
             Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
             SQLiteSingleConnection.Dispose();
         }
