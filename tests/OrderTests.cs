@@ -260,7 +260,7 @@ namespace BraneLio.Tests
             SQLiteSingleConnection.Dispose();
         }
 
-        // J33 opened as the menu does: the filter's search, then the customer's unsent count, list the cart's document, which the list's management popup deletes (J29).
+        // J33 opened as the menu does: the filter's search, then the customer's unsent count, list the cart's document, which the list's management popup deletes (J29); the list is then reloaded empty.
         [Fact]
         public void J33INonInoltratiMostranoIlProvvisorioCheLaGestioneElimina()
         {
@@ -284,8 +284,8 @@ namespace BraneLio.Tests
             Assert.True(gestione.IsVisibleElimina);
             gestione.EliminaCommand.Execute(null);
             Assert.IsType<AlertPopUpViewModel>(popUp).ConfirmCommand.Execute(null);
-            var dal = Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL;
-            Attendi(() => dal.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).IDElaborazione != t.IDElaborazione);
+            Attendi(() => documenti.ListaDocumentiXCliente.StatoPannello == BraneLio.Forms.CustomView.PannelloCaricamentoLista.StatePanel.NessunElemento);
+            Assert.NotEqual(t.IDElaborazione, Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).IDElaborazione);
             Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
             SQLiteSingleConnection.Dispose();
         }
