@@ -71,6 +71,8 @@ namespace BraneLio.Tests
                 cmd.ExecuteNonQuery();
             }
             var amb = new Ambiente { SQLiteConnectionString = "Data Source=" + Path.Combine(dir, "MYMB.s3db") };
+            // The DAL's one shared connection may still be open on an earlier test's database.
+            SQLiteSingleConnection.Dispose();
             LoginDAL.SetUtenteEPassword(amb, utente, password);
             SQLiteSingleConnection.Dispose();
             File.WriteAllText(Path.Combine(dir, "instance.txt"), new Instance
@@ -94,11 +96,7 @@ namespace BraneLio.Tests
         {
             var home = Workspace("MYMBCANC", "MYMBCANC");
 
-            const string comandi = "tap ACCEDI\nanswer PROCEDI\nanswer OK\n";
-            var schermo = Run(home, comandi);
-            // On a busy host the program may take the tap before its login view is wired: the workspace is still there, so once more.
-            if (!schermo.Contains("ISTANZAELIMINATA"))
-                schermo = Run(home, comandi);
+            var schermo = Run(home, "tap ACCEDI\nanswer PROCEDI\nanswer OK\n");
 
             // After the removal the app lists its workspaces again and, finding none, asks for one.
             Assert.Contains("placeholder \"CODICEINSTALLAZIONE\"", schermo.Substring(schermo.LastIndexOf("> answer OK")));
