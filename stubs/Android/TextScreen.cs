@@ -1,7 +1,8 @@
 // Stand-in for the device's screen and touch: prints the current page as text and takes commands
 // one a line (show, tap, longpress, type, select, answer, back, quit). Taps reach the handlers a
 // touch would: Button clicks, tap gesture recognizers, list rows, and the gesture views' public
-// RaiseTapped/RaiseLongPressed.
+// RaiseTapped/RaiseLongPressed. A command names an element by x:Name, text, placeholder, image file
+// or kind, TARGET#N for the N-th in the order printed; lines end with @HANDLE where that is needed.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -44,7 +45,7 @@ namespace Xamarin.Forms.Platform.Android
         class Item
         {
             public Element Element;
-            public string Kind, Name, Text, Hint;
+            public string Kind, Name, Text, Hint, Source, Handle;
             public int Depth, Row = -1;
             public Element List;
         }
@@ -195,6 +196,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 text.AppendLine("=== " + page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : " \"" + page.Title + "\"") + " ===");
                 Walk(page, 0);
+                Handles();
                 foreach (var i in items)
                 {
                     text.Append(new string(' ', 2 * i.Depth));
@@ -203,6 +205,8 @@ namespace Xamarin.Forms.Platform.Android
                         text.Append(" \"" + i.Text.Replace("\n", "\\n") + "\"");
                     if (i.Hint != null)
                         text.Append(" " + i.Hint);
+                    if (i.Handle != null)
+                        text.Append(" @" + i.Handle);
                     text.AppendLine();
                 }
             }
@@ -227,11 +231,14 @@ namespace Xamarin.Forms.Platform.Android
             return "";
         }
 
-        Item Add(Element e, string kind, string text, int depth, string hint = null)
+        Item Add(Element e, string kind, string text, int depth, string hint = null, ImageSource image = null)
         {
+            var source = (image as FileImageSource)?.File;
+            if (source != null)
+                hint = (hint == null ? "" : hint + " ") + "source \"" + source + "\"";
             if (e is VisualElement v && !v.IsEnabled)
                 hint = (hint == null ? "" : hint + " ") + "(disabled)";
-            var item = new Item { Element = e, Kind = kind, Name = NameOf(e), Text = text, Depth = depth, Hint = hint };
+            var item = new Item { Element = e, Kind = kind, Name = NameOf(e), Text = text, Depth = depth, Hint = hint, Source = source };
             items.Add(item);
             return item;
         }
@@ -249,7 +256,7 @@ namespace Xamarin.Forms.Platform.Android
                     Add(b, "button", b.Text ?? "", depth);
                     return;
                 case ImageButton ib:
-                    Add(ib, "button", null, depth);
+                    Add(ib, "button", null, depth, null, ib.Source);
                     return;
                 case InputView input when input is Entry || input is Editor || input is SearchBar:
                     var secret = input is Entry en && en.IsPassword && !string.IsNullOrEmpty(en.Text);
@@ -270,6 +277,9 @@ namespace Xamarin.Forms.Platform.Android
                 case DatePicker dp:
                     Add(dp, "date", dp.Date.ToString(dp.Format), depth);
                     return;
+                case TimePicker tp:
+                    Add(tp, "time", DateTime.Today.Add(tp.Time).ToString(tp.Format), depth);
+                    return;
                 case ActivityIndicator ai:
                     if (ai.IsRunning)
                         Add(ai, "busy", null, depth);
@@ -283,9 +293,11 @@ namespace Xamarin.Forms.Platform.Android
             }
             if (e is View view && Tappable(view) != null)
             {
-                Add(e, e is Image ? "image" : "area", null, depth);
+                Add(e, e is Image ? "image" : "area", null, depth, null, (e as Image)?.Source);
                 depth++;
             }
+            else if (e is Image icon && icon.Source is FileImageSource)
+                Add(icon, "icon", null, depth, null, icon.Source);
             if (e is Layout<View> layout && IsRepeater(layout))
             {
                 var children = layout.Children.ToList();
@@ -418,8 +430,8 @@ namespace Xamarin.Forms.Platform.Android
         static bool HasHandlers(object target, Type type, string eventName) =>
             type.GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(target) != null;
 
-        Item Find(Func<Item, bool> match) =>
-            WaitFor(() => items.FirstOrDefault(match));
+        Item Find(string target, Func<Item, bool> fit) =>
+            WaitFor(() => Resolve(target, fit));
 
         // Waits for the screen to show what a command needs, while the app keeps running.
         T WaitFor<T>(Func<T> probe) where T : class
@@ -443,8 +455,73 @@ namespace Xamarin.Forms.Platform.Android
 
         static bool Is(string a, string b) => string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);
 
-        Func<Item, bool> Named(string target) =>
-            i => i.Row < 0 && (Is(i.Name, target) || Is(i.Text, target) || (i.Element is InputView iv && Is(iv.Placeholder, target)));
+        // What names an element: its x:Name, text, placeholder (a picker's title), image file or kind.
+        static IEnumerable<string> Keys(Item i)
+        {
+            if (i.Name != "-")
+                yield return i.Name;
+            yield return i.Text;
+            yield return (i.Element as InputView)?.Placeholder ?? (i.Element as Picker)?.Title;
+            yield return i.Source;
+            yield return i.Kind;
+        }
+
+        static Func<Item, bool> Named(string target) =>
+            i => i.Row < 0 && Keys(i).Any(k => !string.IsNullOrWhiteSpace(k) && Is(k, target));
+
+        // TARGET: the first element it names that fits; TARGET#N: the N-th element it names, in the order printed.
+        Item Resolve(string target, Func<Item, bool> fit)
+        {
+            target = Unquote(target);
+            if (target.Length > 1 && target[0] == '@' && !items.Any(Named(target)))
+                target = target.Substring(1);
+            if (items.Any(Named(target)))
+                return items.Where(Named(target)).FirstOrDefault(fit);
+            var hash = target.LastIndexOf('#');
+            if (hash <= 0 || !int.TryParse(target.Substring(hash + 1), out var n) || n < 1)
+                return null;
+            var item = items.Where(Named(target.Substring(0, hash))).ElementAtOrDefault(n - 1);
+            return item != null && fit(item) ? item : null;
+        }
+
+        static readonly string[] Touchable = { "button", "entry", "editor", "search", "switch", "checkbox", "picker", "date", "time", "area", "image", "list" };
+
+        // Each element that takes a tap or input and that its own name or text does not reach first (nor the text
+        // inside it, for an area) gets a handle that does: NAME#N, TEXT#N, ... or KIND#N.
+        void Handles()
+        {
+            var named = new Dictionary<string, List<Item>>(StringComparer.OrdinalIgnoreCase);
+            foreach (var i in items.Where(i => i.Row < 0))
+                foreach (var k in Keys(i).Where(k => !string.IsNullOrWhiteSpace(k)).Select(k => k.Trim()).Distinct(StringComparer.OrdinalIgnoreCase))
+                    (named.TryGetValue(k, out var list) ? list : named[k] = new List<Item>()).Add(i);
+            int Pos(Item i, string k) => string.IsNullOrWhiteSpace(k) ? 0 : named[k.Trim()].IndexOf(i) + 1;
+            for (int n = 0; n < items.Count; n++)
+            {
+                var i = items[n];
+                if (i.Row >= 0 || !Touchable.Contains(i.Kind))
+                    continue;
+                var own = Keys(i).Where(k => !string.IsNullOrWhiteSpace(k) && !(k == i.Text && Input(i))).ToList();
+                if (own.Count > 1 && Pos(i, own[0]) == 1)
+                    continue;
+                var first = own.Take(own.Count - 1).FirstOrDefault(k => Pos(i, k) == 1);
+                if (first != null)
+                {
+                    i.Handle = first;
+                    continue;
+                }
+                string Label(Item d) => Keys(d).FirstOrDefault(k => !string.IsNullOrWhiteSpace(k) && k != d.Kind);
+                var inner = items.Skip(n + 1).TakeWhile(d => d.Depth > i.Depth)
+                    .Where(d => d.Row < 0 && Label(d) != null && Reached(d.Element) == i.Element).ToList();
+                if (inner.Any(d => Pos(d, Label(d)) == 1))
+                    continue;
+                var key = own.Count > 1 ? own[0] : inner.Select(Label).FirstOrDefault();
+                var at = own.Count > 1 || key == null ? i : inner[0];
+                key = key ?? i.Kind;
+                i.Handle = key.Trim() + "#" + Pos(at, key);
+            }
+        }
+
+        static bool Input(Item i) => i.Element is InputView || i.Element is Picker || i.Element is DatePicker || i.Element is TimePicker;
 
         void Execute(string line)
         {
@@ -471,8 +548,8 @@ namespace Xamarin.Forms.Platform.Android
             switch (command)
             {
                 case "tap":
-                    var item = Find(Named(Unquote(arg)));
-                    var touch = item == null ? null : items.Where(Named(Unquote(arg))).Select(i => TapAction(i.Element)).FirstOrDefault(a => a != null);
+                    var item = Find(arg, i => true);
+                    var touch = item == null ? null : Resolve(arg, i => TapAction(i.Element) != null) is Item reached ? TapAction(reached.Element) : null;
                     if (item == null)
                         output.WriteLine("not on screen: " + arg);
                     else if (touch == null)
@@ -481,7 +558,7 @@ namespace Xamarin.Forms.Platform.Android
                         touch();
                     break;
                 case "longpress":
-                    item = Find(Named(Unquote(arg)));
+                    item = Find(arg, i => true);
                     if (item == null)
                         output.WriteLine("not on screen: " + arg);
                     else if (!LongPress(item.Element))
@@ -497,7 +574,7 @@ namespace Xamarin.Forms.Platform.Android
                     Back();
                     break;
                 default:
-                    output.WriteLine("commands: show, tap NAME|TEXT, longpress NAME|TEXT, type NAME|PLACEHOLDER TEXT, select LIST INDEX, answer TEXT, back, quit");
+                    output.WriteLine("commands: show, tap TARGET, longpress TARGET, type TARGET TEXT, select TARGET INDEX, answer TEXT, back, quit (TARGET: name, text, placeholder, image file or kind; TARGET#N: the N-th)");
                     break;
             }
         }
@@ -505,7 +582,7 @@ namespace Xamarin.Forms.Platform.Android
         static string Unquote(string s) => s.Length > 1 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s;
 
         // Splits "target rest": a quoted target, else the longest run of words that names something on screen.
-        (string, string) Split(string arg, Func<string, Func<Item, bool>> matcher)
+        (string, string) Split(string arg, Func<Item, bool> fit)
         {
             if (arg.StartsWith("\""))
             {
@@ -517,17 +594,27 @@ namespace Xamarin.Forms.Platform.Android
             for (int n = words.Length; n >= 1; n--)
             {
                 var target = string.Join(" ", words.Take(n));
-                if (WaitFor(() => items.FirstOrDefault(matcher(target))) != null)
+                if (Find(target, fit) != null)
                     return (target, string.Join(" ", words.Skip(n)));
             }
             return (words[0], string.Join(" ", words.Skip(1)));
         }
 
         // The handler a touch on the element reaches, or null when it reaches none.
-        Action TapAction(Element e)
+        Action TapAction(Element e) => TapAction(e, out _);
+
+        Element Reached(Element e)
         {
+            TapAction(e, out var reached);
+            return reached;
+        }
+
+        Action TapAction(Element e, out Element reached)
+        {
+            reached = null;
             for (var x = e; x != null && !(x is Page); x = x.Parent)
             {
+                reached = x;
                 if (x is VisualElement v && !v.IsEnabled)
                     return null;
                 switch (x)
@@ -556,6 +643,7 @@ namespace Xamarin.Forms.Platform.Android
                         return () => SelectItem(iv, view.BindingContext);
                 }
             }
+            reached = null;
             return null;
         }
 
@@ -575,23 +663,45 @@ namespace Xamarin.Forms.Platform.Android
 
         void TypeText(string arg)
         {
-            Func<Item, bool> Input(string target) => i => i.Element is InputView && Named(target)(i);
             var (target, text) = Split(arg, Input);
-            var item = Find(Input(target));
+            var item = Find(target, Input);
             if (item == null)
             {
                 output.WriteLine("no field on screen: " + target);
                 return;
             }
-            var input = (InputView)item.Element;
-            if (!input.IsEnabled || input.IsReadOnly)
+            if (!((VisualElement)item.Element).IsEnabled || (item.Element as InputView)?.IsReadOnly == true)
             {
                 output.WriteLine("field is read-only: " + target);
                 return;
             }
-            input.Text = text;
-            (input as Entry)?.SendCompleted();
-            (input as Editor)?.SendCompleted();
+            switch (item.Element)
+            {
+                case Picker p:
+                    var index = p.Items.ToList().FindIndex(s => Is(s, text));
+                    if (index < 0)
+                        output.WriteLine("no item \"" + text + "\" in " + target);
+                    else
+                        p.SelectedIndex = index;
+                    break;
+                case DatePicker dp:
+                    if (DateTime.TryParse(text, out var date))
+                        dp.Date = date.Date;
+                    else
+                        output.WriteLine("not a date: " + text);
+                    break;
+                case TimePicker tp:
+                    if (TimeSpan.TryParse(text, out var time))
+                        tp.Time = time;
+                    else
+                        output.WriteLine("not a time: " + text);
+                    break;
+                case InputView input:
+                    input.Text = text;
+                    (input as Entry)?.SendCompleted();
+                    (input as Editor)?.SendCompleted();
+                    break;
+            }
         }
 
         void Select(string arg)
@@ -603,7 +713,7 @@ namespace Xamarin.Forms.Platform.Android
                 return;
             }
             var name = Unquote(arg.Substring(0, space).Trim());
-            var item = Find(i => i.Row < 0 && (i.Kind == "list" || i.Kind == "picker") && Is(i.Name, name));
+            var item = Find(name, i => i.Kind == "list" || i.Kind == "picker");
             switch (item?.Element)
             {
                 case null:
