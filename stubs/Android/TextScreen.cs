@@ -509,14 +509,13 @@ namespace Xamarin.Forms.Platform.Android
                     i.Handle = first;
                     continue;
                 }
-                string Label(Item d) => Keys(d).FirstOrDefault(k => !string.IsNullOrWhiteSpace(k) && k != d.Kind);
+                IEnumerable<string> Labels(Item d) => Keys(d).Where(k => !string.IsNullOrWhiteSpace(k) && k != d.Kind);
                 var inner = items.Skip(n + 1).TakeWhile(d => d.Depth > i.Depth)
-                    .Where(d => d.Row < 0 && Label(d) != null && Reached(d.Element) == i.Element).ToList();
-                if (inner.Any(d => Pos(d, Label(d)) == 1))
+                    .Where(d => d.Row < 0 && Labels(d).Any() && Reached(d.Element) == i.Element).ToList();
+                if (inner.Any(d => Labels(d).Any(k => Pos(d, k) == 1)))
                     continue;
-                var key = own.Count > 1 ? own[0] : inner.Select(Label).FirstOrDefault();
-                var at = own.Count > 1 || key == null ? i : inner[0];
-                key = key ?? i.Kind;
+                var (key, at) = own.Count > 1 ? (own[0], i)
+                    : inner.SelectMany(d => Labels(d).Select(k => (k, d))).OrderBy(h => Pos(h.d, h.k)).DefaultIfEmpty((i.Kind, i)).First();
                 i.Handle = key.Trim() + "#" + Pos(at, key);
             }
         }
