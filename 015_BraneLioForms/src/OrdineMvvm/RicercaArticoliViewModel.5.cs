@@ -280,9 +280,9 @@ namespace BraneLio.Forms.OrdineMvvm
             await Task.Factory.StartNew(() =>
             {
                 // When searching by last orders, the articoli come from the last-orders list kept
-                // in _articoliNonSostituitiXRicerca, and a null list counts as an empty result. Otherwise the three text filters
-                // and IsOrdineDiReso drive the DAL query.
-                tempResultItems = IsRicercaXUltimiOrdini ? _articoliNonSostituitiXRicerca ?? new List<Articolo>() : Ambiente.ambienteCorrente.ArticoloDAL.GetArticoliChe(Inizia_SearchCriteria, Contiene_SearchCriteria, Finisce_SearchCriteria, IsOrdineDiReso);
+                // in _articoliNonSostituitiXRicerca, and a null list counts as an empty result. Otherwise the text filters
+                // and IsOrdineDiReso drive the DAL query: without the indexed search the one filter on screen (SearchCriteria) is the "contiene".
+                tempResultItems = IsRicercaXUltimiOrdini ? _articoliNonSostituitiXRicerca ?? new List<Articolo>() : Ambiente.ambienteCorrente.ArticoloDAL.GetArticoliChe(Inizia_SearchCriteria, IsActiveRicercaIndicizzata ? Contiene_SearchCriteria : SearchCriteria, Finisce_SearchCriteria, IsOrdineDiReso);
                 tempResultItems = XElementHelper.GetCopyOfObject(tempResultItems);
                 tempResultItems = GestioneParametri.IsAbilitataCarrelloStandard(Ambiente.ambienteCorrente) ? GetListaArticoliOrdinati(tempResultItems) : tempResultItems;
                 _resultItems = tempResultItems;
