@@ -39,6 +39,11 @@ namespace Login.BraneLio.BLL
             return GetParametroAlfaNumericoDiretto(Ambiente, "URL_FIRST_TIME");
         }
 
+        public static string GetURLFtpSupporto(IAmbiente Ambiente)
+        {
+            return GetParametroAlfaNumericoDiretto(Ambiente, "URL_FTP_SUPPORTO");
+        }
+
         public static string GetCodiceInstallazioneDefaultFirstTime(IAmbiente Ambiente)
         {
             return GetParametroAlfaNumericoDiretto(Ambiente, "CODICE_INSTALLAZIONE_DEFAULT");

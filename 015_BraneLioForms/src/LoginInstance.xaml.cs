@@ -62,9 +62,11 @@ namespace BraneLio.Forms
             if (model.enCodInst?.ToUpper().Trim() == "MYMBSUPPORTDB" && model.enUser?.ToUpper().Trim() == "MYMBSUPPORTDB")
             {
                 PopUpManager.OpenPopUpCaricamento("");
+                App.AmbienteBase.Platform.DisposeConnection();
+                var ftp = GestioneLogin.GetURLFtpSupporto(App.AmbienteBase);
                 IAmbiente ambienteRegistri = Ambiente.ambienteCorrente.Platform.GetNewAmbiente();
                 Ambiente.ambienteCorrente.Platform.SetAmbienteDAL(ambienteRegistri, false);
-                ProcessoElaborazioneGenerico processoElaborazioneGenerico = Ambiente.ambienteCorrente.Platform.GetServiceRescueMYMB(ambienteRegistri, "ftp://127.0.0.1", "ftpDebugUser", "<FTP_PASSWORD>");
+                ProcessoElaborazioneGenerico processoElaborazioneGenerico = Ambiente.ambienteCorrente.Platform.GetServiceRescueMYMB(ambienteRegistri, ftp, "ftpDebugUser", "<FTP_PASSWORD>");
 
                 processoElaborazioneGenerico.eventoAvanzamentoExt += new ProcessoElaborazioneGenerico.EventoAvanzamentoExt((fase, p, desc, desc2, o) =>
                 {

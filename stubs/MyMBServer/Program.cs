@@ -67,6 +67,15 @@ namespace MyMBServer
             listener.Start();
             Console.WriteLine("MyMBServer on " + Self + " (company server " + Self + "Service/, licence server " + Self + "License/)");
             Console.WriteLine("data " + data + ", dbinit " + dbinit + ", files " + Files + ", work " + work);
+            // The support FTP server that the rescue upload writes to, with the account the app passes.
+            int ftp = int.Parse(Get(opt, "ftp", (port + 1000).ToString()));
+            Directory.CreateDirectory(Path.Combine(work, "ftp"));
+            try
+            {
+                MyMBFtpServer.FtpSupporto.Start(ftp, Path.Combine(work, "ftp"), Get(opt, "ftp-user", "ftpDebugUser"), Get(opt, "ftp-password", "<FTP_PASSWORD>"));
+                Console.WriteLine("support FTP on ftp://127.0.0.1:" + ftp + "/, files in " + Path.Combine(work, "ftp"));
+            }
+            catch (Exception e) { Console.WriteLine("support FTP not started on port " + ftp + ": " + e.GetBaseException().Message); }
             while (true)
             {
                 var c = listener.GetContext();
