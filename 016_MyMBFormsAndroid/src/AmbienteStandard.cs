@@ -9,7 +9,7 @@ namespace MyMBForms_Android
 {
     public class AmbienteStandard : IAmbiente
     {
-        private ILogger _logger;
+        private ILogger _logger = new LoggerSqlite();
         private string _baseDirectory = "";
         /// <summary>
         /// The empty setters on the fixed properties drop any assigned value without an error, so
@@ -102,7 +102,7 @@ namespace MyMBForms_Android
 
         public ILogger Logger
         {
-            get => null;
+            get => _logger;
             set { _logger = value; }
         }
 
