@@ -284,7 +284,7 @@ namespace BraneLio.Forms
                 else
                 {
                     Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente = new Login.BraneLio.Entity.Utente { Codice = model.enUser, CodiceSocietario = GetCodSoc };
-                    Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente = GestioneSoggetto.GetUtente(Login.BraneLio.Ambiente.ambienteCorrente, GetCodSoc, model.enUser);
+                    Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente = GestioneSoggetto.GetUtente(Login.BraneLio.Ambiente.ambienteCorrente, GetCodSoc, model.enUser) ?? Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente;
                     Login.BraneLio.Ambiente.ambienteCorrente.CodiceSocietario = Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente.CodiceSocietario;
                 }
             }
