@@ -10,32 +10,46 @@ namespace Login.BraneLio.Entity
         /// <summary>
         /// Funzione Vuota.
         /// </summary>
+        /// <remarks>The Forms names of the dashboard's indicators (empty slot, default layout, cells) share the
+        /// values 0-10 by meaning (inferred), so that they count as indicators (below 200).</remarks>
         IndicatoreVuoto = 0,
         Nd = 0,
+        NULL = 0,
+        Vuoto = 0,
 
         IndicatoreDatiSocieta = 1,
         DatiSocieta = 1,
         StatisticaDatiSocieta = 1,
+        NotifichePush = 1,
 
         VendutoMeseInCorsoADataOdierna = 2,
         StatisticaVendutoMese = 2,
         VendutoMese = 2,
+        VsMesePrecendete = 2,
         StatisticaVendutoAnno = 3,
         VendutoAnno = 3,
+        MargineLordo = 3,
 
         VendutoAnnoCorrenteADataOdierna = 3,
         STATO_CLIENTE_BLOCCATI = 4,
 
         IndicatoreClientiBloccati = 4,
+        StatisticaPercentualeScaduto = 4,
+        MessaggiStatus = 4,
 
         Scaduto = 5,
         STATO_CLIENTE_SCADUTO = 5,
+        StatisticaPercentualeScadutoDueLinee = 5,
+        IncassiVsPagamenti = 5,
 
         FuoriFido = 6,
         STATO_CLIENTE_ESPOSIZIONE_FUORI_FIDO = 6,
         StatisticaClientiFuorifido = 6,
+        Pendenze = 6,
 
         OrdiniNonInoltrati = 7,
+        StatisticaClientiAcquistoNonConfermati = 7,
+        DocumentiTop = 7,
 
         ClientiNonCompranti = 8,
         ClientiSenzaAcquisti = 8,
@@ -44,6 +58,7 @@ namespace Login.BraneLio.Entity
 
         ArticoliConPromozione = 9,
         StatisticaListiniPromo = 9,
+        SuogestioniVsListino = 9,
 
         /// <summary>
         /// Residuo ordini clienti
@@ -536,7 +551,6 @@ namespace Login.BraneLio.Entity
         DashboardLinkPromoConsegna = 1035,
         DashboardLinkPromoWeek = 1036,
         Documenti = 1037,
-        DocumentiTop = 1038,
         Documenti_AccordiSpettanze = 1039,
         Documenti_AccordiSpettanze_Accordi = 1040,
         Documenti_AccordiSpettanze_Agenda = 1041,
@@ -562,7 +576,6 @@ namespace Login.BraneLio.Entity
         GestioneIntervento = 1061,
         HelpVideo = 1062,
         ImportFtp = 1063,
-        IncassiVsPagamenti = 1064,
         IndicatoriAttivitaDiProductionMasterDetail = 1065,
         IndicatoriAttivitaDiProductionSelezDefault1MasterDetail = 1066,
         IndicatoriDiConsistenzaMasterDetail = 1067,
@@ -583,15 +596,12 @@ namespace Login.BraneLio.Entity
         ListinoVendutoPerArticolo = 1082,
         Listino_master_detail = 1083,
         MENU_TEST_FUNZIONE_ARTICOLI_JOLLY = 1084,
-        MargineLordo = 1085,
         MaxiPFConTifTotaliMasterDetail = 1086,
         MaxiPFFasciaTotali_MasterDetail = 1087,
         MediaPFConTifTotaliMasterDetail = 1088,
         MediaPFFasciaTotaliMasterDetail = 1089,
-        MessaggiStatus = 1090,
         MinPFConTifTotaliMasterDetail = 1091,
         MinPFFasciaTotaliMasterDetail = 1092,
-        NULL = 1093,
         NavigazioneNodoRottura1MasterDetail = 1094,
         NavigazioneNodoRottura2MasterDetail = 1095,
         NavigazioneNodoRottura3MasterDetail = 1096,
@@ -604,7 +614,6 @@ namespace Login.BraneLio.Entity
         NotificheNelPeriodoMasterDetail = 1103,
         NotificheNuovoEmailMasterDetail = 1104,
         NotificheNuovoRapportoSoggettoMasterDetail = 1105,
-        NotifichePush = 1106,
         NotificheTrasferteMasterDetail = 1107,
         NotificheUtentiMolecoleValutazioniScadute_Master_detail = 1108,
         Notifiche_mole_incomb_trasferte_mifid_master_detail = 1109,
@@ -612,7 +621,6 @@ namespace Login.BraneLio.Entity
         NumAlertsOrdiniCarico = 1111,
         OBIETTIVO_UTENTE_VS_FATTURATO = 1112,
         Ordini_InseriscoPreventivo = 1113,
-        Pendenze = 1114,
         RECENTI_CEST_MODIFICATI = 1115,
         RicercaClientiNonAffidati_multiselect = 1116,
         RicercaClientiNonAssegnati_multiselect = 1117,
@@ -645,9 +653,6 @@ namespace Login.BraneLio.Entity
         StatClientiResiduoDataConsegna = 1144,
         StatClientiScadenzario = 1145,
         StatClientiStatoClienti = 1146,
-        StatisticaClientiAcquistoNonConfermati = 1147,
-        StatisticaPercentualeScaduto = 1148,
-        StatisticaPercentualeScadutoDueLinee = 1149,
         Statistiche = 1152,
         StatisticheArticoloVenduto = 1153,
         Statistiche_Andamentale = 1154,
@@ -665,8 +670,5 @@ namespace Login.BraneLio.Entity
         Statistiche_VenduttoSP_NV_MeseParticolare = 1166,
         Statistiche_VenduttoSP_NV_SettimanaParticolare = 1167,
         Statistiche_VenduttoSp_NV_Documenti = 1168,
-        SuogestioniVsListino = 1169,
-        VsMesePrecendete = 1170,
-        Vuoto = 1171,
     }
 }
