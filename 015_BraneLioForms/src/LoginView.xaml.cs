@@ -779,7 +779,8 @@ namespace BraneLio.Forms
         private void ForzaSincronizzazione(object sender, MR.Gestures.LongPressEventArgs args)
         {
             string bAddress = Login.BraneLio.Ambiente.ambienteCorrente.ParametriDAL.BaseAddressHostServices + "Service/";
-            string codInstal = Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione;
+            string codInstal = instanceCur.CodiceInstallazione;
+            Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione = codInstal;
 
             SincronizzazioneView sv = new SincronizzazioneView(bAddress, Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente, SincronizzazioneView.CALLER.MENU_IMPOSTAZIONI, true, true);
             sv.WidthRequest = 550;
