@@ -209,8 +209,9 @@ namespace Login.BraneLio.BLL
                 List<FieldGUI> FiledVarFantoccioTabella = lGrezza.Where(x => x.Tipo == TipoCampoGui.IndiceRiga).OrderBy(x => x.IdRiga).ToList();
                 foreach (FieldGUI fVarTabella in FiledVarFantoccioTabella)
                 {
-                    //Elenco Riga della Tabella
-                    List<FieldGUI> listaRighe = lGrezza.Where(x => x.Tipo == TipoCampoGui.Riga && x.RiferimentoCampo == fVarTabella.RiferimentoCampo).OrderBy(x => x.IdRiga).ToList();
+                    //Elenco Riga della Tabella: every field of the index's reference that is not an index itself
+                    // (the links that GetListaNodiCollegamenti adds are Bool, those read from GEFIEXFO keep their code's type)
+                    List<FieldGUI> listaRighe = lGrezza.Where(x => x.Tipo != TipoCampoGui.IndiceRiga && x.RiferimentoCampo == fVarTabella.RiferimentoCampo).OrderBy(x => x.IdRiga).ToList();
                     NodoListaFieldGUI nodo = new NodoListaFieldGUI();
                     nodo.ParentField = fVarTabella;
                     nodo.ChildFields = listaRighe;

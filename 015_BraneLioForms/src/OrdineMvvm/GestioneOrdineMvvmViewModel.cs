@@ -457,7 +457,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 else
                 {
                     // When no contact panel is open, the right button toggles the catalogue link
-                    // visibility, but only with the catalogue search open and links available.
+                    // visibility with the catalogue search open and links available, the links panel otherwise.
                     if (IsOpenRicercaCatalogo
                         && RicercaCatalogoViewModel != null
                         && RicercaCatalogoViewModel.IsVisibleCollegamenti)
@@ -465,6 +465,8 @@ namespace BraneLio.Forms.OrdineMvvm
                         IsVisibleRightButtonTopPanel = true;
                         RicercaCatalogoViewModel.VpnVisibilitaCollegamento = !RicercaCatalogoViewModel.VpnVisibilitaCollegamento;
                     }
+                    else
+                        IsOpenRight = !IsOpenRight;
                 }
             });
 
