@@ -753,7 +753,7 @@ namespace BraneLio.Forms
                 HasUnevenRows = true,
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
-            ContentListaRicette.SetBinding(ItemsView.ItemsSourceProperty, "ListaRicette");
+            ContentListaRicette.SetBinding(Xamarin.Forms.ListView.ItemsSourceProperty, "ListaRicette");
             DataTemplate dt = new DataTemplate(() =>
             {
                 return new CellRicetteView();
@@ -878,7 +878,7 @@ namespace BraneLio.Forms
                 HasUnevenRows = true,
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
-            ContentListaMescole.SetBinding(ItemsView.ItemsSourceProperty, "ListaMescole");
+            ContentListaMescole.SetBinding(Xamarin.Forms.ListView.ItemsSourceProperty, "ListaMescole");
             DataTemplate dt = new DataTemplate(() =>
             {
                 return new CellMescoleView();
