@@ -327,6 +327,9 @@ namespace BraneLio.Forms.OrdineMvvm
                         TestataOrdine.ProgressivoElaborazione,
                         TestataOrdine.PkDocDefinitivo);
                     GetTotaleVolumeDocumento();
+                    RaisePropertyChanged("Imponibile");
+                    RaisePropertyChanged("Iva");
+                    RaisePropertyChanged("Totale");
                 });
 
             MessagingCenter.Subscribe<string>(this, $"SelectCellaRicerca_{FunctionId}",

@@ -317,7 +317,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 var popUpViewModel = new AlertPopUpViewModel(TranslateHelper.GetLabel("RicercaArticoli.Attenzione"), TranslateHelper.GetLabel("RicercaArticoli.NessunArticoloTrovato"), TranslateHelper.GetLabel("RicercaArticoli.Ok"), 250, width: 400);
                 PopUpManager.OpenPopUp(popUpViewModel);
 
-                popUpViewModel.ConfirmCommand = new Command(SearchCommandMethod);
+                popUpViewModel.ConfirmCommand = new Command(PopUpManager.ClosePopUp);
             }
             else
             {
