@@ -30,7 +30,7 @@ namespace BraneLio.Forms.MenuMvvm
         ContentView _contentViewCruscotto, _contentViewCarrelloOrdine1, _contentViewCarrelloOrdine2,
                     _contentViewCarrelloOrdine3, _contentViewCarrelloOrdine4, _contentViewCarrelloOrdine5,
                     _contentViewAssitecInterventi, _contentViewAssitecChiamate, _contentViewAssitecInterventiInoltrati,
-                    _contentViewAssitecInterventiNonInoltrati,_contentViewAnagraficaClienti, _contentViewAnagraficaArticoli,
+                    _contentViewAssitecInterventiNonInoltrati, _contentViewAssitecNuovaOrdine, _contentViewGestioneIntervento, _contentViewAnagraficaClienti, _contentViewAnagraficaArticoli,
                     _contentViewAnagraficaProspect, _contentViewAnagraficaMescole, _contentViewAnagraficaIngredienti,
                     _contentViewNuovoDocumento, _contentViewDocumentiUltimiGestiti, _contentViewDocumentiNonInoltrati,
                     _contentViewDocumentiInoltrati, _contentViewDocumentiDDT, _contentViewDocumentiFatture,
@@ -337,6 +337,38 @@ namespace BraneLio.Forms.MenuMvvm
                     _contentViewAssitecInterventiNonInoltrati = value;
                     RaisePropertyChanged("ContentViewAssitecInterventiNonInoltrati");
                     AddInOpenedCollections((_contentViewAssitecInterventiNonInoltrati?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.AssitecInterventiNonInoltrati);
+                }
+                else
+                    PopUpManager.ClosePopUpCaricamento();
+            }
+        }
+
+        public ContentView ContentViewAssitecNuovaOrdine
+        {
+            get => _contentViewAssitecNuovaOrdine;
+            set
+            {
+                if (_contentViewAssitecNuovaOrdine != value)
+                {
+                    _contentViewAssitecNuovaOrdine = value;
+                    RaisePropertyChanged("ContentViewAssitecNuovaOrdine");
+                    AddInOpenedCollections((_contentViewAssitecNuovaOrdine?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.Assitec_NuovaOrdine);
+                }
+                else
+                    PopUpManager.ClosePopUpCaricamento();
+            }
+        }
+
+        public ContentView ContentViewGestioneIntervento
+        {
+            get => _contentViewGestioneIntervento;
+            set
+            {
+                if (_contentViewGestioneIntervento != value)
+                {
+                    _contentViewGestioneIntervento = value;
+                    RaisePropertyChanged("ContentViewGestioneIntervento");
+                    AddInOpenedCollections((_contentViewGestioneIntervento?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.GestioneIntervento);
                 }
                 else
                     PopUpManager.ClosePopUpCaricamento();
@@ -1552,6 +1584,12 @@ namespace BraneLio.Forms.MenuMvvm
                 case IndicatoriFunzioniItemType.AssitecInterventiNonInoltrati:
                     ContentViewAssitecInterventiNonInoltrati = contentView;
                     break;
+                case IndicatoriFunzioniItemType.Assitec_NuovaOrdine:
+                    ContentViewAssitecNuovaOrdine = contentView;
+                    break;
+                case IndicatoriFunzioniItemType.GestioneIntervento:
+                    ContentViewGestioneIntervento = contentView;
+                    break;
                 case IndicatoriFunzioniItemType.AnagraficaClienti:
                     ContentViewAnagraficaClienti = contentView;
                     break;
@@ -1757,6 +1795,12 @@ namespace BraneLio.Forms.MenuMvvm
                     break;
                 case IndicatoriFunzioniItemType.AssitecInterventiNonInoltrati:
                     ContentViewAssitecInterventiNonInoltrati = null;
+                    break;
+                case IndicatoriFunzioniItemType.Assitec_NuovaOrdine:
+                    ContentViewAssitecNuovaOrdine = null;
+                    break;
+                case IndicatoriFunzioniItemType.GestioneIntervento:
+                    ContentViewGestioneIntervento = null;
                     break;
                 case IndicatoriFunzioniItemType.AnagraficaClienti:
                     ContentViewAnagraficaClienti = null;
@@ -2159,6 +2203,8 @@ namespace BraneLio.Forms.MenuMvvm
                 ChildFunctionEnum = new IndicatoriFunzioniItemType[]
                 {
                     IndicatoriFunzioniItemType.AssitecInterventi,
+                    IndicatoriFunzioniItemType.Assitec_NuovaOrdine,
+                    IndicatoriFunzioniItemType.GestioneIntervento,
                 }
             };
 
