@@ -249,25 +249,25 @@ namespace Login.BraneLio.DAL.Common
                 a.IdChiamata = SQLUtility.GetString(dr[Ochia], false);
                 a.IsEditazioneTerminata = SQLUtility.GetBoolean(dr[BfineDedit], false, false);
 
-                // Each of the three notes is read first from its main column. Only when that value
-                // is null or empty is it taken from the matching "_M" column, so a non-empty main
-                // note always wins.
-                a.NotaInterna = SQLUtility.GetString(dr[Tnot], false);
+                // Each of the three notes is read first from the local draft's "_M" column, where
+                // the device saves what was typed. Only when that value is null or empty is it
+                // taken from the server's column.
+                a.NotaInterna = SQLUtility.GetString(dr[TnotSinte], false);
                 if (string.IsNullOrEmpty(a.NotaInterna))
                 {
-                    a.NotaInterna = SQLUtility.GetString(dr[TnotSinte], false);
+                    a.NotaInterna = SQLUtility.GetString(dr[Tnot], false);
                 }
 
-                a.NotaXIntervento = SQLUtility.GetString(dr[Tnotx], false);
+                a.NotaXIntervento = SQLUtility.GetString(dr[TnotXinte], false);
                 if (string.IsNullOrEmpty(a.NotaXIntervento))
                 {
-                    a.NotaXIntervento = SQLUtility.GetString(dr[TnotXinte], false);
+                    a.NotaXIntervento = SQLUtility.GetString(dr[Tnotx], false);
                 }
 
-                a.NotaXLavorazione = SQLUtility.GetString(dr[Tnotl], false);
+                a.NotaXLavorazione = SQLUtility.GetString(dr[TnotSlavo], false);
                 if (string.IsNullOrEmpty(a.NotaXLavorazione))
                 {
-                    a.NotaXLavorazione = SQLUtility.GetString(dr[TnotSlavo], false);
+                    a.NotaXLavorazione = SQLUtility.GetString(dr[Tnotl], false);
                 }
 
                 a.NotaAmministrativa = SQLUtility.GetString(dr[TnotaSamm], false);
