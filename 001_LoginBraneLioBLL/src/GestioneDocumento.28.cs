@@ -108,7 +108,7 @@ namespace Login.BraneLio.BLL
                    .Select(g => new InfoDocumentiXSoggetto()
                    {
                        SoggettoCorrente = g.Key.AgenteDoc,
-                       NrDocInCarrello = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.Carrello).Count(),
+                       NrDocInCarrello = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.Sospeso).Count(),
                        NrDocInAnomalia = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.InElaborazione).Count(),
                        NrDocInErrore = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.InErrore || x.FaseOrdineNonInoltrato == FaseTestataOrdine.DaElaborare).Count(),
                        NrDocDaInviare = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.Validato).Count(),
@@ -158,7 +158,7 @@ namespace Login.BraneLio.BLL
                    .Select(g => new InfoDocumentiXSoggetto()
                    {
                        SoggettoCorrente = g.Key.ClienteDoc,
-                       NrDocInCarrello = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.Carrello).Count(),
+                       NrDocInCarrello = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.Sospeso).Count(),
                        NrDocInAnomalia = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.InElaborazione).Count(),
                        NrDocInErrore = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.InErrore || x.FaseOrdineNonInoltrato == FaseTestataOrdine.DaElaborare).Count(),
                        NrDocDaInviare = g.Where(x => x.FaseOrdineNonInoltrato == FaseTestataOrdine.Validato).Count(),

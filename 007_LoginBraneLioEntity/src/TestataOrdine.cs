@@ -379,6 +379,8 @@ namespace Login.BraneLio.Entity
         /// others always get Altro. The branches are checked in order, so a closed order with a
         /// forwarding error and a blocking anomaly becomes InErroreVero, not InAnomalia.
         /// StatoFaseInoltro equal to 10 gives InErroreAttesa whatever IsErroreInoltro says.
+        /// An order not closed yet is a provisional one (Sospeso); the lists leave out those open
+        /// in a cart.
         /// </summary>
         public FaseTestataOrdine FaseOrdineNonInoltrato
         {
@@ -388,7 +390,7 @@ namespace Login.BraneLio.Entity
                     && !this.IsOrdineChiuso
                     && !this.IsAnomalieXBloccoInoltro)
                 {
-                    return FaseTestataOrdine.InCarrello;
+                    return FaseTestataOrdine.Sospeso;
                 }
                 else if (!this.IsDefinitivoOProvvisorio
                     && this.IsOrdineChiuso
@@ -410,12 +412,6 @@ namespace Login.BraneLio.Entity
                     && this.StatoFaseInoltro == 10)
                 {
                     return FaseTestataOrdine.InErroreAttesa;
-                }
-                else if (!this.IsDefinitivoOProvvisorio
-                    && this.IsOrdineChiuso
-                    && !this.IsAnomalieXBloccoInoltro)
-                {
-                    return FaseTestataOrdine.Sospeso;
                 }
                 else if (!this.IsDefinitivoOProvvisorio
                     && this.IsAnomalieXBloccoInoltro)

@@ -85,6 +85,9 @@ namespace BraneLio.Forms.MenuMvvm
                 Funzione("LateralPanelView.RichiesteResoInoltrate", "BraneLio.Forms.GestioneDocumenti.Documenti.ResiInoltrati.FunctionResiInoltratiViewModel", IndicatoriFunzioniItemType.RichiestaResoInoltrate));
 
             yield return Gruppo("LateralPanelView.StatoClienti", GroupFunctionType.StatoClienti, "globe_white_128.png",
+                Funzione("MenuView.StatoClienti", "BraneLio.Forms.StatoEconomico.StatoCliente.StatoCliente.FunctionStatoClienteViewModel", IndicatoriFunzioniItemType.StatoClienti),
+                Funzione("LateralPanelView.Consegnato", "BraneLio.Forms.StatoEconomico.StatoCliente.Consegnato.FunctionConsegnatoViewModel", IndicatoriFunzioniItemType.Consegnato),
+                Funzione("LateralPanelView.Scadenzario", "BraneLio.Forms.StatoEconomico.Scadenziario.Scadenziario.FunctionScadenziarioViewModel", IndicatoriFunzioniItemType.Scadenziario),
                 Funzione("LateralPanelView.EstrattoConto", "BraneLio.Forms.Estratto_Conto.EstrattoContoTest.FunctionEstrattoContoViewModel", IndicatoriFunzioniItemType.EstrattoConto),
                 Funzione("MenuView.Incassi", "BraneLio.Forms.StatoEconomico.Scadenziario.Incassi.FunctionIncassiViewModel", IndicatoriFunzioniItemType.Incassi),
                 Funzione("LateralPanelView.Residuo", "BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo.FunctionResiduoViewModel", IndicatoriFunzioniItemType.ResiduoTipoArticolo),

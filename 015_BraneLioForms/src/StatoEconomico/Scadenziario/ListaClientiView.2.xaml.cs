@@ -19,12 +19,19 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario
         {
             ListView = new ListView
             {
+                VerticalOptions = LayoutOptions.FillAndExpand,
                 ItemTemplate = new DataTemplate(() => new CustomViewCell
                 {
                     View = new CellClienteView { BackgroundColor = Color.Transparent }
                 })
             };
-            Content = ListView;
+            ListView.SetBinding(ListView.ItemsSourceProperty, "ListaClienti");
+            ListView.SetBinding(ListView.SelectedItemProperty, "ItemSelezionato", BindingMode.TwoWay);
+            // Sending the payment batches: the payments screen's list only.
+            var inoltro = new Button { Text = TranslateHelper.GetLabel("ListaClientiScadenzario.InvioIncassi") };
+            inoltro.SetBinding(Button.CommandProperty, "InoltroIncassiCommand");
+            inoltro.SetBinding(IsVisibleProperty, "IsGestioneIncassi");
+            Content = new StackLayout { Children = { ListView, inoltro } };
         }
     }
 }

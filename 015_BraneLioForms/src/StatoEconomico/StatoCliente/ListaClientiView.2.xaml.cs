@@ -24,6 +24,8 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
             {
                 ItemTemplate = new DataTemplate(CreateClienteCell)
             };
+            ListView.SetBinding(ListView.ItemsSourceProperty, "ListaDatiAmministrativiCliente");
+            ListView.SetBinding(ListView.SelectedItemProperty, "ItemSelezionato", BindingMode.TwoWay);
             Content = ListView;
         }
 

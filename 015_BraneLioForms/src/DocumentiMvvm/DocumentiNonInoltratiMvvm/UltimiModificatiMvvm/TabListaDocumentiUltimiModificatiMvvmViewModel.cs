@@ -812,7 +812,7 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm.UltimiModificat
             // The type filter runs before the empty check, so a result made only of other document
             // types still counts as "no results" and triggers the alert.
             lstDocumenti = lstDocumenti
-                .Where(x => x.TipoDoc == TipoDocumento.Ordine || x.TipoDoc == TipoDocumento.VenditaEffettuata).ToList();
+                .Where(x => x.TipoDoc == TipoDocumento.PREORDINE || x.TipoDoc == TipoDocumento.Ordine || x.TipoDoc == TipoDocumento.VenditaEffettuata).ToList();
 
             if (lstDocumenti.Count() == 0)
             {

@@ -116,8 +116,9 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.ResiInoltrati
             // first.
             await Task.Delay(150);
 
-            // Newest registration date first. This order matches the sort state set just below.
-            List<TestataOrdine> lista = GestioneDocumento.GetListaTestateOrdiniInoltrati(Ambiente.ambienteCorrente, agentiCoinvolti, clientiCoinvolti, codiceCausaleDocumento, annoDocumento, numeroDocumento, codiceNazione, codiceRegione, codiceProvincia, codiceZona, codiceCategoriaStatistica, codiceCategoriaAttivita, dataInizioRegistrazione, dataFineRegistrazione, dataInizioScadenza, dataFineScadenza, articoliCoinvolti, null).OrderByDescending(i => i.DataRegistrazione).ToList();
+            // Only the return requests among the sent orders, newest registration date first. This
+            // order matches the sort state set just below.
+            List<TestataOrdine> lista = GestioneDocumento.GetListaTestateOrdiniInoltrati(Ambiente.ambienteCorrente, agentiCoinvolti, clientiCoinvolti, codiceCausaleDocumento, annoDocumento, numeroDocumento, codiceNazione, codiceRegione, codiceProvincia, codiceZona, codiceCategoriaStatistica, codiceCategoriaAttivita, dataInizioRegistrazione, dataFineRegistrazione, dataInizioScadenza, dataFineScadenza, articoliCoinvolti, null).Where(i => i.TipoDoc == TipoDocumento.Reso).OrderByDescending(i => i.DataRegistrazione).ToList();
 
             // Sort code -2 means the document date column, descending. It keeps the header
             // indicator in step with the OrderByDescending above.

@@ -152,10 +152,10 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.DataConsegna
             if (!string.IsNullOrEmpty(codiceIndirizzo))
                 testateFiltrate = testateFiltrate.Where(i => i.IndirizzoDoc.Codice == codiceIndirizzo).ToList();
 
-            // Only records of type Articolo become rows. Any other grouped record types returned
-            // for the undelivered filter are dropped.
+            // Only the order lines become rows, each with its own document and delivery date. The
+            // per-article summary rows returned with them (placeholder header) are dropped.
             GestioneDocumento.GetRigheOrdineRaggruppateXArticolo(Ambiente.ambienteCorrente, testateFiltrate, false, TipoFiltroXRigheOrdine.DaConsegnare)
-                .Where(i => i.TipoRecord == (int)TipoRecordXListaArticoliRaggruppati.ArticoloRaggruppato).ToList().ForEach(i => { ResiduoArticoloCompleteCollection.Add(GetCellaResiduoArticolo(i)); });
+                .Where(i => i.TipoRecord != (int)TipoRecordXListaArticoliRaggruppati.ArticoloRaggruppato).ToList().ForEach(i => { ResiduoArticoloCompleteCollection.Add(GetCellaResiduoArticolo(i)); });
 
             // The default order is delivery date ascending, and TipoOrdinamento 2 with ascending
             // direction records that state. The sort commands toggle from this state, so the sort

@@ -12,6 +12,7 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
         {
             // Builds the XAML-declared ListView; x:Name fields are null until this runs.
             InitializeComponent();
+            ListView.ItemTemplate = new DataTemplate(new ResiduoDocumentoTemplate { parentValues = new object[] { ListView, this } }.LoadDataTemplate);
         }
     }
 }
