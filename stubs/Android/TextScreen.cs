@@ -498,7 +498,7 @@ namespace Xamarin.Forms.Platform.Android
             for (int n = 0; n < items.Count; n++)
             {
                 var i = items[n];
-                if (i.Row >= 0 || !Touchable.Contains(i.Kind))
+                if (i.Row >= 0 || !(Touchable.Contains(i.Kind) || i.Element is Label label && Tappable(label) != null))
                     continue;
                 var own = Keys(i).Where(k => !string.IsNullOrWhiteSpace(k) && !(k == i.Text && Input(i))).ToList();
                 if (own.Count > 1 && Pos(i, own[0]) == 1)
@@ -510,7 +510,7 @@ namespace Xamarin.Forms.Platform.Android
                     continue;
                 }
                 IEnumerable<string> Labels(Item d) => Keys(d).Where(k => !string.IsNullOrWhiteSpace(k) && k != d.Kind);
-                var inner = items.Skip(n + 1).TakeWhile(d => d.Depth > i.Depth)
+                var inner = items.Skip(n + 1).TakeWhile(d => d.Depth > i.Depth && i.Kind != "list")
                     .Where(d => d.Row < 0 && Labels(d).Any() && Reached(d.Element) == i.Element).ToList();
                 if (inner.Any(d => Labels(d).Any(k => Pos(d, k) == 1)))
                     continue;
