@@ -2,7 +2,8 @@
 // one a line (show, tap, longpress, type, select, answer, back, quit). Taps reach the handlers a
 // touch would: Button clicks, tap gesture recognizers, list rows, and the gesture views' public
 // RaiseTapped/RaiseLongPressed. A command names an element by x:Name, text, placeholder, image file
-// or kind, TARGET#N for the N-th in the order printed; lines end with @HANDLE where that is needed.
+// or kind, TARGET#N for the N-th in the order printed, ANCHOR>TARGET counted after ANCHOR; lines end with
+// @HANDLE where that is needed.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -233,7 +234,7 @@ namespace Xamarin.Forms.Platform.Android
 
         Item Add(Element e, string kind, string text, int depth, string hint = null, ImageSource image = null)
         {
-            var source = (image as FileImageSource)?.File;
+            var source = string.IsNullOrEmpty((image as FileImageSource)?.File) ? null : ((FileImageSource)image).File;
             if (source != null)
                 hint = (hint == null ? "" : hint + " ") + "source \"" + source + "\"";
             if (e is VisualElement v && !v.IsEnabled)
@@ -469,25 +470,35 @@ namespace Xamarin.Forms.Platform.Android
         static Func<Item, bool> Named(string target) =>
             i => i.Row < 0 && Keys(i).Any(k => !string.IsNullOrWhiteSpace(k) && Is(k, target));
 
-        // TARGET: the first element it names that fits; TARGET#N: the N-th element it names, in the order printed.
-        Item Resolve(string target, Func<Item, bool> fit)
+        // TARGET: the first element it names that fits; TARGET#N: the N-th element it names, in the order printed;
+        // ANCHOR>TARGET: the same, counted from the element after the one ANCHOR reaches.
+        Item Resolve(string target, Func<Item, bool> fit) => Resolve(Unquote(target), fit, 0);
+
+        Item Resolve(string target, Func<Item, bool> fit, int from)
         {
-            target = Unquote(target);
-            if (target.Length > 1 && target[0] == '@' && !items.Any(Named(target)))
+            var after = items.Skip(from);
+            if (target.Length > 1 && target[0] == '@' && !after.Any(Named(target)))
                 target = target.Substring(1);
-            if (items.Any(Named(target)))
-                return items.Where(Named(target)).FirstOrDefault(fit);
+            if (after.Any(Named(target)))
+                return after.Where(Named(target)).FirstOrDefault(fit);
+            var gt = target.LastIndexOf('>');
+            if (gt > 0 && gt < target.Length - 1)
+            {
+                var anchor = Resolve(target.Substring(0, gt), i => true, from);
+                return anchor == null ? null : Resolve(target.Substring(gt + 1), fit, items.IndexOf(anchor) + 1);
+            }
             var hash = target.LastIndexOf('#');
             if (hash <= 0 || !int.TryParse(target.Substring(hash + 1), out var n) || n < 1)
                 return null;
-            var item = items.Where(Named(target.Substring(0, hash))).ElementAtOrDefault(n - 1);
+            var item = after.Where(Named(target.Substring(0, hash))).ElementAtOrDefault(n - 1);
             return item != null && fit(item) ? item : null;
         }
 
         static readonly string[] Touchable = { "button", "entry", "editor", "search", "switch", "checkbox", "picker", "date", "time", "area", "image", "list" };
 
         // Each element that takes a tap or input and that its own name or text does not reach first (nor the text
-        // inside it, for an area) gets a handle that does: NAME#N, TEXT#N, ... or KIND#N.
+        // inside it, for an area) gets a handle that does: NAME#N, TEXT#N, ...; one with none of them, its kind
+        // counted from the nearest element before it that a name or text reaches first (ANCHOR>KIND#N).
         void Handles()
         {
             var named = new Dictionary<string, List<Item>>(StringComparer.OrdinalIgnoreCase);
@@ -515,8 +526,19 @@ namespace Xamarin.Forms.Platform.Android
                 if (inner.Any(d => Labels(d).Any(k => Pos(d, k) == 1)))
                     continue;
                 var (key, at) = own.Count > 1 ? (own[0], i)
-                    : inner.SelectMany(d => Labels(d).Select(k => (k, d))).OrderBy(h => Pos(h.d, h.k)).DefaultIfEmpty((i.Kind, i)).First();
-                i.Handle = key.Trim() + "#" + Pos(at, key);
+                    : inner.SelectMany(d => Labels(d).Select(k => (k, d))).OrderBy(h => Pos(h.d, h.k)).DefaultIfEmpty((null, i)).First();
+                if (key != null)
+                {
+                    i.Handle = key.Trim() + "#" + Pos(at, key);
+                    continue;
+                }
+                var a = n - 1;
+                string anchor = null;
+                for (; a >= 0 && anchor == null; a--)
+                    if (items[a].Row < 0)
+                        anchor = Labels(items[a]).FirstOrDefault(k => !(k == items[a].Text && Input(items[a])) && Pos(items[a], k) == 1);
+                var count = named[i.Kind].Count(d => items.IndexOf(d) > a + 1 && items.IndexOf(d) <= n);
+                i.Handle = anchor == null ? i.Kind + "#" + Pos(i, i.Kind) : anchor.Trim() + ">" + i.Kind + (count > 1 ? "#" + count : "");
             }
         }
 
@@ -573,7 +595,7 @@ namespace Xamarin.Forms.Platform.Android
                     Back();
                     break;
                 default:
-                    output.WriteLine("commands: show, tap TARGET, longpress TARGET, type TARGET TEXT, select TARGET INDEX, answer TEXT, back, quit (TARGET: name, text, placeholder, image file or kind; TARGET#N: the N-th)");
+                    output.WriteLine("commands: show, tap TARGET, longpress TARGET, type TARGET TEXT, select TARGET INDEX, answer TEXT, back, quit (TARGET: name, text, placeholder, image file or kind; TARGET#N: the N-th; ANCHOR>TARGET: after ANCHOR)");
                     break;
             }
         }
