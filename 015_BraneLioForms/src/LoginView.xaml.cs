@@ -472,6 +472,8 @@ namespace BraneLio.Forms
         /// </summary>
         void DeleteIstanceTapped(Object sender, EventArgs e)
         {
+            // The settings' remove panel removes the current user's workspace, as from the menu.
+            Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione = instanceCur.CodiceInstallazione;
             PopUpImpostazioniRentadorView tmp = new PopUpImpostazioniRentadorView(instanceCur.CodiceInstallazione);
             tmp.HeightRequest = 400;
             tmp.WidthRequest = 600;
