@@ -903,7 +903,7 @@ namespace BraneLio.Forms
         /// </summary>
         public static List<FieldGUI> CaricaDettaglioNuovoCliente(int IdElaborazione, string IDForm)
         {
-            var testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.SCHEDA_CLIENTE, null, null, null, null, null, null, null, null, null, null, null, null, null, null).FirstOrDefault();
+            var testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.Cliente, null, null, null, null, null, null, null, null, null, null, null, null, null, null).FirstOrDefault();
             if (testataTicket == null)
             {
                 testataTicket = GestioneTicket.GetNewTicket_SCHEDACLIENTE(ambienteCorrente);
@@ -920,7 +920,7 @@ namespace BraneLio.Forms
         /// </summary>
         public static void CaricaDettaglioNuovoCliente(int IdElaborazione, string IDForm, EntityProfile subject, ScoreImpresaCorporate subjectScore, out TestataTicket testataTicket, out List<FieldGUI> listaCampi)
         {
-            testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.SCHEDA_CLIENTE, null, null, null, null, null, null, null, null, null, null, null, null, null, null).FirstOrDefault();
+            testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.Cliente, null, null, null, null, null, null, null, null, null, null, null, null, null, null).FirstOrDefault();
             if (testataTicket == null)
             {
                 testataTicket = GestioneTicket.GetNewTicket_SCHEDACLIENTE(ambienteCorrente, subject, subjectScore);

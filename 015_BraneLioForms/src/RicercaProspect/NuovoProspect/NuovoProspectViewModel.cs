@@ -337,7 +337,7 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
             // replaced.
             var entity = GestioneUtility.GetEntityFromGenericData(null, typeof(TestataTicket), dynamicFields, true) as TestataTicket;
 
-            entity.AreaCompetenza = AreaTicket.SEDE;
+            entity.AreaCompetenza = AreaTicket.Cliente;
             entity.CodiceAllegato = 0;
             entity.CodiceSocietario = Ambiente.ambienteCorrente.CodiceSocietario;
             entity.DataOraApertura = DateTime.Now;
