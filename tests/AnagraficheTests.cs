@@ -1,0 +1,60 @@
+using System.IO;
+using Login.SQLite.Utility;
+using Xunit;
+
+namespace BraneLio.Tests
+{
+    // Customers, articles and compounds from the menu, on the text screen, on the server stand-in's sample data.
+    public class AnagraficheTests : IClassFixture<MyMBServerProcess>
+    {
+        readonly MyMBServerProcess server;
+        public AnagraficheTests(MyMBServerProcess server) { this.server = server; }
+
+        string Schermo(string comandi)
+        {
+            var home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(home);
+            OrderTests.Workspace(home, server.Url);
+            SQLiteSingleConnection.Dispose();
+            return StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\n" + comandi);
+        }
+
+        static string Dopo(string schermo, string comando) => schermo.Substring(schermo.LastIndexOf("> " + comando));
+
+        [Fact]
+        public void J18DaiCollegamentiDelClienteSiApreLoScadenzario()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.CLIENTI\ntype Filtro verdi\ntap Ferramenta Verdi srl\ntap RICERCACLIENTI.<COLLEGAMENTI\n" +
+                                  "tap PULSANTICOLLEGAMENTI.BSCADENZARIOCLIENTE\nshow\n");
+
+            var collegamenti = Dopo(schermo, "tap RICERCACLIENTI.<COLLEGAMENTI");
+            Assert.Contains("label - \"PULSANTICOLLEGAMENTI.BSTATOCLIENTE\"", collegamenti);
+            Assert.Contains("label - \"PULSANTICOLLEGAMENTI.BESTRATTOCONTO\"", collegamenti);
+            Assert.Contains("322,92", Dopo(schermo, "show"));
+        }
+
+        [Fact]
+        public void J20IlPulsanteCollegamentiApreLaSchedaDellArticoloScelto()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.ARTICOLI\ntype Filtro TR-100\ntap Trapano 800W\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\n" +
+                                  "tap PULSANTICOLLEGAMENTI.BSCHEDAARTICOLO\nshow\n");
+
+            Assert.Contains("label - \"PULSANTICOLLEGAMENTI.BDOCUMENTOTECNICO\"", Dopo(schermo, "tap GESTIONEORDINEMVVM.<COLLEGAMENTI"));
+            var scheda = Dopo(schermo, "show");
+            Assert.Contains("label titolo \"SCHEDAARTICOLOPOPUP.SCHEDAARTICOLO\"", scheda);
+            Assert.Contains("label - \"TR-100  - Trapano 800W\"", scheda);
+        }
+
+        [Fact]
+        public void J22LeRicetteSonoElencateEQuellaNuovaSiAggiunge()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.MESCOLE\nshow\ntap LBCREANUOVO\ntype CODICE RIC-300\ntype DESCRIZIONE Mescola tallone\ntap CONFERMA\nshow\n");
+
+            Assert.Contains("list ContentListaRicette 2 rows", schermo);
+            var dopo = Dopo(schermo, "show");
+            Assert.Contains("list ContentListaRicette 3 rows", dopo);
+            Assert.Contains("label - \"RIC-300\"", dopo);
+            Assert.Contains("entry - \"3 / 3\"", dopo);
+        }
+    }
+}
