@@ -58,8 +58,7 @@ namespace BraneLio.Forms.OrdineMvvm
         private void ShowCartPanel(object idRiga)
         {
             SetTabAttivo(false, false, true);
-            if (idRiga is string id)
-                MessagingCenter.Send(id, $"SetRigaSelezionataDaRicerca_{FunctionId}");
+            CarrelloModel.LoadDatiGraficiCarrello(idRiga as string);
         }
 
         private void ChangeSearchTypePanel()
