@@ -168,7 +168,14 @@ CREATE TABLE SRV_SINCDOC (IDCAT INTEGER, CUSER TEXT, CAGEN TEXT, BERRO TEXT, TER
                 var x = c.Soap?.Elements().FirstOrDefault(e => e.Elements().Any(y => y.Name.LocalName == "Password"));
                 if (c.User == null && x == null && c.Body.Length > 0 && !c.Body.TrimStart().StartsWith("{") && !c.Body.TrimStart().StartsWith("<"))
                     x = XElement.Parse(Encoding.ASCII.GetString(Convert.FromBase64String(c.Body.Trim())));
-                if (c.User == null && x != null)
+                if (c.User == null && x != null && x.Name.LocalName == "ArrayOfString")
+                {
+                    // A list of strings (the catalogue download): user, internal code, company, password, culture, file; no installation.
+                    var v = x.Elements().Select(e => e.Value).ToList();
+                    var u = v.Count > 3 ? Program.Store.Row("SELECT CINST FROM SRV_UTENTI WHERE CUSER=@p0 AND PASSWORD=@p1", v[0], v[3]) : null;
+                    if (u != null) Set(c, (string)u["CINST"], v[0], v[3]);
+                }
+                else if (c.User == null && x != null)
                 {
                     string V(string n) => x.Elements().FirstOrDefault(e => e.Name.LocalName == n)?.Value;
                     Set(c, V("CodiceInstallazione"), V("Codice"), V("Password"));

@@ -90,17 +90,30 @@ namespace BraneLio.Forms.MenuMvvm
                 Funzione("LateralPanelView.Residuo", "BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo.FunctionResiduoViewModel", IndicatoriFunzioniItemType.ResiduoTipoArticolo),
                 Funzione("LateralPanelView.ResiduoDataConsegna", "BraneLio.Forms.StatoEconomico.Residuo.DataConsegna.FunctionResiduoDataViewModel", IndicatoriFunzioniItemType.ResiduoTipoConsegna));
 
-            yield return Gruppo("LateralPanelView.Statistiche", GroupFunctionType.Statistiche, "refresh_white_128.png",
+            var statistiche = Gruppo("LateralPanelView.Statistiche", GroupFunctionType.Statistiche, "refresh_white_128.png",
                 Funzione("ParametriDiLancio.Venduto", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioVendutoViewModel", IndicatoriFunzioniItemType.StatisticaVenduto),
                 Funzione("ParametriDiLancio.Margine", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioMargineViewModel", IndicatoriFunzioniItemType.StatisticaMargine),
                 Funzione("ParametriDiLancio.Ordinato", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioOrdinatoViewModel", IndicatoriFunzioniItemType.StatisticaOrdinato),
                 Funzione("ParametriDiLancio.Residuo", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioStatisticaResiduoViewModel", IndicatoriFunzioniItemType.StatisticaResiduo),
                 Funzione("ParametriDiLancio.Saldato", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioStatisticaSaldatoViewModel", IndicatoriFunzioniItemType.StatisticaSaldato));
+            // The lists that the launch panels open in their place belong to the group too: a slot shows only a group's function.
+            statistiche.ChildFunctionEnum = statistiche.ChildFunctionEnum.Concat(new[]
+            {
+                IndicatoriFunzioniItemType.VendutoAgente, IndicatoriFunzioniItemType.VendutoCliente, IndicatoriFunzioniItemType.VendutoArticolo,
+                IndicatoriFunzioniItemType.MargineAgente, IndicatoriFunzioniItemType.MargineCliente, IndicatoriFunzioniItemType.MargineArticolo,
+                IndicatoriFunzioniItemType.OrdinatoAgente, IndicatoriFunzioniItemType.OrdinatoCliente, IndicatoriFunzioniItemType.OrdinatoArticolo,
+                IndicatoriFunzioniItemType.ResiduoAgente, IndicatoriFunzioniItemType.ResiduoCliente, IndicatoriFunzioniItemType.ResiduoArticolo,
+                IndicatoriFunzioniItemType.SaldatoAgente, IndicatoriFunzioniItemType.SaldatoCliente, IndicatoriFunzioniItemType.SaldatoArticolo,
+            }).ToArray();
+            yield return statistiche;
 
             yield return Gruppo("LateralPanelView.Libreria", GroupFunctionType.Libreria, "menugrid_white_128.png",
                 Funzione("LateralPanelView.Cataloghi", "BraneLio.Forms.CataloghiMvvm.FunctionCatalogoViewModel", IndicatoriFunzioniItemType.LibreriaCataloghi),
                 Funzione("LateralPanelView.Video", "BraneLio.Forms.VideoMvvm.VideoAziendali.FunctionVideoAziendaliViewModel", IndicatoriFunzioniItemType.LibreriaVideo),
                 Funzione("LateralPanelView.TutorialsMyMB", "BraneLio.Forms.VideoMvvm.VideoTutorials.FunctionVideoTutorialViewModel", IndicatoriFunzioniItemType.LibreriaTutorial));
+
+            yield return Gruppo("LateralPanelView.Segnalazioni", GroupFunctionType.Segnalazioni, "doublefiles_white_128.png",
+                Funzione("LateralPanelView.SegnalazioniCliente", "BraneLio.Forms.Segnalazioni.FunctionSegnalazioniViewModel", IndicatoriFunzioniItemType.SegnalazioniCliente));
 
             yield return Gruppo("LateralPanelView.Impostazioni", GroupFunctionType.Sistema, "cogs_white_128.png",
                 Funzione("LateralPanelView.Sincronizzazione", "BraneLio.Forms.Sincornizza", IndicatoriFunzioniItemType.Sincronizzazione),

@@ -140,6 +140,7 @@ namespace BraneLio.Forms.CataloghiMvvm.VisualizzatoreCatalogo
                 RaisePropertyChanged(() => Catalogo);
                 RaisePropertyChanged(() => PaginaInizialeVirtuale);
                 RaisePropertyChanged(() => PaginaFinaleVirtuale);
+                RaisePropertyChanged(() => LabelPagineCatalogo);
             }
         }
 
@@ -569,6 +570,8 @@ namespace BraneLio.Forms.CataloghiMvvm.VisualizzatoreCatalogo
             {
                 Position = 0;
             }
+            // A position left as it was (the first page of a newly loaded catalogue) still gives the page shown.
+            SetCurrentPage();
 
             // The filter panel is always closed after navigating so the page is visible.
             IsVisibleFiltro = false;
