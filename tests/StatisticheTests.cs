@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Linq;
+using Login.SQLite.Utility;
+using Mono.Data.Sqlite;
+using Xunit;
+
+namespace BraneLio.Tests
+{
+    // Statistics, catalogues and customer reports run from the start on the text screen, on a workspace synced from the
+    // server stand-in's sample data (AGENTE1: customers C001 and C003 of agent AG001, articles A100 and A200).
+    public class StatisticheTests : IClassFixture<MyMBServerProcess>
+    {
+        readonly MyMBServerProcess server;
+        public StatisticheTests(MyMBServerProcess server) { this.server = server; }
+
+        string Avvia(string comandi)
+        {
+            var home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            OrderTests.Workspace(home, server.Url);
+            SQLiteSingleConnection.Dispose();
+            return StartTests.Run(home, "tap ACCEDI\n" + comandi);
+        }
+
+        // The screens after each "show", from the function shown beside the menu on (the menu's groups before it).
+        static string[] Schermi(string testo) => testo.Split(new[] { "\n> show" }, StringSplitOptions.None).Skip(1).Select(s => s.Split(new[] { "\n> " }, StringSplitOptions.None)[0]).ToArray();
+
+        static string Funzione(string schermo) => schermo.Substring(schermo.IndexOf("btChiudiTutto"));
+
+        // The launch panel from the Statistiche group, its search, then a row of the list it leaves in its place.
+        static string Lancia(string statistica) =>
+            "tap LATERALPANELVIEW.STATISTICHE\ntap PARAMETRIDILANCIO." + statistica + "\ntap PANNELLOPARAMETRIFILTROSTATISTICA.CERCA\ntap Colorificio Neri snc\nshow\n";
+
+        [Fact]
+        public void J47VendutoEMargineDalMenuMostranoPerClienteIlVendutoEIlMargine()
+        {
+            var schermi = Schermi(Avvia(Lancia("VENDUTO") + Lancia("MARGINE")));
+
+            var venduto = Funzione(schermi[0]);
+            Assert.Contains("label titolo \"FUNCTIONLANCIOVENDUTO.CONSEGNATOCLIENTE\"", venduto);
+            Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.900,00\"", venduto);
+            Assert.Matches("Colorificio Neri snc\"\\s+button - \"1\\.100,00\"", venduto);
+            // The open list is an entry of its group in the menu.
+            Assert.Contains("label - \"FUNCTIONLANCIOVENDUTO.CONSEGNATOCLIENTE\"", schermi[0].Substring(0, schermi[0].IndexOf("btChiudiTutto")));
+            var margine = Funzione(schermi[1]);
+            Assert.Contains("label titolo \"FUNCTIONLANCIOMARGINE.MARGINECLIENTE\"", margine);
+            // Margin, its percentage of the sold, the sold.
+            Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"800,00\"\\s+button ButtonPercentuale \"42,1\"\\s+button - \"1\\.900,00\"", margine);
+            Assert.Matches("Colorificio Neri snc\"\\s+button - \"500,00\"\\s+button ButtonPercentuale \"45,5\"\\s+button - \"1\\.100,00\"", margine);
+        }
+
+        [Fact]
+        public void J48OrdinatoEResiduoDalMenuSommanoPerClienteEUnaTerzaStatisticaChiedeCosaChiudere()
+        {
+            var schermi = Schermi(Avvia(Lancia("ORDINATO") + Lancia("RESIDUO") + "tap LATERALPANELVIEW.STATISTICHE\ntap PARAMETRIDILANCIO.SALDATO\nshow\n"));
+
+            var ordinato = Funzione(schermi[0]);
+            Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"2\\.400,00\"", ordinato);
+            Assert.Matches("Colorificio Neri snc\"\\s+button - \"1\\.500,00\"", ordinato);
+            Assert.Contains("label - \"3.900,00\"", ordinato);
+            var residuo = Funzione(schermi[1]);
+            Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.300,00\"", residuo);
+            Assert.Matches("Colorificio Neri snc\"\\s+button - \"800,00\"", residuo);
+            Assert.Contains("label - \"2.100,00\"", residuo);
+            // The group holds two open statistics: the third asks which one to close.
+            Assert.Contains("Raggiunto il limite massimo di funzioni contemporanee", schermi[2]);
+        }
+
+        [Fact]
+        public void J49SaldatoDalMenuSommaIlConsegnatoERiapertoSegnaLaStatisticaGiaAperta()
+        {
+            var schermi = Schermi(Avvia(Lancia("SALDATO") + "tap LATERALPANELVIEW.STATISTICHE\ntap PARAMETRIDILANCIO.SALDATO\nshow\n"));
+
+            var saldato = Funzione(schermi[0]);
+            Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.100,00\"", saldato);
+            Assert.Matches("Colorificio Neri snc\"\\s+button - \"700,00\"", saldato);
+            Assert.Contains("label - \"1.800,00\"", saldato);
+            Assert.Contains("FUNZIONEAPERTA", Funzione(schermi[1]));
+        }
+
+        [Fact]
+        public void J50ICataloghiScaricatiDallaSincronizzazioneSiApronoSulleLoroPagine()
+        {
+            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nanswer OK\n" +
+                "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.CATALOGHI\ntap CAT12\nshow\ntap CATALOGOCONTENT.LIBRERIA\ntap CAT11\nshow\n"));
+
+            Assert.Contains("label - \"VISUALIZZATORECATALOGO.PAGINA 1 VISUALIZZATORECATALOGO.DI 2\"", Funzione(schermi[0]));
+            Assert.Contains("label - \"CAT11\"", Funzione(schermi[1]));
+            Assert.Contains("label - \"VISUALIZZATORECATALOGO.PAGINA 1 VISUALIZZATORECATALOGO.DI 3\"", Funzione(schermi[1]));
+        }
+
+        [Fact]
+        public void J52LaSegnalazioneDelClienteCompilataESalvataArrivaAlServerConLInvio()
+        {
+            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.SEGNALAZIONI\ntap LATERALPANELVIEW.SEGNALAZIONICLIENTE\ntap FUNCTIONSEGNALAZIONI.SELEZIONARECLIENTE\n" +
+                "type Filtro verdi\ntap Ferramenta Verdi srl\ntap FUNCTIONSEGNALAZIONI.CARICASEGNALAZIONI\ntap CELLTIPOSEGNALAZIONE.SCHEDAAPPLICAZIONE\n" +
+                "tap LISTASEGNALAZIONI.NUOVO\ntype - Perdita dal raccordo\ntap FORMDYNAMICCLASS.SALVA\nshow\n" +
+                "tap LISTASEGNALAZIONI.INVIOSEGNALAZIONI\ntap SINCRONIZZA\nanswer OK\n"));
+
+            Assert.Matches("label - \"Applicazione\"\\s+button - \"[^\"]+\"\\s+button - \"LISTASEGNALAZIONI.DAINVIARE\"", Funzione(schermi[0]));
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(server.Work, "srv", "store.s3db")))
+            {
+                c.Open();
+                var inviata = (string)new SqliteCommand("SELECT PAYLOAD FROM SRV_OBJ WHERE USERID = 'AGENTE1'", c).ExecuteScalar();
+                Assert.Contains("\"StringValue\":\"C001\"", inviata);
+                Assert.Contains("\"StringValue\":\"Perdita dal raccordo\"", inviata);
+            }
+        }
+    }
+}
