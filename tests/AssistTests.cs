@@ -1,18 +1,149 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Login.BraneLio;
 using Login.BraneLio.BLL;
+using Login.BraneLio.ClientService;
 using Login.BraneLio.DAL.SQLite;
 using Login.BraneLio.Entity;
+using Login.BraneLio.Utility;
 using Login.SQLite.Utility;
 using Mono.Data.Sqlite;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace BraneLio.Tests
 {
-    public class AssistTests
+    public class AssistTests : IClassFixture<MyMBServerProcess>
     {
+        readonly MyMBServerProcess server;
+        public AssistTests(MyMBServerProcess server) { this.server = server; }
+
+        // The technician TECNICO1's workspace MyMB_DEMO01, laid as Platform.Init and SetAmbienteDAL leave it and synced from the
+        // stand-in once a run (the sample's calls CH1 with IN1, CH2 with IN2 and IN3), copied under a new home.
+        static string sincronizzato;
+
+        string Tecnico()
+        {
+            if (sincronizzato == null)
+                sincronizzato = Task.Run(() => Sincronizza(server.Url)).Result;
+            var home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var ws = Path.Combine(home, "MyMB_DEMO01");
+            foreach (var f in Directory.GetFiles(sincronizzato, "*", SearchOption.AllDirectories))
+            {
+                var dest = Path.Combine(ws, f.Substring(sincronizzato.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(dest));
+                File.Copy(f, dest);
+            }
+            File.WriteAllText(Path.Combine(ws, "instance.txt"), new Instance
+            {
+                CodiceSocietario = "01", CodiceInstallazione = "DEMO01", Descrizione = "Azienda demo", Folder = ws, IsDefault = true
+            }.XmlSerializeToString());
+            return home;
+        }
+
+        static Ambiente AmbienteTecnico(string ws) => new Ambiente
+        {
+            baseDirectory = ws, SQLiteConnectionString = "Data Source=" + Path.Combine(ws, "MYMB.s3db") + ";Version=3", CodiceSocietario = "01", CodiceFunzione = 9101,
+            UtenteCorrente = new Utente { Codice = "TECNICO1", Password = "demo3", CodiceInstallazione = "DEMO01", CodiceSocietario = "01" }
+        };
+
+        static string Sincronizza(string url)
+        {
+            var ws = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "MyMB_DEMO01");
+            Directory.CreateDirectory(ws);
+            var amb = AmbienteTecnico(ws);
+            var platform = new MyMBForms_Android.Platform();
+            platform.Init(amb);
+            platform.SetAmbienteDAL(amb, true);
+            Login.BraneLio.Ambiente.ambienteCorrente = amb;
+            GestioneLogin.SetUtenteEPassword(amb, "TECNICO1", "demo3");
+            var download = new DownloadDBZip2(url + "Service/", amb.UtenteCorrente);
+            var fine = new TaskCompletionSource<string>();
+            download.eventoTerminato += () => fine.TrySetResult(null);
+            download.eventoErrore += m => fine.TrySetResult(m);
+            download.start();
+            Assert.True(fine.Task.Wait(120000));
+            Assert.Null(fine.Task.Result);
+            SQLiteSingleConnection.Dispose();
+            return ws;
+        }
+
+        static string Sql(string file, string sql)
+        {
+            using (var c = new SqliteConnection("Data Source=" + file))
+            {
+                c.Open();
+                return Convert.ToString(new SqliteCommand(sql, c).ExecuteScalar());
+            }
+        }
+
+        // The device's drafts of interventions, costs and materials.
+        static string Bozze(string home) => Path.Combine(home, "MyMB_DEMO01", "MYMB_DOC02.s3db");
+
+        const string Chiamate = "tap ACCEDI\ntap LATERALPANELVIEW.ASSISTENZATECNICA\ntap LATERALPANELVIEW.CHIAMATE\n";
+
+        static string Ultimo(string schermo) => schermo.Substring(schermo.LastIndexOf("> show"));
+
+        [Fact]
+        public void J53LaChiamataSceltaMostraISuoiInterventiEUnoSiApreInGestione()
+        {
+            var schermo = StartTests.Run(Tecnico(), Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 1\ntap GESTIONE\nshow\n");
+
+            var lista = schermo.Substring(schermo.IndexOf("> select listaChiamate"));
+            Assert.Contains("label - \"Ferramenta Verdi srl\"", lista);
+            Assert.Contains("label - \"Edilnord spa\"", lista);
+            var interventi = schermo.Substring(schermo.IndexOf("> select listaInterventi"));
+            Assert.Contains("list listaInterventi 2 rows", interventi);
+            Assert.Contains("label - \"IN2\"", interventi);
+            Assert.Contains("label - \"Id intervento: IN3\"", Ultimo(schermo));
+        }
+
+        [Fact]
+        public void J54DallaChiamataICostiSenzaOraDiFineSonoRifiutatiPoiSalvatiConNotaEFirma()
+        {
+            var home = Tecnico();
+
+            // The costs' first two times are the outward journey's start and end: saved with the start only, then with both.
+            var schermo = StartTests.Run(home, Chiamate + "select listaChiamate 0\ntap GESTIONE\ntap COSTI\ntap \"\"\ntap OK\ntap sbSalva\ntap Chiudi\n" +
+                "tap \"\"\ntap OK\ntap sbSalva\ntap Chiudi\ntap NOTE\ntype editorNota Spazzole sostituite\ntap LBCONFERMA\ntap FIRMA\ntap signature\ntap sbConferma\nshow\n");
+
+            Assert.Contains("\"Inserire orario di fine per poter salvare il record.\"", schermo.Substring(schermo.IndexOf("> tap sbSalva")));
+            Assert.Contains("\"Salvataggio riuscito con successo\"", schermo.Substring(schermo.LastIndexOf("> tap sbSalva")));
+            Assert.Equal("2026-12-14 00:00:00", Sql(Bozze(home), "SELECT HHVIA_XANDA_F || '' FROM A_MYASCO03 WHERE CTIPO_DSPES = 'ORE'"));
+            Assert.Equal("Spazzole sostituite", Sql(Bozze(home), "SELECT TNOTA_XINTE FROM A_MYASINTE WHERE OINTE = 'IN1'"));
+            Assert.Equal("S", Sql(Bozze(home), "SELECT BFINE_DEDIT FROM A_MYASINTE WHERE OINTE = 'IN1' AND LALLE_DFIRM IS NOT NULL"));
+        }
+
+        [Fact]
+        public void J55J56LInterventoFirmatoParteColRapportoPdfEDagliInoltratiSiRiapre()
+        {
+            // IN1 as J54 leaves it: the note typed over the server's, signed and closed for editing.
+            var home = Tecnico();
+            var amb = AmbienteTecnico(Path.Combine(home, "MyMB_DEMO01"));
+            new MyMBForms_Android.Platform().SetAmbienteDAL(amb, true);
+            Login.BraneLio.Ambiente.ambienteCorrente = amb;
+            amb.UtenteCorrente = GestioneSoggetto.GetUtente(amb, "01", "TECNICO1");
+            var intervento = GestioneAssistenzaTecnica.GetListaInterventi(amb, "IN1", null, null, null).Single();
+            intervento.NotaXIntervento = "Spazzole sostituite";
+            Assert.True(GestioneAssistenzaTecnica.InsertOrUpdateIntervento(amb, ref intervento));
+            var firma = Path.Combine(AppContext.BaseDirectory, "../../../../stubs/MyMBServer/files/loghi/logo1.png");
+            amb.AssistenzaTecnicaDAL.SetFirmaIntervento(intervento.IdElaborazione, intervento.ProgressivoElaborazione, File.ReadAllBytes(firma));
+            GestioneAssistenzaTecnica.FlussoGestioneChiusuraIntervento(amb, "IN1", false);
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ASSISTENZATECNICA\ntap LATERALPANELVIEW.INTERVENTINONINOLTRATI\ntap checkSelezionato\ntap sbGestione\n" +
+                "tap Invia\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\ntap LATERALPANELVIEW.ASSISTENZATECNICA\ntap LATERALPANELVIEW.INTERVENTIINOLTRATI\n" +
+                "tap checkSelezionato\ntap sbGestione\ntap Apri intervento\nshow\n");
+
+            var inoltrato = JObject.Parse(Sql(Path.Combine(server.Work, "srv", "store.s3db"), "SELECT PAYLOAD FROM SRV_INOLTRI WHERE TIPO = 'INTERVENTO'"));
+            Assert.Equal("Spazzole sostituite", (string)inoltrato["Intervento"]["NotaXIntervento"]);
+            Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(Convert.FromBase64String((string)inoltrato["RapportoSerializato"]), 0, 4));
+            Assert.Equal("99", Sql(Bozze(home), "SELECT NSTAT_DINOL FROM A_MYASINTE WHERE OINTE = 'IN1'"));
+            Assert.Contains("label - \"Id intervento: IN1\"", Ultimo(schermo));
+        }
+
         static Ambiente Workspace(string sqlDoc01)
         {
             var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
