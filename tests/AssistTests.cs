@@ -87,33 +87,33 @@ namespace BraneLio.Tests
         static string Ultimo(string schermo) => schermo.Substring(schermo.LastIndexOf("> show"));
 
         [Fact]
-        public void J53LaChiamataSceltaMostraISuoiInterventiEUnoSiApreInGestione()
+        public void J53LeChiamateMostranoILoroInterventiEQuellaAdInterventoUnicoSiApreInGestione()
         {
-            var schermo = StartTests.Run(Tecnico(), Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 1\ntap GESTIONE\nshow\n");
+            var schermo = StartTests.Run(Tecnico(), Chiamate + "select listaChiamate 1\ntap interventiTab\ntap chiamateTab\nselect listaChiamate 0\ntap GESTIONE\nshow\n");
 
             var lista = schermo.Substring(schermo.IndexOf("> select listaChiamate"));
             Assert.Contains("label - \"Ferramenta Verdi srl\"", lista);
             Assert.Contains("label - \"Edilnord spa\"", lista);
-            var interventi = schermo.Substring(schermo.IndexOf("> select listaInterventi"));
+            var interventi = schermo.Substring(schermo.IndexOf("> tap interventiTab"));
             Assert.Contains("list listaInterventi 2 rows", interventi);
-            Assert.Contains("label - \"IN2\"", interventi);
-            Assert.Contains("label - \"Id intervento: IN3\"", Ultimo(schermo));
+            Assert.Contains("label - \"IN3\"", interventi);
+            Assert.Contains("label - \"Id intervento: IN1\"", Ultimo(schermo));
         }
 
         [Fact]
-        public void J54DallaChiamataICostiSenzaOraDiFineSonoRifiutatiPoiSalvatiConNotaEFirma()
+        public void J54DagliInterventiICostiSenzaOraDiFineSonoRifiutatiPoiSalvatiConNotaEFirma()
         {
             var home = Tecnico();
 
             // The costs' first two times are the outward journey's start and end: saved with the start only, then with both.
-            var schermo = StartTests.Run(home, Chiamate + "select listaChiamate 0\ntap GESTIONE\ntap COSTI\ntap \"\"\ntap OK\ntap sbSalva\ntap Chiudi\n" +
+            var schermo = StartTests.Run(home, Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 0\ntap GESTIONE\ntap COSTI\ntap \"\"\ntap OK\ntap sbSalva\ntap Chiudi\n" +
                 "tap \"\"\ntap OK\ntap sbSalva\ntap Chiudi\ntap NOTE\ntype editorNota Spazzole sostituite\ntap LBCONFERMA\ntap FIRMA\ntap signature\ntap sbConferma\nshow\n");
 
             Assert.Contains("\"Inserire orario di fine per poter salvare il record.\"", schermo.Substring(schermo.IndexOf("> tap sbSalva")));
             Assert.Contains("\"Salvataggio riuscito con successo\"", schermo.Substring(schermo.LastIndexOf("> tap sbSalva")));
-            Assert.Equal("2026-12-14 00:00:00", Sql(Bozze(home), "SELECT HHVIA_XANDA_F || '' FROM A_MYASCO03 WHERE CTIPO_DSPES = 'ORE'"));
-            Assert.Equal("Spazzole sostituite", Sql(Bozze(home), "SELECT TNOTA_XINTE FROM A_MYASINTE WHERE OINTE = 'IN1'"));
-            Assert.Equal("S", Sql(Bozze(home), "SELECT BFINE_DEDIT FROM A_MYASINTE WHERE OINTE = 'IN1' AND LALLE_DFIRM IS NOT NULL"));
+            Assert.Equal("2026-12-15 00:00:00", Sql(Bozze(home), "SELECT HHVIA_XANDA_F || '' FROM A_MYASCO03 WHERE CTIPO_DSPES = 'ORE'"));
+            Assert.Equal("Spazzole sostituite", Sql(Bozze(home), "SELECT TNOTA_XINTE FROM A_MYASINTE WHERE OINTE = 'IN2'"));
+            Assert.Equal("S", Sql(Bozze(home), "SELECT BFINE_DEDIT FROM A_MYASINTE WHERE OINTE = 'IN2' AND LALLE_DFIRM IS NOT NULL"));
         }
 
         [Fact]
