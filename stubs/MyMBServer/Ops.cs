@@ -388,6 +388,7 @@ namespace MyMBServer
                 {
                     ["ID"] = I(r["IDCAT"]), ["Codice"] = Str(r, "IDCAT"), ["Descrizione"] = Str(r, "TDESC"), ["NomeFile"] = f.Name, ["FirmaMD5"] = Md5(r),
                     ["DimensioneByte"] = (int)f.Length, ["IsAttivo"] = true, ["IsPubblicato"] = true, ["DataUltimoAggiornamento"] = f.LastWriteTime,
+                    ["TipoDoc"] = I(Str(r, "CTIPO_DDOCU")),
                 },
                 ["listlink"] = new List<object>(), ["listpagina"] = new List<object>(),
             };
