@@ -30,7 +30,8 @@ namespace Login.BraneLio.BLL
         {
             _ambiente = ambiente;
             
-            string url = "https://api.cerved.com/cervedApi";
+            // The service's address is the workspace's setting URL_CERVED (MYCONFIG).
+            string url = GestioneLogin.GetParametroAlfaNumericoDiretto(ambiente, "URL_CERVED");
             string subscriptionKey = "<SUBSCRIPTION_KEY>";
             // One client is built per instance and shared by every call made through it.
             _cervedClient = new CervedClient(url, subscriptionKey);

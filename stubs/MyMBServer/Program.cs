@@ -1,5 +1,6 @@
 // Stand-in for the company server (JSON at /Service/web/<Op>, SOAP at /Service/) and for the
-// licence server (/License/web/<Op>), which cannot be reached from here. Listens on 127.0.0.1 only.
+// licence server (/License/web/<Op>), which cannot be reached from here, and for the company-data service
+// (/Cerved/v1/..., Cerved.cs). Listens on 127.0.0.1 only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -114,6 +115,8 @@ namespace MyMBServer
                         Send(hc, Ops.FileGet(c, seg[2], string.Join("/", seg.Skip(3))));
                     else Json(hc, c, seg[2], Ops.Company);
                 }
+                else if (seg.Length >= 2 && seg[0].Equals("Cerved", StringComparison.OrdinalIgnoreCase))
+                    Text(hc, 200, JsonConvert.SerializeObject(Cerved.Answer(c, string.Join("/", seg.Skip(1)))), "application/json; charset=utf-8");
                 else if (seg.Length == 1 && seg[0].Equals("Service", StringComparison.OrdinalIgnoreCase) && r.HttpMethod == "POST")
                     Soap.Handle(hc, c);
                 else throw new HttpError(404, "Nessun servizio su " + path);
