@@ -277,6 +277,42 @@ namespace BraneLio.Forms.OrdineMvvm
                 {
                     PopUpManager.ClosePopUp();
 
+                    // The popup's choices: delete the document, or save it as definitive (closed and
+                    // released) or provisional, then send it now or leave it to the unsent list.
+                    if (chiusuraDocumento.IsActiveDelete)
+                    {
+                        GestioneDocumento.DeleteDocumento(Ambiente.ambienteCorrente, TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione);
+                        if (this.IsOpenRicercaCatalogo && RicercaCatalogoViewModel.IsFullScreen)
+                        {
+                            RicercaCatalogoViewModel.FullScreenCommand?.Execute(null);
+                        }
+                        CloseFunction();
+                        return;
+                    }
+
+                    GestioneDocumento.UpdateChiusuraAndSospensioneTestata(Ambiente.ambienteCorrente, this.TestataOrdine, chiusuraDocumento.IsStatoDocumentoDefinitivo);
+                    TestataOrdine testataOrdine = this.TestataOrdine;
+                    GestioneDocumento.SetAnomalieXBloccoInoltro(Ambiente.ambienteCorrente, ref testataOrdine, (decimal)Ambiente.ambienteCorrente.ParametriDAL.ImportoMinimoOrdine);
+
+                    if (chiusuraDocumento.IsStatoDocumentoDefinitivo && chiusuraDocumento.IsInvioDocumentoImmediato)
+                    {
+                        // Sent as the unsent list sends it: the sync view with this document only; the
+                        // PDF follows when the view is closed.
+                        SincronizzazioneView view = new SincronizzazioneView(Ambiente.ambienteCorrente.ParametriDAL.BaseAddressHostServices + "Service/", Ambiente.ambienteCorrente.UtenteCorrente, SincronizzazioneView.CALLER.INOLTRA, false, true)
+                        {
+                            listaTestateDaInoltrare = new List<TestataOrdine> { this.TestataOrdine },
+                            HeightRequest = 535,
+                            WidthRequest = 550,
+                        };
+                        PopUpManager.OpenOldPopUp(view);
+                        view.closed += (s, e) =>
+                        {
+                            PopUpManager.CloseOldPopUp();
+                            ChiusuraDocumento_SestoLivello(chiusuraDocumento.IsVisualizzaPDFDocumento);
+                        };
+                        return;
+                    }
+
                     ChiusuraDocumento_SestoLivello(chiusuraDocumento.IsVisualizzaPDFDocumento);
                 });
             }
