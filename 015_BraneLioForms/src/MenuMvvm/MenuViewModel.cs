@@ -30,7 +30,7 @@ namespace BraneLio.Forms.MenuMvvm
         ContentView _contentViewCruscotto, _contentViewCarrelloOrdine1, _contentViewCarrelloOrdine2,
                     _contentViewCarrelloOrdine3, _contentViewCarrelloOrdine4, _contentViewCarrelloOrdine5,
                     _contentViewAssitecInterventi, _contentViewAssitecChiamate, _contentViewAssitecInterventiInoltrati,
-                    _contentViewAssitecInterventiNonInoltrati,_contentViewAnagraficaClienti, _contentViewAnagraficaArticoli,
+                    _contentViewAssitecInterventiNonInoltrati, _contentViewAssitecNuovaOrdine, _contentViewGestioneIntervento, _contentViewAnagraficaClienti, _contentViewAnagraficaArticoli,
                     _contentViewAnagraficaProspect, _contentViewAnagraficaMescole, _contentViewAnagraficaIngredienti,
                     _contentViewNuovoDocumento, _contentViewDocumentiUltimiGestiti, _contentViewDocumentiNonInoltrati,
                     _contentViewDocumentiInoltrati, _contentViewDocumentiDDT, _contentViewDocumentiFatture,
@@ -85,22 +85,38 @@ namespace BraneLio.Forms.MenuMvvm
                 Funzione("LateralPanelView.RichiesteResoInoltrate", "BraneLio.Forms.GestioneDocumenti.Documenti.ResiInoltrati.FunctionResiInoltratiViewModel", IndicatoriFunzioniItemType.RichiestaResoInoltrate));
 
             yield return Gruppo("LateralPanelView.StatoClienti", GroupFunctionType.StatoClienti, "globe_white_128.png",
+                Funzione("MenuView.StatoClienti", "BraneLio.Forms.StatoEconomico.StatoCliente.StatoCliente.FunctionStatoClienteViewModel", IndicatoriFunzioniItemType.StatoClienti),
+                Funzione("LateralPanelView.Consegnato", "BraneLio.Forms.StatoEconomico.StatoCliente.Consegnato.FunctionConsegnatoViewModel", IndicatoriFunzioniItemType.Consegnato),
+                Funzione("LateralPanelView.Scadenzario", "BraneLio.Forms.StatoEconomico.Scadenziario.Scadenziario.FunctionScadenziarioViewModel", IndicatoriFunzioniItemType.Scadenziario),
                 Funzione("LateralPanelView.EstrattoConto", "BraneLio.Forms.Estratto_Conto.EstrattoContoTest.FunctionEstrattoContoViewModel", IndicatoriFunzioniItemType.EstrattoConto),
                 Funzione("MenuView.Incassi", "BraneLio.Forms.StatoEconomico.Scadenziario.Incassi.FunctionIncassiViewModel", IndicatoriFunzioniItemType.Incassi),
                 Funzione("LateralPanelView.Residuo", "BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo.FunctionResiduoViewModel", IndicatoriFunzioniItemType.ResiduoTipoArticolo),
                 Funzione("LateralPanelView.ResiduoDataConsegna", "BraneLio.Forms.StatoEconomico.Residuo.DataConsegna.FunctionResiduoDataViewModel", IndicatoriFunzioniItemType.ResiduoTipoConsegna));
 
-            yield return Gruppo("LateralPanelView.Statistiche", GroupFunctionType.Statistiche, "refresh_white_128.png",
+            var statistiche = Gruppo("LateralPanelView.Statistiche", GroupFunctionType.Statistiche, "refresh_white_128.png",
                 Funzione("ParametriDiLancio.Venduto", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioVendutoViewModel", IndicatoriFunzioniItemType.StatisticaVenduto),
                 Funzione("ParametriDiLancio.Margine", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioMargineViewModel", IndicatoriFunzioniItemType.StatisticaMargine),
                 Funzione("ParametriDiLancio.Ordinato", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioOrdinatoViewModel", IndicatoriFunzioniItemType.StatisticaOrdinato),
                 Funzione("ParametriDiLancio.Residuo", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioStatisticaResiduoViewModel", IndicatoriFunzioniItemType.StatisticaResiduo),
                 Funzione("ParametriDiLancio.Saldato", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioStatisticaSaldatoViewModel", IndicatoriFunzioniItemType.StatisticaSaldato));
+            // The lists that the launch panels open in their place belong to the group too: a slot shows only a group's function.
+            statistiche.ChildFunctionEnum = statistiche.ChildFunctionEnum.Concat(new[]
+            {
+                IndicatoriFunzioniItemType.VendutoAgente, IndicatoriFunzioniItemType.VendutoCliente, IndicatoriFunzioniItemType.VendutoArticolo,
+                IndicatoriFunzioniItemType.MargineAgente, IndicatoriFunzioniItemType.MargineCliente, IndicatoriFunzioniItemType.MargineArticolo,
+                IndicatoriFunzioniItemType.OrdinatoAgente, IndicatoriFunzioniItemType.OrdinatoCliente, IndicatoriFunzioniItemType.OrdinatoArticolo,
+                IndicatoriFunzioniItemType.ResiduoAgente, IndicatoriFunzioniItemType.ResiduoCliente, IndicatoriFunzioniItemType.ResiduoArticolo,
+                IndicatoriFunzioniItemType.SaldatoAgente, IndicatoriFunzioniItemType.SaldatoCliente, IndicatoriFunzioniItemType.SaldatoArticolo,
+            }).ToArray();
+            yield return statistiche;
 
             yield return Gruppo("LateralPanelView.Libreria", GroupFunctionType.Libreria, "menugrid_white_128.png",
                 Funzione("LateralPanelView.Cataloghi", "BraneLio.Forms.CataloghiMvvm.FunctionCatalogoViewModel", IndicatoriFunzioniItemType.LibreriaCataloghi),
                 Funzione("LateralPanelView.Video", "BraneLio.Forms.VideoMvvm.VideoAziendali.FunctionVideoAziendaliViewModel", IndicatoriFunzioniItemType.LibreriaVideo),
                 Funzione("LateralPanelView.TutorialsMyMB", "BraneLio.Forms.VideoMvvm.VideoTutorials.FunctionVideoTutorialViewModel", IndicatoriFunzioniItemType.LibreriaTutorial));
+
+            yield return Gruppo("LateralPanelView.Segnalazioni", GroupFunctionType.Segnalazioni, "doublefiles_white_128.png",
+                Funzione("LateralPanelView.SegnalazioniCliente", "BraneLio.Forms.Segnalazioni.FunctionSegnalazioniViewModel", IndicatoriFunzioniItemType.SegnalazioniCliente));
 
             yield return Gruppo("LateralPanelView.Impostazioni", GroupFunctionType.Sistema, "cogs_white_128.png",
                 Funzione("LateralPanelView.Sincronizzazione", "BraneLio.Forms.Sincornizza", IndicatoriFunzioniItemType.Sincronizzazione),
@@ -337,6 +353,38 @@ namespace BraneLio.Forms.MenuMvvm
                     _contentViewAssitecInterventiNonInoltrati = value;
                     RaisePropertyChanged("ContentViewAssitecInterventiNonInoltrati");
                     AddInOpenedCollections((_contentViewAssitecInterventiNonInoltrati?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.AssitecInterventiNonInoltrati);
+                }
+                else
+                    PopUpManager.ClosePopUpCaricamento();
+            }
+        }
+
+        public ContentView ContentViewAssitecNuovaOrdine
+        {
+            get => _contentViewAssitecNuovaOrdine;
+            set
+            {
+                if (_contentViewAssitecNuovaOrdine != value)
+                {
+                    _contentViewAssitecNuovaOrdine = value;
+                    RaisePropertyChanged("ContentViewAssitecNuovaOrdine");
+                    AddInOpenedCollections((_contentViewAssitecNuovaOrdine?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.Assitec_NuovaOrdine);
+                }
+                else
+                    PopUpManager.ClosePopUpCaricamento();
+            }
+        }
+
+        public ContentView ContentViewGestioneIntervento
+        {
+            get => _contentViewGestioneIntervento;
+            set
+            {
+                if (_contentViewGestioneIntervento != value)
+                {
+                    _contentViewGestioneIntervento = value;
+                    RaisePropertyChanged("ContentViewGestioneIntervento");
+                    AddInOpenedCollections((_contentViewGestioneIntervento?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.GestioneIntervento);
                 }
                 else
                     PopUpManager.ClosePopUpCaricamento();
@@ -1552,6 +1600,12 @@ namespace BraneLio.Forms.MenuMvvm
                 case IndicatoriFunzioniItemType.AssitecInterventiNonInoltrati:
                     ContentViewAssitecInterventiNonInoltrati = contentView;
                     break;
+                case IndicatoriFunzioniItemType.Assitec_NuovaOrdine:
+                    ContentViewAssitecNuovaOrdine = contentView;
+                    break;
+                case IndicatoriFunzioniItemType.GestioneIntervento:
+                    ContentViewGestioneIntervento = contentView;
+                    break;
                 case IndicatoriFunzioniItemType.AnagraficaClienti:
                     ContentViewAnagraficaClienti = contentView;
                     break;
@@ -1757,6 +1811,12 @@ namespace BraneLio.Forms.MenuMvvm
                     break;
                 case IndicatoriFunzioniItemType.AssitecInterventiNonInoltrati:
                     ContentViewAssitecInterventiNonInoltrati = null;
+                    break;
+                case IndicatoriFunzioniItemType.Assitec_NuovaOrdine:
+                    ContentViewAssitecNuovaOrdine = null;
+                    break;
+                case IndicatoriFunzioniItemType.GestioneIntervento:
+                    ContentViewGestioneIntervento = null;
                     break;
                 case IndicatoriFunzioniItemType.AnagraficaClienti:
                     ContentViewAnagraficaClienti = null;
@@ -2159,6 +2219,8 @@ namespace BraneLio.Forms.MenuMvvm
                 ChildFunctionEnum = new IndicatoriFunzioniItemType[]
                 {
                     IndicatoriFunzioniItemType.AssitecInterventi,
+                    IndicatoriFunzioniItemType.Assitec_NuovaOrdine,
+                    IndicatoriFunzioniItemType.GestioneIntervento,
                 }
             };
 
