@@ -22,14 +22,15 @@ namespace BraneLio.Tests
             return StartTests.Run(home, "tap ACCEDI\n" + comandi);
         }
 
-        // The screens after each "show", from the function shown beside the menu on (the menu's groups before it).
-        static string[] Schermi(string testo) => testo.Split(new[] { "\n> show" }, StringSplitOptions.None).Skip(1).Select(s => s.Split(new[] { "\n> " }, StringSplitOptions.None)[0]).ToArray();
+        // The screens after each "show" (without the @handles), from the function shown beside the menu on (the menu's groups before it).
+        static string[] Schermi(string testo) => testo.Split(new[] { "\n> show" }, StringSplitOptions.None).Skip(1)
+            .Select(s => System.Text.RegularExpressions.Regex.Replace(s.Split(new[] { "\n> " }, StringSplitOptions.None)[0], " @[^\n]*", "")).ToArray();
 
         static string Funzione(string schermo) => schermo.Substring(schermo.IndexOf("btChiudiTutto"));
 
         // The launch panel from the Statistiche group, its search, then a row of the list it leaves in its place.
         static string Lancia(string statistica) =>
-            "tap LATERALPANELVIEW.STATISTICHE\ntap PARAMETRIDILANCIO." + statistica + "\ntap PANNELLOPARAMETRIFILTROSTATISTICA.CERCA\ntap Colorificio Neri snc\nshow\n";
+            "tap LATERALPANELVIEW.STATISTICHE\ntap PARAMETRIDILANCIO." + statistica + "\ntap PANNELLOPARAMETRIFILTROSTATISTICA.CERCA\ntap Bar Sport snc\nshow\n";
 
         [Fact]
         public void J47VendutoEMargineDalMenuMostranoPerClienteIlVendutoEIlMargine()
@@ -39,14 +40,14 @@ namespace BraneLio.Tests
             var venduto = Funzione(schermi[0]);
             Assert.Contains("label titolo \"FUNCTIONLANCIOVENDUTO.CONSEGNATOCLIENTE\"", venduto);
             Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.900,00\"", venduto);
-            Assert.Matches("Colorificio Neri snc\"\\s+button - \"1\\.100,00\"", venduto);
+            Assert.Matches("Bar Sport snc\"\\s+button - \"1\\.100,00\"", venduto);
             // The open list is an entry of its group in the menu.
             Assert.Contains("label - \"FUNCTIONLANCIOVENDUTO.CONSEGNATOCLIENTE\"", schermi[0].Substring(0, schermi[0].IndexOf("btChiudiTutto")));
             var margine = Funzione(schermi[1]);
             Assert.Contains("label titolo \"FUNCTIONLANCIOMARGINE.MARGINECLIENTE\"", margine);
             // Margin, its percentage of the sold, the sold.
             Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"800,00\"\\s+button ButtonPercentuale \"42,1\"\\s+button - \"1\\.900,00\"", margine);
-            Assert.Matches("Colorificio Neri snc\"\\s+button - \"500,00\"\\s+button ButtonPercentuale \"45,5\"\\s+button - \"1\\.100,00\"", margine);
+            Assert.Matches("Bar Sport snc\"\\s+button - \"500,00\"\\s+button ButtonPercentuale \"45,5\"\\s+button - \"1\\.100,00\"", margine);
         }
 
         [Fact]
@@ -56,11 +57,11 @@ namespace BraneLio.Tests
 
             var ordinato = Funzione(schermi[0]);
             Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"2\\.400,00\"", ordinato);
-            Assert.Matches("Colorificio Neri snc\"\\s+button - \"1\\.500,00\"", ordinato);
+            Assert.Matches("Bar Sport snc\"\\s+button - \"1\\.500,00\"", ordinato);
             Assert.Contains("label - \"3.900,00\"", ordinato);
             var residuo = Funzione(schermi[1]);
             Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.300,00\"", residuo);
-            Assert.Matches("Colorificio Neri snc\"\\s+button - \"800,00\"", residuo);
+            Assert.Matches("Bar Sport snc\"\\s+button - \"800,00\"", residuo);
             Assert.Contains("label - \"2.100,00\"", residuo);
             // The group holds two open statistics: the third asks which one to close.
             Assert.Contains("Raggiunto il limite massimo di funzioni contemporanee", schermi[2]);
@@ -73,20 +74,24 @@ namespace BraneLio.Tests
 
             var saldato = Funzione(schermi[0]);
             Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.100,00\"", saldato);
-            Assert.Matches("Colorificio Neri snc\"\\s+button - \"700,00\"", saldato);
+            Assert.Matches("Bar Sport snc\"\\s+button - \"700,00\"", saldato);
             Assert.Contains("label - \"1.800,00\"", saldato);
             Assert.Contains("FUNZIONEAPERTA", Funzione(schermi[1]));
         }
 
         [Fact]
-        public void J50ICataloghiScaricatiDallaSincronizzazioneSiApronoSulleLoroPagine()
+        public void J50ICataloghiScaricatiDallaSincronizzazioneSiSfoglianoDallaPrimaAllUltimaPagina()
         {
             var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nanswer OK\n" +
-                "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.CATALOGHI\ntap CAT12\nshow\ntap CATALOGOCONTENT.LIBRERIA\ntap CAT11\nshow\n"));
+                "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.CATALOGHI\ntap CAT12\nshow\ntap CATALOGOCONTENT.LIBRERIA\ntap CAT11\n" +
+                "tap search_black_75.png\ntype entry#2 3\nshow\ntap search_black_75.png\ntype entry#2 7\nshow\n"));
 
             Assert.Contains("label - \"VISUALIZZATORECATALOGO.PAGINA 1 VISUALIZZATORECATALOGO.DI 2\"", Funzione(schermi[0]));
-            Assert.Contains("label - \"CAT11\"", Funzione(schermi[1]));
-            Assert.Contains("label - \"VISUALIZZATORECATALOGO.PAGINA 1 VISUALIZZATORECATALOGO.DI 3\"", Funzione(schermi[1]));
+            Assert.Contains("cataloghi/12/12-1-H.jpg\"", Funzione(schermi[0]));
+            // The page selector turns to the last page, and refuses one the catalogue does not have.
+            Assert.Contains("label - \"VISUALIZZATORECATALOGO.PAGINA 3 VISUALIZZATORECATALOGO.DI 3\"", Funzione(schermi[1]));
+            Assert.Contains("cataloghi/11/11-3-H.jpg\"", Funzione(schermi[1]));
+            Assert.Contains("label - \"VISUALIZZATORECATALOGO.ERRORESELEZIONEPAGINA 1 VISUALIZZATORECATALOGO.APAGINA 3\"", schermi[2]);
         }
 
         [Fact]
@@ -94,7 +99,7 @@ namespace BraneLio.Tests
         {
             var schermi = Schermi(Avvia("tap LATERALPANELVIEW.SEGNALAZIONI\ntap LATERALPANELVIEW.SEGNALAZIONICLIENTE\ntap FUNCTIONSEGNALAZIONI.SELEZIONARECLIENTE\n" +
                 "type Filtro verdi\ntap Ferramenta Verdi srl\ntap FUNCTIONSEGNALAZIONI.CARICASEGNALAZIONI\ntap CELLTIPOSEGNALAZIONE.SCHEDAAPPLICAZIONE\n" +
-                "tap LISTASEGNALAZIONI.NUOVO\ntype - Perdita dal raccordo\ntap FORMDYNAMICCLASS.SALVA\nshow\n" +
+                "tap LISTASEGNALAZIONI.NUOVO\ntype entry#1 Perdita dal raccordo\ntap FORMDYNAMICCLASS.SALVA\nshow\n" +
                 "tap LISTASEGNALAZIONI.INVIOSEGNALAZIONI\ntap SINCRONIZZA\nanswer OK\n"));
 
             Assert.Matches("label - \"Applicazione\"\\s+button - \"[^\"]+\"\\s+button - \"LISTASEGNALAZIONI.DAINVIARE\"", Funzione(schermi[0]));
