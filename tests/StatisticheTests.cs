@@ -95,6 +95,17 @@ namespace BraneLio.Tests
         }
 
         [Fact]
+        public void J51IVideoEITutorialDegliAvvisiScaricatiDallaSincronizzazioneSiElencanoESiGuardano()
+        {
+            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nanswer OK\n" +
+                "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.TUTORIALSMYMB\nshow\ntap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.VIDEO\ntap Benvenuto in azienda\nshow\n"));
+
+            Assert.Matches("label - \"Documenti\"\\s+label - \"22\"\\s+label - \"Il nuovo ordine\"\\s+label - \"00:02:45\"", Funzione(schermi[0]));
+            Assert.Contains("label - \"Benvenuto in azienda\"", Funzione(schermi[1]));
+            Assert.Contains("cataloghi/21.mp4\"", Funzione(schermi[1]));
+        }
+
+        [Fact]
         public void J52LaSegnalazioneDelClienteCompilataESalvataArrivaAlServerConLInvio()
         {
             var schermi = Schermi(Avvia("tap LATERALPANELVIEW.SEGNALAZIONI\ntap LATERALPANELVIEW.SEGNALAZIONICLIENTE\ntap FUNCTIONSEGNALAZIONI.SELEZIONARECLIENTE\n" +

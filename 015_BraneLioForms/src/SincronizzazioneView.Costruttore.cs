@@ -21,9 +21,10 @@ namespace BraneLio.Forms {
             fotoModel = NuovaBarra("SincronizzazioneFoto", scaricaDB);
             cataloghiModel = NuovaBarra("SincronizzazioneCataloghi", scaricaDB);
             doctecartModel = NuovaBarra("SincronizzazioneDocTecArt", caller == CALLER.DOCTECART);
-            docTecTickModel = NuovaBarra("SincronizzazioneDocTecTicket", caller == CALLER.DOCTECTICKET);
+            // The notices' attachments (help and tutorial videos, board files) come down with the database, as nothing else starts this step.
+            docTecTickModel = NuovaBarra("SincronizzazioneDocTecTicket", caller == CALLER.DOCTECTICKET || scaricaDB);
             inoltroInterventiModel = NuovaBarra("InoltroInterventi", caller == CALLER.INOLTRAINTERVENTI);
-            isAbilitataSincronizzazioneDocTecTicket = caller == CALLER.DOCTECTICKET;
+            isAbilitataSincronizzazioneDocTecTicket = caller == CALLER.DOCTECTICKET || scaricaDB;
             isAbilitataSincronizzazioneInterventi = caller == CALLER.INOLTRAINTERVENTI;
             isAbilitataSincronizzazioneDistinte = caller == CALLER.INOLTRADISTINTE;
             isAbilitataSincronizzazioneSegnalazioni = caller == CALLER.INOLTRASEGNALAZIONI;
