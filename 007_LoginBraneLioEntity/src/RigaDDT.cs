@@ -55,6 +55,7 @@ namespace Login.BraneLio.Entity
         public RigaDDT()
         {
             art = new Articolo();
+            LottoSelezionato = new Lotto();
             PrezzaturaStandard = new Prezzatura();
             PrezzaturaImputata = new Prezzatura();
             ScontiORicaricheTestata = new GrigliaSconti();
