@@ -284,7 +284,7 @@ namespace BraneLio.Forms
                 else
                 {
                     Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente = new Login.BraneLio.Entity.Utente { Codice = model.enUser, CodiceSocietario = GetCodSoc };
-                    Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente = GestioneSoggetto.GetUtente(Login.BraneLio.Ambiente.ambienteCorrente, GetCodSoc, model.enUser);
+                    Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente = GestioneSoggetto.GetUtente(Login.BraneLio.Ambiente.ambienteCorrente, GetCodSoc, model.enUser) ?? Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente;
                     Login.BraneLio.Ambiente.ambienteCorrente.CodiceSocietario = Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente.CodiceSocietario;
                 }
             }
@@ -472,6 +472,8 @@ namespace BraneLio.Forms
         /// </summary>
         void DeleteIstanceTapped(Object sender, EventArgs e)
         {
+            // The settings' remove panel removes the current user's workspace, as from the menu.
+            Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione = instanceCur.CodiceInstallazione;
             PopUpImpostazioniRentadorView tmp = new PopUpImpostazioniRentadorView(instanceCur.CodiceInstallazione);
             tmp.HeightRequest = 400;
             tmp.WidthRequest = 600;
@@ -779,7 +781,8 @@ namespace BraneLio.Forms
         private void ForzaSincronizzazione(object sender, MR.Gestures.LongPressEventArgs args)
         {
             string bAddress = Login.BraneLio.Ambiente.ambienteCorrente.ParametriDAL.BaseAddressHostServices + "Service/";
-            string codInstal = Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione;
+            string codInstal = instanceCur.CodiceInstallazione;
+            Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione = codInstal;
 
             SincronizzazioneView sv = new SincronizzazioneView(bAddress, Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente, SincronizzazioneView.CALLER.MENU_IMPOSTAZIONI, true, true);
             sv.WidthRequest = 550;
