@@ -34,6 +34,14 @@ namespace BraneLio.Tests
             }
         }
 
+        // A workspace whose user has the point of sale the login needs.
+        static string WorkspaceConPuntoVendita(string utente)
+        {
+            var home = StartTests.Workspace(utente, "pw");
+            Sql(home, "MyMB_TEST", "MYMB_SYS01", "UPDATE MYUTENTI SET CPVEN = 'PV1'; INSERT INTO MYPUNVEN (CSOCI, CPVEN, TPVEN) VALUES ('01', 'PV1', 'Sede')");
+            return home;
+        }
+
         // The screen that the n-th command (from 0) printed.
         static string Dopo(string schermo, int n) => schermo.Split(new[] { "\n> " }, StringSplitOptions.None)[n + 1];
 
@@ -78,6 +86,94 @@ namespace BraneLio.Tests
             Assert.Contains("\n    label - \"2\"\n", Dopo(schermo, 8));
             var chiuse = Dopo(schermo, 12);
             Assert.DoesNotContain("label titolo \"LATERALPANELVIEW.", chiuse.Substring(0, chiuse.IndexOf("CRUSCOTTO.PAGINA1")));
+        }
+
+        [Fact]
+        public void J05IlCestinoDelLoginRimuoveIlWorkspaceSoloDopoLaConferma()
+        {
+            var home = StartTests.Workspace("mario", "pw");
+
+            var schermo = StartTests.Run(home, "tap trash_white_128.png\ntap RimuoviDataBaseTab\nanswer ANNULLA\ntap RimuoviDataBaseTab\nanswer PROCEDI\nanswer OK\n");
+
+            Assert.Contains("alert \"ATTENZIONE\" \"ELIMINAZIONEWARN Workspace di prova\"", Dopo(schermo, 1));
+            Assert.Contains("button - \"ACCEDI\"", Dopo(schermo, 2));
+            Assert.Contains("placeholder \"CODICEINSTALLAZIONE\"", Dopo(schermo, 5));
+            Assert.False(Directory.Exists(Path.Combine(home, "MyMB_TEST")));
+        }
+
+        [Fact]
+        public void J10J09DalMenuHelpInviaLaRichiestaEImpostazioniRimuoveIlWorkspace()
+        {
+            var home = WorkspaceConPuntoVendita("mario");
+
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.HELP\ntap SUPPORTOMYMB.INVIARICHIESTA\n" +
+                "tap LATERALPANELVIEW.IMPOSTAZIONI#2\ntap RimuoviDataBaseTab\nanswer PROCEDI\nanswer OK\n");
+
+            // The support mail names the company and the user; the settings' only panel removes the workspace.
+            var intent = File.ReadAllText(Path.Combine(home, "device-intents.txt"));
+            Assert.Contains("email=support@helpdesk.example", intent);
+            Assert.Contains("SUPPORTOBRANELIO.UTENTE mario - Mario Rossi", intent);
+            Assert.Contains("label label1 \"RIMUOVIDATABASE\"", Dopo(schermo, 4));
+            Assert.Contains("placeholder \"CODICEINSTALLAZIONE\"", Dopo(schermo, 7));
+            Assert.False(Directory.Exists(Path.Combine(home, "MyMB_TEST")));
+        }
+
+        [Fact]
+        public void J06IlSalvataggioPerIlSupportoMandaElencoEDatabaseAllFtp()
+        {
+            // The server stand-in with its FTP at the port the base template names (ftp://127.0.0.1:9731).
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var work = NuovaCartella();
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MyMBServer.exe");
+            using (var srv = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" --port " + port + " --ftp 9731 --work \"" + work + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string riga;
+                while ((riga = srv.StandardOutput.ReadLine()) != null && !riga.StartsWith("support FTP")) { }
+                Assert.StartsWith("support FTP on", riga);
+                var home = StartTests.Workspace("mario", "pw");
+
+                var schermo = StartTests.Run(home, "tap cloud_white_128.png\ntype CODICEINSTALLAZIONE MYMBSUPPORTDB\ntype CODICEUTENTE MYMBSUPPORTDB\ntap CONFERMA\nanswer OK\n");
+                srv.Kill();
+
+                Assert.Contains("alert \"\" \"OPERAZIONETERMINATA\"", Dopo(schermo, 3));
+                var cartella = Directory.GetDirectories(Path.Combine(work, "ftp")).Single();
+                Assert.Contains("MyMB_TEST", File.ReadAllText(Path.Combine(cartella, "listfile.txt")));
+                foreach (var db in new[] { "instance.txt", "MYMB.s3db", "MYMB_DOC02.s3db", "MYMB_LOG01.s3db", "MYMB_SYS01.s3db", "MYMB_ANA01.s3db" })
+                    Assert.Equal(new FileInfo(Path.Combine(home, "MyMB_TEST", db)).Length, new FileInfo(Path.Combine(cartella, "MyMB_TEST", db)).Length);
+            }
+        }
+
+        [Fact]
+        public void J07LaSincronizzazioneForzataDalLoginScaricaIlDatabase()
+        {
+            var home = NuovaCartella();
+            OrderTests.Workspace(home, server.Url);
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, "longpress \"versione: 10.22 (5.286)\"\ntap SINCRONIZZA\ntap SINCRONIZZAZIONECOMPLETATA\nshow\n");
+
+            Assert.DoesNotContain("ERRORE", schermo);
+            Assert.Contains("label - \"SINCRONIZZAZIONECOMPLETATA\"", Dopo(schermo, 2));
+        }
+
+        [Fact]
+        public void J16IlSupervisoreEscludeUnAgenteELeFunzioniSiChiudono()
+        {
+            var home = WorkspaceConPuntoVendita("capo");
+            Sql(home, "MyMB_TEST", "MYMB_SYS01", "ALTER TABLE MYUTENTI ADD COLUMN BSUVI_DUSER VARCHAR2; UPDATE MYUTENTI SET BSUVI_DUSER = 'S'; INSERT INTO MYAGXUTE (CSOCI, CUSER, CANAG_SAGEN) VALUES ('01', 'U1', 'AG001'), ('01', 'U1', 'AG002')");
+            Sql(home, "MyMB_TEST", "MYMB_ANA01", "INSERT INTO MYAGENTI (CSOCI, CANAG_SAGEN, CAGEN, TRASO) VALUES ('01', 'AG001', 'A1', 'Mario Rossi'), ('01', 'AG002', 'A2', 'Luca Bianchi')");
+
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\n" +
+                "tap @area#27\ntap RightButton\ntap RightButton\nshow\n" +
+                "tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\nshow\n");
+
+            Assert.DoesNotContain("label titolo \"LATERALPANELVIEW.TUTTI\"", Dopo(schermo, 7));
+            // The first row, A2 (Luca Bianchi), is left out; the choice is kept.
+            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 1\"", Dopo(schermo, 11));
+            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.ESCLUSI - 1\"", Dopo(schermo, 11));
         }
     }
 }

@@ -94,7 +94,10 @@ namespace BraneLio.Tests
         [Fact]
         public void IlLoginMYMBCANCRimuoveIlWorkspaceDopoLaConferma()
         {
-            var home = Workspace("MYMBCANC", "MYMBCANC");
+            // MYMBCANC is the saved login only: MYUTENTI holds no such user.
+            var home = Workspace("mario", "pw");
+            LoginDAL.SetUtenteEPassword(new Ambiente { SQLiteConnectionString = "Data Source=" + Path.Combine(home, "MyMB_TEST", "MYMB.s3db") }, "MYMBCANC", "MYMBCANC");
+            SQLiteSingleConnection.Dispose();
 
             var schermo = Run(home, "tap ACCEDI\nanswer PROCEDI\nanswer OK\n");
 
