@@ -59,11 +59,12 @@ namespace MyMBServer
 CREATE TABLE SRV_INSTALLAZIONI (CINST TEXT PRIMARY KEY, TINST TEXT);
 CREATE TABLE SRV_UTENTI (CINST TEXT, CUSER TEXT, PASSWORD TEXT, CSOCI TEXT, CANAG_SAGEN TEXT, BBLOC TEXT DEFAULT 'N', BREFR TEXT DEFAULT 'N', UDID TEXT, PRIMARY KEY (CINST, CUSER));
 CREATE TABLE SRV_PARAMETRI (CPARA TEXT PRIMARY KEY, TVALO TEXT);
-CREATE TABLE SRV_DOCTEC (IDCAT INTEGER PRIMARY KEY, TNOME_DFILE TEXT, TDESC TEXT, OARTI TEXT, CLING TEXT, CCAUS TEXT, YCALE INTEGER, NPROT INTEGER, NPROG INTEGER);
+CREATE TABLE SRV_DOCTEC (IDCAT INTEGER PRIMARY KEY, TNOME_DFILE TEXT, TDESC TEXT, OARTI TEXT, CLING TEXT, CCAUS TEXT, YCALE INTEGER, NPROT INTEGER, NPROG INTEGER, CTIPO_DDOCU INTEGER);
 CREATE TABLE SRV_SEQ (NOME TEXT PRIMARY KEY, VALORE INTEGER);
 CREATE TABLE SRV_INOLTRI (TIPO TEXT, IDELA INTEGER, PROG INTEGER, CINST TEXT, CUSER TEXT, DINSE TEXT, PAYLOAD TEXT, ESITO INTEGER, CCAUS TEXT, YCALE INTEGER, NPROT INTEGER, PRIMARY KEY (TIPO, IDELA, PROG));
 CREATE TABLE SRV_OBJ (ID TEXT PRIMARY KEY, USERID TEXT, TOKEN INTEGER, PAYLOAD TEXT);
-CREATE TABLE SRV_SINCDOC (IDCAT INTEGER, CUSER TEXT, CAGEN TEXT, BERRO TEXT, TERRO TEXT, DINSE TEXT);";
+CREATE TABLE SRV_SINCDOC (IDCAT INTEGER, CUSER TEXT, CAGEN TEXT, BERRO TEXT, TERRO TEXT, DINSE TEXT);
+CREATE TABLE SRV_CERVED (ID TEXT PRIMARY KEY, PIVA TEXT, CFISC TEXT, DENOM TEXT, TOPON TEXT, VIA TEXT, CIVICO TEXT, CAP TEXT, COMUNE TEXT, PROV TEXT, ATECO TEXT, STATO TEXT, SCORE REAL, CLASSE TEXT);";
 
         public Store(string path, JObject data, Schema schema)
         {
@@ -168,7 +169,14 @@ CREATE TABLE SRV_SINCDOC (IDCAT INTEGER, CUSER TEXT, CAGEN TEXT, BERRO TEXT, TER
                 var x = c.Soap?.Elements().FirstOrDefault(e => e.Elements().Any(y => y.Name.LocalName == "Password"));
                 if (c.User == null && x == null && c.Body.Length > 0 && !c.Body.TrimStart().StartsWith("{") && !c.Body.TrimStart().StartsWith("<"))
                     x = XElement.Parse(Encoding.ASCII.GetString(Convert.FromBase64String(c.Body.Trim())));
-                if (c.User == null && x != null)
+                if (c.User == null && x != null && x.Name.LocalName == "ArrayOfString")
+                {
+                    // A list of strings (the catalogue download): user, internal code, company, password, culture, file; no installation.
+                    var v = x.Elements().Select(e => e.Value).ToList();
+                    var u = v.Count > 3 ? Program.Store.Row("SELECT CINST FROM SRV_UTENTI WHERE CUSER=@p0 AND PASSWORD=@p1", v[0], v[3]) : null;
+                    if (u != null) Set(c, (string)u["CINST"], v[0], v[3]);
+                }
+                else if (c.User == null && x != null)
                 {
                     string V(string n) => x.Elements().FirstOrDefault(e => e.Name.LocalName == n)?.Value;
                     Set(c, V("CodiceInstallazione"), V("Codice"), V("Password"));
