@@ -161,6 +161,7 @@ namespace Login.BraneLio.Entity
         ATT_DocCommUltimiGestiti = 216,
         DocumentiUltimiGestiti = 216,
         MenuLinkUltimiGestiti = 216,
+        DOCUMENTI_CEST_MODIFICATI = 216,
 
         UltimiInoltrati = 217,
         ATT_DocCommNonInoltrati = 218,
@@ -225,6 +226,7 @@ namespace Login.BraneLio.Entity
         /// Eredità da Login
         /// </summary>
         Esposizione = 226,
+        STATO_CLIENTE_ESPOSIZIONE = 226,
         DashboardLinkScadenzario = 227,
         SCADENZIARIO = 227,
 
@@ -233,13 +235,16 @@ namespace Login.BraneLio.Entity
         /// </summary>
         Scadenziario = 227,
         StatoEconomico_Scadenzario = 227,
+        STATO_CLIENTE_SCADUTO_BANNER = 227,
 
         /// <summary>
         /// Eredità da Login
         /// </summary>
         ResiduoTipoArticolo = 228,
         StatoEconomico_ResiduoInPrompt = 228,
+        STATISTICA_RESIDUO_ARTICOLO_VALORIZZATO = 228,
         StatoEconomico_ResiduoInPromptPerData = 229,
+        STATISTICA_RESIDUO_DATA_CONSEGNA_VALORIZZATO = 229,
 
         /// <summary>
         /// Eredità da Login
@@ -249,6 +254,7 @@ namespace Login.BraneLio.Entity
         StatoEconomico_Consegnato = 230,
 
         Consegnato = 230,
+        STATO_CLIENTE_CONSEGNATO_VALORIZZATO = 230,
         DashboardLinkEstrattoConto = 231,
 
         EstrattoConto = 231,
@@ -359,6 +365,7 @@ namespace Login.BraneLio.Entity
         StatisticaResiduo = 245,
         LancioLvl4 = 245,
         Residuo = 245,
+        STATISTICA_RESIDUO_MENSILE = 245,
         Stat_Residuo_Agente = 246,
         StatisticaResiduoAgente = 246,
 
@@ -482,6 +489,7 @@ namespace Login.BraneLio.Entity
         SegnalazioniCliente = 264,
         MenuLinkSegnalazioni = 264,
         SegnalazioneCliente = 264,
+        SEGNALAZIONE_SEGNALAZIONI = 264,
         ATT_DocCommRichiesteResoClienteInoltrate = 265,
         MENU_FUNZIONE_RESI_INOLTRATI = 265,
         MenuLinkRichiestaResiInoltrati = 265,
@@ -545,7 +553,6 @@ namespace Login.BraneLio.Entity
         CruscottiClienti = 1029,
         CruscottiProspect = 1030,
         Cruscotto_controlli_compliance_segnalazione_master_detail = 1031,
-        DOCUMENTI_CEST_MODIFICATI = 1032,
         DashboardLinkMarginedOrdine = 1033,
         DashboardLinkPromoArticle = 1034,
         DashboardLinkPromoConsegna = 1035,
@@ -633,15 +640,8 @@ namespace Login.BraneLio.Entity
         RicercaClientiTitolariEffettivi_multiselect = 1124,
         RicercaClientiTitolariFinanziaRapporti_multiselect = 1125,
         RicercaClientiTutti_multiselect = 1126,
-        SEGNALAZIONE_SEGNALAZIONI = 1127,
         STATISTICA_RESIDUO_ARTICOLO = 1128,
-        STATISTICA_RESIDUO_ARTICOLO_VALORIZZATO = 1129,
-        STATISTICA_RESIDUO_DATA_CONSEGNA_VALORIZZATO = 1130,
-        STATISTICA_RESIDUO_MENSILE = 1131,
         STATO_CLIENTE = 1132,
-        STATO_CLIENTE_CONSEGNATO_VALORIZZATO = 1133,
-        STATO_CLIENTE_ESPOSIZIONE = 1134,
-        STATO_CLIENTE_SCADUTO_BANNER = 1135,
         StatClientiClientiBloccati = 1136,
         StatClientiConsegnato = 1137,
         StatClientiEsposizione = 1138,
