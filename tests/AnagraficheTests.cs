@@ -1,5 +1,6 @@
 using System.IO;
 using Login.SQLite.Utility;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace BraneLio.Tests
@@ -16,6 +17,14 @@ namespace BraneLio.Tests
             Directory.CreateDirectory(home);
             OrderTests.Workspace(home, server.Url);
             SQLiteSingleConnection.Dispose();
+            // The company-data service's setting points at the stand-in's port.
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(home, "MyMB_DEMO01", "MYMB.s3db")))
+            {
+                c.Open();
+                var cmd = new SqliteCommand("UPDATE MYCONFIG SET TVALO=@u WHERE CPARA='URL_CERVED'", c);
+                cmd.Parameters.AddWithValue("@u", server.Url + "Cerved");
+                Assert.Equal(1, cmd.ExecuteNonQuery());
+            }
             return StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\n" + comandi);
         }
 
@@ -55,6 +64,21 @@ namespace BraneLio.Tests
             Assert.Contains("list ContentListaRicette 3 rows", dopo);
             Assert.Contains("label - \"RIC-300\"", dopo);
             Assert.Contains("entry - \"3 / 3\"", dopo);
+        }
+
+        // With the company-data lookup on, a VAT number it does not know is refused; a known one fills the new prospect's form.
+        [Fact]
+        public void J21IlProspectDellaPartitaIvaTrovataSiSalvaESiElenca()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.PROSPECT\ntap Crea prospect\ntype Obbligatorio 09999999999\ntap Cerca\n" +
+                                  "type Obbligatorio 03344556677\ntap Cerca\ntap Nuovo Prospect\ntap NUOVOPROSPECT.CONFERMA\ntap FUNCTIONRICERCAPROSPECT.OK\nshow\n");
+
+            Assert.Contains("La Partita IVA selezionata non risulta essere corretta", schermo);
+            var modulo = Dopo(schermo, "tap NUOVOPROSPECT.CONFERMA");
+            Assert.Contains("entry - \"03344556677\"", modulo);
+            var elenco = Dopo(schermo, "show");
+            Assert.Contains("label - \"Bar Centrale snc\"", elenco);
+            Assert.Contains("label - \"Via Dante 3  Como ()\"", elenco);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the company-data service that the prospect's VAT check calls through GestioneCerved (001) and
 // CervedClient (002), at /Cerved/v1/...: company search, company profile and company score, answered from the
-// SRV_CERVED rows of the data file (one row a company: id, VAT number, tax code, name, address, activity state, score).
+// SRV_CERVED rows of the data file (one row a company: id, VAT number, tax code, name, address and position, activity code and
+// state, score).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -49,10 +50,14 @@ namespace MyMBServer
                         ["indirizzo"] = new Dictionary<string, object>
                         {
                             ["toponimo"] = Str(r, "TOPON"), ["denominazione"] = Str(r, "VIA"), ["civico"] = Str(r, "CIVICO"), ["cap"] = Str(r, "CAP"),
-                            ["comune"] = Str(r, "COMUNE"), ["provincia"] = Str(r, "PROV"),
+                            ["comune"] = Str(r, "COMUNE"), ["provincia"] = Str(r, "PROV"), ["latitudine"] = r["LAT"], ["longitudine"] = r["LON"],
                         },
                     },
-                    ["dati_attivita"] = new Dictionary<string, object> { ["codice_ateco"] = Str(r, "ATECO"), ["codice_stato_attivita"] = Str(r, "STATO") },
+                    ["dati_attivita"] = new Dictionary<string, object>
+                    {
+                        ["codice_ateco"] = Str(r, "ATECO"), ["ateco"] = Str(r, "TATECO"), ["codice_stato_attivita"] = Str(r, "STATO"),
+                        ["ateco_info"] = new Dictionary<string, object> { ["codifica_ateco"] = new Dictionary<string, object> { ["codice_ateco"] = Str(r, "ATECO"), ["ateco"] = Str(r, "TATECO") } },
+                    },
                 };
             }
             if (path.StartsWith("v1/score/impresa/corporate/"))
