@@ -82,6 +82,7 @@ namespace BraneLio.Forms.MenuMvvm
                 Funzione("LateralPanelView.Fatture", "BraneLio.Forms.GestioneDocumenti.Documenti.Fatture.FunctionDocumentiFattureViewModel", IndicatoriFunzioniItemType.DocumentiFatture),
                 Funzione("LateralPanelView.Tutti", "BraneLio.Forms.GestioneDocumenti.Documenti.Tutti.FunctionDocumentiTuttiViewModel", IndicatoriFunzioniItemType.DocumentiTutti),
                 Funzione("LateralPanelView.Provvigioni", "BraneLio.Forms.StatoEconomico.Provvigioni.FunctionProvvigioniViewModel", IndicatoriFunzioniItemType.Provvigioni),
+                Funzione("LateralPanelView.RichiestaResi", "BraneLio.Forms.DocumentiMvvm.Rischiesteresi.FunctionRichiestaResoViewModel", IndicatoriFunzioniItemType.RichiestaReso),
                 Funzione("LateralPanelView.RichiesteResoInoltrate", "BraneLio.Forms.GestioneDocumenti.Documenti.ResiInoltrati.FunctionResiInoltratiViewModel", IndicatoriFunzioniItemType.RichiestaResoInoltrate));
 
             yield return Gruppo("LateralPanelView.StatoClienti", GroupFunctionType.StatoClienti, "globe_white_128.png",
