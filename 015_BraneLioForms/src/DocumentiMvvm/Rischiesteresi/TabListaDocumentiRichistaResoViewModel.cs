@@ -138,7 +138,7 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
                     {
                         Group = TranslateHelper.GetLabel("MenuView.Documenti"),
                         Title = "Richiesta reso",
-                        FunctionEnum = IndicatoriFunzioniItemType.Ordini_InseriscoPreventivo,
+                        FunctionEnum = tipofunzione,
                     };
 
                     // The view is looked up by the full type name of the view model, and it gets
