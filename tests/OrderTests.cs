@@ -158,22 +158,100 @@ namespace BraneLio.Tests
             Assert.Contains("label - \"ORDINEMAINCONTENT.TOTALE\"", carrello);
         }
 
-        [Fact]
-        public void J25LArticoloCercatoConLaQuantitaEntraNelCarrelloColSuoPrezzo()
+        // From the menu to Ferramenta Verdi's cart (J24), and two TR-100 at 89,90 searched, added and shown in the cart.
+        const string NuovoOrdine = "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype Filtro verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\n";
+        const string DueTrapani = "type Filtro TR\ntap +\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\ntap ORDINEMAINCONTENT.CARRELLO\n";
+
+        static string Valore(string db, string sql)
         {
-            var ordine = Carrello(false);
-            ordine.RicercaModel.SearchCriteria = "TR-100";
-            ordine.RicercaModel.Search.Execute(null);
-            Attendi(() => ordine.RicercaModel.ListResult.Count > 0);
+            using (var c = new SqliteConnection("Data Source=" + db + ";Version=3"))
+            {
+                c.Open();
+                return Convert.ToString(new SqliteCommand(sql, c).ExecuteScalar(), System.Globalization.CultureInfo.InvariantCulture);
+            }
+        }
 
-            Assert.Single(ordine.RicercaModel.ListResult, r => r.RigaOrdine.art.Codice == "TR-100").PiuCommand.Execute(null);
-            ordine.RicercaModel.AddToCart.Execute(null);
-            Attendi(() => ordine.CarrelloModel.TotalCartCount > 0);
-
-            var riga = Assert.Single(ordine.CarrelloModel.DatabaseRowCollection);
-            Assert.Equal("TR-100", riga.art.Codice);
-            Assert.Equal(89.90m, riga.PrezzaturaImputata.PrezzoInValuta);
+        [Fact]
+        public void J25DalMenuGliArticoliCercatiEntranoNelCarrelloCoiTotali()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, NuovoOrdine + "type Filtro zzz\nshow\ntap RICERCAARTICOLI.OK\n" + DueTrapani + "show\n");
+
+            // A search that finds nothing says so; the one that finds TR-100 lists only it.
+            var nessuno = schermo.Substring(schermo.IndexOf("> show"));
+            Assert.Contains("RICERCAARTICOLI.NESSUNARTICOLOTROVATO", nessuno.Substring(0, nessuno.IndexOf("> tap")));
+            var carrello = schermo.Substring(schermo.LastIndexOf("> show"));
+            Assert.Contains("label - \"TR-100\"", carrello);
+            Assert.DoesNotContain("AV-200", carrello);
+            Assert.Contains("label - \"179,80\"", carrello);
+            foreach (var totale in new[] { "179,8", "39,56", "219,36" })
+                Assert.Contains("button - \"" + totale + "\"", carrello);
+            Assert.Equal("A100 2 89.9", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT OARTI || ' ' || QMOMA_DDOCU || ' ' || APREZ_IVALU FROM A_MYRIGDOC").Replace(".0 ", " "));
+        }
+
+        // J26 with the close popup's defaults (definitive, immediate send, PDF): the header is closed and released, sent to the
+        // server's store (J31 from the close popup) with the number the server gives, and its PDF (J27) carries that number and
+        // the totals; the viewer shares it.
+        [Fact]
+        public void J26IlDocumentoChiusoEConfermatoVaInSedeEnelPdfCoiTotali()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, NuovoOrdine + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\ntap SINCRONIZZA\nanswer OK\n"
+                + "tap CHIUDI\ntap CONFIGURAZIONESTAMPAORDINEPDFPOPUP.CONFERMA\ntap share_black_75.png\nshow\n");
+
+            var doc = Path.Combine(ws, "MYMB_DOC02.s3db");
+            Assert.Equal("S N 99", Valore(doc, "SELECT BCHIU_DTESD || ' ' || BSOSP || ' ' || NSTAT_DINOL FROM A_MYTESDOC"));
+            var numero = Valore(doc, "SELECT CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU FROM A_MYTESDOC");
+            Assert.Equal("C001", Valore(Path.Combine(server.Work, "srv", "store.s3db"), "SELECT CANAG_SCLIE FROM MYORCLTE WHERE CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU = '" + numero + "'"));
+            Assert.Contains("=== VisualizzatoreAllegatoView ===", schermo.Substring(schermo.LastIndexOf("> show")));
+            var pdf = Assert.Single(Directory.GetFiles(ws, "Facsimile Ordine-*.pdf"));
+            var reader = new iTextSharp.text.pdf.PdfReader(pdf);
+            var testo = "";
+            for (int p = 1; p <= reader.NumberOfPages; p++)
+                for (var tok = new iTextSharp.text.pdf.PrTokeniser(reader.GetPageContent(p)); tok.NextToken();)
+                    testo += tok.TokenType == iTextSharp.text.pdf.PrTokeniser.TK_STRING ? tok.StringValue + "|" : "";
+            reader.Close();
+            Assert.Contains(numero + "  - ", testo);
+            Assert.Contains("|219,36|", testo);
+            Assert.Contains("type=application/pdf", File.ReadAllText(Path.Combine(home, "device-intents.txt")));
+        }
+
+        // J29 from the close popup: ELIMINA shows its warning, CONFERMA takes the header and its rows out of SQLite and closes the cart.
+        [Fact]
+        public void J29EliminaDalPopupDiChiusuraTogliePoiTestataERighe()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, NuovoOrdine + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.ELIMINA\nshow\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\nshow\n");
+
+            var avviso = schermo.Substring(schermo.IndexOf("> show"));
+            Assert.Contains("POPUPCHIUSURADOCUMENTO.MESSAGGIO", avviso.Substring(0, avviso.IndexOf("> tap")));
+            Assert.DoesNotContain("Ferramenta Verdi srl", schermo.Substring(schermo.LastIndexOf("> show")));
+            var doc = Path.Combine(ws, "MYMB_DOC02.s3db");
+            Assert.Equal("0 0", Valore(doc, "SELECT (SELECT COUNT(*) FROM A_MYTESDOC) || ' ' || (SELECT COUNT(*) FROM A_MYRIGDOC)"));
+        }
+
+        // J37 from the menu: the new return request's "Crea nuovo reso" opens the customer search, whose customer gets a return cart.
+        [Fact]
+        public void J37DalMenuLaNuovaRichiestaDiResoApreIlCarrelloDiResoDelCliente()
+        {
+            var home = NuovaCartella();
+            Workspace(home, server.Url);
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\ntap Crea nuovo reso\ntype Filtro verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\nshow\n");
+
+            var carrello = schermo.Substring(schermo.LastIndexOf("> show"));
+            Assert.Contains("label titolo \" - Ferramenta Verdi srl\"", carrello);
+            Assert.Contains("label - \"Testata - Richiesta reso\"", carrello);
         }
 
         [Fact]
