@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using Login.SQLite.Utility;
 using Mono.Data.Sqlite;
 using Xunit;
@@ -14,13 +17,41 @@ namespace BraneLio.Tests
         readonly MyMBServerProcess server;
         public StatisticheTests(MyMBServerProcess server) { this.server = server; }
 
+        // As StartTests.Run, one command at a time: "attendi TEXT" asks the screen again (an unknown command prints it)
+        // until TEXT is on it, as a user watches the sync until its end.
         string Avvia(string comandi)
         {
             var home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             OrderTests.Workspace(home, server.Url);
             SQLiteSingleConnection.Dispose();
-            return StartTests.Run(home, "tap ACCEDI\n" + comandi);
+            var exe = Path.Combine(AppContext.BaseDirectory, "../../../../016_MyMBFormsAndroid/bin/Debug/net48/MyMBForms_Android.exe");
+            var psi = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(exe) + "\"")
+            {
+                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+            };
+            psi.EnvironmentVariables["HOME"] = home;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var testo = new StringBuilder();
+            using (var p = Process.Start(psi))
+            {
+                p.OutputDataReceived += (o, e) => { lock (testo) testo.Append(e.Data).Append('\n'); };
+                p.BeginOutputReadLine();
+                p.BeginErrorReadLine();
+                foreach (var riga in ("tap ACCEDI\n" + comandi).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                    if (riga.StartsWith("attendi "))
+                        for (var t = Stopwatch.StartNew(); !Letto(testo).Contains(riga.Substring(8)) && t.Elapsed < TimeSpan.FromMinutes(3); Thread.Sleep(2000))
+                            p.StandardInput.WriteLine("attendi");
+                    else
+                        p.StandardInput.WriteLine(riga);
+                p.StandardInput.WriteLine("quit");
+                p.StandardInput.Close();
+                Assert.True(p.WaitForExit(120000));
+                p.WaitForExit();
+            }
+            return Letto(testo);
         }
+
+        static string Letto(StringBuilder testo) { lock (testo) return testo.ToString(); }
 
         // The screens after each "show" (without the @handles), from the function shown beside the menu on (the menu's groups before it).
         static string[] Schermi(string testo) => testo.Split(new[] { "\n> show" }, StringSplitOptions.None).Skip(1)
@@ -80,11 +111,12 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void J50ICataloghiScaricatiDallaSincronizzazioneSiSfoglianoDallaPrimaAllUltimaPagina()
+        public void J50ICataloghiScaricatiDallaSincronizzazioneSiSfoglianoEDalLinkDellArticoloSiOrdina()
         {
-            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nanswer OK\n" +
+            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n" +
                 "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.CATALOGHI\ntap CAT12\nshow\ntap CATALOGOCONTENT.LIBRERIA\ntap CAT11\n" +
-                "tap search_black_75.png\ntype entry#2 3\nshow\ntap search_black_75.png\ntype entry#2 7\nshow\n"));
+                "tap search_black_75.png\ntype entry#2 3\nshow\ntap search_black_75.png\ntype entry#2 7\nshow\ntap RightButton\ntype entry#2 1\n" +
+                "tap area#12\ntap area#12\ntap +\ntap \"DESIDERATO.AGGIUNGIALCARRELLO (1)\"\ntap CATALOGOCONTENT.CARRELLO\nshow\n"));
 
             Assert.Contains("label - \"VISUALIZZATORECATALOGO.PAGINA 1 VISUALIZZATORECATALOGO.DI 2\"", Funzione(schermi[0]));
             Assert.Contains("cataloghi/12/12-1-H.jpg\"", Funzione(schermi[0]));
@@ -92,12 +124,17 @@ namespace BraneLio.Tests
             Assert.Contains("label - \"VISUALIZZATORECATALOGO.PAGINA 3 VISUALIZZATORECATALOGO.DI 3\"", Funzione(schermi[1]));
             Assert.Contains("cataloghi/11/11-3-H.jpg\"", Funzione(schermi[1]));
             Assert.Contains("label - \"VISUALIZZATORECATALOGO.ERRORESELEZIONEPAGINA 1 VISUALIZZATORECATALOGO.APAGINA 3\"", schermi[2]);
+            // The article linked on page 1, opened twice from the page, goes with one piece from the wish list to the catalogue's cart.
+            var carrello = Funzione(schermi[3]);
+            Assert.Contains("label - \"1 ARTICOLI\"", carrello);
+            Assert.Matches("label - \"TR-100\"\\s+label - \"Trapano 800W\"", carrello);
+            Assert.Matches("CARRELLOLATERAL.TOTALE\"\\s+button - \"109,68\"", carrello);
         }
 
         [Fact]
         public void J51IVideoEITutorialDegliAvvisiScaricatiDallaSincronizzazioneSiElencanoESiGuardano()
         {
-            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nanswer OK\n" +
+            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n" +
                 "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.TUTORIALSMYMB\nshow\ntap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.VIDEO\ntap Benvenuto in azienda\nshow\n"));
 
             Assert.Matches("label - \"Documenti\"\\s+label - \"22\"\\s+label - \"Il nuovo ordine\"\\s+label - \"00:02:45\"", Funzione(schermi[0]));
@@ -111,7 +148,7 @@ namespace BraneLio.Tests
             var schermi = Schermi(Avvia("tap LATERALPANELVIEW.SEGNALAZIONI\ntap LATERALPANELVIEW.SEGNALAZIONICLIENTE\ntap FUNCTIONSEGNALAZIONI.SELEZIONARECLIENTE\n" +
                 "type Filtro verdi\ntap Ferramenta Verdi srl\ntap FUNCTIONSEGNALAZIONI.CARICASEGNALAZIONI\ntap CELLTIPOSEGNALAZIONE.SCHEDAAPPLICAZIONE\n" +
                 "tap LISTASEGNALAZIONI.NUOVO\ntype entry#1 Perdita dal raccordo\ntap FORMDYNAMICCLASS.SALVA\nshow\n" +
-                "tap LISTASEGNALAZIONI.INVIOSEGNALAZIONI\ntap SINCRONIZZA\nanswer OK\n"));
+                "tap LISTASEGNALAZIONI.INVIOSEGNALAZIONI\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n"));
 
             Assert.Matches("label - \"Applicazione\"\\s+button - \"[^\"]+\"\\s+button - \"LISTASEGNALAZIONI.DAINVIARE\"", Funzione(schermi[0]));
             using (var c = new SqliteConnection("Data Source=" + Path.Combine(server.Work, "srv", "store.s3db")))
