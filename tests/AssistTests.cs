@@ -116,7 +116,7 @@ namespace BraneLio.Tests
             Assert.Contains("\"Inserire orario di fine per poter salvare il record.\"", schermo.Substring(schermo.IndexOf("> tap sbSalva")));
             Assert.Contains("\"Salvataggio riuscito con successo\"", schermo.Substring(schermo.LastIndexOf("> tap sbSalva")));
             Assert.Equal("A100 1.0, A200 2.0 15", Sql(Bozze(home), "SELECT GROUP_CONCAT(OARTI || ' ' || QMOMA || IFNULL(' ' || NPROT_DBOCL, ''), ', ') FROM (SELECT * FROM A_MYASINMA ORDER BY OARTI)"));
-            Assert.Equal("2026-12-15 08:00:00 2026-12-15 09:00:00", Sql(Bozze(home), "SELECT HHVIA_XANDA_I || ' ' || HHVIA_XANDA_F FROM A_MYASCO03 WHERE CTIPO_DSPES = 'ORE'"));
+            Assert.Equal(MyMBServerProcess.Data("2026-12-15") + " 08:00:00 " + MyMBServerProcess.Data("2026-12-15") + " 09:00:00", Sql(Bozze(home), "SELECT HHVIA_XANDA_I || ' ' || HHVIA_XANDA_F FROM A_MYASCO03 WHERE CTIPO_DSPES = 'ORE'"));
             Assert.Equal("Frizione regolata", Sql(Bozze(home), "SELECT TNOTA_XINTE FROM A_MYASINTE WHERE OINTE = 'IN2'"));
             Assert.Equal("S", Sql(Bozze(home), "SELECT BFINE_DEDIT FROM A_MYASINTE WHERE OINTE = 'IN2' AND LALLE_DFIRM IS NOT NULL"));
         }
