@@ -167,13 +167,14 @@ namespace BraneLio.Tests
             Sql(home, "MyMB_TEST", "MYMB_ANA01", "INSERT INTO MYAGENTI (CSOCI, CANAG_SAGEN, CAGEN, TRASO) VALUES ('01', 'AG001', 'A1', 'Mario Rossi'), ('01', 'AG002', 'A2', 'Luca Bianchi')");
 
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\n" +
-                "tap @area#27\ntap RightButton\ntap RightButton\nshow\n" +
+                "tap @area#27\ntap RightButton\ntap RightButton\ntap CHIUSURAFUNZIONI\nshow\n" +
                 "tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\nshow\n");
 
-            Assert.DoesNotContain("label titolo \"LATERALPANELVIEW.TUTTI\"", Dopo(schermo, 7));
+            // (CHIUSURAFUNZIONI names nothing: the screen waits until the app is idle, the functions closed.)
+            Assert.DoesNotContain("label titolo \"LATERALPANELVIEW.TUTTI\"", Dopo(schermo, 8));
             // The first row, A2 (Luca Bianchi), is left out; the choice is kept.
-            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 1\"", Dopo(schermo, 11));
-            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.ESCLUSI - 1\"", Dopo(schermo, 11));
+            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 1\"", Dopo(schermo, 12));
+            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.ESCLUSI - 1\"", Dopo(schermo, 12));
         }
     }
 }

@@ -22,6 +22,8 @@ namespace BraneLio.Tests
             };
             psi.EnvironmentVariables["HOME"] = home;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // A temp folder of its own: the sync works in $TMPDIR/mymbtemp, and programs of other tests sync at the same time.
+            psi.EnvironmentVariables["TMPDIR"] = Directory.CreateDirectory(Path.Combine(home, "tmp")).FullName;
             using (var p = Process.Start(psi))
             {
                 p.BeginErrorReadLine();
