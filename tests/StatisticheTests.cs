@@ -31,6 +31,8 @@ namespace BraneLio.Tests
             };
             psi.EnvironmentVariables["HOME"] = home;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // Its own temporary folder: the sync empties $TMPDIR/mymbtemp, which programs of other tests use at the same time.
+            psi.EnvironmentVariables["TMPDIR"] = Directory.CreateDirectory(Path.Combine(home, "tmp")).FullName;
             var testo = new StringBuilder();
             using (var p = Process.Start(psi))
             {

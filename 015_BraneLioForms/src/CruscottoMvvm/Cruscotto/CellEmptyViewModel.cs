@@ -327,10 +327,11 @@ namespace BraneLio.Forms.CruscottoMvvm.Cruscotto
                             ItemType);
                     break;
                 case IndicatoriFunzioniItemType.SEGNALAZIONE_SEGNALAZIONI:
+                    // Opened under the reports' own function, whose slot the menu has (the tile's code has none).
                     SetNewFunction("BraneLio.Forms.Segnalazioni.FunctionSegnalazioniViewModel",
                             TranslateHelper.GetLabel("LateralPanelView.Segnalazioni"),
                             TranslateHelper.GetLabel("LateralPanelView.SegnalazioniCliente"),
-                            ItemType);
+                            IndicatoriFunzioniItemType.SegnalazioniCliente);
                     break;
                 case IndicatoriFunzioniItemType.BTN_SINCRONIZZAZIONE:
                     this.OpenSincronizzazione();
