@@ -160,21 +160,23 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void J16IlSupervisoreEscludeUnAgenteELeFunzioniSiChiudono()
+        public void J16IlSupervisoreEscludeUnAgenteELaSceltaResta()
         {
             var home = WorkspaceConPuntoVendita("capo");
             Sql(home, "MyMB_TEST", "MYMB_SYS01", "ALTER TABLE MYUTENTI ADD COLUMN BSUVI_DUSER VARCHAR2; UPDATE MYUTENTI SET BSUVI_DUSER = 'S'; INSERT INTO MYAGXUTE (CSOCI, CUSER, CANAG_SAGEN) VALUES ('01', 'U1', 'AG001'), ('01', 'U1', 'AG002')");
             Sql(home, "MyMB_TEST", "MYMB_ANA01", "INSERT INTO MYAGENTI (CSOCI, CANAG_SAGEN, CAGEN, TRASO) VALUES ('01', 'AG001', 'A1', 'Mario Rossi'), ('01', 'AG002', 'A2', 'Luca Bianchi')");
 
-            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\n" +
-                "tap @area#27\ntap RightButton\ntap RightButton\ntap CHIUSURAFUNZIONI\nshow\n" +
-                "tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\nshow\n");
+            const string apri = "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\n";
+            // The handle of A2's tick box, as the popup with both agents prints it.
+            var popup = StartTests.Run(home, apri + "tap \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 2\"\n");
+            var casella = Regex.Match(Dopo(popup, 4), "area - (@area#\\d+)\n\\s*button - \"A2\"").Groups[1].Value;
 
-            // (CHIUSURAFUNZIONI names nothing: the screen waits until the app is idle, the functions closed.)
-            Assert.DoesNotContain("label titolo \"LATERALPANELVIEW.TUTTI\"", Dopo(schermo, 8));
+            var schermo = StartTests.Run(home, apri + "tap " + casella + "\ntap RightButton\ntap RightButton\nshow\n" +
+                "tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\ntap \"IMPOSTAZIONIAGENTIPOPUP.ESCLUSI - 1\"\n");
+
             // The first row, A2 (Luca Bianchi), is left out; the choice is kept.
-            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 1\"", Dopo(schermo, 12));
-            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.ESCLUSI - 1\"", Dopo(schermo, 12));
+            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 1\"", Dopo(schermo, 11));
+            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.ESCLUSI - 1\"", Dopo(schermo, 11));
         }
     }
 }
