@@ -46,6 +46,14 @@ namespace BraneLio.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(dest));
                 File.Copy(f, dest);
             }
+            // The copy names the server it was synced from (MYPUPRNT row 6); each test class's calls go to its own server, alive while its tests run.
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(ws, "MYMB_SYS01.s3db")))
+            {
+                c.Open();
+                var cmd = new SqliteCommand("UPDATE MYPUPRNT SET TPRNT = @u WHERE CFUNZ = 9101 AND NRIGA_DSEZI = 6", c);
+                cmd.Parameters.AddWithValue("@u", url);
+                cmd.ExecuteNonQuery();
+            }
             File.WriteAllText(Path.Combine(ws, "instance.txt"), new Instance
             {
                 CodiceSocietario = "01", CodiceInstallazione = "DEMO01", Descrizione = "Azienda demo", Folder = ws, IsDefault = true
