@@ -22,6 +22,8 @@ namespace BraneLio.Tests
             };
             psi.EnvironmentVariables["HOME"] = home;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // A temp folder of its own: the sync works in $TMPDIR/mymbtemp, and programs of other tests sync at the same time.
+            psi.EnvironmentVariables["TMPDIR"] = Directory.CreateDirectory(Path.Combine(home, "tmp")).FullName;
             using (var p = Process.Start(psi))
             {
                 p.BeginErrorReadLine();
@@ -94,7 +96,10 @@ namespace BraneLio.Tests
         [Fact]
         public void IlLoginMYMBCANCRimuoveIlWorkspaceDopoLaConferma()
         {
-            var home = Workspace("MYMBCANC", "MYMBCANC");
+            // MYMBCANC is the saved login only: MYUTENTI holds no such user.
+            var home = Workspace("mario", "pw");
+            LoginDAL.SetUtenteEPassword(new Ambiente { SQLiteConnectionString = "Data Source=" + Path.Combine(home, "MyMB_TEST", "MYMB.s3db") }, "MYMBCANC", "MYMBCANC");
+            SQLiteSingleConnection.Dispose();
 
             var schermo = Run(home, "tap ACCEDI\nanswer PROCEDI\nanswer OK\n");
 
