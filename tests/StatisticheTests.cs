@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Login.SQLite.Utility;
 using Mono.Data.Sqlite;
@@ -40,7 +41,14 @@ namespace BraneLio.Tests
                 p.BeginOutputReadLine();
                 p.BeginErrorReadLine();
                 foreach (var riga in ("tap ACCEDI\n" + comandi).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
-                    if (riga.StartsWith("attendi "))
+                    if (riga.StartsWith("tap ~"))
+                    {
+                        // "tap ~REGEX": the handle that REGEX captures on the latest screen that shows it.
+                        for (var t = Stopwatch.StartNew(); !Regex.IsMatch(Letto(testo), riga.Substring(5)) && t.Elapsed < TimeSpan.FromMinutes(1); Thread.Sleep(1000))
+                            p.StandardInput.WriteLine("attendi");
+                        p.StandardInput.WriteLine("tap " + Regex.Matches(Letto(testo), riga.Substring(5)).Cast<Match>().LastOrDefault()?.Groups[1].Value);
+                    }
+                    else if (riga.StartsWith("attendi "))
                         for (var t = Stopwatch.StartNew(); !Letto(testo).Contains(riga.Substring(8)) && t.Elapsed < TimeSpan.FromMinutes(3); Thread.Sleep(2000))
                             p.StandardInput.WriteLine("attendi");
                     else
@@ -57,7 +65,7 @@ namespace BraneLio.Tests
 
         // The screens after each "show" (without the @handles), from the function shown beside the menu on (the menu's groups before it).
         static string[] Schermi(string testo) => testo.Split(new[] { "\n> show" }, StringSplitOptions.None).Skip(1)
-            .Select(s => System.Text.RegularExpressions.Regex.Replace(s.Split(new[] { "\n> " }, StringSplitOptions.None)[0], " @[^\n]*", "")).ToArray();
+            .Select(s => Regex.Replace(s.Split(new[] { "\n> " }, StringSplitOptions.None)[0], " @[^\n]*", "")).ToArray();
 
         static string Funzione(string schermo) => schermo.Substring(schermo.IndexOf("btChiudiTutto"));
 
@@ -112,13 +120,16 @@ namespace BraneLio.Tests
             Assert.Contains("FUNZIONEAPERTA", Funzione(schermi[1]));
         }
 
+        // The area of the article link on the first page of catalogue 11, under the page's image.
+        const string Link = "tap ~11-1-H\\.jpg\"\\n\\s*area - (@[^\\n]+)\n";
+
         [Fact]
         public void J50ICataloghiScaricatiDallaSincronizzazioneSiSfoglianoEDalLinkDellArticoloSiOrdina()
         {
             var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n" +
                 "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.CATALOGHI\ntap CAT12\nshow\ntap CATALOGOCONTENT.LIBRERIA\ntap CAT11\n" +
                 "tap search_black_75.png\ntype entry#2 3\nshow\ntap search_black_75.png\ntype entry#2 7\nshow\ntap RightButton\ntype entry#2 1\n" +
-                "tap area#12\ntap area#12\ntap +\ntap \"DESIDERATO.AGGIUNGIALCARRELLO (1)\"\ntap CATALOGOCONTENT.CARRELLO\nshow\n"));
+                Link + Link + "tap +\ntap \"DESIDERATO.AGGIUNGIALCARRELLO (1)\"\ntap CATALOGOCONTENT.CARRELLO\nshow\n"));
 
             Assert.Contains("label - \"VISUALIZZATORECATALOGO.PAGINA 1 VISUALIZZATORECATALOGO.DI 2\"", Funzione(schermi[0]));
             Assert.Contains("cataloghi/12/12-1-H.jpg\"", Funzione(schermi[0]));
