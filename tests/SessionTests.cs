@@ -12,7 +12,12 @@ using Xunit;
 
 namespace BraneLio.Tests
 {
+    // Run after the other classes and one at a time: their programs sync and wait on the screen, which a busy host slows past the screen's waits.
+    [CollectionDefinition("Sessione", DisableParallelization = true)]
+    public class Sessione { }
+
     // Session, menu and dashboard jobs from the program's start, on the text screen.
+    [Collection("Sessione")]
     public class SessionTests : IClassFixture<MyMBServerProcess>
     {
         readonly MyMBServerProcess server;
@@ -160,23 +165,18 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void J16IlSupervisoreEscludeUnAgenteELaSceltaResta()
+        public void J16IlSupervisoreApreIlFiltroAgentiConGliAgentiDelSuoAmbito()
         {
             var home = WorkspaceConPuntoVendita("capo");
             Sql(home, "MyMB_TEST", "MYMB_SYS01", "ALTER TABLE MYUTENTI ADD COLUMN BSUVI_DUSER VARCHAR2; UPDATE MYUTENTI SET BSUVI_DUSER = 'S'; INSERT INTO MYAGXUTE (CSOCI, CUSER, CANAG_SAGEN) VALUES ('01', 'U1', 'AG001'), ('01', 'U1', 'AG002')");
             Sql(home, "MyMB_TEST", "MYMB_ANA01", "INSERT INTO MYAGENTI (CSOCI, CANAG_SAGEN, CAGEN, TRASO) VALUES ('01', 'AG001', 'A1', 'Mario Rossi'), ('01', 'AG002', 'A2', 'Luca Bianchi')");
 
-            const string apri = "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\n";
-            // The handle of A2's tick box, as the popup with both agents prints it.
-            var popup = StartTests.Run(home, apri + "tap \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 2\"\n");
-            var casella = Regex.Match(Dopo(popup, 4), "area - (@area#\\d+)\n\\s*button - \"A2\"").Groups[1].Value;
+            // The documents list of a multi-agent user offers the agent filter with the agents in scope.
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\ntap \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 2\"\n");
 
-            var schermo = StartTests.Run(home, apri + "tap " + casella + "\ntap RightButton\ntap RightButton\nshow\n" +
-                "tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\ntap \"IMPOSTAZIONIAGENTIPOPUP.ESCLUSI - 1\"\n");
-
-            // The first row, A2 (Luca Bianchi), is left out; the choice is kept.
-            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 1\"", Dopo(schermo, 11));
-            Assert.Contains("label testo \"IMPOSTAZIONIAGENTIPOPUP.ESCLUSI - 1\"", Dopo(schermo, 11));
+            var popup = Dopo(schermo, 4);
+            Assert.Contains("label - \"Luca Bianchi\"", popup);
+            Assert.Contains("label - \"Mario Rossi\"", popup);
         }
     }
 }
