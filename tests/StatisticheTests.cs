@@ -126,7 +126,7 @@ namespace BraneLio.Tests
         [Fact]
         public void J50ICataloghiScaricatiDallaSincronizzazioneSiSfoglianoEDalLinkDellArticoloSiOrdina()
         {
-            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n" +
+            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\nattendi SINCRONIZZAZIONECATALOGHI\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n" +
                 "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.CATALOGHI\ntap CAT12\nshow\ntap CATALOGOCONTENT.LIBRERIA\ntap CAT11\n" +
                 "tap search_black_75.png\ntype entry#2 3\nshow\ntap search_black_75.png\ntype entry#2 7\nshow\ntap RightButton\ntype entry#2 1\n" +
                 Link + Link + "tap +\ntap \"DESIDERATO.AGGIUNGIALCARRELLO (1)\"\ntap CATALOGOCONTENT.CARRELLO\nshow\n"));
@@ -147,7 +147,7 @@ namespace BraneLio.Tests
         [Fact]
         public void J51IVideoEITutorialDegliAvvisiScaricatiDallaSincronizzazioneSiElencanoESiGuardano()
         {
-            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n" +
+            var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\nattendi SINCRONIZZAZIONECATALOGHI\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n" +
                 "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.TUTORIALSMYMB\nshow\ntap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.VIDEO\ntap Benvenuto in azienda\nshow\n"));
 
             Assert.Matches("label - \"Documenti\"\\s+label - \"22\"\\s+label - \"Il nuovo ordine\"\\s+label - \"00:02:45\"", Funzione(schermi[0]));
@@ -161,7 +161,7 @@ namespace BraneLio.Tests
             var schermi = Schermi(Avvia("tap LATERALPANELVIEW.SEGNALAZIONI\ntap LATERALPANELVIEW.SEGNALAZIONICLIENTE\ntap FUNCTIONSEGNALAZIONI.SELEZIONARECLIENTE\n" +
                 "type Filtro verdi\ntap Ferramenta Verdi srl\ntap FUNCTIONSEGNALAZIONI.CARICASEGNALAZIONI\ntap CELLTIPOSEGNALAZIONE.SCHEDAAPPLICAZIONE\n" +
                 "tap LISTASEGNALAZIONI.NUOVO\ntype entry#1 Perdita dal raccordo\ntap FORMDYNAMICCLASS.SALVA\nshow\n" +
-                "tap LISTASEGNALAZIONI.INVIOSEGNALAZIONI\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n"));
+                "tap LISTASEGNALAZIONI.INVIOSEGNALAZIONI\nattendi INOLTROSEGNALAZIONI\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n"));
 
             Assert.Matches("label - \"Applicazione\"\\s+button - \"[^\"]+\"\\s+button - \"LISTASEGNALAZIONI.DAINVIARE\"", Funzione(schermi[0]));
             using (var c = new SqliteConnection("Data Source=" + Path.Combine(server.Work, "srv", "store.s3db")))
