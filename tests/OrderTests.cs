@@ -112,9 +112,9 @@ namespace BraneLio.Tests
             return (T)SimpleIoc.Default.GetInstanceWithoutCaching(typeof(BraneLio.Forms.App).Assembly.GetType(model));
         }
 
-        static void Attendi(Func<bool> fatto)
+        static void Attendi(Func<bool> fatto, [System.Runtime.CompilerServices.CallerLineNumber] int riga = 0)
         {
-            Assert.True((bool)looper.GetType().GetMethod("Pump").Invoke(looper, new object[] { fatto, TimeSpan.FromSeconds(60) }));
+            Assert.True((bool)looper.GetType().GetMethod("Pump").Invoke(looper, new object[] { fatto, TimeSpan.FromSeconds(60) }), "attesa della riga " + riga);
         }
 
         static string NuovaCartella()
