@@ -57,18 +57,22 @@ namespace BraneLio.Tests
             OrderTests.Workspace(home, server.Url);
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, "tap ACCEDI\ntap CRUSCOTTO.PAGINA1\ntap DASHBOARD.BACHECA\ntap foto_gray_128.png\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\nshow\n");
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap CRUSCOTTO.PAGINA1\ntap CRUSCOTTO.BLOCCATI\ntap btDashboard\ntap CRUSCOTTO.SCADUTO\ntap btDashboard\n" +
+                "tap DASHBOARD.BACHECA\ntap foto_gray_128.png\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\nshow\n");
 
             // AGENTE1's MYINDSTA rows: overdue (value 322,92, one customer), over credit (1.500), blocked customers, documents not sent.
             var cruscotto = Dopo(schermo, 1);
             Assert.Contains("label - \"CRUSCOTTO.BLOCCATI\"", cruscotto);
             Assert.Contains("label - \"322,92\"", cruscotto);
             Assert.Contains("label - \"1.500\"", cruscotto);
-            var bacheca = Dopo(schermo, 2);
+            // The blocked cell opens the blocked customers, the over-credit cell the exposure list with AGENTE1's customer over credit.
+            Assert.Contains("label titolo \"LATERALPANELVIEW.CLIENTIBLOCCATI\"", Dopo(schermo, 2));
+            Assert.Matches("label titolo \"LATERALPANELVIEW.ESPOSIZIONE\"[^=]*Ferramenta Verdi srl\"[^=]*button - \"1\\.500,00\"", Dopo(schermo, 4));
+            var bacheca = Dopo(schermo, 6);
             Assert.Contains("label - \"2 BACHECA.SEGNALAZIONI\"", bacheca);
             Assert.Contains("label - \"Nuovo listino\"", bacheca);
             Assert.DoesNotContain("Promozione inverno", bacheca);
-            Assert.Contains("=== VisualizzatoreAllegatoView ===", Dopo(schermo, 7));
+            Assert.Contains("=== VisualizzatoreAllegatoView ===", Dopo(schermo, 11));
             Assert.True(File.Exists(Path.Combine(home, "MyMB_DEMO01", "cataloghi", "3.pdf")));
         }
 
@@ -165,18 +169,24 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void J16IlSupervisoreApreIlFiltroAgentiConGliAgentiDelSuoAmbito()
+        public void J16IlSupervisoreEscludeUnAgenteELoStatoClientiMostraSoloLAltro()
         {
             var home = WorkspaceConPuntoVendita("capo");
             Sql(home, "MyMB_TEST", "MYMB_SYS01", "ALTER TABLE MYUTENTI ADD COLUMN BSUVI_DUSER VARCHAR2; UPDATE MYUTENTI SET BSUVI_DUSER = 'S'; INSERT INTO MYAGXUTE (CSOCI, CUSER, CANAG_SAGEN) VALUES ('01', 'U1', 'AG001'), ('01', 'U1', 'AG002')");
-            Sql(home, "MyMB_TEST", "MYMB_ANA01", "INSERT INTO MYAGENTI (CSOCI, CANAG_SAGEN, CAGEN, TRASO) VALUES ('01', 'AG001', 'A1', 'Mario Rossi'), ('01', 'AG002', 'A2', 'Luca Bianchi')");
+            Sql(home, "MyMB_TEST", "MYMB_ANA01", "INSERT INTO MYAGENTI (CSOCI, CANAG_SAGEN, CAGEN, TRASO) VALUES ('01', 'AG001', 'A1', 'Mario Rossi'), ('01', 'AG002', 'A2', 'Luca Bianchi');" +
+                "INSERT INTO MYCLIENT (CSOCI, CANAG_SCLIE, NCOCG, TRASO, BDELE_SCLIE, BDELE_SANAG) VALUES ('01', 'C1', 'C1', 'Ferramenta Verdi', 'S', 'S'), ('01', 'C2', 'C2', 'Edilnord', 'S', 'S');" +
+                "INSERT INTO MYINDCLI (CSOCI, CANAG_SCLIE, CINDI_DCLIE, CANAG_SAGEN, CPVEN, BDELE_SCLIE, BDELE_SINDI, BUSAT_XSDLG) VALUES ('01', 'C1', '0', 'AG001', 'PV1', 'S', 'S', 'S'), ('01', 'C2', '0', 'AG002', 'PV1', 'S', 'S', 'S')");
 
-            // The documents list of a multi-agent user offers the agent filter with the agents in scope.
-            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.TUTTI\ntap BOTTOMBARFUNCTION.IMPOSTAZIONI\ntap \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 2\"\n");
+            // The customer status of a multi-agent user lists both agents; its agent filter leaves out the first row, A2 (Luca Bianchi), and the list opened again keeps A1 only.
+            const string stato = "tap LATERALPANELVIEW.STATOCLIENTI\ntap MENUVIEW.STATOCLIENTI\n";
+            var schermo = StartTests.Run(home, "tap ACCEDI\n" + stato + "tap BOTTOMBARFUNCTION.IMPOSTAZIONI\ntap \"IMPOSTAZIONIAGENTIPOPUP.INCLUSI - 2\"\n" +
+                "tap IMPOSTAZIONIAGENTIPOPUP.SUBAGENTE>area\ntap RightButton\ntap RightButton\n" + stato);
 
-            var popup = Dopo(schermo, 4);
-            Assert.Contains("label - \"Luca Bianchi\"", popup);
-            Assert.Contains("label - \"Mario Rossi\"", popup);
+            Assert.Contains("label - \"2 LISTASTATOAGENTI.AGENTI\"", Dopo(schermo, 2));
+            var dopo = Dopo(schermo, 9);
+            Assert.Contains("label - \"1 LISTASTATOAGENTI.AGENTE\"", dopo);
+            Assert.Contains("label - \"Mario Rossi\"", dopo);
+            Assert.DoesNotContain("Luca Bianchi", dopo);
         }
     }
 }

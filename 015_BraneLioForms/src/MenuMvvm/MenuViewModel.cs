@@ -85,7 +85,7 @@ namespace BraneLio.Forms.MenuMvvm
                 Funzione("LateralPanelView.RichiestaResi", "BraneLio.Forms.DocumentiMvvm.Rischiesteresi.FunctionRichiestaResoViewModel", IndicatoriFunzioniItemType.RichiestaReso),
                 Funzione("LateralPanelView.RichiesteResoInoltrate", "BraneLio.Forms.GestioneDocumenti.Documenti.ResiInoltrati.FunctionResiInoltratiViewModel", IndicatoriFunzioniItemType.RichiestaResoInoltrate));
 
-            yield return Gruppo("LateralPanelView.StatoClienti", GroupFunctionType.StatoClienti, "globe_white_128.png",
+            var statoClienti = Gruppo("LateralPanelView.StatoClienti", GroupFunctionType.StatoClienti, "globe_white_128.png",
                 Funzione("MenuView.StatoClienti", "BraneLio.Forms.StatoEconomico.StatoCliente.StatoCliente.FunctionStatoClienteViewModel", IndicatoriFunzioniItemType.StatoClienti),
                 Funzione("LateralPanelView.Consegnato", "BraneLio.Forms.StatoEconomico.StatoCliente.Consegnato.FunctionConsegnatoViewModel", IndicatoriFunzioniItemType.Consegnato),
                 Funzione("LateralPanelView.Scadenzario", "BraneLio.Forms.StatoEconomico.Scadenziario.Scadenziario.FunctionScadenziarioViewModel", IndicatoriFunzioniItemType.Scadenziario),
@@ -93,6 +93,9 @@ namespace BraneLio.Forms.MenuMvvm
                 Funzione("MenuView.Incassi", "BraneLio.Forms.StatoEconomico.Scadenziario.Incassi.FunctionIncassiViewModel", IndicatoriFunzioniItemType.Incassi),
                 Funzione("LateralPanelView.Residuo", "BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo.FunctionResiduoViewModel", IndicatoriFunzioniItemType.ResiduoTipoArticolo),
                 Funzione("LateralPanelView.ResiduoDataConsegna", "BraneLio.Forms.StatoEconomico.Residuo.DataConsegna.FunctionResiduoDataViewModel", IndicatoriFunzioniItemType.ResiduoTipoConsegna));
+            // The blocked-customers and exposure lists that the dashboard's cells and the agent links open in their slots belong to the group too.
+            statoClienti.ChildFunctionEnum = statoClienti.ChildFunctionEnum.Concat(new[] { IndicatoriFunzioniItemType.ClientiBloccati, IndicatoriFunzioniItemType.Esposizione }).ToArray();
+            yield return statoClienti;
 
             var statistiche = Gruppo("LateralPanelView.Statistiche", GroupFunctionType.Statistiche, "refresh_white_128.png",
                 Funzione("ParametriDiLancio.Venduto", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioVendutoViewModel", IndicatoriFunzioniItemType.StatisticaVenduto),

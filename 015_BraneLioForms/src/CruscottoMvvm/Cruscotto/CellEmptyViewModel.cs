@@ -106,12 +106,14 @@ namespace BraneLio.Forms.CruscottoMvvm.Cruscotto
                 case IndicatoriFunzioniItemType.STATO_CLIENTE:
                 case IndicatoriFunzioniItemType.STATO_CLIENTE_BLOCCATI:
                     // Both status tiles open the same function and register it under
-                    // STATO_CLIENTE_BLOCCATI. The already-open lookup in SetNewFunction therefore
-                    // finds one shared instance whichever of the two tiles is tapped.
+                    // ClientiBloccati, the menu's slot for it (STATO_CLIENTE_BLOCCATI is the
+                    // cell's indicator value, which no slot has). The already-open lookup in
+                    // SetNewFunction therefore finds one shared instance whichever of the two
+                    // tiles is tapped.
                     this.SetNewFunction("BraneLio.Forms.StatoEconomico.StatoCliente.ClientiBloccati.FunctionClientiBloccatiViewModel",
                         TranslateHelper.GetLabel("LateralPanelView.StatoClienti"),
                         TranslateHelper.GetLabel("LateralPanelView.ClientiBloccati"),
-                        IndicatoriFunzioniItemType.STATO_CLIENTE_BLOCCATI);
+                        IndicatoriFunzioniItemType.ClientiBloccati);
                     break;
                 case IndicatoriFunzioniItemType.STATO_CLIENTE_SCADUTO:
                 case IndicatoriFunzioniItemType.STATO_CLIENTE_SCADUTO_BANNER:
