@@ -58,7 +58,7 @@ namespace BraneLio.Tests
             SQLiteSingleConnection.Dispose();
 
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap CRUSCOTTO.PAGINA1\ntap CRUSCOTTO.BLOCCATI\ntap btDashboard\ntap CRUSCOTTO.SCADUTO\ntap btDashboard\n" +
-                "tap DASHBOARD.BACHECA\ntap foto_gray_128.png\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\nshow\n");
+                "tap CRUSCOTTO.VENDUTOMESE\ntap LeftButton\ntap CRUSCOTTO.NONINOLTRATI\ntap RightButton\ntap DASHBOARD.BACHECA\ntap foto_gray_128.png\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\nshow\n");
 
             // AGENTE1's MYINDSTA rows: overdue (value 322,92, one customer), over credit (1.500), blocked customers, documents not sent.
             var cruscotto = Dopo(schermo, 1);
@@ -68,11 +68,14 @@ namespace BraneLio.Tests
             // The blocked cell opens the blocked customers, the over-credit cell the exposure list with AGENTE1's customer over credit.
             Assert.Contains("label titolo \"LATERALPANELVIEW.CLIENTIBLOCCATI\"", Dopo(schermo, 2));
             Assert.Matches("label titolo \"LATERALPANELVIEW.ESPOSIZIONE\"[^=]*Ferramenta Verdi srl\"[^=]*button - \"1\\.500,00\"", Dopo(schermo, 4));
-            var bacheca = Dopo(schermo, 6);
+            // The month's sold cell asks for the sold statistic's period; the unsent documents cell finds none on the device.
+            Assert.Contains("label titolo \"SCELTAPERIODOCRUSCOTTOPOPUP.STATISTICAVENDUTO\"", Dopo(schermo, 6));
+            Assert.Contains("label - \"POPUPALERT.NESSUNDOCUMENTODISPONIBILE\"", Dopo(schermo, 8));
+            var bacheca = Dopo(schermo, 10);
             Assert.Contains("label - \"2 BACHECA.SEGNALAZIONI\"", bacheca);
             Assert.Contains("label - \"Nuovo listino\"", bacheca);
             Assert.DoesNotContain("Promozione inverno", bacheca);
-            Assert.Contains("=== VisualizzatoreAllegatoView ===", Dopo(schermo, 11));
+            Assert.Contains("=== VisualizzatoreAllegatoView ===", Dopo(schermo, 15));
             Assert.True(File.Exists(Path.Combine(home, "MyMB_DEMO01", "cataloghi", "3.pdf")));
         }
 

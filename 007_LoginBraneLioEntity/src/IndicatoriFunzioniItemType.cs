@@ -10,8 +10,9 @@ namespace Login.BraneLio.Entity
         /// <summary>
         /// Funzione Vuota.
         /// </summary>
-        /// <remarks>The Forms names of the dashboard's indicators (empty slot, default layout, cells) share the
-        /// values 0-10 by meaning (inferred), so that they count as indicators (below 200).</remarks>
+        /// <remarks>The Forms names of the dashboard's indicators (empty slot, default layout, cells, and the names
+        /// the cells' tap handler opens them by) share the values 0-10 by meaning (inferred), so that they count as
+        /// indicators (below 200).</remarks>
         IndicatoreVuoto = 0,
         Nd = 0,
         NULL = 0,
@@ -21,14 +22,17 @@ namespace Login.BraneLio.Entity
         DatiSocieta = 1,
         StatisticaDatiSocieta = 1,
         NotifichePush = 1,
+        BTN_AZIENDA = 1,
 
         VendutoMeseInCorsoADataOdierna = 2,
         StatisticaVendutoMese = 2,
         VendutoMese = 2,
         VsMesePrecendete = 2,
+        FATTURATO_AGENTE = 2,
         StatisticaVendutoAnno = 3,
         VendutoAnno = 3,
         MargineLordo = 3,
+        OBIETTIVO_UTENTE_VS_FATTURATO = 3,
 
         VendutoAnnoCorrenteADataOdierna = 3,
         STATO_CLIENTE_BLOCCATI = 4,
@@ -50,6 +54,7 @@ namespace Login.BraneLio.Entity
         OrdiniNonInoltrati = 7,
         StatisticaClientiAcquistoNonConfermati = 7,
         DocumentiTop = 7,
+        RECENTI_CEST_MODIFICATI = 7,
 
         ClientiNonCompranti = 8,
         ClientiSenzaAcquisti = 8,
@@ -542,7 +547,6 @@ namespace Login.BraneLio.Entity
         Anagrafica_OrdiniCaricoAlert = 1018,
         Anagrafica_Referenti = 1019,
         Assitec_NuovaOrdine = 1020,
-        BTN_AZIENDA = 1021,
         Calendario = 1022,
         CatalogoPdf = 1023,
         Catalogo_master_detail = 1024,
@@ -579,7 +583,6 @@ namespace Login.BraneLio.Entity
         Documenti_Transiti = 1057,
         Empty = 1058,
         ExportFtp = 1059,
-        FATTURATO_AGENTE = 1060,
         GestioneIntervento = 1061,
         HelpVideo = 1062,
         ImportFtp = 1063,
@@ -626,9 +629,7 @@ namespace Login.BraneLio.Entity
         Notifiche_mole_incomb_trasferte_mifid_master_detail = 1109,
         Notifiche_trasferte_mifid_degradato_master_detail = 1110,
         NumAlertsOrdiniCarico = 1111,
-        OBIETTIVO_UTENTE_VS_FATTURATO = 1112,
         Ordini_InseriscoPreventivo = 1113,
-        RECENTI_CEST_MODIFICATI = 1115,
         RicercaClientiNonAffidati_multiselect = 1116,
         RicercaClientiNonAssegnati_multiselect = 1117,
         RicercaClientiPortafoglioMasterDetail = 1118,
