@@ -37,6 +37,9 @@ namespace BraneLio.Tests
 
         internal static Ambiente Workspace(string home, string url)
         {
+            // What an earlier test left on the main thread runs now, and its workspace's connection closes, before this one opens.
+            Riposa();
+            SQLiteSingleConnection.Dispose();
             if (sincronizzato == null)
                 sincronizzato = Task.Run(() => Sincronizza(NuovaCartella(), url)).Result;
             var ws = Path.Combine(home, "MyMB_DEMO01");
@@ -102,6 +105,7 @@ namespace BraneLio.Tests
 
         static T Apri<T>(string model) where T : class
         {
+            Riposa();
             Xamarin.Forms.Forms.Init(null, null);
             var tipo = typeof(Xamarin.Forms.Platform.Android.FormsApplicationActivity).Assembly.GetType("Xamarin.Forms.Platform.Android.Looper");
             tipo.GetMethod("Prepare").Invoke(null, null);
@@ -115,6 +119,15 @@ namespace BraneLio.Tests
         static void Attendi(Func<bool> fatto, [System.Runtime.CompilerServices.CallerLineNumber] int riga = 0)
         {
             Assert.True((bool)looper.GetType().GetMethod("Pump").Invoke(looper, new object[] { fatto, TimeSpan.FromSeconds(60) }), "attesa della riga " + riga);
+        }
+
+        // Runs what the main looper still holds until nothing has run on it for half a second: a new looper would leave it unrun.
+        static void Riposa()
+        {
+            if (looper == null)
+                return;
+            looper.GetType().GetMethod("MarkBusy").Invoke(looper, null);
+            looper.GetType().GetMethod("Pump").Invoke(looper, new object[] { (Func<bool>)(() => (TimeSpan)looper.GetType().GetProperty("IdleTime").GetValue(looper) >= TimeSpan.FromMilliseconds(500)), TimeSpan.FromSeconds(15) });
         }
 
         static string NuovaCartella()
