@@ -17,6 +17,7 @@ namespace Login.BraneLio.Entity
         Nd = 0,
         NULL = 0,
         Vuoto = 0,
+        Empty = 0,
 
         IndicatoreDatiSocieta = 1,
         DatiSocieta = 1,
@@ -248,8 +249,10 @@ namespace Login.BraneLio.Entity
         ResiduoTipoArticolo = 228,
         StatoEconomico_ResiduoInPrompt = 228,
         STATISTICA_RESIDUO_ARTICOLO_VALORIZZATO = 228,
+        DashboardLinkPromoArticle = 228,
         StatoEconomico_ResiduoInPromptPerData = 229,
         STATISTICA_RESIDUO_DATA_CONSEGNA_VALORIZZATO = 229,
+        DashboardLinkPromoConsegna = 229,
 
         /// <summary>
         /// Eredità da Login
@@ -260,6 +263,7 @@ namespace Login.BraneLio.Entity
 
         Consegnato = 230,
         STATO_CLIENTE_CONSEGNATO_VALORIZZATO = 230,
+        DashboardLinkPromoWeek = 230,
         DashboardLinkEstrattoConto = 231,
 
         EstrattoConto = 231,
@@ -311,6 +315,7 @@ namespace Login.BraneLio.Entity
         /// </summary>
         StatisticaMargine = 237,
         STATISTICA_MARGINE = 237,
+        DashboardLinkMarginedOrdine = 237,
 
         /// <summary>
         /// Eredità da Login
@@ -407,6 +412,7 @@ namespace Login.BraneLio.Entity
 
         LibreriaVideo = 250,
         Video = 250,
+        HelpVideo = 250,
 
         /// <summary>
         /// Eredità da Login
@@ -557,10 +563,6 @@ namespace Login.BraneLio.Entity
         CruscottiClienti = 1029,
         CruscottiProspect = 1030,
         Cruscotto_controlli_compliance_segnalazione_master_detail = 1031,
-        DashboardLinkMarginedOrdine = 1033,
-        DashboardLinkPromoArticle = 1034,
-        DashboardLinkPromoConsegna = 1035,
-        DashboardLinkPromoWeek = 1036,
         Documenti = 1037,
         Documenti_AccordiSpettanze = 1039,
         Documenti_AccordiSpettanze_Accordi = 1040,
@@ -581,10 +583,8 @@ namespace Login.BraneLio.Entity
         Documenti_Scadenziario = 1055,
         Documenti_SegnalazElettronica = 1056,
         Documenti_Transiti = 1057,
-        Empty = 1058,
         ExportFtp = 1059,
         GestioneIntervento = 1061,
-        HelpVideo = 1062,
         ImportFtp = 1063,
         IndicatoriAttivitaDiProductionMasterDetail = 1065,
         IndicatoriAttivitaDiProductionSelezDefault1MasterDetail = 1066,

@@ -24,7 +24,7 @@ namespace BraneLio.Forms.CruscottoMvvm
             ShowBachecaCommand = new Command(() => SetTab(false));
             SetFilterCommand = new Command(BachecaViewModel.SetVisibilityFilterBar);
             ResetSelectionCommand = BachecaViewModel.ClearManualFilterCommand;
-            ShowImpostazioniCommand = new Command(() => PopUpManager.OpenPopUp(new ImpostazioniCruscottoViewModel()));
+            ShowImpostazioniCommand = new Command(OpenImpostazioni);
             ShowUtilizzoMemoriaCommand = new Command(() => MessagingCenter.Send(string.Empty, "ShowUtilizzoMemoriaMessage"));
         }
 
@@ -64,6 +64,19 @@ namespace BraneLio.Forms.CruscottoMvvm
         {
             IsActiveCruscotto = isCruscotto && IsEnabledCruscotto;
             IsActiveBacheca = !isCruscotto && IsEnabledBacheca;
+        }
+
+        // The layout popup edits a copy of the cached layout; its confirm hands it to the dashboard, which saves and shows it.
+        void OpenImpostazioni()
+        {
+            ImpostazioniCruscottoViewModel popUp = new ImpostazioniCruscottoViewModel();
+            PopUpManager.OpenPopUp(popUp);
+            popUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
+            popUp.ConfirmCommand = new Command(() =>
+            {
+                PopUpManager.ClosePopUp();
+                CruscottoViewModel.SetNewCollection(popUp.CruscottoCollection);
+            });
         }
 
         public void ReloadDatiXCambioUtente(bool isFromLogin)
