@@ -51,31 +51,44 @@ namespace BraneLio.Tests
         static string Dopo(string schermo, int n) => schermo.Split(new[] { "\n> " }, StringSplitOptions.None)[n + 1];
 
         [Fact]
-        public void J13J14IlCruscottoMostraGliIndicatoriSincronizzatiELaBachecaApreLAllegato()
+        public void J13J14J15IlCruscottoMostraGliIndicatoriLaSchedaAziendaEIlLayoutScelto_LaBachecaApreLAllegato()
         {
             var home = NuovaCartella();
             OrderTests.Workspace(home, server.Url);
             SQLiteSingleConnection.Dispose();
 
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap CRUSCOTTO.PAGINA1\ntap CRUSCOTTO.BLOCCATI\ntap btDashboard\ntap CRUSCOTTO.SCADUTO\ntap btDashboard\n" +
-                "tap CRUSCOTTO.VENDUTOMESE\ntap LeftButton\ntap CRUSCOTTO.NONINOLTRATI\ntap RightButton\ntap DASHBOARD.BACHECA\ntap foto_gray_128.png\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\nshow\n");
+                "tap CRUSCOTTO.VENDUTOMESE\ntap LeftButton\ntap CRUSCOTTO.NONINOLTRATI\ntap RightButton\n" +
+                "tap " + Path.Combine(home, "MyMB_DEMO01", "logo_img", "logo2.png") + "\ntap info@utensilidemo.it\ntap www.utensilidemo.it\ntap COMPANYINFOPOPUP.CHIUDI\n" +
+                "tap LabelImpostazioni\ntap IMPOSTAZIONICRUSCOTTO.INOLTRATI\ntap \"IMPOSTAZIONICRUSCOTTO.VAIAPAGINA 2\"\ntap IMPOSTAZIONICRUSCOTTO.CONFERMA\ntap CRUSCOTTO.PAGINA2\n" +
+                "tap DASHBOARD.BACHECA\ntap foto_gray_128.png\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\nshow\n");
 
             // AGENTE1's MYINDSTA rows: overdue (value 322,92, one customer), over credit (1.500), blocked customers, documents not sent.
             var cruscotto = Dopo(schermo, 1);
             Assert.Contains("label - \"CRUSCOTTO.BLOCCATI\"", cruscotto);
             Assert.Contains("label - \"322,92\"", cruscotto);
             Assert.Contains("label - \"1.500\"", cruscotto);
-            // The blocked cell opens the blocked customers, the over-credit cell the exposure list with AGENTE1's customer over credit.
-            Assert.Contains("label titolo \"LATERALPANELVIEW.CLIENTIBLOCCATI\"", Dopo(schermo, 2));
+            // The blocked cell opens the blocked customers (AGENTE1's blocked one), the over-credit cell the exposure list with AGENTE1's customer over credit.
+            Assert.Matches("label titolo \"LATERALPANELVIEW.CLIENTIBLOCCATI\"[^=]*Ottica Neri snc\"", Dopo(schermo, 2));
             Assert.Matches("label titolo \"LATERALPANELVIEW.ESPOSIZIONE\"[^=]*Ferramenta Verdi srl\"[^=]*button - \"1\\.500,00\"", Dopo(schermo, 4));
             // The month's sold cell asks for the sold statistic's period; the unsent documents cell finds none on the device.
             Assert.Contains("label titolo \"SCELTAPERIODOCRUSCOTTOPOPUP.STATISTICAVENDUTO\"", Dopo(schermo, 6));
             Assert.Contains("label - \"POPUPALERT.NESSUNDOCUMENTODISPONIBILE\"", Dopo(schermo, 8));
-            var bacheca = Dopo(schermo, 10);
+            // The company cell's card shows the company row (MYSOCIET); its mail and web links write their intents.
+            Assert.Contains("label - \"Utensili Demo spa\"\nlabel - \"Via Roma 10\"\nlabel - \"20121, Milano, MI\"", Dopo(schermo, 10));
+            var intent = File.ReadAllText(Path.Combine(home, "device-intents.txt"));
+            Assert.Contains("email=info@utensilidemo.it", intent);
+            Assert.Contains("data=http://www.utensilidemo.it", intent);
+            // The layout popup moves the sent documents' link to page 2; its confirm leaves the dashboard without it on page 1, with it on page 2.
+            var pagina1 = Dopo(schermo, 17);
+            Assert.DoesNotContain("label titolo \"IMPOSTAZIONICRUSCOTTO.", pagina1);
+            Assert.DoesNotContain("CRUSCOTTO.INOLTRATI", pagina1);
+            Assert.Contains("label - \"CRUSCOTTO.INOLTRATI\"", Dopo(schermo, 18));
+            var bacheca = Dopo(schermo, 19);
             Assert.Contains("label - \"2 BACHECA.SEGNALAZIONI\"", bacheca);
             Assert.Contains("label - \"Nuovo listino\"", bacheca);
             Assert.DoesNotContain("Promozione inverno", bacheca);
-            Assert.Contains("=== VisualizzatoreAllegatoView ===", Dopo(schermo, 15));
+            Assert.Contains("=== VisualizzatoreAllegatoView ===", Dopo(schermo, 24));
             Assert.True(File.Exists(Path.Combine(home, "MyMB_DEMO01", "cataloghi", "3.pdf")));
         }
 
