@@ -11,6 +11,8 @@ namespace BraneLio.Forms.PopUpMvvm.ArrivoMerce
         {
             // Builds the XAML layout; named elements declared there stay null until this runs.
             InitializeComponent();
+            // The stock rows are laid out by the row template of this view's other part.
+            ListViewDisponibilita.ItemTemplate = new DataTemplate(() => new ArrivoRowTemplate { root = this }.LoadDataTemplate());
         }
     }
 }
