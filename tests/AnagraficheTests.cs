@@ -30,28 +30,56 @@ namespace BraneLio.Tests
 
         static string Dopo(string schermo, string comando) => schermo.Substring(schermo.LastIndexOf("> " + comando));
 
+        // The customer's links open the due dates, the statement and the status (whose PDF holds the exposure) of the customer.
         [Fact]
-        public void J18DaiCollegamentiDelClienteSiApreLoScadenzario()
+        public void J18DaiCollegamentiDelClienteSiApronoScadenzarioEstrattoContoEStato()
         {
             var schermo = Schermo("tap LATERALPANELVIEW.CLIENTI\ntype Filtro verdi\ntap Ferramenta Verdi srl\ntap RICERCACLIENTI.<COLLEGAMENTI\n" +
-                                  "tap PULSANTICOLLEGAMENTI.BSCADENZARIOCLIENTE\nshow\n");
+                                  "tap PULSANTICOLLEGAMENTI.BSCADENZARIOCLIENTE\nshow\ntap SCADENZARIOCLIENTEPOPUP.CHIUDI\ntap RICERCACLIENTI.<COLLEGAMENTI\n" +
+                                  "tap PULSANTICOLLEGAMENTI.BESTRATTOCONTO\ntap ESTRATTOCONTOPOPUP.CHIUDI\ntap RICERCACLIENTI.<COLLEGAMENTI\n" +
+                                  "tap PULSANTICOLLEGAMENTI.BSTATOCLIENTE\ntap STATOCLIENTEPOPUP.OPENPDFESPOSIZIONECOMMAND\n");
 
-            var collegamenti = Dopo(schermo, "tap RICERCACLIENTI.<COLLEGAMENTI");
-            Assert.Contains("label - \"PULSANTICOLLEGAMENTI.BSTATOCLIENTE\"", collegamenti);
-            Assert.Contains("label - \"PULSANTICOLLEGAMENTI.BESTRATTOCONTO\"", collegamenti);
             Assert.Contains("322,92", Dopo(schermo, "show"));
+            Assert.Contains("label - \"Totale Partita - 31 / 2024\"", Dopo(schermo, "tap PULSANTICOLLEGAMENTI.BESTRATTOCONTO"));
+            Assert.Contains("label - \"527,70\"", Dopo(schermo, "tap PULSANTICOLLEGAMENTI.BSTATOCLIENTE"));
+            Assert.Contains("=== VisualizzatoreAllegatoView ===", Dopo(schermo, "tap STATOCLIENTEPOPUP.OPENPDFESPOSIZIONECOMMAND"));
         }
 
+        // Last sold needs an article: the order's article links open it for the order's customer (the customer's panel passes no article).
         [Fact]
-        public void J20IlPulsanteCollegamentiApreLaSchedaDellArticoloScelto()
+        public void J18LUltimoVendutoSiApreDaiCollegamentiDellArticoloNelDocumentoDelCliente()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype Filtro verdi\ntap Ferramenta Verdi srl\n" +
+                                  "tap SELEZIONECLIENTI.CREADOCUMENTO\ntype Filtro TR-100\ntap Trapano 800W\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\n" +
+                                  "tap PANNELLOCOLLEGAMENTIARTICOLO.ARTICOLO>PULSANTICOLLEGAMENTI.BULTIMOVENDUTO\n");
+
+            var popup = Dopo(schermo, "tap PANNELLOCOLLEGAMENTIARTICOLO.ARTICOLO>PULSANTICOLLEGAMENTI.BULTIMOVENDUTO");
+            Assert.Contains("label titolo \"ULTIMOVENDUTOPOPUP.ULTIMOVENDUTO\"", popup);
+            Assert.Contains("button - \"DT 2025 9\"", popup);
+            Assert.Contains("button - \"80,75\"", popup);
+        }
+
+        // The links button of the article registry opens the card, the stock by warehouse and the incoming goods (none for TR-100).
+        [Fact]
+        public void J20IlPulsanteCollegamentiApreSchedaGiacenzeEArriviDellArticoloScelto()
         {
             var schermo = Schermo("tap LATERALPANELVIEW.ARTICOLI\ntype Filtro TR-100\ntap Trapano 800W\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\n" +
-                                  "tap PULSANTICOLLEGAMENTI.BSCHEDAARTICOLO\nshow\n");
+                                  "tap PULSANTICOLLEGAMENTI.BSCHEDAARTICOLO\nshow\ntap SCHEDAARTICOLOPOPUP.LBCHIUDI\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\n" +
+                                  "tap PULSANTICOLLEGAMENTI.BDISPONIBILITAARTICOLI\ntap ARRIVOMERCEPOPUP.ARRIVOMERCE\ntap ARRIVOMERCEPOPUP.CHIUDI\n" +
+                                  "type Filtro AV-200\ntap Avvitatore 18V\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\ntap PULSANTICOLLEGAMENTI.BARTICOLIINARRIVO\n");
 
             Assert.Contains("label - \"PULSANTICOLLEGAMENTI.BDOCUMENTOTECNICO\"", Dopo(schermo, "tap GESTIONEORDINEMVVM.<COLLEGAMENTI"));
             var scheda = Dopo(schermo, "show");
             Assert.Contains("label titolo \"SCHEDAARTICOLOPOPUP.SCHEDAARTICOLO\"", scheda);
             Assert.Contains("label - \"TR-100  - Trapano 800W\"", scheda);
+            var giacenze = Dopo(schermo, "tap PULSANTICOLLEGAMENTI.BDISPONIBILITAARTICOLI");
+            Assert.Contains("list ListViewDisponibilita 1 rows", giacenze);
+            Assert.Contains("label - \"PV1 - Magazzino centrale\"\n    button - \"10\"", giacenze);
+            Assert.Contains("PANNELLOCARICAMENTOLISTA.NESSUNARTICOLOTROVATO", Dopo(schermo, "tap ARRIVOMERCEPOPUP.ARRIVOMERCE"));
+            var arrivi = Dopo(schermo, "tap PULSANTICOLLEGAMENTI.BARTICOLIINARRIVO");
+            Assert.Contains("label - \"AV-200\"", arrivi);
+            Assert.Contains("button - \"03/06/2024\"\n    button - \"OF/2024/12\"", arrivi);
+            Assert.Contains("label - \"20\"", arrivi);
         }
 
         [Fact]
