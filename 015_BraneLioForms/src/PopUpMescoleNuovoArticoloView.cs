@@ -36,6 +36,9 @@ namespace BraneLio.Forms
             codiceEntry.SetBinding(Entry.TextProperty, "Codice");
             var descrizioneEntry = new Entry { Placeholder = TranslateHelper.GetLabel(this, "Descrizione"), IsEnabled = !isElimina };
             descrizioneEntry.SetBinding(Entry.TextProperty, "Descrizione");
+            // The confirm button shows once code and description are filled, as its caller expects of SetConfermaVisibile.
+            codiceEntry.TextChanged += (s, e) => SetConfermaVisibile();
+            descrizioneEntry.TextChanged += (s, e) => SetConfermaVisibile();
             var chiudi = new Button { Text = TranslateHelper.GetLabel(this, "Chiudi") };
             chiudi.Clicked += (s, e) => eventoChiudi?.Invoke(model, EventArgs.Empty);
             var conferma = new Button { Text = TranslateHelper.GetLabel(this, isElimina ? "Elimina" : "Conferma") };
@@ -52,6 +55,7 @@ namespace BraneLio.Forms
                     new StackLayout { Orientation = StackOrientation.Horizontal, Children = { chiudi, conferma } }
                 }
             };
+            SetConfermaVisibile();
         }
 
         public void SetConfermaVisibile()
