@@ -85,9 +85,11 @@ namespace BraneLio.Tests
         [Fact]
         public void J22LeRicetteSonoElencateEQuellaNuovaSiAggiunge()
         {
-            var schermo = Schermo("tap LATERALPANELVIEW.MESCOLE\nshow\ntap LBCREANUOVO\ntype CODICE RIC-300\ntype DESCRIZIONE Mescola tallone\ntap CONFERMA\nshow\n");
+            var schermo = Schermo("tap LATERALPANELVIEW.MESCOLE\nshow\ntap LBCREANUOVO\ntype DESCRIZIONE Mescola tallone\ntap CONFERMA\ntype CODICE RIC-300\ntap CONFERMA\nshow\n");
 
             Assert.Contains("list ContentListaRicette 2 rows", schermo);
+            // Without a code the new recipe cannot be confirmed.
+            Assert.Contains("> tap CONFERMA\nnot on screen: CONFERMA", schermo);
             var dopo = Dopo(schermo, "show");
             Assert.Contains("list ContentListaRicette 3 rows", dopo);
             Assert.Contains("label - \"RIC-300\"", dopo);
