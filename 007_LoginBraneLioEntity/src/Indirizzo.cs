@@ -217,5 +217,10 @@ namespace Login.BraneLio.Entity
         /// Indirizzo, CAP, citta' e provincia in una riga.
         /// </summary>
         public string IndirizzoCompleto => string.Format("{0} {1} {2} ({3})", IndirizzoEsteso, CAP, Citta, Provincia);
+
+        /// <summary>
+        /// The address as the views show it (last sold, order header): the one-line address.
+        /// </summary>
+        public override string ToString() => IndirizzoCompleto;
     }
 }
