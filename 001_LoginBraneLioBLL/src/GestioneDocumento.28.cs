@@ -87,6 +87,12 @@ namespace Login.BraneLio.BLL
                 }
             }
 
+            // The sent return requests count only the returns among the sent orders, as their list shows.
+            if (isEstraiOrdiniReso && ListaOrdiniInoltrati != null)
+            {
+                ListaOrdiniInoltrati = ListaOrdiniInoltrati.Where(x => x.TipoDoc == TipoDocumento.Reso).ToList();
+            }
+
             if (!GestioneParametri.IsAbilitataVisualizzazioneDocumentiChiusi(Ambiente))
             {
                 // Se non  abilitata l'estrazione dei documenti gi in stato acquisito devo togliere dalla lista degli ordini inoltrati gi inoltrati...

@@ -427,7 +427,8 @@ namespace Login.BraneLio.Entity
 
         /// <summary>
         /// InAccettazione applies only to quotes (VenditePreventivo). NonEvaso and Evaso apply only
-        /// to orders (VenditeOrdine). Any other document type gives Altro.
+        /// to orders (VenditeOrdine, and the return orders that the sent returns list splits by
+        /// the same phases). Any other document type gives Altro.
         /// </summary>
         public FaseTestataOrdine FaseOrdineInoltrato
         {
@@ -436,11 +437,11 @@ namespace Login.BraneLio.Entity
                 if (this.IsInAccettazione && !this.IsOrdineEvaso && this.TipoDoc == TipoDocumento.VenditePreventivo)
                 {
                     return FaseTestataOrdine.InAccettazione;
-                }else if (!this.IsOrdineEvaso && !this.IsInAccettazione && this.TipoDoc == TipoDocumento.VenditeOrdine)
+                }else if (!this.IsOrdineEvaso && !this.IsInAccettazione && (this.TipoDoc == TipoDocumento.VenditeOrdine || this.TipoDoc == TipoDocumento.Reso))
                 {
                     return FaseTestataOrdine.NonEvaso;
                 }
-                else if (this.IsOrdineEvaso && this.TipoDoc == TipoDocumento.VenditeOrdine)
+                else if (this.IsOrdineEvaso && (this.TipoDoc == TipoDocumento.VenditeOrdine || this.TipoDoc == TipoDocumento.Reso))
                 {
                     return FaseTestataOrdine.Evaso;
                 }

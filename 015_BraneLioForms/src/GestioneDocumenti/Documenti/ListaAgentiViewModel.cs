@@ -205,7 +205,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti
 			// The result always comes back sorted by agent description, ascending. That is why
 			// TipoOrdinamento is set to 1 and ascending right after, so the header's sort marker
 			// matches the rows.
-			List<InfoDocumentiXSoggetto> listaInfoDocumentiXAgente = GestioneDocumento.GetInfoDocumenti(Ambiente.ambienteCorrente, _agentiSelezionati, _clientiCoinvolti, _causaleDocumento, 0, _numeroDocumento, _codiceNazione, _codiceRegione, _codiceProvincia, _codiceZona, _codiceCategoriaStatistica, _codiceCategoriaAttivita, true, false, string.Empty, dataInizioRegistrazione, dataFineRegistrazione, string.Empty, _dataInizioScadenza, _dataFineScadenza, _articoliCoinvolti, isGestioneNonInoltrato, isGestioneInoltrato, isGestioneDDT, isGestioneFatture, _testateAperte, null, false).OrderBy(i => i.SoggettoCorrente.Descrizione).ToList();
+			List<InfoDocumentiXSoggetto> listaInfoDocumentiXAgente = GestioneDocumento.GetInfoDocumenti(Ambiente.ambienteCorrente, _agentiSelezionati, _clientiCoinvolti, _causaleDocumento, 0, _numeroDocumento, _codiceNazione, _codiceRegione, _codiceProvincia, _codiceZona, _codiceCategoriaStatistica, _codiceCategoriaAttivita, true, false, string.Empty, dataInizioRegistrazione, dataFineRegistrazione, string.Empty, _dataInizioScadenza, _dataFineScadenza, _articoliCoinvolti, isGestioneNonInoltrato, isGestioneInoltrato, isGestioneDDT, isGestioneFatture, _testateAperte, null, IsGestioneResiInoltrati).OrderBy(i => i.SoggettoCorrente.Descrizione).ToList();
 			TipoOrdinamento = 1;
 			IsOrdinamentoCrescente = true;
 			listaInfoDocumentiXAgente.ForEach((i) => AgentiCompleteCollection.Add(GetCellaAgente(i)));

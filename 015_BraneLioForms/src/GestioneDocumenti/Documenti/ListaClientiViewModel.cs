@@ -196,7 +196,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti
                                                                         _codiceCategoriaStatistica, _codiceCategoriaAttivita, false, true, string.Empty,
                                                                         _dataInizioRegistrazione, _dataFineRegistrazione,
                                                                         string.Empty, _dataInizioScadenza, _dataFineScadenza,
-                                                                        _articoliCoinvolti, isGestioneNonInoltrati, isGestioneInoltrati, isGestioneDDT, isGestioneFatture, _testateAperte, null, false);
+                                                                        _articoliCoinvolti, isGestioneNonInoltrati, isGestioneInoltrati, isGestioneDDT, isGestioneFatture, _testateAperte, null, IsGestioneResiInoltrati);
 
             // The initial order follows the status the user came from, always descending, so
             // clients with the most documents in that status come first. TipoOrdinamento takes the
