@@ -376,36 +376,24 @@ namespace BraneLio.Tests
             SQLiteSingleConnection.Dispose();
         }
 
-        // J28 in the model customer's cart: the notes panel's "new customer" box, when ticked, opens the sheet, which is confirmed.
-        // The sheet is built here as FunctionOrdineView.OpenSchedaNuovoCliente does (that view needs the App's resources, not loaded in a test).
+        // J28 from the menu: the article registry is the model customer's cart, whose notes panel offers the new-customer sheet (the synced
+        // profile's parameter 241, the sheet's fields GEFIEXFO 'SchedaCliente'); its PDF is shown, and confirming saves the sheet as a ticket
+        // of the document and opens the close popup.
         [Fact]
-        public void J28LaSchedaNuovoClienteConfermataRestaColDocumento()
+        public void J28DalMenuLaSchedaNuovoClienteConfermataRestaColDocumento()
         {
-            // The agent's profile enables the new-customer sheet (parameter 241) and the sheet's form has one field, written through the app's own connection.
-            var ordine = Carrello(false, "C000", amb =>
-            {
-                var cmd = new SqliteCommand("INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 241, '0', '0', @s);"
-                    + "INSERT INTO GEFIEXFO (CSOCI, BATTI, BWRIT_OREAD, NCARA_DFIEL, CFIEL, CFORM, CTIPO_DFIEL, KLABE_DFIEL, KRIFE_DFIEL, NRIGA_DPOSI, NCOLO_DPOSI, NLUNG, NRIGH) VALUES ('01', @s, @s, 50, 'RagioneSociale', 'SchedaCliente', 'T', 'Ragione sociale', 'NoteAlfaNumeriche[0]', 1, 1, 12, 1)", SQLiteSingleConnection.GetConnection(amb.SQLiteConnectionString));
-                cmd.Parameters.AddWithValue("@s", "S");
-                cmd.ExecuteNonQuery();
-            });
-            NuovoClienteContentView1 scheda = null;
-            Xamarin.Forms.MessagingCenter.Subscribe<OpenSchedaNuovoCLienteMessage>(this, $"OpenSchedaNuovoCliente_{ordine.FunctionId}", m => scheda = new NuovoClienteContentView1(ordine.TestataOrdine, m.CampiNuovoCliente, m.IdElaborazioneNuovoCliente));
-
-            Assert.True(ordine.IsNuovoClienteVisible);
-            ordine.IsNuovoClienteToggled = true;
-            ordine.ClickNuovoCliente.Execute(true);
-            var contenuto = (Xamarin.Forms.StackLayout)((Xamarin.Forms.ContentView)scheda.FindByName("SchedaNuovoCliente")).Content;
-            Xamarin.Forms.Entry Campo(Xamarin.Forms.Element e) => e as Xamarin.Forms.Entry ?? ((Xamarin.Forms.IElementController)e).LogicalChildren.Select(Campo).FirstOrDefault(c => c != null);
-            Campo(contenuto.Children[0]).Text = "Nuova Ditta srl";
-            var pulsanti = (Xamarin.Forms.Grid)contenuto.Children[1];
-            ((Xamarin.Forms.IButtonController)pulsanti.Children[1]).SendClicked();
-            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenSchedaNuovoCLienteMessage>(this, $"OpenSchedaNuovoCliente_{ordine.FunctionId}");
-
-            var ticket = GestioneTicket.GetTestataTicketClienteFromDocumento(Login.BraneLio.Ambiente.ambienteCorrente, ordine.TestataOrdine);
-            Assert.Equal(ordine.TestataOrdine.IDElaborazione, ticket.IdElaborazioneDocTemporaneo);
-            Assert.Equal("Nuova Ditta srl", ticket.NoteAlfaNumeriche[0]);
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\ntype Filtro TR\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\n"
+                + "tap Nuovo Cliente>area\ntype OBBLIGATORIO Nuova Ditta srl\ntap BOTTOMBARFUNCTION.PDF\nshow\nback\ntap LBCONFERMA\nshow\n");
+
+            var pdf = schermo.Substring(schermo.IndexOf("> show"));
+            Assert.Contains("=== VisualizzatoreAllegatoView ===", pdf.Substring(0, pdf.IndexOf("> back")));
+            Assert.Single(Directory.GetFiles(ws, "SchedaNuovoCliente_*.pdf"));
+            Assert.Contains("POPUPCHIUSURADOCUMENTO.CHIUDIDOCUMENTO", schermo.Substring(schermo.LastIndexOf("> show")));
+            Assert.Equal("Nuova Ditta srl", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT K.TNOTA_SALFA_00 FROM A_MYTICKTE K JOIN A_MYTESDOC T ON T.OELEN = K.OELEN_DDOCU WHERE T.CANAG_SCLIE = 'C000'"));
         }
     }
 }

@@ -8,7 +8,7 @@ namespace BraneLio.Forms.UtilityMvvm.Converters
     {
         public abstract object Convert(object value, Type targetType, object parameter, CultureInfo culture);
 
-        public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+        public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Binding.DoNothing;
 
         protected static decimal Numero(object value) => value == null ? 0 : System.Convert.ToDecimal(value, CultureInfo.InvariantCulture);
 
