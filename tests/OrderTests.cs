@@ -201,8 +201,8 @@ namespace BraneLio.Tests
         }
 
         // J26 with the close popup's defaults (definitive, immediate send, PDF): the header is closed and released, sent to the
-        // server's store (J31 from the close popup) with the number the server gives, and its PDF (J27) carries that number and
-        // the totals; the viewer shares it.
+        // server's store (J31 from the close popup) with the number the server gives, and its PDF (J27) carries that number,
+        // the cart's one line once and the totals; the viewer shares it.
         [Fact]
         public void J26IlDocumentoChiusoEConfermatoVaInSedeEnelPdfCoiTotali()
         {
@@ -226,8 +226,30 @@ namespace BraneLio.Tests
                     testo += tok.TokenType == iTextSharp.text.pdf.PrTokeniser.TK_STRING ? tok.StringValue + "|" : "";
             reader.Close();
             Assert.Contains(numero + "  - ", testo);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(testo, @"\|TR-100\|"));
             Assert.Contains("|219,36|", testo);
             Assert.Contains("type=application/pdf", File.ReadAllText(Path.Combine(home, "device-intents.txt")));
+        }
+
+        // J31 from the unsent list: the order closed as definitive for a later send is listed under its customer; its Invio opens the
+        // sync screen, whose SINCRONIZZA sends it to the server's store with the number the server gives; the device marks it sent
+        // and the list, reloaded, is empty.
+        [Fact]
+        public void J31DaiNonInoltratiIlDocumentoDefinitivoVaInSede()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, NuovoOrdine + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.IMMEDIATO>area\ntap POPUPCHIUSURADOCUMENTO.SI>area\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\n"
+                + "tap btMenu\ntap LATERALPANELVIEW.NONINOLTRATI\ntap PANNELLOPARAMETRIFILTRODOCUMENTI.CERCA\ntap 1#2\ntap FUNCTIONDOCUMENTI.CARICADOCUMENTI\nselect ListView 0\n"
+                + "tap TABLISTADOCUMENTINONINOLTRATIMVVMVIEW.INVIO\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\nshow\n");
+
+            var doc = Path.Combine(ws, "MYMB_DOC02.s3db");
+            Assert.Equal("S N 99", Valore(doc, "SELECT BCHIU_DTESD || ' ' || BSOSP || ' ' || NSTAT_DINOL FROM A_MYTESDOC"));
+            var numero = Valore(doc, "SELECT CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU FROM A_MYTESDOC");
+            Assert.Equal("C001", Valore(Path.Combine(server.Work, "srv", "store.s3db"), "SELECT CANAG_SCLIE FROM MYORCLTE WHERE CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU = '" + numero + "'"));
+            Assert.Contains("list lstClienti 0 rows", schermo.Substring(schermo.LastIndexOf("> show")));
         }
 
         // J29 from the close popup: ELIMINA shows its warning, CONFERMA takes the header and its rows out of SQLite and closes the cart.

@@ -5,11 +5,9 @@ namespace Login.BraneLio.Entity
     /// </summary>
     public enum TipoVisualizzazioneRiga
     {
-        Riga = 0,
-        RigaNormale = 0,
-        Normale = 0,
         Base = 0,
-        Articolo = 0,
+        RigaDefault = 0,
+        Divisiore = 0,
 
         ConCodiceArticoloCliente = 1,
         RiferimentoArticcoloCliente = 1,
@@ -22,8 +20,11 @@ namespace Login.BraneLio.Entity
         ConDescrAggiuntiveOTipoRigaDiverso = 3,
         DecrizioneAggiuntiva = 3,
 
-        Separatore = 4,
-        RigaDefault = 4,
-        Divisiore = 4,
+        Separatore = 0,
+
+        Riga = 4,
+        RigaNormale = 4,
+        Normale = 4,
+        Articolo = 4,
     }
 }
