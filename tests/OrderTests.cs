@@ -172,7 +172,7 @@ namespace BraneLio.Tests
             Workspace(home, server.Url);
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype Filtro verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\nshow\n");
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\nshow\n");
 
             var carrello = schermo.Substring(schermo.LastIndexOf("> show"));
             Assert.Contains("label titolo \" - Ferramenta Verdi srl\"", carrello);
@@ -180,8 +180,8 @@ namespace BraneLio.Tests
         }
 
         // From the menu to Ferramenta Verdi's cart (J24), and two TR-100 at 89,90 searched, added and shown in the cart.
-        const string NuovoOrdine = "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype Filtro verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\n";
-        const string DueTrapani = "type Filtro TR\ntap +\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\ntap ORDINEMAINCONTENT.CARRELLO\n";
+        const string NuovoOrdine = "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\n";
+        const string DueTrapani = "type \"Filtro\" TR\ntap +\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\ntap ORDINEMAINCONTENT.CARRELLO\n";
 
         static string Valore(string db, string sql)
         {
@@ -199,7 +199,7 @@ namespace BraneLio.Tests
             var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, NuovoOrdine + "type Filtro zzz\nshow\ntap RICERCAARTICOLI.OK\n" + DueTrapani + "show\n");
+            var schermo = StartTests.Run(home, NuovoOrdine + "type \"Filtro\" zzz\nshow\ntap RICERCAARTICOLI.OK\n" + DueTrapani + "show\n");
 
             // A search that finds nothing says so; the one that finds TR-100 lists only it.
             var nessuno = schermo.Substring(schermo.IndexOf("> show"));
@@ -290,7 +290,7 @@ namespace BraneLio.Tests
             Workspace(home, server.Url);
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\ntap Crea nuovo reso\ntype Filtro verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\nshow\n");
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\ntap Crea nuovo reso\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\nshow\n");
 
             var carrello = schermo.Substring(schermo.LastIndexOf("> show"));
             Assert.Contains("label titolo \" - Ferramenta Verdi srl\"", carrello);
@@ -356,29 +356,24 @@ namespace BraneLio.Tests
             SQLiteSingleConnection.Dispose();
         }
 
-        // J30 from the document list's links: the default customer's document passes to the customer chosen in the search popup.
+        // J30 from the menu's document list (Tutti): a provisional order of Ferramenta Verdi passes, by the document's change-customer link
+        // and the customer search popup, to Bar Sport; then its duplicate link copies it, lines and all, to Ferramenta Verdi in a cart.
         [Fact]
-        public void J30IlCambioClienteDallaListaDocumentiAggiornaIlDocumento()
+        public void J30DallaListaDocumentiCambioClienteEDuplica()
         {
-            Workspace(NuovaCartella(), server.Url);
-            var t = Apri<AnagraficaArticoliViewModel>("BraneLio.Forms.OrdineMvvm.AnagraficaArticoliViewModel").TestataOrdine;
-            var documenti = new FunctionDocumentiTuttiViewModel();
-            PopUpBaseViewModel popUp = null;
-            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
-
-            BraneLio.Forms.UtilityCollegamenti.SelezioneCollegamento("bCambioCliente", null, null, null, t, NodoListaFieldGUI.TipoCollegamenti.Documento, NodoListaFieldGUI.TipoCategoria.Documenti, null, null, null, documenti.FunctionId);
-            var ricerca = Assert.IsType<RicercaClientiPopUpViewModel>(popUp);
-            ricerca.Filtro = "verdi";
-            ricerca.SearchFilterCommand.Execute(null);
-            Attendi(() => ricerca.ListaClienti.Count > 0);
-            ricerca.ItemSelezionato = Assert.Single(ricerca.ListaClienti);
-            ricerca.ConfirmCommand.Execute(null);
-            Attendi(() => popUp is RicalcoloPrezzaturaPopUpViewModel);
-            popUp.ConfirmCommand.Execute(null);
-            var dal = Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL;
-            Attendi(() => dal.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).ClienteDoc.CodiceInterno == "C001");
-            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, NuovoOrdine + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.DEFINITIVO>area\ntap POPUPCHIUSURADOCUMENTO.IMMEDIATO>area\n"
+                + "tap POPUPCHIUSURADOCUMENTO.SI>area\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\ntap btMenu\ntap LATERALPANELVIEW.TUTTI\ntap PANNELLOPARAMETRIFILTRODOCUMENTI.CERCA\n"
+                + "tap - Ferramenta Verdi srl>button\ntap FUNCTIONDOCUMENTI.CARICADOCUMENTI\nselect ListView 0\ntap destro\ntap PULSANTICOLLEGAMENTI.BCAMBIOCLIENTE\n"
+                + "type \"RICERCACLIENTIPOPUP.FILTRO\" bar\ntap Bar Sport snc\ntap RICERCACLIENTIPOPUP.CONFERMA\ntap MESSAGGIORICALCOLOPREZZATURA.CONFERMA\n"
+                + "tap - Bar Sport snc>button\ntap FUNCTIONDOCUMENTI.CARICADOCUMENTI\nselect ListView 0\ntap destro\ntap PULSANTICOLLEGAMENTI.BDUPLICAORDINE\n"
+                + "type \"RICERCACLIENTIPOPUP.FILTRO\" verdi\ntap Ferramenta Verdi srl\ntap RICERCACLIENTIPOPUP.CONFERMA\ntap MESSAGGIORICALCOLOPREZZATURA.CONFERMA\nshow\n");
+
+            Assert.Contains("label titolo \" - Ferramenta Verdi srl\"", schermo.Substring(schermo.LastIndexOf("> show")));
+            Assert.Equal("C001 A100 2|C003 A100 2", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT GROUP_CONCAT(R, '|') FROM (SELECT T.CANAG_SCLIE || ' ' || R.OARTI || ' ' || CAST(R.QMOMA_DDOCU AS INTEGER) AS R FROM A_MYTESDOC T JOIN A_MYRIGDOC R ON R.OELEN = T.OELEN ORDER BY 1)"));
         }
 
         // J33 opened as the menu does: the filter's search, then the customer's unsent count, list the cart's document, which the list's management popup deletes (J29); the list is then reloaded empty.
@@ -421,8 +416,8 @@ namespace BraneLio.Tests
             var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\ntype Filtro TR\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\n"
-                + "tap Nuovo Cliente>area\ntype OBBLIGATORIO Nuova Ditta srl\ntap BOTTOMBARFUNCTION.PDF\nshow\nback\ntap LBCONFERMA\nshow\n");
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\ntype \"Filtro\" TR\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\n"
+                + "tap Nuovo Cliente>area\ntype \"OBBLIGATORIO\" Nuova Ditta srl\ntap BOTTOMBARFUNCTION.PDF\nshow\nback\ntap LBCONFERMA\nshow\n");
 
             var pdf = schermo.Substring(schermo.IndexOf("> show"));
             Assert.Contains("=== VisualizzatoreAllegatoView ===", pdf.Substring(0, pdf.IndexOf("> back")));
