@@ -113,7 +113,10 @@ namespace BraneLio.Tests
             Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
             SimpleIoc.Default.Reset();
             new MyMbServiceLocator();
-            return (T)SimpleIoc.Default.GetInstanceWithoutCaching(typeof(BraneLio.Forms.App).Assembly.GetType(model));
+            var vm = (T)SimpleIoc.Default.GetInstanceWithoutCaching(typeof(BraneLio.Forms.App).Assembly.GetType(model));
+            // What the model starts on the main thread (filters, agents in scope) is done before a test's first tap, as the screen settles before a finger's.
+            Riposa();
+            return vm;
         }
 
         static void Attendi(Func<bool> fatto, [System.Runtime.CompilerServices.CallerLineNumber] int riga = 0)
