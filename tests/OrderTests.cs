@@ -218,7 +218,8 @@ namespace BraneLio.Tests
 
         // J26 with the close popup's defaults (definitive, immediate send, PDF): the header is closed and released, sent to the
         // server's store (J31 from the close popup) with the number the server gives, and its PDF (J27) carries that number,
-        // the cart's one line once and the totals; the viewer shares it.
+        // the cart's one line once and the totals; the viewer shares it. The document's note typed in the notes panel's popup is
+        // saved in the header, sent with it and printed in the PDF.
         [Fact]
         public void J26IlDocumentoChiusoEConfermatoVaInSedeEnelPdfCoiTotali()
         {
@@ -226,13 +227,14 @@ namespace BraneLio.Tests
             var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, NuovoOrdine + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\ntap SINCRONIZZA\nanswer OK\n"
+            var schermo = StartTests.Run(home, NuovoOrdine + "tap NOTEORDINE.NOTEDOCUMENTO>area\ntype NOTARIFERIMENTOCLIENTEPOPUP.NOTATESTATA>entry Consegna al magazzino\n"
+                + "tap NOTARIFERIMENTOCLIENTEPOPUP.CONFERMA\n" + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\ntap SINCRONIZZA\nanswer OK\n"
                 + "tap CHIUDI\ntap CONFIGURAZIONESTAMPAORDINEPDFPOPUP.CONFERMA\ntap share_black_75.png\nshow\n");
 
             var doc = Path.Combine(ws, "MYMB_DOC02.s3db");
-            Assert.Equal("S N 99", Valore(doc, "SELECT BCHIU_DTESD || ' ' || BSOSP || ' ' || NSTAT_DINOL FROM A_MYTESDOC"));
+            Assert.Equal("S N 99 Consegna al magazzino", Valore(doc, "SELECT BCHIU_DTESD || ' ' || BSOSP || ' ' || NSTAT_DINOL || ' ' || TNOTA_DDOCU FROM A_MYTESDOC"));
             var numero = Valore(doc, "SELECT CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU FROM A_MYTESDOC");
-            Assert.Equal("C001", Valore(Path.Combine(server.Work, "srv", "store.s3db"), "SELECT CANAG_SCLIE FROM MYORCLTE WHERE CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU = '" + numero + "'"));
+            Assert.Equal("C001 Consegna al magazzino", Valore(Path.Combine(server.Work, "srv", "store.s3db"), "SELECT CANAG_SCLIE || ' ' || TNOTA_DDOCU FROM MYORCLTE WHERE CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU = '" + numero + "'"));
             Assert.Contains("=== VisualizzatoreAllegatoView ===", schermo.Substring(schermo.LastIndexOf("> show")));
             var pdf = Assert.Single(Directory.GetFiles(ws, "Facsimile Ordine-*.pdf"));
             var reader = new iTextSharp.text.pdf.PdfReader(pdf);
@@ -244,6 +246,7 @@ namespace BraneLio.Tests
             Assert.Contains(numero + "  - ", testo);
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(testo, @"\|TR-100\|"));
             Assert.Contains("|219,36|", testo);
+            Assert.Contains(" Consegna al magazzino|", testo);
             Assert.Contains("type=application/pdf", File.ReadAllText(Path.Combine(home, "device-intents.txt")));
         }
 
