@@ -195,6 +195,8 @@ namespace BraneLio.Tests
             }
         }
 
+        // J25 with a harmless mistake on the way: the packages' quantity emptied on the keypad cannot be confirmed, and the cart gets only
+        // what the search then adds.
         [Fact]
         public void J25DalMenuGliArticoliCercatiEntranoNelCarrelloCoiTotali()
         {
@@ -202,11 +204,18 @@ namespace BraneLio.Tests
             var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, NuovoOrdine + "type \"Filtro\" zzz\nshow\ntap RICERCAARTICOLI.OK\n" + DueTrapani + "show\n");
+            var schermo = StartTests.Run(home, NuovoOrdine + "type \"Filtro\" zzz\nshow\ntap RICERCAARTICOLI.OK\n"
+                + "type \"Filtro\" TR\ntap TR-100>0\ntap 1,00>0,00\ntap TASTIERINOPOPUP.AC>2\ntap plus_black_128.png>button\nshow\ntap TASTIERINOPOPUP.CHIUDI\ntap SCONTIEIMBALLI.CHIUDI\n"
+                + DueTrapani + "show\n");
 
             // A search that finds nothing says so; the one that finds TR-100 lists only it.
             var nessuno = schermo.Substring(schermo.IndexOf("> show"));
             Assert.Contains("RICERCAARTICOLI.NESSUNARTICOLOTROVATO", nessuno.Substring(0, nessuno.IndexOf("> tap")));
+            // The packages' keypad over the discounts popup, its quantity emptied with the backspace: it shows 0 and offers no OK.
+            var tastierino = schermo.Substring(schermo.IndexOf("> show", schermo.IndexOf("> tap TASTIERINOPOPUP.AC>2")));
+            tastierino = tastierino.Substring(0, tastierino.IndexOf("> tap TASTIERINOPOPUP.CHIUDI"));
+            Assert.Matches("button - \"0\"[^\n]*\nbutton - \"TASTIERINOPOPUP.AC\"", tastierino);
+            Assert.DoesNotContain("TASTIERINOPOPUP.OK", tastierino);
             var carrello = schermo.Substring(schermo.LastIndexOf("> show"));
             Assert.Contains("label - \"TR-100\"", carrello);
             Assert.DoesNotContain("AV-200", carrello);

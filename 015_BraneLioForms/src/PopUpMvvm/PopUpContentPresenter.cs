@@ -16,10 +16,12 @@ namespace BraneLio.Forms.PopUpMvvm
             set => SetValue(ItemTemplateProperty, value);
         }
 
+        // The new popup's content is made before the context is handed on: the old content, handed the new popup's
+        // view model, failed on its own bindings as it was removed (a keypad opened over the discounts popup).
         protected override void OnBindingContextChanged()
         {
-            base.OnBindingContextChanged();
             CreaContenuto();
+            base.OnBindingContextChanged();
         }
 
         private void CreaContenuto()
