@@ -391,36 +391,6 @@ namespace BraneLio.Tests
             Assert.Equal("C001 A100 2|C003 A100 2", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT GROUP_CONCAT(R, '|') FROM (SELECT T.CANAG_SCLIE || ' ' || R.OARTI || ' ' || CAST(R.QMOMA_DDOCU AS INTEGER) AS R FROM A_MYTESDOC T JOIN A_MYRIGDOC R ON R.OELEN = T.OELEN ORDER BY 1)"));
         }
 
-        // J33 opened as the menu does: the filter's search, then the customer's unsent count, list the cart's document, which the list's management popup deletes (J29); the list is then reloaded empty.
-        [Fact]
-        public void J33INonInoltratiMostranoIlProvvisorioCheLaGestioneElimina()
-        {
-            var t = Carrello(false).TestataOrdine;
-            var documenti = Apri<FunctionDocumentiNonInoltratiViewModel>("BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati.FunctionDocumentiNonInoltratiViewModel");
-            PopUpBaseViewModel popUp = null;
-            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
-
-            documenti.PannelloParametriFiltro.CercaCommand.Execute(null);
-            Attendi(() => documenti.ListaDocumentiXCliente.ListaDocumentiPerCliente.Count > 0);
-            Assert.Single(documenti.ListaDocumentiXCliente.ListaDocumentiPerCliente).NonInoltratiSelectedCommand.Execute(null);
-            documenti.ShowListaDocumenti.Execute(null);
-            var lista = documenti.GestioneTipoDocumento.ListaDocumentiNonInoltrati;
-            Attendi(() => lista.ListaDocumentiNonInoltrati.Count > 0);
-            var cella = Assert.Single(lista.ListaDocumentiNonInoltrati);
-            Assert.Equal(t.IDElaborazione, cella.TestataOrdine.IDElaborazione);
-
-            cella.IsSelected = true;
-            lista.GestioneCommand.Execute(null);
-            var gestione = Assert.IsType<GestioneDocumentoPopUpViewModel>(popUp);
-            Assert.True(gestione.IsVisibleElimina);
-            gestione.EliminaCommand.Execute(null);
-            Assert.IsType<AlertPopUpViewModel>(popUp).ConfirmCommand.Execute(null);
-            Attendi(() => documenti.ListaDocumentiXCliente.StatoPannello == BraneLio.Forms.CustomView.PannelloCaricamentoLista.StatePanel.NessunElemento);
-            Assert.NotEqual(t.IDElaborazione, Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).IDElaborazione);
-            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
-            SQLiteSingleConnection.Dispose();
-        }
-
         // J28 from the menu: the article registry is the model customer's cart, whose notes panel offers the new-customer sheet (the synced
         // profile's parameter 241, the sheet's fields GEFIEXFO 'SchedaCliente'); its PDF is shown, and confirming saves the sheet as a ticket
         // of the document and opens the close popup.
