@@ -36,6 +36,7 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto
             TotaleAnnoCorrenteCommand = new Command(SetSelectedTotaleCorrente);
             TotaleAnnoPrecedenteCommand = new Command(SetSelectedTotalePrecedente);
             TotaleTerzoAnnoCommand = new Command(SetSelectedTotaleTerzoAnno);
+            MessagingCenter.Subscribe<StatisticaVenduto>(this, $"StatisticaVendutoLoaded_{functionId}", OnStatisticaVendutoLoaded);
         }
 
 
@@ -372,6 +373,7 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto
             }
 
             StatisticaVenduto = null;
+            MessagingCenter.Unsubscribe<StatisticaVenduto>(this, $"StatisticaVendutoLoaded_{_functionId}");
 
             TotaleAnnoCorrenteCommand = null;
             TotaleAnnoPrecedenteCommand = null;
