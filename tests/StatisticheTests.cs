@@ -82,6 +82,9 @@ namespace BraneLio.Tests
             Assert.Contains("label titolo \"FUNCTIONLANCIOVENDUTO.CONSEGNATOCLIENTE\"", venduto);
             Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.900,00\"", venduto);
             Assert.Matches("Bar Sport snc\"\\s+button - \"1\\.100,00\"", venduto);
+            // Beside the list, the months and the year's total sold.
+            Assert.Matches("LabelRiferimentoMese \"G\"\\s+button ButtonValoreAnnoCorrente \"3000\"", venduto);
+            Assert.Contains("button ButtonValoreAnnoCorrente \"3.000\"", venduto);
             // The open list is an entry of its group in the menu.
             Assert.Contains("label - \"FUNCTIONLANCIOVENDUTO.CONSEGNATOCLIENTE\"", schermi[0].Substring(0, schermi[0].IndexOf("btChiudiTutto")));
             var margine = Funzione(schermi[1]);
@@ -104,6 +107,8 @@ namespace BraneLio.Tests
             Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.300,00\"", residuo);
             Assert.Matches("Bar Sport snc\"\\s+button - \"800,00\"", residuo);
             Assert.Contains("label - \"2.100,00\"", residuo);
+            // Beside the list, the months: January's undelivered.
+            Assert.Matches("label - \"G\"\\s+button - \"2\\.100\"", residuo);
             // The group holds two open statistics: the third asks which one to close.
             Assert.Contains("Raggiunto il limite massimo di funzioni contemporanee", schermi[2]);
         }
@@ -117,6 +122,8 @@ namespace BraneLio.Tests
             Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.100,00\"", saldato);
             Assert.Matches("Bar Sport snc\"\\s+button - \"700,00\"", saldato);
             Assert.Contains("label - \"1.800,00\"", saldato);
+            // Beside the list, the months and the year's total paid.
+            Assert.Matches("LISTADATIMENSILISALDATO.TOT\"\\s+button - \"1\\.800\"", saldato);
             Assert.Contains("FUNZIONEAPERTA", Funzione(schermi[1]));
         }
 

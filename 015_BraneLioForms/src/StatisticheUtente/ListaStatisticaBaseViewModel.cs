@@ -189,7 +189,7 @@ namespace BraneLio.Forms.StatisticheUtente
             RaisePropertyChanged(nameof(LabelSelectedAll));
             ItemSelezionato = null;
             CaricaCelle();
-            // The sold lists' total (read with their rows) goes to the screen's monthly data.
+            // The total a list reads with its rows goes to the screen's monthly data.
             if (Totale != null)
                 MessagingCenter.Send(Totale, $"StatisticaVendutoLoaded_{functionId}");
         }

@@ -44,6 +44,7 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
             TotaleAnnoCorrenteCommand = new Command(SetSelectedTotaleCorrente);
             TotaleAnnoPrecedenteCommand = new Command(SetSelectedTotalePrecedente);
             TotaleTerzoAnnoCommand = new Command(SetSelectedTotaleTerzoAnno);
+            MessagingCenter.Subscribe<StatisticaVenduto>(this, $"StatisticaVendutoLoaded_{functionId}", OnStatisticaOrdinatoCaricata);
         }
         public CellaDatiMesiStatisticaOrdinatoViewModel RiferimentoMeseSelected;
 
@@ -270,6 +271,7 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
                 ListaDatiMesiStatistica = null;
             }
             StatisticaOrdinato = null;
+            MessagingCenter.Unsubscribe<StatisticaVenduto>(this, $"StatisticaVendutoLoaded_{_functionId}");
             TotaleAnnoCorrenteCommand = null;
             TotaleAnnoPrecedenteCommand = null;
             TotaleTerzoAnnoCommand = null;

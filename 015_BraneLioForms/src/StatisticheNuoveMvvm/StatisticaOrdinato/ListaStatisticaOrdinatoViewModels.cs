@@ -19,10 +19,10 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         private static ParametroRicercaStringa Uguale(string valore) => valore == null ? null : new ParametroRicercaStringa(valore, TipoRicercaStringa.Uguale);
 
         internal static List<StatisticaVenduto> GetAgenti(TipoQtaXStatisticaOrdinato tipoQta, ParametriListaStatistica p, List<Agente> agenti, string codiceInternoCliente, string codiceInternoArticolo,
-            string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato)
+            string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato, out StatisticaVenduto totale)
         {
             var dettaglio = new List<StatisticaVenduto>();
-            GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato03(Ambiente.ambienteCorrente, tipoQta, !p.IsDataConsegna, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
+            totale = GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato03(Ambiente.ambienteCorrente, tipoQta, !p.IsDataConsegna, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
                 null, null, null, null, null, Uguale(codiceInternoArticolo ?? p.CodiceArticolo), null, Uguale(codiceStato ?? p.CodiceStato), null,
                 Uguale(codiceTipoTipologia ?? p.CodiceTipoTipologia), Uguale(codiceTipologia ?? p.CodiceTipologia), null, Uguale(p.CodiceGruppo), Uguale(codiceMarca ?? p.CodiceMarca),
                 agenti, 1, 12, ref dettaglio, null, false, false, null,
@@ -31,10 +31,10 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         }
 
         internal static List<StatisticaVenduto> GetClienti(TipoQtaXStatisticaOrdinato tipoQta, ParametriListaStatistica p, List<Agente> agenti, string codiceInternoArticolo,
-            string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato)
+            string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato, out StatisticaVenduto totale)
         {
             var dettaglio = new List<StatisticaVenduto>();
-            GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato02(Ambiente.ambienteCorrente, tipoQta, !p.IsDataConsegna, Uguale(p.CodiceCliente), Uguale(p.CodiceIndirizzo),
+            totale = GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato02(Ambiente.ambienteCorrente, tipoQta, !p.IsDataConsegna, Uguale(p.CodiceCliente), Uguale(p.CodiceIndirizzo),
                 null, null, null, null, null, Uguale(codiceInternoArticolo ?? p.CodiceArticolo), null, Uguale(codiceStato ?? p.CodiceStato), null,
                 Uguale(codiceTipoTipologia ?? p.CodiceTipoTipologia), Uguale(codiceTipologia ?? p.CodiceTipologia), null, Uguale(p.CodiceGruppo), Uguale(codiceMarca ?? p.CodiceMarca),
                 agenti, 1, 12, ref dettaglio, null, false, false, null, p.IsVisualizzaIndirizzo,
@@ -118,8 +118,10 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         {
             SetRiferimenti(null, false, codiceInternoCliente, isSelectedAllClienti, codiceInternoArticolo, isSelectedAllArticoli, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato);
             _unitaDiMisura = unitaDiMisuraArticolo;
-            Carica(StatisticaOrdinatoDati.GetAgenti(_isResiduo ? TipoQtaXStatisticaOrdinato.QtaResidua : TipoQtaXStatisticaOrdinato.QtaOrdinata, parametri, agentiSelezionati,
-                codiceInternoCliente, codiceInternoArticolo, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato));
+            var righe = StatisticaOrdinatoDati.GetAgenti(_isResiduo ? TipoQtaXStatisticaOrdinato.QtaResidua : TipoQtaXStatisticaOrdinato.QtaOrdinata, parametri, agentiSelezionati,
+                codiceInternoCliente, codiceInternoArticolo, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato, out var totale);
+            Totale = totale;
+            Carica(righe);
         }
 
         public void LoadListaAgentiPerPeriodo(bool isGestioneFullScreen) => CaricaPerPeriodo(isGestioneFullScreen);
@@ -184,8 +186,10 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         {
             SetRiferimenti(codiceInternoAgente, isSelectedAllAgenti, null, false, codiceInternoArticolo, isSelectedAllArticoli, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato);
             _unitaDiMisura = unitaDiMisuraArticolo;
-            Carica(StatisticaOrdinatoDati.GetClienti(_isResiduo ? TipoQtaXStatisticaOrdinato.QtaResidua : TipoQtaXStatisticaOrdinato.QtaOrdinata, parametri, GetAgentiCoinvolti(codiceInternoAgente),
-                codiceInternoArticolo, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato));
+            var righe = StatisticaOrdinatoDati.GetClienti(_isResiduo ? TipoQtaXStatisticaOrdinato.QtaResidua : TipoQtaXStatisticaOrdinato.QtaOrdinata, parametri, GetAgentiCoinvolti(codiceInternoAgente),
+                codiceInternoArticolo, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato, out var totale);
+            Totale = totale;
+            Carica(righe);
         }
 
         public void LoadListaClientiPerPeriodo(bool isGestioneFullScreen) => CaricaPerPeriodo(isGestioneFullScreen);

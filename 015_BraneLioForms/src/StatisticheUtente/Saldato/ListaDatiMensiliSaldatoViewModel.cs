@@ -51,6 +51,7 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
             TotaleAnnoCorrenteCommand = new Command(SetSelectedTotaleCorrente);
             TotaleAnnoPrecedenteCommand = new Command(SetSelectedTotalePrecedente);
             TotaleTerzoAnnoCommand = new Command(SetSelectedTotaleTerzoAnno);
+            MessagingCenter.Subscribe<StatisticaVenduto>(this, $"StatisticaVendutoLoaded_{functionId}", OnStatisticaSaldatoCaricata);
         }
 
         /// <summary>
@@ -320,6 +321,7 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
                 ListaDatiMesiStatistica = null;
             }
             StatisticaSaldato = null;
+            MessagingCenter.Unsubscribe<StatisticaVenduto>(this, $"StatisticaVendutoLoaded_{_functionId}");
 
             TotaleAnnoCorrenteCommand = null;
             TotaleAnnoPrecedenteCommand = null;

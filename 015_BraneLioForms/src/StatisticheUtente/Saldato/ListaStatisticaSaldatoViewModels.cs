@@ -54,8 +54,10 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
         {
             SetRiferimenti(null, false, codiceInternoCliente, isSelectedAllClienti, codiceInternoArticolo, isSelectedAllArticoli, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato);
             _unitaDiMisura = unitaDiMisuraArticolo;
-            Carica(StatisticaOrdinatoDati.GetAgenti(TipoQtaXStatisticaOrdinato.QtaSaldata, parametri, agentiSelezionati,
-                codiceInternoCliente, codiceInternoArticolo, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato));
+            var righe = StatisticaOrdinatoDati.GetAgenti(TipoQtaXStatisticaOrdinato.QtaSaldata, parametri, agentiSelezionati,
+                codiceInternoCliente, codiceInternoArticolo, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato, out var totale);
+            Totale = totale;
+            Carica(righe);
         }
 
         public void LoadListaAgentiPerPeriodo(bool isGestioneFullScreen) => CaricaPerPeriodo(isGestioneFullScreen);
@@ -116,8 +118,10 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
         {
             SetRiferimenti(codiceInternoAgente, isSelectedAllAgenti, null, false, codiceInternoArticolo, isSelectedAllArticoli, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato);
             _unitaDiMisura = unitaDiMisuraArticolo;
-            Carica(StatisticaOrdinatoDati.GetClienti(TipoQtaXStatisticaOrdinato.QtaSaldata, parametri, GetAgentiCoinvolti(codiceInternoAgente),
-                codiceInternoArticolo, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato));
+            var righe = StatisticaOrdinatoDati.GetClienti(TipoQtaXStatisticaOrdinato.QtaSaldata, parametri, GetAgentiCoinvolti(codiceInternoAgente),
+                codiceInternoArticolo, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato, out var totale);
+            Totale = totale;
+            Carica(righe);
         }
 
         public void LoadListaClientiPerPeriodo(bool isGestioneFullScreen) => CaricaPerPeriodo(isGestioneFullScreen);
