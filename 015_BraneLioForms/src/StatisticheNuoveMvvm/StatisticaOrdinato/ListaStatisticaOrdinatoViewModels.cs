@@ -43,13 +43,15 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         }
 
         internal static List<StatisticaVenduto> GetArticoli(TipoQtaXStatisticaOrdinato tipoQta, ParametriListaStatistica p, List<Agente> agenti, string codiceInternoCliente,
-            string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato)
+            string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato, out StatisticaVenduto totale)
         {
-            return GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato01(Ambiente.ambienteCorrente, tipoQta, !p.IsDataConsegna, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
+            var dettaglio = new List<StatisticaVenduto>();
+            totale = GestioneAmministrazioneEStatistiche.GetStatisticaOrdinato01ConTotali(Ambiente.ambienteCorrente, tipoQta, !p.IsDataConsegna, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
                 null, null, null, null, null, Uguale(p.CodiceArticolo), null, Uguale(codiceStato ?? p.CodiceStato), null,
                 Uguale(codiceTipoTipologia ?? p.CodiceTipoTipologia), Uguale(codiceTipologia ?? p.CodiceTipologia), null, Uguale(p.CodiceGruppo), Uguale(codiceMarca ?? p.CodiceMarca),
-                1, 12, agenti, null, false, false, null,
+                ref dettaglio, 1, 12, agenti, null, false, false, null,
                 p.CodiceNazione, p.CodiceRegione, p.CodiceProvincia, p.CodiceZona, p.CodiceCategoriaStatistica, p.CodiceCategoriaAttivita, p.IsUMAlternativa);
+            return dettaglio;
         }
 
         internal static List<StatisticaVenduto> GetRaggruppati(List<StatisticaVenduto> righe, CoppiaValori raggruppamento, bool isUMAlternativa)
@@ -283,8 +285,10 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
             string codiceTipoTipologia = null, string codiceTipologia = null, string codiceMarca = null, string codiceStato = null)
         {
             SetRiferimenti(codiceInternoAgente, isSelectedAllAgenti, codiceInternoCliente, isSelectedAllClienti, null, false, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato);
-            Carica(StatisticaOrdinatoDati.GetArticoli(_isResiduo ? TipoQtaXStatisticaOrdinato.QtaResidua : TipoQtaXStatisticaOrdinato.QtaOrdinata, parametri, GetAgentiCoinvolti(codiceInternoAgente),
-                codiceInternoCliente, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato));
+            var righe = StatisticaOrdinatoDati.GetArticoli(_isResiduo ? TipoQtaXStatisticaOrdinato.QtaResidua : TipoQtaXStatisticaOrdinato.QtaOrdinata, parametri, GetAgentiCoinvolti(codiceInternoAgente),
+                codiceInternoCliente, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato, out var totale);
+            Totale = totale;
+            Carica(righe);
         }
 
         public void LoadListaArticoliPerPeriodo(bool isGestioneFullScreen) => CaricaPerPeriodo(isGestioneFullScreen);
@@ -375,7 +379,7 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         {
             SetRiferimenti(codiceInternoAgente, isSelectedAllAgenti, codiceInternoCliente, isSelectedAllClienti, null, false, null, null, null, null);
             var righe = StatisticaOrdinatoDati.GetArticoli(_isResiduo ? TipoQtaXStatisticaOrdinato.QtaResidua : TipoQtaXStatisticaOrdinato.QtaOrdinata, parametri,
-                GetAgentiCoinvolti(codiceInternoAgente), codiceInternoCliente, null, null, null, null);
+                GetAgentiCoinvolti(codiceInternoAgente), codiceInternoCliente, null, null, null, null, out _);
             Carica(StatisticaOrdinatoDati.GetRaggruppati(righe, RaggruppamentoSelezionato, parametri.IsUMAlternativa));
         }
 

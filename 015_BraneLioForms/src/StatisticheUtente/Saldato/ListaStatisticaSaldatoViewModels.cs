@@ -209,8 +209,10 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
             string codiceTipoTipologia = null, string codiceTipologia = null, string codiceMarca = null, string codiceStato = null)
         {
             SetRiferimenti(codiceInternoAgente, isSelectedAllAgenti, codiceInternoCliente, isSelectedAllClienti, null, false, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato);
-            Carica(StatisticaOrdinatoDati.GetArticoli(TipoQtaXStatisticaOrdinato.QtaSaldata, parametri, GetAgentiCoinvolti(codiceInternoAgente),
-                codiceInternoCliente, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato));
+            var righe = StatisticaOrdinatoDati.GetArticoli(TipoQtaXStatisticaOrdinato.QtaSaldata, parametri, GetAgentiCoinvolti(codiceInternoAgente),
+                codiceInternoCliente, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato, out var totale);
+            Totale = totale;
+            Carica(righe);
         }
 
         public void LoadListaArticoliPerPeriodo(bool isGestioneFullScreen) => CaricaPerPeriodo(isGestioneFullScreen);
@@ -297,7 +299,7 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
         {
             SetRiferimenti(codiceInternoAgente, isSelectedAllAgenti, codiceInternoCliente, isSelectedAllClienti, null, false, null, null, null, null);
             var righe = StatisticaOrdinatoDati.GetArticoli(TipoQtaXStatisticaOrdinato.QtaSaldata, parametri,
-                GetAgentiCoinvolti(codiceInternoAgente), codiceInternoCliente, null, null, null, null);
+                GetAgentiCoinvolti(codiceInternoAgente), codiceInternoCliente, null, null, null, null, out _);
             Carica(StatisticaOrdinatoDati.GetRaggruppati(righe, RaggruppamentoSelezionato, parametri.IsUMAlternativa));
         }
 

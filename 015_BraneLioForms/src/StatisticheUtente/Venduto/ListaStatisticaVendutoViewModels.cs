@@ -113,8 +113,10 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto
             string codiceTipoTipologia = null, string codiceTipologia = null, string codiceMarca = null, string codiceStato = null)
         {
             SetRiferimenti(codiceInternoAgente, isSelectedAllAgenti, codiceInternoCliente, isSelectedAllClienti, null, false, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato);
-            Carica(ListaStatisticaRaggruppataViewModel.GetStatistiche(parametri, GetAgentiCoinvolti(codiceInternoAgente), _isMargine,
-                codiceInternoCliente, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato));
+            var righe = ListaStatisticaRaggruppataViewModel.GetStatistiche(parametri, GetAgentiCoinvolti(codiceInternoAgente), _isMargine,
+                codiceInternoCliente, codiceTipoTipologia, codiceTipologia, codiceMarca, codiceStato, out var totale);
+            Totale = totale;
+            Carica(righe);
         }
 
         public void LoadListaArticoliPerPeriodo(bool isGestioneFullScreen) => CaricaPerPeriodo(isGestioneFullScreen);
@@ -162,7 +164,7 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto
         public void LoadListaArticoli(string codiceInternoAgente = null, bool isSelectedAllAgenti = false, string codiceInternoCliente = null, bool isSelectedAllClienti = false)
         {
             SetRiferimenti(codiceInternoAgente, isSelectedAllAgenti, codiceInternoCliente, isSelectedAllClienti, null, false, null, null, null, null);
-            var righe = GetStatistiche(parametri, GetAgentiCoinvolti(codiceInternoAgente), _isMargine, codiceInternoCliente, null, null, null, null);
+            var righe = GetStatistiche(parametri, GetAgentiCoinvolti(codiceInternoAgente), _isMargine, codiceInternoCliente, null, null, null, null, out _);
             decimal totale = 0, totaleMargine = 0;
             Carica(GestioneAmministrazioneEStatistiche.GetStatisticaVendita01_OrdinamentoEFiltro(Ambiente.ambienteCorrente, 0, -1, null, true, int.Parse(RaggruppamentoSelezionato.Codice),
                 0, 0, true, 1, 12, righe, ref totale, ref totaleMargine, false, false, "N", false, false, parametri.IsUMAlternativa));
@@ -196,13 +198,15 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto
         }
 
         internal static List<StatisticaVenduto> GetStatistiche(ParametriListaStatistica p, List<Agente> agenti, bool isMargine, string codiceInternoCliente,
-            string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato)
+            string codiceTipoTipologia, string codiceTipologia, string codiceMarca, string codiceStato, out StatisticaVenduto totale)
         {
-            return GestioneAmministrazioneEStatistiche.GetStatisticaVendita01(Ambiente.ambienteCorrente, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
+            var dettaglio = new List<StatisticaVenduto>();
+            totale = GestioneAmministrazioneEStatistiche.GetStatisticaVendita01ConTotali(Ambiente.ambienteCorrente, Uguale(codiceInternoCliente ?? p.CodiceCliente), Uguale(p.CodiceIndirizzo),
                 null, null, null, null, null, Uguale(p.CodiceArticolo), null, Uguale(codiceStato ?? p.CodiceStato), null,
                 Uguale(codiceTipoTipologia ?? p.CodiceTipoTipologia), Uguale(codiceTipologia ?? p.CodiceTipologia), null, Uguale(p.CodiceGruppo), Uguale(codiceMarca ?? p.CodiceMarca),
-                1, 12, agenti, null, isMargine, false, null,
+                ref dettaglio, 1, 12, agenti, null, isMargine, false, null,
                 p.CodiceNazione, p.CodiceRegione, p.CodiceProvincia, p.CodiceZona, p.CodiceCategoriaStatistica, p.CodiceCategoriaAttivita, p.IsUMAlternativa);
+            return dettaglio;
         }
 
         protected override CellStatisticaRaggruppataViewModel CreaCella(StatisticaVenduto statistica)
