@@ -8,6 +8,7 @@ namespace BraneLio.Forms
         public event EventHandler Clicked;
 
         bool daCodice;
+        object contesto;
         public bool isOn
         {
             get { return IsToggled; }
@@ -25,7 +26,14 @@ namespace BraneLio.Forms
 
         public SuperSwitchControl()
         {
-            Toggled += (s, e) => { if (!daCodice) Clicked?.Invoke(this, EventArgs.Empty); };
+            // Clicked is the user's toggle: not a value set from code (isOn) nor one the bindings set for a new context
+            Toggled += (s, e) => { if (!daCodice && BindingContext == contesto) Clicked?.Invoke(this, EventArgs.Empty); };
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            contesto = BindingContext;
         }
 
         public void Refresh()
