@@ -227,7 +227,7 @@ namespace BraneLio.Tests
 
         // J26 with the close popup's defaults (definitive, immediate send, PDF): the header is closed and released, sent to the
         // server's store (J31 from the close popup) with the number the server gives, and its PDF (J27) carries that number,
-        // the cart's one line once and the totals; the viewer shares it. The document's note typed in the notes panel's popup is
+        // the cart's one line once and the totals; the viewer shares and mails it. The document's note typed in the notes panel's popup is
         // saved in the header, sent with it and printed in the PDF.
         [Fact]
         public void J26IlDocumentoChiusoEConfermatoVaInSedeEnelPdfCoiTotali()
@@ -238,7 +238,7 @@ namespace BraneLio.Tests
 
             var schermo = StartTests.Run(home, NuovoOrdine + "tap NOTEORDINE.NOTEDOCUMENTO>area\ntype NOTARIFERIMENTOCLIENTEPOPUP.NOTATESTATA>entry Consegna al magazzino\n"
                 + "tap NOTARIFERIMENTOCLIENTEPOPUP.CONFERMA\n" + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\ntap SINCRONIZZA\nanswer OK\n"
-                + "tap CHIUDI\ntap CONFIGURAZIONESTAMPAORDINEPDFPOPUP.CONFERMA\ntap share_black_75.png\nshow\n");
+                + "tap CHIUDI\ntap CONFIGURAZIONESTAMPAORDINEPDFPOPUP.CONFERMA\ntap share_black_75.png\ntap mail_black_256.png\nshow\n");
 
             var doc = Path.Combine(ws, "MYMB_DOC02.s3db");
             Assert.Equal("S N 99 Consegna al magazzino", Valore(doc, "SELECT BCHIU_DTESD || ' ' || BSOSP || ' ' || NSTAT_DINOL || ' ' || TNOTA_DDOCU FROM A_MYTESDOC"));
@@ -256,7 +256,9 @@ namespace BraneLio.Tests
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(testo, @"\|TR-100\|"));
             Assert.Contains("|219,36|", testo);
             Assert.Contains(" Consegna al magazzino|", testo);
-            Assert.Contains("type=application/pdf", File.ReadAllText(Path.Combine(home, "device-intents.txt")));
+            var intenti = File.ReadAllText(Path.Combine(home, "device-intents.txt"));
+            Assert.Contains("type=application/pdf", intenti);
+            Assert.Matches(@"mail: .*attachments=.*Facsimile Ordine-.*\.pdf", intenti);
         }
 
         // J31 from the unsent list: the order closed as definitive for a later send is listed under its customer; its Invio opens the
