@@ -93,7 +93,7 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public void J11J12IlPinDiClientiOccupaLoSlotVuotoEChiudiTuttoChiudeLeFunzioni()
+        public void J11J12J08IlPinDiClientiOccupaLoSlotVuotoChiudiTuttoChiudeLeFunzioniUscitaRiportaAlLogin()
         {
             var home = NuovaCartella();
             OrderTests.Workspace(home, server.Url);
@@ -101,7 +101,8 @@ namespace BraneLio.Tests
 
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\nlongpress LATERALPANELVIEW.CLIENTI\ntap MENUVIEW.CONFERMA\ntap CRUSCOTTO.OK\n" +
                 "tap LATERALPANELVIEW.CLIENTI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\nshow\n" +
-                "tap btMenu\ntap btChiudiTutto\ntap POPUPMESSAGGIOVIEW.CONFERMA_MSGCHIUDIFUNZIONI\nshow\n");
+                "tap btMenu\ntap btChiudiTutto\ntap POPUPMESSAGGIOVIEW.CONFERMA_MSGCHIUDIFUNZIONI\nshow\n" +
+                "tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.USCITA\n");
 
             // The first empty slot of the default layout (2, the promo list the code drops) holds the customers link.
             var voci = Sql(home, "MyMB_DEMO01", "MYMB_DOC02", "SELECT TVALO_DKEYZ FROM MYDCACHE WHERE CKEYZ = 'ItemsCruscotto'");
@@ -111,6 +112,28 @@ namespace BraneLio.Tests
             Assert.Contains("\n    label - \"2\"\n", Dopo(schermo, 8));
             var chiuse = Dopo(schermo, 12);
             Assert.DoesNotContain("label titolo \"LATERALPANELVIEW.", chiuse.Substring(0, chiuse.IndexOf("CRUSCOTTO.PAGINA1")));
+            // J08: the menu's log-out puts the login back in front of the menu.
+            Assert.DoesNotContain("button - \"ACCEDI\"", Dopo(schermo, 13));
+            Assert.Contains("button - \"ACCEDI\"", Dopo(schermo, 14));
+        }
+
+        // J03 with a wrong password: the saved password is not the one the server holds for AGENTE1, so the server's login check
+        // refuses it; the login says why and stays, without its wait.
+        [Fact]
+        public void J03LaPasswordSbagliataVieneRifiutataDalServerEIlLoginResta()
+        {
+            var home = NuovaCartella();
+            OrderTests.Workspace(home, server.Url);
+            SQLiteSingleConnection.Dispose();
+            Login.BraneLio.DAL.SQLite.LoginDAL.SetUtenteEPassword(new Login.BraneLio.Ambiente { SQLiteConnectionString = "Data Source=" + Path.Combine(home, "MyMB_DEMO01", "MYMB.s3db") }, "AGENTE1", "sbagliata");
+            SQLiteSingleConnection.Dispose();
+
+            // ANNULLA, which the alert does not have, waits for it and leaves it open on the screen.
+            var schermo = StartTests.Run(home, "tap ACCEDI\nanswer ANNULLA\nanswer OK\nshow\n");
+
+            Assert.Contains("alert \"CONTROLLOBLOCCO.ATTENZIONE\" \"PasswordErrata\"", Dopo(schermo, 1));
+            Assert.Contains("button - \"ACCEDI\"", Dopo(schermo, 3));
+            Assert.DoesNotContain("busy progress", Dopo(schermo, 3));
         }
 
         [Fact]

@@ -93,6 +93,47 @@ namespace BraneLio.Tests
             Assert.Contains("button - \"mario\"", schermo);
         }
 
+        // J04 on the login screen: with two workspaces the company name's list makes the other one the default; with points of sale
+        // and languages enabled (user profile 101 and 248) the point of sale chosen is saved and the language chosen is shown.
+        [Fact]
+        public void J04IlLoginCambiaWorkspacePuntoVenditaELingua()
+        {
+            var home = Workspace("mario", "pw");
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(home, "MyMB_TEST", "MYMB_SYS01.s3db")))
+            {
+                c.Open();
+                new SqliteCommand("UPDATE MYUTENTI SET CPVEN = 'PV1'; INSERT INTO MYPUNVEN (CSOCI, CPVEN, TPVEN, BUSAT_XRICE) VALUES ('01', 'PV1', 'Sede', 'S');" +
+                    "INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 101, '0', '0', 'S'), ('01', '9101', 248, '0', '0', 'S');" +
+                    "INSERT INTO ANLINGUE (BATTI, BUSAT_XDEFA, CLING, TLING) VALUES ('S', 'S', 'it-IT', 'Italiano'), ('S', 'N', 'en-GB', 'English')", c).ExecuteNonQuery();
+            }
+            // The point of sale of an earlier login, with points of sale off: all of them.
+            LoginDAL.SetPuntoVenditaImpostato(new Ambiente { SQLiteConnectionString = "Data Source=" + Path.Combine(home, "MyMB_TEST", "MYMB.s3db") }, "ALL_PV");
+            SQLiteSingleConnection.Dispose();
+            var altro = Path.Combine(home, "MyMB_ALTRO");
+            Directory.CreateDirectory(altro);
+            foreach (var f in Directory.GetFiles(Path.Combine(home, "MyMB_TEST")))
+                File.Copy(f, Path.Combine(altro, Path.GetFileName(f)));
+            File.WriteAllText(Path.Combine(altro, "instance.txt"), new Instance
+            {
+                CodiceSocietario = "01", CodiceInstallazione = "ALTRO", Descrizione = "Secondo workspace", Folder = altro, IsDefault = false
+            }.XmlSerializeToString());
+
+            var schermo = Run(home, "tap Workspace di prova\ntap Secondo workspace\ntap POPOVERFOOTERVIEW.LBCONFERMA\n" +
+                "tap PUNTOVENDITA: TUTTIPVDESC\ntap Sede\ntap POPOVERFOOTERVIEW.LBCONFERMA\ntap Italiano\ntap English\ntap POPOVERFOOTERVIEW.LBCONFERMA\nshow\n");
+
+            var login = schermo.Substring(schermo.LastIndexOf("> show"));
+            Assert.Contains("label - \"Secondo workspace\"", login);
+            Assert.Contains("button - \"PUNTOVENDITA: Sede\"", login);
+            Assert.Contains("button - \"English\"", login);
+            Assert.Contains("<IsDefault>true</IsDefault>", File.ReadAllText(Path.Combine(altro, "instance.txt")));
+            Assert.Contains("<IsDefault>false</IsDefault>", File.ReadAllText(Path.Combine(home, "MyMB_TEST", "instance.txt")));
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(altro, "MYMB.s3db")))
+            {
+                c.Open();
+                Assert.Equal("PV1", new SqliteCommand("SELECT TVALO FROM MYCONFIG WHERE CPARA = 'PUNTO_VENDITA_LOGIN'", c).ExecuteScalar());
+            }
+        }
+
         [Fact]
         public void IlLoginMYMBCANCRimuoveIlWorkspaceDopoLaConferma()
         {
