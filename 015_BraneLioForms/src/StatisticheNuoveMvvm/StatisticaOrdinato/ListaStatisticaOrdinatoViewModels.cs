@@ -353,6 +353,8 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
 
         protected override void SetTotali(List<CellStatisticaOrdinatoRaggruppataViewModel> visibili)
         {
+            // The BLL's grand-total row after the groups is not a group: the footer sums the groups only.
+            visibili = visibili.Where(i => i.StatisticaOrdinato.TipoVisualizzazione != (int)TipoVisualizzazioneStatisticaVenduto.totaleFinale).ToList();
             TotaleGruppi = visibili.Count.ToString("#,0");
             TotaleArticoli = visibili.Sum(i => i.StatisticaOrdinato.NumeroArticoli).ToString("#,0");
             TotaleOrdinatoCorrente = visibili.Sum(i => i.ValoreOrdinatoAnnoCorrente).ToString("#,0.00");
