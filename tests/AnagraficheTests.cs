@@ -34,9 +34,9 @@ namespace BraneLio.Tests
         [Fact]
         public void J18DaiCollegamentiDelClienteSiApronoScadenzarioEstrattoContoEStato()
         {
-            var schermo = Schermo("tap LATERALPANELVIEW.CLIENTI\ntype Filtro verdi\ntap Ferramenta Verdi srl\ntap RICERCACLIENTI.<COLLEGAMENTI\n" +
-                                  "tap PULSANTICOLLEGAMENTI.BSCADENZARIOCLIENTE\nshow\ntap SCADENZARIOCLIENTEPOPUP.CHIUDI\ntap RICERCACLIENTI.<COLLEGAMENTI\n" +
-                                  "tap PULSANTICOLLEGAMENTI.BESTRATTOCONTO\ntap ESTRATTOCONTOPOPUP.CHIUDI\ntap RICERCACLIENTI.<COLLEGAMENTI\n" +
+            var schermo = Schermo("tap LATERALPANELVIEW.CLIENTI\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap RICERCACLIENTI.<COLLEGAMENTI\n" +
+                                  "tap PULSANTICOLLEGAMENTI.BSCADENZARIOCLIENTE\nshow\ntap SCADENZARIOCLIENTEPOPUP.CHIUDI\n" +
+                                  "tap PULSANTICOLLEGAMENTI.BESTRATTOCONTO\ntap ESTRATTOCONTOPOPUP.CHIUDI\n" +
                                   "tap PULSANTICOLLEGAMENTI.BSTATOCLIENTE\ntap STATOCLIENTEPOPUP.OPENPDFESPOSIZIONECOMMAND\n");
 
             Assert.Contains("322,92", Dopo(schermo, "show"));
@@ -49,8 +49,8 @@ namespace BraneLio.Tests
         [Fact]
         public void J18LUltimoVendutoSiApreDaiCollegamentiDellArticoloNelDocumentoDelCliente()
         {
-            var schermo = Schermo("tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype Filtro verdi\ntap Ferramenta Verdi srl\n" +
-                                  "tap SELEZIONECLIENTI.CREADOCUMENTO\ntype Filtro TR-100\ntap Trapano 800W\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\n" +
+            var schermo = Schermo("tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\n" +
+                                  "tap SELEZIONECLIENTI.CREADOCUMENTO\ntype \"Filtro\" TR-100\ntap Trapano 800W\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\n" +
                                   "tap PANNELLOCOLLEGAMENTIARTICOLO.ARTICOLO>PULSANTICOLLEGAMENTI.BULTIMOVENDUTO\n");
 
             var popup = Dopo(schermo, "tap PANNELLOCOLLEGAMENTIARTICOLO.ARTICOLO>PULSANTICOLLEGAMENTI.BULTIMOVENDUTO");
@@ -63,10 +63,10 @@ namespace BraneLio.Tests
         [Fact]
         public void J20IlPulsanteCollegamentiApreSchedaGiacenzeEArriviDellArticoloScelto()
         {
-            var schermo = Schermo("tap LATERALPANELVIEW.ARTICOLI\ntype Filtro TR-100\ntap Trapano 800W\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\n" +
-                                  "tap PULSANTICOLLEGAMENTI.BSCHEDAARTICOLO\nshow\ntap SCHEDAARTICOLOPOPUP.LBCHIUDI\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\n" +
+            var schermo = Schermo("tap LATERALPANELVIEW.ARTICOLI\ntype \"Filtro\" TR-100\ntap Trapano 800W\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\n" +
+                                  "tap PULSANTICOLLEGAMENTI.BSCHEDAARTICOLO\nshow\ntap SCHEDAARTICOLOPOPUP.LBCHIUDI\n" +
                                   "tap PULSANTICOLLEGAMENTI.BDISPONIBILITAARTICOLI\ntap ARRIVOMERCEPOPUP.ARRIVOMERCE\ntap ARRIVOMERCEPOPUP.CHIUDI\n" +
-                                  "type Filtro AV-200\ntap Avvitatore 18V\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\ntap PULSANTICOLLEGAMENTI.BARTICOLIINARRIVO\n");
+                                  "type \"Filtro\" AV-200\ntap Avvitatore 18V\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\ntap PULSANTICOLLEGAMENTI.BARTICOLIINARRIVO\n");
 
             Assert.Contains("label - \"PULSANTICOLLEGAMENTI.BDOCUMENTOTECNICO\"", Dopo(schermo, "tap GESTIONEORDINEMVVM.<COLLEGAMENTI"));
             var scheda = Dopo(schermo, "show");
@@ -85,7 +85,7 @@ namespace BraneLio.Tests
         [Fact]
         public void J22LeRicetteSonoElencateEQuellaNuovaSiAggiunge()
         {
-            var schermo = Schermo("tap LATERALPANELVIEW.MESCOLE\nshow\ntap LBCREANUOVO\ntype DESCRIZIONE Mescola tallone\ntap CONFERMA\ntype CODICE RIC-300\ntap CONFERMA\nshow\n");
+            var schermo = Schermo("tap LATERALPANELVIEW.MESCOLE\nshow\ntap LBCREANUOVO\ntype \"DESCRIZIONE\" Mescola tallone\ntap CONFERMA\ntype \"CODICE\" RIC-300\ntap CONFERMA\nshow\n");
 
             Assert.Contains("list ContentListaRicette 2 rows", schermo);
             // Without a code the new recipe cannot be confirmed.
@@ -100,8 +100,8 @@ namespace BraneLio.Tests
         [Fact]
         public void J21IlProspectDellaPartitaIvaTrovataSiSalvaESiElenca()
         {
-            var schermo = Schermo("tap LATERALPANELVIEW.PROSPECT\ntap Crea prospect\ntype Obbligatorio 09999999999\ntap Cerca\n" +
-                                  "type Obbligatorio 03344556677\ntap Cerca\ntap Nuovo Prospect\ntap NUOVOPROSPECT.CONFERMA\ntap FUNCTIONRICERCAPROSPECT.OK\nshow\n");
+            var schermo = Schermo("tap LATERALPANELVIEW.PROSPECT\ntap Crea prospect\ntype \"Obbligatorio\" 09999999999\ntap Cerca\n" +
+                                  "type \"Obbligatorio\" 03344556677\ntap Cerca\ntap Nuovo Prospect\ntap NUOVOPROSPECT.CONFERMA\ntap FUNCTIONRICERCAPROSPECT.OK\nshow\n");
 
             Assert.Contains("La Partita IVA selezionata non risulta essere corretta", schermo);
             var modulo = Dopo(schermo, "tap NUOVOPROSPECT.CONFERMA");

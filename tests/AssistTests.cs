@@ -108,11 +108,11 @@ namespace BraneLio.Tests
             // A material from the search and one from the call's delivery note; the costs' first two times are the outward
             // journey's start and end: saved with the start only, then with both, the lunch, sundries of 25 and 35 km.
             var schermo = StartTests.Run(home, Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 0\ntap GESTIONE\n" +
-                "tap sbAggiungiDaRicerca\ntype EntryFiltro trapano\ntap plus_black_128.png\ntap Ok\n" +
+                "tap sbAggiungiDaRicerca\ntype \"EntryFiltro\" trapano\ntap plus_black_128.png\ntap Ok\n" +
                 "tap sbAggiugniDaDocumenti\ntap switch#2\ntap sbDettaglioRigheDDT\ntap checkbox#1\ntap LBCONFERMA\n" +
-                "tap COSTI\ntap button#7\ntype ORE 8\ntap OK\ntap sbSalva\ntap Chiudi\ntap button#8\ntype ORE 9\ntap OK\n" +
+                "tap COSTI\ntap button#7\ntype \"ORE\" 8\ntap OK\ntap sbSalva\ntap Chiudi\ntap button#8\ntype \"ORE\" 9\ntap OK\n" +
                 "tap listaCosti>switch\ntap listaCosti>switch#6\ntap 2\ntap 5\ntap OK\ntap 09:00>button#11\ntap 3\ntap 5\ntap OK\ntap sbSalva\ntap Chiudi\n" +
-                "tap NOTE\ntype editorNota Frizione regolata\ntap LBCONFERMA\ntap FIRMA\ntap signature\ntap sbConferma\nshow\n");
+                "tap NOTE\ntype \"editorNota\" Frizione regolata\ntap LBCONFERMA\ntap FIRMA\ntap signature\ntap sbConferma\nshow\n");
 
             Assert.Contains("\"Inserire orario di fine per poter salvare il record.\"", schermo.Substring(schermo.IndexOf("> tap sbSalva")));
             Assert.Contains("\"Salvataggio riuscito con successo\"", schermo.Substring(schermo.LastIndexOf("> tap sbSalva")));

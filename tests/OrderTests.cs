@@ -236,7 +236,7 @@ namespace BraneLio.Tests
             var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, NuovoOrdine + "tap NOTEORDINE.NOTEDOCUMENTO>area\ntype NOTARIFERIMENTOCLIENTEPOPUP.NOTATESTATA>entry Consegna al magazzino\n"
+            var schermo = StartTests.Run(home, NuovoOrdine + "tap NOTEORDINE.NOTEDOCUMENTO>area\ntype \"NOTARIFERIMENTOCLIENTEPOPUP.NOTATESTATA>entry\" Consegna al magazzino\n"
                 + "tap NOTARIFERIMENTOCLIENTEPOPUP.CONFERMA\n" + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\ntap SINCRONIZZA\nanswer OK\n"
                 + "tap CHIUDI\ntap CONFIGURAZIONESTAMPAORDINEPDFPOPUP.CONFERMA\ntap share_black_75.png\ntap mail_black_256.png\nshow\n");
 

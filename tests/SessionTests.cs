@@ -183,7 +183,7 @@ namespace BraneLio.Tests
                 Assert.StartsWith("support FTP on", riga);
                 var home = StartTests.Workspace("mario", "pw");
 
-                var schermo = StartTests.Run(home, "tap cloud_white_128.png\ntype CODICEINSTALLAZIONE MYMBSUPPORTDB\ntype CODICEUTENTE MYMBSUPPORTDB\ntap CONFERMA\nanswer OK\n");
+                var schermo = StartTests.Run(home, "tap cloud_white_128.png\ntype \"CODICEINSTALLAZIONE\" MYMBSUPPORTDB\ntype \"CODICEUTENTE\" MYMBSUPPORTDB\ntap CONFERMA\nanswer OK\n");
                 srv.Kill();
 
                 Assert.Contains("alert \"\" \"OPERAZIONETERMINATA\"", Dopo(schermo, 3));

@@ -135,7 +135,7 @@ namespace BraneLio.Tests
         {
             var schermi = Schermi(Avvia("tap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\nattendi SINCRONIZZAZIONECATALOGHI\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n" +
                 "tap LATERALPANELVIEW.LIBRERIA\ntap LATERALPANELVIEW.CATALOGHI\ntap CAT12\nshow\ntap CATALOGOCONTENT.LIBRERIA\ntap CAT11\n" +
-                "tap search_black_75.png\ntype entry#2 3\nshow\ntap search_black_75.png\ntype entry#2 7\nshow\ntap RightButton\ntype entry#2 1\n" +
+                "tap search_black_75.png\ntype \"entry#2\" 3\nshow\ntap search_black_75.png\ntype \"entry#2\" 7\nshow\ntap RightButton\ntype \"entry#2\" 1\n" +
                 Link + Link + "tap +\ntap \"DESIDERATO.AGGIUNGIALCARRELLO (1)\"\ntap CATALOGOCONTENT.CARRELLO\nshow\n"));
 
             Assert.Contains("label - \"VISUALIZZATORECATALOGO.PAGINA 1 VISUALIZZATORECATALOGO.DI 2\"", Funzione(schermi[0]));
@@ -166,8 +166,8 @@ namespace BraneLio.Tests
         public void J52LaSegnalazioneDelClienteCompilataESalvataArrivaAlServerConLInvio()
         {
             var schermi = Schermi(Avvia("tap LATERALPANELVIEW.SEGNALAZIONI\ntap LATERALPANELVIEW.SEGNALAZIONICLIENTE\ntap FUNCTIONSEGNALAZIONI.SELEZIONARECLIENTE\n" +
-                "type Filtro verdi\ntap Ferramenta Verdi srl\ntap FUNCTIONSEGNALAZIONI.CARICASEGNALAZIONI\ntap CELLTIPOSEGNALAZIONE.SCHEDAAPPLICAZIONE\n" +
-                "tap LISTASEGNALAZIONI.NUOVO\ntype entry#1 Perdita dal raccordo\ntap FORMDYNAMICCLASS.SALVA\nshow\n" +
+                "type \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap FUNCTIONSEGNALAZIONI.CARICASEGNALAZIONI\ntap CELLTIPOSEGNALAZIONE.SCHEDAAPPLICAZIONE\n" +
+                "tap LISTASEGNALAZIONI.NUOVO\ntype \"entry#1\" Perdita dal raccordo\ntap FORMDYNAMICCLASS.SALVA\nshow\n" +
                 "tap LISTASEGNALAZIONI.INVIOSEGNALAZIONI\nattendi INOLTROSEGNALAZIONI\ntap SINCRONIZZA\nattendi SINCRONIZZAZIONETERMINATA\nanswer OK\n"));
 
             Assert.Matches("label - \"Applicazione\"\\s+button - \"[^\"]+\"\\s+button - \"LISTASEGNALAZIONI.DAINVIARE\"", Funzione(schermi[0]));
