@@ -184,7 +184,7 @@ namespace Login.BraneLio.DAL.SQLite
                 Clausola = "AND CHI.BSTAT_DCHIA = @bstat_dchia";
                 SupportDAL.AccodaSQLStatement(ref sqlStatement, Clausola);
             }
-            // An Operatore only sees calls that have at least one intervention assigned to their
+            // A Tecnico only sees calls that have at least one intervention assigned to their
             // own productive resource. The matching parameter is added further down under the same
             // test.
             if (this.Ambiente.UtenteCorrente.TipoUtente == Login.BraneLio.Entity.TipoUtente.Tecnico)
@@ -399,7 +399,7 @@ namespace Login.BraneLio.DAL.SQLite
                 Clausola = String.Format("AND INT.DPIAN_SFINE <= DATETIME('{0} 00:00:00')", DataFinePianificazione.Value.ToString("yyyy-MM-dd"));
                 SupportDAL.AccodaSQLStatement(ref sqlStatement, Clausola);
             }
-            // Operatore users are limited to interventions of their own productive resource. The
+            // Tecnico users are limited to interventions of their own productive resource. The
             // parameter is added below under the same test.
             if (this.Ambiente.UtenteCorrente.TipoUtente == Login.BraneLio.Entity.TipoUtente.Tecnico)
             {
@@ -1826,7 +1826,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(cmd, "ncont_scicl", String.Empty);
                     SupportDAL.AddParameter(cmd, "dregi_dinte", i.DataRegistrazione);
                     SupportDAL.AddParameter(cmd, "canag_spers", String.Empty);
-                    // CRISO_SPROD is stored empty on the draft. The Operatore filters in the read
+                    // CRISO_SPROD is stored empty on the draft. The Tecnico filters in the read
                     // queries test the same column on MYASINTE, not on this table.
                     SupportDAL.AddParameter(cmd, "criso_sprod", String.Empty);
                     SupportDAL.AddParameter(cmd, "ccate_dinte", i.Categoria.Codice);

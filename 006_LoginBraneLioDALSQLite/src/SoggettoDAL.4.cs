@@ -125,7 +125,7 @@ namespace Login.BraneLio.DAL.SQLite
             {
                 if (Ambiente.UtenteCorrente.TipoUtente == TipoUtente.Agente || Ambiente.UtenteCorrente.TipoUtente == TipoUtente.CapoArea || Ambiente.UtenteCorrente.TipoUtente == TipoUtente.Supervisore)
                 {
-                    // Agents, sub-agents and promoters see only addresses whose agent is linked to
+                    // Agents, area managers and supervisors see only addresses whose agent is linked to
                     // their own user in MYAGXUTE; the subquery reuses @csoci, which is bound once
                     // for the whole command.
                     String strSQLWhereAgenti = "AND C.CANAG_SAGEN IN (SELECT " +

@@ -264,7 +264,7 @@ namespace Login.BraneLio.Lucene.Client
         listaFacet = fa.LabelValues.Select(x => new FacetEntity(fieldName, x.Label, isLevelFilter: true, x.Value)).ToList();
         if (_tipoRicercaLucene == TipoRicerca.Gerarchica)
         {
-          // For the Indotto search type, the description of group code "0" marks the "not
+          // For the Gerarchica search type, the description of group code "0" marks the "not
           // associated" facet. This comparison is case-sensitive, unlike the one for technical
           // features.
           var rifGruppoErrore = Ambiente.ambienteCorrente.ArticoloDAL.GetListaGruppiArticolo().FirstOrDefault(i => i.Codice == "0")?.Descrizione;
@@ -405,7 +405,7 @@ namespace Login.BraneLio.Lucene.Client
       // otherwise it throws.
       var listaFacet = CurrentDrillSidewaysResult.Facets.GetAllDims(10000);
 
-      // Dimensions already used as level filters, the first two Diretto levels for Indotto, the
+      // Dimensions already used as level filters, the first two TipoTipologiaETipologia levels for Gerarchica, the
       // four filter fields and internal "field_" dimensions are all left out, so only technical
       // features remain.
       List<string> listaDimensioniDaTogliere = listaFiltriPrecedenti?.Where(x => x.IsLevelFilter).Select(x => x.FieldName).ToList();
@@ -455,7 +455,7 @@ namespace Login.BraneLio.Lucene.Client
       List<FacetEntity> listaCaratteristicheTecniche = new List<FacetEntity>();
       bool isEseguiOrderCT = false;
       // The technical-feature list is returned instead of category levels when the last applied
-      // filter was a feature, when the Diretto type has passed level 1, or when the level gave no
+      // filter was a feature, when the TipoTipologiaETipologia type has passed level 1, or when the level gave no
       // facets. At level 0 this never happens.
       if (idLivello != 0 && listaFiltriPrecedenti != null && listaFiltriPrecedenti.Any() && !listaFiltriPrecedenti.Last().IsLevelFilter)
       {

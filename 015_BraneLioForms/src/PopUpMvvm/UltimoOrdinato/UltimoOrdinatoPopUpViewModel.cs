@@ -110,7 +110,7 @@ namespace BraneLio.Forms.PopUpMvvm.UltimoOrdinato
             }
 
             // This runs even when the input is null or empty, so in that case the panel ends in
-            // ListaVuota and the count reads "0 righe".
+            // NessunElemento and the count reads "0 righe".
             StatoPannello = ListaUltimoOrdinato.Any() ? StatePanel.Visualizzazione : StatePanel.NessunElemento;
 
             SetTotale();
