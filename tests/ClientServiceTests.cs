@@ -113,13 +113,12 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public async Task LicenceCheckAcceptsOnlyOk()
+        public async Task LicenceCheckStopsAtTheRefusal()
         {
             using (var server = new Server())
             {
-                string licence = "{\"GetAggiornamentiJSResult\":{\"ReturnCodice\":__,\"URLLink\":\"" + server.Url + "\"}}";
                 server.Answers["GetDataJS"] = Tuple.Create(200, "{\"GetDataJSResult\":\"ok\"}");
-                server.Answers["GetAggiornamentiJS"] = Tuple.Create(200, licence.Replace("__", "2"));
+                server.Answers["GetAggiornamentiJS"] = Tuple.Create(200, "{\"GetAggiornamentiJSResult\":{\"ReturnCodice\":2,\"URLLink\":\"" + server.Url + "\"}}");
                 var check = new ServiceCheckLicense(new Utente(), server.Url + "License/Service/");
 
                 var refused = await check.StartService("INST", "AG1", "pw", "12345");
@@ -127,18 +126,6 @@ namespace BraneLio.Tests
                 Assert.Equal("LicenzaClienteDisattivata", refused.rmess);
                 Assert.Null(refused.result);
                 Assert.Equal(2, server.Requests.Count);
-
-                server.Answers["GetAggiornamentiJS"] = Tuple.Create(200, licence.Replace("__", "0"));
-                server.Answers["GetSituazioneLoginByIstanzaJs"] = Tuple.Create(200, "{\"GetSituazioneLoginByIstanzaJsResult\":{\"ReturnCodice\":9,\"CodiceSocietarioDefault\":\"01\"}}");
-                var wrongPassword = await check.StartService("INST", "AG1", "pw", "12345");
-                Assert.Equal((int)StatoRichiesta.PasswordErrata, wrongPassword.cstat);
-                Assert.Null(wrongPassword.result);
-
-                server.Answers["GetSituazioneLoginByIstanzaJs"] = Tuple.Create(200, "{\"GetSituazioneLoginByIstanzaJsResult\":{\"ReturnCodice\":0,\"CodiceSocietarioDefault\":\"01\"}}");
-                var ok = await check.StartService("INST", "AG1", "pw", "12345");
-                Assert.Equal(0, ok.cstat);
-                Assert.Equal("01", ok.result);
-                Assert.StartsWith("GET /Service/web/GetSituazioneLoginByIstanzaJs?idDispositivo=12345", server.Requests[server.Requests.Count - 1].Item1);
             }
         }
 

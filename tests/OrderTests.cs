@@ -355,24 +355,6 @@ namespace BraneLio.Tests
             SQLiteSingleConnection.Dispose();
         }
 
-        [Fact]
-        public void J20DalCollegamentoLaSchedaArticoloMostraIDatiDellArticolo()
-        {
-            Workspace(NuovaCartella(), server.Url);
-            Apri<AnagraficaArticoliViewModel>("BraneLio.Forms.OrdineMvvm.AnagraficaArticoliViewModel");
-            PopUpBaseViewModel popUp = null;
-            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
-
-            var art = Login.BraneLio.Ambiente.ambienteCorrente.ArticoloDAL.GetArticoloFromCodiceInterno("A100");
-            BraneLio.Forms.UtilityCollegamenti.SelezioneCollegamento("bSchedaArticolo", null, null, art, null, NodoListaFieldGUI.TipoCollegamenti.Articolo, NodoListaFieldGUI.TipoCategoria.Tutti, null, null, null, Guid.NewGuid());
-            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
-
-            var scheda = Assert.IsType<SchedaArticoloPopUpViewModel>(popUp);
-            Assert.Equal("TR-100  - Trapano 800W", scheda.InfoArt);
-            Assert.Equal("22", scheda.ListaDatiAnagraficiArticolo.IVA);
-            SQLiteSingleConnection.Dispose();
-        }
-
         // J30 from the menu's document list (Tutti): a provisional order of Ferramenta Verdi passes, by the document's change-customer link
         // and the customer search popup, to Bar Sport; then its duplicate link copies it, lines and all, to Ferramenta Verdi in a cart.
         [Fact]

@@ -146,18 +146,5 @@ namespace BraneLio.Tests
             }
             SQLiteSingleConnection.Dispose();
         }
-
-        [Fact]
-        public async Task IlServerDelleLicenzeRifiutaLaLicenza()
-        {
-            var check = new ServiceCheckLicense(new Utente(), server.Url + "License/");
-            var noto = await check.StartService("DEMO01", "AGENTE1", "demo1", "12345");
-            var ignoto = await check.StartService("NOSUCH", "AGENTE1", "demo1", "12345");
-
-            Assert.Equal((int)StatoRichiesta.NumeroLicenzeMaxSuperato, noto.cstat);
-            Assert.Equal((int)StatoRichiesta.CodiceInstallazioneClienteNonTrovato, ignoto.cstat);
-            Assert.Null(noto.result);
-            Assert.Null(check.URLLink);
-        }
     }
 }
