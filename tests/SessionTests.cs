@@ -136,6 +136,25 @@ namespace BraneLio.Tests
             Assert.DoesNotContain("busy progress", Dopo(schermo, 3));
         }
 
+        // J02 on an empty device: the licence server at the address the base template names (127.0.0.1:8731) refuses, and
+        // no workspace is made.
+        [Fact]
+        public void J02IlServerDelleLicenzeRifiutaEIlWorkspaceNonVieneCreato()
+        {
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MyMBServer.exe");
+            using (var srv = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" --port 8731 --ftp 0 --work \"" + NuovaCartella() + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                while (!srv.StandardOutput.ReadLine().StartsWith("MyMBServer on")) { }
+                var home = NuovaCartella();
+
+                var schermo = StartTests.Run(home, "type \"CODICEINSTALLAZIONE\" DEMO01\ntype \"CODICEUTENTE\" AGENTE1\ntype \"PASSWORD\" demo1\ntap CONFERMA\nanswer OK\n");
+                srv.Kill();
+
+                Assert.Contains("NumeroLicenzeMaxSuperato\" [OK]", schermo);
+                Assert.Empty(Directory.GetDirectories(home, "MyMB*"));
+            }
+        }
+
         [Fact]
         public void J05IlCestinoDelLoginRimuoveIlWorkspaceSoloDopoLaConferma()
         {
