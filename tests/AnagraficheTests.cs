@@ -96,6 +96,18 @@ namespace BraneLio.Tests
             Assert.Contains("entry - \"3 / 3\"", dopo);
         }
 
+        // A definitive recipe lists its own compounds (MYDISBAS); one added to it is listed beside them.
+        [Fact]
+        public void J22LaRicettaDefinitivaElencaLeSueMescoleEQuellaAggiunta()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.MESCOLE\ntap RIC-100\ntap LBCREANUOVO#2\ntype \"DESCRIZIONE\" Spalla rinforzata\ntap CONFERMA\n");
+
+            Assert.Matches("list ContentListaMescole 2 rows\n.*\n.*\n *label - \"Base battistrada\"", Dopo(schermo, "tap RIC-100"));
+            var dopo = Dopo(schermo, "tap CONFERMA");
+            Assert.Contains("list ContentListaMescole 3 rows", dopo);
+            Assert.Contains("label - \"Spalla rinforzata\"", dopo);
+        }
+
         // With the company-data lookup on, a VAT number it does not know is refused; a known one fills the new prospect's form.
         [Fact]
         public void J21IlProspectDellaPartitaIvaTrovataSiSalvaESiElenca()
