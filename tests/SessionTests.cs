@@ -57,7 +57,7 @@ namespace BraneLio.Tests
             OrderTests.Workspace(home, server.Url);
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, "tap ACCEDI\ntap CRUSCOTTO.PAGINA1\ntap CRUSCOTTO.BLOCCATI\ntap btDashboard\ntap CRUSCOTTO.SCADUTO\ntap btDashboard\n" +
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap CRUSCOTTO.PAGINA1\ntap CRUSCOTTO.BLOCCATI\ntap btDashboard\ntap CRUSCOTTO.FUORIFIDO\ntap btDashboard\n" +
                 "tap CRUSCOTTO.VENDUTOMESE\ntap LeftButton\ntap CRUSCOTTO.NONINOLTRATI\ntap RightButton\n" +
                 "tap " + Path.Combine(home, "MyMB_DEMO01", "logo_img", "logo2.png") + "\ntap info@utensilidemo.it\ntap www.utensilidemo.it\ntap COMPANYINFOPOPUP.CHIUDI\n" +
                 "tap LabelImpostazioni\ntap IMPOSTAZIONICRUSCOTTO.INOLTRATI\ntap \"IMPOSTAZIONICRUSCOTTO.VAIAPAGINA 2\"\ntap IMPOSTAZIONICRUSCOTTO.CONFERMA\ntap CRUSCOTTO.PAGINA2\n" +

@@ -239,14 +239,14 @@ namespace BraneLio.Forms.CruscottoMvvm.Cruscotto
                 case IndicatoriFunzioniItemType.StatisticaClientiFuorifido:
                     decimal valueStatisticaClientiFuorifido = values != null ? values[1] : 0;
                     decimal subTitleStatisticaClientiFuorifido = values != null ? values[0] : 0;
-                    return new CellDoubleButtonViewModel(itemType, TranslateHelper.GetLabel("Cruscotto.Scaduto"),
+                    return new CellDoubleButtonViewModel(itemType, TranslateHelper.GetLabel("Cruscotto.FuoriFido"),
                                             TranslateHelper.GetLabel("Cruscotto.Clienti"), valueStatisticaClientiFuorifido,
                                             TranslateHelper.GetLabel("Cruscotto.Valore"), subTitleStatisticaClientiFuorifido, true, column, row);
 
                 case IndicatoriFunzioniItemType.StatisticaPercentualeScadutoDueLinee:
                     decimal valueStatisticaPercentualeScadutoDueLinee = values != null ? values[1] : 0;
                     decimal subTitleStatisticaPercentualeScadutoDueLinee = values != null ? values[0] : 0;
-                    return new CellDoubleButtonViewModel(itemType, TranslateHelper.GetLabel("Cruscotto.FuoriFido"),
+                    return new CellDoubleButtonViewModel(itemType, TranslateHelper.GetLabel("Cruscotto.Scaduto"),
                                             TranslateHelper.GetLabel("Cruscotto.Clienti"), valueStatisticaPercentualeScadutoDueLinee,
                                             TranslateHelper.GetLabel("Cruscotto.Valore"), subTitleStatisticaPercentualeScadutoDueLinee, true, column, row);
 
