@@ -23,5 +23,16 @@ namespace Login.BraneLio.Entity
         {
             return string.Format("{0}/{1}/{2}/{3}", CausaleDocumento, AnnoDocumento, NumeroDocumento, NumeroRiga);
         }
+
+        public override bool Equals(object obj)
+        {
+            ChiaveRigaDocumento p = obj as ChiaveRigaDocumento;
+            return (object)p != null && base.Equals(p) && this.NumeroRiga == p.NumeroRiga;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode() ^ this.NumeroRiga;
+        }
     }
 }
