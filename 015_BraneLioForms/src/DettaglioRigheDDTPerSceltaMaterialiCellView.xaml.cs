@@ -16,7 +16,13 @@ namespace BraneLio.Forms
 
         void Invia(string comando) => Utility_view.GetCurrentResponderView(this)?.Command(this, comando, BindingContext);
 
-        void Selezionata_Changed(object sender, CheckedChangedEventArgs e) => Invia("SelezionataCella");
+        // Marking a row with no quantity yet takes it (the keypad marks the row after setting its quantity); unmarking it drops it.
+        void Selezionata_Changed(object sender, CheckedChangedEventArgs e)
+        {
+            var riga = (DettaglioRigheDDTPerSceltaMaterialiCellModel)BindingContext;
+            if (!e.Value) riga.QtaRiga = 0;
+            else if (riga.QtaRiga == 0) Invia("SelezionataCella");
+        }
         void Quantita_Clicked(object sender, EventArgs e) => Invia("ApriPopUpQuantita");
         void QuantitaReso_Clicked(object sender, EventArgs e) => Invia("ApriPopUpQuantitaReso");
         void QuantitaNonConforme_Clicked(object sender, EventArgs e) => Invia("ApriPopUpQuantitaNonConforme");
