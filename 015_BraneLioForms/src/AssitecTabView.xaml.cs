@@ -105,7 +105,7 @@ namespace BraneLio.Forms
             // Ricezione messaggio di ricarica lista interventi.
             MessagingCenter.Subscribe<string>(this, "ReloadListaInterventi", (msg) =>
             {
-                interventiView.model.LoadData(chiamataSelezionata.chiamata);
+                interventiView.model.ReloadData();
             });
         }
 

@@ -50,6 +50,7 @@ namespace BraneLio.Forms.Garmeza.AssitecTest
             gestInterventi.ChiusuraGestioneIntervento += (s, e) =>
             {
                 MessagingCenter.Send(new CurrentModelMessage(BindingContext as UtilityMvvm.FunctionViewModelBase), "CloseFunction");
+                MessagingCenter.Send(string.Empty, "ReloadListaInterventi");
             };
         }
     }
