@@ -105,22 +105,33 @@ namespace BraneLio.Tests
         {
             var home = Tecnico();
 
-            // A material from the search and one from the call's delivery note; the costs' first two times are the outward
+            // A material from the search; the costs' first two times are the outward
             // journey's start and end: saved with the start only, then with both, the lunch, sundries of 25 and 35 km.
             var schermo = StartTests.Run(home, Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 0\ntap GESTIONE\n" +
                 "tap sbAggiungiDaRicerca\ntype \"EntryFiltro\" trapano\ntap plus_black_128.png\ntap Ok\n" +
-                "tap sbAggiugniDaDocumenti\ntap switch#2\ntap sbDettaglioRigheDDT\ntap checkbox#1\ntap LBCONFERMA\n" +
                 "tap COSTI\ntap button#7\ntype \"ORE\" 8\ntap OK\ntap sbSalva\ntap Chiudi\ntap button#8\ntype \"ORE\" 9\ntap OK\n" +
                 "tap listaCosti>switch\ntap listaCosti>switch#6\ntap 2\ntap 5\ntap OK\ntap 09:00>button#11\ntap 3\ntap 5\ntap OK\ntap sbSalva\ntap Chiudi\n" +
                 "tap NOTE\ntype \"editorNota\" Frizione regolata\ntap LBCONFERMA\ntap FIRMA\ntap signature\ntap sbConferma\nshow\n");
 
             Assert.Contains("\"Inserire orario di fine per poter salvare il record.\"", schermo.Substring(schermo.IndexOf("> tap sbSalva")));
             Assert.Contains("\"Salvataggio riuscito con successo\"", schermo.Substring(schermo.LastIndexOf("> tap sbSalva")));
-            Assert.Equal("A100 1.0, A200 2.0 15", Sql(Bozze(home), "SELECT GROUP_CONCAT(OARTI || ' ' || QMOMA || IFNULL(' ' || NPROT_DBOCL, ''), ', ') FROM (SELECT * FROM A_MYASINMA ORDER BY OARTI)"));
+            Assert.Equal("A100 1.0", Sql(Bozze(home), "SELECT GROUP_CONCAT(OARTI || ' ' || QMOMA || IFNULL(' ' || NPROT_DBOCL, ''), ', ') FROM (SELECT * FROM A_MYASINMA ORDER BY OARTI)"));
             Assert.Equal(MyMBServerProcess.Data("2026-12-15") + " 08:00:00 " + MyMBServerProcess.Data("2026-12-15") + " 09:00:00", Sql(Bozze(home), "SELECT HHVIA_XANDA_I || ' ' || HHVIA_XANDA_F FROM A_MYASCO03 WHERE CTIPO_DSPES = 'ORE'"));
             Assert.Equal("KM 35.0, PRA 1.0, VAR 1.0 25.0", Sql(Bozze(home), "SELECT GROUP_CONCAT(CTARI_DSPES || ' ' || QSPES || IFNULL(' ' || AVALO, ''), ', ') FROM (SELECT * FROM A_MYASCO03 WHERE QSPES > 0 ORDER BY CTARI_DSPES)"));
             Assert.Equal("Frizione regolata", Sql(Bozze(home), "SELECT TNOTA_XINTE FROM A_MYASINTE WHERE OINTE = 'IN2'"));
             Assert.Equal("S", Sql(Bozze(home), "SELECT BFINE_DEDIT FROM A_MYASINTE WHERE OINTE = 'IN2' AND LALLE_DFIRM IS NOT NULL"));
+        }
+
+        [Fact]
+        public void J54IMaterialiDalDdtDellaChiamataSonoSalvatiRigaPerRigaColleLoroQuantita()
+        {
+            var home = Tecnico();
+
+            // CH2's delivery note 15 holds AV-200 (2 usable) and TR-100 (3): 1 typed on the keypad for the first, the second ticked whole.
+            StartTests.Run(home, Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 0\ntap GESTIONE\n" +
+                "tap sbAggiugniDaDocumenti\ntap switch#2\ntap sbDettaglioRigheDDT\ntap AV-200>button\ntap AC\ntap 1#3\ntap OK\ntap checkbox#2\ntap LBCONFERMA\n");
+
+            Assert.Equal("A100 3.0 15/2, A200 1.0 15/1", Sql(Bozze(home), "SELECT GROUP_CONCAT(OARTI || ' ' || QMOMA || ' ' || NPROT_DBOCL || '/' || NRIGA_DBOCL, ', ') FROM (SELECT * FROM A_MYASINMA ORDER BY OARTI)"));
         }
 
         [Fact]
