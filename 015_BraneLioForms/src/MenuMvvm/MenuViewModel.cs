@@ -43,7 +43,9 @@ namespace BraneLio.Forms.MenuMvvm
                     _contentViewStatisticaMargineAgente, _contentViewStatisticaMargineCliente, _contentViewStatisticaMargineArticolo,
                     _contentViewStatisticaLancioOrdinato, _contentViewStatisticaOrdinatoAgente, _contentViewStatisticaOrdinatoCliente,
                     _contentViewStatisticaOrdinatoArticolo, _contentViewStatisticaLancioResiduo, _contentViewStatisticaResiduoAgente,
-                    _contentViewStatisticaResiduoCliente, _contentViewStatisticaResiduoArticolo, _contentViewStatisticaLancioSaldato,
+                    _contentViewStatisticaResiduoCliente, _contentViewStatisticaResiduoArticolo, _contentViewStatisticaLancioOrdinatoEResiduo,
+                    _contentViewStatisticaOrdinatoEResiduoAgente, _contentViewStatisticaOrdinatoEResiduoCliente, _contentViewStatisticaOrdinatoEResiduoArticolo,
+                    _contentViewStatisticaLancioSaldato,
                     _contentViewStatisticaSaldatoAgente, _contentViewStatisticaSaldatoCliente, _contentViewStatisticaSaldatoArticolo,
                     _contentViewLibreriaCataloghi, _contentViewLibreriaVideo, _contentViewSegnalazioniCliente,
                     _contentViewLibreriaTutorial;
@@ -102,6 +104,7 @@ namespace BraneLio.Forms.MenuMvvm
                 Funzione("ParametriDiLancio.Margine", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioMargineViewModel", IndicatoriFunzioniItemType.StatisticaMargine),
                 Funzione("ParametriDiLancio.Ordinato", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioOrdinatoViewModel", IndicatoriFunzioniItemType.StatisticaOrdinato),
                 Funzione("ParametriDiLancio.Residuo", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioStatisticaResiduoViewModel", IndicatoriFunzioniItemType.StatisticaResiduo),
+                Funzione("ParametriDiLancio.OrdinatoEResiduo", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioStatisticaOrdinatoEResiduoViewModel", IndicatoriFunzioniItemType.StatisticaOrdinatoEResiduo),
                 Funzione("ParametriDiLancio.Saldato", "BraneLio.Forms.StatisticheUtente.PannelloDiLancio.FunctionLancioStatisticaSaldatoViewModel", IndicatoriFunzioniItemType.StatisticaSaldato));
             // The lists that the launch panels open in their place belong to the group too: a slot shows only a group's function.
             statistiche.ChildFunctionEnum = statistiche.ChildFunctionEnum.Concat(new[]
@@ -110,6 +113,7 @@ namespace BraneLio.Forms.MenuMvvm
                 IndicatoriFunzioniItemType.MargineAgente, IndicatoriFunzioniItemType.MargineCliente, IndicatoriFunzioniItemType.MargineArticolo,
                 IndicatoriFunzioniItemType.OrdinatoAgente, IndicatoriFunzioniItemType.OrdinatoCliente, IndicatoriFunzioniItemType.OrdinatoArticolo,
                 IndicatoriFunzioniItemType.ResiduoAgente, IndicatoriFunzioniItemType.ResiduoCliente, IndicatoriFunzioniItemType.ResiduoArticolo,
+                IndicatoriFunzioniItemType.OrdinatoEResiduoAgente, IndicatoriFunzioniItemType.OrdinatoEResiduoCliente, IndicatoriFunzioniItemType.OrdinatoEResiduoArticolo,
                 IndicatoriFunzioniItemType.SaldatoAgente, IndicatoriFunzioniItemType.SaldatoCliente, IndicatoriFunzioniItemType.SaldatoArticolo,
             }).ToArray();
             yield return statistiche;
@@ -1035,6 +1039,70 @@ namespace BraneLio.Forms.MenuMvvm
             }
         }
 
+        public ContentView ContentViewStatisticaLancioOrdinatoEResiduo
+        {
+            get => _contentViewStatisticaLancioOrdinatoEResiduo;
+            set
+            {
+                if (_contentViewStatisticaLancioOrdinatoEResiduo != value)
+                {
+                    _contentViewStatisticaLancioOrdinatoEResiduo = value;
+                    RaisePropertyChanged("ContentViewStatisticaLancioOrdinatoEResiduo");
+                    AddInOpenedCollections((_contentViewStatisticaLancioOrdinatoEResiduo?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.StatisticaOrdinatoEResiduo);
+                }
+                else
+                    PopUpManager.ClosePopUpCaricamento();
+            }
+        }
+
+        public ContentView ContentViewStatisticaOrdinatoEResiduoAgente
+        {
+            get => _contentViewStatisticaOrdinatoEResiduoAgente;
+            set
+            {
+                if (_contentViewStatisticaOrdinatoEResiduoAgente != value)
+                {
+                    _contentViewStatisticaOrdinatoEResiduoAgente = value;
+                    RaisePropertyChanged("ContentViewStatisticaOrdinatoEResiduoAgente");
+                    AddInOpenedCollections((_contentViewStatisticaOrdinatoEResiduoAgente?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.OrdinatoEResiduoAgente);
+                }
+                else
+                    PopUpManager.ClosePopUpCaricamento();
+            }
+        }
+
+        public ContentView ContentViewStatisticaOrdinatoEResiduoCliente
+        {
+            get => _contentViewStatisticaOrdinatoEResiduoCliente;
+            set
+            {
+                if (_contentViewStatisticaOrdinatoEResiduoCliente != value)
+                {
+                    _contentViewStatisticaOrdinatoEResiduoCliente = value;
+                    RaisePropertyChanged("ContentViewStatisticaOrdinatoEResiduoCliente");
+                    AddInOpenedCollections((_contentViewStatisticaOrdinatoEResiduoCliente?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.OrdinatoEResiduoCliente);
+                }
+                else
+                    PopUpManager.ClosePopUpCaricamento();
+            }
+        }
+
+        public ContentView ContentViewStatisticaOrdinatoEResiduoArticolo
+        {
+            get => _contentViewStatisticaOrdinatoEResiduoArticolo;
+            set
+            {
+                if (_contentViewStatisticaOrdinatoEResiduoArticolo != value)
+                {
+                    _contentViewStatisticaOrdinatoEResiduoArticolo = value;
+                    RaisePropertyChanged("ContentViewStatisticaOrdinatoEResiduoArticolo");
+                    AddInOpenedCollections((_contentViewStatisticaOrdinatoEResiduoArticolo?.BindingContext as FunctionViewModelBase), IndicatoriFunzioniItemType.OrdinatoEResiduoArticolo);
+                }
+                else
+                    PopUpManager.ClosePopUpCaricamento();
+            }
+        }
+
         public ContentView ContentViewStatisticaLancioSaldato
         {
             get => _contentViewStatisticaLancioSaldato;
@@ -1730,6 +1798,18 @@ namespace BraneLio.Forms.MenuMvvm
                 case IndicatoriFunzioniItemType.ResiduoArticolo:
                     ContentViewStatisticaResiduoArticolo = contentView;
                     break;
+                case IndicatoriFunzioniItemType.StatisticaOrdinatoEResiduo:
+                    ContentViewStatisticaLancioOrdinatoEResiduo = contentView;
+                    break;
+                case IndicatoriFunzioniItemType.OrdinatoEResiduoAgente:
+                    ContentViewStatisticaOrdinatoEResiduoAgente = contentView;
+                    break;
+                case IndicatoriFunzioniItemType.OrdinatoEResiduoCliente:
+                    ContentViewStatisticaOrdinatoEResiduoCliente = contentView;
+                    break;
+                case IndicatoriFunzioniItemType.OrdinatoEResiduoArticolo:
+                    ContentViewStatisticaOrdinatoEResiduoArticolo = contentView;
+                    break;
                 case IndicatoriFunzioniItemType.StatisticaSaldato:
                     ContentViewStatisticaLancioSaldato = contentView;
                     break;
@@ -1941,6 +2021,18 @@ namespace BraneLio.Forms.MenuMvvm
                     break;
                 case IndicatoriFunzioniItemType.ResiduoArticolo:
                     ContentViewStatisticaResiduoArticolo = null;
+                    break;
+                case IndicatoriFunzioniItemType.StatisticaOrdinatoEResiduo:
+                    ContentViewStatisticaLancioOrdinatoEResiduo = null;
+                    break;
+                case IndicatoriFunzioniItemType.OrdinatoEResiduoAgente:
+                    ContentViewStatisticaOrdinatoEResiduoAgente = null;
+                    break;
+                case IndicatoriFunzioniItemType.OrdinatoEResiduoCliente:
+                    ContentViewStatisticaOrdinatoEResiduoCliente = null;
+                    break;
+                case IndicatoriFunzioniItemType.OrdinatoEResiduoArticolo:
+                    ContentViewStatisticaOrdinatoEResiduoArticolo = null;
                     break;
                 case IndicatoriFunzioniItemType.StatisticaSaldato:
                     ContentViewStatisticaLancioSaldato = null;

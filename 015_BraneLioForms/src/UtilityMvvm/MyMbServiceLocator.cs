@@ -112,6 +112,7 @@ namespace BraneLio.Forms.UtilityMvvm
             SimpleIoc.Default.Register<FunctionLancioMargineViewModel>();
             SimpleIoc.Default.Register<FunctionLancioOrdinatoViewModel>();
             SimpleIoc.Default.Register<FunctionLancioStatisticaResiduoViewModel>();
+            SimpleIoc.Default.Register<FunctionLancioStatisticaOrdinatoEResiduoViewModel>();
             SimpleIoc.Default.Register<FunctionLancioStatisticaSaldatoViewModel>();
 
             // Cataloghi
