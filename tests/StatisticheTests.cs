@@ -114,6 +114,21 @@ namespace BraneLio.Tests
         }
 
         [Fact]
+        public void J48OrdinatoPiuResiduoDalMenuSommaPerClienteEIlSuoRaggruppatoMostraIGruppiEIlTotaleUnaVolta()
+        {
+            var schermi = Schermi(Avvia(Lancia("ORDINATOERESIDUO") + "tap expand_black_50.png>button\ntap FUNCTIONSTATISTICAORDINATOCLIENTE.RAGGRUPPAMENTI\nshow\n"));
+
+            var cliente = Funzione(schermi[0]);
+            Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.300,00\"", cliente);
+            Assert.Matches("Bar Sport snc\"\\s+button - \"800,00\"", cliente);
+            Assert.Contains("label - \"2.100,00\"", cliente);
+            // Bar Sport's articles in one group, then the footer: 1 group, 2 articles, 800,00 (the BLL's grand-total row is no group).
+            var raggruppata = Funzione(schermi[1]);
+            Assert.Contains("list ListView 1 rows", raggruppata);
+            Assert.Matches("label - \"1\"\\s+label - \"2\"\\s+label - \"800,00\"", raggruppata);
+        }
+
+        [Fact]
         public void J49SaldatoDalMenuSommaIlConsegnatoERiapertoSegnaLaStatisticaGiaAperta()
         {
             var schermi = Schermi(Avvia(Lancia("SALDATO") + "tap LATERALPANELVIEW.STATISTICHE\ntap PARAMETRIDILANCIO.SALDATO\nshow\n"));

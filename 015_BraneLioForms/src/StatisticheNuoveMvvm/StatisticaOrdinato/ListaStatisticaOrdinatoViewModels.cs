@@ -58,7 +58,7 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
         {
             decimal totale = 0, totaleMargine = 0;
             return GestioneAmministrazioneEStatistiche.GetStatisticaVendita01_OrdinamentoEFiltro(Ambiente.ambienteCorrente, 0, -1, null, true, int.Parse(raggruppamento.Codice),
-                0, 0, true, 1, 12, righe, ref totale, ref totaleMargine, false, false, "N", false, false, isUMAlternativa);
+                0, 0, true, 1, 12, righe, ref totale, ref totaleMargine, false, false, "N", false, false, isUMAlternativa).Where(i => i.TipoVisualizzazione != (int)TipoVisualizzazioneStatisticaVenduto.totaleFinale).ToList();
         }
 
         internal static void GetRiferimentiDaGruppo(CoppiaValori raggruppamento, string codice, out string codiceTipoTipologia, out string codiceTipologia, out string codiceMarca, out string codiceStato)
@@ -353,8 +353,6 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
 
         protected override void SetTotali(List<CellStatisticaOrdinatoRaggruppataViewModel> visibili)
         {
-            // The BLL's grand-total row after the groups is not a group: the footer sums the groups only.
-            visibili = visibili.Where(i => i.StatisticaOrdinato.TipoVisualizzazione != (int)TipoVisualizzazioneStatisticaVenduto.totaleFinale).ToList();
             TotaleGruppi = visibili.Count.ToString("#,0");
             TotaleArticoli = visibili.Sum(i => i.StatisticaOrdinato.NumeroArticoli).ToString("#,0");
             TotaleOrdinatoCorrente = visibili.Sum(i => i.ValoreOrdinatoAnnoCorrente).ToString("#,0.00");

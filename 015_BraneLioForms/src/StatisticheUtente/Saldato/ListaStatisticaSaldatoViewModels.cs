@@ -273,8 +273,6 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato
 
         protected override void SetTotali(List<CellaListaStatisticaRaggruppataSaldatoViewModel> visibili)
         {
-            // The BLL's grand-total row after the groups is not a group: the footer sums the groups only.
-            visibili = visibili.Where(i => i.StatisticaSaldato.TipoVisualizzazione != (int)TipoVisualizzazioneStatisticaVenduto.totaleFinale).ToList();
             TotaleGruppi = visibili.Count.ToString("#,0");
             TotaleArticoli = visibili.Sum(i => i.StatisticaSaldato.NumeroArticoli).ToString("#,0");
             TotaleSaldatoCorrente = visibili.Sum(i => i.ValoreSaldatoAnnoCorrente).ToString("#,0.00");

@@ -167,7 +167,8 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto
             var righe = GetStatistiche(parametri, GetAgentiCoinvolti(codiceInternoAgente), _isMargine, codiceInternoCliente, null, null, null, null, out _);
             decimal totale = 0, totaleMargine = 0;
             Carica(GestioneAmministrazioneEStatistiche.GetStatisticaVendita01_OrdinamentoEFiltro(Ambiente.ambienteCorrente, 0, -1, null, true, int.Parse(RaggruppamentoSelezionato.Codice),
-                0, 0, true, 1, 12, righe, ref totale, ref totaleMargine, false, false, "N", false, false, parametri.IsUMAlternativa));
+                0, 0, true, 1, 12, righe, ref totale, ref totaleMargine, false, false, "N", false, false, parametri.IsUMAlternativa)
+                .Where(i => i.TipoVisualizzazione != (int)TipoVisualizzazioneStatisticaVenduto.totaleFinale).ToList());
         }
 
         /// <summary>
