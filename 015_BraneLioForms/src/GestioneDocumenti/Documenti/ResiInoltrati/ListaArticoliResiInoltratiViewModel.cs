@@ -132,7 +132,9 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.ResiInoltrati
             TipoOrdinamento = 2;
             IsOrdinamentoCrescente = true;
 
-            righeOrdine.ForEach(i => { ArticoliInoltratiCompleteCollection.Add(GetCellaArticolo(i)); });
+            // The line reader leaves the additional descriptions unloaded; each cell joins them into its notes, as the unsent returns do.
+            righeOrdine.ForEach(i => { i.DescrizioniAggiuntive = Ambiente.ambienteCorrente.DocumentoDAL.GetRigheDescrizioneAggiuntiva(testataOrdine.IsDefinitivoOProvvisorio,
+                testataOrdine.IDElaborazione, testataOrdine.ProgressivoElaborazione, testataOrdine.PkDocDefinitivo, i.IdRiga, -1); ArticoliInoltratiCompleteCollection.Add(GetCellaArticolo(i)); });
 
             if (Device.RuntimePlatform == Device.iOS)
             {
