@@ -299,19 +299,30 @@ namespace BraneLio.Tests
             Assert.Equal("0 0", Valore(doc, "SELECT (SELECT COUNT(*) FROM A_MYTESDOC) || ' ' || (SELECT COUNT(*) FROM A_MYRIGDOC)"));
         }
 
-        // J37 from the menu: the new return request's "Crea nuovo reso" opens the customer search, whose customer gets a return cart.
+        // J37 from the menu: the new return request's "Crea nuovo reso" opens the customer search, whose customer gets a return cart; closed,
+        // the return is listed among the definitive ones when the list opens again, its Gestione sends it to the server's store, and
+        // J38 lists it under the sent returns, where only the customer with returns (not Bar Sport, with a sent order only) is listed.
         [Fact]
-        public void J37DalMenuLaNuovaRichiestaDiResoApreIlCarrelloDiResoDelCliente()
+        public void J37LaRichiestaDiResoSiElencaSiInoltraEStaTraIResiInoltrati()
         {
             var home = NuovaCartella();
-            Workspace(home, server.Url);
+            var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\ntap Crea nuovo reso\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\nshow\n");
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\ntap Crea nuovo reso\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\n"
+                + "tap SELEZIONECLIENTI.CREADOCUMENTO\n" + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap RightButton\ntap StackUscita\ntap RightButton\ntap LATERALPANELVIEW.DOCUMENTI\n"
+                + "tap LATERALPANELVIEW.RICHIESTARESI\nshow\ntap CELLALISTADOCUMENTINONINOLTRATI.DEFINITIVO>area\ntap TABLISTADOCUMENTINONINOLTRATIMVVM.GESTIONE\n"
+                + "tap GESTIONEDOCUMENTOPOPUP.INOLTRADOCUMENTI\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTERESOINOLTRATE\n"
+                + "tap PANNELLOPARAMETRIFILTRODOCUMENTI.CERCA\nshow\ntap - Ferramenta Verdi srl>button\ntap FUNCTIONDOCUMENTI.CARICADOCUMENTI\ntap LISTADOCUMENTIINOLTRATI.DAEVADERE - 2\nshow\n");
 
-            var carrello = schermo.Substring(schermo.LastIndexOf("> show"));
-            Assert.Contains("label titolo \" - Ferramenta Verdi srl\"", carrello);
-            Assert.Contains("label - \"Testata - Richiesta reso\"", carrello);
+            var schermi = schermo.Split(new[] { "> show" }, StringSplitOptions.None);
+            Assert.Contains("label testo \"Definitivi - 1\"", schermi[1]);
+            Assert.Contains("label - \"Ferramenta Verdi srl\"", schermi[1]);
+            var numero = Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU FROM A_MYTESDOC");
+            Assert.Equal("C001 A100 2", Valore(Path.Combine(server.Work, "srv", "store.s3db"), "SELECT T.CANAG_SCLIE || ' ' || R.OARTI || ' ' || CAST(R.QMOMA_DDOCU AS INTEGER) FROM MYORCLTE T JOIN MYORCLRI R "
+                + "ON R.CCAUS_SDOCU = T.CCAUS_SDOCU AND R.YCALE = T.YCALE AND R.NPROT_DDOCU = T.NPROT_DDOCU WHERE T.CCAUS_SDOCU || '/' || T.YCALE || '/' || T.NPROT_DDOCU = '" + numero + "'"));
+            Assert.Contains("list lstClienti 1 rows\n  [0]\n    label - \" - Ferramenta Verdi srl\"", schermi[2]);
+            Assert.Matches("button - \"RS/" + numero.Split('/')[2] + "\"\n.*\n    button - \"179,80\"", schermi[3]);
         }
 
         [Fact]
@@ -393,23 +404,31 @@ namespace BraneLio.Tests
             Assert.Equal("C001 A100 2|C003 A100 2", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT GROUP_CONCAT(R, '|') FROM (SELECT T.CANAG_SCLIE || ' ' || R.OARTI || ' ' || CAST(R.QMOMA_DDOCU AS INTEGER) AS R FROM A_MYTESDOC T JOIN A_MYRIGDOC R ON R.OELEN = T.OELEN ORDER BY 1)"));
         }
 
-        // J28 from the menu: the article registry is the model customer's cart, whose notes panel offers the new-customer sheet (the synced
-        // profile's parameter 241, the sheet's fields GEFIEXFO 'SchedaCliente'); its PDF is shown, and confirming saves the sheet as a ticket
-        // of the document and opens the close popup.
+        // J28 from the menu: the article registry is the model customer's cart, whose close offers delete, select a customer or the
+        // new-customer sheet (the synced profile's parameter 241, the sheet's fields GEFIEXFO and MYPUFIXF 'SchedaCliente'); the sheet's
+        // PDF prints the typed name, and confirming saves the sheet as a ticket of the document and opens the close popup.
         [Fact]
-        public void J28DalMenuLaSchedaNuovoClienteConfermataRestaColDocumento()
+        public void J28LaChiusuraDelClienteModelloOffreLaSchedaNuovoClienteColSuoPdf()
         {
             var home = NuovaCartella();
             var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
 
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\ntype \"Filtro\" TR\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\n"
-                + "tap Nuovo Cliente>area\ntype \"OBBLIGATORIO\" Nuova Ditta srl\ntap BOTTOMBARFUNCTION.PDF\nshow\nback\ntap LBCONFERMA\nshow\n");
+                + "tap ORDINEMAINCONTENT.CARRELLO\ntap CARRELLOARTICOLI.CONFERMA\nshow\ntap GESTIONEORDINEMVVM.SCHEDANUOVOCLIENTE\ntap RightButton\n"
+                + "type \"OBBLIGATORIO\" Nuova Ditta srl\ntap BOTTOMBARFUNCTION.PDF\nshow\nback\ntap LBCONFERMA\nshow\n");
 
-            var pdf = schermo.Substring(schermo.IndexOf("> show"));
-            Assert.Contains("=== VisualizzatoreAllegatoView ===", pdf.Substring(0, pdf.IndexOf("> back")));
-            Assert.Single(Directory.GetFiles(ws, "SchedaNuovoCliente_*.pdf"));
-            Assert.Contains("POPUPCHIUSURADOCUMENTO.CHIUDIDOCUMENTO", schermo.Substring(schermo.LastIndexOf("> show")));
+            var schermi = schermo.Split(new[] { "> show" }, StringSplitOptions.None);
+            Assert.Contains("list - 3 rows @GESTIONEORDINEMVVM.CREADOCUMENTO>list\n  [0]\n    label - \"GESTIONEORDINEMVVM.ELIMINADOCUMENTO\"\n  [1]\n    label - \"GESTIONEORDINEMVVM.SELEZIONARECLIENTE\"\n"
+                + "  [2]\n    label - \"GESTIONEORDINEMVVM.SCHEDANUOVOCLIENTE\"", schermi[1]);
+            Assert.Contains("=== VisualizzatoreAllegatoView ===", schermi[2]);
+            var reader = new iTextSharp.text.pdf.PdfReader(Assert.Single(Directory.GetFiles(ws, "SchedaNuovoCliente_*.pdf")));
+            var testo = "";
+            for (var tok = new iTextSharp.text.pdf.PrTokeniser(reader.GetPageContent(1)); tok.NextToken();)
+                testo += tok.TokenType == iTextSharp.text.pdf.PrTokeniser.TK_STRING ? tok.StringValue + "|" : "";
+            reader.Close();
+            Assert.Contains("|Nuova Ditta srl|", testo);
+            Assert.Contains("POPUPCHIUSURADOCUMENTO.CHIUDIDOCUMENTO", schermi[3]);
             Assert.Equal("Nuova Ditta srl", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT K.TNOTA_SALFA_00 FROM A_MYTICKTE K JOIN A_MYTESDOC T ON T.OELEN = K.OELEN_DDOCU WHERE T.CANAG_SCLIE = 'C000'"));
         }
     }

@@ -26,6 +26,7 @@ namespace Login.BraneLio.Entity
 
         TEXT = 5,
         InputTestoBreve = 5,
+        EditorString = 5,
         TextField = 5,
 
         LABEL = 6,
@@ -269,7 +270,6 @@ namespace Login.BraneLio.Entity
         Selectip = 82,
         EditorNoDecoration = 83,
         EditorBoolean = 84,
-        EditorString = 85,
         EditorInt = 86,
         EditorFloat = 87,
         EditorDateTime = 88,

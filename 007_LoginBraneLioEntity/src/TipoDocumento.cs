@@ -55,13 +55,13 @@ namespace Login.BraneLio.Entity
         VenditeSaldoOrdine = 109, // SALDO ORDINE
 
         VenditePropostaOrdineReso = 151, // PROPOSTA ORDINE RESO
+        Reso = 151,
+        Resi = 151,
+        PFI = 151,
 
         VenditePreventivoReso = 152, // PREVENTIVO RESO
 
         VenditeOrdineReso = 153, // ORDINE RESO
-        Reso = 153,
-        Resi = 153,
-        PFI = 153,
 
         VenditePackingListReso = 154, // PACKING LIST RESO
 

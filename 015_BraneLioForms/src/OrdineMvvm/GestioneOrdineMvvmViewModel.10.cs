@@ -96,86 +96,6 @@ namespace BraneLio.Forms.OrdineMvvm
                 });
 
                 //Altri Comandi
-                ChiusuraDocumentoCommand = new Command<string>(msg =>
-                {
-                    GestioneDocumento.UpdateDataUltimaModifica(Ambiente.ambienteCorrente, TestataOrdine);
-
-                    bool isClienteSpecifico = TestataOrdine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico;
-
-                    TestataTicket testataTicket = null;
-                    if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitatoNuovoCliente || Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataSchedaNuovoClienteSuClienteSpecifico)
-                        testataTicket = GestioneTicket.GetTestataTicketClienteFromDocumento(Ambiente.ambienteCorrente, TestataOrdine);
-
-                    if ((IsClienteModello || isClienteSpecifico) && testataTicket == null)
-                    {
-                        var scelte = new List<CoppiaValori>
-                        {
-                            new CoppiaValori("0", TranslateHelper.GetLabel("GestioneOrdineMvvm.EliminaDocumento")),
-                            new CoppiaValori("1", TranslateHelper.GetLabel("GestioneOrdineMvvm.SelezionareCliente"))
-                        };
-
-                        if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitatoNuovoCliente && IsClienteModello
-                            || Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataSchedaNuovoClienteSuClienteSpecifico && isClienteSpecifico)
-                            scelte.Add(new CoppiaValori("2", TranslateHelper.GetLabel("GestioneOrdineMvvm.SchedaNuovoCliente")));
-
-                        var listaGenericaPopUp = new ListaGenericaPopUpViewModel(TranslateHelper.GetLabel("GestioneOrdineMvvm.CreaDocumento"), scelte, null, 450, 500);
-                        PopUpManager.OpenPopUp(listaGenericaPopUp);
-
-                        listaGenericaPopUp.CloseCommand = new Command(() =>
-                        {
-                            PopUpManager.ClosePopUp();
-                        });
-
-                        listaGenericaPopUp.ConfirmCommand = new Command(() =>
-                        {
-                            PopUpManager.ClosePopUp();
-
-                            switch (listaGenericaPopUp.ItemSelezionato.Codice)
-                            {
-                                case "0":
-                                    var alertChiusura = new AlertPopUpViewModel("MsgChiusura", true, true, 250, 400);
-                                    PopUpManager.OpenPopUp(alertChiusura);
-                                    alertChiusura.CloseCommand = new Command(() =>
-                                    {
-                                        PopUpManager.ClosePopUp();
-                                    });
-                                    alertChiusura.ConfirmCommand = new Command(() =>
-                                    {
-                                        PopUpManager.ClosePopUp();
-                                        GestioneDocumento.DeleteDocumento(Ambiente.ambienteCorrente, TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione);
-
-                                        if (IsOpenRicercaCatalogo && RicercaCatalogoViewModel.IsFullScreen)
-                                            RicercaCatalogoViewModel.FullScreenCommand?.Execute(null);
-
-                                        CloseFunction();
-                                    });
-                                    break;
-
-                                case "1":
-                                    if (!MenuView.MenuModel.IsDisponibileSlotPerAperturaInserimentoOrdine(false, out IndicatoriFunzioniItemType functionEnum))
-                                        break;
-
-                                    var ricercaClienti = new RicercaClientiPopUpViewModel(650, 600);
-                                    PopUpManager.OpenPopUp(ricercaClienti);
-                                    ricercaClienti.CloseCommand = new Command(PopUpManager.ClosePopUp);
-                                    ricercaClienti.ConfirmCommand = new Command(() =>
-                                    {
-                                        PopUpManager.ClosePopUp();
-                                        LancioCreazioneDocumento(ricercaClienti.ItemSelezionato.Cliente, functionEnum);
-                                    });
-                                    break;
-
-                                case "2":
-                                    SelezioneClienteModelloInChiusura();
-                                    break;
-                            }
-                        });
-                        return;
-                    }
-
-                    ChiusuraDocumento_PrimoLivello();
-                });
-
                 UscitaCommand = new Command(() =>
                 {
                     if (CarrelloModel.DatabaseRowCollection.Any())
@@ -622,6 +542,90 @@ namespace BraneLio.Forms.OrdineMvvm
                 Debug.WriteLine("GestioneOrdineMvvmViewModel - Costruttore " + ex.ToString() + " Data e Ora = " + DateTime.Now);
 #endif
             }
+        }
+
+        /// <summary>
+        /// The close of the model customer's (or the specific new customer's) document with no customer sheet yet offers
+        /// delete, select a customer or the new-customer sheet; any other document goes on to the first close level.
+        /// </summary>
+        private void ChiusuraDocumento_ClienteModello()
+        {
+            GestioneDocumento.UpdateDataUltimaModifica(Ambiente.ambienteCorrente, TestataOrdine);
+
+            bool isClienteSpecifico = TestataOrdine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico;
+
+            TestataTicket testataTicket = null;
+            if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitatoNuovoCliente || Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataSchedaNuovoClienteSuClienteSpecifico)
+                testataTicket = GestioneTicket.GetTestataTicketClienteFromDocumento(Ambiente.ambienteCorrente, TestataOrdine);
+
+            if ((IsClienteModello || isClienteSpecifico) && testataTicket == null)
+            {
+                var scelte = new List<CoppiaValori>
+                {
+                    new CoppiaValori("0", TranslateHelper.GetLabel("GestioneOrdineMvvm.EliminaDocumento")),
+                    new CoppiaValori("1", TranslateHelper.GetLabel("GestioneOrdineMvvm.SelezionareCliente"))
+                };
+
+                if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitatoNuovoCliente && IsClienteModello
+                    || Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataSchedaNuovoClienteSuClienteSpecifico && isClienteSpecifico)
+                    scelte.Add(new CoppiaValori("2", TranslateHelper.GetLabel("GestioneOrdineMvvm.SchedaNuovoCliente")));
+
+                var listaGenericaPopUp = new ListaGenericaPopUpViewModel(TranslateHelper.GetLabel("GestioneOrdineMvvm.CreaDocumento"), scelte, null, 450, 500);
+                PopUpManager.OpenPopUp(listaGenericaPopUp);
+
+                listaGenericaPopUp.CloseCommand = new Command(() =>
+                {
+                    PopUpManager.ClosePopUp();
+                });
+
+                listaGenericaPopUp.ConfirmCommand = new Command(() =>
+                {
+                    PopUpManager.ClosePopUp();
+
+                    switch (listaGenericaPopUp.ItemSelezionato.Codice)
+                    {
+                        case "0":
+                            var alertChiusura = new AlertPopUpViewModel("MsgChiusura", true, true, 250, 400);
+                            PopUpManager.OpenPopUp(alertChiusura);
+                            alertChiusura.CloseCommand = new Command(() =>
+                            {
+                                PopUpManager.ClosePopUp();
+                            });
+                            alertChiusura.ConfirmCommand = new Command(() =>
+                            {
+                                PopUpManager.ClosePopUp();
+                                GestioneDocumento.DeleteDocumento(Ambiente.ambienteCorrente, TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione);
+
+                                if (IsOpenRicercaCatalogo && RicercaCatalogoViewModel.IsFullScreen)
+                                    RicercaCatalogoViewModel.FullScreenCommand?.Execute(null);
+
+                                CloseFunction();
+                            });
+                            break;
+
+                        case "1":
+                            if (!MenuView.MenuModel.IsDisponibileSlotPerAperturaInserimentoOrdine(false, out IndicatoriFunzioniItemType functionEnum))
+                                break;
+
+                            var ricercaClienti = new RicercaClientiPopUpViewModel(650, 600);
+                            PopUpManager.OpenPopUp(ricercaClienti);
+                            ricercaClienti.CloseCommand = new Command(PopUpManager.ClosePopUp);
+                            ricercaClienti.ConfirmCommand = new Command(() =>
+                            {
+                                PopUpManager.ClosePopUp();
+                                LancioCreazioneDocumento(ricercaClienti.ItemSelezionato.Cliente, functionEnum);
+                            });
+                            break;
+
+                        case "2":
+                            SelezioneClienteModelloInChiusura();
+                            break;
+                    }
+                });
+                return;
+            }
+
+            ChiusuraDocumento_PrimoLivello();
         }
 
         public async void InitializeMultiLivello()

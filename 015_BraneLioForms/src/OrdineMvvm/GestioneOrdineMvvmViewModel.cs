@@ -411,7 +411,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 // Leaving is allowed only when the check on rows left in favourites permits it.
                 if (IsAllowUscitaFromOrdineIfHaveRigheInPreferiti())
-                    ChiusuraDocumento_PrimoLivello();
+                    ChiusuraDocumento_ClienteModello();
             });
 
             ShowPDFCommand = new Command(ShowPDFExecute);
