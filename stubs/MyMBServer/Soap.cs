@@ -133,6 +133,8 @@ namespace MyMBServer
                     {
                         ["CANAG_SCLIE"] = cliente, ["CINDI_DCLIE"] = indirizzo, ["CANAG_SAGEN"] = c.U["CANAG_SAGEN"], ["CUSER"] = c.User,
                         ["DREGI_DDOCU"] = data.ToString(Program.DataOra), ["DDOCU"] = data.ToString(Program.DataOra),
+                        // The document's type is its causal's, as the device's lists read it after the next sync.
+                        ["CTIPO_DDOCU"] = S.Has("MYCAUDOC") ? S.Row("SELECT CTIPO_DDOCU FROM MYCAUDOC WHERE CSOCI=@p0 AND CCAUS_SDOCU=@p1", csoci, causale)?["CTIPO_DDOCU"] : null,
                     }.Concat(testata).ToDictionary(x => x.Key, x => x.Value));
                 if (S.Has("MYORCLRI"))
                     for (int i = 0; i < righe.Count; i++)
