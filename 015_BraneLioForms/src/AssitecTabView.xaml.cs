@@ -103,10 +103,7 @@ namespace BraneLio.Forms
             chiamateTab_Clicked(null, null);
 
             // Ricezione messaggio di ricarica lista interventi.
-            MessagingCenter.Subscribe<string>(this, "ReloadListaInterventi", (msg) =>
-            {
-                interventiView.model.ReloadData();
-            });
+            MessagingCenter.Subscribe<string>(this, "ReloadListaInterventi", (msg) => AggiornaListe());
         }
 
         /// <summary>
