@@ -188,8 +188,8 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Inoltrati
                     i => DocumentiInoltratiCompleteCollection.Add(GetCellaDocumenti(i, IsSaldatoVisibile))
                 );
 
-            // A tab is visible only when it has at least one document; the Tutti tab counts every
-            // document, whatever its phase.
+            // A phase tab is visible only when it has at least one document; the Tutti tab has no
+            // such rule and its label always shows the full count.
             int countAccettazione = testataOrdiniList.Count(i => i.FaseOrdineInoltrato == FaseTestataOrdine.InAccettazione);
             IsVisibleInAccettazione = countAccettazione != 0;
             LabelInAccettazione = string.Format("{0} - {1}", TranslateHelper.GetLabel("ListaDocumentiInoltrati.InAccettazione"), countAccettazione);
@@ -203,7 +203,6 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Inoltrati
             LabelEvasi = string.Format("{0} - {1}", TranslateHelper.GetLabel("ListaDocumentiInoltrati.Evasi"), countEvasi);
 
             int countInoltrati = testataOrdiniList.Count();
-            IsVisibleInoltrati = countInoltrati != 0;
             LabelInoltrati = string.Format("{0} - {1}", TranslateHelper.GetLabel("ListaDocumentiInoltrati.Tutti"), countInoltrati);
 
             // The starting tab is chosen only after the complete collection and the labels are
