@@ -30,7 +30,8 @@ namespace BraneLio.Tests
 
         static string Dopo(string schermo, string comando) => schermo.Substring(schermo.LastIndexOf("> " + comando));
 
-        // The customer's links open the due dates, the statement and the status (whose PDF holds the exposure) of the customer.
+        // The customer search finds the filter's customer (it carries J17), whose links open the due dates, the statement and
+        // the status (whose PDF holds the exposure) of the customer.
         [Fact]
         public void J18DaiCollegamentiDelClienteSiApronoScadenzarioEstrattoContoEStato()
         {
@@ -59,7 +60,8 @@ namespace BraneLio.Tests
             Assert.Contains("button - \"80,75\"", popup);
         }
 
-        // The links button of the article registry opens the card, the stock by warehouse and the incoming goods (none for TR-100).
+        // The article registry finds the filter's article (it carries J19), whose links button opens the card, the stock by warehouse
+        // and the incoming goods (none for TR-100).
         [Fact]
         public void J20IlPulsanteCollegamentiApreSchedaGiacenzeEArriviDellArticoloScelto()
         {

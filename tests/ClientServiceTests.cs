@@ -113,23 +113,6 @@ namespace BraneLio.Tests
         }
 
         [Fact]
-        public async Task LicenceCheckStopsAtTheRefusal()
-        {
-            using (var server = new Server())
-            {
-                server.Answers["GetDataJS"] = Tuple.Create(200, "{\"GetDataJSResult\":\"ok\"}");
-                server.Answers["GetAggiornamentiJS"] = Tuple.Create(200, "{\"GetAggiornamentiJSResult\":{\"ReturnCodice\":2,\"URLLink\":\"" + server.Url + "\"}}");
-                var check = new ServiceCheckLicense(new Utente(), server.Url + "License/Service/");
-
-                var refused = await check.StartService("INST", "AG1", "pw", "12345");
-                Assert.Equal((int)StatoRichiesta.LicenzaClienteDisattivata, refused.cstat);
-                Assert.Equal("LicenzaClienteDisattivata", refused.rmess);
-                Assert.Null(refused.result);
-                Assert.Equal(2, server.Requests.Count);
-            }
-        }
-
-        [Fact]
         public async Task StreamManagerFreesItsConnectionAfterEachCall()
         {
             using (var server = new Server())

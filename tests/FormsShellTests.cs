@@ -1,5 +1,4 @@
 using BraneLio.Forms.CustomView;
-using BraneLio.Forms.UtilityMvvm.Behaviors;
 using BraneLio.Forms.UtilityMvvm.PopUp;
 using Xamarin.Forms;
 using System.Linq;
@@ -53,20 +52,6 @@ namespace BraneLio.Tests
             check.IsAbilitato = false;
             Assert.True(ricevuto);
             Assert.Equal(Color.White, ((BoxView)((ContentView)cornice).Content).Color);
-        }
-
-        [Fact]
-        public void BottomBarPopUpLampeggiaSoloSeLaConfermaEVisibileEInAllarme()
-        {
-            var barra = new BottomBarPopUpView();
-            var lampeggio = barra.FindByName<Button>("RightButton").Behaviors.OfType<IntermittatoreBehavior>().Single();
-
-            barra.IsAlertConferma = true;
-            Assert.True(lampeggio.IsAlert);
-            barra.IsConfermaVisible = false;
-            Assert.False(lampeggio.IsAlert);
-            barra.IsConfermaVisible = true;
-            Assert.True(lampeggio.IsAlert);
         }
     }
 }

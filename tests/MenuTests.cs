@@ -8,8 +8,9 @@ namespace BraneLio.Tests
 {
     public class MenuTests
     {
-        // The menu's groups and functions as the screen shows them (labels the workspace does not translate).
-        // Left out: Impostazioni, whose title is its group's own, so a tap by text opens the group.
+        // The menu's groups and the functions this test opens, as the screen shows them (labels the workspace does not translate).
+        // Left out: Impostazioni, whose title is its group's own, so a tap by text opens the group; ORDINATOERESIDUO, RICHIESTARESI,
+        // CONSEGNATO, SCADENZARIO, STATOCLIENTI and SEGNALAZIONICLIENTE, which their jobs' tests open from the menu.
         static readonly string[][] Menu =
         {
             new[] { "ASSISTENZATECNICA", "CHIAMATE", "INTERVENTIINOLTRATI", "INTERVENTINONINOLTRATI" },

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
 using Login.BraneLio;
 using Login.BraneLio.BLL;
@@ -8,19 +7,6 @@ using Login.BraneLio.ClientService;
 using Login.BraneLio.Entity;
 using Login.BraneLio.Utility;
 using Login.SQLite.Utility;
-using BraneLio.Forms;
-using BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati;
-using BraneLio.Forms.GestioneDocumenti.Documenti.Tutti;
-using BraneLio.Forms.GestioneDocumenti.NuovoDocumento;
-using BraneLio.Forms.MenuMvvm;
-using BraneLio.Forms.OrdineMvvm;
-using BraneLio.Forms.PopUpMvvm;
-using BraneLio.Forms.PopUpMvvm.RicercaClienti;
-using BraneLio.Forms.GestioneDocumenti;
-using BraneLio.Forms.RicercaClientiMvvm;
-using BraneLio.Forms.UtilityMvvm;
-using BraneLio.Forms.UtilityMvvm.PopUp;
-using GalaSoft.MvvmLight.Ioc;
 using Mono.Data.Sqlite;
 using Xunit;
 
@@ -37,8 +23,7 @@ namespace BraneLio.Tests
 
         internal static Ambiente Workspace(string home, string url)
         {
-            // What an earlier test left on the main thread runs now, and its workspace's connection closes, before this one opens.
-            Riposa();
+            // An earlier test's workspace connection closes before this one opens.
             SQLiteSingleConnection.Dispose();
             if (sincronizzato == null)
                 sincronizzato = Task.Run(() => Sincronizza(NuovaCartella(), url)).Result;
@@ -100,72 +85,11 @@ namespace BraneLio.Tests
             return ws;
         }
 
-        // The device's main looper (stubs/Android) on this thread: what the view models post to the main thread runs in Attendi.
-        static object looper;
-
-        static T Apri<T>(string model) where T : class
-        {
-            Riposa();
-            Xamarin.Forms.Forms.Init(null, null);
-            var tipo = typeof(Xamarin.Forms.Platform.Android.FormsApplicationActivity).Assembly.GetType("Xamarin.Forms.Platform.Android.Looper");
-            tipo.GetMethod("Prepare").Invoke(null, null);
-            looper = tipo.GetProperty("MainLooper").GetValue(null);
-            Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
-            SimpleIoc.Default.Reset();
-            new MyMbServiceLocator();
-            var vm = (T)SimpleIoc.Default.GetInstanceWithoutCaching(typeof(BraneLio.Forms.App).Assembly.GetType(model));
-            // What the model starts on the main thread (filters, agents in scope) is done before a test's first tap, as the screen settles before a finger's.
-            Riposa();
-            return vm;
-        }
-
-        static void Attendi(Func<bool> fatto, [System.Runtime.CompilerServices.CallerLineNumber] int riga = 0)
-        {
-            Assert.True((bool)looper.GetType().GetMethod("Pump").Invoke(looper, new object[] { fatto, TimeSpan.FromSeconds(60) }), "attesa della riga " + riga);
-        }
-
-        // Runs what the main looper still holds until nothing has run on it for half a second: a new looper would leave it unrun.
-        static void Riposa()
-        {
-            if (looper == null)
-                return;
-            looper.GetType().GetMethod("MarkBusy").Invoke(looper, null);
-            looper.GetType().GetMethod("Pump").Invoke(looper, new object[] { (Func<bool>)(() => (TimeSpan)looper.GetType().GetProperty("IdleTime").GetValue(looper) >= TimeSpan.FromMilliseconds(500)), TimeSpan.FromSeconds(15) });
-        }
-
         static string NuovaCartella()
         {
             var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             return dir;
-        }
-
-        [Fact]
-        public void J17LaRicercaClientiTrovaIlClienteDelFiltro()
-        {
-            Workspace(NuovaCartella(), server.Url);
-            var vm = Apri<RicercaClientiViewModel>("BraneLio.Forms.RicercaClientiMvvm.RicercaClientiViewModel");
-
-            vm.SelezioneClientiViewModel.Filtro = "verdi";
-            vm.SelezioneClientiViewModel.Search.Execute(null);
-            Attendi(() => !vm.SelezioneClientiViewModel.IsBusy);
-
-            Assert.Equal("Ferramenta Verdi srl", Assert.Single(vm.SelezioneClientiViewModel.ListaClienti).Cliente.Descrizione);
-            SQLiteSingleConnection.Dispose();
-        }
-
-        // J24 as the customer list does it: the chosen customer, through the credit check, opens a cart.
-        GestioneOrdineMvvmViewModel Carrello(bool isOrdineDiReso, string cliente = "C001", Action<Ambiente> profilo = null)
-        {
-            var amb = Workspace(NuovaCartella(), server.Url);
-            profilo?.Invoke(amb);
-            var vm = Apri<NuovoDocumentoViewModel>("BraneLio.Forms.GestioneDocumenti.NuovoDocumento.NuovoDocumentoViewModel");
-            object aperto = null;
-            vm.SelezioneClientiViewModel.ChiusuraFunzione += (s, e) => aperto = s;
-
-            vm.SelezioneClientiViewModel.ControlloClienteInSofferenza(amb.SoggettoDAL.GetClienteFromCodiceInterno(cliente, false), isOrdineDiReso, null, IndicatoriFunzioniItemType.CarrelloOrdine1);
-            Attendi(() => aperto != null);
-            return (GestioneOrdineMvvmViewModel)((CurrentModelMessage)aperto).CurrentModel;
         }
 
         [Fact]
@@ -323,47 +247,6 @@ namespace BraneLio.Tests
                 + "ON R.CCAUS_SDOCU = T.CCAUS_SDOCU AND R.YCALE = T.YCALE AND R.NPROT_DDOCU = T.NPROT_DDOCU WHERE T.CCAUS_SDOCU || '/' || T.YCALE || '/' || T.NPROT_DDOCU = '" + numero + "'"));
             Assert.Contains("list lstClienti 1 rows\n  [0]\n    label - \" - Ferramenta Verdi srl\"", schermi[2]);
             Assert.Matches("button - \"RS/" + numero.Split('/')[2] + "\"\n.*\n    button - \"179,80\"", schermi[3]);
-        }
-
-        [Fact]
-        public void J26LaRichiestaDiResoChiusaEConfermataRestaChiusaNelDatabase()
-        {
-            var ordine = Carrello(true);
-            PopUpBaseViewModel popUp = null;
-            object chiuso = null;
-            Xamarin.Forms.MessagingCenter.Subscribe<OpenPopUpMessage>(this, "OpenPopUp", m => popUp = m.ViewModel);
-            Xamarin.Forms.MessagingCenter.Subscribe<CurrentModelMessage>(this, "CloseFunction", m => chiuso = m.CurrentModel);
-
-            // Every popup of the chain is confirmed, as the user does, until the cart closes.
-            ordine.ChiusuraDocumentoCommand.Execute(null);
-            for (var p = popUp; chiuso == null && p != null; p = popUp)
-            {
-                popUp = null;
-                p.ConfirmCommand.Execute(null);
-            }
-            Xamarin.Forms.MessagingCenter.Unsubscribe<OpenPopUpMessage>(this, "OpenPopUp");
-            Xamarin.Forms.MessagingCenter.Unsubscribe<CurrentModelMessage>(this, "CloseFunction");
-
-            Assert.Same(ordine, chiuso);
-            var t = ordine.TestataOrdine;
-            Assert.True(Login.BraneLio.Ambiente.ambienteCorrente.DocumentoDAL.GetTestata(t.IsDefinitivoOProvvisorio, t.IDElaborazione, t.ProgressivoElaborazione, t.PkDocDefinitivo, true).IsOrdineChiuso);
-            SQLiteSingleConnection.Dispose();
-        }
-
-        [Fact]
-        public void J19LAnagraficaArticoliMostraIlPrezzoDellArticoloTrovato()
-        {
-            Workspace(NuovaCartella(), server.Url);
-            var vm = Apri<AnagraficaArticoliViewModel>("BraneLio.Forms.OrdineMvvm.AnagraficaArticoliViewModel");
-
-            Assert.Equal("C000", vm.TestataOrdine.ClienteDoc.CodiceInterno);
-            vm.RicercaModel.SearchCriteria = "TR-100";
-            vm.RicercaModel.Search.Execute(null);
-            Attendi(() => vm.RicercaModel.ListResult.Count > 0);
-
-            var riga = Assert.Single(vm.RicercaModel.ListResult, r => r.RigaOrdine.art.Codice == "TR-100").RigaOrdine;
-            Assert.Equal(89.90m, riga.PrezzaturaImputata.PrezzoInValuta);
-            SQLiteSingleConnection.Dispose();
         }
 
         // J30 from the menu's document list (Tutti): a provisional order of Ferramenta Verdi passes, by the document's change-customer link

@@ -147,8 +147,9 @@ namespace BraneLio.Tests
                 while (!srv.StandardOutput.ReadLine().StartsWith("MyMBServer on")) { }
                 var home = NuovaCartella();
 
-                var schermo = StartTests.Run(home, "type \"CODICEINSTALLAZIONE\" DEMO01\ntype \"CODICEUTENTE\" AGENTE1\ntype \"PASSWORD\" demo1\ntap CONFERMA\nanswer OK\n");
-                srv.Kill();
+                string schermo;
+                try { schermo = StartTests.Run(home, "type \"CODICEINSTALLAZIONE\" DEMO01\ntype \"CODICEUTENTE\" AGENTE1\ntype \"PASSWORD\" demo1\ntap CONFERMA\nanswer OK\n"); }
+                finally { srv.Kill(); }
 
                 Assert.Contains("NumeroLicenzeMaxSuperato\" [OK]", schermo);
                 Assert.Empty(Directory.GetDirectories(home, "MyMB*"));
