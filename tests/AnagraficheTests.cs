@@ -70,6 +70,7 @@ namespace BraneLio.Tests
                                   "tap PULSANTICOLLEGAMENTI.BDISPONIBILITAARTICOLI\ntap ARRIVOMERCEPOPUP.ARRIVOMERCE\ntap ARRIVOMERCEPOPUP.CHIUDI\n" +
                                   "type \"Filtro\" AV-200\ntap Avvitatore 18V\ntap GESTIONEORDINEMVVM.<COLLEGAMENTI\ntap PULSANTICOLLEGAMENTI.BARTICOLIINARRIVO\n");
 
+            Assert.Contains("\"89,90\"", Dopo(schermo, "type \"Filtro\" TR-100"));
             Assert.Contains("label - \"PULSANTICOLLEGAMENTI.BDOCUMENTOTECNICO\"", Dopo(schermo, "tap GESTIONEORDINEMVVM.<COLLEGAMENTI"));
             var scheda = Dopo(schermo, "show");
             Assert.Contains("label titolo \"SCHEDAARTICOLOPOPUP.SCHEDAARTICOLO\"", scheda);
