@@ -91,6 +91,7 @@ namespace BraneLio.Tests
         {
             var schermo = StartTests.Run(Tecnico(), Chiamate + "select listaChiamate 1\ntap interventiTab\ntap chiamateTab\nselect listaChiamate 0\ntap GESTIONE\nshow\n");
 
+            Assert.DoesNotContain("interventiTab", schermo.Substring(0, schermo.IndexOf("> select listaChiamate")));
             var lista = schermo.Substring(schermo.IndexOf("> select listaChiamate"));
             Assert.Contains("label - \"Ferramenta Verdi srl\"", lista);
             Assert.Contains("label - \"Edilnord spa\"", lista);
@@ -130,8 +131,13 @@ namespace BraneLio.Tests
             // CH2's delivery note 15 holds AV-200 (2 usable) and TR-100 (3): 1 typed on the keypad for the first, the second ticked whole.
             StartTests.Run(home, Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 0\ntap GESTIONE\n" +
                 "tap sbAggiugniDaDocumenti\ntap switch#2\ntap sbDettaglioRigheDDT\ntap AV-200>button\ntap AC\ntap 1#3\ntap OK\ntap checkbox#2\ntap LBCONFERMA\n");
+            const string righe = "SELECT GROUP_CONCAT(OARTI || ' ' || QMOMA || ' ' || NPROT_DBOCL || '/' || NRIGA_DBOCL, ', ') FROM (SELECT * FROM A_MYASINMA ORDER BY OARTI)";
+            Assert.Equal("A100 3.0 15/2, A200 1.0 15/1", Sql(Bozze(home), righe));
 
-            Assert.Equal("A100 3.0 15/2, A200 1.0 15/1", Sql(Bozze(home), "SELECT GROUP_CONCAT(OARTI || ' ' || QMOMA || ' ' || NPROT_DBOCL || '/' || NRIGA_DBOCL, ', ') FROM (SELECT * FROM A_MYASINMA ORDER BY OARTI)"));
+            // IN3 on the same note: TR-100, all taken by IN2, has 0 usable, so ticking it whole takes nothing.
+            StartTests.Run(home, Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 1\ntap GESTIONE\n" +
+                "tap sbAggiugniDaDocumenti\ntap switch#2\ntap sbDettaglioRigheDDT\ntap checkbox#2\ntap LBCONFERMA\n");
+            Assert.Equal("A100 3.0 15/2, A200 1.0 15/1", Sql(Bozze(home), righe));
         }
 
         [Fact]
@@ -153,13 +159,16 @@ namespace BraneLio.Tests
 
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ASSISTENZATECNICA\ntap LATERALPANELVIEW.INTERVENTINONINOLTRATI\ntap checkSelezionato\ntap sbGestione\n" +
                 "tap Invia\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\ntap LATERALPANELVIEW.ASSISTENZATECNICA\ntap LATERALPANELVIEW.INTERVENTIINOLTRATI\n" +
-                "tap checkSelezionato\ntap sbGestione\ntap Apri intervento\nshow\n");
+                "tap checkSelezionato\ntap sbGestione\ntap Apri intervento\ntap NOTE\ntap FIRMA\ntap signature\ntap sbConferma\nshow\n");
 
             var inoltrato = JObject.Parse(Sql(Path.Combine(server.Work, "srv", "store.s3db"), "SELECT PAYLOAD FROM SRV_INOLTRI WHERE TIPO = 'INTERVENTO'"));
             Assert.Equal("Spazzole sostituite", (string)inoltrato["Intervento"]["NotaXIntervento"]);
             Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(Convert.FromBase64String((string)inoltrato["RapportoSerializato"]), 0, 4));
             Assert.Equal("99", Sql(Bozze(home), "SELECT NSTAT_DINOL FROM A_MYASINTE WHERE OINTE = 'IN1'"));
             Assert.Contains("label - \"Id intervento: IN1\"", Ultimo(schermo));
+            // The sent intervention's note and signature do not open.
+            Assert.DoesNotContain("editorNota", schermo.Substring(schermo.IndexOf("> tap NOTE")));
+            Assert.Equal(new FileInfo(firma).Length.ToString(), Sql(Bozze(home), "SELECT LENGTH(LALLE_DFIRM) FROM A_MYASINTE WHERE OINTE = 'IN1'"));
         }
     }
 }

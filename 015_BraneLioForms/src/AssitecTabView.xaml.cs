@@ -431,6 +431,7 @@ namespace BraneLio.Forms
         {
             chiamateTab = BloccoSuperBottoni.Tab(chiamateTab_Clicked, null, "ChiamataTab_TitleText", "ChiamataTab_SubTitleText", "lbChiamata");
             interventiTab = BloccoSuperBottoni.Tab(interventiTab_Clicked, null, "InterventoTab_TitleText", "InterventoTab_SubTitleText", "lbIntervento");
+            interventiTab.SetBinding(VisualElement.IsVisibleProperty, "IsInterventiTabVisibile");
             return BloccoSuperBottoni.Riga(chiamateTab, interventiTab);
         }
     }

@@ -47,8 +47,9 @@ namespace BraneLio.Forms
                 Codice = r.art?.Codice,
                 Descrizione = r.art?.Descrizione,
                 UM = r.art?.UM,
-                QuantitaUtilizzabile = r.QuantitaImputata
+                QuantitaUtilizzabile = r.QuantitaImputata - r.QtaUtilizzata - r.QtaUtilizzataXReso - r.QtaUtilizzataXNonConforme - r.QtaUtilizzataXGuasto
             }).ToList();
+            righe.ForEach(r => r.QtaUtilizzata = r.QtaUtilizzataXReso = r.QtaUtilizzataXNonConforme = r.QtaUtilizzataXGuasto = 0);
         }
 
         public void DeselezionaTuttiTranneElemento(DettaglioRigheDDTPerSceltaMaterialiCellModel elemento)

@@ -52,6 +52,7 @@ namespace BraneLio.Forms
 
         void ApriNota()
         {
+            if (!model.Intervento.IsEditabile) return;
             var nota = new PopUpNotaXInterventoView(model.Intervento, false, true, false, false) { WidthRequest = 500, HeightRequest = 300 };
             PopUpManager.OpenOldPopUp(nota);
             nota.Annulla += (s, e) => PopUpManager.CloseOldPopUp();
@@ -67,6 +68,7 @@ namespace BraneLio.Forms
 
         void ApriFirma()
         {
+            if (!model.Intervento.IsEditabile) return;
             var firma = new PopUpFirmaDigitaleView(model.Intervento) { WidthRequest = 600, HeightRequest = 450 };
             PopUpManager.OpenOldPopUp(firma);
             firma.eventoChiudi += (s, e) => PopUpManager.CloseOldPopUp();
