@@ -131,7 +131,7 @@ namespace BraneLio.Tests
         [Fact]
         public void J49SaldatoDalMenuSommaIlConsegnatoERiapertoSegnaLaStatisticaGiaAperta()
         {
-            var schermi = Schermi(Avvia(Lancia("SALDATO") + "tap LATERALPANELVIEW.STATISTICHE\ntap PARAMETRIDILANCIO.SALDATO\nshow\n"));
+            var schermi = Schermi(Avvia(Lancia("SALDATO") + "tap expand_black_50.png>button\nshow\ntap LATERALPANELVIEW.STATISTICHE\ntap PARAMETRIDILANCIO.SALDATO\nshow\n"));
 
             var saldato = Funzione(schermi[0]);
             Assert.Matches("Ferramenta Verdi srl\"\\s+button - \"1\\.100,00\"", saldato);
@@ -139,7 +139,9 @@ namespace BraneLio.Tests
             Assert.Contains("label - \"1.800,00\"", saldato);
             // Beside the list, the months and the year's total paid.
             Assert.Matches("LISTADATIMENSILISALDATO.TOT\"\\s+button - \"1\\.800\"", saldato);
-            Assert.Contains("FUNZIONEAPERTA", Funzione(schermi[1]));
+            // Full screen, the same two customers.
+            Assert.Contains("list ListView 2 rows", Funzione(schermi[1]));
+            Assert.Contains("FUNZIONEAPERTA", Funzione(schermi[2]));
         }
 
         // The area of the article link on the first page of catalogue 11, under the page's image.

@@ -47,17 +47,17 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
             if (IsActiveLancioXAgente)
             {
                 var funzione = new FunctionStatisticaOrdinatoAgenteViewModel(true, true);
-                Open(IsBloccoLancioXAgente, IndicatoriFunzioniItemType.OrdinatoEResiduoAgente, "StatisticaOrdinatoAgente", funzione, funzione.LoadDatiFunzione);
+                Open(IsBloccoLancioXAgente, IndicatoriFunzioniItemType.OrdinatoEResiduoAgente, "StatisticaOrdinatoEResiduoAgente", funzione, funzione.LoadDatiFunzione);
             }
             else if (IsActiveLancioXCliente)
             {
                 var funzione = new FunctionStatisticaOrdinatoClienteViewModel(true, true);
-                Open(IsBloccoLancioXCliente, IndicatoriFunzioniItemType.OrdinatoEResiduoCliente, "StatisticaOrdinatoCliente", funzione, funzione.LoadDatiFunzione);
+                Open(IsBloccoLancioXCliente, IndicatoriFunzioniItemType.OrdinatoEResiduoCliente, "StatisticaOrdinatoEResiduoCliente", funzione, funzione.LoadDatiFunzione);
             }
             else
             {
                 var funzione = new FunctionStatisticaOrdinatoArticoloViewModel(true, true);
-                Open(IsBloccoLancioXArticolo, IndicatoriFunzioniItemType.OrdinatoEResiduoArticolo, "StatisticaOrdinatoArticolo", funzione, funzione.LoadDatiFunzione);
+                Open(IsBloccoLancioXArticolo, IndicatoriFunzioniItemType.OrdinatoEResiduoArticolo, "StatisticaOrdinatoEResiduoArticolo", funzione, funzione.LoadDatiFunzione);
             }
         }
 
@@ -69,7 +69,7 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
                 MessagingCenter.Send(new CurrentModelMessage(MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == tipo)), "CloseFunction");
 
             funzione.Group = TranslateHelper.GetLabel("FunctionLancioOrdinato.Statistiche");
-            funzione.Title = TranslateHelper.GetLabel("FunctionLancioOrdinato." + titolo);
+            funzione.Title = TranslateHelper.GetLabel("FunctionLancioStatisticaOrdinatoEResiduo." + titolo);
             funzione.FunctionEnum = tipo;
 
             var cliente = ParametriFiltroStatistica.ParametriFiltroCliente;
