@@ -388,7 +388,8 @@ namespace BraneLio.Tests
 
         // J28 from the menu: the article registry is the model customer's cart, whose close offers delete, select a customer or the
         // new-customer sheet (the synced profile's parameter 241, the sheet's fields GEFIEXFO and MYPUFIXF 'SchedaCliente'); the sheet's
-        // PDF prints the typed name, and confirming saves the sheet as a ticket of the document and opens the close popup.
+        // PDF prints the typed name, and confirming saves the sheet as a ticket of the document and opens the close popup. Deleting the
+        // document there unlinks its sheet: the next model-customer cart, which takes the same number, offers the three choices again.
         [Fact]
         public void J28LaChiusuraDelClienteModelloOffreLaSchedaNuovoClienteColSuoPdf()
         {
@@ -398,11 +399,13 @@ namespace BraneLio.Tests
 
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\ntype \"Filtro\" TR\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\n"
                 + "tap ORDINEMAINCONTENT.CARRELLO\ntap CARRELLOARTICOLI.CONFERMA\nshow\ntap GESTIONEORDINEMVVM.SCHEDANUOVOCLIENTE\ntap RightButton\n"
-                + "type \"OBBLIGATORIO\" Nuova Ditta srl\ntap BOTTOMBARFUNCTION.PDF\nshow\nback\ntap LBCONFERMA\nshow\n");
+                + "type \"OBBLIGATORIO\" Nuova Ditta srl\ntap BOTTOMBARFUNCTION.PDF\nshow\nback\ntap LBCONFERMA\nshow\ntap POPUPCHIUSURADOCUMENTO.ELIMINA\ntap RightButton\n"
+                + "tap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\ntype \"Filtro\" TR\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\ntap ORDINEMAINCONTENT.CARRELLO\ntap CARRELLOARTICOLI.CONFERMA\nshow\n");
 
             var schermi = schermo.Split(new[] { "> show" }, StringSplitOptions.None);
-            Assert.Contains("list - 3 rows @GESTIONEORDINEMVVM.CREADOCUMENTO>list\n  [0]\n    label - \"GESTIONEORDINEMVVM.ELIMINADOCUMENTO\"\n  [1]\n    label - \"GESTIONEORDINEMVVM.SELEZIONARECLIENTE\"\n"
-                + "  [2]\n    label - \"GESTIONEORDINEMVVM.SCHEDANUOVOCLIENTE\"", schermi[1]);
+            var scelte = "list - 3 rows @GESTIONEORDINEMVVM.CREADOCUMENTO>list\n  [0]\n    label - \"GESTIONEORDINEMVVM.ELIMINADOCUMENTO\"\n  [1]\n    label - \"GESTIONEORDINEMVVM.SELEZIONARECLIENTE\"\n"
+                + "  [2]\n    label - \"GESTIONEORDINEMVVM.SCHEDANUOVOCLIENTE\"";
+            Assert.Contains(scelte, schermi[1]);
             Assert.Contains("=== VisualizzatoreAllegatoView ===", schermi[2]);
             var reader = new iTextSharp.text.pdf.PdfReader(Assert.Single(Directory.GetFiles(ws, "SchedaNuovoCliente_*.pdf")));
             var testo = "";
@@ -411,7 +414,8 @@ namespace BraneLio.Tests
             reader.Close();
             Assert.Contains("|Nuova Ditta srl|", testo);
             Assert.Contains("POPUPCHIUSURADOCUMENTO.CHIUDIDOCUMENTO", schermi[3]);
-            Assert.Equal("Nuova Ditta srl", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT K.TNOTA_SALFA_00 FROM A_MYTICKTE K JOIN A_MYTESDOC T ON T.OELEN = K.OELEN_DDOCU WHERE T.CANAG_SCLIE = 'C000'"));
+            Assert.Contains(scelte, schermi[4]);
+            Assert.Equal("Nuova Ditta srl 0", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT TNOTA_SALFA_00 || ' ' || OELEN_DDOCU FROM A_MYTICKTE"));
         }
     }
 }

@@ -115,7 +115,7 @@ namespace BraneLio.Forms
         void fkb(object sender, EventArgs e)
         {
             TestataTicket t = GestioneUtility.GetEntityFromGenericData(null, typeof(TestataTicket), l, true) as TestataTicket;
-            t.AreaCompetenza = 0;
+            t.AreaCompetenza = AreaTicket.NuovoCliente;
             t.CodiceAllegato = 0;
             t.CodiceSocietario = Ambiente.ambienteCorrente.CodiceSocietario;
             t.DataOraApertura = DateTime.Now;

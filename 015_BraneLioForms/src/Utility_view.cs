@@ -899,11 +899,12 @@ namespace BraneLio.Forms
 
         /// <summary>
         /// Loads the customer-card ticket for the elaboration, or a new one if none exists, and
-        /// fills the form fields from it.
+        /// fills the form fields from it. By its id in any area: an order's new-customer sheet
+        /// (NuovoCliente) or a prospect (Cliente).
         /// </summary>
         public static List<FieldGUI> CaricaDettaglioNuovoCliente(int IdElaborazione, string IDForm)
         {
-            var testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.Cliente, null, null, null, null, null, null, null, null, null, null, null, null, null, null).FirstOrDefault();
+            var testataTicket = ambienteCorrente.TicketDAL.GetListaTestateTicket(false, IdElaborazione, AreaTicket.Generale, null, null, null, null, null, null, null, null, null, null, null, null, null, null).FirstOrDefault();
             if (testataTicket == null)
             {
                 testataTicket = GestioneTicket.GetNewTicket_SCHEDACLIENTE(ambienteCorrente);
