@@ -90,6 +90,13 @@ namespace BraneLio.Tests
             Assert.DoesNotContain("Promozione inverno", bacheca);
             Assert.Contains("=== VisualizzatoreAllegatoView ===", Dopo(schermo, 24));
             Assert.True(File.Exists(Path.Combine(home, "MyMB_DEMO01", "cataloghi", "3.pdf")));
+
+            // The sync tile pinned from the menu syncs, closes its view and the overdue tile shows the server's new figure.
+            Sql(server.Work, "srv", "store", "UPDATE MYINDSTA SET AVALO_SNUME_1 = 411.5 WHERE KTIPO_DINST = 'SCADUTO'");
+            var sincronizzato = Dopo(StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.IMPOSTAZIONI\nlongpress LATERALPANELVIEW.SINCRONIZZAZIONE\ntap MENUVIEW.CONFERMA\ntap CRUSCOTTO.OK\n" +
+                "tap Sincronizzazione\ntap SINCRONIZZA\nanswer OK\nshow\n"), 8);
+            Assert.Contains("label - \"411,5\"", sincronizzato);
+            Assert.DoesNotContain("button - \"SINCRONIZZA\"", sincronizzato);
         }
 
         [Fact]
@@ -220,10 +227,14 @@ namespace BraneLio.Tests
             OrderTests.Workspace(home, server.Url);
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, "longpress \"versione: 10.22 (5.286)\"\ntap SINCRONIZZA\ntap SINCRONIZZAZIONECOMPLETATA\nshow\n");
+            var schermo = StartTests.Run(home, "longpress \"versione: 10.22 (5.286)\"\ntap SINCRONIZZA\ntap SINCRONIZZAZIONECOMPLETATA\nshow\n" +
+                "tap ACCEDI\ntap LATERALPANELVIEW.IMPOSTAZIONI\ntap LATERALPANELVIEW.SINCRONIZZAZIONE\ntap CHIUDI\n");
 
             Assert.DoesNotContain("ERRORE", schermo);
             Assert.Contains("label - \"SINCRONIZZAZIONECOMPLETATA\"", Dopo(schermo, 2));
+            // The menu's sync view closes on its CHIUDI and leaves the page without it.
+            Assert.Contains("button - \"SINCRONIZZA\"", Dopo(schermo, 6));
+            Assert.DoesNotContain("button - \"SINCRONIZZA\"", Dopo(schermo, 7));
         }
 
         [Fact]

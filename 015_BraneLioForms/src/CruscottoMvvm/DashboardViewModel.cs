@@ -26,6 +26,7 @@ namespace BraneLio.Forms.CruscottoMvvm
             ResetSelectionCommand = BachecaViewModel.ClearManualFilterCommand;
             ShowImpostazioniCommand = new Command(OpenImpostazioni);
             ShowUtilizzoMemoriaCommand = new Command(() => MessagingCenter.Send(string.Empty, "ShowUtilizzoMemoriaMessage"));
+            MessagingCenter.Subscribe<ReloadCruscotto_MSG>(this, "ReloadCruscotto", (msg) => ReloadDatiXCambioUtente(false));
         }
 
         public CruscottoViewModel CruscottoViewModel { get; }

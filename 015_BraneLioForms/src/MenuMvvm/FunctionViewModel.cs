@@ -206,6 +206,7 @@ namespace BraneLio.Forms.MenuMvvm
 
                 sv.closed += (s, ea) =>
                 {
+                    PopUpManager.CloseOldPopUp();
                 };
             }
             catch (Exception)

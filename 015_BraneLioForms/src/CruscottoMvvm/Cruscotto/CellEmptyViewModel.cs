@@ -664,7 +664,7 @@ namespace BraneLio.Forms.CruscottoMvvm.Cruscotto
             sincronizzazioneView.closed += (sender, e) =>
             {
                 //Chiudo popup globale perchè se è stato effettuato upgrade non deve far vedere i pulsanti di Riprova/Login
-                PopUpManager.ClosePopUp();
+                PopUpManager.CloseAllTypePopups();
                 // Translations are reset because a sync can change the language. The dashboard
                 // reload message is sent afterwards, so rebuilt tiles read the new labels.
                 TranslateHelper.Reset(); //Resetto lingua causa possibile cambiamento
