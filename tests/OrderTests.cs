@@ -299,30 +299,49 @@ namespace BraneLio.Tests
             Assert.Equal("0 0", Valore(doc, "SELECT (SELECT COUNT(*) FROM A_MYTESDOC) || ' ' || (SELECT COUNT(*) FROM A_MYRIGDOC)"));
         }
 
-        // J37 from the menu: the new return request's "Crea nuovo reso" opens the customer search, whose customer gets a return cart; closed,
-        // the return is listed among the definitive ones when the list opens again, its Gestione sends it to the server's store, and
-        // J38 lists it under the sent returns, where only the customer with returns (not Bar Sport, with a sent order only) is listed.
+        // J37 from the menu: the new return request's "Crea nuovo reso" gives the customer a return cart; the row's note popup lists what was
+        // sold of it (the server's delivery notes), one ticked and a note typed; closed, the return is listed among the definitive ones and its
+        // PDF, holding the note and the ticked delivery note, is mailed from the viewer to the sample's returns address.
         [Fact]
-        public void J37LaRichiestaDiResoSiElencaSiInoltraEStaTraIResiInoltrati()
+        public void J37LaRichiestaDiResoColVendutoENotaVaNelPdfAllIndirizzoResi()
         {
             var home = NuovaCartella();
-            var ws = Workspace(home, server.Url).baseDirectory;
+            Workspace(home, server.Url);
             SQLiteSingleConnection.Dispose();
 
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\ntap Crea nuovo reso\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\n"
-                + "tap SELEZIONECLIENTI.CREADOCUMENTO\n" + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap RightButton\ntap StackUscita\ntap RightButton\ntap LATERALPANELVIEW.DOCUMENTI\n"
-                + "tap LATERALPANELVIEW.RICHIESTARESI\nshow\ntap CELLALISTADOCUMENTINONINOLTRATI.DEFINITIVO>area\ntap TABLISTADOCUMENTINONINOLTRATIMVVM.GESTIONE\n"
-                + "tap GESTIONEDOCUMENTOPOPUP.INOLTRADOCUMENTI\ntap SINCRONIZZA\nanswer OK\ntap CHIUDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTERESOINOLTRATE\n"
-                + "tap PANNELLOPARAMETRIFILTRODOCUMENTI.CERCA\nshow\ntap - Ferramenta Verdi srl>button\ntap FUNCTIONDOCUMENTI.CARICADOCUMENTI\ntap LISTADOCUMENTIINOLTRATI.DAEVADERE - 2\nshow\n");
+                + "tap SELEZIONECLIENTI.CREADOCUMENTO\n" + DueTrapani + "tap TR-100\ntap NOTEORDINE.NOTAPERRESO\ntap ULTIMOVENDUTOPOPUP.NETTO>area\ntap Note di Riga\n"
+                + "type \"Note di Riga, minimo 5 caratteri>editor\" Motore difettoso\ntap RightButton\ntap CARRELLOARTICOLI.CONFERMA\ntap RightButton\ntap StackUscita\ntap RightButton\n"
+                + "tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\nshow\nselect LISTADOCUMENTIRICHIESTARESO.CAUSALE>list 0\ntap BOTTOMBARFUNCTION.PDF\n"
+                + "tap CONFIGURAZIONESTAMPAORDINEPDFPOPUP.CONFERMA\ntap mail_black_256.png\n");
 
-            var schermi = schermo.Split(new[] { "> show" }, StringSplitOptions.None);
-            Assert.Contains("label testo \"Definitivi - 1\"", schermi[1]);
-            Assert.Contains("label - \"Ferramenta Verdi srl\"", schermi[1]);
-            var numero = Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU FROM A_MYTESDOC");
-            Assert.Equal("C001 A100 2", Valore(Path.Combine(server.Work, "srv", "store.s3db"), "SELECT T.CANAG_SCLIE || ' ' || R.OARTI || ' ' || CAST(R.QMOMA_DDOCU AS INTEGER) FROM MYORCLTE T JOIN MYORCLRI R "
-                + "ON R.CCAUS_SDOCU = T.CCAUS_SDOCU AND R.YCALE = T.YCALE AND R.NPROT_DDOCU = T.NPROT_DDOCU WHERE T.CCAUS_SDOCU || '/' || T.YCALE || '/' || T.NPROT_DDOCU = '" + numero + "'"));
-            Assert.Contains("list lstClienti 1 rows\n  [0]\n    label - \" - Ferramenta Verdi srl\"", schermi[2]);
-            Assert.Matches("button - \"RS/" + numero.Split('/')[2] + "\"\n.*\n    button - \"179,80\"", schermi[3]);
+            Assert.Contains("label testo \"Definitivi - 1\"", schermo.Substring(schermo.LastIndexOf("> show")));
+            var intenti = File.ReadAllText(Path.Combine(home, "device-intents.txt"));
+            var pdf = System.Text.RegularExpressions.Regex.Match(intenti, @"mail: to=resi@utensilidemo\.it .*attachments=(.*\.pdf)").Groups[1].Value;
+            var reader = new iTextSharp.text.pdf.PdfReader(pdf);
+            var testo = "";
+            for (var tok = new iTextSharp.text.pdf.PrTokeniser(reader.GetPageContent(1)); tok.NextToken();)
+                testo += tok.TokenType == iTextSharp.text.pdf.PrTokeniser.TK_STRING ? tok.StringValue + "|" : "";
+            reader.Close();
+            Assert.Contains(" Motore difettoso|", testo);
+            Assert.Matches(@"DT/2026/16 - Qt.\. : 2 ", testo);
+        }
+
+        // J38: the sent returns list Ferramenta Verdi's return held by the server (the sample's RS/4) and, loaded, its line.
+        [Fact]
+        public void J38IResiInoltratiElencanoIlResoDelServerConLaSuaRiga()
+        {
+            var home = NuovaCartella();
+            Workspace(home, server.Url);
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTERESOINOLTRATE\ntap PANNELLOPARAMETRIFILTRODOCUMENTI.CERCA\n"
+                + "tap - Ferramenta Verdi srl>button\ntap FUNCTIONDOCUMENTI.CARICADOCUMENTI\ntap LISTADOCUMENTIINOLTRATI.DAEVADERE - 1\nselect LISTADOCTABINOLTRATI.RESO>list 0\n"
+                + "tap FUNCTIONDOCUMENTI.CARICAARTICOLI\nshow\n");
+
+            var righe = schermo.Substring(schermo.LastIndexOf("> show"));
+            Assert.Contains("label terzo \"RS/2024/4\"", righe);
+            Assert.Matches("label - \"TR-100\"\n.*\n    button - \"1\"", righe);
         }
 
         [Fact]

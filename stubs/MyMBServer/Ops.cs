@@ -21,7 +21,7 @@ namespace MyMBServer
         static Func<Ctx, object> A(Func<Ctx, object> f) => c => { Auth.Need(c); return f(c); };
         static int I(object v) => v == null || v is JToken t && t.Type == JTokenType.Null ? 0 : Convert.ToInt32(v is JValue j ? j.Value : v, CultureInfo.InvariantCulture);
         static decimal M(object v) => v == null || v is string s && s == "" ? 0 : Convert.ToDecimal(v, CultureInfo.InvariantCulture);
-        static string Str(Dictionary<string, object> r, string k) => r != null && r.TryGetValue(k, out var v) && v != null ? Convert.ToString(v, CultureInfo.InvariantCulture) : null;
+        static string Str(Dictionary<string, object> r, string k) => r != null && r.TryGetValue(k, out var v) && v != null ? v is DateTime t ? t.ToString(Program.DataOra) : Convert.ToString(v, CultureInfo.InvariantCulture) : null;
 
         // Value the job reads as "received" for each kind of forwarded record.
         static readonly Dictionary<string, int> Done = new Dictionary<string, int> { { "TICKET", 0 }, { "DISTINTA", 99 }, { "INTERVENTO", 99 } };
@@ -142,6 +142,7 @@ namespace MyMBServer
                     ["IdRiga"] = I(r["NRIGA_DDOCU"]), ["CodiceInternoArticolo"] = Str(r, "OARTI"), ["CodiceArticolo"] = Str(r, "CARTI_X"), ["DescrizioneArticolo"] = Str(r, "TARTI_X"),
                     ["CodiceColore"] = Str(r, "CCOLO"), ["CodiceTaglia"] = Str(r, "CTAGL"), ["CodiceFondo"] = Str(r, "CFOND"), ["CodiceForma"] = Str(r, "CFORM"),
                     ["Quantita"] = M(Str(r, qta)), ["DataRegistrazione"] = Str(r, "DREGI_X"), ["CodiceIva"] = Str(r, "CAIVA"),
+                    ["PrezzaturaImputata"] = new D { ["Prezzo"] = prezzo, ["PrezzoNettoXVisualizzazione"] = Math.Round(netto, 4) },
                     ["PrezzoNettoConScontiDiTestataApplicata"] = Math.Round(netto, 4), ["Valore"] = new[] { Math.Round(netto * M(Str(r, qta)), 2) },
                     ["PkDoc"] = new D { ["CausaleDocumento"] = Str(r, "CCAUS_SDOCU"), ["AnnoDocumento"] = I(r["YCALE"]), ["NumeroDocumento"] = I(r["NPROT_DDOCU"]) },
                 };

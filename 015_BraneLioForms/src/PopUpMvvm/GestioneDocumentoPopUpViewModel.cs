@@ -51,8 +51,8 @@ namespace BraneLio.Forms.PopUpMvvm
                         IsVisibleDuplica = false;
                         IsVisibleElimina = true;
                         // In the Provvisorio case above, IsVisibleInoltra is never assigned and
-                        // keeps its default of false: only a definitive return is sent.
-                        IsVisibleInoltra = true;
+                        // keeps its default of false.
+                        IsVisibleInoltra = false;
                         IsVisibleSetDefinitivo = false;
                         IsVisibleSetProvvisorio = false;
                         break;

@@ -435,22 +435,6 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
 
                 PopUpManager.ClosePopUpCaricamento();
             });
-            // Sent as the unsent list sends its orders: the sync view with the selected returns, the list reloaded when it closes.
-            MessagingCenter.Subscribe<List<TestataOrdine>>(this, $"InoltraDocumenti{FunctionId}", listaTestate =>
-            {
-                SincronizzazioneView syncPopUp = new SincronizzazioneView(ambienteCorrente.ParametriDAL.BaseAddressHostServices + "Service/", ambienteCorrente.UtenteCorrente, SincronizzazioneView.CALLER.INOLTRA, false, true)
-                {
-                    listaTestateDaInoltrare = listaTestate,
-                    HeightRequest = 535,
-                    WidthRequest = 550
-                };
-                PopUpManager.OpenOldPopUp(syncPopUp);
-                syncPopUp.closed += (s, e) =>
-                {
-                    PopUpManager.CloseOldPopUp();
-                    TabListaDocumentiRichiestaResi.CaricaListaDocumentiInoltratiDaCliente();
-                };
-            });
             ShowPDFCommand = new Command(() =>
             {
                 // With no selection in either list there is no document to print.
