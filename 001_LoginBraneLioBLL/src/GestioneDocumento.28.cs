@@ -129,6 +129,7 @@ namespace Login.BraneLio.BLL
                        NrDocInAccettazione = g.Where(x => x.FaseOrdineInoltrato == FaseTestataOrdine.DaEvadere).Count(),
                        NrDocDaEvadere = g.Where(x => x.FaseOrdineInoltrato == FaseTestataOrdine.InCompleta).Count(),
                        NrDocEvasi = g.Where(x => x.FaseOrdineInoltrato == FaseTestataOrdine.Acquisito).Count(),
+                       NrDocAltri = g.Where(x => x.FaseOrdineInoltrato == FaseTestataOrdine.Altro).Count(),
                    }).ToList();
 
 
@@ -179,6 +180,7 @@ namespace Login.BraneLio.BLL
                        NrDocInAccettazione = g.Where(x => x.FaseOrdineInoltrato == FaseTestataOrdine.DaEvadere).Count(),
                        NrDocDaEvadere = g.Where(x => x.FaseOrdineInoltrato == FaseTestataOrdine.InCompleta).Count(),
                        NrDocEvasi = g.Where(x => x.FaseOrdineInoltrato == FaseTestataOrdine.Acquisito).Count(),
+                       NrDocAltri = g.Where(x => x.FaseOrdineInoltrato == FaseTestataOrdine.Altro).Count(),
                    }).ToList();
 
 
@@ -237,6 +239,7 @@ namespace Login.BraneLio.BLL
                         InfoDocSoggetto.NrDocInAccettazione = X1.NrDocInAccettazione;
                         InfoDocSoggetto.NrDocDaEvadere = X1.NrDocDaEvadere;
                         InfoDocSoggetto.NrDocEvasi = X1.NrDocEvasi;
+                        InfoDocSoggetto.NrDocAltri = X1.NrDocAltri;
                     }
 
                     X1 = l3.Where(x => x.SoggettoCorrente == v).FirstOrDefault();

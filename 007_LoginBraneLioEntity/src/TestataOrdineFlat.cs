@@ -348,20 +348,21 @@ namespace Login.BraneLio.Entity
             get { return this.ValDocInCarrello + this.ValDocInAnomalia + this.ValDocInErrore + this.ValDocDaInviare; }
         }
         /// <summary>
-        /// Forwarded documents cover acceptance, to-be-fulfilled and fulfilled. For example, 4 + 5
-        /// + 10 gives 19.
+        /// Forwarded documents cover acceptance, to-be-fulfilled, fulfilled and those in no such
+        /// phase (NrDocAltri), as the sent list's Tutti tab counts them. For example, 4 + 5 + 10
+        /// + 0 gives 19.
         /// </summary>
         public int NrDocInoltrati
         {
-            get { return this.NrDocInAccettazione + this.NrDocDaEvadere + this.NrDocEvasi; }
+            get { return this.NrDocInAccettazione + this.NrDocDaEvadere + this.NrDocEvasi + this.NrDocAltri; }
         }
         /// <summary>
         /// This is the same as NrDocInoltrati but without fulfilled documents. With the figures
-        /// above, 4 + 5 gives 9.
+        /// above, 4 + 5 + 0 gives 9.
         /// </summary>
         public int NrDocInoltratiNoEvasi
         {
-            get { return this.NrDocInAccettazione + this.NrDocDaEvadere; }
+            get { return this.NrDocInAccettazione + this.NrDocDaEvadere + this.NrDocAltri; }
         }
         public decimal ValDocInoltrati
         {
@@ -402,6 +403,7 @@ namespace Login.BraneLio.Entity
         public int NrDocDaEvadere { get; set; }
         public decimal ValDocDaEvadere { get; set; }
         public int NrDocEvasi { get; set; }
+        public int NrDocAltri { get; set; }
         public decimal ValDocEvasi { get; set; }
         public int NrDDTConsegnati { get; set; }
         public decimal ValDDTConsegnati { get; set; }

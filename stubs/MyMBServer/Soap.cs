@@ -89,7 +89,7 @@ namespace MyMBServer
         static XElement Ch(XElement e, string n) => e?.Elements().FirstOrDefault(x => x.Name.LocalName == n);
         static decimal Dec(XElement e) => e == null || e.Value == "" ? 0 : decimal.Parse(e.Value, CultureInfo.InvariantCulture);
 
-        public class Riga { public string Articolo; public decimal Quantita, Prezzo; public decimal[] Sconti; }
+        public class Riga { public string Articolo, Tipo, Consegna, Iva; public decimal Quantita, Prezzo; public decimal[] Sconti; }
 
         static object CreaDocumento(Ctx c) => Ordine(c, int.Parse(c.Ps("IdElaborazioneBMS")), c.Ps("CausaleDocumento"), c.Ps("CodiceInternoCliente"), c.Ps("CodiceIndirizzo"),
             DateTime.TryParse(c.Ps("DataRegistrazione"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : DateTime.Today,
@@ -97,6 +97,7 @@ namespace MyMBServer
             {
                 Articolo = Ch(Ch(r, "art") ?? Ch(r, "Articolo"), "CodiceInterno")?.Value ?? Ch(r, "CodiceInternoArticolo")?.Value,
                 Quantita = Dec(Ch(r, "QuantitaImputata")),
+                Tipo = Ch(r, "TipoRiga")?.Value, Consegna = Ch(r, "DataConsegna")?.Value, Iva = Ch(Ch(Ch(r, "PrezzaturaImputata"), "IVAdiRiga"), "Codice")?.Value,
                 Prezzo = Dec(Ch(Ch(r, "PrezzaturaImputata"), "Prezzo")),
                 Sconti = Enumerable.Range(1, 6).Select(i => Dec(Ch(Ch(Ch(r, "PrezzaturaImputata"), "ScontiORicariche"), "ScontoORicarica" + i))).ToArray(),
             }).ToList(), c.Soap.ToString(SaveOptions.DisableFormatting),
@@ -136,10 +137,13 @@ namespace MyMBServer
                         // The document's type is its causal's, as the device's lists read it after the next sync.
                         ["CTIPO_DDOCU"] = S.Has("MYCAUDOC") ? S.Row("SELECT CTIPO_DDOCU FROM MYCAUDOC WHERE CSOCI=@p0 AND CCAUS_SDOCU=@p1", csoci, causale)?["CTIPO_DDOCU"] : null,
                     }.Concat(testata).ToDictionary(x => x.Key, x => x.Value));
+                // A line keeps the row type the device sent (else its causal's default), its quantity, price, VAT and delivery date, as the device's line reader and totals read them.
+                var tipo = S.Has("MYTRXCAD") ? S.Row("SELECT CTIPO_DRIGD FROM MYTRXCAD WHERE CSOCI=@p0 AND CCAUS_SDOCU=@p1 AND BUSAT_XDEFA='S'", csoci, causale)?["CTIPO_DRIGD"] : null;
                 if (S.Has("MYORCLRI"))
                     for (int i = 0; i < righe.Count; i++)
                     {
-                        var row = new Dictionary<string, object>(key) { ["NRIGA_DDOCU"] = i + 1, ["OARTI"] = righe[i].Articolo, ["QMOMA_DDOCU"] = righe[i].Quantita, ["APREZ_IVALU"] = righe[i].Prezzo, ["CVALU"] = testata["CVALU"] };
+                        var row = new Dictionary<string, object>(key) { ["NRIGA_DDOCU"] = i + 1, ["OARTI"] = righe[i].Articolo, ["QMOMA_DDOCU"] = righe[i].Quantita, ["APREZ_IVALU"] = righe[i].Prezzo, ["CVALU"] = testata["CVALU"],
+                            ["CTIPO_DRIGD"] = string.IsNullOrEmpty(righe[i].Tipo) ? tipo : righe[i].Tipo, ["QMOMA"] = righe[i].Quantita, ["APREZ"] = righe[i].Prezzo, ["APREZ_DDOCU"] = righe[i].Prezzo, ["DSCAD_DRIGD"] = righe[i].Consegna, ["CAIVA"] = righe[i].Iva };
                         for (int k = 1; k <= 6; k++) row["PSCON_ORICA_" + k] = righe[i].Sconti[k - 1];
                         S.Insert("MYORCLRI", row);
                     }
