@@ -140,6 +140,16 @@ namespace BraneLio.Tests
             Assert.Equal("A100 3.0 15/2, A200 1.0 15/1", Sql(Bozze(home), righe));
         }
 
+        // J54: a delivery-note row ticked shows the confirm; ticked off again, no row is taken and the confirm goes.
+        [Fact]
+        public void J54UnaRigaDelDdtSpuntataEPoiToltaNascondeLaConferma()
+        {
+            var schermo = StartTests.Run(Tecnico(), Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 0\ntap GESTIONE\n" +
+                "tap sbAggiugniDaDocumenti\ntap switch#2\ntap sbDettaglioRigheDDT\ntap checkbox#2\nshow\ntap checkbox#2\nshow\n");
+            Assert.Contains("\"LBCONFERMA\"", schermo.Substring(schermo.IndexOf("> show")));
+            Assert.DoesNotContain("\"LBCONFERMA\"", Ultimo(schermo));
+        }
+
         [Fact]
         public void J55J56LInterventoFirmatoParteColRapportoPdfEDagliInoltratiSiRiapre()
         {

@@ -122,6 +122,12 @@ namespace BraneLio.Tests
             // J08: the menu's log-out puts the login back in front of the menu.
             Assert.DoesNotContain("button - \"ACCEDI\"", Dopo(schermo, 13));
             Assert.Contains("button - \"ACCEDI\"", Dopo(schermo, 14));
+
+            // J04: with languages on (profile 248), the language chosen on the login before logging in is the one the login shows at the next start.
+            Sql(home, "MyMB_DEMO01", "MYMB_SYS01", "INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 248, '0', '0', 'S');" +
+                "INSERT INTO ANLINGUE (BATTI, BUSAT_XDEFA, CLING, TLING) VALUES ('S', 'S', 'it-IT', 'Italiano'), ('S', 'N', 'en-GB', 'English')");
+            StartTests.Run(home, "tap Italiano\ntap English\ntap POPOVERFOOTERVIEW.LBCONFERMA\ntap ACCEDI\ntap CRUSCOTTO.PAGINA1\n");
+            Assert.Contains("button - \"English\"", StartTests.Run(home, ""));
         }
 
         // J03 with a wrong password: the saved password is not the one the server holds for AGENTE1, so the server's login check

@@ -20,8 +20,7 @@ namespace BraneLio.Forms
         void Selezionata_Changed(object sender, CheckedChangedEventArgs e)
         {
             var riga = (DettaglioRigheDDTPerSceltaMaterialiCellModel)BindingContext;
-            if (!e.Value) riga.QtaRiga = 0;
-            else if (riga.QtaRiga == 0) Invia("SelezionataCella");
+            if (!e.Value || riga.QtaRiga == 0) Invia("SelezionataCella");
         }
         void Quantita_Clicked(object sender, EventArgs e) => Invia("ApriPopUpQuantita");
         void QuantitaReso_Clicked(object sender, EventArgs e) => Invia("ApriPopUpQuantitaReso");

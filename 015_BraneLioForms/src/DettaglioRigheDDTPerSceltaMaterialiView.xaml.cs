@@ -379,13 +379,13 @@ namespace BraneLio.Forms
         }
 
         /// <summary>
-        /// Marking a row takes its whole usable quantity. The number of rows with a non-zero
+        /// Marking a row takes its whole usable quantity, unmarking it none. The number of rows with a non-zero
         /// QtaRiga is passed as the event sender, so the listener can decide whether to show the
         /// confirm button.
         /// </summary>
         public void Command_cellaIsChecked(DettaglioRigheDDTPerSceltaMaterialiCellModel rigaMaterialeSelezionata)
         {
-            rigaMaterialeSelezionata.QtaRiga = rigaMaterialeSelezionata.QuantitaUtilizzabile;
+            rigaMaterialeSelezionata.QtaRiga = rigaMaterialeSelezionata.isMaterialeDDTChecked ? rigaMaterialeSelezionata.QuantitaUtilizzabile : 0;
 
             int numeroMaterialiSelezionati = model.ListViewItemsFilter.Where(x => x.QtaRiga != 0).Count();
 

@@ -272,7 +272,7 @@ namespace BraneLio.Forms
                     model.enUser = GestioneLogin.GetUtente(Login.BraneLio.Ambiente.ambienteCorrente);
                     model.enPass = GestioneLogin.GetPassword(Login.BraneLio.Ambiente.ambienteCorrente);
                 }
-                model.enLingua = (Login.BraneLio.Ambiente.ambienteCorrente.UtilityDAL.GetListaLingue().FirstOrDefault(i => i.Codice == Login.BraneLio.Ambiente.ambienteCorrente.UserCulture))?.Descrizione;
+                model.enLingua = (Login.BraneLio.Ambiente.ambienteCorrente.UtilityDAL.GetListaLingue().FirstOrDefault(i => i.Codice == App.AmbienteBase.UserCulture))?.Descrizione;
                 model.OnPropertyChanged("imgLogo_source");
 
 
