@@ -225,6 +225,7 @@ namespace MyMBServer
             var righe = (o?["Righe"] as JArray ?? new JArray()).Select(r => new Soap.Riga
             {
                 Articolo = T(r, "art.CodiceInterno"), Quantita = M((string)r["QuantitaImputata"]), Prezzo = M(T(r, "PrezzaturaImputata.Prezzo")),
+                Tipo = T(r, "TipoRiga"), Consegna = T(r, "DataConsegna"), Iva = T(r, "PrezzaturaImputata.IVAdiRiga.Codice"),
                 Sconti = Enumerable.Range(1, 6).Select(i => M(T(r, "PrezzaturaImputata.ScontiORicariche.ScontoORicarica" + i))).ToArray(),
             }).ToList();
             return Soap.Ordine(c, I(t?["IDElaborazioneBMS"]), T(t, "PkDocDefinitivo.CausaleDocumento"), T(t, "ClienteDoc.CodiceInterno"), T(t, "IndirizzoDoc.Codice"),
@@ -233,6 +234,12 @@ namespace MyMBServer
                 {
                     ["CMAGA"] = T(t, "MagazzinoDoc.CodiceMagazzino"), ["CTIPO_DMAGA"] = T(t, "MagazzinoDoc.TipoMagazzino"), ["CVALU"] = T(t, "PagamentoDoc.ValutaModalitaDiPagamento.Codice"),
                     ["CMPAG"] = T(t, "PagamentoDoc.InfoModalitaPagamento.Codice"), ["CAIVA"] = T(t, "IVATestata.Codice"), ["TNOTA_DDOCU"] = T(t, "NotaDoc"),
+                    ["DSCAD_DRIGD"] = T(t, "DataConsegna"), ["DPRZC_DDOCU"] = T(t, "DataPrezzatura"), ["TNOTA_SLUNG"] = T(t, "NotaEstesa"), ["NDOCU"] = T(t, "IdOrdineXCliente"), ["NDOCU_SSUFF"] = T(t, "SuffissoOrdineXcliente"),
+                    ["CTIPO_DLIST"] = T(t, "PagamentoDoc.ListinoBase.Tipo"), ["CLIST"] = T(t, "PagamentoDoc.ListinoBase.Codice"), ["CTIPO_DLIST_P"] = T(t, "PagamentoDoc.ListinoPersonalizzato.Tipo"), ["CLIST_SPERS"] = T(t, "PagamentoDoc.ListinoPersonalizzato.Codice"),
+                    ["CTIPO_DLIST_Z"] = T(t, "PagamentoDoc.ListinoPromozionale.Tipo"), ["CLIST_SPROM"] = T(t, "PagamentoDoc.ListinoPromozionale.Codice"),
+                    ["PSCON_ORICA_1"] = T(t, "GrigliaScontiTestata.ScontoORicarica1"), ["PSCON_ORICA_2"] = T(t, "GrigliaScontiTestata.ScontoORicarica2"), ["PSCON_ORICA_3"] = T(t, "GrigliaScontiTestata.ScontoORicarica3"),
+                    ["PSCON_ORICA_4"] = T(t, "GrigliaScontiTestata.ScontoORicarica4"), ["PSCON_ORICA_5"] = T(t, "GrigliaScontiTestata.ScontoORicarica5"), ["PSCON_ORICA_6"] = T(t, "GrigliaScontiTestata.ScontoORicarica6"),
+                    ["CTRAS"] = T(t, "Trasporto.Codice"), ["CGIRO_DCONS"] = T(t, "GiroDiConsegna.Codice"), ["CCONT_SCOMM"] = T(t, "ContrattoApplicato"), ["ASPES_XTRAS"] = T(t, "AmmontareSpeseDiTrasporto"), ["CCANA_DPROV"] = T(t, "CanaleDiProvenienza"),
                 });
         }
 

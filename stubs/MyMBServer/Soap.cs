@@ -101,7 +101,11 @@ namespace MyMBServer
                 Prezzo = Dec(Ch(Ch(r, "PrezzaturaImputata"), "Prezzo")),
                 Sconti = Enumerable.Range(1, 6).Select(i => Dec(Ch(Ch(Ch(r, "PrezzaturaImputata"), "ScontiORicariche"), "ScontoORicarica" + i))).ToArray(),
             }).ToList(), c.Soap.ToString(SaveOptions.DisableFormatting),
-            new Dictionary<string, object> { ["CMAGA"] = c.Ps("CodiceMagazzino"), ["CTIPO_DMAGA"] = c.Ps("TipoMagazzino"), ["CVALU"] = c.Ps("CodiceValuta"), ["CMPAG"] = c.Ps("ModalitaPagamento_Codice"), ["CAIVA"] = c.Ps("IVATestata_Codice"), ["TNOTA_DDOCU"] = c.Ps("notaDoc") });
+            new Dictionary<string, object> { ["CMAGA"] = c.Ps("CodiceMagazzino"), ["CTIPO_DMAGA"] = c.Ps("TipoMagazzino"), ["CVALU"] = c.Ps("CodiceValuta"), ["CMPAG"] = c.Ps("ModalitaPagamento_Codice"), ["CAIVA"] = c.Ps("IVATestata_Codice"), ["TNOTA_DDOCU"] = c.Ps("notaDoc"),
+                ["DSCAD_DRIGD"] = c.Ps("DataConsegna"), ["DPRZC_DDOCU"] = c.Ps("DataPrezzatura"), ["TNOTA_SLUNG"] = c.Ps("notaEstesa"), ["NDOCU"] = c.Ps("idOrdXCli"), ["NDOCU_SSUFF"] = c.Ps("suffissoOrdXCli"),
+                ["CTIPO_DLIST"] = c.Ps("ListinoBase_Tipo"), ["CLIST"] = c.Ps("ListinoBase_Codice"), ["CTIPO_DLIST_P"] = c.Ps("ListinoPersonalizzato_Tipo"), ["CLIST_SPERS"] = c.Ps("ListinoPersonalizzato_Codice"), ["CTIPO_DLIST_Z"] = c.Ps("ListinoPromozionale_Tipo"), ["CLIST_SPROM"] = c.Ps("ListinoPromozionale_Codice"),
+                ["PSCON_ORICA_1"] = c.Ps("ScontoORicarica1"), ["PSCON_ORICA_2"] = c.Ps("ScontoORicarica2"), ["PSCON_ORICA_3"] = c.Ps("ScontoORicarica3"), ["PSCON_ORICA_4"] = c.Ps("ScontoORicarica4"), ["PSCON_ORICA_5"] = c.Ps("ScontoORicarica5"), ["PSCON_ORICA_6"] = c.Ps("ScontoORicarica6"),
+                ["CANAG_SVETT"] = c.Ps("VettoreDoc_CodiceInterno"), ["CTRAS"] = c.Ps("Trasporto_Codice"), ["CGIRO_DCONS"] = c.Ps("GiroDiConsegna"), ["CCONT_SCOMM"] = c.Ps("ContrattoApplicato"), ["ASPES_XTRAS"] = c.Ps("AmmontareSpeseDiTrasporto"), ["CCANA_DPROV"] = c.Ps("CanaleDiProvenienza") });
 
         public static D Stato(int id)
         {
