@@ -170,12 +170,7 @@ namespace BraneLio.Tests
             Assert.Equal("C001 Consegna al magazzino", Valore(Path.Combine(server.Work, "srv", "store.s3db"), "SELECT CANAG_SCLIE || ' ' || TNOTA_DDOCU FROM MYORCLTE WHERE CCAUS_SDOCU || '/' || YCALE || '/' || NPROT_DDOCU = '" + numero + "'"));
             Assert.Contains("=== VisualizzatoreAllegatoView ===", schermo.Substring(schermo.LastIndexOf("> show")));
             var pdf = Assert.Single(Directory.GetFiles(ws, "Facsimile Ordine-*.pdf"));
-            var reader = new iTextSharp.text.pdf.PdfReader(pdf);
-            var testo = "";
-            for (int p = 1; p <= reader.NumberOfPages; p++)
-                for (var tok = new iTextSharp.text.pdf.PrTokeniser(reader.GetPageContent(p)); tok.NextToken();)
-                    testo += tok.TokenType == iTextSharp.text.pdf.PrTokeniser.TK_STRING ? tok.StringValue + "|" : "";
-            reader.Close();
+            var testo = string.Concat(PdfTests.Pagine(pdf));
             Assert.Contains(numero + "  - ", testo);
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(testo, @"\|TR-100\|"));
             Assert.Contains("|219,36|", testo);
@@ -242,11 +237,7 @@ namespace BraneLio.Tests
             Assert.Contains("label testo \"Definitivi - 1\"", schermo.Substring(schermo.LastIndexOf("> show")));
             var intenti = File.ReadAllText(Path.Combine(home, "device-intents.txt"));
             var pdf = System.Text.RegularExpressions.Regex.Match(intenti, @"mail: to=resi@utensilidemo\.it .*attachments=(.*\.pdf)").Groups[1].Value;
-            var reader = new iTextSharp.text.pdf.PdfReader(pdf);
-            var testo = "";
-            for (var tok = new iTextSharp.text.pdf.PrTokeniser(reader.GetPageContent(1)); tok.NextToken();)
-                testo += tok.TokenType == iTextSharp.text.pdf.PrTokeniser.TK_STRING ? tok.StringValue + "|" : "";
-            reader.Close();
+            var testo = string.Concat(PdfTests.Pagine(pdf));
             Assert.Contains(" Motore difettoso|", testo);
             Assert.Matches(@"DT/2026/16 - Qt.\. : 2 ", testo);
         }
@@ -309,11 +300,7 @@ namespace BraneLio.Tests
                 + "  [2]\n    label - \"GESTIONEORDINEMVVM.SCHEDANUOVOCLIENTE\"";
             Assert.Contains(scelte, schermi[1]);
             Assert.Contains("=== VisualizzatoreAllegatoView ===", schermi[2]);
-            var reader = new iTextSharp.text.pdf.PdfReader(Assert.Single(Directory.GetFiles(ws, "SchedaNuovoCliente_*.pdf")));
-            var testo = "";
-            for (var tok = new iTextSharp.text.pdf.PrTokeniser(reader.GetPageContent(1)); tok.NextToken();)
-                testo += tok.TokenType == iTextSharp.text.pdf.PrTokeniser.TK_STRING ? tok.StringValue + "|" : "";
-            reader.Close();
+            var testo = string.Concat(PdfTests.Pagine(Assert.Single(Directory.GetFiles(ws, "SchedaNuovoCliente_*.pdf"))));
             Assert.Contains("|Nuova Ditta srl|", testo);
             Assert.Contains("POPUPCHIUSURADOCUMENTO.CHIUDIDOCUMENTO", schermi[3]);
             Assert.Contains(scelte, schermi[4]);

@@ -52,7 +52,7 @@ namespace BraneLio.Tests
         }
 
         // The text of each page, from the strings its content stream shows.
-        static List<string> Pagine(string file)
+        internal static List<string> Pagine(string file)
         {
             var reader = new PdfReader(file);
             var pagine = new List<string>();
