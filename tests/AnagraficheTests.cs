@@ -99,6 +99,18 @@ namespace BraneLio.Tests
             Assert.Contains("entry - \"3 / 3\"", dopo);
         }
 
+        // A layer of a compound made on the device offers Aggiungi: the article picked in the search is listed in the layer
+        // with the layer's totals, and again when the compound is opened anew.
+        [Fact]
+        public void J22LoStratoDellaMescolaNuovaAggiungeIlComponenteCercato()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.MESCOLE\ntap RIC-100\ntap LBCREANUOVO#2\ntype \"DESCRIZIONE\" Spalla rinforzata\ntap CONFERMA\n" +
+                                  "tap Spalla rinforzata\ntap Aggiungi\ntype CERCA TR-100\nselect ListaArticoli 0\ntap LBCONFERMA\ntap Base battistrada\ntap Spalla rinforzata\n");
+
+            Assert.Matches("list SuperLista 1 rows\n *\\[0\\]\n *label - \"TR-100\"(\n.*){3}\n *label - \"1\"\n", Dopo(schermo, "tap LBCONFERMA"));
+            Assert.Matches("list SuperLista 1 rows\n *\\[0\\]\n *label - \"TR-100\"", Dopo(schermo, "tap Spalla rinforzata"));
+        }
+
         // A definitive recipe lists its own compounds (MYDISBAS); one added to it is listed beside them.
         [Fact]
         public void J22LaRicettaDefinitivaElencaLeSueMescoleEQuellaAggiunta()

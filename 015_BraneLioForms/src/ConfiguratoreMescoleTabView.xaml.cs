@@ -45,6 +45,7 @@ namespace BraneLio.Forms
             percentualeStrato = BloccoSuperBottoni.Tab(TapPercentualColor, null, "percentualeMaterialiTxt");
             bottonePerc.Content = percentualeStrato;
             LoadData();
+            SetAggiungiVisibile();
             SetColorePercentualeStratoeMescola();
         }
 
@@ -82,6 +83,7 @@ namespace BraneLio.Forms
 
         public void SetAggiungiVisibile()
         {
+            model.isAggiungiVisibile = distinta.IsDaAnagraficaProvvisori;
         }
 
 
