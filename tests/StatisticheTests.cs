@@ -196,5 +196,24 @@ namespace BraneLio.Tests
                 Assert.Contains("\"StringValue\":\"Perdita dal raccordo\"", inviata);
             }
         }
+
+        // The saved report selected, the bottom bar's PDF lights up and opens the report's PDF in the viewer, mailed from there to the
+        // sample's returns address (one PDF a run: the report's file name is always Segnalazione.pdf).
+        [Fact]
+        public void J52IlPdfDellaSegnalazioneSelezionataSiApreNelVisualizzatoreESiInviaPerMail()
+        {
+            var testo = Avvia("tap LATERALPANELVIEW.SEGNALAZIONI\ntap LATERALPANELVIEW.SEGNALAZIONICLIENTE\ntap FUNCTIONSEGNALAZIONI.SELEZIONARECLIENTE\n" +
+                "type \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap FUNCTIONSEGNALAZIONI.CARICASEGNALAZIONI\ntap CELLTIPOSEGNALAZIONE.SCHEDAAPPLICAZIONE\n" +
+                "tap LISTASEGNALAZIONI.NUOVO\ntype \"entry#1\" Perdita dal raccordo\ntap FORMDYNAMICCLASS.SALVA\nselect RefillableSegnalazioniListView 0\nshow\n" +
+                "tap BOTTOMBARFUNCTION.PDF\nshow\ntap mail_black_256.png\n");
+            var schermi = Schermi(testo);
+
+            Assert.Contains("icon ImagePDF source \"filepdf_white_128.png\"", Funzione(schermi[0]));
+            Assert.Contains("=== VisualizzatoreAllegatoView ===\nlabel - \"Segnalazione\"", schermi[1]);
+            var pdf = Regex.Match(testo, @"mail: to=resi@utensilidemo\.it cc= subject=Segnalazione attachments=(.*Segnalazione\.pdf)").Groups[1].Value;
+            var pagina = string.Concat(PdfTests.Pagine(pdf));
+            foreach (var campo in new[] { "SchedaApplicazione", "Data invio:Da inviare", "Ferramenta Verdi srl", "Ag. A1", "01234567890" })
+                Assert.Contains(campo + "|", pagina);
+        }
     }
 }
