@@ -111,6 +111,21 @@ namespace BraneLio.Tests
             Assert.Contains("label - \"Spalla rinforzata\"", dopo);
         }
 
+        // The compound's PDF made twice in one run: the second Mescola.pdf is written over the first and holds the second compound.
+        [Fact]
+        public void J22IlPdfDellaMescolaSiRifaNellaStessaSessione()
+        {
+            var home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var ws = OrderTests.Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.MESCOLE\ntap RIC-100\ntap Base battistrada\n" +
+                                               "tap LATERALPANELVIEW.PDF\nback\ntap Battistrada invernale\ntap LATERALPANELVIEW.PDF\n");
+
+            Assert.StartsWith("> tap LATERALPANELVIEW.PDF\n=== VisualizzatoreAllegatoView ===", Dopo(schermo, "tap LATERALPANELVIEW.PDF"));
+            Assert.Contains("|Mescola : Battistrada invernale|", string.Concat(PdfTests.Pagine(Path.Combine(ws, "Mescola.pdf"))));
+        }
+
         // With the company-data lookup on, a VAT number it does not know is refused; a known one fills the new prospect's form.
         [Fact]
         public void J21IlProspectDellaPartitaIvaTrovataSiSalvaESiElenca()

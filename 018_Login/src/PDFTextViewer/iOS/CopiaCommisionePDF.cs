@@ -172,6 +172,7 @@ namespace Login.PDFTextViewer.iOS
 
             // Close() flushes the last page and finishes the PDF in the output stream.
             document.Close();
+            output.Close();
         }
 
         /// <summary>

@@ -194,6 +194,7 @@ namespace Login.PDFTextViewer.iOS
             // controllaAltezza, so Close must come after it.
             this.creaItemsListTable(this.testata_, this.listaRigheOrdineTotale);
             document.Close();
+            output.Close();
         }
 
         /// <summary>

@@ -92,6 +92,7 @@ namespace Login.PDFTextViewer.iOS
 			addCustomerInfoTable(cliente_);
 			addEsposizioneCliente(cliente_);
 			document.Close();
+			output.Close();
 
 		}
 

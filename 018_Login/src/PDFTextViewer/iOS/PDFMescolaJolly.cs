@@ -102,6 +102,7 @@ namespace Login.PDFTextViewer.iOS
 
             // close the document
             document.Close();
+            output.Close();
 
         }
 

@@ -126,6 +126,7 @@ namespace Login.PDFTextViewer.iOS
 
             // Closing the document flushes the PDF into the output file.
             document.Close();
+            output.Close();
 
         }
 

@@ -123,6 +123,7 @@ namespace Login.PDFTextViewer.iOS
             addTabellaSpeseEArticoli(intervento_);
             //chiudo il doc
             document.Close();
+            output.Close();
 
         }//fine costruttore 
         #region AddMethod

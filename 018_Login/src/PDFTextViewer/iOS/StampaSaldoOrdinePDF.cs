@@ -114,6 +114,7 @@ namespace Login.PDFTextViewer.iOS
             // controllaAltezza when the last row is reached, not by this method.
             creaItemsListTable(testata_, righeOrdine);
             document.Close();
+            output.Close();
         }
         //*****************
         public void addBackgroundImage()

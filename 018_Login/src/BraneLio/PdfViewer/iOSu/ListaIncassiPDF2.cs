@@ -108,6 +108,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
             // Closing fires OnCloseDocument, which writes the final page count into the footer
             // template. The writer's page number must be read before anything else touches it.
             document.Close();
+            output.Close();
         }
 
         /// <summary>

@@ -115,6 +115,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
             // Closing the document runs the footer's OnCloseDocument, which writes the total page
             // count, and finishes the file.
             document.Close();
+            output.Close();
 		}
 		public void AddLogo()
 		{

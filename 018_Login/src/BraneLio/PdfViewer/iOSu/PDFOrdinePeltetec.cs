@@ -112,6 +112,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
             AddDatiDocumento(testata_);
             CreaListTable(testata_, righeOrdine_);
             document.Close();
+            output.Close();
         }
 
         public void AddLogoEDatiAziendali()

@@ -106,6 +106,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
 
             //close the document
             document.Close();
+            output.Close();
         }
 
         /// <summary>

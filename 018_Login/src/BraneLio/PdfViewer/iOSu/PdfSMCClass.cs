@@ -55,7 +55,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
             nomeFile = "SchedaNuovoCliente_" + now.Day.ToString() + now.Month.ToString() + now.Year.ToString();
 
             // FileMode.Create truncates any existing file of the same name; the stream is handed
-            // to the writer and closed with the document.
+            // to the writer and closed after the document.
             output = new System.IO.FileStream(Path.Combine(Ambiente.ambienteCorrente.baseDirectory, this.nomeFile + ".pdf"), System.IO.FileMode.Create);
 
             // assegno a padre classe cntorollo del layout
@@ -101,9 +101,10 @@ namespace Login.BraneLio.PdfViewer.iOSu
             // dictionary of the user's culture.
             document = PDFTextViewer.iOS.Utility_PDF.addTableFieldGUI(listFieldGUI, document, bodyFont, this._labelDictionary);
 
-            // Closing the document ends the PDF and releases the output file; the caller only
+            // Closing the document ends the PDF and closing output releases the file; the caller only
             // receives nomeFile, so nothing may be added after this point.
             document.Close();
+            output.Close();
 
         }
         /// <summary>
@@ -215,6 +216,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
             // holds only the header and the customer data.
             addEstrattoContoCliente(cliente_);
             document.Close();
+            output.Close();
         }
 
         /// <summary>

@@ -116,6 +116,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
 
             //close the document
             document.Close();
+            output.Close();
         }
 
         public void addLogo()

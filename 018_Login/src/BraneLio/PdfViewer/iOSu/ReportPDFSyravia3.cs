@@ -123,9 +123,10 @@ namespace Login.BraneLio.PdfViewer.iOSu
             addFirma(intervento_);
             addPrintDate(intervento_);
 
-            // Closing the document writes the PDF. By default, PdfWriter also closes the output
-            // stream here.
+            // Closing the document writes the PDF. PdfWriter leaves the output stream open, so it
+            // is closed here.
             document.Close();
+            output.Close();
         }
 
         #region METODI

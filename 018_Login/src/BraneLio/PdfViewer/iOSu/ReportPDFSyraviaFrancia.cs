@@ -142,9 +142,10 @@ namespace Login.BraneLio.PdfViewer.iOSu
             addFirma(intervento_);
             addPrintDate(intervento_);
             
-            // Close writes out the PDF and also closes output. The whole report is produced inside
+            // Close writes out the PDF, then output is closed. The whole report is produced inside
             // the constructor, so the instance is finished once it returns.
             document.Close();
+            output.Close();
  
         }
 

@@ -114,6 +114,7 @@ namespace Login.BraneLio.PdfViewer.iOSu {
 			this.addPrintDate(this.intervento_);
 			// Closing the document finishes the PDF. All content must be added before this point.
 			this.document.Close();
+			this.output.Close();
 		}//fine costruttore
 
 		public void addLogo() {

@@ -134,6 +134,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
             // Closing the document writes the final PDF structure. The file is incomplete until
             // this call.
             document.Close();
+            output.Close();
         }
 
 
