@@ -254,7 +254,10 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
                 // Same rule as for destinations: the detail is set again only when the selected
                 // customer's internal code differs from the one it currently shows.
                 if (ListaStatoCliente.ItemSelezionato?.DatiAmministrativiCliente.CodiceInternoCliente != this.DettaglioStatoCliente.DatiAmministrativiCliente?.CodiceInternoCliente)
+                {
                     this.DettaglioStatoCliente.SetDatiCliente(ListaStatoCliente.ItemSelezionato.DatiAmministrativiCliente);
+                    this.DettaglioStatoCliente.SetDatiRubrica(ListaStatoCliente.ItemSelezionato.DatiAmministrativiCliente, null);
+                }
             }
         }
 
