@@ -218,9 +218,10 @@ namespace BraneLio.Tests
             Assert.Equal("0 0", Valore(doc, "SELECT (SELECT COUNT(*) FROM A_MYTESDOC) || ' ' || (SELECT COUNT(*) FROM A_MYRIGDOC)"));
         }
 
-        // J37 from the menu: the new return request's "Crea nuovo reso" gives the customer a return cart; the row's note popup lists what was
-        // sold of it (the server's delivery notes), one ticked and a note typed; closed, the return is listed among the definitive ones and its
-        // PDF, holding the note and the ticked delivery note, is mailed from the viewer to the sample's returns address.
+        // J37 from the menu: the new return request's "Crea nuovo reso" gives the customer a return cart, whose PDF is refused while its row
+        // has no note; the row's note popup lists what was sold of it (the server's delivery notes), one ticked and a note typed; closed, the
+        // return is listed among the definitive ones and its PDF, holding the note and the ticked delivery note, is mailed from the viewer to
+        // the sample's returns address.
         [Fact]
         public void J37LaRichiestaDiResoColVendutoENotaVaNelPdfAllIndirizzoResi()
         {
@@ -229,11 +230,15 @@ namespace BraneLio.Tests
             SQLiteSingleConnection.Dispose();
 
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\ntap Crea nuovo reso\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\n"
-                + "tap SELEZIONECLIENTI.CREADOCUMENTO\n" + DueTrapani + "tap TR-100\ntap NOTEORDINE.NOTAPERRESO\ntap ULTIMOVENDUTOPOPUP.NETTO>area\ntap Note di Riga\n"
+                + "tap SELEZIONECLIENTI.CREADOCUMENTO\n" + DueTrapani + "tap BOTTOMBARFUNCTION.PDF\nshow\ntap RightButton\ntap TR-100\ntap NOTEORDINE.NOTAPERRESO\ntap ULTIMOVENDUTOPOPUP.NETTO>area\ntap Note di Riga\n"
                 + "type \"Note di Riga, minimo 5 caratteri>editor\" Motore difettoso\ntap RightButton\ntap CARRELLOARTICOLI.CONFERMA\ntap RightButton\ntap StackUscita\ntap RightButton\n"
                 + "tap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\nshow\nselect LISTADOCUMENTIRICHIESTARESO.CAUSALE>list 0\ntap BOTTOMBARFUNCTION.PDF\n"
                 + "tap CONFIGURAZIONESTAMPAORDINEPDFPOPUP.CONFERMA\ntap mail_black_256.png\n");
 
+            var rifiuto = schermo.Substring(schermo.IndexOf("> show"));
+            rifiuto = rifiuto.Substring(0, rifiuto.IndexOf("> tap"));
+            Assert.Contains("label - \"Non è possibile creare il PDF perché sono presenti delle righe di reso senza nota.\"", rifiuto);
+            Assert.DoesNotContain("CONFIGURAZIONESTAMPAORDINEPDFPOPUP", rifiuto);
             Assert.Contains("label testo \"Definitivi - 1\"", schermo.Substring(schermo.LastIndexOf("> show")));
             var intenti = File.ReadAllText(Path.Combine(home, "device-intents.txt"));
             var pdf = System.Text.RegularExpressions.Regex.Match(intenti, @"mail: to=resi@utensilidemo\.it .*attachments=(.*\.pdf)").Groups[1].Value;
@@ -282,7 +287,8 @@ namespace BraneLio.Tests
         // J28 from the menu: the article registry is the model customer's cart, whose close offers delete, select a customer or the
         // new-customer sheet (the synced profile's parameter 241, the sheet's fields GEFIEXFO and MYPUFIXF 'SchedaCliente'); the sheet's
         // PDF prints the typed name, and confirming saves the sheet as a ticket of the document and opens the close popup. Deleting the
-        // document there unlinks its sheet: the next model-customer cart, which takes the same number, offers the three choices again.
+        // document there unlinks its sheet: the next model-customer cart, which takes the same number, offers the three choices again, and
+        // its sheet's Chiudi gives the cart back without storing a ticket.
         [Fact]
         public void J28LaChiusuraDelClienteModelloOffreLaSchedaNuovoClienteColSuoPdf()
         {
@@ -293,7 +299,8 @@ namespace BraneLio.Tests
             var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\ntype \"Filtro\" TR\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\n"
                 + "tap ORDINEMAINCONTENT.CARRELLO\ntap CARRELLOARTICOLI.CONFERMA\nshow\ntap GESTIONEORDINEMVVM.SCHEDANUOVOCLIENTE\ntap RightButton\n"
                 + "type \"OBBLIGATORIO\" Nuova Ditta srl\ntap BOTTOMBARFUNCTION.PDF\nshow\nback\ntap LBCONFERMA\nshow\ntap POPUPCHIUSURADOCUMENTO.ELIMINA\ntap RightButton\n"
-                + "tap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\ntype \"Filtro\" TR\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\ntap ORDINEMAINCONTENT.CARRELLO\ntap CARRELLOARTICOLI.CONFERMA\nshow\n");
+                + "tap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.ARTICOLI\ntype \"Filtro\" TR\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\ntap ORDINEMAINCONTENT.CARRELLO\ntap CARRELLOARTICOLI.CONFERMA\nshow\n"
+                + "tap GESTIONEORDINEMVVM.SCHEDANUOVOCLIENTE\ntap RightButton\ntype \"OBBLIGATORIO\" Altra Ditta srl\ntap LBCHIUDI\nshow\n");
 
             var schermi = schermo.Split(new[] { "> show" }, StringSplitOptions.None);
             var scelte = "list - 3 rows @GESTIONEORDINEMVVM.CREADOCUMENTO>list\n  [0]\n    label - \"GESTIONEORDINEMVVM.ELIMINADOCUMENTO\"\n  [1]\n    label - \"GESTIONEORDINEMVVM.SELEZIONARECLIENTE\"\n"
@@ -304,7 +311,9 @@ namespace BraneLio.Tests
             Assert.Contains("|Nuova Ditta srl|", testo);
             Assert.Contains("POPUPCHIUSURADOCUMENTO.CHIUDIDOCUMENTO", schermi[3]);
             Assert.Contains(scelte, schermi[4]);
-            Assert.Equal("Nuova Ditta srl 0", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT TNOTA_SALFA_00 || ' ' || OELEN_DDOCU FROM A_MYTICKTE"));
+            Assert.DoesNotContain("label titolo \"Scheda Nuovo Cliente\"", schermi[5]);
+            Assert.Contains("label titolo \"C000 - Cliente modello\"", schermi[5]);
+            Assert.Equal("Nuova Ditta srl 0", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT GROUP_CONCAT(TNOTA_SALFA_00 || ' ' || OELEN_DDOCU, '|') FROM A_MYTICKTE"));
         }
     }
 }

@@ -115,6 +115,7 @@ namespace BraneLio.Forms.OrdineMvvm
             // here.
             _nuovoClienteView = new NuovoClienteContentView1(_functionModel.TestataOrdine, message.CampiNuovoCliente, message.IdElaborazioneNuovoCliente);
             _nuovoClienteView.eventoConferma += eventoConferma;
+            _nuovoClienteView.eventoChiudi += (sender1, e1) => _functionModel.IsVisibleContentXSchedaCliente = false;
             FunctionNuovoCliente.SetContent(_nuovoClienteView);
             _functionModel.IsVisibleContentXSchedaCliente = true;
             PopUpManager.ClosePopUpCaricamento();

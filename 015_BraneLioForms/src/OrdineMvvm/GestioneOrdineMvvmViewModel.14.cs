@@ -243,6 +243,12 @@ namespace BraneLio.Forms.OrdineMvvm
             if (TestataOrdine == null || !CarrelloModel.DatabaseRowCollection.Any())
                 return;
 
+            if (IsOrdineDiReso && CarrelloModel.DatabaseRowCollection.Any(i => !i.IsRigaConDescrizioniAggiuntive))
+            {
+                PopUpManager.OpenAlertPopUp("Attenzione!", "Non è possibile creare il PDF perché sono presenti delle righe di reso senza nota.", "OK", 400, 250);
+                return;
+            }
+
             if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataStampaNuovoPDF)
             {
                 string percorsoPdf = Utility_view.GenerazioneTestataPerPDF(TestataOrdine, false, false, false, false, false, false, false, false, false, false, null, null, IsOrdineDiReso, false, false, false, false);
