@@ -100,7 +100,8 @@ namespace BraneLio.Tests
         }
 
         // A layer of a compound made on the device offers Aggiungi: the article picked in the search is listed in the layer
-        // with the layer's totals, and again when the compound is opened anew.
+        // with the layer's totals, and again when the compound is opened anew; the company compound's layer lists its
+        // components with its totals and offers no Aggiungi.
         [Fact]
         public void J22LoStratoDellaMescolaNuovaAggiungeIlComponenteCercato()
         {
@@ -109,6 +110,7 @@ namespace BraneLio.Tests
 
             Assert.Matches("list SuperLista 1 rows\n *\\[0\\]\n *label - \"TR-100\"(\n.*){3}\n *label - \"1\"\n", Dopo(schermo, "tap LBCONFERMA"));
             Assert.Matches("list SuperLista 1 rows\n *\\[0\\]\n *label - \"TR-100\"", Dopo(schermo, "tap Spalla rinforzata"));
+            Assert.Matches("list SuperLista 2 rows\n *\\[0\\]\n *label - \"AV-200\"(\n.*){8}\n *label - \"2\"\n(.*\n){3} *label <LabelTitle>", Dopo(schermo, "tap Base battistrada"));
         }
 
         // A definitive recipe lists its own compounds (MYDISBAS); one added to it is listed beside them.
