@@ -979,6 +979,7 @@ namespace Login.PDFTextViewer.iOS
                     {
                         switch (field.Tipo)
                         {
+                            case TipoCampoGui.Editor:
                             case TipoCampoGui.EditorSegnalazioneString:
                                 tablePDF.AddCell(new PdfPCell(
                                   new Phrase(field.Value, CustomFont(field))
