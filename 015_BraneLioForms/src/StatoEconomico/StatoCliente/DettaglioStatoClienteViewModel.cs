@@ -40,6 +40,21 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
 
 		#endregion
 
+		public DettaglioStatoClienteViewModel()
+		{
+			DataAnnoCorrente = DateTime.Today;
+			DataAnnoPrecedente = DateTime.Today.AddYears(-1);
+			Data2nniPrecedente = DateTime.Today.AddYears(-2);
+			ShowVendutoCommand_DataCorrente = new Command(() => ShowVendutoCorrente(false));
+			ShowVendutoCommand_AnnoCorrente = new Command(() => ShowVendutoCorrente(true));
+			ShowVendutoCommand_DataPrecedente = new Command(() => ShowVendutoPrecedente(false));
+			ShowVendutoCommand_AnnoPrecedente = new Command(() => ShowVendutoPrecedente(true));
+			ShowVendutoCommand_DataTerzoAnno = new Command(() => ShowVendutoTreAnni(false));
+			ShowVendutoCommand_AnnoTerzoAnno = new Command(() => ShowVendutoTreAnni(true));
+			ShowResiduoCommand = new Command(ShowResiduo);
+			OpenSchedaAnagraficaCliente = new Command(ShowSchedaAnagraficaCliente);
+		}
+
 		#region Properties
 
         public bool IsVisibileRubrica
