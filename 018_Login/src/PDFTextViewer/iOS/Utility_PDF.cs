@@ -980,6 +980,9 @@ namespace Login.PDFTextViewer.iOS
                         switch (field.Tipo)
                         {
                             case TipoCampoGui.Editor:
+                            case TipoCampoGui.Selector:
+                            case TipoCampoGui.SelectorEntry:
+                            case TipoCampoGui.DoubleEntry:
                             case TipoCampoGui.EditorSegnalazioneString:
                                 tablePDF.AddCell(new PdfPCell(
                                   new Phrase(field.Value, CustomFont(field))
@@ -1019,6 +1022,7 @@ namespace Login.PDFTextViewer.iOS
                                     BackgroundColor = ColorDecoder(field.BackgroundColorHex, iTextSharp.text.Color.WHITE)
                                 });
                                 break;
+                            case TipoCampoGui.SelectorArticolo:
                             case TipoCampoGui.EditorArticolo:
                                 // Two cells are added for an article: the photo in one column,
                                 // then code and description spanning Lunghezza.
@@ -1104,6 +1108,7 @@ namespace Login.PDFTextViewer.iOS
                                     BackgroundColor = ColorDecoder(field.BackgroundColorHex, iTextSharp.text.Color.WHITE)
                                 });
                                 break;
+                            case TipoCampoGui.Allegato:
                             case TipoCampoGui.EditorPhotos:
 
                                 // Each attachment gets its own cell, filled from the attachment's
