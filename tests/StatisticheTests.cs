@@ -199,7 +199,8 @@ namespace BraneLio.Tests
 
         // The saved report selected, the bottom bar's PDF lights up and opens the report's PDF in the viewer, mailed from there to the
         // sample's returns address; a second report, its PDF made in the same run (the file name Segnalazione.pdf repeats), carries
-        // its own technical report typed in the form, not the first one's.
+        // its own technical report typed in the form, not the first one's, and its typed thickness and picked article (the first
+        // report, its article left empty, still makes its PDF).
         [Fact]
         public void J52IlPdfDellaSegnalazioneSelezionataSiApreNelVisualizzatoreESiInviaPerMail()
         {
@@ -207,7 +208,9 @@ namespace BraneLio.Tests
                 "type \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap FUNCTIONSEGNALAZIONI.CARICASEGNALAZIONI\ntap CELLTIPOSEGNALAZIONE.SCHEDAAPPLICAZIONE\n" +
                 "tap LISTASEGNALAZIONI.NUOVO\ntype \"entry#1\" Perdita dal raccordo\ntype \"editor\" Raccordo da sostituire\ntap FORMDYNAMICCLASS.SALVA\nselect RefillableSegnalazioniListView 0\nshow\n" +
                 "tap BOTTOMBARFUNCTION.PDF\nshow\ntap mail_black_256.png\nback\ntap CELLTIPOSEGNALAZIONE.SCHEDAAPPLICAZIONE\ntap LISTASEGNALAZIONI.NUOVO\n" +
-                "type \"entry#1\" Tubo piegato\ntype \"editor\" Tubo da raddrizzare\ntap FORMDYNAMICCLASS.SALVA\nselect RefillableSegnalazioniListView 0\ntap BOTTOMBARFUNCTION.PDF\ntap mail_black_256.png\n");
+                "type \"entry#1\" Tubo piegato\ntype \"editor\" Tubo da raddrizzare\ntype \"DYNAMICFIELD.MATERIALERICEVENTESPESSORE1>entry\" 12\ntype \",>entry\" 5\n" +
+                "tap DYNAMICFIELD.CODICEARTICOLOSUMATERIALE1-1>button\ntype \"RICERCAARTICOLIPOPUP.FILTRO\" trapano\nselect RICERCAARTICOLIPOPUP.PULISCI>list 0\ntap RICERCAARTICOLIPOPUP.CONFERMA\n" +
+                "tap FORMDYNAMICCLASS.SALVA\nselect RefillableSegnalazioniListView 0\ntap BOTTOMBARFUNCTION.PDF\ntap mail_black_256.png\n");
             var schermi = Schermi(testo);
 
             Assert.Contains("icon ImagePDF source \"filepdf_white_128.png\"", Funzione(schermi[0]));
@@ -215,7 +218,7 @@ namespace BraneLio.Tests
             var mail = Regex.Matches(testo, @"mail: to=resi@utensilidemo\.it cc= subject=Segnalazione attachments=(.*Segnalazione\.pdf)");
             Assert.Equal(2, mail.Count);
             var pagina = string.Concat(PdfTests.Pagine(mail[1].Groups[1].Value));
-            foreach (var campo in new[] { "SchedaApplicazione", "Data invio:Da inviare", "Ferramenta Verdi srl", "Ag. A1", "01234567890", "SCHEDAAPPLICAZIONE.RAPPORTOTECNICO", "Tubo da raddrizzare" })
+            foreach (var campo in new[] { "SchedaApplicazione", "Data invio:Da inviare", "Ferramenta Verdi srl", "Ag. A1", "01234567890", "SCHEDAAPPLICAZIONE.RAPPORTOTECNICO", "Tubo da raddrizzare", "12,5", "TR-100 - Trapano 800W" })
                 Assert.Contains(campo + "|", pagina);
             Assert.DoesNotContain("Raccordo da sostituire", pagina);
         }
