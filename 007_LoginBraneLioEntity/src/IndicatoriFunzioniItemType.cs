@@ -300,7 +300,6 @@ namespace Login.BraneLio.Entity
         STATISTICA_VENDUTO_CLIENTE = 235,
         Stat_Consegnato_Cliente = 235,
         StatisticaVendutoXCliente = 235,
-        Statistiche_Venduto = 235,
         STATISTICA_VENDUTO_ARTICOLO = 236,
         Stat_Consegnato_Articolo = 236,
 
@@ -331,7 +330,6 @@ namespace Login.BraneLio.Entity
         /// </summary>
         MargineCliente = 239,
         LancioMargineCliente = 239,
-        Statistiche_Margine = 239,
         Stat_Margine_Cliente = 239,
         LancioMargineArticolo = 240,
 
@@ -660,9 +658,11 @@ namespace Login.BraneLio.Entity
         StatisticheArticoloVenduto = 1153,
         Statistiche_Andamentale = 1154,
         Statistiche_AndamentoSistema = 1155,
+        Statistiche_Margine = 1156,
         Statistiche_OperatoreVenduttoQta = 1157,
         Statistiche_OperatoreVenduttoValore = 1158,
         Statistiche_ScadenziarioAlert = 1159,
+        Statistiche_Venduto = 1160,
         Statistiche_VendutoSP_NV_Agenda = 1161,
         Statistiche_VendutoSP_NV_IntCliente_Agenda = 1162,
         Statistiche_VendutoSP_NV_IntProdotto_Agenda = 1163,

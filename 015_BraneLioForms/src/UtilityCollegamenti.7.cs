@@ -245,7 +245,7 @@ namespace BraneLio.Forms
 
             // Any open sales statistics view counts, whatever customer it shows. Confirming closes
             // it before the new one is opened.
-            FunctionViewModelBase funzAgt = MenuView.MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.Statistiche_Venduto);
+            FunctionViewModelBase funzAgt = MenuView.MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.StatisticaVendutoXCliente);
             if (funzAgt != null)
             {
                 string title = TranslateHelper.GetLabel("PopUpAlert.Attenzione");
@@ -268,9 +268,9 @@ namespace BraneLio.Forms
             }
             else
             {
-                if (!MenuView.MenuModel.IsDisponibileSlotPerAperturaFunzione(IndicatoriFunzioniItemType.Statistiche_Venduto))
+                if (!MenuView.MenuModel.IsDisponibileSlotPerAperturaFunzione(IndicatoriFunzioniItemType.StatisticaVendutoXCliente))
                 {
-                    List<FunctionViewModelBase> functions = MenuView.MenuModel.GetFunzioniApertePerGruppo(IndicatoriFunzioniItemType.Statistiche_Venduto);
+                    List<FunctionViewModelBase> functions = MenuView.MenuModel.GetFunzioniApertePerGruppo(IndicatoriFunzioniItemType.StatisticaVendutoXCliente);
                     ChiusuraFunzioniXGruppoPopUpViewModel chiusuraFunzioniXGruppoPopUp = new ChiusuraFunzioniXGruppoPopUpViewModel(TranslateHelper.GetLabel("FunctionLancioVenduto.ConsegnatoCliente"), functions, 500, 450);
                     PopUpManager.OpenPopUp(chiusuraFunzioniXGruppoPopUp);
                     chiusuraFunzioniXGruppoPopUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
@@ -325,7 +325,7 @@ namespace BraneLio.Forms
             {
                 Group = TranslateHelper.GetLabel("FunctionLancioVenduto.Statistiche"),
                 Title = TranslateHelper.GetLabel("FunctionLancioVenduto.ConsegnatoCliente"),
-                FunctionEnum = IndicatoriFunzioniItemType.Statistiche_Venduto,
+                FunctionEnum = IndicatoriFunzioniItemType.StatisticaVendutoXCliente,
             };
             // An annoIniziale of -1, the default of the public method, becomes 0 here. Any other
             // value, including 0 itself, is passed on unchanged.
@@ -370,9 +370,9 @@ namespace BraneLio.Forms
             if (bRiferimento != null)
                 bRiferimento.FillColor = Color.FromHex("00A9E4");
 
-            // Only views with FunctionEnum Statistiche_Margine are matched. An open sales view of
+            // Only views with FunctionEnum LancioMargineCliente are matched. An open sales view of
             // the same model type is left alone.
-            FunctionViewModelBase funzAgt = MenuView.MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.Statistiche_Margine);
+            FunctionViewModelBase funzAgt = MenuView.MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == IndicatoriFunzioniItemType.LancioMargineCliente);
             if (funzAgt != null)
             {
                 string title = TranslateHelper.GetLabel("PopUpAlert.Attenzione");
@@ -395,9 +395,9 @@ namespace BraneLio.Forms
             }
             else
             {
-                if (!MenuView.MenuModel.IsDisponibileSlotPerAperturaFunzione(IndicatoriFunzioniItemType.Statistiche_Margine))
+                if (!MenuView.MenuModel.IsDisponibileSlotPerAperturaFunzione(IndicatoriFunzioniItemType.LancioMargineCliente))
                 {
-                    List<FunctionViewModelBase> functions = MenuView.MenuModel.GetFunzioniApertePerGruppo(IndicatoriFunzioniItemType.Statistiche_Margine);
+                    List<FunctionViewModelBase> functions = MenuView.MenuModel.GetFunzioniApertePerGruppo(IndicatoriFunzioniItemType.LancioMargineCliente);
                     ChiusuraFunzioniXGruppoPopUpViewModel chiusuraFunzioniXGruppoPopUp = new ChiusuraFunzioniXGruppoPopUpViewModel(TranslateHelper.GetLabel("FunctionLancioMargine.MargineCliente"), functions, 500, 450);
                     PopUpManager.OpenPopUp(chiusuraFunzioniXGruppoPopUp);
                     chiusuraFunzioniXGruppoPopUp.CloseCommand = new Command(PopUpManager.ClosePopUp);
@@ -450,7 +450,7 @@ namespace BraneLio.Forms
             {
                 Group = TranslateHelper.GetLabel("FunctionLancioMargine.Statistiche"),
                 Title = TranslateHelper.GetLabel("FunctionLancioMargine.MargineCliente"),
-                FunctionEnum = IndicatoriFunzioniItemType.Statistiche_Margine,
+                FunctionEnum = IndicatoriFunzioniItemType.LancioMargineCliente,
             };
             // -1 means no starting year and is sent on as 0. Other values pass through as given.
             int anno = 0;
