@@ -708,23 +708,23 @@ namespace Login.BraneLio.PdfViewer.iOSu
             {
                 i++;
                 AddCellaListaDocRiferimento(i, incasso);
-                // Height is checked after every counted row, so a page break can fall between a
-                // payment and its due dates.
-                ControllaAltezza(i, numeroRecordTabella);
+                // Height is checked after every counted row but the last, so a page break can fall
+                // between a payment and its due dates; the last row's check comes after its note.
+                if (i < numeroRecordTabella) ControllaAltezza(i, numeroRecordTabella);
                 listaScadenze = incasso.ScadenzeXIncasso;
                 foreach (ScadenzaXIncasso scadenza in listaScadenze)
                 {
 
                     i++;
                     AddCellaListaScadenza(i, scadenza);
-                    ControllaAltezza(i, numeroRecordTabella);
+                    if (i < numeroRecordTabella) ControllaAltezza(i, numeroRecordTabella);
                 }
 
 
                 AddNotaPagamento(incasso);
                 AddSeparatore();
-                // Checked again after the note and separator. If the last payment has no due
-                // dates, the table may still be short at this point and needs padding.
+                // Checked again after the note and separator: after the last payment's, the short
+                // table is padded and added to the document.
                 ControllaAltezza(i, numeroRecordTabella);
 
 
