@@ -122,5 +122,29 @@ namespace BraneLio.Tests
             Assert.Contains("|1150,00|", pagina);
             Assert.Contains("|850,00|", pagina);
         }
+
+        // J43's payments' PDF: a payment whose 31 due items cross 530 pt only with its note and separator still has its
+        // table in the document, with the customer, the last due item and the note.
+        [Fact]
+        public void ListaIncassiTieneLaTabellaCheSuperaLaPaginaConLaNotaDellUltimoIncasso()
+        {
+            var incasso = new IncassoXVisualizzazione
+            {
+                IdIncasso = 1, Nota = "Saldo fatture", TipoIncasso = new TipoIncasso { Descrizione = "Contanti" },
+                ScadenzeXIncasso = Enumerable.Range(1, 31).Select(n => new ScadenzaXIncasso { PkPartita = new ChiaveDocumento("FT", 2026, n), Importo = 10m, ImportoScadenza = 10m }).ToList()
+            };
+            var dir = Workspace(new Dictionary<string, Func<object[], object>>
+            {
+                ["GetIncassiXCliente"] = a => new List<IncassoXVisualizzazione> { incasso },
+                ["GetClienteFromCodiceInterno"] = a => new Cliente { Codice = "C009", RagioneSociale = "Bar Centrale" }
+            });
+
+            var nome = new GeneraPDF().PDFListaIncassi("Incassi", new Agente { Codice = "AG1" }, "C009");
+
+            var testo = string.Concat(Pagine(Path.Combine(dir, nome + ".pdf")));
+            Assert.Contains("|C009 - Bar Centrale|", testo);
+            Assert.Contains("|FT/2026/31|", testo);
+            Assert.Contains("|Nota pagamento|Saldo fatture|", testo);
+        }
     }
 }

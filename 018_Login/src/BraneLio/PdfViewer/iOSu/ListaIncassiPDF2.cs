@@ -744,16 +744,15 @@ namespace Login.BraneLio.PdfViewer.iOSu
 
         /// <summary>
         /// Handles paging for the payment table using a 530 pt height limit. On the last counted
-        /// row, a short table is padded with empty cells until it reaches 530 pt and is then added,
-        /// so the table fills the page body. Before that, once the table grows past 530 pt, it is
-        /// flushed and a new page is started with the logo, company block, header and customer
-        /// repeated.
+        /// row, a short table is padded with empty cells until it reaches 530 pt, so the table fills
+        /// the page body, and the table is added whatever its height. Before that, once the table
+        /// grows past 530 pt, it is flushed and a new page is started with the logo, company block,
+        /// header and customer repeated.
         /// </summary>
         public void ControllaAltezza(int i, int numeroRecordTabella)
         {
-            // This padding branch runs at most once. After padding, the height is at least 530, so
-            // a repeated call with the same i skips it.
-            if (i == numeroRecordTabella && itemsListTable.TotalHeight < 530)
+            // This branch runs once: the last counted row is checked only after its note and separator.
+            if (i == numeroRecordTabella)
             {
                 while (itemsListTable.TotalHeight < 530)
                 {
