@@ -723,8 +723,8 @@ namespace Login.BraneLio.PdfViewer.iOSu
 
                 AddNotaPagamento(incasso);
                 AddSeparatore();
-                // Checked again after the note and separator: after the last payment's, the short
-                // table is padded and added to the document.
+                // Checked again after the note and separator: after the last payment's, the table is
+                // added to the document, padded first when short.
                 ControllaAltezza(i, numeroRecordTabella);
 
 
