@@ -91,9 +91,10 @@ namespace Login.BraneLio.BLL
 						}
 						catch (Exception ex)
 						{
-							// Unlike agents and articles, a failed load always replaces the cached
-							// clients with an empty list.
-							listaCacheClientiRidotti = new List<ClienteRidotto>();
+							// As with agents and articles, a failed load keeps the previously cached
+							// clients; an empty list is used only if nothing was loaded before.
+							if (listaCacheClientiRidotti == null)
+								listaCacheClientiRidotti = new List<ClienteRidotto>();
 						}
 					}
 					return listaCacheClientiRidotti.ToList();
