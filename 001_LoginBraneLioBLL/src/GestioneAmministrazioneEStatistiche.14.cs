@@ -75,10 +75,10 @@ namespace Login.BraneLio.BLL
                     #region  "Aggiungo riga iniziale di identificazione del documento salvo tutti i totalia"
 
                     // The document key is compared field by field, not by reference, so a new
-                    // document header and total start whenever cause, year or number differs from
-                    // the previous row. Documents split across non-adjacent rows by the sort
+                    // document header and total start whenever cause, year, number or agent differs
+                    // from the previous row. Documents split across non-adjacent rows by the sort
                     // produce more than one total.
-                    if (PKDocumentoOld == null || PKDocumentoOld.CausaleDocumento != rigaEstratta.PKFattura.CausaleDocumento || PKDocumentoOld.AnnoDocumento != rigaEstratta.PKFattura.AnnoDocumento || PKDocumentoOld.NumeroDocumento != rigaEstratta.PKFattura.NumeroDocumento)
+                    if (PKDocumentoOld == null || PKDocumentoOld.CausaleDocumento != rigaEstratta.PKFattura.CausaleDocumento || PKDocumentoOld.AnnoDocumento != rigaEstratta.PKFattura.AnnoDocumento || PKDocumentoOld.NumeroDocumento != rigaEstratta.PKFattura.NumeroDocumento || CodiceAgenteOld != rigaEstratta.CodiceInternoAgente)
                     {
                         // The previous document total is emitted before the new one is created. On
                         // the first row PKDocumentoOld is null, so nothing is emitted.
@@ -111,7 +111,7 @@ namespace Login.BraneLio.BLL
                     // totals.
                     if (TipoRaggruppamento == 0 || TipoRaggruppamento == 2)
                     {
-                        if (CodiceInternoClienteOld == null || CodiceInternoClienteOld != rigaEstratta.CodiceInternoCliente)
+                        if (CodiceInternoClienteOld == null || CodiceInternoClienteOld != rigaEstratta.CodiceInternoCliente || CodiceAgenteOld != rigaEstratta.CodiceInternoAgente)
                         {
                             if (CodiceInternoClienteOld != null)
                             {
@@ -139,7 +139,7 @@ namespace Login.BraneLio.BLL
                     {
                         // DateTime.MaxValue marks that no due date has been seen yet. A row whose
                         // due date really is MaxValue would never close the previous group.
-                        if (DataScadenzaOld == DateTime.MaxValue || DataScadenzaOld != rigaEstratta.DataScadenza)
+                        if (DataScadenzaOld == DateTime.MaxValue || DataScadenzaOld != rigaEstratta.DataScadenza || CodiceAgenteOld != rigaEstratta.CodiceInternoAgente)
                         {
                             // Unlike document and customer totals, due-date totals are emitted
                             // regardless of any visibility flag.
@@ -209,9 +209,9 @@ namespace Login.BraneLio.BLL
                     if (IsVisualizzaRecordDiDettaglio | IsVisualizzaRecordTotaleDocumento)
                     {
                         // RigaDatiClienteDocumento holds the previous raw row, not a header. A
-                        // customer data row is inserted whenever the internal customer code
-                        // differs from the previous row's.
-                        if (RigaDatiClienteDocumento == null || RigaDatiClienteDocumento.CodiceInternoCliente != rigaEstratta.CodiceInternoCliente)
+                        // customer data row is inserted whenever the internal customer code or
+                        // the internal agent code differs from the previous row's.
+                        if (RigaDatiClienteDocumento == null || RigaDatiClienteDocumento.CodiceInternoCliente != rigaEstratta.CodiceInternoCliente || RigaDatiClienteDocumento.CodiceInternoAgente != rigaEstratta.CodiceInternoAgente)
                         {
                             RigaProvvigione NuovaRiga = new RigaProvvigione();
                             NuovaRiga.TipoVisualizzazione = RigaProvvigione.enumTipoVisualizzazione.DatiCliente;
