@@ -75,6 +75,8 @@ namespace Login.BraneLio.BLL
                 // receives the customer's figures as the "Calcolabile" values. Its revenue and
                 // cost come only from that single address detail.
                 var dettaglioAgenteSedeLegale = item.ListaDettagliIndirizziAgente.Where(i => listaAgenti.Any(y => y.CodiceInterno == i.CodiceInternoAgente)).FirstOrDefault();
+                if (dettaglioAgenteSedeLegale == null)
+                    continue;
 
                 var dati = new DatiAmministrativiAgenteXVisualizzazione
                 {
