@@ -328,13 +328,13 @@ namespace Login.BraneLio.BLL
             else if (annoPassato == annoCorrente - 1)
             {
                 // The window crosses into the previous year. Here the previous year counts from
-                // January up to the start month. For example, February with 3 months back uses
-                // months 1 to 2 of this year and 1 to 11 of last year.
+                // the start month up to December. For example, February with 3 months back uses
+                // months 1 to 2 of this year and 11 to 12 of last year.
                 meseInizialeAnnoCorrente = 1;
                 meseFinaleAnnoCorrente = meseCorrente;
 
-                meseInizialeAnnoPrecedente = 1;
-                meseFinaleAnnoPrecedente = mesePassato;
+                meseInizialeAnnoPrecedente = mesePassato;
+                meseFinaleAnnoPrecedente = 12;
 
                 // The sort key adds the two years' window quantities, so an item is ranked on its
                 // combined total across the window.
