@@ -140,10 +140,10 @@ namespace Login.BraneLio.BLL
                 filtro = filtro.Trim().ToUpper();
                 string[] StringheDaCercare=null;
 
-                // Terms are split on commas only, with no trimming. "A, B" gives "A" and " B", and
+                // Terms are split on commas and each piece is trimmed. "A, B" gives "A" and "B", and
                 // an empty piece from "A,,B" matches every article.
                 if (filtro.Contains(","))
-                    StringheDaCercare = filtro.Split(',');
+                    StringheDaCercare = filtro.Split(',').Select(s => s.Trim()).ToArray();
                 else
                 {
                     StringheDaCercare=new string[1];
