@@ -38,9 +38,8 @@ namespace Login.BraneLio.BLL
 
             List<Scadenza> scadenze;
 
-            // Date filters are passed as null, so the date parameters of this method never narrow
-            // the result.
-            scadenze = Ambiente.AmministrazioneEStatisticheDAL.GetScadenze(codiceCliente, ragioneSociale, codiceInternoCliente, nome, cognome, null, null, null, null, codiceTipoScadenza, listaAgenti);
+            // Date filters are passed through to the data layer to narrow the result.
+            scadenze = Ambiente.AmministrazioneEStatisticheDAL.GetScadenze(codiceCliente, ragioneSociale, codiceInternoCliente, nome, cognome, dataDocumentoInizio, dataDocumentoFine, dataScadenzaInizio, dataScadenzaFine, codiceTipoScadenza, listaAgenti);
 
           
 
