@@ -76,7 +76,7 @@ namespace Login.BraneLio.BLL
                         List<Articolo> listaArticoloFigli = GetListaArticoliDaDatabase(ambiente, new ParametriXRicercaArticolo() { ListaCodiciInterniArticolo = listaRiferimenti.Select(i => i.Value).ToList() }, true, false);
                         // The join keeps only parents whose child was actually loaded. Parents
                         // without a match stay in the results as they are.
-                        var dictionaryArticoloFigli = listaRiferimenti.Join(listaArticoloFigli, coppiaCodici => coppiaCodici.Value, articolo => articolo.CodiceInterno, (x, y) => new { codicePadre = x.Key, articoloFiglio = y }).ToDictionary(i => i.codicePadre, i => i.articoloFiglio);
+                        var dictionaryArticoloFigli = listaRiferimenti.Join(listaArticoloFigli, coppiaCodici => coppiaCodici.Value, articolo => articolo.CodiceInterno, (x, y) => new { codicePadre = x.Key, articoloFiglio = y }).GroupBy(i => i.codicePadre).Select(g => g.First()).ToDictionary(i => i.codicePadre, i => i.articoloFiglio);
 
                         foreach (var item in listaFigliSingoli)
                         {
