@@ -132,7 +132,7 @@ namespace Login.BraneLio.BLL
                 //Prelevo la lista delle righe ordinate di un dato cliente,indirizzo,agente,..... 
                 List<RigaOrdineUltimoOrdinato> righeUltimoOrdinato = GestioneDocumento.GetListaRigheUltimoOrdinato(Ambiente.ambienteCorrente, testataOrdine, data_inizio, data_fine);
                 //se è l'ultimo ordine controllo che sia l'ultimo, ma con quanità !=0
-                if (codicePeriodoSelezionato == "O")
+                if (codicePeriodoSelezionato == "O" && righeUltimoOrdinato.Any(y => isRicercaXSaldato ? y.QuantitaSaldata != 0 : y.QuantitaOrdinata != 0))
                 {
                     // On "O" the dates stay null, so the fetched rows can span many orders. The
                     // newest registration date with a non-zero quantity (settled or ordered) picks
