@@ -205,11 +205,10 @@ namespace Login.BraneLio.BLL
                                 {
                                     if (catalogo.isPagineIntermedieDoppie)
                                     {
-                                        // Integer division is used here. With NumFogli = 3, both
-                                        // progPaginaDoppia = 2 and 3 give 1 - 1 = 0, so the
-                                        // insertion can close one progressive earlier than the
-                                        // sheet count alone would suggest.
-                                        if (((progPaginaDoppia / 2) - (salto.NumFogli / 2)) == 0)
+                                        // On double-page catalogues each progressive is one sheet,
+                                        // so the insertion closes when progPaginaDoppia equals
+                                        // NumFogli.
+                                        if ((progPaginaDoppia - salto.NumFogli) == 0)
                                         {
                                             //non incremento progPaginaDoppia
                                             progPaginaDoppia = 0;
