@@ -234,7 +234,7 @@ namespace Login.BraneLio.BLL
                     // quantity falls through to the pack and piece steps.
                     if (mieiSconti.ScontoORicarica3 != 0)
                     {
-                        bool isRegoleSuUtente = true;
+                        bool isRegoleSuUtente = false;
                         for (int iCampoPU = 10; iCampoPU < 20; iCampoPU++)
                         {
                             string CategoriaGruppoProdutto = Ambiente.UtilityDAL.GetProfiloUtenteTipoArticolo(Ambiente.CodiceFunzione, "0", "0", iCampoPU);
@@ -282,6 +282,7 @@ namespace Login.BraneLio.BLL
                     // Reset to 0 before InsertRiga so the DAL assigns and returns the new row id.
                     IdUltimaRigaInserita = 0;
                     Ambiente.DocumentoDAL.InsertRiga(ro, ref IdUltimaRigaInserita);
+                    NrRigheInserite++;
                     #endregion
                 }
             }
