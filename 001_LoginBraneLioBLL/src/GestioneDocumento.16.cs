@@ -93,13 +93,12 @@ namespace Login.BraneLio.BLL
             // updated or deleted.
             RigaOrdine rigaOmaggio = righe.Where(x => x.IdRigaDiRiferimento == riga.IdRiga && x.CodicePromozione != null && x.IdRigaPromozione != null && x.TipoRiga == tipoRigaOmaggio && x.CodicePromozione == rigaPromozione.riga.Codice && x.IdRigaPromozione == rigaPromozione.riga.IdRiga).FirstOrDefault();
 
-            // When the promotion no longer applies, only the free-goods line is deleted and the
-            // method returns at once. The main line keeps its promotion code and commission in
-            // this case.
+            // When the promotion no longer applies, the free-goods line is deleted. The main line
+            // then loses its promotion code and its commission is recalculated below.
             if (eliminaRigaOmaggio && rigaOmaggio != null)
             {
                 Ambiente.DocumentoDAL.DeleteRighe(testata.IsDefinitivoOProvvisorio, testata.IDElaborazione, testata.ProgressivoElaborazione, testata.PkDocDefinitivo, rigaOmaggio.IdRiga);
-                return;
+                rigaOmaggio = null;
             }
 
             if (isRigaPromozioneApplicabile)
@@ -134,6 +133,8 @@ namespace Login.BraneLio.BLL
                         rigaOmaggioNuova.PrezzaturaImputata.ScontiORicariche.AzzeraSconti();
                         rigaOmaggioNuova.IdRigaDiRiferimento = riga.IdRiga;
                         rigaOmaggioNuova.IsRigaOmaggio = true;
+                        // The free-goods line carries no commission.
+                        rigaOmaggioNuova.Provvigione = new RigaProvvigioneXRigaOrdine();
                         rigaOmaggioNuova.QuantitaImputata = qtaOmaggio;
 
                         int idRiga = 0;
