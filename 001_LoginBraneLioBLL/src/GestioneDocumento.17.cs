@@ -358,7 +358,7 @@ namespace Login.BraneLio.BLL
                 {
                     // NumeroCartoniInseriti / QtaNecessaria is an int divided by a decimal, so the
                     // division is decimal and the floor then cuts it to whole multiples.
-                    NumeroCartoniOmaggio = (int)(rigaPromozione.riga.QtaOmaggio * Math.Floor(NumeroCartoniInseriti / rigaPromozione.riga.QtaNecessaria));
+                    NumeroCartoniOmaggio = rigaPromozione.riga.QtaNecessaria > 0 ? (int)(rigaPromozione.riga.QtaOmaggio * Math.Floor(NumeroCartoniInseriti / rigaPromozione.riga.QtaNecessaria)) : 0;
                 }
             }
             else
