@@ -477,7 +477,7 @@ namespace Login.BraneLio.BLL
             valoreTotale = 0;
 
             #region recupero le righe del documento e le aggiunto eventuale riga corrente  se non è già contenuta o se  le righe non inserite
-            List<RigaOrdine> righe = new List<RigaOrdine>();
+            List<RigaOrdine> righe = GetRighe(ambiente, testataOrdine);
             if (righeCoinvolteNonInserite != null && righeCoinvolteNonInserite.Any())
             {
                 foreach (var rigaNonInserita in righeCoinvolteNonInserite)
