@@ -109,7 +109,7 @@ namespace Login.BraneLio.BLL
             righeOrdine = righeArticoliApplicabili;
             // The promotion is cleared from the matched rows first so every row is repriced from a
             // clean state, and a row is never discounted twice.
-            EliminaPromozioneRigaQuantitaAssortimentoSconto(ambiente, testataOrdine, null, rigaPromozione, righeOrdine);
+            EliminaPromozioneRigaQuantitaAssortimentoSconto(ambiente, testataOrdine, rigaOrdine, rigaPromozione, righeOrdine);
             foreach (RigaOrdine ro in righeOrdine)
             {
                 RigaOrdine roApplicata = GetPrezzaturaRigaOrdineConPromozioneApplicata(ambiente, testataOrdine, ro, rigaPromozione);
