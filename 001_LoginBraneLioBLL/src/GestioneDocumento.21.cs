@@ -137,13 +137,13 @@ namespace Login.BraneLio.BLL
           riga.PrezzaturaImputata = riga.PrezzaturaStandard.Clone() as Prezzatura;
           riga.IdRigaDiRiferimento = new int?();
         }
-        // Commission is recalculated after pricing is restored, and before the promotion code is
-        // cleared, as in the apply path.
+        // Commission is recalculated after pricing is restored and the promotion code is
+        // cleared.
+        riga.CodicePromozione = string.Empty;
+        riga.IdRigaPromozione = new int?();
         riga.Provvigione = new RigaProvvigioneXRigaOrdine();
         if (IsAbilitatoCalcoloProvvigione || IsProvvigioneSoloAPromo)
           riga.Provvigione = GestioneDocumento.GetScaglioneProvvigioneRiga(Ambiente, to, riga, IsProvvigioneSoloAPromo);
-        riga.CodicePromozione = string.Empty;
-        riga.IdRigaPromozione = new int?();
         Ambiente.DocumentoDAL.UpdateRiga(riga);
       }
     }
@@ -304,6 +304,7 @@ namespace Login.BraneLio.BLL
       List<RigaOrdine> lstRo = null;
       RigaPromozione riga = null;
       bool result = GestioneDocumento.GetDatiXTestataImportoMinimoSconto(Ambiente, to, ref lro, tp, ref lst, ref MoltiplicatoreImportoMinimo, ref lstRo, ref riga);
+      rigaPromozione = riga;
       return result;
     }
 
