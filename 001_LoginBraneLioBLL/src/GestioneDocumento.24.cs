@@ -195,9 +195,9 @@ namespace Login.BraneLio.BLL
             ref RigaPromozione rigaPromozione,ref decimal QtaRaggiunta)
         {
             bool retValue = false;
-            // A list with rows is also replaced by a fresh read, so only a null or empty list
-            // keeps the passed rows. An empty list then reaches the filter below and returns true.
-            if (lro == null || lro.Count() > 0)
+            // A null or empty list is replaced by a fresh read, so only a list with rows
+            // is used as passed.
+            if (lro == null || lro.Count() == 0)
             {
                 lro = GetRighe(Ambiente, to, true);
             }
