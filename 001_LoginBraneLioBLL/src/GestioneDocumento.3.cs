@@ -40,12 +40,17 @@ namespace Login.BraneLio.BLL
                 {
                     AnomaliaDocumento Anom_Auto = GestioneDocumento.GetAnomalieDocumento(ambiente, testataOrdine.IDElaborazione, testataOrdine.ProgressivoElaborazione);
                     testataOrdine.IsContrattoScaduto = Anom_Auto.IsContrattoNonValido;
-                    // The price-list and promotion flags are only assigned when there are
-                    // anomalous lines, so with an empty list they keep their previous values.
+                    // The price-list and promotion flags are cleared when there are no
+                    // anomalous lines.
                     if (Anom_Auto.ListaRigheAnomale.Any<AnomaliaRigaDocumento>())
                     {
                         testataOrdine.IsRigheConListinoScaduto = Anom_Auto.ListaRigheAnomale.Any(i => i.IsListinoNonValido);
                         testataOrdine.IsRigheConPromozioneScaduta = (Anom_Auto.ListaRigheAnomale.Any(i => i.IsPromozioneNonValida));
+                    }
+                    else
+                    {
+                        testataOrdine.IsRigheConListinoScaduto = false;
+                        testataOrdine.IsRigheConPromozioneScaduta = false;
                     }
                 }
             }
@@ -176,11 +181,11 @@ namespace Login.BraneLio.BLL
                                 {
                                     Standard = GestioneListino.GetPrezzatura(Ambiente, riga.art, testataDaSalvare.ClienteDoc, testataDaSalvare.IndirizzoDoc, testataDaSalvare.PagamentoDoc, DateTime.Now, riga.QuantitaImputata, true, testataDaSalvare.IVATestata, testataDaSalvare.ContrattoApplicato, null, testataDaSalvare.GrigliaScontiTestata);
                                     Imputata = Standard.Clone() as Prezzatura;
+                                    riga.PrezzaturaStandard = Standard;
+                                    riga.PrezzaturaImputata = Imputata;
+                                    //Update delle righe ordine con la prezzatura nuova
+                                    UpdateRigaOrdine(Ambiente, riga, testataDaSalvare);
                                 }
-                                riga.PrezzaturaStandard = Standard;
-                                riga.PrezzaturaImputata = Imputata;
-                                //Update delle righe ordine con la prezzatura nuova
-                                UpdateRigaOrdine(Ambiente, riga, testataDaSalvare);
                             }
                         }
                     }
