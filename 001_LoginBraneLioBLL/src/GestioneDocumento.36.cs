@@ -185,12 +185,20 @@ namespace Login.BraneLio.BLL
                     {
                         // Calcolo spese di trasporto da promozione di tipo DEOD scaglione valore documento
                         new TestataPromozione();
-                        // This assumes at least one such promotion exists; FirstOrDefault can
-                        // return null, and then the next line throws when it reads .Codice.
+                        // FirstOrDefault can return null when no such promotion exists; shipping
+                        // is then 0 and the order is saved at once.
                         TestataPromozione testataPromozioneSpeseDiTrasportoDaPromozioneXValore =
                             GestioneListino
                                 .GetListaTestatePromozioneDiTipoTestata_SpeseDiTrasportoImportoDocumentoCaratteristicheArticolo(
                                     Ambiente, testataOrdine).FirstOrDefault();
+                        if (testataPromozioneSpeseDiTrasportoDaPromozioneXValore == null)
+                        {
+                            TotaleSpeseDiTrasporto = 0;
+                            testataOrdine.AmmontareSpeseDiTrasporto = TotaleSpeseDiTrasporto;
+                            UpdateTestataOrdine(Ambiente, testataOrdine);
+                            IsSpeseDiTrasportoAZero = true;
+                            return;
+                        }
                         // For each order line, the matching line of the value promotion; the most
                         // expensive shipping amount among them is picked.
                         List<RigaPromozioneEstensione01XRigaOrdine>
