@@ -346,8 +346,8 @@ namespace Login.BraneLio.BLL
             TotaleIvaSpeseIncasso = 0;
             TotaleLordoSpeseIncasso = 0;
 
-            // A null document leaves every output at zero.
-            if (testaDocumento != null)
+            // A null document or payment method leaves every output at zero.
+            if (testaDocumento != null && testaDocumento.PagamentoDoc?.InfoModalitaPagamento != null)
             {
                 // The returned array holds the net fee at index 0 and its VAT percentage at index
                 // 1.
