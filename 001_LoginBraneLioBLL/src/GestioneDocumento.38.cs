@@ -458,7 +458,10 @@ namespace Login.BraneLio.BLL
                         // example, with a standard price of 100, discount 1 at -10 and the others
                         // at 0, entering 81 gives 81/100 × 100/90 × 100 = 90, so the equivalent
                         // discount is 10.
-                        decimal scontoEquivalente = 100m - rigaOrdine.PrezzaturaImputata.PrezzoInValuta / rigaOrdine.PrezzaturaStandard.PrezzoInValuta * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica1)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica2)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica3)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica4)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica5)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica6)) * 100m;
+                        // A zero standard price or a full standard discount leaves no base to
+                        // compare with, so the equivalent discount is taken as 0 in that case.
+                        bool isBaseNulla = rigaOrdine.PrezzaturaStandard.PrezzoInValuta == 0m || new[] { rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica1, rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica2, rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica3, rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica4, rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica5, rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica6 }.Contains(-100m);
+                        decimal scontoEquivalente = isBaseNulla ? 0m : 100m - rigaOrdine.PrezzaturaImputata.PrezzoInValuta / rigaOrdine.PrezzaturaStandard.PrezzoInValuta * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica1)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica2)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica3)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica4)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica5)) * (100m / (100m + rigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicarica6)) * 100m;
                         // The equivalent discount is checked against the maximum of every editable
                         // discount slot. It must fit under each one, not just under the first.
                         if (Ambiente.ambienteCorrente.ParametriDAL.IsSconto1Modificabile && scontoEquivalente > GestioneParametri.ScontoMassimoPossibilePrimoSconto(Ambiente.ambienteCorrente))
@@ -585,7 +588,8 @@ namespace Login.BraneLio.BLL
                         // the standard price. For example, a standard price of 10 and a converted
                         // price of 9 give -(100 - 90) = -10. It is rounded with banker's rounding
                         // to the configured number of decimals.
-                        decimal sconto = Math.Round(-(100m - prezzoDaEuroKilo * 100m / rigaOrdine.PrezzaturaStandard.PrezzoInValuta), Ambiente.ambienteCorrente.ParametriDAL.NrDecimaliPerSconti, MidpointRounding.ToEven);
+                        // A zero standard price gives no base for the discount, which is then 0.
+                        decimal sconto = rigaOrdine.PrezzaturaStandard.PrezzoInValuta == 0m ? 0m : Math.Round(-(100m - prezzoDaEuroKilo * 100m / rigaOrdine.PrezzaturaStandard.PrezzoInValuta), Ambiente.ambienteCorrente.ParametriDAL.NrDecimaliPerSconti, MidpointRounding.ToEven);
                         // The clone replaces every earlier edit, so only slot 1 carries the
                         // discount computed just above.
                         rigaOrdine.PrezzaturaImputata = rigaOrdine.PrezzaturaStandard.Clone() as Prezzatura;
