@@ -242,9 +242,10 @@ namespace Login.BraneLio.BLL {
                 newRigaOrdinePrec.PrezzaturaImputata.PrezzoInValuta = rigaDaCopiare.Prezzo.PrezzoInValuta;
             }
 
-            // This replaces the discount grid set in both branches above with a copy of the sold
-            // row's discounts, so the derived first discount survives only until here.
-            newRigaOrdinePrec.PrezzaturaImputata.ScontiORicariche = new GrigliaSconti(rigaDaCopiare.Prezzo.ScontiORicariche);
+            // When the gross price is copied, this replaces the discount grid set above with a copy
+            // of the sold row's discounts; otherwise the derived first discount is kept.
+            if (ambiente.ParametriDAL.IsCopiaPrezzoLordoSuRigaOrdineDaRigaVenduto)
+                newRigaOrdinePrec.PrezzaturaImputata.ScontiORicariche = new GrigliaSconti(rigaDaCopiare.Prezzo.ScontiORicariche);
 
             // The commission is checked again after the discounts are replaced, because the
             // commission bracket depends on the row's final pricing; a zero agent percentage
@@ -428,11 +429,11 @@ namespace Login.BraneLio.BLL {
                 }
 
                 // Casting to int truncates, so 25 units with 12 per package gives 2 packages. The
-                // remainder is computed only when there is one unit per package, where it is
-                // always zero.
+                // remainder holds the leftover units, 1 in that example; with one unit per
+                // package it is always zero.
                 int nrImballi = (int)(r.QuantitaImputata / qtaXImballo);
                 Decimal rest = 0m;
-                if (qtaXImballo == 1)
+                if (qtaXImballo != 1)
                     rest = r.QuantitaImputata - nrImballi * qtaXImballo;
 
                 // Package tare is added to the net weight of the goods. Example: 2 packages of 0.5
