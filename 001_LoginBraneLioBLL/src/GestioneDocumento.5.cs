@@ -15,6 +15,7 @@ namespace Login.BraneLio.BLL
         public static List<RigaOrdine> GetRighe(IAmbiente Ambiente, bool IsDefinitivoOProvvisorio, int IdElaborazione, int ProgressivoElaborazione, ChiaveDocumento PkDoc, int NumeroRiga, bool IsEvitaPopolamentoSottoEntita, List<string> codiciPuntoVendita, bool? IsSoloFiglieOSoloMadri, int IdRigaDiRiferimento, bool IsRaggruppaVirtualmenteRigheTagliaColore, string CodiceInternoArticolo, decimal? PrezzoNettoXVisualizzazione, bool isActiveSostituzioneDescrizione = true)
         {
             List<RigaOrdine> lro = Ambiente.DocumentoDAL.GetRighe(IsDefinitivoOProvvisorio, IdElaborazione, ProgressivoElaborazione, PkDoc, NumeroRiga, IsEvitaPopolamentoSottoEntita, codiciPuntoVendita, IsSoloFiglieOSoloMadri, IdRigaDiRiferimento);
+            if (lro == null) return new List<RigaOrdine>();
             TestataOrdine to = Ambiente.DocumentoDAL.GetTestata(IsDefinitivoOProvvisorio, IdElaborazione, ProgressivoElaborazione, PkDoc, true);
             string CausaleDocumento = string.Empty;
             // For a provisional document the reason code is taken from the definitive key in the
@@ -149,10 +150,9 @@ namespace Login.BraneLio.BLL
                 rm.ValoreQuantitaResiduaDaPreparare = gruppo.ValoreQuantitaResiduaDaPreparare;
                 rm.ValoreQuantitaAssegnata = gruppo.ValoreQuantitaAssegnata;
 
-                // This removes every row with the same article and displayed net price, including
-                // rows without a size code or for articles not managed by size, which were
-                // excluded when building the groups.
-                lro.RemoveAll(delegate(RigaOrdine x) { return x.art == gruppo.Art && x.PrezzaturaImputata.PrezzoNettoXVisualizzazione == gruppo.PrezzoNettoXVisualizzazione; });
+                // This removes every row with the same article and displayed net price that has a
+                // size code, matching the rows used when building the groups.
+                lro.RemoveAll(delegate(RigaOrdine x) { return x.art == gruppo.Art && Utility.IsCodiceValorizzato(x.CodiceTaglia) && x.PrezzaturaImputata.PrezzoNettoXVisualizzazione == gruppo.PrezzoNettoXVisualizzazione; });
                 // The merged row is appended at the end, so the list order no longer follows
                 // IdRiga.
                 lro.Add(rm);
