@@ -447,9 +447,10 @@ namespace Login.BraneLio.BLL
             }
             else
             {
-                // If no cause is marked as default, cd is null and the next line throws.
-                CausaleDocumento cd = GetCausaliXInserimentoDoc(Ambiente).FirstOrDefault(x => x.IsUsataXDefault == true);
-                toNuovo.PkDocDefinitivo.CausaleDocumento = cd.Codice;
+                // If no cause is marked as default, the first available cause is used.
+                CausaleDocumento cd = GetCausaliXInserimentoDoc(Ambiente).FirstOrDefault(x => x.IsUsataXDefault == true) ?? GetCausaliXInserimentoDoc(Ambiente).FirstOrDefault();
+                if (cd != null)
+                    toNuovo.PkDocDefinitivo.CausaleDocumento = cd.Codice;
             }
 
 
