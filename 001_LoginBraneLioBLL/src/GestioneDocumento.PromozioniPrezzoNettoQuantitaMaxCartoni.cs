@@ -343,7 +343,7 @@ namespace Login.BraneLio.BLL
 
                     // The check only passes when the row's overall discount is strictly greater,
                     // in absolute value, than the promotion's trigger threshold. A row whose
-                    // discount equals the threshold is excluded.
+                    // discount exceeds the threshold is excluded.
                     var isSuperatoLimiteScontoMaxine = Math.Abs(ro.PrezzaturaImputata.ScontiORicariche.ScontoORicaricaGlobalePercentuale()) > Math.Abs(rigaPromozione.riga.ScontoMAXXInnescoPromozione);
 
                     // When a base price list for promotions is configured, only rows priced on
@@ -353,7 +353,7 @@ namespace Login.BraneLio.BLL
                         !Listino.isValorizzato(ListinoBase) ||
                         (Listino.isValorizzato(ListinoBase) && ro.PrezzaturaImputata.ListinoUtilizzato == ListinoBase && ro.PrezzaturaImputata.PrezzoInValuta == ro.PrezzaturaStandard.PrezzoInValuta);
                     // Controlla se la riga ordine può essere promozionabile
-                    if (!ro.IsRigaOmaggio && !ro.IsRigaTesto && !IsRigaGiaPromozionata && isSuperatoLimiteScontoMaxine && isRigaApplicabileComeListinoBase)
+                    if (!ro.IsRigaOmaggio && !ro.IsRigaTesto && !IsRigaGiaPromozionata && !isSuperatoLimiteScontoMaxine && isRigaApplicabileComeListinoBase)
                     {
                         isRigaPromozionabile = IsRigaPromozionePotenzialmenteApplicabileARigaOrdine(ambiente, ro, rigaPromozione);
                     }
