@@ -152,7 +152,10 @@ namespace Login.BraneLio.BLL
                 RigaOrdine rigaPromozione = new RigaOrdine();
                 rigaPromozione = GetRigaOmaggioDaPromozioneTestataValoreNuoviArticoliCompratiOmaggio(Ambiente, to, tp);
                 int IndexInCarrello = 0;
-                Ambiente.DocumentoDAL.InsertRiga(rigaPromozione, ref IndexInCarrello);
+                if (rigaPromozione != null)
+                {
+                    Ambiente.DocumentoDAL.InsertRiga(rigaPromozione, ref IndexInCarrello);
+                }
             }
         }
 
@@ -316,13 +319,17 @@ namespace Login.BraneLio.BLL
 
             //Reupero da DB il dettaglio tutto di RigaPromozione...
             RigaPromozione rp = Ambiente.ListinoDAL.GetRighePromozioneFromCodiceTestata(tp.Codice).Where(x => x.TipoRiga == TipoRigaPromozione.ArticoloOmaggio && Utility.IsCodiceValorizzato(x.CodiceInternoArticolo)).FirstOrDefault();
+            if (rp == null)
+            {
+                return null;
+            }
             if (rp != null)
             {
                 ro.art = Ambiente.ArticoloDAL.GetArticoloFromCodiceInterno(rp.CodiceInternoArticolo);
             }
 
             // The line is rebuilt from the article, so the earlier new RigaOrdine only carries the
-            // article across; rp is dereferenced here without a null check.
+            // article across; rp is never null here.
             ro = PopolaRigaDaArticolo(Ambiente, ro.art, rp.QtaOmaggio, to);
 
             ro.IDElaborazione = to.IDElaborazione;
@@ -418,7 +425,7 @@ namespace Login.BraneLio.BLL
 
         /// <summary>
         /// Mutates and returns the same line: the promotion code ends up as the header code, and
-        /// the imputed pricing becomes the standard pricing object itself, not a copy, with
+        /// the imputed pricing becomes a copy of the standard pricing, with
         /// discount 2 taken from the promotion row.
         /// </summary>
         public static RigaOrdine GetPrezzaturaRigaQuantitaCartoniOmaggioInerenteConQtaMinimeXGrigliaScontiApplicabile(RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione rigaPromozione)
@@ -431,7 +438,7 @@ namespace Login.BraneLio.BLL
             rigaOrdine.IdRigaPromozione = rigaPromozione.riga.IdRiga;
 
             //Aggiorno la prezzatura imputata a questa riga (che effettivamente ritiene lo sconto kit)
-            rigaOrdine.PrezzaturaImputata = rigaOrdine.PrezzaturaStandard;
+            rigaOrdine.PrezzaturaImputata = rigaOrdine.PrezzaturaStandard.Clone() as Prezzatura;
             rigaOrdine.PrezzaturaImputata.ScontiORicariche.ScontoORicarica2 = rigaPromozione.riga.ScontoORicarica2;
 
             return rigaOrdine;
