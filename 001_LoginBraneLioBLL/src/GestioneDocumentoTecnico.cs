@@ -57,13 +57,12 @@ namespace Login.BraneLio.BLL
                 {
                     return new List<int>();
                 }
+                ListaDocLocali = ListaDocLocali ?? new List<InfoRidotteDocumentoTecnicoArticolo>();
             }
 
-            // A server entry is kept only when no local row matches it, but any local row for a
-            // different item counts as a match, so with a local list holding several items nearly
-            // every entry is dropped; a local list that is null throws here once the code is
-            // non-empty.
-            return ListaDocumentiDaServer.Where(x => (x.CodiceInternoArticolo == oarti || String.IsNullOrEmpty(oarti)) && !ListaDocLocali.Any(d => (d.CodiceInternoArticolo != x.CodiceInternoArticolo || (d.CodiceInternoArticolo == x.CodiceInternoArticolo && d.IdCatalogo == x.IdCatalogo && d.FirmaMD5 == x.FirmaMD5)))).Select(x => Convert.ToInt32(x.IdCatalogo)).ToList();
+            // A server entry is kept only when no local row for the same item, catalog and
+            // signature matches it.
+            return ListaDocumentiDaServer.Where(x => (x.CodiceInternoArticolo == oarti || String.IsNullOrEmpty(oarti)) && !ListaDocLocali.Any(d => (d.CodiceInternoArticolo == x.CodiceInternoArticolo && d.IdCatalogo == x.IdCatalogo && d.FirmaMD5 == x.FirmaMD5))).Select(x => Convert.ToInt32(x.IdCatalogo)).ToList();
 
         }
 
