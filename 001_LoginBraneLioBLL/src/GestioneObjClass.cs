@@ -356,7 +356,7 @@ namespace Login.BraneLio.BLL
                 throw new Exception("objClassInstance null");
             }
 
-            if (_ambiente.ObjClassDAL.GetObjClassInstanceFromIdInstanceWithoutProperties(objClassInstance.Id, objClassInstance.IsDefinitivoOProvvisorio) != null)
+            if (_ambiente.ObjClassDAL.GetObjClassInstanceFromIdInstanceWithoutProperties(objClassInstance.Id, objClassInstance.IsDefinitivoOProvvisorio) == null)
             {
                 throw new Exception("objClassInstance " + objClassInstance.Id + " not exists.");
             }
@@ -378,10 +378,13 @@ namespace Login.BraneLio.BLL
 
             try
             {
-                _ambiente.ObjClassDAL.InsertObjClassInstance(objClassInstance, dbContext);
-                // Every property is inserted, whether or not it already exists. propertiesFromDb
-                // is read above but is not used in this step.
-                _ambiente.ObjClassDAL.InsertObjClassPropertyInstances(objClassInstance.Properties.Values, objClassInstance.IsDefinitivoOProvvisorio, dbContext);
+                _ambiente.ObjClassDAL.UpdateObjClassInstance(objClassInstance, dbContext);
+                // The properties are compared with the stored ones, as in InsertOrUpdateObjClassInstance.
+                List<ObjClassPropertyInstance> propertiesToInsert, propertiesToDelete, propertiesToUpdate;
+                GetPropertiesForIDU(propertiesFromDb, objClassInstance.Properties?.Values, out propertiesToInsert, out propertiesToDelete, out propertiesToUpdate);
+                _ambiente.ObjClassDAL.InsertObjClassPropertyInstances(propertiesToInsert, objClassInstance.IsDefinitivoOProvvisorio, dbContext);
+                _ambiente.ObjClassDAL.UpdateObjClassPropertyInstances(propertiesToUpdate, objClassInstance.IsDefinitivoOProvvisorio, dbContext);
+                _ambiente.ObjClassDAL.DeleteObjClassPropertyInstances(propertiesToDelete, objClassInstance.IsDefinitivoOProvvisorio, dbContext);
 
             }
             catch (Exception err)
