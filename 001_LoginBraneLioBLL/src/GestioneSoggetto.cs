@@ -554,7 +554,7 @@ namespace Login.BraneLio.BLL
         public static void GetListaClientiFiltrataPer(List<Cliente> listaDaFiltrare, string filtro, ref List<Cliente> listaFiltata)
         {
             Regex sanitizer = new Regex(@"\W");
-            filtro = filtro.ToUpper();
+            filtro = sanitizer.Replace(filtro, "").ToUpper();
 
             foreach (Cliente cliente in listaDaFiltrare)
             {
@@ -719,7 +719,7 @@ namespace Login.BraneLio.BLL
         public static void GetListaClientiFiltrataPer(List<ClienteRidotto> listaDaFiltrare, string filtro, ref List<ClienteRidotto> listaFiltata)
         {
             Regex sanitizer = new Regex(@"\W");
-            filtro = filtro.ToUpper();
+            filtro = sanitizer.Replace(filtro, "").ToUpper();
 
             foreach (ClienteRidotto cliente in listaDaFiltrare)
             {
@@ -737,7 +737,7 @@ namespace Login.BraneLio.BLL
         public static void GetListaIndirizziFiltrataPer(List<Indirizzo> listaDaFiltrare, string filtro, ref List<Indirizzo> listaFiltata)
         {
             Regex sanitizer = new Regex(@"\W");
-            filtro = filtro.ToUpper();
+            filtro = sanitizer.Replace(filtro, "").ToUpper();
 
             foreach (Indirizzo destinazione in listaDaFiltrare)
             {
