@@ -316,8 +316,7 @@ namespace Login.BraneLio.BLL
             tt.InfoIntoltro.IdElaborazioneBMS = IdElaborazioneBMS;
             tt.InfoIntoltro.ProgressivoElaborazioneBMS = ProgressivoElaborazioneBMS;
 
-            // Any non-zero state restarts Inizio, not only 10; Fine changes only on 0 or 99.
-            tt.InfoIntoltro.Inizio = DateTime.Now;
+            // Only state 10 restarts Inizio; Fine changes only on 0 or 99.
             if (Stato == 0)
             {
                 //RESET
