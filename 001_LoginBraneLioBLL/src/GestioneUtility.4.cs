@@ -59,9 +59,9 @@ namespace Login.BraneLio.BLL {
             // replaced by "[]". For example "Cliente.Nome" and "Cliente.Via" form group "Cliente"
             // with two elements.
             var LSottoEntita = lstfTemp.Where(x => x.IdField.Contains(".")).GroupBy(x => { return rexXArray.Replace(x.IdField.Split('.')[0], "[]"); }).Select(g => new { NomeSottoEntita = g.Key, ListaElementi = g.ToList() }).ToList();
-            // This is a prefix test, not an exact segment test. With a group "Cli", a top-level
-            // field "Cliente" is also dropped from this list and is never set.
-            List<FieldGUI> lPrimoLivello = lstfTemp.Where(x => (!LSottoEntita.Any(y => x.IdField.StartsWith(y.NomeSottoEntita)))).ToList();
+            // The test includes the dot, so with a group "Cli" a top-level field "Cliente" stays
+            // in this list and is set.
+            List<FieldGUI> lPrimoLivello = lstfTemp.Where(x => (!LSottoEntita.Any(y => x.IdField.StartsWith(y.NomeSottoEntita + ".")))).ToList();
             // Top-level array fields are grouped by their bare property name. For example
             // "Righe[0]" and "Righe[2]" form group "Righe".
             var lpa = lPrimoLivello.Where(x => rexXArray.IsMatch(x.IdField)).GroupBy(x => { return rexXArray.Replace(x.IdField, string.Empty); }).Select(g => new { NomeArray = g.Key, ListaElementi = g.ToList() }).ToList();
@@ -72,10 +72,10 @@ namespace Login.BraneLio.BLL {
             foreach (var oArray in lpa)
             {
                 Array oArrayTarget = null;
-                // GetDeclaredProperty returns null for an unknown or inherited name. The next line
-                // dereferences it without a check, so an unmatched array name throws.
+                // GetDeclaredProperty returns null for an unknown or inherited name. In that case
+                // the type stays null and the array group is skipped.
                 var PropInfoTemp = GetPropertyInfoClever(tpEntity, oArray.NomeArray);
-                Type tpArrayTemp = PropInfoTemp.PropertyType;
+                Type tpArrayTemp = PropInfoTemp != null ? PropInfoTemp.PropertyType : null;
                 if (tpArrayTemp != null && tpArrayTemp.IsArray)
                 {
                     Type tpProp = tpArrayTemp.GetElementType();
