@@ -471,7 +471,7 @@ namespace Login.BraneLio.BLL
 
         public static void SaveCacheTipoLibreriaCataloghi(IAmbiente ambiente, bool valore)
         {
-            Dictionary<string, string> dictionary = GetCacheChiusuraDocumento(ambiente);            
+            Dictionary<string, string> dictionary = GetCacheTipoLibreriaCataloghi(ambiente);            
             dictionary["TipoVisualizzazione"] = valore ? "1" : "0";            
             InsertOrUpdateCache(ambiente, "TipoLibreriaCataloghi", dictionary);
         }
