@@ -206,6 +206,8 @@ namespace Login.BraneLio.BLL
             else
             {
                 //Old Method
+                if (lGrezza == null)
+                    return l;
                 List<FieldGUI> FiledVarFantoccioTabella = lGrezza.Where(x => x.Tipo == TipoCampoGui.IndiceRiga).OrderBy(x => x.IdRiga).ToList();
                 foreach (FieldGUI fVarTabella in FiledVarFantoccioTabella)
                 {
