@@ -48,10 +48,13 @@ namespace Login.BraneLio.ClientService
             this.utente = utente;
             // Starts at 5, but the client built in start() is not given this value.
             NumeroTentativi = 5;
-            baseDB = new DirectoryInfo(Path.Combine(Ambiente.ambienteCorrente.baseDirectory));
             temp = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "mymbtemp"));
-            b2b = new DirectoryInfo(Path.Combine(baseDB.FullName, "cataloghi"));
-            b2b.Create();
+            if (Ambiente.ambienteCorrente != null)
+            {
+                baseDB = new DirectoryInfo(Path.Combine(Ambiente.ambienteCorrente.baseDirectory));
+                b2b = new DirectoryInfo(Path.Combine(baseDB.FullName, "cataloghi"));
+                b2b.Create();
+            }
 
             // Keeps a copy holding only these fields, so later changes to the caller's user do not
             // affect this check.
