@@ -254,12 +254,17 @@ namespace Login.BraneLio.ClientService
 
                                                 try
                                                 {
+                                                    if (Directory.Exists(dirTemp))
+                                                    {
+                                                        Directory.Delete(dirTemp, true);
+                                                    }
                                                     Ambiente.ambienteCorrente.Platform.ExtractZipIntoDirectory(fileCatalogo.FullName, dirTemp);
 
                                                     // The PDF must sit at the root of the archive with
                                                     // the same base name as the ZIP; it moves to the
                                                     // catalogue folder, leaving the page folder beside
                                                     // it.
+                                                    File.Delete(Path.Combine(baseCataloghi.FullName, nomeCatalogoPdf));
                                                     File.Move(Path.Combine(dirTemp, nomeCatalogoPdf), Path.Combine(baseCataloghi.FullName, nomeCatalogoPdf));
 
                                                     // Pages are rendered only when the archive held
@@ -277,7 +282,12 @@ namespace Login.BraneLio.ClientService
                                                         }
                                                     }
                                                 }
-                                                catch (Exception){}
+                                                catch (Exception ex)
+                                                {
+                                                    work = false;
+                                                    OnEventoErrore(ex.Message);
+                                                    break;
+                                                }
                                             }
                                             else
                                             {
