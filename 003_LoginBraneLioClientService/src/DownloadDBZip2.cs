@@ -190,16 +190,20 @@ namespace Login.BraneLio.ClientService
                                             return;
                                         var commonsDir = Path.Combine(temp.FullName,
                                             "commons");
-                                        // Each archive is installed in its own try block, so a
-                                        // failure in one is swallowed and the next one is still
-                                        // installed; only the Lucene index copies subfolders.
+                                        // Each archive is installed in its own try block; a
+                                        // failure in a database archive ends the sync with an
+                                        // error, while a failure in the others is swallowed and
+                                        // the next one is still installed; only the Lucene index
+                                        // copies subfolders.
                                         Ambiente.ambienteCorrente.Platform.ExtractZipIntoDirectory(fileDBCommons.FullName, commonsDir);
                                         Copy(commonsDir, baseDB.FullName,
                                             false);
                                     }
-                                    catch (Exception)
+                                    catch (Exception ex)
                                     {
-
+                                        work = false;
+                                        OnEventoErrore(ex.Message);
+                                        return;
                                     }
 
                                     try
@@ -212,9 +216,11 @@ namespace Login.BraneLio.ClientService
                                         Copy(userDir, baseDB.FullName,
                                             false);
                                     }
-                                    catch (Exception)
+                                    catch (Exception ex)
                                     {
-
+                                        work = false;
+                                        OnEventoErrore(ex.Message);
+                                        return;
                                     }
 
 
