@@ -106,7 +106,7 @@ namespace Login.BraneLio.ClientService
 
                         // Mode 0 checks every technical document; mode 1 checks only those tied to
                         // oarti. Any other value leaves ld null, and the Count check below then
-                        // throws into the outer catch without raising the end event.
+                        // throws into the outer catch, which raises the end event.
                         if (mode == 0)
                         {
                             var r = await service.GetListaDocumentiTecniciJS();
@@ -349,6 +349,11 @@ namespace Login.BraneLio.ClientService
                     }
                     catch (Exception)
                     {
+                        error = true;
+                        if (service != null)
+                            service.work = false;
+                        work = false;
+                        OnEventoTerminato();
                         return false;
                     }
                 });
