@@ -101,7 +101,7 @@ namespace Login.BraneLio.ClientService
                         // cataloghi folder; otherwise it is removed so it is downloaded again.
                         foreach (InfoRidotteDocumentoAllegatoTicket doc in documentiSuDatabse.ToList())
                         {
-                            if (filedoc.Any(i => i.Name.Replace(i.Extension, string.Empty) == string.Format("{0}",doc.IdCatalogo)))
+                            if (filedoc.Any(i => (i.Extension == string.Empty ? i.Name : i.Name.Replace(i.Extension, string.Empty)) == string.Format("{0}",doc.IdCatalogo)))
                             {
                             }
                             else
@@ -375,7 +375,7 @@ namespace Login.BraneLio.ClientService
                             finally
                             {
                                 // If service is null here this line throws, and that error reaches
-                                // the outer catch and ends the run without OnEventoTerminato.
+                                // the outer catch, which ends the run with the error flag set.
                                 service.work = false;
                             }
                         }
@@ -387,6 +387,10 @@ namespace Login.BraneLio.ClientService
                 }
                 catch (Exception)
                 {
+                    error = true;
+                    work = false;
+                    if (service != null) service.work = false;
+                    OnEventoTerminato();
                     return false;
                 }
             });
