@@ -131,9 +131,10 @@ namespace Login.BraneLio.ClientService
                         catch (Exception ex)
                         {
                             work = false;
-                            // Disposing the semaphore while the loop is waiting on it makes
-                            // WaitOne throw, which ends the loop through its catch.
-                            s.Dispose();
+                            error = true;
+                            // Releasing the semaphore wakes the loop waiting on it, which then
+                            // ends without the finished event because error is set.
+                            s.Release(1);
                             service.Abort();
                             OnEventoErroreHTTP(ex.Message);
                         }
@@ -193,6 +194,8 @@ namespace Login.BraneLio.ClientService
                                             nomfil = p.filename;
                                             service.GetPhotoAsync(utente, p.oarti, p.progressivo);
                                             s.WaitOne();
+                                            if (error)
+                                                return;
 
                                             if (work)
                                                 OnEventoAvanzamentoExt2(1, lpDiff.Count, i + 1, GetLabel("MsgDownloadfotoarticoli"), (i + 1) + "/" + lpDiff.Count.ToString(),
