@@ -82,7 +82,19 @@ namespace Login.BraneLio.ClientService
 				base.OnEventoAvanzamentoExt(-1, 0.0, base.GetLabel("MsgRicercafotoincorso"), "", "");
 				// The work runs in the background and start() returns at once. The end is
 				// signalled only through eventoTerminato.
-				Task.Factory.StartNew(new Func<Task<bool>>(this.ScaricaFotoAsync));
+				Task.Factory.StartNew(new Func<Task<bool>>(this.ScaricaFotoAsync)).Unwrap().ContinueWith(delegate (Task<bool> t)
+				{
+					if (t.IsFaulted)
+					{
+						this.work = false;
+						if (this.service != null)
+						{
+							this.service.work = false;
+						}
+						this.OnEventoErrore(t.Exception.GetBaseException().Message);
+						this.OnEventoTerminato();
+					}
+				});
 			}
 		}
 
