@@ -390,6 +390,8 @@ namespace Login.BraneLio.ClientService
                         // be read before the objects are cleared below. In every variant the
                         // client's internal code goes first and the address code second, whatever
                         // the local variable names say.
+                        try
+                        {
                         string ipDoc = toCompleta.IndirizzoDoc.Codice;
                         string ccDoc = toCompleta.ClienteDoc.CodiceInterno;
                         // The full client and address objects are cleared from the header before
@@ -417,6 +419,24 @@ namespace Login.BraneLio.ClientService
                                 toCompleta.NotaDiTestataXRighe, Convert.ToInt32(toCompleta.IdOrdineXCliente),toCompleta.DataDocumentoXCliente,
                                 toCompleta.SuffissoOrdineXcliente, toCompleta.NotaEstesa,toCompleta.NotaDoc, ro.ToArray(), rda.ToArray(),
                                 toCompleta.IDElaborazioneBMS);
+                        }
+                        catch (Exception exc)
+                        {
+                            ei.Esito = (int)STATO_INOLTRO.ERRORE_ANDROID;
+                            ei.PkDocCreato = null;
+                            ei.Messaggio = GestioneMessaggioErrore(exc) + Environment.NewLine + exc.Message + exc.InnerException;
+                            ito.Testata = toCompleta;
+                            ito.Esito = ei;
+                            isError = true;
+                            listaInoltri.Add(ito);
+                            GestioneDocumento.SetEsitoInoltro(Ambiente.ambienteCorrente, toCompleta.IDElaborazione,
+                                toCompleta.ProgressivoElaborazione, ei, 0);
+                            semaphore.Release(1);
+                            if (listaInoltri.Count == listaTestate.Count)
+                            {
+                                OnEventoInoltroTerminato(listaInoltri, isError);
+                            }
+                        }
                     }
                 }
             };
@@ -531,6 +551,8 @@ namespace Login.BraneLio.ClientService
 
                         // ccDoc holds the address code and ipDoc the client code; they are passed
                         // as ipDoc, ccDoc, so the client code still goes first.
+                        try
+                        {
                         string ccDoc = toCompleta.IndirizzoDoc.Codice;
                         string ipDoc = toCompleta.ClienteDoc.CodiceInterno;
                         toCompleta.IndirizzoDoc = null;
@@ -565,6 +587,24 @@ namespace Login.BraneLio.ClientService
                                 toCompleta.DataPrezzatura, toCompleta.DataConsegna,
                                 toCompleta.ContrattoApplicato, ro.ToArray(), rda.ToArray(), rna.ToArray(),
                                 toCompleta.IDElaborazioneBMS);
+                        }
+                        catch (Exception exc)
+                        {
+                            ei.Esito = (int)STATO_INOLTRO.ERRORE_ANDROID;
+                            ei.PkDocCreato = null;
+                            ei.Messaggio = GestioneMessaggioErrore(exc) + exc.Message + exc.InnerException;
+                            ito.Testata = toCompleta;
+                            ito.Esito = ei;
+                            isError = true;
+                            listaInoltri.Add(ito);
+                            GestioneDocumento.SetEsitoInoltro(Ambiente.ambienteCorrente, toCompleta.IDElaborazione,
+                                toCompleta.ProgressivoElaborazione, ei, 0);
+                            semaphore.Release(1);
+                            if (listaInoltri.Count == listaTestate.Count)
+                            {
+                                OnEventoInoltroTerminato(listaInoltri, isError);
+                            }
+                        }
                     }
                 }
             };
@@ -667,9 +707,8 @@ namespace Login.BraneLio.ClientService
                                             };
                                             // Awaited before Release, so the next header does not
                                             // start until the ticket send finishes. An exception
-                                            // here goes to the catch below, which adds a second
-                                            // outcome for this header and releases the semaphore
-                                            // again.
+                                            // here goes to the catch below, which records an error
+                                            // outcome for this header and releases the semaphore.
                                             await isend.StartSendTicket();
                                         }
                                     }
@@ -687,7 +726,8 @@ namespace Login.BraneLio.ClientService
                                     ito.Testata = toCompleta;
                                     ito.Esito = ei;
                                     isError = true;
-                                    listaInoltri.Add(ito);
+                                    if (!listaInoltri.Contains(ito))
+                                        listaInoltri.Add(ito);
                                     GestioneDocumento.SetEsitoInoltro(Ambiente.ambienteCorrente, toCompleta.IDElaborazione,
                                         toCompleta.ProgressivoElaborazione, ei, 10);
                                     semaphore.Release(1);
@@ -700,6 +740,8 @@ namespace Login.BraneLio.ClientService
                             }
                         };
 
+                        try
+                        {
                         string ccDoc = toCompleta.IndirizzoDoc.Codice;
                         string ipDoc = toCompleta.ClienteDoc.CodiceInterno;
                         toCompleta.IndirizzoDoc = null;
@@ -736,6 +778,24 @@ namespace Login.BraneLio.ClientService
                                 toCompleta.DescrizioneAnomaliaDocumento, toCompleta.AmmontareSpeseDiTrasporto,
                                 ro.ToArray(), rda.ToArray(), rna.ToArray(),
                                 toCompleta.IDElaborazioneBMS);
+                        }
+                        catch (Exception exc)
+                        {
+                            ei.Esito = (int)STATO_INOLTRO.ERRORE_ANDROID;
+                            ei.PkDocCreato = null;
+                            ei.Messaggio = GestioneMessaggioErrore(exc) + exc.Message + exc.InnerException;
+                            ito.Testata = toCompleta;
+                            ito.Esito = ei;
+                            isError = true;
+                            listaInoltri.Add(ito);
+                            GestioneDocumento.SetEsitoInoltro(Ambiente.ambienteCorrente, toCompleta.IDElaborazione,
+                                toCompleta.ProgressivoElaborazione, ei, 0);
+                            semaphore.Release(1);
+                            if (listaInoltri.Count == listaTestate.Count)
+                            {
+                                OnEventoInoltroTerminato(listaInoltri, isError);
+                            }
+                        }
                     }
                 }
             };
@@ -852,7 +912,8 @@ namespace Login.BraneLio.ClientService
                                     ito.Testata = toCompleta;
                                     ito.Esito = ei;
                                     isError = true;
-                                    listaInoltri.Add(ito);
+                                    if (!listaInoltri.Contains(ito))
+                                        listaInoltri.Add(ito);
                                     GestioneDocumento.SetEsitoInoltro(Ambiente.ambienteCorrente, toCompleta.IDElaborazione,
                                         toCompleta.ProgressivoElaborazione, ei, 10);
                                     semaphore.Release(1);
@@ -866,6 +927,8 @@ namespace Login.BraneLio.ClientService
 
                         // The client code is passed first and the address code second, as in the
                         // other variants.
+                        try
+                        {
                         string ccDoc = toCompleta.IndirizzoDoc.Codice;
                         string ipDoc = toCompleta.ClienteDoc.CodiceInterno;
                         toCompleta.IndirizzoDoc = null;
@@ -905,6 +968,24 @@ namespace Login.BraneLio.ClientService
                                 ro.ToArray(), rda.ToArray(), rna.ToArray(),
                                 toCompleta.IDElaborazioneBMS, toCompleta.CodiceModalitaPagamentoEsterno,
                                 toCompleta.CodiceTransazionePagamento, toCompleta.IsTransazionePagamentoAvvenuta ? "S" : "N");
+                        }
+                        catch (Exception exc)
+                        {
+                            ei.Esito = (int)STATO_INOLTRO.ERRORE_ANDROID;
+                            ei.PkDocCreato = null;
+                            ei.Messaggio = GestioneMessaggioErrore(exc) + exc.Message + exc.InnerException;
+                            ito.Testata = toCompleta;
+                            ito.Esito = ei;
+                            isError = true;
+                            listaInoltri.Add(ito);
+                            GestioneDocumento.SetEsitoInoltro(Ambiente.ambienteCorrente, toCompleta.IDElaborazione,
+                                toCompleta.ProgressivoElaborazione, ei, 0);
+                            semaphore.Release(1);
+                            if (listaInoltri.Count == listaTestate.Count)
+                            {
+                                OnEventoInoltroTerminato(listaInoltri, isError);
+                            }
+                        }
                     }
                 }
             };
@@ -1027,7 +1108,8 @@ namespace Login.BraneLio.ClientService
                                     ito.Testata = toCompleta;
                                     ito.Esito = ei;
                                     isError = true;
-                                    listaInoltri.Add(ito);
+                                    if (!listaInoltri.Contains(ito))
+                                        listaInoltri.Add(ito);
                                     GestioneDocumento.SetEsitoInoltro(Ambiente.ambienteCorrente, toCompleta.IDElaborazione,
                                         toCompleta.ProgressivoElaborazione, ei, 10);
                                     semaphore.Release(1);
@@ -1041,6 +1123,8 @@ namespace Login.BraneLio.ClientService
 
                         // The client code is passed first and the address code second, as in the
                         // other variants.
+                        try
+                        {
                         string ccDoc = toCompleta.IndirizzoDoc.Codice;
                         string ipDoc = toCompleta.ClienteDoc.CodiceInterno;
                         toCompleta.IndirizzoDoc = null;
@@ -1079,6 +1163,24 @@ namespace Login.BraneLio.ClientService
                                 toCompleta.IDElaborazioneBMS, toCompleta.CodiceModalitaPagamentoEsterno,
                                 toCompleta.CodiceTransazionePagamento, toCompleta.IsTransazionePagamentoAvvenuta ? "S" : "N",
                                 toCompleta.CanaleDiProvenienza, toCompleta.NotaDiPagamento);
+                        }
+                        catch (Exception exc)
+                        {
+                            ei.Esito = (int)STATO_INOLTRO.ERRORE_ANDROID;
+                            ei.PkDocCreato = null;
+                            ei.Messaggio = GestioneMessaggioErrore(exc) + exc.Message + exc.InnerException;
+                            ito.Testata = toCompleta;
+                            ito.Esito = ei;
+                            isError = true;
+                            listaInoltri.Add(ito);
+                            GestioneDocumento.SetEsitoInoltro(Ambiente.ambienteCorrente, toCompleta.IDElaborazione,
+                                toCompleta.ProgressivoElaborazione, ei, 0);
+                            semaphore.Release(1);
+                            if (listaInoltri.Count == listaTestate.Count)
+                            {
+                                OnEventoInoltroTerminato(listaInoltri, isError);
+                            }
+                        }
                     }
                 }
             };
