@@ -53,8 +53,8 @@ namespace Login.BraneLio.ClientService
         {
             base.start();
 
-            // Runs in the background; any exception is swallowed, in which case OnEventoTerminato
-            // is not raised.
+            // Runs in the background; a record that throws sets the error flag and the loop moves
+            // on, and OnEventoTerminato is raised even when an exception occurs.
             Task.Factory.StartNew(async () =>
             {
                 try
@@ -78,7 +78,14 @@ namespace Login.BraneLio.ClientService
                             0,
                             (double)this.listaRAInol.Count / (double)this.listaRA.Count,
                             this.listaRAInol.Count.ToString() + "/" + this.listaRA.Count.ToString());
-                        await this.InizioSendRifAz(this.listaRA[i]);
+                        try
+                        {
+                            await this.InizioSendRifAz(this.listaRA[i]);
+                        }
+                        catch (Exception)
+                        {
+                            this.isError = true;
+                        }
                     }
 
                     this.OnEventoTerminato();
@@ -86,6 +93,8 @@ namespace Login.BraneLio.ClientService
                 }
                 catch (Exception)
                 {
+                    this.isError = true;
+                    this.OnEventoTerminato();
                 }
             });
 
@@ -105,7 +114,7 @@ namespace Login.BraneLio.ClientService
                 this.service = new MyMBWebClient(this.host, Ambiente.ambienteCorrente.UtenteCorrente) { NumeroTentativi = 2 };
                 var resultLavInterrotto = await this.service.GetStatoInoltroInterrottoRiferimetoAziendaleJS(ra.IDElaborazioneBMS);
 
-                if (resultLavInterrotto.cstat != 0)
+                if (resultLavInterrotto.cstat != 0 || resultLavInterrotto.result == null)
                 {
                     this.isError = true;
                     // The server's outcome is used when present, otherwise an outcome 10 carrying
@@ -182,7 +191,7 @@ namespace Login.BraneLio.ClientService
             }
 
             // Processo avvenuto senza problema, segno Ok anche in client
-            this.SetEsitoInoltro(ra, rnra.result, rnra.result.Esito);
+            this.SetEsitoInoltro(ra, rnra.result, 99);
 
             Ambiente.ambienteCorrente.SoggettoDAL.InsertRiferimentoAziendale(ra, true);
             Ambiente.ambienteCorrente.SoggettoDAL.DeleteRiferimentoAziendale(ra, false);
