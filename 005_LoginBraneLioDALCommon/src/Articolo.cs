@@ -440,9 +440,9 @@ namespace Login.BraneLio.DAL.Common
                 Articolo.Link = SQLUtility.GetString(dr[nTLINK], false);
                 Articolo.CodiceMarca = SQLUtility.GetString(dr[nCPREC_DARTI], false);
                 // Same inverted meaning as in the full mapping: the stored flag marks inclusion,
-                // and the entity property marks exclusion. The second argument to GetBoolean is
-                // read as the NULL default, so a NULL here gives not excluded.
-                Articolo.IsEsclusoDaRicerca = !SQLUtility.GetBoolean(dr[nBINSE_INOCL], false, false);
+                // and the entity property marks exclusion. A NULL is checked first and gives not
+                // excluded.
+                Articolo.IsEsclusoDaRicerca = (dr[nBINSE_INOCL] != DBNull.Value) && !SQLUtility.GetBoolean(dr[nBINSE_INOCL], false, false);
                 // Every boolean flag in this mapping passes false as the NULL default, so a NULL
                 // flag leaves the feature off.
                 Articolo.IsInEsaurimento = SQLUtility.GetBoolean(dr[nBESAU], false, false);
