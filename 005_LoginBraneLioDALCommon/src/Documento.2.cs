@@ -337,7 +337,7 @@ namespace Login.BraneLio.DAL.Common
                     riga.PrezzaturaImputata.Prezzo = SQLUtility.GetDecimalWithNulleq0(reader[ORDINALE_PREZZOIMPUTATO]);
                     riga.PrezzaturaImputata.PrezzoInValuta = SQLUtility.GetDecimalWithNulleq0(reader[ORDINALE_PREZZOIMPUTATO_VALUTA]);
                     riga.PrezzaturaImputata.PrezzoInEuro = SQLUtility.GetDecimalWithNulleq0(reader[ORDINALE_PREZZOIMPUTATO_EURO]);
-                    riga.PrezzaturaImputata.IsPrezzoNetto = SQLUtility.GetBoolean(reader[ORDINALE_BPREZ_SNETT_L], false, false);
+                    if (ORDINALE_BPREZ_SNETT_L != 0) riga.PrezzaturaImputata.IsPrezzoNetto = SQLUtility.GetBoolean(reader[ORDINALE_BPREZ_SNETT_L], false, false);
 
                     riga.PrezzaturaImputata.ListinoUtilizzato.Tipo = SQLUtility.GetString(reader[ORDINALE_TIPOLISTINOIMPUTATO], false);
                     riga.PrezzaturaImputata.ListinoUtilizzato.Codice = SQLUtility.GetString(reader[ORDINALE_CODICELISTINOIMPUTATO], false);
@@ -367,7 +367,7 @@ namespace Login.BraneLio.DAL.Common
                     riga.PrezzaturaStandard.ListinoUtilizzato.Tipo = SQLUtility.GetString(reader[ORDINALE_TIPOLISTINOIMPUTATO], false);
                     riga.PrezzaturaStandard.ListinoUtilizzato.Codice = SQLUtility.GetString(reader[ORDINALE_CODICELISTINOIMPUTATO], false);
                     riga.PrezzaturaStandard.Prezzo = SQLUtility.GetDecimalWithNulleq0(reader[ORDINALE_PREZZOSTANDARD]);
-                    riga.PrezzaturaStandard.IsPrezzoNetto = SQLUtility.GetBoolean(reader[ORDINALE_BPREZ_SNETT_L], false, false);
+                    if (ORDINALE_BPREZ_SNETT_L != 0) riga.PrezzaturaStandard.IsPrezzoNetto = SQLUtility.GetBoolean(reader[ORDINALE_BPREZ_SNETT_L], false, false);
 
                     riga.PrezzaturaStandard.ScontiORicariche.ScontoORicarica1 = SQLUtility.GetDecimalWithNulleq0(reader[ORDINALE_SCONTO1STANDARD]);
                     riga.PrezzaturaStandard.ScontiORicariche.ScontoORicarica2 = SQLUtility.GetDecimalWithNulleq0(reader[ORDINALE_SCONTO2STANDARD]);
