@@ -171,18 +171,18 @@ namespace Login.BraneLio.DAL.SQLite
                 iQtaUMAlt11B = dr.GetOrdinal("QMOMA_11B_UMALT");
                 iQtaUMAlt12B = dr.GetOrdinal("QMOMA_12B_UMALT");
 
-                iQtaUMAlt01C = dr.GetOrdinal("QMOMA_01B_UMALT");
-                iQtaUMAlt02C = dr.GetOrdinal("QMOMA_02B_UMALT");
-                iQtaUMAlt03C = dr.GetOrdinal("QMOMA_03B_UMALT");
-                iQtaUMAlt04C = dr.GetOrdinal("QMOMA_04B_UMALT");
-                iQtaUMAlt05C = dr.GetOrdinal("QMOMA_05B_UMALT");
-                iQtaUMAlt06C = dr.GetOrdinal("QMOMA_06B_UMALT");
-                iQtaUMAlt07C = dr.GetOrdinal("QMOMA_07B_UMALT");
-                iQtaUMAlt08C = dr.GetOrdinal("QMOMA_08B_UMALT");
-                iQtaUMAlt09C = dr.GetOrdinal("QMOMA_09B_UMALT");
-                iQtaUMAlt10C = dr.GetOrdinal("QMOMA_10B_UMALT");
-                iQtaUMAlt11C = dr.GetOrdinal("QMOMA_11B_UMALT");
-                iQtaUMAlt12C = dr.GetOrdinal("QMOMA_12B_UMALT");
+                iQtaUMAlt01C = dr.GetOrdinal("QMOMA_01C_UMALT");
+                iQtaUMAlt02C = dr.GetOrdinal("QMOMA_02C_UMALT");
+                iQtaUMAlt03C = dr.GetOrdinal("QMOMA_03C_UMALT");
+                iQtaUMAlt04C = dr.GetOrdinal("QMOMA_04C_UMALT");
+                iQtaUMAlt05C = dr.GetOrdinal("QMOMA_05C_UMALT");
+                iQtaUMAlt06C = dr.GetOrdinal("QMOMA_06C_UMALT");
+                iQtaUMAlt07C = dr.GetOrdinal("QMOMA_07C_UMALT");
+                iQtaUMAlt08C = dr.GetOrdinal("QMOMA_08C_UMALT");
+                iQtaUMAlt09C = dr.GetOrdinal("QMOMA_09C_UMALT");
+                iQtaUMAlt10C = dr.GetOrdinal("QMOMA_10C_UMALT");
+                iQtaUMAlt11C = dr.GetOrdinal("QMOMA_11C_UMALT");
+                iQtaUMAlt12C = dr.GetOrdinal("QMOMA_12C_UMALT");
             }
             //anno corrente
             //qta
@@ -637,6 +637,13 @@ namespace Login.BraneLio.DAL.SQLite
                     fel.Anno2Precedente.Fatturato[9].QuantitaInUMAlternativa = SQLUtility.GetValue_decimal(iQtaUMAlt10C, dr);
                     fel.Anno2Precedente.Fatturato[10].QuantitaInUMAlternativa = SQLUtility.GetValue_decimal(iQtaUMAlt11C, dr);
                     fel.Anno2Precedente.Fatturato[11].QuantitaInUMAlternativa = SQLUtility.GetValue_decimal(iQtaUMAlt12C, dr);
+
+                    // In cumulative mode the final month of years B and C keeps the cumulative total.
+                    if (IsMeseFinaleAnniPrecedentiAlMontante)
+                    {
+                        fel.AnnoPrecedente.Fatturato[MeseFinale - 1].QuantitaInUMAlternativa = SQLUtility.GetValue_decimal(iQtaUMAlt00B, dr);
+                        fel.Anno2Precedente.Fatturato[MeseFinale - 1].QuantitaInUMAlternativa = SQLUtility.GetValue_decimal(iQtaUMAlt00C, dr);
+                    }
 
 
                 }
