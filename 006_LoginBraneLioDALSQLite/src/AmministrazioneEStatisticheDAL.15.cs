@@ -39,7 +39,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "canag_sclie", codiceInternoCliente);
 
                 Mono.Data.Sqlite.SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd);
-                if (dr.HasRows)
+                if (dr.Read())
                 {
                     dati.IsBloccato = SQLUtility.GetBoolean(dr["BBLOC"], false, false);
                     // A null amount reads as 0, so a missing figure counts as zero exposure rather
