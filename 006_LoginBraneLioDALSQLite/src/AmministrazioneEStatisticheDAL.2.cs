@@ -287,6 +287,7 @@ namespace Login.BraneLio.DAL.SQLite
                     esposizioni.Add(esp);
                 }
 
+                dr.Dispose();
             }
             return esposizioni;
 
