@@ -336,18 +336,18 @@ namespace Login.BraneLio.DAL.SQLite
                 COL_Quantita211InUMAlter = dr.GetOrdinal("QMOMA_11B_UMALT");
                 COL_Quantita212InUMAlter = dr.GetOrdinal("QMOMA_12B_UMALT");
 
-                COL_Quantita31InUMAlter = dr.GetOrdinal("QMOMA_01B_UMALT");
-                COL_Quantita32InUMAlter = dr.GetOrdinal("QMOMA_02B_UMALT");
-                COL_Quantita33InUMAlter = dr.GetOrdinal("QMOMA_03B_UMALT");
-                COL_Quantita34InUMAlter = dr.GetOrdinal("QMOMA_04B_UMALT");
-                COL_Quantita35InUMAlter = dr.GetOrdinal("QMOMA_05B_UMALT");
-                COL_Quantita36InUMAlter = dr.GetOrdinal("QMOMA_06B_UMALT");
-                COL_Quantita37InUMAlter = dr.GetOrdinal("QMOMA_07B_UMALT");
-                COL_Quantita38InUMAlter = dr.GetOrdinal("QMOMA_08B_UMALT");
-                COL_Quantita39InUMAlter = dr.GetOrdinal("QMOMA_09B_UMALT");
-                COL_Quantita310InUMAlter = dr.GetOrdinal("QMOMA_10B_UMALT");
-                COL_Quantita311InUMAlter = dr.GetOrdinal("QMOMA_11B_UMALT");
-                COL_Quantita312InUMAlter = dr.GetOrdinal("QMOMA_12B_UMALT");
+                COL_Quantita31InUMAlter = dr.GetOrdinal("QMOMA_01C_UMALT");
+                COL_Quantita32InUMAlter = dr.GetOrdinal("QMOMA_02C_UMALT");
+                COL_Quantita33InUMAlter = dr.GetOrdinal("QMOMA_03C_UMALT");
+                COL_Quantita34InUMAlter = dr.GetOrdinal("QMOMA_04C_UMALT");
+                COL_Quantita35InUMAlter = dr.GetOrdinal("QMOMA_05C_UMALT");
+                COL_Quantita36InUMAlter = dr.GetOrdinal("QMOMA_06C_UMALT");
+                COL_Quantita37InUMAlter = dr.GetOrdinal("QMOMA_07C_UMALT");
+                COL_Quantita38InUMAlter = dr.GetOrdinal("QMOMA_08C_UMALT");
+                COL_Quantita39InUMAlter = dr.GetOrdinal("QMOMA_09C_UMALT");
+                COL_Quantita310InUMAlter = dr.GetOrdinal("QMOMA_10C_UMALT");
+                COL_Quantita311InUMAlter = dr.GetOrdinal("QMOMA_11C_UMALT");
+                COL_Quantita312InUMAlter = dr.GetOrdinal("QMOMA_12C_UMALT");
             }
             #endregion
 
