@@ -211,7 +211,7 @@ namespace Login.BraneLio.DAL.SQLite
                 // The SQL text is assigned only after every optional condition has been appended
                 // and its parameter has been added to the same command.
                 cmd.CommandText = sql;
-                var reader = SupportDAL.GetDataReader(cmd);
+                using (var reader = SupportDAL.GetDataReader(cmd))
 
                 while (reader.Read())
                 {
@@ -362,7 +362,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "nprot_driva", PKFattura.NumeroDocumento);
                 SupportDAL.AddParameter(cmd, "canag_sagen", CodiceInternoAgente);
 
-                var reader = SupportDAL.GetDataReader(cmd);
+                using (var reader = SupportDAL.GetDataReader(cmd))
 
                 while (reader.Read())
                 {
