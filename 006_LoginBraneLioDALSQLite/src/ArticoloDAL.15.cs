@@ -125,7 +125,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(Cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(Cmd, "oarti", CodiceInternoArticoloPadre);
                 SupportDAL.AddParameter(Cmd, "ndiba", NrDistintaBase);
-                SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd);
+                using (SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd))
                 while (Rdr.Read())
                 {
                     LegameFiglioPadreInDistintaBase Leg = new LegameFiglioPadreInDistintaBase();
@@ -228,7 +228,7 @@ namespace Login.BraneLio.DAL.SQLite
             {
                 SupportDAL.AddParameter(Cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(Cmd, "oarti", CodiceInternoArticoloPadre);
-                SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd);
+                using (SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd))
                 // MAX over no matching rows still yields one row with a NULL value. HasRows is
                 // therefore true, and the NULL is turned into 0 by GetIntWithNulleq0. For example,
                 // an item with no bill gives 0, and an item with bills 1 and 3 gives 3.
@@ -324,7 +324,7 @@ namespace Login.BraneLio.DAL.SQLite
             {
                 SupportDAL.AddParameter(Cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(Cmd, "oarti", CodiceInternoArticoloPadre);
-                SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd);
+                using (SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd))
                 while (Rdr.Read())
                 {
                     DistintaBase DisBas = new DistintaBase();
@@ -379,7 +379,7 @@ namespace Login.BraneLio.DAL.SQLite
             {
                 SupportDAL.AddParameter(Cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(Cmd, "cbarx", StringaBarcode);
-                SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd);
+                using (SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd))
 
                 // Only the first row read is used. The query has no ORDER BY, so if a barcode
                 // string appears more than once, which row is taken is not fixed.
@@ -425,7 +425,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(Cmd, "oarti", CodiceInternoArticolo);
 
 
-                SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd);
+                using (SqliteDataReader Rdr = SupportDAL.GetDataReader(Cmd))
 
                 while (Rdr.Read())
                 {
