@@ -259,7 +259,8 @@ namespace Login.BraneLio.DAL.SQLite
                 {
                     SupportDAL.AddParameter(CMD, "oarti", CodiceInternoArticolo);
                 }
-                SqliteDataReader DataReader = SupportDAL.GetDataReader(CMD);
+                using (SqliteDataReader DataReader = SupportDAL.GetDataReader(CMD))
+                {
                 while (DataReader.Read())
                 {
                     StrutturaAlberoGruppiXArticolo MyItem = new StrutturaAlberoGruppiXArticolo();
@@ -278,6 +279,7 @@ namespace Login.BraneLio.DAL.SQLite
                     MyItem.GruppiArticolo[8] = new CoppiaValori(DataReader["CGRUP_DARTI_8"].GetString(false), string.Empty);
                     MyItem.GruppiArticolo[9] = new CoppiaValori(DataReader["CGRUP_DARTI_9"].GetString(false), string.Empty);
                     ret.Add(MyItem);
+                }
                 }
             }
             return ret;
