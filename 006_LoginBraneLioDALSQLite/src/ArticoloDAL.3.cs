@@ -368,9 +368,9 @@ namespace Login.BraneLio.DAL.SQLite
                     string condizioneRicercaCliente = string.Empty;
                     bool IsPrimaOrDaCercareRicercaCliente = false;
 
-                    // This starts with "OR EXISTS", not with a check on IsPrimaOrDaCercare, so it
-                    // relies on an earlier OR condition having already opened the group.
-                    condizione = @"OR EXISTS (SELECT
+                    // The connector depends on IsPrimaOrDaCercare: "AND (" opens the OR group when
+                    // no earlier OR condition has, otherwise "OR " is used.
+                    condizione = GetConnettoreOr(ref IsPrimaOrDaCercare) + @"EXISTS (SELECT
                                                         1 
                                                     FROM
                                                         MYARXINC AXC
@@ -439,9 +439,9 @@ namespace Login.BraneLio.DAL.SQLite
                 {
                     string condizioneRicercaBarcode = string.Empty;
 
-                    // As with the customer subquery, this starts with "OR" and expects the OR
-                    // group to be open already.
-                    condizione = @"OR EXISTS (SELECT
+                    // As with the customer subquery, the connector opens the OR group when no
+                    // earlier OR condition has, otherwise "OR " is used.
+                    condizione = GetConnettoreOr(ref IsPrimaOrDaCercare) + @"EXISTS (SELECT
                                                         1 
                                                     FROM
                                                         MYBARCOD BAR
@@ -509,7 +509,7 @@ namespace Login.BraneLio.DAL.SQLite
                     string condizioneRicercaGruppo = string.Empty;
 
                     // Only rows of MYARXGRU whose BDELE is 'S' are considered for the group match.
-                    condizione = @"OR EXISTS (SELECT
+                    condizione = GetConnettoreOr(ref IsPrimaOrDaCercare) + @"EXISTS (SELECT
                                                         1 
                                                     FROM
                                                         MYARXGRU GXA
@@ -525,7 +525,10 @@ namespace Login.BraneLio.DAL.SQLite
                 }
 
                 //Chiudo le condizioni OR
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, @"     )");
+                if (IsPrimaOrDaCercare)
+                {
+                    SupportDAL.AccodaSQLStatement(ref sqlStatement, @"     )");
+                }
             }
 
             //Cerco le condizioni negate o in lista o non gestte bene dall'or
@@ -828,7 +831,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AccodaSQLStatement(ref condizioneWhereIn, string.Concat("'", RaddoppiaApici(Convert.ToString(lis.Tipo)), "' AS CTIPO_DLIST "));
                     SupportDAL.AccodaSQLStatement(ref condizioneWhereIn, string.Concat(",'", RaddoppiaApici(Convert.ToString(lis.Codice)), "' AS CLIST "));
 
-                    if (i == 0 && listiniInCuiCercare.Count > 1)
+                    if (i < listiniInCuiCercare.Count - 1)
                     {
                         SupportDAL.AccodaSQLStatement(ref condizioneWhereIn, @"UNION ");
                     }
@@ -976,6 +979,16 @@ namespace Login.BraneLio.DAL.SQLite
         private static string RaddoppiaApici(string valore)
         {
             return (valore ?? string.Empty).Replace("'", "''");
+        }
+
+        /// <summary>
+        /// Restituisce il connettore per una condizione OR e segna il gruppo come aperto
+        /// </summary>
+        private static string GetConnettoreOr(ref bool isPrimaOrDaCercare)
+        {
+            string connettore = isPrimaOrDaCercare ? "OR " : "AND (";
+            isPrimaOrDaCercare = true;
+            return connettore;
         }
     }
 }
