@@ -94,8 +94,8 @@ namespace Login.BraneLio.DAL.SQLite
                      SQLiteSingleConnection.GetConnection(this.Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(cmd, "@csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
-                // A null tta binds an empty string, not DBNull, so "@ctipo_dtpar IS NULL" is false
-                // and the filter then matches only rows whose CTIPO_DTPAR equals the empty string.
+                // A null tta binds an empty string, which AddParameter turns into DBNull, so
+                // "@ctipo_dtpar IS NULL" is true and every type is returned.
                 SupportDAL.AddParameter(cmd, "@ctipo_dtpar", (tta == null ? string.Empty : tta.Codice));
                 SqliteDataReader reader = SupportDAL.GetDataReader(cmd);
                 while (reader.Read())
