@@ -196,6 +196,8 @@ namespace Login.BraneLio.DAL.SQLite
                                     AND DIS.CSOCI = @csoci
                                     AND DIS.OARTI  = @oarti
                                     AND DIS.CTIPO_DLEGA = @ctipo_dlega
+                                    AND LEG.SUTIL <= @dregi_ddocu
+                                    AND LEG.FUTIL >= @dregi_ddocu
                                     ORDER BY
                                         LEG.NORDI";
 
@@ -252,6 +254,7 @@ namespace Login.BraneLio.DAL.SQLite
                                     AND LEG.OARTI_SCOMP = @oarti
                                     AND DIS.CSOCI = LEG.CSOCI
                                     AND DIS.OARTI = LEG.OARTI
+                                    AND DIS.NDIBA = LEG.NDIBA
                                     AND LEG.SUTIL <= @dregi_ddocu
                                     AND LEG.FUTIL >= @dregi_ddocu
                                     GROUP BY
