@@ -377,7 +377,7 @@ namespace Login.BraneLio.DAL.SQLite
 
 			// Join predicates for the CHANNEL_PRODUCT table added in the FROM clause above;
 			// without them the comma join would pair every article with every channel row.
-			if (IsAttivaGestioneCanale && IsArticoliInseribiliInOrdine == true)
+			if (!IsArticoloDaAnagraficaProvvisori && IsAttivaGestioneCanale && IsArticoliInseribiliInOrdine == true)
 			{
 				sqlPart = "        AND AXC.CHANNEL_ID = '" + channelId + "'\r\n        AND AXC.PRODUCT_CODE = ANA.OARTI";
 				sql = string.Format("{0}\r\n{1} ", sql, sqlPart);
