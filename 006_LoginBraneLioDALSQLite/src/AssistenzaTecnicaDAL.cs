@@ -155,11 +155,11 @@ namespace Login.BraneLio.DAL.SQLite
                 Clausola = String.Format("AND INT.DPIAN_SINIZ >= DATETIME('{0} 00:00:00')", DataInizioPianificazione.Value.ToString("yyyy-MM-dd"));
                 SupportDAL.AccodaSQLStatement(ref sqlStatement, Clausola);
             }
-            // The end bound is also compared against midnight at the start of the given day. An
-            // intervention that ends later that same day does not satisfy it.
+            // The end bound covers the whole given day: it is compared against midnight at the
+            // start of the following day, exclusive.
             if (DataFinePianificazione.HasValue)
             {
-                Clausola = String.Format("AND INT.DPIAN_SFINE <= DATETIME('{0} 00:00:00')", DataFinePianificazione.Value.ToString("yyyy-MM-dd"));
+                Clausola = String.Format("AND INT.DPIAN_SFINE < DATETIME('{0} 00:00:00', '+1 day')", DataFinePianificazione.Value.ToString("yyyy-MM-dd"));
                 SupportDAL.AccodaSQLStatement(ref sqlStatement, Clausola);
             }
             // One parameter matches either the machine's customer or its _F customer, so a
@@ -388,7 +388,7 @@ namespace Login.BraneLio.DAL.SQLite
                         AND CHI.OCHIA = INT.OCHIA";
 
             // Same date rule as in GetListaChiamate. The start is inclusive from midnight, and the
-            // end is compared to midnight of its own day.
+            // end covers its whole day, up to midnight of the following day.
             if (DataInizioPianificazione.HasValue)
             {
                 Clausola = String.Format("AND INT.DPIAN_SINIZ >= DATETIME('{0} 00:00:00')", DataInizioPianificazione.Value.ToString("yyyy-MM-dd"));
@@ -396,7 +396,7 @@ namespace Login.BraneLio.DAL.SQLite
             }
             if (DataFinePianificazione.HasValue)
             {
-                Clausola = String.Format("AND INT.DPIAN_SFINE <= DATETIME('{0} 00:00:00')", DataFinePianificazione.Value.ToString("yyyy-MM-dd"));
+                Clausola = String.Format("AND INT.DPIAN_SFINE < DATETIME('{0} 00:00:00', '+1 day')", DataFinePianificazione.Value.ToString("yyyy-MM-dd"));
                 SupportDAL.AccodaSQLStatement(ref sqlStatement, Clausola);
             }
             // Tecnico users are limited to interventions of their own productive resource. The
