@@ -32,9 +32,9 @@ namespace Login.BraneLio.DAL.SQLite
             if (Ambiente.ParametriDAL.IsAbilitataVisualizzazioneNumeroDocumentoEsterno)
             {
                 // The left joins through MYTRRIDO can match several delivery-note headers for one
-                // invoice line. GROUP BY on every selected column collapses identical rows. A line
-                // linked to headers with different KDOCU_SESTE values still comes back once per
-                // value.
+                // invoice line. GROUP BY on the invoice-line columns collapses them to one row per
+                // line, and MAX picks a single KDOCU_SESTE when the linked headers carry different
+                // values.
                 SQLText = @"SELECT
                                               RIG.NRIGA
                                              ,RIG.NPOSI
@@ -57,7 +57,7 @@ namespace Login.BraneLio.DAL.SQLite
                                              ,RIG.YCALE_SDOCU_B
                                              ,RIG.NPROT_DDOCU_B
                                              ,RIG.NRIGA_DDOCU_B
-                                             ,BCT.KDOCU_SESTE
+                                             ,MAX(BCT.KDOCU_SESTE) AS KDOCU_SESTE
                                           FROM
                                               MYFATTTE TES
                                              ,MYFATTRI RIG
@@ -103,7 +103,6 @@ namespace Login.BraneLio.DAL.SQLite
                                              ,RIG.YCALE_SDOCU_B
                                              ,RIG.NPROT_DDOCU_B
                                              ,RIG.NRIGA_DDOCU_B
-                                             ,BCT.KDOCU_SESTE
                                           ORDER BY 
                                               RIG.NRIGA
                                              ,RIG.NPOSI";
