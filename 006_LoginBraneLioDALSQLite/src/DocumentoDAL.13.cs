@@ -477,7 +477,7 @@ namespace Login.BraneLio.DAL.SQLite
                         // branches depend on the headers inserted just before.
                         _sql = _sql + NomeTemporanea + " TES";
                         // TTE restricts the result to headers whose document key exists in
-                        // A_MYTESDOC for the current company. RIG is then matched to TES through
+                        // A_MYTESDOC for the current company. RIG is then matched to TTE through
                         // the company and elaboration columns.
                         _sql = _sql + @"
                                                ,A_MYTESDOC TTE
@@ -491,9 +491,9 @@ namespace Login.BraneLio.DAL.SQLite
                                           AND TTE.CCAUS_SDOCU = TES.CCAUS_SDOCU
                                           AND TTE.YCALE = TES.YCALE
                                           AND TTE.NPROT_DDOCU = TES.NPROT_DDOCU
-                                          AND RIG.CSOCI = TES.CSOCI
-                                          AND RIG.OELEN = TES.OELEN
-                                          AND RIG.NPROG_IELEN = TES.NPROT_DELEN
+                                          AND RIG.CSOCI = TTE.CSOCI
+                                          AND RIG.OELEN = TTE.OELEN
+                                          AND RIG.NPROG_IELEN = TTE.NPROG_IELEN
                                           AND TPR.CSOCI = RIG.CSOCI
                                           AND TPR.CTIPO_DRIGD = RIG.CTIPO_DRIGD
                                           AND VAL.CSOCI = RIG.CSOCI
