@@ -326,7 +326,7 @@ namespace Login.BraneLio.DAL.SQLite
                                           AND CCAUS_SDOCU = @ccaus_sdocu
                                           AND YCALE = @ycale
                                           AND NPROT_DDOCU = @nprot_ddocu
-                                          AND (   @nriga_ddocu IS NULL
+                                          AND (   (@nriga_ddocu IS NULL AND NRIGA_DDOCU_R > 0)
                                                OR NRIGA_DDOCU_R = @nriga_ddocu
                                               )";
             }
@@ -338,7 +338,7 @@ namespace Login.BraneLio.DAL.SQLite
                                               CSOCI = @csoci
                                           AND OELEN = @oelen
                                           AND NPROG_IELEN = @nprog_ielen
-                                          AND (   @nriga_ddocu IS NULL
+                                          AND (   (@nriga_ddocu IS NULL AND NRIGA_DDOCU_R > 0)
                                                OR NRIGA_DDOCU_R = @nriga_ddocu
                                               )";
             }
@@ -357,9 +357,9 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(cmd, "oelen", IdElaborazione);
                     SupportDAL.AddParameter(cmd, "nprog_ielen", ProgressivoElaborazione);
                 }
-                // A zero or negative row number becomes null, which turns off the row filter. The
-                // delete then removes the matching lines of the whole document or elaboration, not
-                // one line's derivations.
+                // A zero or negative row number becomes null, which widens the row filter. The
+                // delete then removes every line with a reference row in the whole document or
+                // elaboration, not one line's derivations.
                 if (NumeroRigaRiferimento <= 0)
                     SupportDAL.AddParameter(cmd, "nriga_ddocu", (int?)null);
                 else
