@@ -88,6 +88,24 @@ namespace Login.BraneLio.DAL.SQLite
            
 
             // ___________________________
+            // Causale, anno e numero DDT
+            if (causaleDdt != null)
+            {
+                sqlSpeciale = "AND B.CCAUS_SDOCU = @ccaus_sdocu";
+                Login.SQLite.Utility.SupportDAL.AccodaSQLStatement(ref sql, sqlSpeciale);
+            }
+            if (annoDdt.HasValue)
+            {
+                sqlSpeciale = "AND B.YCALE = @ycale";
+                Login.SQLite.Utility.SupportDAL.AccodaSQLStatement(ref sql, sqlSpeciale);
+            }
+            if (numeroDdt.HasValue)
+            {
+                sqlSpeciale = "AND B.NPROT_DDOCU = @nprot_ddocu";
+                Login.SQLite.Utility.SupportDAL.AccodaSQLStatement(ref sql, sqlSpeciale);
+            }
+
+            // ___________________________
             // Lista agente
             if (la != null && la.Count > 0)
             {
@@ -189,6 +207,15 @@ namespace Login.BraneLio.DAL.SQLite
 
                 Login.SQLite.Utility.SupportDAL.AddParameter(Query, "dregi_ddocu_i", DataRegistrazioneIniziale);
                 Login.SQLite.Utility.SupportDAL.AddParameter(Query, "dregi_ddocu_f", DataRegistrazioneFinale);
+
+                if (causaleDdt != null)
+                { Login.SQLite.Utility.SupportDAL.AddParameter(Query, "ccaus_sdocu", causaleDdt); }
+
+                if (annoDdt.HasValue)
+                { Login.SQLite.Utility.SupportDAL.AddParameter(Query, "ycale", annoDdt.Value); }
+
+                if (numeroDdt.HasValue)
+                { Login.SQLite.Utility.SupportDAL.AddParameter(Query, "nprot_ddocu", numeroDdt.Value); }
 
                 if (la != null && la.Count > 0)
                 {
