@@ -129,8 +129,7 @@ namespace Login.BraneLio.DAL.SQLite
                                             int IdRigaDiRiferimento)
         {
             #region SQLStatement
-            // Starts empty, so no rows, or a failure while building or reading, gives back an
-            // empty list rather than null.
+            // Starts empty, so no rows gives back an empty list rather than null.
             List<RigaOrdine> lista = new List<RigaOrdine>();
             try
             {
@@ -543,6 +542,7 @@ namespace Login.BraneLio.DAL.SQLite
             }
             catch (Exception)
             {
+                throw;
             }
 			return lista;
         }
