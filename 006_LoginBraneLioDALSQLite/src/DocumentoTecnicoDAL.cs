@@ -233,11 +233,11 @@ AND STE.CSOCI = SXT.CSOCI
                 int NPAGI = dr.GetOrdinal("NPAGI");
                 int BSOSP = dr.GetOrdinal("BSOSP");
                 int KPATH_SORIG = dr.GetOrdinal("KPATH_SORIG");
-                // The result is discarded, but GetOrdinal still throws if the column is missing
-                // from the select list. That keeps the select list and this mapping in step.
-                dr.GetOrdinal("CDOCM");
+                // GetOrdinal throws if the column is missing from the select list. That keeps
+                // the select list and this mapping in step.
+                int CDOCM = dr.GetOrdinal("CDOCM");
                 int CREVI_DDOCM = dr.GetOrdinal("CREVI_DDOCM");
-                dr.GetOrdinal("CDOCM_SESTE");
+                int CDOCM_SESTE = dr.GetOrdinal("CDOCM_SESTE");
                 int CREVI_DDOCM_E = dr.GetOrdinal("CREVI_DDOCM_E");
                 int TFIRM_DMD5X = dr.GetOrdinal("TFIRM_DMD5X");
                 int TFIRM_DMD5X_D = dr.GetOrdinal("TFIRM_DMD5X_D");
@@ -291,9 +291,9 @@ AND STE.CSOCI = SXT.CSOCI
                     c.TotPagine = SQLUtility.GetIntWithNulleq0(dr[NPAGI], false);
                     c.IsSospeso = SQLUtility.GetBoolean(dr[BSOSP], false, false);
                     c.PathOriginale = SQLUtility.GetString(dr[KPATH_SORIG], false);
-                    c.CodiceDocumentoGestionale = SQLUtility.GetString(dr[KPATH_SORIG], false);
+                    c.CodiceDocumentoGestionale = SQLUtility.GetString(dr[CDOCM], false);
                     c.CodiceRevisioneDocumentoGestionale = SQLUtility.GetString(dr[CREVI_DDOCM], false);
-                    c.CodiceDocumentoSwDocumentaleEsterno = SQLUtility.GetString(dr[CREVI_DDOCM_E], false);
+                    c.CodiceDocumentoSwDocumentaleEsterno = SQLUtility.GetString(dr[CDOCM_SESTE], false);
                     c.CodiceRevisioneDocumentoSwDocumentaleEsterno = SQLUtility.GetString(dr[CREVI_DDOCM_E], false);
                     c.FirmaMD5 = SQLUtility.GetString(dr[TFIRM_DMD5X], false);
                     c.FirmaMD5RilevataSuDispositivo = SQLUtility.GetString(dr[TFIRM_DMD5X_D], false);
