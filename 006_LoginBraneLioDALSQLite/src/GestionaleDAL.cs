@@ -63,6 +63,8 @@ namespace Login.BraneLio.DAL.SQLite
                     esisteElemento = true;
                 }
 
+                dr.Close();
+
                 ultimoNumero++;
 
                 if (esisteElemento == false)
