@@ -38,6 +38,7 @@ namespace Login.BraneLio.DAL.SQLite
 								"MYINDCLI\r\n" +
 								" WHERE\r\n" +
 								" CSOCI = @csoci\r\n" +
+								" AND CANAG_SCLIE = @canag_sclie\r\n" +
 								" AND BDELE_SCLIE = 'S'\r\n" +
 								" AND\tBDELE_SINDI = 'S'";
 
