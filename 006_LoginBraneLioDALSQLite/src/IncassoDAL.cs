@@ -119,6 +119,9 @@ namespace Login.BraneLio.DAL.SQLite
 		/// </summary>
 		public void InsertIncassi(List<Incasso> incassi)
 		{
+            if (!incassi.Any())
+                return;
+
             if (incassi.Select(x => x.IsDefinitivoOProvvisorio).Distinct().Count() > 1)
             {
                 throw new Exception("Impossibile inserire incassi provvisori e definitivi contemporaneamente");
@@ -264,6 +267,9 @@ namespace Login.BraneLio.DAL.SQLite
         /// </summary>
         public void UpdateIncassi(List<Incasso> incassi)
         {
+            if (!incassi.Any())
+                return;
+
             if (incassi.Select(x => x.IsDefinitivoOProvvisorio).Distinct().Count() > 1)
             {
                 throw new Exception("Impossibile aggiornare incassi provvisori e definitivi contemporaneamente");
@@ -777,9 +783,8 @@ namespace Login.BraneLio.DAL.SQLite
                 // those.
                 if (!distinta.IsDefinitivoOProvvisorio)
                 {
-                    // OELEN_DBMSX is filled from the forwarding status value, the same source as
-                    // NSTAT_DINOL.
-                    SupportDAL.AddParameter(cmd, "oelen_dbmsx", distinta.InfoIntoltro.Stato);
+                    // OELEN_DBMSX is filled from the processing id in the forwarding info.
+                    SupportDAL.AddParameter(cmd, "oelen_dbmsx", distinta.InfoIntoltro.IdElaborazioneBMS);
                     SupportDAL.AddParameter(cmd, "nstat_dinol", distinta.InfoIntoltro.Stato);
                     SupportDAL.AddParameter(cmd, "diniz_dinol", distinta.InfoIntoltro.Inizio);
                     SupportDAL.AddParameter(cmd, "dfine_dinol", distinta.InfoIntoltro.Fine);
@@ -839,7 +844,7 @@ namespace Login.BraneLio.DAL.SQLite
             using (SqliteCommand cmd = SQLiteUtility.SQLiteCommand(sqlStatement, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
-                SupportDAL.AddParameter(cmd, "odist", distinta.IsDefinitivoOProvvisorio ? int.Parse(distinta.PKRecord.Id) : distinta.IdElaborazione);
+                SupportDAL.AddParameter(cmd, "odist", distinta.IsDefinitivoOProvvisorio && distinta.PKRecord != null ? int.Parse(distinta.PKRecord.Id) : distinta.IdElaborazione);
                 SupportDAL.AddParameter(cmd, "dinse_ddist", distinta.DataInserimento);
                 SupportDAL.AddParameter(cmd, "tnota_ddist", distinta.Nota);
                 // CUSER is taken from the current user here, while the insert takes it from the
@@ -852,7 +857,7 @@ namespace Login.BraneLio.DAL.SQLite
                 {
                     // This value must equal what was stored at insert time, or the WHERE clause
                     // matches nothing.
-                    SupportDAL.AddParameter(cmd, "oelen_dbmsx", distinta.InfoIntoltro.Stato);
+                    SupportDAL.AddParameter(cmd, "oelen_dbmsx", distinta.InfoIntoltro.IdElaborazioneBMS);
                     SupportDAL.AddParameter(cmd, "nstat_dinol", distinta.InfoIntoltro.Stato);
                     SupportDAL.AddParameter(cmd, "diniz_dinol", distinta.InfoIntoltro.Inizio);
                     SupportDAL.AddParameter(cmd, "dfine_dinol", distinta.InfoIntoltro.Fine);
@@ -868,7 +873,7 @@ namespace Login.BraneLio.DAL.SQLite
 
         /// <summary>
         /// Deletes one batch. A provisional batch is also matched on OELEN_DBMSX, which is bound
-        /// from the forwarding status, so InfoIntoltro must be set.
+        /// from the forwarding processing id, so InfoIntoltro must be set.
         /// </summary>
         public void DeleteDistinta(Distinta distinta)
         {
@@ -893,11 +898,11 @@ namespace Login.BraneLio.DAL.SQLite
             using (SqliteCommand cmd = SQLiteUtility.SQLiteCommand(sqlStatement, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
-                SupportDAL.AddParameter(cmd, "odist", distinta.IsDefinitivoOProvvisorio ? int.Parse(distinta.PKRecord.Id) : distinta.IdElaborazione);
+                SupportDAL.AddParameter(cmd, "odist", distinta.IsDefinitivoOProvvisorio && distinta.PKRecord != null ? int.Parse(distinta.PKRecord.Id) : distinta.IdElaborazione);
                 
                 if( !distinta.IsDefinitivoOProvvisorio)
                 {
-                    SupportDAL.AddParameter(cmd, "oelen_dbmsx", distinta.InfoIntoltro.Stato);
+                    SupportDAL.AddParameter(cmd, "oelen_dbmsx", distinta.InfoIntoltro.IdElaborazioneBMS);
                 }
                 
                 cmd.ExecuteNonQuery();
