@@ -59,7 +59,7 @@ namespace Login.BraneLio.DAL.SQLite
                                                 AND L.CINDI_DCLIE = @cindi_dclie
                                                 AND L.ISCVE_XCLIE <= @dregi_ddocu
                                                 ORDER BY
-                                                    L.ISCVE_XCLIE
+                                                    L.ISCVE_XCLIE DESC
                                                ) TEM "; 
             }
             else
@@ -93,7 +93,7 @@ namespace Login.BraneLio.DAL.SQLite
                                                 AND L.CANAG_SCLIE = @canag_sclie
                                                 AND L.ISCVE_XCLIE <= @dregi_ddocu
                                                 ORDER BY
-                                                    L.ISCVE_XCLIE
+                                                    L.ISCVE_XCLIE DESC
                                                ) TEM ";
             }
             using (SqliteCommand Comando = SQLiteUtility.SQLiteCommand(sql, SQLiteSingleConnection.GetConnection(this.Ambiente.SQLiteConnectionString)))
