@@ -462,6 +462,10 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "ccont_scomm", pIdContratto);
                 // Only the date part is bound, so a time of day on the pricing date does not
                 // affect which rows match.
+                if (!pDataPrezzatura.HasValue)
+                {
+                    return LstRet;
+                }
                 SupportDAL.AddParameter(cmd, "dprzc_ddocu", pDataPrezzatura.Value.Date);
 
 
