@@ -421,7 +421,7 @@ namespace Login.BraneLio.DAL.SQLite
                         // A missing discount or markup on the item line is read as 0.
                         riga.RicaricaOSconto = dr["PRICA_OSCON_1"] == DBNull.Value ? 0 : Convert.ToDecimal(dr["PRICA_OSCON_1"]);
                         riga.IsValoreOPercentuale = false;
-                        riga.CodiceAmbito = Convert.ToString(dr["CAMBI_DSCON"]);
+                        riga.CodiceAmbito = Convert.ToString(dr["CRIFE_DAMBI"]);
 
                         Risultato.Add(riga);
                     }
