@@ -459,7 +459,7 @@ AND (   IFNULL(RIG.NIMBA, 0) = 0
                                                         )
                                             )
                                          OR (    IFNULL(RIG.OARTI, '0') != '0'
-                                             AND IFNULL(RIG.OARTI, '0') = @oarti
+                                             AND IFNULL(RIG.OARTI, '0') = AXT.OARTI_SFIGL
                                             )
                                          OR (    IFNULL(RIG.CCATE_SSCVE, '0') != '0'
                                              AND IFNULL(RIG.CCATE_SSCVE, '0') = @ccate_sscve
