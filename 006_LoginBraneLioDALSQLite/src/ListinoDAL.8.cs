@@ -95,13 +95,14 @@ namespace Login.BraneLio.DAL.SQLite
                 CodiceInternoArticolo = "0";
             }
 
-            // No parameter is bound for @cgrup_darti, so the CGRUP_DARTI filter depends on how the
-            // command treats an unbound name.
+            // @cgrup_darti is bound to the "0" default, so the CGRUP_DARTI filter matches rows
+            // stored with that default code.
             using (SqliteCommand sqlCmd = SQLiteUtility.SQLiteCommand(SQL, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(sqlCmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(sqlCmd, "cuser", CodiceInternoUtente);
                 SupportDAL.AddParameter(sqlCmd, "canag_sclie", CodiceInternoCliente);
+                SupportDAL.AddParameter(sqlCmd, "cgrup_darti", "0");
                 SupportDAL.AddParameter(sqlCmd, "bcont_dgrup", bcont_dgrup);
                 SupportDAL.AddParameter(sqlCmd, "ctipo_darti", CodiceTipoArticolo);
                 SupportDAL.AddParameter(sqlCmd, "ccate_sscve", CodiceCategoriaScontoVenditaArticolo);
