@@ -49,7 +49,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(comando, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(comando, "cgiro_dcons", codiceGiroDiConsegna);
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -85,7 +85,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(comando, "csoci",this.Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(comando, "ctras",codiceTrasporto);
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -126,7 +126,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(comando, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(comando, "canag", codiceInternoVettore);
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -177,7 +177,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(comando, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(comando, "cvett", codiceVettore);
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 // HasRows is checked before Read, so a missing carrier yields null instead of an
                 // object with empty fields. If several rows match, only the first in CVETT order
@@ -230,7 +230,7 @@ namespace Login.BraneLio.DAL.SQLite
             {
                 SupportDAL.AddParameter(comando, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 // If the join finds nothing, the method returns an empty Magazzino, not null. If
                 // it finds several rows, the last one read overwrites the earlier ones.
@@ -249,7 +249,7 @@ namespace Login.BraneLio.DAL.SQLite
         }
 
         /// <summary>
-        /// The sales-point and "used for search" filters are always bound, never left as SQL NULL.
+        /// The sales-point and "used for search" filters are always bound, as SQL NULL when unused.
         /// The value bound decides how each optional clause behaves.
         /// </summary>
         public List<CoppiaValori> GetPuntiVendita(string codicePuntoVendita, Boolean IsSoloUsatiXricerca)
@@ -275,8 +275,8 @@ namespace Login.BraneLio.DAL.SQLite
             {
                 SupportDAL.AddParameter(comando, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
 
-                // A null or empty code is bound as an empty string. An empty string is not SQL
-                // NULL, so the "@cpven IS NULL" branch does not apply to it.
+                // AddParameter binds an empty string as SQL NULL, so for a null or empty code
+                // the "@cpven IS NULL" branch applies.
                 if (string.IsNullOrEmpty(codicePuntoVendita))
                 {
                     SupportDAL.AddParameter(comando, "cpven", string.Empty);
@@ -286,7 +286,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(comando, "cpven", codicePuntoVendita);
                 }
                 // When true, only sales points with BUSAT_XRICE equal to "S" are kept. Otherwise
-                // an empty string is bound to the same clause.
+                // SQL NULL is bound, which disables the same clause.
                 if (IsSoloUsatiXricerca)
                 {
                     SupportDAL.AddParameter(comando, "busat_xrice", "S");
@@ -296,7 +296,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(comando, "busat_xrice", string.Empty);
                 }
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -342,7 +342,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(comando, "cusox_dmaga", TipoUsoMagazzino);
                 SupportDAL.AddParameter(comando, "cpven", CodicePuntoVendita);
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -388,7 +388,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(comando, "cgiro_dcons", CodiceGiroDiConsegna);
                 SupportDAL.AddParameter(comando, "cpven", CodicePuntoVendita);
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 // Only the first matching row is read. Each of the seven flags is true only when
                 // its column holds "S".
@@ -451,7 +451,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(comando, "cunmi", codiceUnitaMisura);
                 }
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -491,7 +491,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(comando, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(comando, "ccate_sstoc", codiceCategoriaDiStoccaggio);
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -657,7 +657,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(comando, "cprov", codiceProvincia);
                 }
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -791,7 +791,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(comando, "cprov", codiceProvincia);
                 }
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -903,7 +903,7 @@ namespace Login.BraneLio.DAL.SQLite
                     }
                 }
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
@@ -1001,7 +1001,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(comando, "cindi_dclie", CodiceIndirizzoCliente);
                 }
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(comando);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(comando))
 
                 while (reader.Read())
                 {
