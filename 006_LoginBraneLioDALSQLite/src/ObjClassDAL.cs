@@ -247,9 +247,13 @@ namespace Login.BraneLio.DAL.SQLite
                                                                  )
                                    WHERE
                                        CPI.OBJ_CLASS_INSTANCE_ID = @obj_class_instance_id");
+            if (propertyId.HasValue == true)
+                SQLUtility.AccodaSQLStatement(ref sqlStatement, "AND CPI.OBJ_CLASS_PROPERTY_ID = @obj_class_property_id");
             using (var cmd = SQLiteUtility.SQLiteCommand(sqlStatement, SQLiteSingleConnection.GetConnection(this.Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(cmd, "obj_class_instance_id", instanceId);
+                if (propertyId.HasValue == true)
+                    SupportDAL.AddParameter(cmd, "obj_class_property_id", propertyId);
 
                 cmd.CommandType = CommandType.Text;
                 var dr = SupportDAL.GetDataReader(cmd);
@@ -556,7 +560,7 @@ namespace Login.BraneLio.DAL.SQLite
             string methodName = "UpdateObjClassPropertyInstances";
             int retVal = 0;
             // A value row is identified by instance, class and property together.
-            // EXTERNALCLASSVALUE is not in the SET list, so an update never changes it.
+            // EXTERNALCLASSVALUE is rewritten together with the other value columns.
             string sqlStatement = @"UPDATE
                                        " + GetTableName(isDefinitivoOProvvisorio, "obj_class_property_inst") + @"
                                     SET
@@ -569,6 +573,7 @@ namespace Login.BraneLio.DAL.SQLite
                                         ,STRINGVALUE = @stringvalue
                                         ,TEXTVALUE = @textvalue
                                         ,OBJ_CLASS_INSTANCE_ID_VALUE = @obj_class_instance_id_value
+                                        ,EXTERNALCLASSVALUE = @externalclassvalue
                                     WHERE
                                          OBJ_CLASS_INSTANCE_ID = @obj_class_instance_id
                                     AND OBJ_CLASS_ID = @obj_class_id
@@ -596,6 +601,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(cmd, "stringvalue", item.StringValue);
                     SupportDAL.AddParameter(cmd, "textvalue", item.TextValue);
                     SupportDAL.AddParameter(cmd, "obj_class_instance_id_value", item.InstanceIdValue);
+                    SupportDAL.AddParameter(cmd, "externalclassvalue", item.ExternalClassIdValue);
                     SupportDAL.AddParameter(cmd, "obj_class_instance_id", item.InstanceId);
                     SupportDAL.AddParameter(cmd, "obj_class_id", item.ObjClassId);
                     SupportDAL.AddParameter(cmd, "obj_class_property_id", item.ObjClassPropertyId);
