@@ -67,7 +67,7 @@ namespace Login.BraneLio.DAL.SQLite
 
                 command.CommandText = sql;
 
-                SqliteDataReader reader = SupportDAL.GetDataReader(command);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(command))
 
                 while (reader.Read())
                 {
