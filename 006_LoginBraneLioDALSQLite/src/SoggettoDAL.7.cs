@@ -194,7 +194,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(command, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                     SupportDAL.AddParameter(command, "canag", rna.CodiceInternoCliente);
                     SupportDAL.AddParameter(command, "cindi", rna.CodiceIndirizzo);
-                    SupportDAL.AddParameter(command, "criaz_pindi_p", rna.CodiceRiferimentoAziendale);
+                    SupportDAL.AddParameter(command, "criaz_pindi_p", rna.CodiceRiferimentoAziendaleProvvisorio);
                     command.ExecuteNonQuery();
                 }
             }
