@@ -59,7 +59,7 @@ namespace Login.BraneLio.DAL.SQLite
 			{
 				SupportDAL.AddParameter(cmd, "csoci", codiceSocietario);
 				SupportDAL.AddParameter(cmd, "ruser", codiceUtente);
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
 
 				if (dr.HasRows)
 				{
@@ -114,7 +114,7 @@ namespace Login.BraneLio.DAL.SQLite
 			using (SqliteCommand cmd = SQLiteUtility.SQLiteCommand(commandText, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
 			{
 				SupportDAL.AddParameter(cmd, "csoci", CodiceSocietario);
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
 				if (dr.HasRows)
 				{
 					dr.Read();
@@ -183,7 +183,7 @@ namespace Login.BraneLio.DAL.SQLite
 				// set before this is called.
 				SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
 				SupportDAL.AddParameter(cmd, "cuser", codiceInternoUtente);
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
 				if (dr.HasRows)
 				{
 					dr.Read();
@@ -266,7 +266,7 @@ namespace Login.BraneLio.DAL.SQLite
 				// The company is taken from the current user in Ambiente, not from the agent.
 				SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
 				SupportDAL.AddParameter(cmd, "canag_sagen", codiceInternoAgente);
-				SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd))
 
 				if (dr.HasRows)
 				{
@@ -326,7 +326,7 @@ namespace Login.BraneLio.DAL.SQLite
 			{
 				SupportDAL.AddParameter(cmd, "csoci", utente.CodiceSocietario);
 				SupportDAL.AddParameter(cmd, "cuser", utente.CodiceInterno);
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
 
 				// If several rows match, the last one read wins. If none match, CodiceInterno
 				// keeps its default, and that default is what the second query binds below.
@@ -368,6 +368,7 @@ namespace Login.BraneLio.DAL.SQLite
                                        ,AGE.TINTE_SSITO
                                        ,AGE.CCAPP
                                        ,AGE.CINDI
+                                       ,AGE.BBLOC_DMAND
                                     FROM
                                         MYAGENTI AGE
                                     WHERE
@@ -378,7 +379,7 @@ namespace Login.BraneLio.DAL.SQLite
 			{
 				SupportDAL.AddParameter(cmd, "csoci", utente.CodiceSocietario);
 				SupportDAL.AddParameter(cmd, "canag_sagen", agente.CodiceInterno);
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
 
 				while (dr.Read())
 				{
@@ -432,12 +433,14 @@ namespace Login.BraneLio.DAL.SQLite
 				SupportDAL.AddParameter(cmd, "csoci", utente.CodiceSocietario);
 				SupportDAL.AddParameter(cmd, "canag_sagen_r", agente.CodiceInterno);
 
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
+				{
 				// An agent is an area manager when at least one other agent in the same company
 				// names it in CANAG_SAGEN_R as its reference agent. Only the existence of a row
 				// matters.
 				if (!dr.HasRows) return false;
 				return true;
+				}
 			}
 
 		}
