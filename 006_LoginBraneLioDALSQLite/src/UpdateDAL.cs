@@ -4308,8 +4308,8 @@ namespace Login.BraneLio.DAL.SQLite
                         }
                         else
                         {
-                            // BFERM_DMACC is not in the copy list, so rows carried across get NULL
-                            // there even if the 1.52 column held values.
+                            // BFERM_DMACC is in the copy list, so values held by the 1.52 column
+                            // are carried across.
                             sqlcommand = @"INSERT INTO A_MYASINTE (  CSOCI,
                                                                                            OELEN,
                                                                                            NPROG_IELEN,
@@ -4344,7 +4344,8 @@ namespace Login.BraneLio.DAL.SQLite
                                                                                            TNOTA_SINTE,
                                                                                            CSTAT_DINTE,
                                                                                            CSTAT_DELAB,
-                                                                                           LALLE_DFIRM
+                                                                                           LALLE_DFIRM,
+                                                                                           BFERM_DMACC
                                                                                        )
                                                                                        SELECT CSOCI,
                                                                                               OELEN,
@@ -4380,7 +4381,8 @@ namespace Login.BraneLio.DAL.SQLite
                                                                                               TNOTA_SINTE,
                                                                                               CSTAT_DINTE,
                                                                                               CSTAT_DELAB,
-                                                                                              LALLE_DFIRM
+                                                                                              LALLE_DFIRM,
+                                                                                              BFERM_DMACC
                                                                                          FROM sqlitestudio_temp_table;";
 
                             EseguiComando(sqlcommand, cmd);
