@@ -940,7 +940,7 @@ namespace Login.BraneLio.DAL.SQLite
             // parameter further down, and the two must stay in step.
             if (!String.IsNullOrEmpty(PathFile))
             {
-                SqlStatement += "\r\n AND ANA.TPATH_DFILE = @tpath_dfile";
+                SqlStatement += "\r\n AND ANA.TPATH_DFOTO = @tpath_dfile";
             }
 
             if (!String.IsNullOrEmpty(CodiceAgenteEsterno))
