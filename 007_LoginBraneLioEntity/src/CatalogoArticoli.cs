@@ -147,7 +147,7 @@ namespace Login.BraneLio.Entity
                 retVal = numPaginaFisica;
 
             if (this.isPagineIntermedieDoppie)
-                retVal = ((numPaginaFisica - 1) * 2) + (this.isPaginaInizialeDoppia ? 1 : 0);
+                retVal = numPaginaFisica == 1 ? 1 : ((numPaginaFisica - 1) * 2) + (this.isPaginaInizialeDoppia ? 1 : 0);
             else
                 retVal = numPaginaFisica + (this.isPaginaInizialeDoppia ? 1 : 0);
 
@@ -217,7 +217,7 @@ namespace Login.BraneLio.Entity
                     }
                 }
                 else
-                    return pag + (this.isPaginaInizialeDoppia ? 1 : 0);
+                    return pag - (this.isPaginaInizialeDoppia ? 1 : 0);
             }
             else
             {
@@ -246,7 +246,7 @@ namespace Login.BraneLio.Entity
                     }
                 }
                 else
-                    retval = pag + (this.isPaginaInizialeDoppia ? 1 : 0);
+                    retval = pag - (this.isPaginaInizialeDoppia ? 1 : 0);
                 // Compares against the virtual page number, not against the absolute pag.
                 if (this.SaltiPagina.Any(x => x.DaPagina < numPaginaVirtuale))
                     return retval + this.SaltiPagina.Where(x => x.DaPagina < numPaginaVirtuale).Sum(x => x.NumPagine);
@@ -312,7 +312,7 @@ namespace Login.BraneLio.Entity
                         retVal--;
                     if (!this.isPaginaFinaleDoppia)
                         retVal--;
-                    return retVal;
+                    return retVal + 1;
                 }
             }
         }
