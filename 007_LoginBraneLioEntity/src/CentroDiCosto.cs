@@ -64,6 +64,15 @@ namespace Login.BraneLio.Entity
             return this.Codice.Equals(m.Codice) && this.Tipo.Equals(m.Tipo);
         }
 
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int h = Codice == null ? 0 : Codice.GetHashCode();
+                return h * 31 + (Tipo == null ? 0 : Tipo.GetHashCode());
+            }
+        }
+
         /// <summary>
         /// Set only when it is not null and both Tipo and Codice are neither "0" nor empty.
         /// </summary>
