@@ -22,13 +22,21 @@ namespace Login.BraneLio.Entity
 			}
 		}
 		/// <summary>
-		/// GetHashCode is not overridden, so equal items can still hash differently in sets and
+		/// GetHashCode is overridden alongside, so equal items hash the same in sets and
 		/// dictionaries.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
 			var itemToCompare = obj as CruscottoItem;
 			return itemToCompare != null && (ItemType == itemToCompare.ItemType && IdOrdinamento == itemToCompare.IdOrdinamento);
+		}
+
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+				return (ItemType.GetHashCode() * 397) ^ IdOrdinamento;
+			}
 		}
 	}
 }
