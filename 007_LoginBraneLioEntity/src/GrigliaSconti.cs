@@ -216,13 +216,18 @@ namespace Login.BraneLio.Entity
         /// <returns></returns>
         public override int GetHashCode()
         {
-            return (string.Format("{0}/", this.ScontoORicarica1)
-                + string.Format("{0}/", this.ScontoORicarica2)
-                + string.Format("{0}/", this.ScontoORicarica3)
-                + string.Format("{0}/", this.ScontoORicarica4)
-                + string.Format("{0}/", this.ScontoORicarica5)
-                + string.Format("{0}/", this.ScontoORicarica6)
-                ).GetHashCode();
+            // decimal.GetHashCode ignores scale, matching Equals, so 10 and 10.00 hash alike.
+            unchecked
+            {
+                int h = 17;
+                h = h * 31 + this.ScontoORicarica1.GetHashCode();
+                h = h * 31 + this.ScontoORicarica2.GetHashCode();
+                h = h * 31 + this.ScontoORicarica3.GetHashCode();
+                h = h * 31 + this.ScontoORicarica4.GetHashCode();
+                h = h * 31 + this.ScontoORicarica5.GetHashCode();
+                h = h * 31 + this.ScontoORicarica6.GetHashCode();
+                return h;
+            }
         }
 
         /// <summary>
