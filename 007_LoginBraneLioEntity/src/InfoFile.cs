@@ -159,10 +159,9 @@ namespace Login.BraneLio.Entity
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // The hash is per instance, so two Photo objects that are Equals can hash differently
-            // and be missed by dictionaries or Distinct. FotoComparer hashes on the same fields
-            // that Equals uses.
-            return base.GetHashCode();
+            // The hash uses filename and size, so two Photo objects that are Equals hash the same.
+            // FotoComparer hashes on the same fields that Equals uses.
+            return (filename == null ? 0 : filename.GetHashCode()) + (int)size;
         }
 
         /// <summary>
