@@ -57,7 +57,7 @@ namespace Login.BraneLio.Entity
         {
             get
             {
-                return this.CoordinataXFinale - this.CoordinataXIniziale;
+                return this.CoordinataYFinale - this.CoordinataYIniziale;
             }
         }
 
