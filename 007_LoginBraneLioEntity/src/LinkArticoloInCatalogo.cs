@@ -77,7 +77,7 @@ namespace Login.BraneLio.Entity
         public decimal Larghezza {
             get
             {
-                return (CoordinataXFinale - CoordinataXIniziale);
+                return (CoordinataYFinale - CoordinataYIniziale);
             }
         }
         #endregion
