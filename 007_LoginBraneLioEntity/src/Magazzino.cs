@@ -55,6 +55,17 @@ namespace Login.BraneLio.Entity
             return this.CodiceMagazzino.Equals(m.CodiceMagazzino) && this.TipoMagazzino.Equals(m.TipoMagazzino);
         }
 
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (CodiceMagazzino == null ? 0 : CodiceMagazzino.GetHashCode());
+                hash = hash * 31 + (TipoMagazzino == null ? 0 : TipoMagazzino.GetHashCode());
+                return hash;
+            }
+        }
+
         /// <summary>
         /// A warehouse counts as set only when it is not null and both parts are neither "0" nor
         /// empty. Null parts still pass this check.
