@@ -46,8 +46,8 @@ namespace Login.BraneLio.Entity
             Id = objClassInstanceExchange.Id;
             ObjClassId = objClassInstanceExchange.ObjClassId;
             IsDefinitivoOProvvisorio = objClassInstanceExchange.IsDefinitivoOProvvisorio;
-            // A null property list leaves the empty collection from field default unset, so
-            // Properties can be null after this constructor.
+            // A null property list keeps the empty collection created here.
+            this._properties = new ObjClassPropertiesInstance();
             SetProperties(objClassInstanceExchange.Properties?.Select(x => new ObjClassPropertyInstance(x)).ToList());
             InsertDate = Utility.GetDateTimeFromDateTimeString(objClassInstanceExchange.InsertDate);
             LastOperation = Utility.GetDateTimeFromDateTimeString(objClassInstanceExchange.LastOperation);
