@@ -8,9 +8,9 @@ namespace Login.BraneLio.Entity
         public CoppiaQuantitaValore ValoriSaldo { get; set; }
 
         /// <summary>
-        /// This declaration hides the inherited Costo, so the value read depends on whether the
+        /// This declaration uses the inherited Costo store, so the value read is the same whether the
         /// object is seen as this type or as RecordStatisticoVenditaDettaglio.
         /// </summary>
-        public decimal Costo { get; set; }
+        public new decimal Costo { get { return base.Costo; } set { base.Costo = value; } }
     }
 }
