@@ -554,7 +554,7 @@ namespace Login.BraneLio.Entity
             }
             else
             {
-                variazione = Math.Round((AnnoCorrente.Fatturato[IdMese].Margine - AnnoPrecedente.Fatturato[IdMese].Margine) / Math.Abs(AnnoPrecedente.Fatturato[IdMese].Margine) * 100, 3);
+                variazione = (AnnoCorrente.Fatturato[IdMese].Margine == decimal.MaxValue || AnnoPrecedente.Fatturato[IdMese].Margine == decimal.MaxValue) ? decimal.MaxValue : Math.Round((AnnoCorrente.Fatturato[IdMese].Margine - AnnoPrecedente.Fatturato[IdMese].Margine) / Math.Abs(AnnoPrecedente.Fatturato[IdMese].Margine) * 100, 3);
             }
             return variazione;
         }
@@ -681,7 +681,7 @@ namespace Login.BraneLio.Entity
             }
             else
             {
-                variazione = Math.Round((AnnoCorrente.ValoriTotali.Margine - AnnoPrecedente.ValoriTotali.Margine) / Math.Abs(AnnoPrecedente.ValoriTotali.Margine) * 100, 3);
+                variazione = (AnnoCorrente.ValoriTotali.Margine == decimal.MaxValue || AnnoPrecedente.ValoriTotali.Margine == decimal.MaxValue) ? decimal.MaxValue : Math.Round((AnnoCorrente.ValoriTotali.Margine - AnnoPrecedente.ValoriTotali.Margine) / Math.Abs(AnnoPrecedente.ValoriTotali.Margine) * 100, 3);
             }
             return variazione;
         }
@@ -824,7 +824,7 @@ namespace Login.BraneLio.Entity
             }
             else
             {
-                variazione = Math.Round((AnnoCorrente.ValoriTraMesi(MeseIniziale, MeseFinale).Margine - AnnoPrecedente.ValoriTraMesi(MeseIniziale, MeseFinale).Margine) / Math.Abs(AnnoPrecedente.ValoriTraMesi(MeseIniziale, MeseFinale).Margine) * 100, 3);
+                variazione = (AnnoCorrente.ValoriTraMesi(MeseIniziale, MeseFinale).Margine == decimal.MaxValue || AnnoPrecedente.ValoriTraMesi(MeseIniziale, MeseFinale).Margine == decimal.MaxValue) ? decimal.MaxValue : Math.Round((AnnoCorrente.ValoriTraMesi(MeseIniziale, MeseFinale).Margine - AnnoPrecedente.ValoriTraMesi(MeseIniziale, MeseFinale).Margine) / Math.Abs(AnnoPrecedente.ValoriTraMesi(MeseIniziale, MeseFinale).Margine) * 100, 3);
             }
             return variazione;
         }
