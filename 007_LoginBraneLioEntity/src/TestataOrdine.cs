@@ -222,11 +222,10 @@ namespace Login.BraneLio.Entity
 		}
 
         /// <summary>
-        /// This does not chain to the parameterless constructor, so the five total arrays stay null
-        /// and IsOrdineSospeso stays false. Reading TotaliDocumentoQuantitaResidua or
-        /// TotaliDocumentoQuantitaEvadibile then throws NullReferenceException.
+        /// This chains to the parameterless constructor, so the five total arrays are created
+        /// and the order starts suspended.
         /// </summary>
-        public TestataOrdine(TestataOrdineFlat tof)
+        public TestataOrdine(TestataOrdineFlat tof) : this()
         {
             this.IDElaborazione = tof.IDElaborazione;
             this.ProgressivoElaborazione = tof.ProgressivoElaborazione;
