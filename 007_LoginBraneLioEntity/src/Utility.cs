@@ -36,10 +36,9 @@ namespace Login.BraneLio.Entity
         /// <returns></returns>
         public static bool IsStringRegEx(string StringaDiPartenza, string StringaDaCercare, Regex rex)
         {
-            // Only the source text is upper-cased. The searched text is only cleaned by the regex,
-            // so it must already be upper-case to match. A null rex or a null searched string
-            // throws.
-            return !string.IsNullOrEmpty(StringaDiPartenza) && rex.Replace(StringaDiPartenza, "").ToUpper().Contains(rex.Replace(StringaDaCercare, ""));
+            // Both texts are cleaned by the regex and upper-cased before the check. A null rex or
+            // a null searched string throws.
+            return !string.IsNullOrEmpty(StringaDiPartenza) && rex.Replace(StringaDiPartenza, "").ToUpper().Contains(rex.Replace(StringaDaCercare, "").ToUpper());
         }
         /// <summary>
         ///  Torna un DateTime data la corrispondente stringa
@@ -141,7 +140,7 @@ namespace Login.BraneLio.Entity
         {
             // Same test as the three-argument overload, but it also returns false when ps is null.
             // ps is not used beyond that check.
-            return ps!=null && !string.IsNullOrEmpty(StringaDiPartenza) && rex.Replace(StringaDiPartenza, "").ToUpper().Contains(rex.Replace(StringaDaCercare, ""));
+            return ps!=null && !string.IsNullOrEmpty(StringaDiPartenza) && rex.Replace(StringaDiPartenza, "").ToUpper().Contains(rex.Replace(StringaDaCercare, "").ToUpper());
         }
         /// <summary>
         /// Metodo generico che torna una sottostringa.
