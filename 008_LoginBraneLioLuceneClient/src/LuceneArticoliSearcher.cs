@@ -170,7 +170,7 @@ namespace Login.BraneLio.Lucene.Client
         CodiceTipoArticolo = fieldConverter.GetString(document, nameof(Articolo.CodiceTipoArticolo)),
         CodiceEsteso = fieldConverter.GetString(document, nameof(Articolo.CodiceEsteso)),
         CodiceEsterno = fieldConverter.GetString(document, nameof(Articolo.CodiceEsterno)),
-        DescrizioneEsterna = fieldConverter.GetString(document, nameof(Articolo.CodiceEsterno)),
+        DescrizioneEsterna = fieldConverter.GetString(document, nameof(Articolo.DescrizioneEsterna)),
         UM = fieldConverter.GetString(document, nameof(Articolo.UM)),
         CodiceCategoriaScontoVendita = fieldConverter.GetString(document, nameof(Articolo.CodiceCategoriaScontoVendita)),
         CodiceIVA = fieldConverter.GetString(document, nameof(Articolo.CodiceIVA)),
@@ -856,7 +856,10 @@ namespace Login.BraneLio.Lucene.Client
         var querySpecificaRicercaCodice = GetQuerySpecificaRicercaCodice(parametroRicercaCodice);
         if (CurrentGlobalQuery != null)
         {
-          ((BooleanQuery)CurrentGlobalQuery).Add(querySpecificaRicercaCodice,Occur.MUST);
+          if (querySpecificaRicercaCodice != null)
+          {
+            ((BooleanQuery)CurrentGlobalQuery).Add(querySpecificaRicercaCodice,Occur.MUST);
+          }
         }
         else
         {
@@ -866,7 +869,7 @@ namespace Login.BraneLio.Lucene.Client
     }
     private BooleanQuery GetQuerySpecificaRicercaCodice(ParametroRicercaLucene parametroRicercaCodice)
     {
-      // A blank code value yields null, and the caller then assigns or adds that null.
+      // A blank code value yields null, and the caller then adds no code clause.
       if (string.IsNullOrWhiteSpace(parametroRicercaCodice?.valore))
       {
         return null;
