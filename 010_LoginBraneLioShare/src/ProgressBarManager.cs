@@ -13,6 +13,8 @@ namespace Login.BraneLio.Share
 
         public bool work = true;
 
+        private volatile int generation;
+
         /// <summary>
         /// Maps p in range pi to pi+pt; stops any running indeterminate loop first.
         /// </summary>
@@ -27,6 +29,7 @@ namespace Login.BraneLio.Share
         public void StartIndeterminate(double pi, double pt, string s1, string s2)
         {
             work = true;
+            int gen = ++generation;
 
             SetText(s1, s2);
 
@@ -37,7 +40,7 @@ namespace Login.BraneLio.Share
                 {
                     DateTime EventTime = DateTime.Now;
                     double p = 0.0;
-                    while (work)
+                    while (work && gen == generation)
                     {
                         Task.Delay(40).Wait();
                         var diff = DateTime.Now.Subtract(EventTime);
@@ -46,13 +49,13 @@ namespace Login.BraneLio.Share
                             // Approaches pi+pt as 1 - 1/seconds: after 2 seconds it sits halfway,
                             // e.g. pi 0, pt 1 gives 0.5.
                             p = (-(1.0 / diff.TotalSeconds) + 1.0) * pt + pi;
-                            if (work)
+                            if (work && gen == generation)
                                 SetValue(p);
                         }
 
                     }
-                    // work is false on every path out of the loop, so this branch is never taken.
-                    if (work)
+                    // The loop only ends when work is false or a newer loop has started, so this branch is never taken.
+                    if (work && gen == generation)
                     {
                         SetValue(pt + pi);
                     }
