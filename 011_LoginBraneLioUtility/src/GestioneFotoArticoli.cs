@@ -778,8 +778,8 @@ namespace Login.BraneLio.Utility
 
         /// <summary>
         /// Walks keys oarti_0, oarti_1, … until the first gap, falling back to the group parent
-        /// when oarti_0 is missing. filenames is assigned rather than appended, so only the last
-        /// file name survives, and the last two characters are cut off, which matches a separator
+        /// when oarti_0 is missing. Each file name is appended followed by the separator, and the
+        /// last two characters are cut off, which matches a separator
         /// of length 2.
         /// </summary>
         public static string GetListaPathFileCacheLight(IAmbiente ambiente, string oarti)
@@ -799,7 +799,7 @@ namespace Login.BraneLio.Utility
                     // having filled it.
                     if (GestioneFotoArticoli.cacheLT.ContainsKey(codicecompleto))
                     {
-                        filenames = GestioneFotoArticoli.cacheLT[codicecompleto] + Ambiente.ambienteCorrente.caratteriXSplit;
+                        filenames += GestioneFotoArticoli.cacheLT[codicecompleto] + Ambiente.ambienteCorrente.caratteriXSplit;
                     }
                     else
                     {
@@ -822,7 +822,7 @@ namespace Login.BraneLio.Utility
                 codice = oarti.ToString() + "_" + k.ToString();
                 if (GestioneFotoArticoli.cacheLT.ContainsKey(codice))
                 {
-                    filenames2 = GestioneFotoArticoli.cacheLT[codice] + Ambiente.ambienteCorrente.caratteriXSplit;
+                    filenames2 += GestioneFotoArticoli.cacheLT[codice] + Ambiente.ambienteCorrente.caratteriXSplit;
                 }
                 else
                 {
@@ -874,7 +874,7 @@ namespace Login.BraneLio.Utility
         }
 
         /// <summary>
-        /// Same walk as GetListaPathFileCache for the full cache, with the same last-value-only and
+        /// Same walk as GetListaPathFileCache for the full cache, with the same appending and
         /// cut-two-characters behaviour.
         /// </summary>
         public static string GetListaPathFileCache(IAmbiente ambiente, string oarti)
@@ -893,7 +893,7 @@ namespace Login.BraneLio.Utility
                     codice = codicePadre.ToString() + "_" + i.ToString();
                     if (GestioneFotoArticoli.cache.ContainsKey(codice))
                     {
-                        filenames = GestioneFotoArticoli.cache[codice].filename + Ambiente.ambienteCorrente.caratteriXSplit;
+                        filenames += GestioneFotoArticoli.cache[codice].filename + Ambiente.ambienteCorrente.caratteriXSplit;
                     }
                     else
                     {
@@ -917,7 +917,7 @@ namespace Login.BraneLio.Utility
                 codice = oarti.ToString() + "_" + k.ToString();
                 if (GestioneFotoArticoli.cache.ContainsKey(codice))
                 {
-                    filenames2 = GestioneFotoArticoli.cache[codice].filename + Ambiente.ambienteCorrente.caratteriXSplit;
+                    filenames2 += GestioneFotoArticoli.cache[codice].filename + Ambiente.ambienteCorrente.caratteriXSplit;
                 }
                 else
                 {
