@@ -58,8 +58,8 @@ namespace Login.BraneLio.Utility
         }
 
         /// <summary>
-        /// Unlike the other methods, when logoPDF.png is absent this returns the logo2.png path
-        /// without checking that that file, or even the folder, exists.
+        /// When logoPDF.png is absent this falls back to the logo2.png path, or an empty string
+        /// when that file or the folder is missing too.
         /// </summary>
         public static string GetLogoPDF(IAmbiente Ambiente)
         {
@@ -71,8 +71,8 @@ namespace Login.BraneLio.Utility
                     return fileInfoLogo.FullName;
                 }
             }
-            // Empty only when there is no environment.
-            return Ambiente != null ? Path.Combine(Ambiente.baseDirectory, "logo_img", "logo2.png") : "";
+            // Empty when there is no environment or logo2.png is missing.
+            return GetLogo2(Ambiente);
         }
 
         public static string GetFacSimileLogo(IAmbiente Ambiente)
