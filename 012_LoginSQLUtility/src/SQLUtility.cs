@@ -94,7 +94,7 @@ namespace Login.SQL.Utility
                     }
                     else
                     {
-                        solutionString += "OR EXISTS ";
+                        solutionString += "AND EXISTS ";
                     }
 
 					string sqlStatement = GetSubQueryFromSearchProperties(ambiente,
@@ -1054,7 +1054,7 @@ namespace Login.SQL.Utility
                 {
                     if (isFirst)
                     {
-                        query += String.Format("{0} {1}", condizioneSqlToAdd, GetSottoStringa(Ambiente, dalParametro.IdCampo, s, dalParametro.TipoRicerca, dalParametro.IsNumerico, dalParametro.Alias));
+                        query += String.Format("{0} ({1}", condizioneSqlToAdd, GetSottoStringa(Ambiente, dalParametro.IdCampo, s, dalParametro.TipoRicerca, dalParametro.IsNumerico, dalParametro.Alias));
                         isFirst = false;
                     }
                     else
@@ -1062,6 +1062,7 @@ namespace Login.SQL.Utility
                         query += String.Format("{0} {1}", condizioneSqlForAdditionalFilters, GetSottoStringa(Ambiente, dalParametro.IdCampo, s, dalParametro.TipoRicerca, dalParametro.IsNumerico, dalParametro.Alias));
                     }
                 }
+                query += ")";
             }
             else
             {
