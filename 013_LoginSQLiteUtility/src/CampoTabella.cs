@@ -67,7 +67,7 @@ namespace Login.SQLite.Utility
             {
                 if (DataType.ToUpper().Equals("NUMBER") || DataType.ToUpper().Equals("INTEGER"))
                 {
-                    _NValue = Convert.ToDecimal(dr[ColumnName]);
+                    _NValue = Convert.ToDecimal(dr.IsNull(ColumnName) ? null : dr[ColumnName]);
                 }
                 else if (DataType.ToUpper().Contains("CHAR"))
                 {
@@ -75,7 +75,7 @@ namespace Login.SQLite.Utility
                 }
                 else if (DataType.ToUpper().Equals("DATE"))
                 {
-                    _DValue = Convert.ToDateTime(dr[ColumnName]);
+                    _DValue = Convert.ToDateTime(dr.IsNull(ColumnName) ? null : dr[ColumnName]);
                 }
                 else
                 {
