@@ -13,7 +13,8 @@ namespace Login.SQLite.Utility
         private static String _connectionString;
         public static SqliteConnection GetConnection(string connectionString)
         {
-            if (_connection == null || _connection.State != System.Data.ConnectionState.Open)
+            if (_connection == null || _connection.State != System.Data.ConnectionState.Open
+                || _connectionString != connectionString)
             {
                 _connectionString = connectionString;
                 _connection = new SqliteConnection(connectionString);
