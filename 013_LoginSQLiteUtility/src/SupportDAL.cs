@@ -377,8 +377,9 @@ namespace Login.SQLite.Utility
                         string[] valori = dalParametro.Valore.Split(',');
                         foreach (string valore in valori)
                         {
-                            res += string.Format("{0} {1}", condizioneDefault, GetSottoStringa(Ambiente, dalParametro.IdCampo, valore, dalParametro.TipoRicerca, dalParametro.IsNumerico, dalParametro.Alias));
+                            res += string.Format("{0} {1} ", res == string.Empty ? "(" : "OR", GetSottoStringa(Ambiente, dalParametro.IdCampo, valore, dalParametro.TipoRicerca, dalParametro.IsNumerico, dalParametro.Alias));
                         }
+                        res = string.Format("{0} {1})", condizioneDefault, res);
                     }
                     else
                     {
@@ -418,14 +419,15 @@ namespace Login.SQLite.Utility
                         {
                             if (primaVolta)
                             {
-                                res += string.Format("{0} {1}", condizioneDefault, GetSottoStringa(Ambiente, dalParametro.IdCampo, valore, dalParametro.TipoRicerca, dalParametro.IsNumerico, dalParametro.Alias));
+                                res += string.Format("{0} ({1}", condizioneDefault, GetSottoStringa(Ambiente, dalParametro.IdCampo, valore, dalParametro.TipoRicerca, dalParametro.IsNumerico, dalParametro.Alias));
                                 primaVolta = false;
                             }
                             else
                             {
-                                res += string.Format("{0} {1}", condizioneInStringa, GetSottoStringa(Ambiente, dalParametro.IdCampo, valore, dalParametro.TipoRicerca, dalParametro.IsNumerico, dalParametro.Alias));
+                                res += string.Format(" {0} {1}", condizioneInStringa, GetSottoStringa(Ambiente, dalParametro.IdCampo, valore, dalParametro.TipoRicerca, dalParametro.IsNumerico, dalParametro.Alias));
                             }
                         }
+                        res += ")";
                     }
                     else
                     {
