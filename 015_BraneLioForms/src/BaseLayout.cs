@@ -587,14 +587,13 @@ namespace BraneLio.Forms
             return true;
         }
         /// <summary>
-        /// Works out fog visibility before hiding the panel, so _isPanelLateralOpen still holds its
-        /// old value at that point.
+        /// The fog stays only when it is enabled and the right panel is open.
         /// </summary>
         public async Task<bool> CloseLateralPanel()
         {
             if (onlyBar == false)
             {
-                boxFog.IsVisible = (ShowFog == true && _isPanelLateralOpen == true || isPanelRightOpen == true ? true : false);
+                boxFog.IsVisible = (ShowFog == true && isPanelRightOpen == true ? true : false);
 
                 _lateralPanel.IsVisible = false; //nascondo il pannello di sinistra
 
@@ -644,8 +643,7 @@ namespace BraneLio.Forms
             return true;
         }
         /// <summary>
-        /// Works out the fog before the open flag is cleared, so the state read is the one from
-        /// before closing.
+        /// The fog stays only when it is enabled and the left panel is open.
         /// </summary>
         public async Task<bool> CloseRightPanel()
         {
@@ -653,7 +651,7 @@ namespace BraneLio.Forms
             {
                 if (RightPanelForeverUP == true || DeviceInfo.IsOrientationPortrait())
                 {
-                    boxFog.IsVisible = (ShowFog == true && _isPanelLateralOpen == true || isPanelRightOpen == true ? true : false);
+                    boxFog.IsVisible = (ShowFog == true && _isPanelLateralOpen == true ? true : false);
 
                     isPanelRightOpen = false;
 
