@@ -614,12 +614,14 @@ namespace BraneLio.Forms.CataloghiMvvm.Carrello
                 // (30 - 15) = 60. Position 30 stays 30.
                 int fino = indexRow + (indexRow % _pageSize != 0 ? _pageSize - (indexRow % _pageSize) : 0);
 
-                // Appends from the start of the current page up to that boundary. With page 0 and
-                // a boundary of 60, rows 0 to 59 are added.
-                DatabaseCartItems.Where(i => i.IsVisible).Skip(_pageFilteredCart * _pageSize).Take(fino - (_pageFilteredCart * _pageSize)).ForEach(i =>
+                // Appends the rows after those already loaded up to that boundary. With page 0
+                // loaded and a boundary of 60, rows 30 to 59 are added.
+                int giaCaricate = FilteredCartItems.Count;
+                DatabaseCartItems.Where(i => i.IsVisible).Skip(giaCaricate).Take(fino - giaCaricate).ForEach(i =>
                 {
                     FilteredCartItems.Add(i);
                 });
+                _pageFilteredCart = (fino / _pageSize) - 1;
             }
 
             SelectedItem = selectedItemRicerca;
