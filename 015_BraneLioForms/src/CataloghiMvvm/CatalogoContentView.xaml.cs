@@ -26,6 +26,13 @@ namespace BraneLio.Forms.CataloghiMvvm
             var model = BindingContext as CatalogoContentViewModel;
             if (model != null)
             {
+                if (_model != null)
+                {
+                    MessagingCenter.Unsubscribe<String>(this, $"OpenPanelVariantiView_{_model.FunctionId}");
+                    MessagingCenter.Unsubscribe<String>(this, $"OpenPanelPromozioniView_{_model.FunctionId}");
+                    MessagingCenter.Unsubscribe<String>(this, $"ClosePanelVariantiView_{_model.FunctionId}");
+                    MessagingCenter.Unsubscribe<String>(this, $"ClosePanelPromozioniView_{_model.FunctionId}");
+                }
                 _model = model;
                 // Message names carry the FunctionId, so each instance reacts only to messages for
                 // its own model.
@@ -90,7 +97,7 @@ namespace BraneLio.Forms.CataloghiMvvm
                 // rebound at once.
                 await Task.Delay(150);
             }
-            VariantiPanelView.BindingContext = _model.VariantiPanelViewModel;
+            VariantiPanelView.BindingContext = _model?.VariantiPanelViewModel;
         }
 
         void ClosePanelVariantiView(String message)
@@ -106,7 +113,7 @@ namespace BraneLio.Forms.CataloghiMvvm
                 PanelPromozioniView.Content = PannelloMultiPromoView;
                 await Task.Delay(150);
             }
-            PannelloMultiPromoView.BindingContext = _model.PromozioniPanelViewModel;
+            PannelloMultiPromoView.BindingContext = _model?.PromozioniPanelViewModel;
         }
 
         void ClosePanelPromozioniView(String message)
