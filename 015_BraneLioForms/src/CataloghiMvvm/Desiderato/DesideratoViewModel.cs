@@ -883,7 +883,7 @@ namespace BraneLio.Forms.CataloghiMvvm.Desiderato
                             || OldPanelTCePromoRicerca.PannelloPromozioni.PromoApplicata.testata.TipoPromozione == TipoTestataPromozione.XBUY))
                             AddPromoToCartCommand?.Execute(new object[] { OldPanelTCePromoRicerca.RigaOrdineAppoggio, OldPanelTCePromoRicerca.PannelloPromozioni.PromoApplicata, listRigheCoinvolte });
                         else
-                            AddPromoToCartCommand?.Execute(new object[] { OldPanelTCePromoRicerca.RigaOrdineAppoggio, OldPanelTCePromoRicerca.PannelloPromozioni.PromoApplicata, listRigheCoinvolte });
+                            AddPromoToCartCommand?.Execute(new object[] { OldPanelTCePromoRicerca.RigaOrdineAppoggio, OldPanelTCePromoRicerca.PannelloPromozioni.PromoApplicata, new List<RigaOrdine>() });
 
                     }
                     else
@@ -907,7 +907,7 @@ namespace BraneLio.Forms.CataloghiMvvm.Desiderato
                             || OldPanelTCePromoRicerca.PannelloPromozioni.PromoApplicata.testata.TipoPromozione == TipoTestataPromozione.XBUY))
                             AddPromoToCartCommand?.Execute(new object[] { OldPanelTCePromoRicerca.RigaOrdineAppoggio, OldPanelTCePromoRicerca.PannelloPromozioni.PromoApplicata, listRigheCoinvolte });
                         else
-                            AddPromoToCartCommand?.Execute(new object[] { OldPanelTCePromoRicerca.RigaOrdineAppoggio, OldPanelTCePromoRicerca.PannelloPromozioni.PromoApplicata, listRigheCoinvolte });
+                            AddPromoToCartCommand?.Execute(new object[] { OldPanelTCePromoRicerca.RigaOrdineAppoggio, OldPanelTCePromoRicerca.PannelloPromozioni.PromoApplicata, new List<RigaOrdine>() });
 
                     }
                     else
@@ -976,6 +976,8 @@ namespace BraneLio.Forms.CataloghiMvvm.Desiderato
         /// </summary>
         public void Dispose()
         {
+            MessagingCenter.Unsubscribe<RigaOrdine>(this, $"OpenRicercaPromozioni_{_functionId}");
+
             DesideratoLateralViewModel?.Dispose();
             DesideratoLateralViewModel = null;
 
