@@ -232,10 +232,10 @@ namespace BraneLio.Forms.CataloghiMvvm
                 return;
             }
             // With a single type, or when choosing is disabled, the default type is used. If none
-            // is marked default, causale is null.
+            // is marked default, the first type in the list is used.
             if (listaCausali.Count == 1 || !Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataSceltaCausalePerCreazioneDocumento)
             {
-                var causale = listaCausali.FirstOrDefault(i => i.IsUsataXDefault);
+                var causale = listaCausali.FirstOrDefault(i => i.IsUsataXDefault) ?? listaCausali.First();
                 LoadDatiXAperturaCollegamento(clienteSelezionato, codiceIndirizzo, causale, functionEnum);
             }
             else
