@@ -43,6 +43,7 @@ namespace BraneLio.Forms.CataloghiMvvm.LateralPanels
             // switching the delivery date off and for deciding whether that switch reads as on, so
             // it must use the same format as LabelDataConsegna.
             _dataConsegnaOriginal = LabelDataConsegna = TestataOrdine.DataConsegna.ToString("dd/MM/yyyy");
+            RefreshSwitchNote();
 
             ShowNoteCommand = new Xamarin.Forms.Command(() =>
             {
