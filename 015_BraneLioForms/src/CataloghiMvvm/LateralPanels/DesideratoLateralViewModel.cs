@@ -248,6 +248,8 @@ namespace BraneLio.Forms.CataloghiMvvm.LateralPanels
         {
             #region ImplementazioneCarrellino
 
+            MessagingCenter.Unsubscribe<System.Collections.Generic.List<CellCarrellinoViewModel>>(this, $"CaricamentoCarrellino_{_functionId}");
+
             ShowCarrellinoCommand = null;
             ShowPreferitiCommand = null;
             ShowImageSelectedCommand = null;
