@@ -184,6 +184,7 @@ namespace BraneLio.Forms.CataloghiMvvm.LibreriaCataloghi
             else
                 SetState_IsListaVuota();
 
+            SearchCommand?.ChangeCanExecute();
             ClearCommand_Catalogo?.ChangeCanExecute();
             ClearCommand_Articolo?.ChangeCanExecute();
         }
