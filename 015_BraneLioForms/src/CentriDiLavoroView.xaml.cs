@@ -238,6 +238,7 @@ namespace BraneLio.Forms
         /// </summary>
         public void Pulisci0_Clicked(object sender, EventArgs e)
         {
+            if (!this.intervento.IsEditabile) return;
             // Set to exactly "0" so the rule in SetPulisci0Enabled would also hide the button.
             model.OreMacchina0 = "0";
             decimal valore = 0.0M;
@@ -248,6 +249,7 @@ namespace BraneLio.Forms
 
         public void Pulisci1_Clicked(object sender, EventArgs e)
         {
+            if (!this.intervento.IsEditabile) return;
             model.OreMacchina1 = "0";
             decimal valore = 0.0M;
             model.CL.ValoreTotale[1] = valore;
@@ -257,6 +259,7 @@ namespace BraneLio.Forms
 
         public void Pulisci2_Clicked(object sender, EventArgs e)
         {
+            if (!this.intervento.IsEditabile) return;
             model.OreMacchina2 = "0";
             decimal valore = 0.0M;
             model.IsBottonePulisci2Enabled = false;
@@ -266,6 +269,7 @@ namespace BraneLio.Forms
 
         public void Pulisci3_Clicked(object sender, EventArgs e)
         {
+            if (!this.intervento.IsEditabile) return;
             model.OreMacchina3 = "0";
             decimal valore = 0.0M;
             model.CL.ValoreTotale[3] = valore;
@@ -275,6 +279,7 @@ namespace BraneLio.Forms
 
         public void Pulisci4_Clicked(object sender, EventArgs e)
         {
+            if (!this.intervento.IsEditabile) return;
             model.OreMacchina4 = "0";
             decimal valore = 0.0M;
             model.CL.ValoreTotale[4] = valore;
