@@ -18,17 +18,28 @@ namespace BraneLio.Forms
             /*
              * We are interested in the event DonePop and DonePush to allow access to the content viewstack from the baselayout 
              */
+            var weakSelf = new WeakReference<ContentViewStack>(this);
             ContentViewStackControl.DonePop += (object sender, EventArgs e) =>
             {
-                MasterContent.GetMasterContent.CurrentContentViewStack = this;
+                ContentViewStack self;
+                if (!weakSelf.TryGetTarget(out self))
+                {
+                    return;
+                }
+                MasterContent.GetMasterContent.CurrentContentViewStack = self;
             };
             ContentViewStackControl.DonePush += (object sender, EventArgs e) =>
             {
-                MasterContent.GetMasterContent.CurrentContentViewStack = this;
-                // Tells a BaseLayout page which stack holds it once it has been pushed.
-                if (Content is BaseLayout)
+                ContentViewStack self;
+                if (!weakSelf.TryGetTarget(out self))
                 {
-                    (Content as BaseLayout).HaveContentViewStack(this);
+                    return;
+                }
+                MasterContent.GetMasterContent.CurrentContentViewStack = self;
+                // Tells a BaseLayout page which stack holds it once it has been pushed.
+                if (self.Content is BaseLayout)
+                {
+                    (self.Content as BaseLayout).HaveContentViewStack(self);
                 }
             };
         }
