@@ -15,10 +15,9 @@ namespace BraneLio.Forms.CruscottoMvvm.Cruscotto
         {
             OpenFunctionCommand = new Command(() =>
             {
-                // The test reads the constructor argument captured when the command is built, not
-                // the Value property, so a later SetNewValue does not change whether the
-                // empty-function alert appears.
-                if (value == decimal.Zero && itemType != IndicatoriFunzioniItemType.Calendario && itemType != IndicatoriFunzioniItemType.Agenda)
+                // The test reads the Value property when the command runs, so a later SetNewValue
+                // changes whether the empty-function alert appears.
+                if (Value == decimal.Zero && itemType != IndicatoriFunzioniItemType.Calendario && itemType != IndicatoriFunzioniItemType.Agenda)
                 {
                     PopUpManager.OpenAlertPopUp(etichetta, TranslateHelper.GetLabel("CellIndicatore.MessaggioFunzioneCruscottoVuota"), TranslateHelper.GetLabel("CellIndicatore.Chiudi"), 400, 250);
                 }
