@@ -134,6 +134,8 @@ namespace BraneLio.Forms.CruscottoMvvm.Cruscotto
                         decimal valueStatisticaVendutoMese_Oldest = 0;
                         if (indicatoreStatistico.Valore == null)
                             valueStatisticaVendutoMese_Oldest = 0;
+                        else if (indicatoreStatistico.Valore[0] == 0 && indicatoreStatistico.Valore[1] != 0)
+                            valueStatisticaVendutoMese_Oldest = decimal.MaxValue;
                         else if (indicatoreStatistico.Valore[1] == 0)
                             valueStatisticaVendutoMese_Oldest = decimal.MaxValue;
                         else
