@@ -49,6 +49,8 @@ namespace BraneLio.Forms.CustomView
                     // Zero counts as non-negative and is shown green. The "n.c." value is also
                     // green, since it is above zero.
                     statisticView.BoxColor.Color = (decimalValue >= 0) ? Color.Green : Color.Red;
+                    statisticView.BoxColor.IsVisible = statisticView.IsVisibleBoxColor;
+                    statisticView.ButtonPercentuale.BorderWidth = statisticView.IsVisibleBoxColor ? 1 : 0;
                 }
                 else
                 {
