@@ -34,6 +34,8 @@ namespace BraneLio.Forms.CustomView
 
 		private readonly bool _isAntialias = true;
 
+		private int _progressUpdateVersion;
+
 		public GaugeControl()
 		{
 			InitializeComponent();
@@ -74,6 +76,7 @@ namespace BraneLio.Forms.CustomView
 		{
 			int currentValue = (int)sweepAngleSlider.Value;
 			int newProgress = GetIndicatorAngularDistance();
+			int version = ++_progressUpdateVersion;
 
 			// Steps 5 degrees every 5 ms and stops short when the gap is not a multiple of 5. For
 			// example, 0 to 137 visits 0, 5 … 135, and the assignment below lands on 137.
@@ -86,6 +89,11 @@ namespace BraneLio.Forms.CustomView
 						sweepAngleSlider.Value = i;
 
 						await Task.Delay(5);
+
+						if (version != _progressUpdateVersion)
+						{
+							return;
+						}
 					}
 				}
 
@@ -96,6 +104,11 @@ namespace BraneLio.Forms.CustomView
 						sweepAngleSlider.Value = i;
 
 						await Task.Delay(5);
+
+						if (version != _progressUpdateVersion)
+						{
+							return;
+						}
 					}
 				}
 			}
