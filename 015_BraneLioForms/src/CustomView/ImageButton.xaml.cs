@@ -49,13 +49,18 @@ namespace BraneLio.Forms.CustomView
         }
         public string ButtonBackground
         {
-            get { return (string)GetValue(ButtonBackgroundProperty); }
-            set { SetValue(ButtonBackgroundProperty, value); }
+            get { return ColorToString((Color)GetValue(ButtonBackgroundProperty)); }
+            set { SetValue(ButtonBackgroundProperty, new ColorTypeConverter().ConvertFromInvariantString(value)); }
         }
         public string ButtonBorderColor
         {
-            get { return (string)GetValue(ButtonBorderColorProperty); }
-            set { SetValue(ButtonBorderColorProperty, value); }
+            get { return ColorToString((Color)GetValue(ButtonBorderColorProperty)); }
+            set { SetValue(ButtonBorderColorProperty, new ColorTypeConverter().ConvertFromInvariantString(value)); }
+        }
+        private static string ColorToString(Color color)
+        {
+            return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}",
+                (int)(color.A * 255), (int)(color.R * 255), (int)(color.G * 255), (int)(color.B * 255));
         }
         #endregion
         public ImageButton()
