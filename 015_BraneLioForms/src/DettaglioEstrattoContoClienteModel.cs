@@ -90,7 +90,7 @@ namespace BraneLio.Forms
                 listaDettaglioClienteGrezza = GestioneAmministrazioneEStatistiche.GetRigheEstrattoConto(Ambiente.ambienteCorrente, c);
             }
             catch (Exception)
-            { }
+            { throw; }
 
 
             //Recupero dal DB l'estratto conto completo
