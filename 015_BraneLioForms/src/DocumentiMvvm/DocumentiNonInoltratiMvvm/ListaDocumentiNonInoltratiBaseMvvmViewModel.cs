@@ -100,10 +100,11 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm
 
         public void CaricaListeDocumenti(List<TestataOrdine> testateDocumenti)
         {
-            // Null or empty input only empties the shown list and zeroes the totals. The backing
-            // collection from any earlier load is left as it was.
+            // Null or empty input empties the shown list and zeroes the totals. The backing
+            // collection from any earlier load is replaced by an empty one.
             if ((testateDocumenti == null) || (testateDocumenti.Count == 0))
             {
+                _documentiNonInoltratiCollection = new List<CellaListaDocumentiNonInoltratiViewModel>();
                 ClearListaDocumentiNonInoltrati();
                 SetTotali();
                 return;
