@@ -56,9 +56,8 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm
 
                 // Opening this tab reloads detail only when the selected article's internal code
                 // differs from the one already loaded. Switching back and forth on the same
-                // article keeps the earlier detail. This reads ItemSelezionato without a null
-                // check, so it assumes an item is selected.
-                if (DettaglioTagliaEColore.codiceInternoArticoloSelezionato == ListaArticoli.ItemSelezionato.RigaOrdine.art.CodiceInterno) return;
+                // article keeps the earlier detail. Nothing is loaded when no item is selected.
+                if (ListaArticoli.ItemSelezionato == null || DettaglioTagliaEColore.codiceInternoArticoloSelezionato == ListaArticoli.ItemSelezionato.RigaOrdine.art.CodiceInterno) return;
 
                 DettaglioTagliaEColore.CaricaDettaglioTagliaEColore(ListaArticoli.ItemSelezionato.RigaOrdine, ListaArticoli.TestataOrdine);
             });
@@ -198,10 +197,11 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm
         #region Dispose
         /// <summary>
         /// Dispose releases both child view models and drops the commands. The MessagingCenter
-        /// subscription is not removed here.
+        /// subscription is removed here.
         /// </summary>
         public void Dispose()
         {
+            MessagingCenter.Unsubscribe<System.Collections.Generic.List<Login.BraneLio.Entity.RigaDDTConInfo>>(this, string.Format("SettaQuantitaUltimoVendutoSuReso{0}", _functionId));
             ListaArticoli?.Dispose();
             ListaArticoli = null;
             DettaglioTagliaEColore?.Dispose();
