@@ -786,6 +786,7 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm
             // backing field. This call disposes the "all" list and the next line nulls it, so the
             // later ListaDocumentiNonInoltratiTutti?.Dispose() finds null and does nothing. The
             // "all" list is therefore disposed exactly once.
+            MessagingCenter.Unsubscribe<string>(this, string.Format("MultiSelezioneAttivo{0}", _functionId));
             ListaDocumentiNonInoltrati?.Dispose();
             ListaDocumentiNonInoltrati = null;
             ListaDocumentiNonInoltratiProvvisori?.Dispose();
