@@ -120,7 +120,7 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm.UltimiModificat
         public string Collegamenti { get { return _collegamenti; } set { _collegamenti = value; RaisePropertyChanged("Collegamenti"); } }
 
         bool _isBottoneCollegamentiVisibile;
-        public bool IsBottoneCollegamentiVisibile { get { return _isBottoneCollegamentiVisibile; } set { _isBottoneCollegamentiVisibile = value; RaisePropertyChanged("IsBottoneCollegamentiVisibile"); } }
+        public bool IsBottoneCollegamentiVisibile { get { return _isBottoneCollegamentiVisibile; } set { _isBottoneCollegamentiVisibile = value; RaisePropertyChanged("IsBottoneCollegamentiVisibile"); CollegamentiOpen?.ChangeCanExecute(); } }
 
         bool _isVisibilePannelloCollegamenti;
         public bool IsVisibilePannelloCollegamenti { get { return _isVisibilePannelloCollegamenti; } set { _isVisibilePannelloCollegamenti = value; RaisePropertyChanged("IsVisibilePannelloCollegamenti"); } }
@@ -555,8 +555,8 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm.UltimiModificat
                     }
 
                     // Setto il documento come definitivo
-                    ambienteCorrente.DocumentoDAL.UpdateChiusaTestata(doc.IDElaborazione, 1, true);
-                    ambienteCorrente.DocumentoDAL.SetSospensioneTestata(doc.IDElaborazione, 1, false);
+                    ambienteCorrente.DocumentoDAL.UpdateChiusaTestata(doc.IDElaborazione, doc.ProgressivoElaborazione, true);
+                    ambienteCorrente.DocumentoDAL.SetSospensioneTestata(doc.IDElaborazione, doc.ProgressivoElaborazione, false);
 
                     lista.Add(doc);
                 }
@@ -669,7 +669,7 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm.UltimiModificat
 
             // Switching to the items tab loads items only when the active status tab's selection
             // differs from the document already loaded, which avoids reloading on every switch. A
-            // null selection always differs, and that case then dereferences ItemSelezionato.
+            // null selection loads nothing.
             ShowListaArtcoli = new Command(() =>
             {
                 IsActiveTabDocumento = false;
@@ -677,23 +677,23 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm.UltimiModificat
 
                 IsBottoneCollegamentiVisibile = TabListaArticoliNonInoltrati.ListaArticoli.ItemSelezionato != null;
 
-                if (TabListaDocumenti.IsActiveTabDocProvvisori && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltratiProvvisori.ItemSelezionato?.TestataOrdine.IDElaborazione)
+                if (TabListaDocumenti.IsActiveTabDocProvvisori && TabListaDocumenti.ListaDocumentiNonInoltratiProvvisori.ItemSelezionato != null && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltratiProvvisori.ItemSelezionato?.TestataOrdine.IDElaborazione)
                 {
                     TabListaArticoliNonInoltrati.ListaArticoli.CaricaListaArticoliDaDocumenti(TabListaDocumenti.ListaDocumentiNonInoltratiProvvisori.ItemSelezionato.TestataOrdine);
                 }
-                else if (TabListaDocumenti.IsActiveTabDocInAnomalia && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltratiInAnomalia.ItemSelezionato?.TestataOrdine.IDElaborazione)
+                else if (TabListaDocumenti.IsActiveTabDocInAnomalia && TabListaDocumenti.ListaDocumentiNonInoltratiInAnomalia.ItemSelezionato != null && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltratiInAnomalia.ItemSelezionato?.TestataOrdine.IDElaborazione)
                 {
                     TabListaArticoliNonInoltrati.ListaArticoli.CaricaListaArticoliDaDocumenti(TabListaDocumenti.ListaDocumentiNonInoltratiInAnomalia.ItemSelezionato.TestataOrdine);
                 }
-                else if (TabListaDocumenti.IsActiveTabDocInErrore && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltratiInErrore.ItemSelezionato?.TestataOrdine.IDElaborazione)
+                else if (TabListaDocumenti.IsActiveTabDocInErrore && TabListaDocumenti.ListaDocumentiNonInoltratiInErrore.ItemSelezionato != null && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltratiInErrore.ItemSelezionato?.TestataOrdine.IDElaborazione)
                 {
                     TabListaArticoliNonInoltrati.ListaArticoli.CaricaListaArticoliDaDocumenti(TabListaDocumenti.ListaDocumentiNonInoltratiInErrore.ItemSelezionato.TestataOrdine);
                 }
-                else if (TabListaDocumenti.IsActiveTabDocDefinitivi && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltratiDefinitivi.ItemSelezionato?.TestataOrdine.IDElaborazione)
+                else if (TabListaDocumenti.IsActiveTabDocDefinitivi && TabListaDocumenti.ListaDocumentiNonInoltratiDefinitivi.ItemSelezionato != null && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltratiDefinitivi.ItemSelezionato?.TestataOrdine.IDElaborazione)
                 {
                     TabListaArticoliNonInoltrati.ListaArticoli.CaricaListaArticoliDaDocumenti(TabListaDocumenti.ListaDocumentiNonInoltratiDefinitivi.ItemSelezionato.TestataOrdine);
                 }
-                else if (TabListaDocumenti.IsActiveTabDocNonInoltrati && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltrati.ItemSelezionato?.TestataOrdine.IDElaborazione)
+                else if (TabListaDocumenti.IsActiveTabDocNonInoltrati && TabListaDocumenti.ListaDocumentiNonInoltratiTutti.ItemSelezionato != null && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumenti.ListaDocumentiNonInoltrati.ItemSelezionato?.TestataOrdine.IDElaborazione)
                 {
                     TabListaArticoliNonInoltrati.ListaArticoli.CaricaListaArticoliDaDocumenti(TabListaDocumenti.ListaDocumentiNonInoltratiTutti.ItemSelezionato.TestataOrdine);
                 }
@@ -855,15 +855,18 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm.UltimiModificat
                 TestataOrdine testaOrdine = null;
 
                 if (TabListaDocumenti.IsActiveTabDocProvvisori)
-                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiProvvisori.ItemSelezionato.TestataOrdine;
+                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiProvvisori.ItemSelezionato?.TestataOrdine;
                 else if (TabListaDocumenti.IsActiveTabDocInAnomalia)
-                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiInAnomalia.ItemSelezionato.TestataOrdine;
+                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiInAnomalia.ItemSelezionato?.TestataOrdine;
                 else if (TabListaDocumenti.IsActiveTabDocInErrore)
-                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiInErrore.ItemSelezionato.TestataOrdine;
+                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiInErrore.ItemSelezionato?.TestataOrdine;
                 else if (TabListaDocumenti.IsActiveTabDocDefinitivi)
-                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiDefinitivi.ItemSelezionato.TestataOrdine;
+                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiDefinitivi.ItemSelezionato?.TestataOrdine;
                 else if (TabListaDocumenti.IsActiveTabDocNonInoltrati)
-                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiTutti.ItemSelezionato.TestataOrdine;
+                    testaOrdine = TabListaDocumenti.ListaDocumentiNonInoltratiTutti.ItemSelezionato?.TestataOrdine;
+
+                if (testaOrdine == null)
+                { return; }
 
                 // The PDF is generated from the full header, not from the list's summary copy.
                 TestataOrdine toCompleta = GestioneDocumento.GetTestata(ambienteCorrente, testaOrdine.IsDefinitivoOProvvisorio, testaOrdine.IDElaborazione, testaOrdine.ProgressivoElaborazione, testaOrdine.PkDocDefinitivo, false);
