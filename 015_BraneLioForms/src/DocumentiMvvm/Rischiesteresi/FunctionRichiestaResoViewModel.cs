@@ -63,14 +63,11 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
                 // The item list is reloaded only when it shows a different document from the one
                 // selected in the active list. This avoids reloading and losing the item selection
                 // when the user only switches back to the items tab.
-                if (TabListaDocumentiRichiestaResi.IsActiveTabResiProvvisori && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumentiRichiestaResi.ListaDocumentiRichiesteResoProvvisorie.ItemSelezionato?.TestataOrdine.IDElaborazione)
+                if (TabListaDocumentiRichiestaResi.IsActiveTabResiProvvisori && TabListaDocumentiRichiestaResi.ListaDocumentiRichiesteResoProvvisorie.ItemSelezionato != null && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumentiRichiestaResi.ListaDocumentiRichiesteResoProvvisorie.ItemSelezionato?.TestataOrdine.IDElaborazione)
                 {
-                    // ItemSelezionato is dereferenced here. When nothing is selected, the
-                    // null-conditional comparison above is true unless IdDocumentoSelezionato
-                    // itself matches null, so this call needs a selected document in practice.
                     TabListaArticoliNonInoltrati.ListaArticoli.CaricaListaArticoliDaDocumenti(TabListaDocumentiRichiestaResi.ListaDocumentiRichiesteResoProvvisorie.ItemSelezionato.TestataOrdine);
                 }
-                else if (TabListaDocumentiRichiestaResi.IsActiveTabResiDefinitivi && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumentiRichiestaResi.ListaDocumentiRichiestaResoDefinitive.ItemSelezionato?.TestataOrdine.IDElaborazione)
+                else if (TabListaDocumentiRichiestaResi.IsActiveTabResiDefinitivi && TabListaDocumentiRichiestaResi.ListaDocumentiRichiestaResoDefinitive.ItemSelezionato != null && TabListaArticoliNonInoltrati.ListaArticoli.IdDocumentoSelezionato != TabListaDocumentiRichiestaResi.ListaDocumentiRichiestaResoDefinitive.ItemSelezionato?.TestataOrdine.IDElaborazione)
                 {
                     TabListaArticoliNonInoltrati.ListaArticoli.CaricaListaArticoliDaDocumenti(TabListaDocumentiRichiestaResi.ListaDocumentiRichiestaResoDefinitive.ItemSelezionato.TestataOrdine);
                 }
@@ -445,12 +442,13 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
                 // testatOrdine stays null.
                 if (TabListaDocumentiRichiestaResi.IsActiveTabResiProvvisori)
                 {
-                    testatOrdine = TabListaDocumentiRichiestaResi.ListaDocumentiRichiesteResoProvvisorie.ItemSelezionato.TestataOrdine;
+                    testatOrdine = TabListaDocumentiRichiestaResi.ListaDocumentiRichiesteResoProvvisorie.ItemSelezionato?.TestataOrdine;
                 }
                 else if (TabListaDocumentiRichiestaResi.IsActiveTabResiDefinitivi)
                 {
-                    testatOrdine = TabListaDocumentiRichiestaResi.ListaDocumentiRichiestaResoDefinitive.ItemSelezionato.TestataOrdine;
+                    testatOrdine = TabListaDocumentiRichiestaResi.ListaDocumentiRichiestaResoDefinitive.ItemSelezionato?.TestataOrdine;
                 }
+                if (testatOrdine == null) return;
 
                 // Only rows for the visible points of sale are checked. The list of their codes is
                 // passed to GetRighe.
