@@ -25,7 +25,7 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
 
         public event EventHandler<NewValueEventArgs> ItemSelected;
 
-        private List<CellaDocumentiResiNonInoltratiViewModel> _documentiRichiestaResoCollection;
+        private List<CellaDocumentiResiNonInoltratiViewModel> _documentiRichiestaResoCollection = new List<CellaDocumentiResiNonInoltratiViewModel>();
 
         public ObservableCollection<CellaDocumentiResiNonInoltratiViewModel> ListaDocumentiRichiesteReso { get; private set; } = new ObservableCollection<CellaDocumentiResiNonInoltratiViewModel>();
 
@@ -90,9 +90,10 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
 
         public void CaricaListeDocumenti(List<TestataOrdine> testateDocumenti)
         {
-            // A null or empty input only empties the displayed list and returns early.
+            // A null or empty input empties both the master and the displayed list and returns early.
             if (testateDocumenti == null || testateDocumenti.Count == 0)
             {
+                _documentiRichiestaResoCollection = new List<CellaDocumentiResiNonInoltratiViewModel>();
                 ClearListaDocumentiRichiesteReso();
                 return;
             }
@@ -315,8 +316,8 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
                 BackgroundColorCausale = Color.White;
             }
 
-            // This requires a loaded master list; before CaricaListeDocumenti has run with data
-            // the collection is null. OrderBy is stable, so rows with equal keys keep their
+            // Before CaricaListeDocumenti has run with data the master list is empty, so the
+            // sort yields no rows. OrderBy is stable, so rows with equal keys keep their
             // previous relative order.
             if (IsOrdinamentoCrescente)
             {
