@@ -61,9 +61,13 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
                 IsActiveTabListaArticoli = false;
                 IsActiveTabTagliaEColore = true;
                 // The breakdown reloads only when a different item is selected; if the loaded item
-                // code matches the selected one, switching tabs keeps the current data. This check
-                // assumes an item is selected and that the selected item has an order row and
-                // article.
+                // code matches the selected one, switching tabs keeps the current data. With no
+                // item selected nothing is loaded; otherwise this check assumes the selected item
+                // has an order row and article.
+                if (ListaArticoli.ItemSelezionato == null)
+                {
+                    return;
+                }
                 if (DettaglioTagliaEColore.codiceInternoArticoloSelezionato == ListaArticoli.ItemSelezionato.RigaOrdine.art.CodiceInterno)
                 {
                     return;
