@@ -484,6 +484,7 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
         /// </summary>
         public void Dispose()
         {
+            MessagingCenter.Unsubscribe<string>(this, $"MultiSelezioneAttivo{_functionId}");
             ListaDocumentiRichiesteResoProvvisorie?.Dispose();
             ListaDocumentiRichiesteResoProvvisorie = null;
             ListaDocumentiRichiestaResoDefinitive?.Dispose();
