@@ -208,6 +208,7 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
             // Rows pre-ticked from the note must count as selected before any toggle, otherwise
             // confirm would stay hidden.
             ListaArticoliDaRedere = ListaUltimiVenduti.Where(i => i.IsRowChecked).Select(i => i.RigaDDTConInfo).ToList();
+            CheckConfirmVisibility();
             // An empty result shows the empty-state panel instead of a blank list.
             StatoPannello = ListaUltimiVenduti.Any() ? StatePanel.Visualizzazione : StatePanel.NessunElemento;
         }
@@ -344,7 +345,7 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
         {
             // Confirm is shown only when there is no error and either at least one delivery is
             // ticked or the notes differ from the loaded ones and are at least 5 characters long.
-            IsConfermaVisibile = ((ListaArticoliDaRedere?.Any() ?? false) || (_originalNoteDiRiga != LabelNoteDiRiga && LabelNoteDiRiga.Length >= 5)) && !IsErroreVisibile;
+            IsConfermaVisibile = ((ListaArticoliDaRedere?.Any() ?? false) || (_originalNoteDiRiga != LabelNoteDiRiga && (LabelNoteDiRiga?.Length ?? 0) >= 5)) && !IsErroreVisibile;
         }
     }
 
