@@ -155,9 +155,10 @@ namespace BraneLio.Forms
 			}
 			catch (Exception)
 			{
+				throw;
 			}
-			// If the fetch above throws, the exception is swallowed and totals are built from
-			// whatever listaRigheEstrattoConto already held, which is null on the first call.
+			// If the fetch above throws, the exception propagates to the caller and no totals
+			// are built.
 			listaRigheEstrattoContoPerCliente = GestioneAmministrazioneEStatistiche.GetTotaliEstrattoContoXCliente(listaRigheEstrattoConto);
 
 			listaEstrattoContoPerCliente = new List<EstrattoContoClienteCellModel>();
