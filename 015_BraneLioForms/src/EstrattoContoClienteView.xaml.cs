@@ -201,7 +201,7 @@ namespace BraneLio.Forms
 
         void FineInserimento(object sender, EventArgs e)
         {
-            filtro = model.enFiltro_Text;
+            filtro = model.enFiltro_Text ?? string.Empty;
 
             // The selection is cleared before refiltering so no highlighted row refers to an item
             // the filter may drop.
