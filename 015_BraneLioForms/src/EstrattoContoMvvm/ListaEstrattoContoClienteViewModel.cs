@@ -232,17 +232,20 @@ namespace BraneLio.Forms.EstrattoContoMvvm
             var txt = w.Replace(TextFilter, "").ToUpper().Split(',');
 
             foreach (var cellListaClienti in EstrattoContoClientiCompleteCollection)
+            {
+                cellListaClienti.IsVisible = true;
                 txt.ForEach(i =>
                 {
-                    // Because of the &= this can only hide rows and never un-hide them. A new
-                    // search therefore narrows the previous result, and only ClearFilter resets
-                    // visibility.
+                    // Each row starts visible and the &= hides it when any term fails to match. A
+                    // new search therefore starts from the full list rather than the previous
+                    // result.
                     cellListaClienti.IsVisible &=
                         w.Replace(cellListaClienti.RigaEstrattoConto.ClienteCorrente.Codice, "").ToUpper()
                             .Contains(i) || w
                             .Replace(cellListaClienti.RigaEstrattoConto.ClienteCorrente.Descrizione, "")
                             .ToUpper().Contains(i);
                 });
+            }
 
             if (Device.RuntimePlatform == Device.iOS)
                 ListaEstrattoContoClienti =
@@ -271,7 +274,7 @@ namespace BraneLio.Forms.EstrattoContoMvvm
             ListaEstrattoContoClienti.Clear();
             await Task.Delay(150);
 
-            // This is the only place that makes hidden rows visible again.
+            // This makes every hidden row visible again.
             EstrattoContoClientiCompleteCollection.ForEach(i => { i.IsVisible = true; });
 
             if (Device.RuntimePlatform == Device.iOS)
@@ -453,11 +456,11 @@ namespace BraneLio.Forms.EstrattoContoMvvm
                             i.RigaEstrattoConto.ClienteCorrente.CodiceInterno == codiceSelezionato));
 
                     // The page is worked out from the row's position in the full collection, with
-                    // hidden rows counted. For example, index 65 gives 65/30+1 = 3, so 90 visible
+                    // hidden rows counted. For example, index 65 gives 65/30 = 2, so 90 visible
                     // rows are loaded.
-                    _page = cella / _pageSize + 1;
+                    _page = cella / _pageSize;
 
-                    EstrattoContoClientiCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize)
+                    EstrattoContoClientiCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize)
                         .ForEach(i => { ListaEstrattoContoClienti.Add(i); });
                     IsRefreshing = true;
                     ItemSelezionato =
