@@ -551,6 +551,8 @@ namespace BraneLio.Forms
             // view model must raise its own UI updates safely.
             Task.Factory.StartNew(() =>
             {
+                try
+                {
                 List<Agente> listaAgenti;
 
                 // An empty agent selection falls back to the cached selected agents instead of
@@ -580,12 +582,19 @@ namespace BraneLio.Forms
                                  null,
                                  null,
                                  listaAgenti);
-
+                }
+                catch (Exception ex)
+                {
+                    System.Diagnostics.Debug.WriteLine(ex);
+                }
+                finally
+                {
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     BraneLio.Forms.UtilityMvvm.PopUp.PopUpManager.ClosePopUpCaricamento();
 
                 });
+                }
 
             });
         }
