@@ -555,12 +555,12 @@ namespace BraneLio.Forms
             
 
             string cvCatScelta = null; 
-            // When the field already has a value, the first item of the list is taken as the
-            // selection, whatever that value is. An empty list leaves the selection null and the
+            // When the field already has a value, the list item with that code is taken as the
+            // selection. A value with no matching item leaves the selection null and the
             // entry blank.
             if (!string.IsNullOrEmpty(fieldGui.Value))
             {
-                 cvCatCliente = listaCategorieCliente.FirstOrDefault();
+                 cvCatCliente = listaCategorieCliente.FirstOrDefault(c => c.Codice == fieldGui.Value);
 
                  cvCatScelta = cvCatCliente?.Descrizione;
             }
@@ -636,11 +636,11 @@ namespace BraneLio.Forms
             
 
             string cvCatScelta = null;
-            // As for customer categories, an existing value selects the first item of the list,
-            // not the item matching that value.
+            // As for customer categories, an existing value selects the item of the list
+            // matching that value.
             if (!string.IsNullOrEmpty(fieldGui.Value))
             {
-                cvCatAttivita = listaCategoriaAttivita.FirstOrDefault();
+                cvCatAttivita = listaCategoriaAttivita.FirstOrDefault(c => c.Codice == fieldGui.Value);
 
                 cvCatScelta = cvCatAttivita?.Descrizione;
             }
@@ -882,9 +882,9 @@ namespace BraneLio.Forms
             {
                 PopUpManager.ClosePopUp();
 
-                // The confirm step stores the description in field.Value, not the code. When the
+                // The confirm step stores the code in field.Value, not the description. When the
                 // form is built again, that value is compared against the codes.
-                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Descrizione;
+                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Codice;
 
                 buttonExtSplitPayment.Text = listaGenericaPopUp.ItemSelezionato?.Descrizione;
 
@@ -985,8 +985,8 @@ namespace BraneLio.Forms
             {
                 PopUpManager.ClosePopUp();
 
-                // Here too the description is stored in field.Value, not the code.
-                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Descrizione;
+                // Here too the code is stored in field.Value, not the description.
+                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Codice;
 
                 buttonExtClasseConfezione.Text = listaGenericaPopUp.ItemSelezionato?.Descrizione;
 
@@ -1186,8 +1186,8 @@ namespace BraneLio.Forms
             {
                 PopUpManager.ClosePopUp();
 
-                // The description ("Si"/"No") is what gets stored, not "S"/"N".
-                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Descrizione;
+                // The code ("S"/"N") is what gets stored, not "Si"/"No".
+                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Codice;
 
                 buttonExtSceltaMultiplaSiNo.Text = listaGenericaPopUp.ItemSelezionato?.Descrizione;
 
@@ -1282,9 +1282,9 @@ namespace BraneLio.Forms
             {
                 PopUpManager.ClosePopUp();
 
-                // The description is stored in field.Value, while the initial lookup compares
+                // The code is stored in field.Value, as the initial lookup compares
                 // field.Value against the codes.
-                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Descrizione;
+                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Codice;
 
                 buttonExtModalitaPagamento.Text = listaGenericaPopUp.ItemSelezionato?.Descrizione;
 
@@ -1380,9 +1380,9 @@ namespace BraneLio.Forms
             {
                 PopUpManager.ClosePopUp();
 
-                // The translated description is stored, not the day code. That ties the stored
-                // value to the language in use when it was picked.
-                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Descrizione;
+                // The day code is stored, not the translated description, so the stored value
+                // does not depend on the language in use when it was picked.
+                fieldGui.Value = listaGenericaPopUp.ItemSelezionato?.Codice;
                 buttonExtSceltaGiorniDellaSettimana.Text = listaGenericaPopUp.ItemSelezionato?.Descrizione;
 
                 DatiModificati?.Invoke(buttonExtSceltaGiorniDellaSettimana, null);
