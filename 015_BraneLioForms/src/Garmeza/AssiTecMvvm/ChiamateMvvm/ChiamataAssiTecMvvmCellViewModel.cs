@@ -68,7 +68,7 @@ namespace BraneLio.Forms.Garmeza.AssiTecMvvm.ChiamateMvvm
                 // month 3 gives "05-03-" followed by the two-digit year.
                 DataInizioPianificazione_int = _interventoAssTec.DataInzizioPianificazione.ToString("dd-MM-yy",System.Globalization.CultureInfo.InvariantCulture);
                 DataFinePianificazione_int = _interventoAssTec.DataFinePianificazione.ToString("dd-MM-yy", System.Globalization.CultureInfo.InvariantCulture);
-                Date_int = DataInizioPianificazione + "      " + DataFinePianificazione;
+                Date_int = DataInizioPianificazione_int + "      " + DataFinePianificazione_int;
                 // Categoria must be non-null here, or this line throws NullReferenceException.
                 Categoria_int = _interventoAssTec.Categoria.Descrizione;
             }
