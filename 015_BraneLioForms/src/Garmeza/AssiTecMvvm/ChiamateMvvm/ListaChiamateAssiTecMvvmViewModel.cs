@@ -72,13 +72,14 @@ namespace BraneLio.Forms.Garmeza.AssiTecMvvm.ChiamateMvvm
         }
 
         /// <summary>
-        /// Rows are only appended and never cleared, so loading twice shows every call twice. An
-        /// empty result leaves the list as it was.
+        /// The list is cleared before the rows are appended, so loading again replaces the calls. An
+        /// empty result leaves the list empty.
         /// </summary>
         public void LoadData(DateTime inizio, DateTime fine, string StatoChiamata, string idMacchina, string codiceInternoCliente, string codiceLottoMacchina, string idChiamata, ChiaveDocumento pkChiamata)
         {
             List<ChiamataAssTec> listaChiamate = GestioneAssistenzaTecnica.GetListaChiamate(Ambiente.ambienteCorrente, DataInizio, DataFine, CodiceInternoCliente, IdMacchina, CodiceLottoMacchina, StatoChiamata, IdChiamata, PkChiamata);
             List<InterventoAssTec> listaInterventiInGestione = Utility_view.GetListaInterventiInFaseDiGestione();
+            ListaChiamate.Clear();
             foreach (ChiamataAssTec chiamata in listaChiamate) {
 
                 List<InterventoAssTec> listaInterventiAssTec = GestioneAssistenzaTecnica.GetListaInterventi(Ambiente.ambienteCorrente,null,chiamata.Id, inizio, fine);
