@@ -157,9 +157,12 @@ namespace BraneLio.Forms.Garmeza.GestioneIntervento.Materiali
                     dettaglioRigheDDTPerSceltaMaterialiView.model.LoadDatiMultiSelezione(listPkDDT, intervento);
                     return;
                 }
-                // Reached only with no "select all" and no checks, so DDTSelezionato must be set
-                // here or this dereference throws.
-                dettaglioRigheDDTPerSceltaMaterialiView.model.LoadDati(DDTSelezionato.testataDocumento.PkDocDefinitivo, intervento);
+                // Reached only with no "select all" and no checks, so the selected DDT is used,
+                // or the stored DDT key when nothing is selected.
+                if (DDTSelezionato != null)
+                    dettaglioRigheDDTPerSceltaMaterialiView.model.LoadDati(DDTSelezionato.testataDocumento.PkDocDefinitivo, intervento);
+                else if (PkDDT != default(ChiaveDocumento))
+                    dettaglioRigheDDTPerSceltaMaterialiView.model.LoadDati(PkDDT, intervento);
                 return;
             }
         }
