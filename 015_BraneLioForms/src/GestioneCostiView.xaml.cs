@@ -123,6 +123,9 @@ namespace BraneLio.Forms
 
         public bool isListaCostiVuota = false;
 
+        // The row that stopped the last Salva2_Clicked, null when it saved.
+        private NuovaGesioneCostiCellModel rigaNonSalvata;
+
         #region MetodiCerca
 
         public async void Cerca_Clicked(object sender, EventArgs e)
@@ -491,10 +494,10 @@ namespace BraneLio.Forms
                 PopUpManager.OpenOldPopUp(pp);
                 pp.model.lbMessaggio = "Salvataggio riuscito con successo";
 
-                // The labels are rebuilt from the job's planned dates in short date format, the
+                // The labels are rebuilt from the selected date range in short date format, the
                 // culture's "d". The Parse calls elsewhere read them back with the same culture.
-                model.DatePrevisteIniziale = intervento.DataInzizioPianificazione.ToString("d");
-                model.DatePrevisteFinale = intervento.DataFinePianificazione.ToString("d");
+                model.DatePrevisteIniziale = DaDataSel.ToString("d");
+                model.DatePrevisteFinale = ADataSel.ToString("d");
 
                 {
                     // The handler is attached after the popup opens, which is fine because closing
@@ -530,6 +533,7 @@ namespace BraneLio.Forms
                     || (rigaCostoSelezionata.InizioLavoroPomeriggioAttesa != null && rigaCostoSelezionata.FineLavoroPomeriggioAttesa == null))
                 {
                     OpenPopUpErroreInserimentoDati();
+                    rigaNonSalvata = rigaCostoSelezionata;
                     return;
                 }
 
@@ -647,6 +651,7 @@ namespace BraneLio.Forms
             // The save runs even when the list is empty. It still stops early if a row has a start
             // without an end.
             GestioneAssistenzaTecnica.SetListaElementiComplessiCostiNuova(Ambiente.ambienteCorrente, model.listaElementiComplessoCosti, model.intervento.PKRecord.Id, model.intervento.IdElaborazione, model.intervento.ProgressivoElaborazione);
+            rigaNonSalvata = null;
         }
 
         /// <summary>
@@ -905,6 +910,11 @@ namespace BraneLio.Forms
             // Pending edits are saved before the row is removed. The false argument selects the
             // normal rows, and the waiting variant passes true.
             Salva2_Clicked(null, null);
+            // A row left half-filled stops the delete, unless it is the row being deleted.
+            if (rigaNonSalvata != null && rigaNonSalvata != rigaCostoSelezionata)
+            {
+                return;
+            }
             model.EliminaRiga(rigaCostoSelezionata, false);
         }
         public void Command_pulisciOrariViaggioAndata(NuovaGesioneCostiCellModel rigaCostoSelezionata)
@@ -1921,6 +1931,11 @@ namespace BraneLio.Forms
             }
 
             Salva2_Clicked(null, null);
+            // A row left half-filled stops the delete, unless it is the row being deleted.
+            if (rigaNonSalvata != null && rigaNonSalvata != rigaCostoSelezionata)
+            {
+                return;
+            }
             model.EliminaRiga(rigaCostoSelezionata, true);
         }
         public void Command_pulisciOrariViaggioAndataAttesa(NuovaGesioneCostiCellModel rigaCostoSelezionata)
