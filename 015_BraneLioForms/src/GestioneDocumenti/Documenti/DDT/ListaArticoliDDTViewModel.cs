@@ -473,11 +473,11 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.DDT
                     // gives null.
                     var indice = ArticoliDDTCompleteCollection.IndexOf(ArticoliDDTCompleteCollection.FirstOrDefault(i => i.RigaDDT.IdRiga == codiceSelezionato));
                     // The index is rounded up to whole pages so that the selected row is among the
-                    // loaded rows. For example, index 65 gives _page = 65 / 30 + 1 = 3, so 90 rows
-                    // are loaded. After this, _page is one past the last zero-based page loaded,
-                    // unlike the paging rule in NextPage.
-                    _page = (indice / _pageSize) + 1;
-                    ArticoliDDTCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i => ListaArticoliDDT.Add(i));
+                    // loaded rows. For example, index 65 gives _page = 65 / 30 = 2, so 90 rows
+                    // are loaded. After this, _page is the last zero-based page loaded,
+                    // matching the paging rule in NextPage.
+                    _page = indice / _pageSize;
+                    ArticoliDDTCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i => ListaArticoliDDT.Add(i));
                     IsRefreshing = true;
                     ItemSelezionato = ListaArticoliDDT.FirstOrDefault(i => i.RigaDDT.IdRiga == codiceSelezionato);
 
