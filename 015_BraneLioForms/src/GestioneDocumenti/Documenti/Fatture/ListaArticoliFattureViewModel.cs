@@ -581,11 +581,10 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Fatture
                     // is at least the row's position among the visible rows, so enough rows are
                     // always covered.
                     int pageCorrente = ArticoliFattureCompleteCollection.IndexOf(ArticoliFattureCompleteCollection.FirstOrDefault(i => i.RigaFattura.IdRiga == codiceSelezionato)) / _pageSize + 1;
-                    _page = pageCorrente;
-                    // _page is set to the number of pages loaded here, while elsewhere _page
-                    // counts the pages loaded after the first one. This shifts the trigger index
-                    // that NextPage checks against.
-                    ArticoliFattureCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i => ListaArticoliFattura.Add(i));
+                    _page = pageCorrente - 1;
+                    // _page counts the pages loaded after the first one, as elsewhere, so the
+                    // trigger index that NextPage checks against stays within the loaded rows.
+                    ArticoliFattureCompleteCollection.Where(i => i.IsVisible).Take(pageCorrente * _pageSize).ForEach(i => ListaArticoliFattura.Add(i));
                     IsRefreshing = true;
                     ItemSelezionato = ListaArticoliFattura.FirstOrDefault(i => i.RigaFattura.IdRiga == codiceSelezionato);
                 }
