@@ -1396,10 +1396,9 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti
 				{
 					if (GestioneSoggetto.IsClienteDiDefault(testataOrdine.ClienteDoc.Codice) == false || GestioneTicket.GetTestataTicketClienteFromDocumento(Ambiente.ambienteCorrente, testataOrdine) != null)
 					{
-						// The progressive is fixed at 1 here instead of the header's own
-						// ProgressivoElaborazione.
-						Ambiente.ambienteCorrente.DocumentoDAL.UpdateChiusaTestata(testataOrdine.IDElaborazione, 1, true);
-						Ambiente.ambienteCorrente.DocumentoDAL.SetSospensioneTestata(testataOrdine.IDElaborazione, 1, false);
+						// The header's own ProgressivoElaborazione identifies the row to update.
+						Ambiente.ambienteCorrente.DocumentoDAL.UpdateChiusaTestata(testataOrdine.IDElaborazione, testataOrdine.ProgressivoElaborazione, true);
+						Ambiente.ambienteCorrente.DocumentoDAL.SetSospensioneTestata(testataOrdine.IDElaborazione, testataOrdine.ProgressivoElaborazione, false);
 
 						listaTestateValida.Add(testataOrdine);
 					}
