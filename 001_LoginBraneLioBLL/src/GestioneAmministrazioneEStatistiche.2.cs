@@ -12,15 +12,15 @@ namespace Login.BraneLio.BLL
         /// <summary>
         /// Builds a display list of due dates: for each (type, due date) group a header row
         /// (TipoVisualizzazione -1), the detail rows (1), then a subtotal row (2), and at the end
-        /// one grand-total row (3). The four date parameters are accepted but not forwarded to the
-        /// data layer, so they do not filter the result.
+        /// one grand-total row (3). The four date parameters are passed to the data layer to narrow
+        /// the result.
         /// </summary>
         public static List<Scadenza> GetScadenze(IAmbiente Ambiente, ParametroRicercaStringa codiceCliente = null, ParametroRicercaStringa ragioneSociale = null,
             ParametroRicercaStringa codiceInternoCliente = null, ParametroRicercaStringa nome = null,
             ParametroRicercaStringa cognome = null, DateTime? dataDocumentoInizio = null, DateTime? dataDocumentoFine = null, DateTime? dataScadenzaInizio = null, DateTime? dataScadenzaFine = null,
             string codiceTipoScadenza = null, bool? IsScaduteODaScadere = null)
         {
-            List<Scadenza> elencoScadenze = Ambiente.AmministrazioneEStatisticheDAL.GetScadenze(codiceCliente, ragioneSociale, codiceInternoCliente, nome, cognome, null, null, null, null, codiceTipoScadenza, null);
+            List<Scadenza> elencoScadenze = Ambiente.AmministrazioneEStatisticheDAL.GetScadenze(codiceCliente, ragioneSociale, codiceInternoCliente, nome, cognome, dataDocumentoInizio, dataDocumentoFine, dataScadenzaInizio, dataScadenzaFine, codiceTipoScadenza, null);
 
             // The due/overdue filter is applied in memory after loading, so the totals below cover
             // only the kept rows.
