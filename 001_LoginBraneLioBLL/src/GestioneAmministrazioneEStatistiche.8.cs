@@ -40,7 +40,7 @@ namespace Login.BraneLio.BLL
                 // The pattern removes every character that is not a word character, '*' or '#'.
                 // Code and description are compared after this stripping, so "AB-12" matches the
                 // keyword "AB12". The keywords themselves are only trimmed and upper-cased, never
-                // stripped.
+                // stripped; after the split each keyword is trimmed again.
                 rex = new Regex(@"[^*#\w]");
                 filtro = filtro.Trim().ToUpper();
 
@@ -49,7 +49,7 @@ namespace Login.BraneLio.BLL
                 // nothing and in OR mode it lets every row with a non-empty code or description
                 // through.
                 if (filtro.Contains(","))
-                    StringheDaCercare = filtro.Split(',');
+                    StringheDaCercare = filtro.Split(',').Select(s => s.Trim()).ToArray();
                 else
                 {
                     StringheDaCercare = new string[1];
@@ -81,10 +81,7 @@ namespace Login.BraneLio.BLL
                 }
                 else
                 {
-                    // OR mode keeps a row if any keyword matches its code or description. Keywords
-                    // are not trimmed after the split, so "A, B" searches for " B" with a leading
-                    // space, which the cleaned text can never contain because spaces are stripped
-                    // from it.
+                    // OR mode keeps a row if any keyword matches its code or description.
                     ListaConDatiGrezzi = ListaConDatiGrezzi.Where(sv => StringheDaCercare.Any(
                                                                             par => (!string.IsNullOrEmpty(sv.CodiceArticolo) &&
                                                                                         rex.Replace(sv.CodiceArticolo, "").ToUpper().Contains(par) ||
