@@ -179,5 +179,24 @@ namespace BraneLio.Tests
 
             Assert.Equal(new[] { 68.66m, 17.15m, 85.81m, -5m, 10m, 2.20m, 12.20m, 83.66m, 20.45m, 104.11m, 77.50m, 73.75m, 5m, 1.10m, 6.10m, -2m, 0m }, to.TotaliDocumento);
         }
+
+        [Fact]
+        public void ProvvigioniPerClienteChiudonoIlTotaleDelClienteAlCambioDiAgente()
+        {
+            RigaProvvigione Riga(string agente, string cliente, int numero, decimal provvigione) => new RigaProvvigione
+            {
+                CodiceAgente = agente, CodiceInternoAgente = agente, CodiceCliente = cliente, CodiceInternoCliente = cliente,
+                PKFattura = new ChiaveDocumento("FT", 2024, numero), Imponibile = provvigione * 10, Provvigione = provvigione
+            };
+            var righe = GestioneAmministrazioneEStatistiche.GetProvvigioni01_OrdinamentoEFiltri(null, 0, false, false, true, new List<RigaProvvigione>
+            {
+                Riga("A1", "C1", 1, 10m), Riga("A1", "C2", 2, 20m), Riga("A2", "C2", 3, 30m), Riga("A2", "C3", 4, 40m)
+            });
+
+            var totali = righe.Where(x => x.TipoVisualizzazione == RigaProvvigione.enumTipoVisualizzazione.CodiceClienteAQuestaAggiungoILTotale
+                || x.TipoVisualizzazione == RigaProvvigione.enumTipoVisualizzazione.CodiceAgenteAQuestaAggiungoILTotale)
+                .Select(x => x.TipoVisualizzazione + ":" + (x.CodiceCliente ?? x.CodiceAgente) + "=" + x.Provvigione).ToList();
+            Assert.Equal(new[] { "2:C1=10", "2:C2=20", "4:A1=30", "2:C2=30", "2:C3=40", "4:A2=70" }, totali);
+        }
     }
 }
