@@ -198,5 +198,25 @@ namespace BraneLio.Tests
                 .Select(x => x.TipoVisualizzazione + ":" + (x.CodiceCliente ?? x.CodiceAgente) + "=" + x.Provvigione).ToList();
             Assert.Equal(new[] { "2:C1=10", "2:C2=20", "4:A1=30", "2:C2=30", "2:C3=40", "4:A2=70" }, totali);
         }
+
+        [Fact]
+        public void StatoPerAgenteSaltaIlClienteSenzaSedeCollegatoSoloAdAltriAgenti()
+        {
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["GetListaAgentiPiattaXutente"] = a => new List<Agente> { new Agente { CodiceInterno = "AG1" } }
+            });
+            var righe = GestioneAmministrazioneEStatistiche.GetDettaglioDatiAmministrativiXAgente(ambiente, new List<DatiAmministrativiCliente>
+            {
+                new DatiAmministrativiCliente { CodiceInternoCliente = "C1", CodiceInternoAgenteSedeLegale = "AG1", EsposizioneTotale = 100m },
+                new DatiAmministrativiCliente { CodiceInternoCliente = "C2", EsposizioneTotale = 50m, ListaDettagliIndirizziAgente = new List<DettaglioDatiAmministrativiCliente>
+                {
+                    new DettaglioDatiAmministrativiCliente { CodiceInternoAgente = "AG9", CodiceIndirizzoCliente = "1" }
+                } }
+            });
+
+            Assert.Equal("AG1", Assert.Single(righe).Agente.CodiceInterno);
+            Assert.Equal(100m, righe[0].EsposizioneCalcolabile);
+        }
     }
 }
