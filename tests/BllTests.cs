@@ -218,5 +218,21 @@ namespace BraneLio.Tests
             Assert.Equal("AG1", Assert.Single(righe).Agente.CodiceInterno);
             Assert.Equal(100m, righe[0].EsposizioneCalcolabile);
         }
+
+        [Fact]
+        public void RicercaRaggruppataConLoStessoPadreDueVolteMostraIlSuoUnicoFiglio()
+        {
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["GetListaCodiciVariantiFigliFromCodicePadre"] = a => new List<string> { "F1" },
+                ["GetListaArticolo"] = a => new List<Articolo> { new Articolo { CodiceInterno = "F1", IsArticoloGestitoAVarianti = true, CodiceRiferimentoXVarianti = "P1" } }
+            });
+            Articolo Padre() => new Articolo { CodiceInterno = "P1", IsArticoloGestitoAVarianti = true, NumeroArticoliFigli = 1 };
+            var lista = new List<Articolo> { Padre(), Padre() };
+
+            GestioneArticolo.ModificaListaXPadriVarianti(ambiente, ref lista, true);
+
+            Assert.Equal("F1", Assert.Single(lista).CodiceInterno);
+        }
     }
 }
