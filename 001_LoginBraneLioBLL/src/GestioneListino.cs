@@ -2655,11 +2655,11 @@ namespace Login.BraneLio.BLL
             if (ambiente.ParametriDAL.IsAttivoControlloScontoMassimo)
             {
                 decimal ScontoRiga;
-                if (rigaOrdine.PrezzaturaImputata.IsPrezzoNettoForzato)
+                if (rigaOrdine.PrezzaturaImputata.IsPrezzoNettoForzato && rigaOrdine.PrezzaturaStandard.PrezzoInValuta != 0)
                 {
                     // For a forced net price, the discount is the ratio to the standard price.
-                    // Example: 80 over 100 gives -20. A zero standard price throws
-                    // DivideByZeroException.
+                    // Example: 80 over 100 gives -20. A zero standard price gives no ratio, so the
+                    // line's own discounts are used below.
                     ScontoRiga = (rigaOrdine.PrezzaturaImputata.PrezzoNettoXVisualizzazione / rigaOrdine.PrezzaturaStandard.PrezzoInValuta);
                     ScontoRiga = Math.Round((ScontoRiga * 100 - 100), 6);
                 }
