@@ -268,7 +268,7 @@ namespace Login.BraneLio.BLL
 
             Decimal PercentualeScontoRicarico;
 
-            if (riga.PrezzaturaImputata.IsPrezzoNettoForzato)
+            if (riga.PrezzaturaImputata.IsPrezzoNettoForzato && riga.PrezzaturaStandard.PrezzoInValuta != 0)
             {
                 // A forced net price becomes a percentage change against the standard price. For
                 // example, net 80 over standard 100 gives 0.8, which becomes -20.000000.
@@ -362,7 +362,7 @@ namespace Login.BraneLio.BLL
                 { 
                     decimal? PercentualeScontoRicarico = null;
 
-                    if (Riga.PrezzaturaImputata.IsPrezzoNettoForzato)
+                    if (Riga.PrezzaturaImputata.IsPrezzoNettoForzato && Riga.PrezzaturaStandard.PrezzoInValuta != 0)
                     {
                         PercentualeScontoRicarico = Riga.PrezzaturaImputata.PrezzoNettoXVisualizzazione / Riga.PrezzaturaStandard.PrezzoInValuta;                        
                         // The same conversion as the record-based path is used: a ratio or
@@ -407,7 +407,7 @@ namespace Login.BraneLio.BLL
                     // percentage.
                     decimal PercentualeScontoRicarico = 0;
 
-                    if (Riga.PrezzaturaImputata.IsPrezzoNettoForzato)
+                    if (Riga.PrezzaturaImputata.IsPrezzoNettoForzato && Riga.PrezzaturaStandard.PrezzoInValuta != 0)
                     {
                         PercentualeScontoRicarico = Riga.PrezzaturaImputata.PrezzoNettoXVisualizzazione / Riga.PrezzaturaStandard.PrezzoInValuta;
                     }
