@@ -3425,8 +3425,8 @@ namespace BraneLio.Forms.OrdineMvvm.ScontiAndImballi
             }
 
             // The applied discount is shown only for a forced net whose gross price changed and
-            // whose discounts are no longer valid.
-            if (IsCheckedPrezzaturaNetto && RigaOrdine.IsCambiatoPrezzoLordo && !RigaOrdine.PrezzaturaImputata.ScontiORicariche.IsScontiValidi())
+            // whose discounts are no longer valid, on a standard price with no full discount.
+            if (IsCheckedPrezzaturaNetto && RigaOrdine.IsCambiatoPrezzoLordo && !RigaOrdine.PrezzaturaImputata.ScontiORicariche.IsScontiValidi() && RigaOrdine.PrezzaturaStandard.PrezzoInValuta * RigaOrdine.PrezzaturaStandard.ScontiORicariche.ScontoORicaricaGlobale != 0)
             {
                 // The applied discount is measured after removing the standard discounts from the
                 // ratio. Example: standard gross 100 with discount -10 gives a factor of 100/90.
