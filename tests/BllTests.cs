@@ -234,5 +234,27 @@ namespace BraneLio.Tests
 
             Assert.Equal("F1", Assert.Single(lista).CodiceInterno);
         }
+
+        [Fact]
+        public void IlPrezzoNettoForzatoSuUnaRigaSenzaPrezzoStandardPassaIControlli()
+        {
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_UtenteCorrente"] = a => new Utente(),
+                ["get_IsSconto1Modificabile"] = a => true,
+                ["get_IsAttivoControlloScontoMassimo"] = a => true
+            });
+            var prima = Login.BraneLio.Ambiente.ambienteCorrente;
+            Login.BraneLio.Ambiente.ambienteCorrente = ambiente;
+            try
+            {
+                var riga = new RigaOrdine();
+                var esito = GestioneDocumento.ControlloValorePrezzaturaInserito(ambiente, new TestataOrdine(), riga, TipoModificaScontoEImballo.ModificaPrezzoNettoEuro, 5m);
+
+                Assert.Equal(ControlloValorePrezzaturaInseritoReturnValues.Ok, esito);
+                Assert.Equal(5m, riga.PrezzaturaImputata.PrezzoInValuta);
+            }
+            finally { Login.BraneLio.Ambiente.ambienteCorrente = prima; }
+        }
     }
 }
