@@ -256,5 +256,21 @@ namespace BraneLio.Tests
             }
             finally { Login.BraneLio.Ambiente.ambienteCorrente = prima; }
         }
+
+        [Fact]
+        public void LeAnomalieDiListinoEPromozioneSparisconoQuandoIlDocumentoNonNeHaPiu()
+        {
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_IsAbilitaControlloAnomaliePrezzatura"] = a => true
+            });
+            var to = new TestataOrdine { IsRigheConListinoScaduto = true, IsRigheConPromozioneScaduta = true };
+
+            GestioneDocumento.SetAnomalieXBloccoInoltro(ambiente, ref to, 0m);
+
+            Assert.False(to.IsRigheConListinoScaduto);
+            Assert.False(to.IsRigheConPromozioneScaduta);
+            Assert.False(to.IsAnomalieXBloccoInoltro);
+        }
     }
 }
