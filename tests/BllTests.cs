@@ -272,5 +272,21 @@ namespace BraneLio.Tests
             Assert.False(to.IsRigheConPromozioneScaduta);
             Assert.False(to.IsAnomalieXBloccoInoltro);
         }
+
+        [Fact]
+        public void LaRigaCopiataDalVendutoSenzaPrezzoLordoTieneIlNettoVendutoSulListinoAttuale()
+        {
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>());
+            var riga = new RigaOrdine();
+            riga.PrezzaturaStandard.PrezzoInValuta = 125m;
+            riga.PrezzaturaImputata.PrezzoInValuta = 125m;
+            var venduto = new RigaVendutoXStatistica { Quantita = 2, Prezzo = new Prezzatura { PrezzoInValuta = 100m, ScontiORicariche = new GrigliaSconti(-20, 0, 0, 0, 0, 0) } };
+
+            var esito = GestioneDocumento.IsAbilitatoCopiaRigaOrdineXUltimoVenduto(ambiente, riga, venduto, new TestataOrdine(), out RigaOrdine nuova);
+
+            Assert.Equal(IsAbilitatoCopiaRigaOrdineReturnValues.No_Error, esito);
+            Assert.Equal(125m, nuova.PrezzaturaImputata.PrezzoInValuta);
+            Assert.Equal(80m, nuova.PrezzaturaImputata.PrezzoNettoXVisualizzazione);
+        }
     }
 }
