@@ -180,6 +180,22 @@ namespace BraneLio.Tests
             Assert.Matches(@"mail: .*attachments=.*Facsimile Ordine-.*\.pdf", intenti);
         }
 
+        // J26 with a customer's order reference beyond the range of an Int32, typed in the notes panel's popup: the order's send
+        // fails on the device, which marks the order in error and unsent, and the sync still ends with its alert.
+        [Fact]
+        public void J26UnRiferimentoClienteTroppoLungoLasciaIlDocumentoInErroreELaSincronizzazioneFinisce()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, NuovoOrdine + "tap NOTEORDINE.NOTEDOCUMENTO>area\ntype \"NOTARIFERIMENTOCLIENTEPOPUP.PROTOCOLLO>entry\" 3000000000\n"
+                + "tap NOTARIFERIMENTOCLIENTEPOPUP.CONFERMA\n" + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\ntap SINCRONIZZA\nanswer OK\nshow\n");
+
+            Assert.Contains("alert \"\" \"SINCRONIZZAZIONETERMINATA\"", schermo);
+            Assert.Equal("0 S 3000000000", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT NSTAT_DINOL || ' ' || BERRO_DINOL || ' ' || NDOCU FROM A_MYTESDOC"));
+        }
+
         // J31 from the unsent list: the order closed as definitive for a later send is listed under its customer; its Invio opens the
         // sync screen, whose SINCRONIZZA sends it to the server's store with the number the server gives; the device marks it sent
         // and the list, reloaded, is empty.
