@@ -97,7 +97,7 @@ namespace Login.BraneLio.ClientService
                 if (!work) return;
                 service = new MyMBWebClient(url, Ambiente.ambienteCorrente.UtenteCorrente) { NumeroTentativi = 2 };
                 MethodResult<InfoInoltroRecord> res = await service.GetStatoInoltroTicketJS(TT.InfoIntoltro.IdElaborazioneBMS);
-                if (res.cstat != 0)
+                if (res.cstat != 0 || res.result == null)
                 {
                     isError = true;
                     // On failure the ticket stays in client state 10 and keeps its id, so the next
