@@ -112,7 +112,7 @@ namespace Login.BraneLio.ClientService
                 service = new MyMBWebClient(this.url, Ambiente.ambienteCorrente.UtenteCorrente);
                 service.NumeroTentativi = 2;
                 MethodResult<InfoInoltroRecord> res = await service.GetStatoInoltroNuovoIndirizzoClienteJS(ic.InfoInoltro.IdElaborazioneBMS);
-                if (res.cstat != 0)
+                if (res.cstat != 0 || res.result == null)
                 {
                     this.isError = true;
                     SetEsitoInoltro(ic, res.result ?? new InfoInoltroRecord { Stato = (int)Stato.RichiestoInoltroABMS, MessaggioErrore = res.rmess }, (int)Stato.RichiestoInoltroABMS);
