@@ -86,7 +86,7 @@ namespace Login.BraneLio.ClientService
                         // If the server cannot report the old job's state, the header is marked as
                         // failed and not resent, so a job that may have completed is never
                         // submitted twice blindly.
-                        if (resultLavInterrotto.cstat != 0)
+                        if (resultLavInterrotto.cstat != 0 || resultLavInterrotto.result == null)
                         {
                             SetEsitoInoltroErrato(worksTestata, resultLavInterrotto.rmess);
                             continue;
