@@ -70,7 +70,7 @@ namespace Login.BraneLio.ClientService
                     using (var resultLavInterrotto = await _service.GetStatoInoltroTicketJS(item.InfoIntoltro.IdElaborazioneBMS))
                     {
                         // A failed status query marks the ticket as errored without resending it.
-                        if (resultLavInterrotto.cstat != 0)
+                        if (resultLavInterrotto.cstat != 0 || resultLavInterrotto.result == null)
                         {
                             SetEsitoInoltroErrato(item, resultLavInterrotto.rmess);
                             continue;
