@@ -1846,10 +1846,8 @@ namespace Login.BraneLio.DAL.SQLite
 
             if (DataFineValidita.HasValue)
             {
-                // The end bound compares against midnight at the start of the given day, while the
-                // start bound also uses midnight; a validity ending later on that day does not
-                // pass.
-                txtWhere = string.Format(@"AND (TIK.DFINE_DVALI IS NULL OR TIK.DFINE_DVALI  <= DATETIME('{0} 00:00:00'))", DataFineValidita.Value.ToString("yyyy-MM-dd"));
+                // The end bound covers the whole given day, up to 23:59:59.
+                txtWhere = string.Format(@"AND (TIK.DFINE_DVALI IS NULL OR TIK.DFINE_DVALI  <= DATETIME('{0} 23:59:59'))", DataFineValidita.Value.ToString("yyyy-MM-dd"));
                 Login.SQLite.Utility.SupportDAL.AccodaSQLStatement(ref SQL, txtWhere);
             }
 
