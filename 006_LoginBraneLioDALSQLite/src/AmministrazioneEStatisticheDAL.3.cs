@@ -276,7 +276,7 @@ namespace Login.BraneLio.DAL.SQLite
             using (SqliteCommand cmd = SQLiteUtility.SQLiteCommand(SQLStatement, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(cmd, "csoci", CodiceSocietario);
-                SqliteDataReader theDataReader = SupportDAL.GetDataReader(cmd);
+                using (SqliteDataReader theDataReader = SupportDAL.GetDataReader(cmd))
                 // Only the first row is read. HasRows guards the single Read so an unknown code
                 // leaves TheSocieta at its defaults.
                 if (theDataReader.HasRows)
