@@ -642,7 +642,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(Command, "ndiba", NrDistintaBase);
 
 
-                var Reader = SupportDAL.GetDataReader(Command);
+                using (var Reader = SupportDAL.GetDataReader(Command))
                 // An aggregate query always yields one row, so this check only guards the Read
                 // call. The 0 set at the start is kept if nothing is read.
                 if (Reader.HasRows == true)
