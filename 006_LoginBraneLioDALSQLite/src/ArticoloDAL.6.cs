@@ -438,7 +438,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(cmd, "oarti", CodiceInternoArticolo);
 
-                SqliteDataReader rdr = SupportDAL.GetSQLiteDataReader(cmd);
+                using (SqliteDataReader rdr = SupportDAL.GetSQLiteDataReader(cmd))
                 if (rdr.HasRows)
                 {
                     rdr.Read();
