@@ -62,7 +62,7 @@ namespace Login.BraneLio.DAL.SQLite
             {
                 dbCmd.CommandType = CommandType.Text;
 
-                SqliteDataReader dr = SupportDAL.GetDataReader(dbCmd);
+                using (SqliteDataReader dr = SupportDAL.GetDataReader(dbCmd))
                 
                 // COUNT(*) always returns one row, so this reads the count; val stays 0 only if no
                 // row comes back.
