@@ -99,7 +99,7 @@ namespace Login.BraneLio.DAL.SQLite
 
 				SupportDAL.AddParameter(command, "idpar", idParametro);
 
-				SqliteDataReader dr = SupportDAL.GetDataReader(command);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(command))
 				if (dr.HasRows)
 				{
 					dr.Read(); //you MUST call Read() at least once before you can access any data
@@ -132,7 +132,7 @@ namespace Login.BraneLio.DAL.SQLite
 
 				SupportDAL.AddParameter(command, "idpar", idParametro);
 
-				SqliteDataReader dr = SupportDAL.GetDataReader(command);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(command))
 				if (dr.HasRows)
 				{
 					dr.Read(); //you MUST call Read() at least once before you can access any data
@@ -165,7 +165,7 @@ namespace Login.BraneLio.DAL.SQLite
 
 				SupportDAL.AddParameter(command, "idpar", idParametro);
 
-				SqliteDataReader dr = SupportDAL.GetDataReader(command);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(command))
 				if (dr.HasRows)
 				{
 					dr.Read(); //you MUST call Read() at least once before you can access any data
