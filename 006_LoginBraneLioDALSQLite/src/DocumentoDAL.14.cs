@@ -281,7 +281,7 @@ namespace Login.BraneLio.DAL.SQLite
 
                 // The reader is opened directly on the command. SUM always yields exactly one row,
                 // even when no line matches.
-                var reader = command.ExecuteReader();
+                using (var reader = command.ExecuteReader())
                 if (reader.Read())
                 {
                     // When no line matches, SUM returns NULL, which is turned into 0. For example,
