@@ -161,7 +161,7 @@ namespace Login.BraneLio.DAL.SQLite {
                 SupportDAL.AddParameter(com, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(com, "canag_sclie", ClienteCorrente.CodiceInterno);
 
-                SqliteDataReader dr = SupportDAL.GetDataReader(com);
+                using (SqliteDataReader dr = SupportDAL.GetDataReader(com))
 
                 if (dr.HasRows) {
                     dr.Read();
@@ -351,7 +351,7 @@ namespace Login.BraneLio.DAL.SQLite {
                 SupportDAL.AddParameter(com, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(com, "canag_sclie", ClienteCorrente.CodiceInterno);
 
-                SqliteDataReader dr = SupportDAL.GetDataReader(com);
+                using (SqliteDataReader dr = SupportDAL.GetDataReader(com))
 
                 if (dr.HasRows) {
                     dr.Read();
@@ -433,7 +433,7 @@ namespace Login.BraneLio.DAL.SQLite {
                 // with QSCAG_SMAXS at or below zero.
                 SupportDAL.AddParameter(com, "qscag_smaxs", ScontoGlobaleApplicato.Value);
 
-                SqliteDataReader dr = SupportDAL.GetDataReader(com);
+                using (SqliteDataReader dr = SupportDAL.GetDataReader(com))
 
                 // Only the first row is used; ties on the same start date are broken by the
                 // highest ORIGA_DPROV and then by the highest NRIGA_DSCAG.
