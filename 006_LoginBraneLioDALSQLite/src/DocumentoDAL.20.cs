@@ -133,7 +133,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(cmd, "nprog_ielen", ProgressivoElaborazione);
                 }
 
-                var dr = SupportDAL.GetDataReader(cmd);
+                using (var dr = SupportDAL.GetDataReader(cmd))
                 // SUM returns a single row even when nothing matches, with nulls that are read
                 // back as 0.
                 if (dr.HasRows == true)
