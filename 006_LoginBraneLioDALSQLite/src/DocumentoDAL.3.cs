@@ -164,7 +164,7 @@ namespace Login.BraneLio.DAL.SQLite
 
                 // When the key matches nothing, the reader has no rows and the default
                 // TestataOrdine built at the start is returned unchanged.
-                SqliteDataReader reader = SupportDAL.GetDataReader(cmd);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(cmd))
 
                 // if there's something available read it and extract data
                 if (reader.HasRows)
