@@ -310,7 +310,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(command, "ycale", pkOrdine.AnnoDocumento);
                 SupportDAL.AddParameter(command, "nprot_ddocu", pkOrdine.NumeroDocumento);
 
-                var reader = SupportDAL.GetDataReader(command);
+                using (var reader = SupportDAL.GetDataReader(command))
                 // Any single qualifying link is enough to report that the quote has been
                 // transformed.
                 if (reader.HasRows)
