@@ -512,7 +512,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(_SQLiteCommand, "nriga_ddocu", IdRiga);
                 SupportDAL.AddParameter(_SQLiteCommand, "nriga_ddeag", IdRigaDescrizioneAggiuntiva);
 
-                SqliteDataReader _SQLiteDataReader = SupportDAL.GetDataReader(_SQLiteCommand);
+                using (SqliteDataReader _SQLiteDataReader = SupportDAL.GetDataReader(_SQLiteCommand))
                 if (_SQLiteDataReader.HasRows == true)
                 {
                     return true;
