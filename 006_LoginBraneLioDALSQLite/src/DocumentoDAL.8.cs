@@ -589,7 +589,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(dbCmd, "busat_xsald", IsSaldo);
 
                 
-                SqliteDataReader dr = SupportDAL.GetDataReader(dbCmd);
+                using (SqliteDataReader dr = SupportDAL.GetDataReader(dbCmd))
                 // Returns null, not an empty list, when no linked line is found.
                 if (dr.HasRows == true)
                 {
