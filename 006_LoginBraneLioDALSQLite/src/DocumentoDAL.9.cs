@@ -52,9 +52,7 @@ namespace Login.BraneLio.DAL.SQLite
                 Command.AddParameter("nprot_ddocu", RigaBolla.PKRigaBolla.NumeroDocumento);
                 Command.AddParameter("nriga_ddocu", RigaBolla.PKRigaBolla.NumeroRiga);
 
-                // The reader is not disposed here; it stays open until the connection or the
-                // command releases it.
-                var DataReader = Command.GetDataReader();
+                using (var DataReader = Command.GetDataReader())
                 // With no rows the key stays as freshly built, with numeric fields at their
                 // defaults.
                 if (DataReader.HasRows)
