@@ -132,7 +132,7 @@ namespace Login.BraneLio.DAL.SQLite
             {
                 SupportDAL.AddParameter(cmd, "@csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(cmd, "@ctipo_darti", CodiceTipoArticolo);
-                var reader = SupportDAL.GetDataReader(cmd);
+                using (var reader = SupportDAL.GetDataReader(cmd))
                 // Only the first matching row is read; when several rows match, which one comes
                 // first is not fixed because the query has no ORDER BY. With no row the result
                 // stays the empty string.
@@ -401,7 +401,7 @@ namespace Login.BraneLio.DAL.SQLite
                                         SQLiteSingleConnection.GetConnection(this.Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(cmd, "@csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
-                SqliteDataReader reader = SupportDAL.GetDataReader(cmd);
+                using (SqliteDataReader reader = SupportDAL.GetDataReader(cmd))
                 if (reader.HasRows)
                 {
                     reader.Read();
