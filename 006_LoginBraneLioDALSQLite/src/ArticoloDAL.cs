@@ -99,7 +99,7 @@ namespace Login.BraneLio.DAL.SQLite
 			{
 				SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
 				SupportDAL.AddParameter(cmd, "oarti", codiceInternoArticolo);
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
 				// Only the first row is read; any further matches are ignored.
 				if (dr.HasRows)
 				{
@@ -133,7 +133,7 @@ namespace Login.BraneLio.DAL.SQLite
 				SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
 				SupportDAL.AddParameter(cmd, "oarti", codiceInternoArticolo);
 				SupportDAL.AddParameter(cmd, "canag_sclie", codiceInternoCliente);
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
 				if (dr.HasRows)
 				{
 					dr.Read();
@@ -169,7 +169,7 @@ namespace Login.BraneLio.DAL.SQLite
 				SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
 				SupportDAL.AddParameter(cmd, "oarti", codiceInternoArticolo);
 				// A row in MYDISBAS for the article marks it as a kit.
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
 				if (dr.HasRows)
 					arrayResult[0] = true;
 			}
@@ -190,7 +190,7 @@ namespace Login.BraneLio.DAL.SQLite
 				SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
 				SupportDAL.AddParameter(cmd, "oarti_scomp", codiceInternoArticolo);
 				// The article is a set when it appears as OARTI_SCOMP in MYLEGAMI.
-				SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
+				using (SqliteDataReader dr = SupportDAL.GetDataReader(cmd))
 				if (dr.HasRows)
 					arrayResult[1] = true;
 			}
