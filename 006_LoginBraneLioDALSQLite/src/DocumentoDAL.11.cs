@@ -423,7 +423,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(cmd, "nriga_ddocu", Riga.IdRiga);
                 }
 
-                var reader = SupportDAL.GetDataReader(cmd);
+                using (var reader = SupportDAL.GetDataReader(cmd))
 
                 if (reader.HasRows)
                 {
