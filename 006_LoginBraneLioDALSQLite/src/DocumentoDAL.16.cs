@@ -285,7 +285,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(cmd, @"futil", dataFineUtilizzo);
 
                     #region get data reader
-                    SqliteDataReader rdr = SupportDAL.GetDataReader(cmd);
+                    using (SqliteDataReader rdr = SupportDAL.GetDataReader(cmd))
                     // The rows are sorted by ascending band, so the first row is the smallest
                     // covering band. The remaining rows are ignored.
                     if (rdr.HasRows)
