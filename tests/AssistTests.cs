@@ -101,6 +101,20 @@ namespace BraneLio.Tests
             Assert.Contains("label - \"Id intervento: IN1\"", Ultimo(schermo));
         }
 
+        // J53's call list searched from its settings up to the day an intervention ends (IN1, 8 to 17 of that day): its call CH1 is listed.
+        [Fact]
+        public void J53LaRicercaFinoAlGiornoDiUnInterventoElencaLaSuaChiamata()
+        {
+            var amb = AmbienteTecnico(Path.Combine(Tecnico(), "MyMB_DEMO01"));
+            new MyMBForms_Android.Platform().SetAmbienteDAL(amb, true);
+            var giorno = DateTime.Parse(MyMBServerProcess.Data("2026-12-14"));
+
+            var chiamate = amb.AssistenzaTecnicaDAL.GetListaChiamate(giorno, giorno, null, null, null, null, null, null);
+            SQLiteSingleConnection.Dispose();
+
+            Assert.Contains(chiamate, c => c.Id == "CH1");
+        }
+
         [Fact]
         public void J54DagliInterventiMaterialiCostiNotaEFirmaSonoSalvatiEIlCostoSenzaOraDiFineERifiutato()
         {
