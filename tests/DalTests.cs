@@ -163,5 +163,20 @@ namespace BraneLio.Tests
             Assert.Equal(1L, new SqliteCommand("SELECT COUNT(*) FROM A_MYINCASS", SQLiteSingleConnection.GetConnection(amb.SQLiteConnectionString)).ExecuteScalar());
             SQLiteSingleConnection.Dispose();
         }
+
+        // Two customers with their own e-invoicing data: each customer gets back its own SDI code and PEC.
+        [Fact]
+        public void FatturazioneElettronicaRestituisceIDatiDelClienteChiesto()
+        {
+            var amb = new Ambiente { UtenteCorrente = new Utente { CodiceSocietario = "01" },
+                SQLiteConnectionString = NewDb(NewDir(), "MYMB.s3db", "CREATE TABLE MYINDCLI (CSOCI TEXT, CANAG_SCLIE TEXT, CINDI_DCLIE TEXT, BDELE_SCLIE TEXT, BDELE_SINDI TEXT, BUSAT_XSDLG TEXT, CSDIX TEXT, TPECX TEXT);" +
+                    "INSERT INTO MYINDCLI VALUES ('01', 'C1', 'I1', 'S', 'S', 'S', 'SDI0001', 'uno@pec.it'), ('01', 'C2', 'I1', 'S', 'S', 'S', 'SDI0002', 'due@pec.it')") };
+            SQLiteSingleConnection.Dispose();
+            new SoggettoDAL(amb).GetDatiFatturazioneElettronica("C2", null, out string sdi, out string pec);
+            Assert.Equal("SDI0002", sdi);
+            Assert.Equal("due@pec.it", pec);
+            SQLiteSingleConnection.Dispose();
+        }
+
     }
 }
