@@ -178,5 +178,21 @@ namespace BraneLio.Tests
             SQLiteSingleConnection.Dispose();
         }
 
+        // A customer's discount grid changed over time: the pricing date takes the latest grid started by then.
+        [Fact]
+        public void GrigliaScontiClienteEQuellaInVigoreAllaDataDiPrezzatura()
+        {
+            var amb = new Ambiente { UtenteCorrente = new Utente { CodiceSocietario = "01" },
+                SQLiteConnectionString = NewDb(NewDir(), "MYMB.s3db", "CREATE TABLE MYSVXINC (CSOCI TEXT, CANAG_SCLIE TEXT, CCATE_SSCVE TEXT, CINDI_DCLIE TEXT, CLIST TEXT, CTIPO_DLIST TEXT, ISCVE_XCLIE DATE, PPROV_SAGEN REAL," +
+                    " PSCON_ORICA_1 REAL, PSCON_ORICA_2 REAL, PSCON_ORICA_3 REAL, PSCON_ORICA_4 REAL, PSCON_ORICA_5 REAL, PSCON_ORICA_6 REAL);" +
+                    "INSERT INTO MYSVXINC VALUES ('01', 'C1', 'A', 'I1', 'L1', 'V', '2023-01-01 00:00:00', 0, -10, 0, 0, 0, 0, 0), ('01', 'C1', 'A', 'I1', 'L2', 'V', '2024-01-01 00:00:00', 0, -20, 0, 0, 0, 0, 0)") };
+            SQLiteSingleConnection.Dispose();
+            var gs = new GrigliaSconti(); decimal pag = 0; var lis = new Listino();
+            Assert.True(new ListinoDAL(amb).GetScontiCliente("A", new Cliente { CodiceInterno = "C1" }, null, new DateTime(2024, 6, 1), ref gs, ref pag, ref lis));
+            Assert.Equal("L2", lis.Codice);
+            Assert.Equal(-20m, gs.ScontoORicarica1);
+            SQLiteSingleConnection.Dispose();
+        }
+
     }
 }
