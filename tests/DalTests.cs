@@ -138,8 +138,8 @@ namespace BraneLio.Tests
             Assert.Null(dal.GetDatiDiBase("01", "gino"));
             SQLiteSingleConnection.Dispose();
         }
-            [Fact]
-        public void StartUpdateBringsTheTemplatesToTheLastVersionOnceAndKeepsDataOnTheNextStart()
+        // A new folder holding the app's database templates, and an environment on it.
+        static Ambiente Modelli()
         {
             var dir = NewDir();
             var forms = System.Reflection.Assembly.Load("BraneLio.Forms");
@@ -149,6 +149,13 @@ namespace BraneLio.Tests
             var amb = new Ambiente { SQLiteConnectionString = "Data Source=" + Path.Combine(dir, "MYMB.s3db") };
             amb.UtilityDAL = new UtilityDAL(amb);
             SQLiteSingleConnection.Dispose();
+            return amb;
+        }
+
+            [Fact]
+        public void StartUpdateBringsTheTemplatesToTheLastVersionOnceAndKeepsDataOnTheNextStart()
+        {
+            var amb = Modelli();
             Assert.Equal("http://127.0.0.1:8731/License/", Login.BraneLio.BLL.GestioneLogin.GetURLFirstTime(amb));
             Assert.NotNull(Login.BraneLio.BLL.GestioneUtility.GetLabels(amb, "it-IT"));
 
@@ -194,5 +201,19 @@ namespace BraneLio.Tests
             SQLiteSingleConnection.Dispose();
         }
 
+        // Interventions of a workspace at 1.53 keep their machine-stopped flag through the 1.54 rebuild of A_MYASINTE.
+        [Fact]
+        public void Aggiornamento154TieneIlFermoMacchinaDegliInterventi()
+        {
+            var amb = Modelli();
+            new UpdateDAL(amb).UpdateAll();
+            var con = SQLiteSingleConnection.GetConnection(amb.SQLiteConnectionString);
+            new SqliteCommand("INSERT INTO A_MYASINTE (CSOCI, OELEN, NPROG_IELEN, OINTE, OCHIA, BFERM_DMACC) VALUES ('01', 1, 1, 'I1', 'K1', 'S')", con).ExecuteNonQuery();
+            SQLiteSingleConnection.Dispose();
+
+            UpdateDAL.AggiornaI_MYASINTE(amb);
+            Assert.Equal("S", new SqliteCommand("SELECT BFERM_DMACC FROM A_MYASINTE WHERE OINTE = 'I1'", SQLiteSingleConnection.GetConnection(amb.SQLiteConnectionString)).ExecuteScalar());
+            SQLiteSingleConnection.Dispose();
+        }
     }
 }
