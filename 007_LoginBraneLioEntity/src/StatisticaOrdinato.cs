@@ -357,7 +357,7 @@ namespace Login.BraneLio.Entity
                         ret = decimal.MaxValue;
                 }
                 else
-                    ret = Math.Round(((AnnoCorrente.Ordinato[IdMese].Margine - AnnoPrecedente.Ordinato[IdMese].Margine) / Math.Abs(AnnoPrecedente.Ordinato[IdMese].Margine)) * 100, 3);
+                    ret = (AnnoCorrente.Ordinato[IdMese].Margine == decimal.MaxValue || AnnoPrecedente.Ordinato[IdMese].Margine == decimal.MaxValue) ? decimal.MaxValue : Math.Round(((AnnoCorrente.Ordinato[IdMese].Margine - AnnoPrecedente.Ordinato[IdMese].Margine) / Math.Abs(AnnoPrecedente.Ordinato[IdMese].Margine)) * 100, 3);
                 return ret;
             }
             else
@@ -371,7 +371,7 @@ namespace Login.BraneLio.Entity
                         ret = decimal.MaxValue;
                 }
                 else
-                    ret = Math.Round(((AnnoCorrente.Residuo[IdMese].Margine - AnnoPrecedente.Residuo[IdMese].Margine) / Math.Abs(AnnoPrecedente.Residuo[IdMese].Margine)) * 100, 3);
+                    ret = (AnnoCorrente.Residuo[IdMese].Margine == decimal.MaxValue || AnnoPrecedente.Residuo[IdMese].Margine == decimal.MaxValue) ? decimal.MaxValue : Math.Round(((AnnoCorrente.Residuo[IdMese].Margine - AnnoPrecedente.Residuo[IdMese].Margine) / Math.Abs(AnnoPrecedente.Residuo[IdMese].Margine)) * 100, 3);
                 return ret;
             }
         }
@@ -673,7 +673,7 @@ namespace Login.BraneLio.Entity
                         ret = decimal.MaxValue;
                 }
                 else
-                    ret = Math.Round(((AnnoCorrente.ValoriTotaliOrdinato.Margine - AnnoPrecedente.ValoriTotaliOrdinato.Margine) / Math.Abs(AnnoPrecedente.ValoriTotaliOrdinato.Margine)) * 100, 3);
+                    ret = (AnnoCorrente.ValoriTotaliOrdinato.Margine == decimal.MaxValue || AnnoPrecedente.ValoriTotaliOrdinato.Margine == decimal.MaxValue) ? decimal.MaxValue : Math.Round(((AnnoCorrente.ValoriTotaliOrdinato.Margine - AnnoPrecedente.ValoriTotaliOrdinato.Margine) / Math.Abs(AnnoPrecedente.ValoriTotaliOrdinato.Margine)) * 100, 3);
                 return ret;
             }
             else
@@ -687,7 +687,7 @@ namespace Login.BraneLio.Entity
                         ret = decimal.MaxValue;
                 }
                 else
-                    ret = Math.Round(((AnnoCorrente.ValoriTotaliResiduo.Margine - AnnoPrecedente.ValoriTotaliResiduo.Margine) / Math.Abs(AnnoPrecedente.ValoriTotaliResiduo.Margine)) * 100, 3);
+                    ret = (AnnoCorrente.ValoriTotaliResiduo.Margine == decimal.MaxValue || AnnoPrecedente.ValoriTotaliResiduo.Margine == decimal.MaxValue) ? decimal.MaxValue : Math.Round(((AnnoCorrente.ValoriTotaliResiduo.Margine - AnnoPrecedente.ValoriTotaliResiduo.Margine) / Math.Abs(AnnoPrecedente.ValoriTotaliResiduo.Margine)) * 100, 3);
                 return ret;
             }
         }
@@ -979,7 +979,7 @@ namespace Login.BraneLio.Entity
                         ret = decimal.MaxValue;
                 }
                 else
-                    ret = Math.Round(((AnnoCorrente.ValoriTraMesiOrdinato(MeseIniziale, MeseFinale).Margine - AnnoPrecedente.ValoriTraMesiOrdinato(MeseIniziale, MeseFinale).Margine) / Math.Abs(AnnoPrecedente.ValoriTraMesiOrdinato(MeseIniziale, MeseFinale).Margine)) * 100, 3);
+                    ret = (AnnoCorrente.ValoriTraMesiOrdinato(MeseIniziale, MeseFinale).Margine == decimal.MaxValue || AnnoPrecedente.ValoriTraMesiOrdinato(MeseIniziale, MeseFinale).Margine == decimal.MaxValue) ? decimal.MaxValue : Math.Round(((AnnoCorrente.ValoriTraMesiOrdinato(MeseIniziale, MeseFinale).Margine - AnnoPrecedente.ValoriTraMesiOrdinato(MeseIniziale, MeseFinale).Margine) / Math.Abs(AnnoPrecedente.ValoriTraMesiOrdinato(MeseIniziale, MeseFinale).Margine)) * 100, 3);
                 return ret;
             }
             else
@@ -993,7 +993,7 @@ namespace Login.BraneLio.Entity
                         ret = decimal.MaxValue;
                 }
                 else
-                    ret = Math.Round(((AnnoCorrente.ValoriTraMesiResiduo(MeseIniziale, MeseFinale).Margine - AnnoPrecedente.ValoriTraMesiResiduo(MeseIniziale, MeseFinale).Margine) / Math.Abs(AnnoPrecedente.ValoriTraMesiResiduo(MeseIniziale, MeseFinale).Margine)) * 100, 3);
+                    ret = (AnnoCorrente.ValoriTraMesiResiduo(MeseIniziale, MeseFinale).Margine == decimal.MaxValue || AnnoPrecedente.ValoriTraMesiResiduo(MeseIniziale, MeseFinale).Margine == decimal.MaxValue) ? decimal.MaxValue : Math.Round(((AnnoCorrente.ValoriTraMesiResiduo(MeseIniziale, MeseFinale).Margine - AnnoPrecedente.ValoriTraMesiResiduo(MeseIniziale, MeseFinale).Margine) / Math.Abs(AnnoPrecedente.ValoriTraMesiResiduo(MeseIniziale, MeseFinale).Margine)) * 100, 3);
                 return ret;
             }
         }
