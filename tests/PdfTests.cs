@@ -146,5 +146,21 @@ namespace BraneLio.Tests
             Assert.Contains("|FT/2026/31|", testo);
             Assert.Contains("|Nota pagamento|Saldo fatture|", testo);
         }
+
+        // A workspace without its logo folder still gets its payments' PDF, with no logo at the top.
+        [Fact]
+        public void ListaIncassiSenzaLoghiNelWorkspaceSiGeneraSenzaLogo()
+        {
+            var dir = Workspace(new Dictionary<string, Func<object[], object>>
+            {
+                ["GetIncassiXCliente"] = a => new List<IncassoXVisualizzazione> { new IncassoXVisualizzazione { IdIncasso = 1, Nota = "Saldo", TipoIncasso = new TipoIncasso { Descrizione = "Contanti" }, ScadenzeXIncasso = new List<ScadenzaXIncasso> { new ScadenzaXIncasso { PkPartita = new ChiaveDocumento("FT", 2026, 1), Importo = 10m, ImportoScadenza = 10m } } } },
+                ["GetClienteFromCodiceInterno"] = a => new Cliente { Codice = "C009", RagioneSociale = "Bar Centrale" }
+            });
+            Directory.Delete(Path.Combine(dir, "logo_img"), true);
+
+            var nome = new GeneraPDF().PDFListaIncassi("Incassi", new Agente { Codice = "AG1" }, "C009");
+
+            Assert.Contains("|C009 - Bar Centrale|", string.Concat(Pagine(Path.Combine(dir, nome + ".pdf"))));
+        }
     }
 }
