@@ -215,5 +215,24 @@ namespace BraneLio.Tests
             Assert.Equal("S", new SqliteCommand("SELECT BFERM_DMACC FROM A_MYASINTE WHERE OINTE = 'I1'", SQLiteSingleConnection.GetConnection(amb.SQLiteConnectionString)).ExecuteScalar());
             SQLiteSingleConnection.Dispose();
         }
+
+        // A multi-value search keeps the rows matching any of its values, and only among the rows of the other conditions.
+        [Fact]
+        public void MultivalueSearchKeepsTheRowsOfEachValueWithinTheOtherConditions()
+        {
+            var cs = NewDb(NewDir(), "c.s3db", "CREATE TABLE MYCLIENT (TRASO TEXT, CAGEN TEXT); INSERT INTO MYCLIENT VALUES ('Rossi', 'A1'), ('Bianchi', 'A1'), ('Bianco', 'A2')");
+            var amb = new Ambiente { ParametriDAL = (IParametriDAL)new NonCaseSensitive().GetTransparentProxy() };
+            var p = new DALParametro("TRASO", "ros,bia", TipoRicercaStringa.Multivalore, "C");
+            using (var c = new SqliteConnection(cs))
+            {
+                c.Open();
+                foreach (var where in new[] { SupportDAL.GetSQLStatement(amb, p), SupportDAL.GetSQLStatement(amb, p, false, true) })
+                {
+                    var sql = "SELECT COUNT(*) FROM MYCLIENT C WHERE C.CAGEN = 'A1'";
+                    SupportDAL.AccodaSQLStatement(ref sql, where);
+                    Assert.Equal(2L, new SqliteCommand(sql, c).ExecuteScalar());
+                }
+            }
+        }
     }
 }
