@@ -326,10 +326,10 @@ namespace BraneLio.Forms.OrdineMvvm
                 return;
             }
             // With a single reason, or when choosing a reason is disabled, the reason flagged as
-            // default is used; if none is flagged, the reason passed on is null.
+            // default is used; if none is flagged, the first reason in the list is used.
             if (causali.Count == 1 || !Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataSceltaCausalePerCreazioneDocumento)
             {
-                CausaleDocumento causale = causali.FirstOrDefault(i => i.IsUsataXDefault);
+                CausaleDocumento causale = causali.FirstOrDefault(i => i.IsUsataXDefault) ?? causali.First();
                 LoadDatiXAperturaCollegamento(clienteSelezionato, codiceIndirizzo, causale, aggiornaRighe, functionEnum);
             }
             else
