@@ -399,8 +399,8 @@ namespace BraneLio.Forms
             else if (listaCausali.Count == 1 || !Login.BraneLio.Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataSceltaCausalePerCreazioneDocumento)
             {
                 // With one type, or when choosing is disabled, the type flagged as default is
-                // used. This picks the first flagged one, or null if none is flagged.
-                CausaleDocumento causaleSelezionata = listaCausali.FirstOrDefault(i => i.IsUsataXDefault);
+                // used. This picks the first flagged one, or the first type if none is flagged.
+                CausaleDocumento causaleSelezionata = listaCausali.FirstOrDefault(i => i.IsUsataXDefault) ?? listaCausali.First();
                 InitGestioneOrdineModel(cliente, causaleSelezionata, functionEnum);
             }
             else
