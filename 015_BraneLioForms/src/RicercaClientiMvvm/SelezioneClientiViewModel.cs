@@ -469,7 +469,7 @@ namespace BraneLio.Forms.RicercaClientiMvvm
                 // used without asking.
                 if (listaCausali.Count == 1 || Login.BraneLio.Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataSceltaCausalePerCreazioneDocumento == false)
                 {
-                    Login.BraneLio.Entity.CausaleDocumento causaleDocumento = listaCausali.FirstOrDefault(i => i.IsUsataXDefault);
+                    Login.BraneLio.Entity.CausaleDocumento causaleDocumento = listaCausali.FirstOrDefault(i => i.IsUsataXDefault) ?? listaCausali.First();
                     InitGestioneOrdineModel(cliente, causaleDocumento, isOrdineDiReso, functionEnum);
                 }
                 else
