@@ -211,9 +211,9 @@ namespace BraneLio.Forms.CataloghiMvvm.Desiderato
 
                 TestataOrdine.PkDocDefinitivo = new ChiaveDocumento();     // va inizializzata
                 TestataOrdine.TipoDoc = TipoDocumento.Ordine;
-                // Takes the first reason marked as default. If none is marked, causale is null and
-                // reading its Codice on the next line throws.
-                CausaleDocumento causale = GestioneDocumento.GetCausaliXInserimentoDoc(Ambiente.ambienteCorrente).FirstOrDefault(x => x.IsUsataXDefault);
+                // Takes the first reason marked as default, or the first reason if none is marked.
+                var causali = GestioneDocumento.GetCausaliXInserimentoDoc(Ambiente.ambienteCorrente);
+                CausaleDocumento causale = causali.FirstOrDefault(x => x.IsUsataXDefault) ?? causali.FirstOrDefault();
                 TestataOrdine.PkDocDefinitivo.CausaleDocumento = causale.Codice;
                 TestataOrdine.StatoDiTestata = Ambiente.ambienteCorrente.ParametriDAL.StatoTestataDefault;
                 // A header created here is stored as a suspended order.
