@@ -16,8 +16,9 @@ namespace BraneLio.Forms.OrdineMvvm
             IsClienteModello = true;
 
 
-            // Null when no type is marked as default.
-            var lCausaliDocumento = Login.BraneLio.BLL.GestioneDocumento.GetCausaliXInserimentoDoc(Login.BraneLio.Ambiente.ambienteCorrente).FirstOrDefault(i => i.IsUsataXDefault);
+            // The first type when no type is marked as default.
+            var causali = Login.BraneLio.BLL.GestioneDocumento.GetCausaliXInserimentoDoc(Login.BraneLio.Ambiente.ambienteCorrente);
+            var lCausaliDocumento = causali.FirstOrDefault(i => i.IsUsataXDefault) ?? causali.FirstOrDefault();
             TestataOrdine = PrepereTestataOrdine(cliente, lCausaliDocumento);
             CreaModel();
         }
