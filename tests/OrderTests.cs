@@ -106,6 +106,20 @@ namespace BraneLio.Tests
             Assert.Contains("label - \"ORDINEMAINCONTENT.TOTALE\"", carrello);
         }
 
+        // J24 with the order type not flagged as default (MYPUCADO): the only type is taken and the customer's cart opens all the same.
+        [Fact]
+        public void J24ConLaSolaCausaleNonDiDefaultIlClienteSceltoApreIlSuoCarrello()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+            Valore(Path.Combine(ws, "MYMB_SYS01.s3db"), "UPDATE MYPUCADO SET BOBBL_DDEFA = 'N'");
+
+            var schermo = StartTests.Run(home, NuovoOrdine + "show\n");
+
+            Assert.Contains("label titolo \" - Ferramenta Verdi srl\"", schermo.Substring(schermo.LastIndexOf("> show")));
+        }
+
         // From the menu to Ferramenta Verdi's cart (J24), and two TR-100 at 89,90 searched, added and shown in the cart.
         const string NuovoOrdine = "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.NUOVODOCUMENTO\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\n";
         const string DueTrapani = "type \"Filtro\" TR\ntap +\ntap +\ntap RICERCAARTICOLI.AGGIUNGIALCARRELLO\ntap ORDINEMAINCONTENT.CARRELLO\n";
