@@ -49,6 +49,26 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             base.OnBindingContextChanged();
 
+            // _model still points to the previous view model here. Unsubscribing must use its
+            // FunctionId before the field is replaced or cleared, or the topic names would not
+            // match the ones subscribed.
+            if (_model != null)
+            {
+                // Unsubscribe<string> has to use the same sender type as Subscribe<string>, or
+                // the subscription stays registered.
+                MessagingCenter.Unsubscribe<string>(this, $"OpenRicercaCatalogoView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"OpenPanelVariantiView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"OpenPanelPromozioniView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"OpenPanelAlternativiAccessoriView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"OpenPanelTagliaColoreRicercaView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"OpenPanelTagliaColoreCarrelloView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"ClosePanelVariantiView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"ClosePanelPromozioniView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"ClosePanelAlternativiAccessoriView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"ClosePanelTagliaColoreRicercaView_{_model.FunctionId}");
+                MessagingCenter.Unsubscribe<string>(this, $"ClosePanelTagliaColoreCarrelloView_{_model.FunctionId}");
+            }
+
             //Imposto le variabili utilizzate nella view
             if (BindingContext is GestioneOrdineMvvmViewModel item)
             {
@@ -72,26 +92,6 @@ namespace BraneLio.Forms.OrdineMvvm
             }
             else
             {
-                // _model still points to the previous view model here. Unsubscribing must use its
-                // FunctionId before the field is cleared, or the topic names would not match the
-                // ones subscribed.
-                if (_model != null)
-                {
-                    // Unsubscribe<string> has to use the same sender type as Subscribe<string>, or
-                    // the subscription stays registered.
-                    MessagingCenter.Unsubscribe<string>(this, $"OpenRicercaCatalogoView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"OpenPanelVariantiView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"OpenPanelPromozioniView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"OpenPanelAlternativiAccessoriView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"OpenPanelTagliaColoreRicercaView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"OpenPanelTagliaColoreCarrelloView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"ClosePanelVariantiView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"ClosePanelPromozioniView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"ClosePanelAlternativiAccessoriView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"ClosePanelTagliaColoreRicercaView_{_model.FunctionId}");
-                    MessagingCenter.Unsubscribe<string>(this, $"ClosePanelTagliaColoreCarrelloView_{_model.FunctionId}");
-                }
-
                 // Cleared only after unsubscribing, because the topic names above depend on it.
                 this._model = null;
             }
