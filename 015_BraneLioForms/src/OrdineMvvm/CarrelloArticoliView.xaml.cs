@@ -17,6 +17,9 @@ namespace BraneLio.Forms.OrdineMvvm
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
+            // Needs the old model's id, so unsubscribe before replacing or clearing _model.
+            if (_model != null)
+                MessagingCenter.Unsubscribe<string>(this, $"GoToRiga_{_model.ConversationId}");
             if(BindingContext is CarrelloArticoliViewModel tipoArticoliCommand)
             {
                 _model = tipoArticoliCommand;
@@ -25,9 +28,6 @@ namespace BraneLio.Forms.OrdineMvvm
             }
             else
             {
-                // Needs the old model's id, so unsubscribe before clearing _model.
-                if (_model != null)
-                    MessagingCenter.Unsubscribe<string>(this, $"GoToRiga_{_model.ConversationId}");
                 _model = null;
             }
         }
