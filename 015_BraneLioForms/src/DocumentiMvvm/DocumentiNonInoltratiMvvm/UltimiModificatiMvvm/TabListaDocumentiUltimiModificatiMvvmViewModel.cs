@@ -1071,6 +1071,7 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm.UltimiModificat
         /// </summary>
         public void Dispose()
         {
+            MessagingCenter.Unsubscribe<string>(this, "MultiSelezioneAttivo" + _functionId.ToString());
             ListaDocumentiNonInoltrati?.Dispose();
             ListaDocumentiNonInoltrati = null;
             ListaDocumentiNonInoltratiProvvisori?.Dispose();
