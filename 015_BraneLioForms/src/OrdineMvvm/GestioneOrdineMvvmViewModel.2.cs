@@ -806,7 +806,7 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             // Marks the stored header as suspended before the in-memory flag is set, so the
             // database and TestataOrdine agree afterwards.
-            Ambiente.ambienteCorrente.DocumentoDAL.SetSospensioneTestata(TestataOrdine.IDElaborazione, 1, true);
+            Ambiente.ambienteCorrente.DocumentoDAL.SetSospensioneTestata(TestataOrdine.IDElaborazione, TestataOrdine.ProgressivoElaborazione, true);
             TestataOrdine.IsOrdineSospeso = true;
             if (IsOrdineDiReso)
                 this.LabelCausaleDocumento = TestataOrdine.PkDocDefinitivo.CausaleDocumento + "   RESO";
