@@ -695,13 +695,13 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Inoltrati
 			{
 				// The index is taken in the full sorted collection, hidden rows included. Enough
 				// pages are then loaded so the row can be reselected. For an index of 65 with a
-				// page size of 30, _page is 65 / 30 + 1 = 3, so the first 90 visible rows are
+				// page size of 30, _page is 65 / 30 = 2, so the first 90 visible rows are
 				// added.
 				int indice = ArticoliInoltratiCompleteCollection.IndexOf(ArticoliInoltratiCompleteCollection.FirstOrDefault((CellArticoloInoltratiViewModel i) => i.RigaOrdine.IdRiga == codiceSelezionato));
-				_page = indice / _pageSize + 1;
+				_page = indice / _pageSize;
 				(from i in ArticoliInoltratiCompleteCollection
 				 where i.IsVisible
-				 select i).Take(_page * _pageSize).ForEach(delegate (CellArticoloInoltratiViewModel i)
+				 select i).Take((_page + 1) * _pageSize).ForEach(delegate (CellArticoloInoltratiViewModel i)
 				 {
 					 ListaArticoliInoltrati.Add(i);
 				 });
