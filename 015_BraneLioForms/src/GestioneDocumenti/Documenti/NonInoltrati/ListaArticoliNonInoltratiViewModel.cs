@@ -721,11 +721,11 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
             {
                 // Off iOS, the selected row must be inside the rebuilt pages for it to be
                 // reselected. The page count comes from the row's position after sorting. For
-                // example, index 47 gives 47 / 30 + 1 = 2 pages, so the first 60 visible cells are
+                // example, index 47 gives _page 47 / 30 = 1, so the first 60 visible cells are
                 // added.
                 int indiceCODICE_SELEZIONATO = ArticoliNonInoltratiCompleteCollection.IndexOf(ArticoliNonInoltratiCompleteCollection.FirstOrDefault(i => i.RigaOrdine.IdRiga == codiceSelezionato));
-                _page = (indiceCODICE_SELEZIONATO / _pageSize) + 1;
-                ArticoliNonInoltratiCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i => ListaArticoliNonInoltrati.Add(i));
+                _page = indiceCODICE_SELEZIONATO / _pageSize;
+                ArticoliNonInoltratiCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i => ListaArticoliNonInoltrati.Add(i));
 
                 // refresh
                 IsRefreshing = true;
