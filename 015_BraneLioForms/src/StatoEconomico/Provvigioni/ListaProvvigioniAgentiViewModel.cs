@@ -487,12 +487,12 @@ namespace BraneLio.Forms.StatoEconomico.Provvigioni
                         i.RigaProvvigione.CodiceInternoAgente == codiceSelezionato));
                     // This loads every page up to and including the one holding the selected row,
                     // so it can be selected again after sorting. Example: index 65 with page size
-                    // 30 gives page 3, so Take(90) loads 90 rows. The index is taken in the full
+                    // 30 gives _page 2, so Take(90) loads 90 rows. The index is taken in the full
                     // collection, not the visible one, so with a filter active the count only
                     // needs to cover the row.
-                    _page = indexSelezionato / _pageSize + 1;
+                    _page = indexSelezionato / _pageSize;
                     ProvvigioniAgenteCompleteCollection.Where(i => i.IsVisible)
-                        .Take(_page * _pageSize)
+                        .Take((_page + 1) * _pageSize)
                         .ForEach(i =>
                         {
                             ListaProvvigioniAgenti.Add(i);
