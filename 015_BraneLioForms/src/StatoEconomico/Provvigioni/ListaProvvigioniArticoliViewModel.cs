@@ -623,13 +623,13 @@ namespace BraneLio.Forms.StatoEconomico.Provvigioni
                 if (!string.IsNullOrEmpty(codiceSelezionato))
                 {
                     // If no line has the code, IndexOf returns -1 and the division gives 0, so
-                    // _page becomes 1.
+                    // _page becomes 0.
                     var iIndex = ProvvigioniArticoloCompleteCollection.IndexOf(ProvvigioniArticoloCompleteCollection.FirstOrDefault(i => i.RigaProvvigioneDDT.CodiceInternoArticolo == codiceSelezionato));
                     // Enough pages are loaded to include the selected line. For example, index 45
-                    // gives 45/30+1 = 2, so 60 lines are loaded. _page is then used by NextPage to
+                    // gives 45/30 = 1, so 60 lines are loaded. _page is then used by NextPage to
                     // continue from there.
-                    _page = (iIndex / _pageSize) + 1;
-                    ProvvigioniArticoloCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i =>
+                    _page = iIndex / _pageSize;
+                    ProvvigioniArticoloCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i =>
                     {
                         ListaProvvigioniArticoli.Add(i);
                     });
