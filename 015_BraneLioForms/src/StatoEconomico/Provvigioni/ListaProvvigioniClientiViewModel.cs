@@ -453,14 +453,14 @@ namespace BraneLio.Forms.StatoEconomico.Provvigioni
             else
             {
                 // Enough pages are loaded to include the previously selected row. The page is its
-                // index / 30 + 1, so index 65 gives page 3, and 90 visible rows are added at once.
+                // index / 30, so index 65 gives page 2, and 90 visible rows are added at once.
                 // Later NextPage calls then continue from page 3.
                 if (!string.IsNullOrEmpty(codiceSelezionato))
                 {
                     int indexSelezionato = ProvvigioniClientiCompleteCollection.IndexOf(ProvvigioniClientiCompleteCollection.FirstOrDefault(i => i.RigaProvvigione.CodiceInternoCliente == codiceSelezionato));
-                    _page = (indexSelezionato / _pageSize) + 1;
+                    _page = indexSelezionato / _pageSize;
 
-                    ProvvigioniClientiCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i => ListaProvvigioniClienti.Add(i));
+                    ProvvigioniClientiCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i => ListaProvvigioniClienti.Add(i));
 
                     IsRefreshing = true;
                     ItemSelezionato = ListaProvvigioniClienti.FirstOrDefault(i => i.RigaProvvigione.CodiceInternoCliente == codiceSelezionato);
