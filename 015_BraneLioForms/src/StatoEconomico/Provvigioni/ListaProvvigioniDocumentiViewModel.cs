@@ -465,10 +465,10 @@ namespace BraneLio.Forms.StatoEconomico.Provvigioni
                     var indiceCliente = ProvvigioniDocumentoCompleteCollection.IndexOf(ProvvigioniDocumentoCompleteCollection.FirstOrDefault(i => i.ChiaveDocumento == codiceSelezionato));
                     // Loads every page up to and including the one holding the previously selected
                     // row, so that row is in the list and can be reselected. For example, index 65
-                    // with a page size of 30 gives _page 3, and Take(90) loads the first 90
+                    // with a page size of 30 gives _page 2, and Take(90) loads the first 90
                     // visible items.
-                    _page = (indiceCliente / _pageSize) + 1;
-                    ProvvigioniDocumentoCompleteCollection.Where(i => i.IsVisible == true).Take(_page * _pageSize).ForEach(i =>
+                    _page = indiceCliente / _pageSize;
+                    ProvvigioniDocumentoCompleteCollection.Where(i => i.IsVisible == true).Take((_page + 1) * _pageSize).ForEach(i =>
                     {
                         ListaProvvigioniDocumenti.Add(i);
                     });
