@@ -456,13 +456,13 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.DataConsegna
                 if (!string.IsNullOrEmpty(codiceSelezionato))
                 {
                     // Enough pages are loaded to include the selected row. For example, index 45
-                    // gives _page 2, so 60 rows load and the next paging trigger is index 85. If
-                    // the code is no longer present, IndexOf returns -1, _page becomes 1, and only
+                    // gives _page 1, so 60 rows load and the next paging trigger is index 55. If
+                    // the code is no longer present, IndexOf returns -1, _page becomes 0, and only
                     // the first page loads, with no row selected.
                     int index = ResiduoArticoloCompleteCollection.IndexOf(ResiduoArticoloCompleteCollection.FirstOrDefault(i => i.CodiceRiferimento == codiceSelezionato));
-                    _page = (index / _pageSize) + 1;
+                    _page = index / _pageSize;
 
-                    ResiduoArticoloCompleteCollection.Take(_page * _pageSize).ForEach((i) => { ListaResiduoArticoli.Add(i); });
+                    ResiduoArticoloCompleteCollection.Take((_page + 1) * _pageSize).ForEach((i) => { ListaResiduoArticoli.Add(i); });
                     IsRefreshing = true;
                     ItemSelezionato = ListaResiduoArticoli.FirstOrDefault(i => i.CodiceRiferimento == codiceSelezionato);
                 }
