@@ -391,9 +391,9 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.DataConsegna
             {
                 var index = ResiduoIndirizziCompleteCollection.IndexOf(ResiduoIndirizziCompleteCollection.FirstOrDefault(i => i.CodiceRiferimento == codiceSelezionato));
                 // Loads enough pages to contain the selected row. For index 45 with page size 30,
-                // _page = 45 / 30 + 1 = 2, so the first 60 rows are added.
-                _page = index / _pageSize + 1;
-                ResiduoIndirizziCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i => ListaResiduoIndirizzi.Add(i));
+                // _page = 45 / 30 = 1, so the first 60 rows are added.
+                _page = index / _pageSize;
+                ResiduoIndirizziCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i => ListaResiduoIndirizzi.Add(i));
                 // Set just before the selection is restored, in both branches.
                 IsRefreshing = true;
                 ItemSelezionato = ListaResiduoIndirizzi.FirstOrDefault(i => i.CodiceRiferimento == codiceSelezionato);
