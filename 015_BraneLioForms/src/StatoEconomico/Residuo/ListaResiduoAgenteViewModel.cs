@@ -484,11 +484,11 @@ namespace BraneLio.Forms.StatoEconomico.Residuo
                     var index = ResiduoAgenteCompleteCollection.IndexOf(ResiduoAgenteCompleteCollection.FirstOrDefault(i => i.TestataOrdine.AgenteDoc.CodiceInterno == codiceSelezionato));
                     // Loads every page up to and including the one that holds the selected agent,
                     // so the selection can be restored on Android. Example: with the agent at
-                    // index 65 and a page size of 30, _page becomes 3 and the first 90 visible
+                    // index 65 and a page size of 30, _page becomes 2 and the first 90 visible
                     // rows are loaded. The index comes from the full collection, not from the
                     // visible rows.
-                    _page = (index / _pageSize) + 1;
-                    ResiduoAgenteCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i => ListaResiduoAgenti.Add(i));
+                    _page = index / _pageSize;
+                    ResiduoAgenteCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i => ListaResiduoAgenti.Add(i));
                     IsRefreshing = true;
                     ItemSelezionato = ListaResiduoAgenti.FirstOrDefault(i => i.TestataOrdine.AgenteDoc.CodiceInterno == codiceSelezionato);
                 }
