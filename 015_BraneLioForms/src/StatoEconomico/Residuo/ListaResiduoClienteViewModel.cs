@@ -490,12 +490,12 @@ namespace BraneLio.Forms.StatoEconomico.Residuo
                 if (!string.IsNullOrEmpty(codiceSelezionato))
                 {
                     // The index is taken in the full collection, and enough pages are loaded to
-                    // reach it. Index 65 gives _page = 65 / 30 + 1 = 3, so 90 visible rows are
-                    // added. If the customer is not found, the index is -1, which gives _page 1.
+                    // reach it. Index 65 gives _page = 65 / 30 = 2, so 90 visible rows are
+                    // added. If the customer is not found, the index is -1, which gives _page 0.
                     int indiceItemSelezionato = ResiduoClientiCompleteCollection.IndexOf(ResiduoClientiCompleteCollection.FirstOrDefault(i => i.TestataOrdine.ClienteDoc.CodiceInterno == codiceSelezionato));
-                    _page = (indiceItemSelezionato / _pageSize) + 1;
+                    _page = indiceItemSelezionato / _pageSize;
 
-                    ResiduoClientiCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i =>
+                    ResiduoClientiCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i =>
                     {
                         ListaResiduoClienti.Add(i);
                     });
