@@ -880,11 +880,11 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
                 // and -1 / 30 + 1 gives one page.
                 int index = ResiduoArticoloCompleteCollection.IndexOf(ResiduoArticoloCompleteCollection.FirstOrDefault(i => i.CodiceRiferimento == codiceSelezionato));
                 // The page count is chosen so that the page holding the re-selected row is loaded.
-                // Index 45 gives 45 / 30 + 1 = 2 pages, so the first 60 visible cells are added.
+                // Index 45 gives _page 45 / 30 = 1, so the first 60 visible cells are added.
                 // The index is taken in the full collection, including hidden cells, so it can be
                 // larger than the cell's position among the visible ones.
-                _page = index / _pageSize + 1;
-                ResiduoArticoloCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i => ListaResiduoArticoli.Add(i));
+                _page = index / _pageSize;
+                ResiduoArticoloCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i => ListaResiduoArticoli.Add(i));
                 IsRefreshing = true;
                 ItemSelezionato = ListaResiduoArticoli.FirstOrDefault(i => i.CodiceRiferimento == codiceSelezionato);
             }
