@@ -473,9 +473,9 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
                     var indice = DatiAmministrativiCompleteCollection.IndexOf(DatiAmministrativiCompleteCollection.FirstOrDefault(i => i.DatiAmministrativiCliente.CodiceInternoCliente == codiceSelezionato));
 
                     // Setto la pagina fino ad arrivare alla selezionata caricando sulla lista visibile					
-                    _page = (indice / _pageSize) + 1;
+                    _page = indice / _pageSize;
 
-                    DatiAmministrativiCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i => ListaDatiAmministrativiCliente.Add(i));
+                    DatiAmministrativiCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i => ListaDatiAmministrativiCliente.Add(i));
 
                     // Imposto l'indice selezionato (col refersh scorre alla cella selezionata)
                     IsRefreshing = true;
