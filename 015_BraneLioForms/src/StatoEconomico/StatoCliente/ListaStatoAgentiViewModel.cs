@@ -677,14 +677,13 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
                     // The index comes from the full collection, hidden rows included, while the
                     // rows added below are visible rows only. The page count is rounded up to
                     // cover that index. With a page size of 20 and an index of 45, _page becomes
-                    // 3, so 60 rows are loaded.
+                    // 2, so 60 rows are loaded.
                     int index = DatiAmministrativiCompleteCollection.IndexOf(DatiAmministrativiCompleteCollection.FirstOrDefault(i => i.DatiAmministrativiAgente.Agente.CodiceInterno == codiceSelezionato));
-                    // _page is set to the last loaded page plus one, so NextPage triggers at index
-                    // (_page + 1) * _pageSize - 5. That index is counted from this larger starting
-                    // point.
-                    _page = (index / _pageSize) + 1;
+                    // _page is set to the last loaded page, so NextPage triggers at index
+                    // (_page + 1) * _pageSize - 5, within the loaded rows.
+                    _page = index / _pageSize;
 
-                    DatiAmministrativiCompleteCollection.Where(i => i.IsVisible).Take(_page * _pageSize).ForEach(i => ListaStatoAgenti.Add(i));
+                    DatiAmministrativiCompleteCollection.Where(i => i.IsVisible).Take((_page + 1) * _pageSize).ForEach(i => ListaStatoAgenti.Add(i));
                     IsRefreshing = true;
                     ItemSelezionato = ListaStatoAgenti.FirstOrDefault(i => i.DatiAmministrativiAgente.Agente.CodiceInterno == codiceSelezionato);
                 }
