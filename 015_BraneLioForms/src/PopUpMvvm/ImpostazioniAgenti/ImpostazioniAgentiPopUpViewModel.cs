@@ -345,12 +345,13 @@ namespace BraneLio.Forms.PopUpMvvm.ImpostazioniAgenti
             await Task.Delay(150);
 
             string[] splitChar = GestioneUtility.GetSplitFilterStandard(Filtro, out var rex);
+            _agentiCollection.ForEach(i => i.IsVisible = true);
             foreach (var cellListaAgenti in _agentiCollection)
             {
                 splitChar.ForEach(i =>
                 {
-                    // Visibility is combined with &=, so a search only narrows the set left by
-                    // earlier searches, and only ClearFilter makes agents visible again. Every
+                    // Every agent starts visible and the &= hides it when a token fails to match,
+                    // so a new search starts from all agents. Every
                     // token must appear in the cleaned, upper-cased code or description. For
                     // example, tokens "RO" and "MA" keep an agent only if both match.
                     cellListaAgenti.IsVisible &= rex.Replace(cellListaAgenti.Agente.Codice, string.Empty).ToUpper().Contains(i) || rex.Replace(cellListaAgenti.Agente.Descrizione, string.Empty).ToUpper().Contains(i);
