@@ -243,14 +243,14 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
             // before matching. Matching is against the upper-cased field, so the split terms are
             // expected to be upper case already.
             string[] splitFilter = GestioneUtility.GetSplitFilterStandard(TextFilter, out rex);
+            DocumentiResiduoCompleteCollection.ForEach(i => i.IsVisible = true);
             foreach (var cellLista in DocumentiResiduoCompleteCollection)
             {
                 splitFilter.ForEach(i =>
                 {
-                    // Visibility can only be narrowed here, because of the &=. Every term must
-                    // match the cleaned customer code or description, so terms combine as AND.
-                    // Repeated searches add to one another until ClearFilter sets every cell
-                    // visible again.
+                    // Every cell starts visible and the &= hides it when a term fails to match.
+                    // Every term must match the cleaned customer code or description, so terms
+                    // combine as AND, and a new search starts from the full list.
                     cellLista.IsVisible &= (
                         rex.Replace(cellLista.TestataOrdine.ClienteDoc.Codice, "").ToUpper().Contains(i) ||
                         rex.Replace(cellLista.TestataOrdine.ClienteDoc.Descrizione, "").ToUpper().Contains(i)
@@ -274,7 +274,7 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
             TextFilter = String.Empty;
             ListaDocumentiResiduo.Clear();
             await Task.Delay(150);
-            // This is the only place where hidden cells become visible again. The order of the
+            // Every hidden cell becomes visible again. The order of the
             // full collection, including any sort applied earlier, is kept.
             DocumentiResiduoCompleteCollection.ForEach(i => i.IsVisible = true);
             DocumentiResiduoCompleteCollection.ForEach(i => ListaDocumentiResiduo.Add(i)); SetTotali();
