@@ -136,11 +136,11 @@ namespace Login.BraneLio.BLL {
         /// </summary>
         public static void UpdateChiusuraAndSospensioneTestata(IAmbiente ambiente, TestataOrdine testataOrdine, bool isDocumentoDefinitivo) {
             if (isDocumentoDefinitivo) {
-                ambiente.DocumentoDAL.UpdateChiusaTestata(testataOrdine.IDElaborazione, 1, true);
-                ambiente.DocumentoDAL.SetSospensioneTestata(testataOrdine.IDElaborazione, 1, false);
+                ambiente.DocumentoDAL.UpdateChiusaTestata(testataOrdine.IDElaborazione, testataOrdine.ProgressivoElaborazione, true);
+                ambiente.DocumentoDAL.SetSospensioneTestata(testataOrdine.IDElaborazione, testataOrdine.ProgressivoElaborazione, false);
             }
             else {
-                ambiente.DocumentoDAL.UpdateChiusaTestata(testataOrdine.IDElaborazione, 1, false);
+                ambiente.DocumentoDAL.UpdateChiusaTestata(testataOrdine.IDElaborazione, testataOrdine.ProgressivoElaborazione, false);
             }
         }
 
