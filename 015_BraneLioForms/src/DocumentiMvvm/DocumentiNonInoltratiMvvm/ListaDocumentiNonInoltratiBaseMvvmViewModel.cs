@@ -136,14 +136,15 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm
             }
             ItemSelezionato = null;
             ClearListaDocumentiNonInoltrati();
+            _documentiNonInoltratiCollection.ForEach(i => i.IsVisible = true);
 
             foreach (CellaListaDocumentiNonInoltratiViewModel cellaListaDocumenti in _documentiNonInoltratiCollection)
             {
                 filters.ForEach(i =>
                 {
-                    // The &= only ever turns visibility off, so successive calls narrow the result
-                    // further. Only ClearFilter makes documents visible again. ClienteDoc must be
-                    // a Soggetto, or the cast throws.
+                    // Every document starts visible and the &= hides it when a term fails to match,
+                    // so a new search starts from all documents. ClienteDoc must be a Soggetto, or
+                    // the cast throws.
                     cellaListaDocumenti.IsVisible &=
                         rex.Replace(((Soggetto)cellaListaDocumenti.TestataOrdine.ClienteDoc).Codice, "").ToUpper().Contains(i) ||
                         rex.Replace(cellaListaDocumenti.DescrizioneCliente, "").ToUpper().Contains(i);
