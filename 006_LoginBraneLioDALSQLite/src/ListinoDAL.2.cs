@@ -108,7 +108,7 @@ namespace Login.BraneLio.DAL.SQLite
                 }
                 SupportDAL.AddParameter(Comando, "dregi_ddocu", (DateTime)pDataPrezzatura);
 
-                SqliteDataReader Reader = SupportDAL.GetDataReader(Comando);
+                using (SqliteDataReader Reader = SupportDAL.GetDataReader(Comando))
                 if (Reader.HasRows)
                 {
                     retVal = true;
@@ -190,7 +190,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(Comando, "ccate_ssccl", pCategoriaScontoCliente);
                 SupportDAL.AddParameter(Comando, "ccate_sscve", pCategoriaDiScontoArticolo);
 
-                SqliteDataReader Reader = SupportDAL.GetDataReader(Comando);
+                using (SqliteDataReader Reader = SupportDAL.GetDataReader(Comando))
                 if (Reader.HasRows)
                 {
                     retVal = true;
@@ -262,7 +262,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(Comando, "ccate_sscve", pCategoriaScontoArticolo);
                 SupportDAL.AddParameter(Comando, "pd_dprez_ddocu", pDataPrezzatura);
 
-                SqliteDataReader Reader = SupportDAL.GetDataReader(Comando);
+                using (SqliteDataReader Reader = SupportDAL.GetDataReader(Comando))
                 if (Reader.HasRows)
                 {
                     Reader.Read();
@@ -497,7 +497,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(Comando, "ctipo_dlist", l.Tipo);
                 SupportDAL.AddParameter(Comando, "clist", l.Codice);
 
-                SqliteDataReader Reader = SupportDAL.GetDataReader(Comando);
+                using (SqliteDataReader Reader = SupportDAL.GetDataReader(Comando))
                 // Only the presence of a row matters; its value is never read.
                 if (Reader.HasRows)
                 {
