@@ -119,7 +119,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "clist", listino);
 
 
-                var dr = SupportDAL.GetDataReader(cmd);
+                using (var dr = SupportDAL.GetDataReader(cmd))
                 // HasRows guards the single Read so a missing price list yields null rather than
                 // reading an empty reader.
                 if (dr.HasRows)
@@ -181,7 +181,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "cprec_darti", pMarcaArticolo);
 
 
-                var dr = SupportDAL.GetDataReader(cmd);
+                using (var dr = SupportDAL.GetDataReader(cmd))
                 // Only the first matching row is used; if several rows share the key, which one
                 // wins depends on the order SQLite returns them in.
                 if (dr.HasRows)
@@ -386,7 +386,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "ccont_scomm", pIdContratto);
 
 
-                var dr = SupportDAL.GetDataReader(cmd);
+                using (var dr = SupportDAL.GetDataReader(cmd))
                 if (dr.HasRows)
                 {
                     dr.Read();
