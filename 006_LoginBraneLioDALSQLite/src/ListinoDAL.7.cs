@@ -259,7 +259,7 @@ AND (   IFNULL(RIG.NIMBA, 0) = 0
 
                 // Only HasRows is read, so one matching row is enough and row contents are
                 // ignored.
-                SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(command);
+                using (SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(command))
                 if (reader.HasRows)
                 {
                     isValido = true;
@@ -351,7 +351,7 @@ AND (   IFNULL(RIG.NIMBA, 0) = 0
                 SupportDAL.AddParameter(command, "oarti", art.CodiceInterno);
                 SupportDAL.AddParameter(command, "ccate_sscve", art.CodiceCategoriaScontoVendita);
 
-                SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(command);
+                using (SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(command))
                 if (reader.HasRows)
                 {
                     isValido = true;
@@ -496,7 +496,7 @@ AND (   IFNULL(RIG.NIMBA, 0) = 0
                 // parameters too.
                 SupportDAL.AddParameter(command, "cuser_dprom", this.Ambiente.UtenteCorrente.Codice);
 
-                SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(command);
+                using (SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(command))
                 if (reader.HasRows)
                 {
                     isValido = true;
