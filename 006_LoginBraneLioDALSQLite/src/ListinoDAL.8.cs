@@ -112,7 +112,7 @@ namespace Login.BraneLio.DAL.SQLite
 
                 // Only the first row is read; ORDER BY CGRUP_DARTI decides which row wins when
                 // several match.
-                SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(sqlCmd);
+                using (SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(sqlCmd))
                 if (reader.HasRows)
                 {
                     reader.Read();
@@ -286,7 +286,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(cmd, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                     SupportDAL.AddParameter(cmd, "canag_sclie", codiceInternoCliente);
                     SupportDAL.AddParameter(cmd, "cindi_dclie", codiceIndirizzo);
-                    SqliteDataReader reader = SupportDAL.GetDataReader(cmd);
+                    using (SqliteDataReader reader = SupportDAL.GetDataReader(cmd))
                     if (reader.HasRows)
                     {
                         reader.Read();
