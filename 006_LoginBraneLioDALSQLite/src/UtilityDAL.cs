@@ -548,7 +548,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "cuser", CodiceUtente);
                 SupportDAL.AddParameter(cmd, "cform", IdGUI);
                 SupportDAL.AddParameter(cmd, "cfiel", IdField);
-                SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd);
+                using (SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd))
 
                 // Only the first matching row is used when the keys match more than one row.
                 if (dr.HasRows)
@@ -2637,7 +2637,7 @@ namespace Login.BraneLio.DAL.SQLite
 
                 cmd.CommandType = CommandType.Text;
                 SupportDAL.AddParameter(cmd, "bspec_ogene", IsSpecificoOGenerico);
-                SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd);
+                using (SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd))
 
                 if (dr.HasRows)
                 {
