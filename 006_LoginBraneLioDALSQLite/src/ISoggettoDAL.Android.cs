@@ -62,7 +62,7 @@ namespace Login.BraneLio.DAL.SQLite
 					SupportDAL.AddParameter(command, "cindi_dclie", CodiceIndirizzo);
 				}
 
-				SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(command);
+				using (SqliteDataReader reader = SupportDAL.GetSQLiteDataReader(command))
 				if (reader.HasRows)
 				{
 					reader.Read();
