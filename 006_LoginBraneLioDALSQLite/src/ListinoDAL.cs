@@ -240,7 +240,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(lCmd, "clist", pListino.Codice);
                 SupportDAL.AddParameter(lCmd, "origa_dlist", pIdRigaListino);
 
-                SqliteDataReader lDR = SupportDAL.GetDataReader(lCmd);
+                using (SqliteDataReader lDR = SupportDAL.GetDataReader(lCmd))
                 // Only the first row is read; the join keys include ORIGA_DLIST, so at most one
                 // line is expected for a given row id.
                 if (lDR.HasRows)
@@ -334,7 +334,7 @@ namespace Login.BraneLio.DAL.SQLite
                     SupportDAL.AddParameter(lCmd, "origa_dlist", pIdRigaListino);
                     SupportDAL.AddParameter(lCmd, "qmoma", pQuantita);
 
-                    SqliteDataReader lDR = SupportDAL.GetDataReader(lCmd);
+                    using (SqliteDataReader lDR = SupportDAL.GetDataReader(lCmd))
                     if (lDR.HasRows)
                     {
                         lDR.Read();
