@@ -532,7 +532,7 @@ AND (   IFNULL(RIG.NIMBA, 0) = 0
                     SupportDAL.AddParameter(cmd, "cprom", Codice);
                     SupportDAL.AddParameter(cmd, "nriga_dprom", IdRiga);
 
-                    SqliteDataReader rdr = SupportDAL.GetSQLiteDataReader(cmd);
+                    using (SqliteDataReader rdr = SupportDAL.GetSQLiteDataReader(cmd))
 
                     // At most one row is expected for a code and row number. Only the first row
                     // read is mapped.
@@ -593,7 +593,7 @@ AND (   IFNULL(RIG.NIMBA, 0) = 0
                 SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(cmd, "cprom", Codice);
 
-                SqliteDataReader rdr = SupportDAL.GetSQLiteDataReader(cmd);
+                using (SqliteDataReader rdr = SupportDAL.GetSQLiteDataReader(cmd))
 
                 // Only the first matching header is mapped.
                 if (rdr.HasRows)
