@@ -544,9 +544,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(SQLiteCommand, "csoci", codiceSocietario);
                 SupportDAL.AddParameter(SQLiteCommand, "cuser", codiceInternoUtente);
 
-                // This reader is never disposed here. It is left to the disposal of the command
-                // and to the shared connection.
-                SqliteDataReader SqliteDataReader = SupportDAL.GetSQLiteDataReader(SQLiteCommand);
+                using (SqliteDataReader SqliteDataReader = SupportDAL.GetSQLiteDataReader(SQLiteCommand))
                 if (SqliteDataReader.HasRows)
                 {
                     SqliteDataReader.Read();
