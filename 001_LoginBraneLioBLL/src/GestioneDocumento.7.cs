@@ -448,7 +448,8 @@ namespace Login.BraneLio.BLL
             else
             {
                 // If no cause is marked as default, the first available cause is used.
-                CausaleDocumento cd = GetCausaliXInserimentoDoc(Ambiente).FirstOrDefault(x => x.IsUsataXDefault == true) ?? GetCausaliXInserimentoDoc(Ambiente).FirstOrDefault();
+                var causali = GetCausaliXInserimentoDoc(Ambiente);
+                CausaleDocumento cd = causali.FirstOrDefault(x => x.IsUsataXDefault == true) ?? causali.FirstOrDefault();
                 if (cd != null)
                     toNuovo.PkDocDefinitivo.CausaleDocumento = cd.Codice;
             }
