@@ -22,6 +22,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Inoltrati
         public ObservableCollection<CellArticoloInoltratiViewModel> ListaDettaglioTC { get; set; } = new ObservableCollection<CellArticoloInoltratiViewModel>();
         private CellArticoloInoltratiViewModel _itemSelezionato;
         public int RiferimentoRigaOrdineSelezionata;
+        private int _idCaricamento;
 
         public DettaglioTCInoltratiViewModel(bool isSaldatoVisibile)
         {
@@ -67,7 +68,12 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Inoltrati
             ClearListaDettaglioTC();
             // The short pause after clearing lets the bound list react to the empty collection
             // before new rows arrive.
+            var idCaricamento = ++_idCaricamento;
             await Task.Delay(150);
+            if (idCaricamento != _idCaricamento || ListaDettaglioTC == null)
+            {
+                return;
+            }
             RiferimentoRigaOrdineSelezionata = rigaOrdineMadre.IdRiga;
             List<RigaOrdine> listaRigheTc = null;
 
@@ -366,9 +372,14 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Inoltrati
         {
             ItemSelezionato = null;
             ClearListaDettaglioTC();
-            // async void: fast repeated taps can start another reload while this one is still
-            // waiting, and both will add their rows.
+            // async void: a load that starts while this sort is still waiting makes it return
+            // without adding its rows.
+            var idCaricamento = _idCaricamento;
             await Task.Delay(250);
+            if (idCaricamento != _idCaricamento || ListaDettaglioTC == null)
+            {
+                return;
+            }
             orderedCollection.ForEach(i =>
             {
                 this.ListaDettaglioTC.Add(i);
