@@ -359,6 +359,11 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti
 			{
 				tipologia = FunctionDocumentiBaseViewModel.TipologiaDocumento.ResoInoltrato;
 			}
+			else if (IsGestioneTutti)
+			{
+				// No visible row has documents of any type, so there is nothing to mark.
+				return;
+			}
 			else
 			{
 				throw new System.NotImplementedException();
