@@ -530,7 +530,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti
                 tipologia = FunctionDocumentiBaseViewModel.TipologiaDocumento.ResoInoltrato;
             }
 
-            else
+            else if (!IsGestioneTutti)
             {
                 throw new NotImplementedException();
             }
