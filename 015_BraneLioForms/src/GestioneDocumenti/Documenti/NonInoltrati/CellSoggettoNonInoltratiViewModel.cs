@@ -64,8 +64,8 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
 
         private void InAnomaliaSelected()
         {
-            // Unlike the other handlers, this one acts only when the anomalous count is zero.
-            if (this.InfoDocumentiPerSoggetto.NrDocInAnomalia == 0 && !this.IsSelectedInAnomalia)
+            // Unlike the other handlers, this one acts only when there are anomalous documents.
+            if (this.InfoDocumentiPerSoggetto.NrDocInAnomalia != 0 && !this.IsSelectedInAnomalia)
             {
                 this.TipologiaDocumento = FunctionDocumentiBaseViewModel.TipologiaDocumento.InAnomalia;
                 this.ButtonQuantitaClicked?.Invoke(null, null);
@@ -92,8 +92,8 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
 
         private void NonInoltratiSelected()
         {
-            // This checks the draft selection flag, not a flag for the unsent category.
-            if (!this.IsSelectedProvvisori)
+            // This checks whether the unsent category is already selected.
+            if (!this.IsSelectedNonInoltrati)
             {
                 this.TipologiaDocumento = FunctionDocumentiBaseViewModel.TipologiaDocumento.NonInoltrato;
                 this.ButtonQuantitaClicked?.Invoke(null, null);
