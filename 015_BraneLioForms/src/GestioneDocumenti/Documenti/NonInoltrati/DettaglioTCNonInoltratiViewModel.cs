@@ -23,6 +23,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
         /// </summary>
         public int RiferimentoRigaOrdineSelezionata = 0;
         private ObservableCollection<CellArticoliNonInoltratiViewModel> _listaDettaglioTC = new ObservableCollection<CellArticoliNonInoltratiViewModel>();
+        private int _versioneLista = 0;
         #region Listeners
 
         public ObservableCollection<CellArticoliNonInoltratiViewModel> ListaDettaglioTC
@@ -70,12 +71,15 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
         /// </summary>
         public async void LoadDettaglioArticolo(TestataOrdine testataOrdine, RigaOrdine rigaOrdineMadre)
         {
+            int versione = ++_versioneLista;
             ItemSelezionato = null;
             ClearListaDettaglioTC();
 
             // The cleared list is published before the new rows are added. SetTotali runs after
             // the refill, so the count and sums always describe the new rows.
             await Task.Delay(150);
+            if (versione != _versioneLista)
+                return;
 
             RiferimentoRigaOrdineSelezionata = rigaOrdineMadre.IdRiga;
             List<RigaOrdine> tempList = GestioneDocumento.GetRighe(Ambiente.ambienteCorrente, testataOrdine.IsDefinitivoOProvvisorio, testataOrdine.IDElaborazione, testataOrdine.ProgressivoElaborazione, testataOrdine.PkDocDefinitivo, 0, false, null, true, rigaOrdineMadre.IdRiga, true).OrderBy(i => i.IdRiga).ToList();
@@ -264,10 +268,13 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
         {
             // The selection is reset before the clear so it never points at a row being removed
             // and re-added.
+            int versione = _versioneLista;
             ItemSelezionato = null;
             ClearListaDettaglioTC();
 
             await Task.Delay(250);
+            if (versione != _versioneLista)
+                return;
 
             orderedCollection.ForEach(i => ListaDettaglioTC.Add(i));
         }
@@ -362,6 +369,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
         /// </summary>
         public void Dispose()
         {
+            _versioneLista++;
             ItemSelezionato = null;
             OrdinamentoTagliaColore = null;
             OrdinamentoNumeroRiga = null;
