@@ -163,13 +163,13 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
 			grigliaTotali.Children.Add(labelTotaleDocumenti);
 
 			var labelTotaleImponibile = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Center };
-			Grid.SetColumn(labelTotaleImponibile, 8);
+			Grid.SetColumn(labelTotaleImponibile, 9);
 			labelTotaleImponibile.SetBinding(Label.TextProperty, "TotaleImponibile");
 			labelTotaleImponibile.Style = Risorsa<Style>("labelNera12B(T)");
 			grigliaTotali.Children.Add(labelTotaleImponibile);
 
 			var labelTotaleTotale = new Label { VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Center };
-			Grid.SetColumn(labelTotaleTotale, 9);
+			Grid.SetColumn(labelTotaleTotale, 10);
 			labelTotaleTotale.SetBinding(Label.TextProperty, "TotaleTotale");
 			labelTotaleTotale.Style = Risorsa<Style>("labelNera12B(T)");
 			grigliaTotali.Children.Add(labelTotaleTotale);
