@@ -500,10 +500,9 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
             var dataDisponibili = GestioneDocumento
                 .GetListaTestateOrdiniNonInoltrati(Ambiente.ambienteCorrente, agentiCoinvolti, clientiCoinvolti, codiceCausaleDocumento, annoDocumento, numeroDocumento, codiceNazione, codiceRegione, codiceProvincia, codiceZona, codiceCategoriaStatistica, codiceCategoriaAttivita, dataInizioRegistrazione, dataFineRegistrazione, articoliCoinvolti, _testateAperte, null, false);
 
-            // The initial order sorts on the string form of DataOraUltimoAggiornamento, not on the
-            // date itself. Its result can therefore differ from OrderByDataUltimaModifica, which
-            // sorts on the value.
-            var ordinate = dataDisponibili.OrderByDescending(i => i.DataOraUltimoAggiornamento.ToString()).ToList();
+            // The initial order sorts on the value of DataOraUltimoAggiornamento, the same key
+            // that OrderByDataUltimaModifica uses.
+            var ordinate = dataDisponibili.OrderByDescending(i => i.DataOraUltimoAggiornamento).ToList();
 
             // Records the initial order as column 2, descending. Tapping the last-change header
             // next therefore flips it to ascending instead of starting over.
