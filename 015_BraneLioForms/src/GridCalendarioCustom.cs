@@ -206,9 +206,11 @@ namespace BraneLio.Forms
                     }
                     
 
-                    // The match is made on the day number only. The month and year of the
-                    // preselected date are not compared.
-                    if (pButton.Text == _currentSelected.Day.ToString())
+                    // The match is made on the day number, and only when the preselected date
+                    // falls in the month and year of this grid.
+                    if (pButton.Text == _currentSelected.Day.ToString()
+                        && _currentSelected.Year == DataRiferimentoMese.Year
+                        && _currentSelected.Month == DataRiferimentoMese.Month)
                     {
                         bool isSaltato = false;
                         // When the preselected day is earlier than today's day of the month, in
@@ -217,7 +219,8 @@ namespace BraneLio.Forms
                         // then take the highlight.
                         if(_currentSelected.Day < DateTime.Now.Day)
                         {
-                            if (DataRiferimentoMese.Month <= DateTime.Now.Month)
+                            if (DataRiferimentoMese.Year < DateTime.Now.Year
+                                || (DataRiferimentoMese.Year == DateTime.Now.Year && DataRiferimentoMese.Month <= DateTime.Now.Month))
                             {
                                 _currentSelected = _currentSelected.AddDays(1);
                                 isSaltato = true;
