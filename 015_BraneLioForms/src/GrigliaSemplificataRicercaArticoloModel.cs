@@ -232,8 +232,13 @@ namespace BraneLio.Forms
                     // If the search throws MyMbTooManyRowsException, the list keeps the single
                     // loading row set by CaricamentoInCorso, but the cell type switches to the
                     // awaiting-input template.
-                    CellType = SuperListView.GetTypeSuperListViewCell(TipiCellaXSuperListView.AttesaInput);
+                    Device.BeginInvokeOnMainThread(() => CellType = SuperListView.GetTypeSuperListViewCell(TipiCellaXSuperListView.AttesaInput));
 
+                }
+                catch (Exception)
+                {
+                    // Any other search error also switches to the awaiting-input template.
+                    Device.BeginInvokeOnMainThread(() => CellType = SuperListView.GetTypeSuperListViewCell(TipiCellaXSuperListView.AttesaInput));
                 }
                 // This runs on the main thread after the search, even when the search threw,
                 // because the carton total updates every row through DataRefresh.
@@ -262,7 +267,7 @@ namespace BraneLio.Forms
             bool isPrendoIDNorm = true;
             // The list is first replaced by a single loading row so the screen shows progress
             // while the query runs.
-            CaricamentoInCorso();
+            Device.BeginInvokeOnMainThread(CaricamentoInCorso);
             la = Ambiente.ambienteCorrente.ArticoloDAL.GetListaArticolo(
             isPrendoIDNorm, codice, codiceArticoloCliente, descrizioneArticoloCliente, codiceClienteInterno, codiceArticoloFornitore,
             barcode, codiceInterno, descrizione, codiceStatoArticolo, codiceCategoriaGestione, codiceTipoArticolo, CodiceEsteso, codiceGruppo,
@@ -276,7 +281,7 @@ namespace BraneLio.Forms
             List<RigaOrdine> ListaRigheOrdineX_La_AnteprimaManutenzioneOrdCliente = new List<RigaOrdine>();
 
             int idPerVisualizzazione = 0;
-            ListViewItemsFilter_ = new List<RigaOrdineModel>();
+            List<RigaOrdineModel> righeCaricate = new List<RigaOrdineModel>();
             foreach (Articolo posizioneArticolo in la)
             {
                 RigaOrdine rigaOrdine = new RigaOrdine();
@@ -294,28 +299,34 @@ namespace BraneLio.Forms
                 rigaOrdineModel.TipoRigaXRicercaArticoli = TipiRigaXRicercaArticoli.TipoRigaOrdine;
                 rigaOrdineModel.rigaOrdine = rigaOrdine;
                 rigaOrdineModel.TestataOrdineCorrente = new TestataOrdine();
-                ListViewItemsFilter_.Add(rigaOrdineModel);
+                righeCaricate.Add(rigaOrdineModel);
             }
 
-            // The flag picks the cell template. With photos and availability, rows use
-            // RigaOrdineSemplificataView; without them, rows use RigaOrdineSYRAVIAView.
-            if (isVisualizzaFotoEDisponibilita)
+            // The bound values are set on the main thread, since this method can run on a
+            // background task.
+            Device.BeginInvokeOnMainThread(() =>
             {
-                CellType = typeof(RigaOrdineSemplificataView);
-            }
-            else
-            {
-                CellType = typeof(RigaOrdineSYRAVIAView);
-            }
+                ListViewItemsFilter_ = righeCaricate;
+                // The flag picks the cell template. With photos and availability, rows use
+                // RigaOrdineSemplificataView; without them, rows use RigaOrdineSYRAVIAView.
+                if (isVisualizzaFotoEDisponibilita)
+                {
+                    CellType = typeof(RigaOrdineSemplificataView);
+                }
+                else
+                {
+                    CellType = typeof(RigaOrdineSYRAVIAView);
+                }
             
-            // The list is swapped for a new collection rather than edited in place. The change
-            // event is raised by hand because this property's setter does not raise it.
-            ListViewItemsFilter = new ObservableCollection<RigaOrdineModel>(ListViewItemsFilter_);
-            OnPropertyChanged("ListViewItemsFilter");
+                // The list is swapped for a new collection rather than edited in place. The change
+                // event is raised by hand because this property's setter does not raise it.
+                ListViewItemsFilter = new ObservableCollection<RigaOrdineModel>(ListViewItemsFilter_);
+                OnPropertyChanged("ListViewItemsFilter");
 
-            // The count uses the current culture. For example, 1234 shows as "1,234" in en-US and
-            // "1.234" in it-IT.
-            labelTotali = ListViewItemsFilter.Count().ToString("N0", CultureInfo.CurrentCulture);
+                // The count uses the current culture. For example, 1234 shows as "1,234" in en-US and
+                // "1.234" in it-IT.
+                labelTotali = ListViewItemsFilter.Count().ToString("N0", CultureInfo.CurrentCulture);
+            });
         }
 
         /// <summary>
