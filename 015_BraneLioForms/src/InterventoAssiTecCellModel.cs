@@ -205,8 +205,8 @@ namespace BraneLio.Forms
         public void Set_Nota()
         {
             // Expanded shows the full notes. Collapsed keeps at most the first 50 characters of
-            // each: a 120-character note shows 50, a 30-character one shows whole. Both notes must
-            // be non-null, since their Length is read.
+            // each: a 120-character note shows 50, a 30-character one shows whole. A null note
+            // stays null.
             if (IsNotaEspansa)
             {
                 NotaXIntervento = intervento.NotaXIntervento;
@@ -214,20 +214,20 @@ namespace BraneLio.Forms
             }
             else
             {
-                int a = intervento.NotaXIntervento.Length;
-                int b = intervento.NotaXLavorazione.Length;
+                int a = intervento.NotaXIntervento?.Length ?? 0;
+                int b = intervento.NotaXLavorazione?.Length ?? 0;
                 // Capping the length at the note's own length keeps Substring(0, a) in range for
                 // notes shorter than 50.
                 if (a > 50)
                 {
                     a = 50;
                 }
-                NotaXIntervento = intervento.NotaXIntervento.Substring(0, a);
+                NotaXIntervento = intervento.NotaXIntervento?.Substring(0, a);
                 if (b > 50)
                 {
                     b = 50;
                 }
-                NotaXLavorazione = intervento.NotaXLavorazione.Substring(0, b);
+                NotaXLavorazione = intervento.NotaXLavorazione?.Substring(0, b);
             }
             // Decided on the text actually shown, which is empty only when the source note is
             // empty.
