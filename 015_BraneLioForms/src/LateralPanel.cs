@@ -176,7 +176,7 @@ namespace BraneLio.Forms
                     {
                         if (g is BarFunction bf)
                         {
-                            if (bf.mainFunction.IdMainFunction.Equals(f.barFunctionParent.mainFunction.IdMainFunction))
+                            if (bf.mainFunction != null && bf.mainFunction.IdMainFunction.Equals(f.barFunctionParent.mainFunction.IdMainFunction))
                             {
                                 YT = YT + bf.Height;
                                 selection = bf;
@@ -654,7 +654,7 @@ namespace BraneLio.Forms
         {
             foreach (var f in listBarFunction)
             {
-                if (f.mainFunction.IdMainFunction == id)
+                if (f.mainFunction != null && f.mainFunction.IdMainFunction == id)
                     return f;
             }
             return null;
