@@ -122,6 +122,7 @@ namespace BraneLio.Forms
 
         async void __ToDoItemCell_MasterMinusTap(object sender, EventArgs e)
         {
+            if (interventoSelezionato == null) return;
             UtilityMvvm.PopUp.PopUpManager.OpenPopUpCaricamento("");
 
             // The short delay lets the loading popup render before the synchronous save below
