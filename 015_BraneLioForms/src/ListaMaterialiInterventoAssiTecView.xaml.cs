@@ -229,8 +229,6 @@ namespace BraneLio.Forms
                 materiale.isSelezionato = false;
             }
 
-            rigaMaterialeSelezionata.isSelezionato = true;
-
             if (sender is MaterialeInterventoAssiTecModel)
             {
                 rigaMaterialeSelezionata = (sender) as MaterialeInterventoAssiTecModel;
@@ -239,6 +237,8 @@ namespace BraneLio.Forms
             {
                 rigaMaterialeSelezionata = ((sender) as SuperListView).SelectedItem as MaterialeInterventoAssiTecModel;
             }
+
+            rigaMaterialeSelezionata.isSelezionato = true;
 
             // Selecting any row makes the management button visible.
             this.model.IsVisibileButtonGestione = true;
