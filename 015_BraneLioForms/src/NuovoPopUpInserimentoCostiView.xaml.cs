@@ -215,7 +215,7 @@ namespace BraneLio.Forms
                 // Both values are parsed from short-time text, so they fall on the same day. A
                 // range that crosses midnight, such as 23:00 to 01:00, is reported as invalid. The
                 // start time stays stored even when the message is shown.
-                if (DateTime.Parse(model.FineViaggioAndata) > DateTime.Parse(model.InizioViaggioAndata))
+                if (DateTime.Parse(model.InizioViaggioAndata) > DateTime.Parse(model.FineViaggioAndata))
                 {
                     PopUpMessaggioErroreView pmev = new PopUpMessaggioErroreView()
                     {
@@ -708,11 +708,11 @@ namespace BraneLio.Forms
                     return;
                 }
 
-                // Setting this property raises ADataSelected with the date as the sender.
-                this.ADataSel = (DateTime)senderP;
+                // Setting this property raises DaDataSelected with the date as the sender.
+                this.DaDataSel = (DateTime)senderP;
                 // The dd/MM/yyyy format here has to match what DateTime.Parse reads back when the
                 // other date is chosen.
-                this.model.DataInseritaInizioInt = string.Format("{0:dd/MM/yyyy}", this.ADataSel);
+                this.model.DataInseritaInizioInt = string.Format("{0:dd/MM/yyyy}", this.DaDataSel);
                 /// chiude il popup
                 PopUpManager.CloseOldPopUp();
                 return;
@@ -759,9 +759,9 @@ namespace BraneLio.Forms
                     return;
                 }
 
-                // Setting this property raises DaDataSelected with the date as the sender.
-                this.DaDataSel = (DateTime)senderP;
-                this.model.DataInseritaFineInt = string.Format("{0:dd/MM/yyyy}", DaDataSel);
+                // Setting this property raises ADataSelected with the date as the sender.
+                this.ADataSel = (DateTime)senderP;
+                this.model.DataInseritaFineInt = string.Format("{0:dd/MM/yyyy}", ADataSel);
                 /// chiude il popup
                 PopUpManager.CloseOldPopUp();
                 return;
