@@ -203,7 +203,10 @@ namespace BraneLio.Forms.OrdineMvvm.AlternativiAccessori
                 // Set already compares values; the extra check keeps a notification from being
                 // raised only when the value really changes.
                 if (_isActiveAlternativi != value)
+                {
                     Set(ref _isActiveAlternativi, value);
+                    RaisePropertyChanged("IsVisibleAlternativi");
+                }
             }
         }
 
@@ -213,7 +216,10 @@ namespace BraneLio.Forms.OrdineMvvm.AlternativiAccessori
             set
             {
                 if (_isActiveAccessori != value)
+                {
                     Set(ref _isActiveAccessori, value);
+                    RaisePropertyChanged("IsVisibleAccessori");
+                }
             }
         }
 
@@ -223,7 +229,10 @@ namespace BraneLio.Forms.OrdineMvvm.AlternativiAccessori
             set
             {
                 if (_isActiveArticoliAccessorio != value)
+                {
                     Set(ref _isActiveArticoliAccessorio, value);
+                    RaisePropertyChanged("IsVisibleArticoliAccessori");
+                }
             }
         }
 
@@ -233,7 +242,10 @@ namespace BraneLio.Forms.OrdineMvvm.AlternativiAccessori
             set
             {
                 if (_isActiveKit != value)
+                {
                     Set(ref _isActiveKit, value);
+                    RaisePropertyChanged("IsVisibleKit");
+                }
             }
         }
 
@@ -243,7 +255,10 @@ namespace BraneLio.Forms.OrdineMvvm.AlternativiAccessori
             set
             {
                 if (_isActiveConsigliati != value)
+                {
                     Set(ref _isActiveConsigliati, value);
+                    RaisePropertyChanged("IsVisibleConsigliati");
+                }
             }
         }
 
@@ -253,7 +268,10 @@ namespace BraneLio.Forms.OrdineMvvm.AlternativiAccessori
             set
             {
                 if (_isActiveAttrezzature != value)
+                {
                     Set(ref _isActiveAttrezzature, value);
+                    RaisePropertyChanged("IsVisibleAttrezzature");
+                }
             }
         }
 
@@ -263,7 +281,10 @@ namespace BraneLio.Forms.OrdineMvvm.AlternativiAccessori
             set
             {
                 if (_isActiveRicambi != value)
+                {
                     Set(ref _isActiveRicambi, value);
+                    RaisePropertyChanged("IsVisibleRicambi");
+                }
             }
         }
 
