@@ -565,10 +565,12 @@ namespace BraneLio.Forms.OrdineMvvm
                 this._isLoadDatiGrafici = false;
                 ClearFilteredCartItems();
                 this.SelectedItem = null;
-                // With no rows the loading popup opened above is not closed in this branch.
+                // With no rows the full list is emptied and the loading popup opened above is closed.
                 if (DatabaseRowCollection.Count == 0)
                 {
+                    DatabaseCartItems = new List<RigaOrdineCarrelloViewModel>();
                     StatoPannello = StatePanel.NessunElemento;
+                    PopUpManager.ClosePopUpCaricamento();
                 }
                 else
                 {
@@ -818,7 +820,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                     // The quantity is read back from the row instead of using QuantitaCalcolata,
                     // so it reflects any later tap.
-                    ModificaQuantita(SelectedItem.RigaOrdine, SelectedItem.RigaOrdine.QuantitaImputata);
+                    ModificaQuantita(sender.RigaOrdine, sender.RigaOrdine.QuantitaImputata);
 
                     lock (_sync)
                     {
@@ -867,7 +869,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     }
                     catch (TaskCanceledException) { }
 
-                    ModificaQuantita(SelectedItem.RigaOrdine, SelectedItem.RigaOrdine.QuantitaImputata);
+                    ModificaQuantita(sender.RigaOrdine, sender.RigaOrdine.QuantitaImputata);
 
                     lock (_sync)
                     {
