@@ -303,7 +303,7 @@ namespace BraneLio.Tests
             var ws = Workspace(home, server.Url).baseDirectory;
             SQLiteSingleConnection.Dispose();
 
-            var schermo = StartTests.Run(home, NuovoOrdine + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.DEFINITIVO>area\ntap POPUPCHIUSURADOCUMENTO.IMMEDIATO>area\n"
+            var schermo = StartTests.Run(home, NuovoOrdine + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.DEFINITIVO>area\n"
                 + "tap POPUPCHIUSURADOCUMENTO.SI>area\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\ntap btMenu\ntap LATERALPANELVIEW.TUTTI\ntap PANNELLOPARAMETRIFILTRODOCUMENTI.CERCA\n"
                 + "tap - Ferramenta Verdi srl>button\ntap FUNCTIONDOCUMENTI.CARICADOCUMENTI\nselect ListView 0\ntap destro\ntap PULSANTICOLLEGAMENTI.BCAMBIOCLIENTE\n"
                 + "type \"RICERCACLIENTIPOPUP.FILTRO\" bar\ntap Bar Sport snc\ntap RICERCACLIENTIPOPUP.CONFERMA\ntap MESSAGGIORICALCOLOPREZZATURA.CONFERMA\n"

@@ -90,12 +90,16 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
 
                 if (!IsStatoDocumentoDefinitivo)
                 {
-                    // Unticking final falls back to draft, but unlike ticking draft directly this
-                    // branch leaves the send choice alone, so draft with send-now can remain
-                    // selected this way.
+                    // Unticking final falls back to draft and, like ticking draft directly, forces
+                    // send-later, so draft with send-now is never left selected.
                     IsStatoDocumentoProvvisorio = true;
                     CodiceStatoDocumento = "0";
                     GestioneUtility.SaveCacheChiusuraDocumento(Ambiente.ambienteCorrente, "TipoStatoDocumento", CodiceStatoDocumento);
+
+                    IsInvioDocumentoImmediato = false;
+                    IsInvioDocumentoSuccessivo = true;
+                    CodiceInvioDocumento = "0";
+                    GestioneUtility.SaveCacheChiusuraDocumento(Ambiente.ambienteCorrente, "TipoInvioDocumento", CodiceInvioDocumento);
                 }
             });
 
@@ -112,11 +116,16 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
 
                 if (!IsInvioDocumentoSuccessivo)
                 {
-                    // Unticking send-later selects send-now without forcing the final state,
-                    // unlike the send-now command itself.
+                    // Unticking send-later selects send-now and, like the send-now command itself,
+                    // forces the final state.
                     IsInvioDocumentoImmediato = true;
                     CodiceInvioDocumento = "1";
                     GestioneUtility.SaveCacheChiusuraDocumento(Ambiente.ambienteCorrente, "TipoInvioDocumento", CodiceInvioDocumento);
+
+                    IsStatoDocumentoProvvisorio = false;
+                    IsStatoDocumentoDefinitivo = true;
+                    CodiceStatoDocumento = "1";
+                    GestioneUtility.SaveCacheChiusuraDocumento(Ambiente.ambienteCorrente, "TipoStatoDocumento", CodiceStatoDocumento);
                 }
             });
 
