@@ -45,8 +45,8 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
 
 
 						// Value here is the matching ModalitaPagamento entity, or null when no
-						// entry has the original code, while the confirm path sends the code
-						// string itself.
+						// entry has the original code, as the confirm path also sends the
+						// entity.
 						MessagingCenter.Send(new ResultValueMessage()
 						{
 							Value = _listPagamenti.Find(x => x.Codice == _pagamentoOriginal),
@@ -101,13 +101,13 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
 
 			popupSelezionePagamento.ConfirmCommand = new Command(() =>
 			{
-				// The field is updated before the header is told, so both end up holding the same
-				// code.
+				// The field is updated before the header is told, so both end up referring to the
+				// same code.
 				Pagamento = popupSelezionePagamento.ItemSelezionato.Codice;
 
 				MessagingCenter.Send(new ResultValueMessage()
 				{
-					Value = popupSelezionePagamento.ItemSelezionato.Codice,
+					Value = _listPagamenti.Find(x => x.Codice == popupSelezionePagamento.ItemSelezionato.Codice),
 					Field = "PagamentoDoc.InfoModalitaPagamento"
 				}, $"UpdateTestata_{_conversationId}");
 
