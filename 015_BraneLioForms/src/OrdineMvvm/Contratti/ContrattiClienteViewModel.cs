@@ -27,10 +27,6 @@ namespace BraneLio.Forms.OrdineMvvm.Contratti
 
 
             PrepareListaContratti();
-            if (!string.IsNullOrWhiteSpace(contrattoDefault))
-            {
-                SelectedContract = ListaContratti.SingleOrDefault(c => c.IsDefault);
-            }
 
             SelectContract = new Command
                                  (
@@ -106,6 +102,10 @@ namespace BraneLio.Forms.OrdineMvvm.Contratti
                 // A cell is marked as the default only when its header id equals the contract
                 // already set on the order.
                 ListaContratti.Add(new CotrattiCellViewModel(item, item.Testata.Id == _contrattoDefault));
+            }
+            if (!string.IsNullOrWhiteSpace(_contrattoDefault))
+            {
+                SelectedContract = ListaContratti.SingleOrDefault(c => c.IsDefault);
             }
         }
 
