@@ -1064,7 +1064,10 @@ namespace BraneLio.Forms.OrdineMvvm.FacetPanel
                         cellFacet.IsSelectedFacet = facetSelectionPopUp.FacetCollection.FirstOrDefault(i => i.FacetEntity == cellFacet.FacetEntity)?.IsSelectedFacet ?? false;
                         if (cellFacet.IsSelectedFacet)
                         {
-                            _filtersCollection.Add(cellFacet.FacetEntity);
+                            if (!_filtersCollection.Contains(cellFacet.FacetEntity))
+                            {
+                                _filtersCollection.Add(cellFacet.FacetEntity);
+                            }
                         }
                         else
                         {
