@@ -24,6 +24,7 @@ namespace BraneLio.Forms.OrdineMvvm.FieldTestataOrdine
         {
             _isModificable = isModificable;
             _isUsable = isUsable;
+            Nota = nota;
             TestataOrdine = testataOrdine;
 
             ChangeData = new Command(() =>
