@@ -125,9 +125,9 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             _functionModel.IsVisibleContentXSchedaCliente = false;
 
-            // Agents and super-agents skip the header save; other users get the current user's
-            // agent code stamped on the order before it is saved.
-            if (Ambiente.ambienteCorrente.UtenteCorrente.TipoUtente != TipoUtente.Agente && Ambiente.ambienteCorrente.UtenteCorrente.TipoUtente != TipoUtente.SuperAgente)
+            // Users without an agent record skip the header save; the others (agents, area
+            // managers) get the current user's agent code stamped on the order before it is saved.
+            if (Ambiente.ambienteCorrente.UtenteCorrente.TipoUtente != TipoUtente.Cliente && Ambiente.ambienteCorrente.UtenteCorrente.Agente != null)
             {
                 _functionModel.TestataOrdine.CodiceInternoAgente = Ambiente.ambienteCorrente.UtenteCorrente.Agente.CodiceInterno;
 
