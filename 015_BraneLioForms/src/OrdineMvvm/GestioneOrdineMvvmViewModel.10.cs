@@ -49,11 +49,9 @@ namespace BraneLio.Forms.OrdineMvvm
                 RicercaLanciaCommand = new Command(() => RicercaModel.Search.Execute(null));
                 UscitaTastiDigitaliPromoCommand = new Command(() => ClosePanelPromozioniCommand?.Execute(null));
 
-                TipoRicercaArticolo tipoRicercaCache = RicercaModel.TipoRicercaArticolo;
-
                 MessagingCenter.Subscribe<RigaOrdine>(this, "TagliaColorePromoRicercaPanel" + FunctionId, rigaOrdine =>
                 {
-                    if (tipoRicercaCache == TipoRicercaArticolo.Catalogo)
+                    if (RicercaModel.TipoRicercaArticolo == TipoRicercaArticolo.Catalogo)
                         return;
 
                     if (rigaOrdine.QuantitaImputata == 0
