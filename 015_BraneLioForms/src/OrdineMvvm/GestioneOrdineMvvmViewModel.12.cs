@@ -563,7 +563,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     // The header is saved before the row prices are updated from it.
                     GestioneDocumento.UpdateTestataOrdine(Login.BraneLio.Ambiente.ambienteCorrente, TestataOrdine);
                     GestioneDocumento.AggiornaPrezzaturaRigheOrdine(Login.BraneLio.Ambiente.ambienteCorrente, TestataOrdine);
-                    LabelHeaderContratti = !CoppiaValori.IsNullOrEmpty(TestataOrdine.DescrizionePagamento) ? TestataOrdine.DescrizionePagamento.Descrizione : TestataOrdine.DescrizionePagamento.Codice.ToString();
+                    LabelHeaderContratti = !CoppiaValori.IsNullOrEmpty(TestataOrdine.DescrizionePagamento) ? TestataOrdine.DescrizionePagamento.Descrizione : TestataOrdine.DescrizionePagamento?.Codice?.ToString();
                     TestataModel.ContrattiModel.ListaContratti.ForEach(c => c.IsSelected = false);
 
                     // The null-conditional skips the call when no Clear command is set.
@@ -946,7 +946,7 @@ namespace BraneLio.Forms.OrdineMvvm
                             List<TestataPromozioneRidotta> promoPerRigaDisponibili = _promozioniDisponibili.Where(z => z.PromozioniArticoli != null && z.PromozioniArticoli.Contains(rigaOrdine.art.CodiceInterno)).ToList();
                             List<TestataPromozioneRidotta> promoPerOrdine = new List<TestataPromozioneRidotta>();
                             promoPerOrdine.Add(promoPerRigaDisponibili.Where(x => x.IdComportamento.Trim().Equals(Utility.ID_COMPORTAMENTO_PROMO_DEFAULT)).FirstOrDefault());
-                            if (promoPerOrdine.Count > 0)
+                            if (promoPerOrdine.FirstOrDefault() != null)
                             {
                                 GestioneDocumento.GestisciPromozioneDiRiga(Ambiente.ambienteCorrente, TestataModel.TestataOrdine, rigaOrdine, selected);
                                 Calcolo_TotaliDocumento();
