@@ -423,7 +423,7 @@ namespace BraneLio.Forms.OrdineMvvm
             rigaPadre.ProgressivoElaborazione = this.TestataOrdine.ProgressivoElaborazione;
 
             //Elimino dalla collezione delle righe l'articolo padre, in modo tale da non stampare un doppione nella variante panel
-            List<RigaOrdine> righeDiffCarrelloDaPadre = CarrelloModel.DatabaseRowCollection.Where(i => i.art.CodiceInterno != this.VariantiPanelViewModel?.RigaPadre?.art?.CodiceInterno).ToList();
+            List<RigaOrdine> righeDiffCarrelloDaPadre = CarrelloModel.DatabaseRowCollection.Where(i => i.art.CodiceInterno != rigaPadre.art?.CodiceInterno).ToList();
 
             VariantiPanelViewModel = new VariantiPanelViewModel(TestataOrdine, rigaPadre, righeDiffCarrelloDaPadre,
                 _promozioniDisponibili, _articoliInPromozioneDisponibili, rigaFiglia.art.CodiceInterno, FunctionId)
