@@ -434,7 +434,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 // closed but the background row is empty and a variant still has a quantity; the
                 // null-conditional accesses are needed because VariantiPanelViewModel may be null
                 // here.
-                if (IsOpenPanelVarianti || (isPulisciRigaSfondo && VariantiPanelViewModel?.SelectedItem?.RigaOrdine.QuantitaImputata != 0))
+                if (IsOpenPanelVarianti || (isPulisciRigaSfondo && (VariantiPanelViewModel?.SelectedItem?.RigaOrdine.QuantitaImputata ?? 0) != 0))
                 {
                     // In the cart context only an explicit discard request clears the variant
                     // quantity; an empty background row alone only resets the links.
