@@ -92,7 +92,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
             // Rows pulled into an assortment promo are saved as plain rows, with no promotion code
             // or promo row id. Only the promo row itself, saved next, carries the promotion.
-            var righeCoinvolteXAssortimento = PromozioniPanelViewModel.ListaPromozioni.Where(i => i.RigaOrdine.QuantitaImputata > 0 && i.IsGestionePromoAssortimento).SelectMany(i => i.RigheCoinvolteXAssortimento).Select(i => new Tuple<Login.BraneLio.Entity.RigaOrdine, Login.BraneLio.Entity.RigaPromozioneXVisualizzazione>(i, null)).ToList();
+            var righeCoinvolteXAssortimento = PromozioniPanelViewModel.ListaPromozioni.Where(i => i.RigaOrdine.QuantitaImputata > 0 && i.IsGestionePromoAssortimento && i.RigheCoinvolteXAssortimento != null).SelectMany(i => i.RigheCoinvolteXAssortimento).Select(i => new Tuple<Login.BraneLio.Entity.RigaOrdine, Login.BraneLio.Entity.RigaPromozioneXVisualizzazione>(i, null)).ToList();
             foreach (var rigaCoinvolta in righeCoinvolteXAssortimento)
             {
                 rigaCoinvolta.Item1.CodicePromozione = null;
