@@ -273,9 +273,9 @@ namespace BraneLio.Forms.OrdineMvvm.ModelliRiga
                         LabelInfoPromozione.Spans.Add(new Span { Text = PromoApplicata.testata.Codice, TextColor = Color.Black, FontSize = 12, FontAttributes = FontAttributes.Bold });
                         LabelInfoPromozione.Spans.Add(new Span { Text = "  -  " + PromoApplicata.testata.Descrizione, TextColor = Color.Black, FontSize = 12, FontAttributes = FontAttributes.None });
                     });
-                    // DataFineValidita is read through .Value, so a promotion returned here must
-                    // carry an end date or this line throws InvalidOperationException.
-                    LabelInfoFineValidita = TranslateHelper.GetLabel("CellPromozioni.FineValidita") + "    " + PromoApplicata.testata.DataFineValidita.Value.ToString("dd/MM/yyyy");
+                    // DataFineValidita may be missing; the date part of the label is then left
+                    // empty.
+                    LabelInfoFineValidita = TranslateHelper.GetLabel("CellPromozioni.FineValidita") + "    " + PromoApplicata.testata.DataFineValidita?.ToString("dd/MM/yyyy");
                     if (PromoApplicata.testata.TipoPromozione == TipoTestataPromozione.RigaPromozioneQuantita ||
                         PromoApplicata.testata.TipoPromozione == TipoTestataPromozione.RigaPromozioneQuantitaEsclusiva ||
                         PromoApplicata.testata.TipoPromozione == TipoTestataPromozione.PromozioneRigaArticoloOmaggio)
@@ -509,9 +509,8 @@ namespace BraneLio.Forms.OrdineMvvm.ModelliRiga
                 if (RigaOrdine.DescrizioniAggiuntive.Any(i => i.TipoDescrizioneAggiuntiva=="B"))
                 {
                     RigaOrdine.IsRigaConDescrizioniAggiuntive = false;
-                    // FirstOrDefault takes the first entry of any type, not necessarily the "B"
-                    // one.
-                    RigaOrdine.art.CodiceBarcode = RigaOrdine.DescrizioniAggiuntive.FirstOrDefault()?.Descrizione;
+                    // Takes the first entry of type "B".
+                    RigaOrdine.art.CodiceBarcode = RigaOrdine.DescrizioniAggiuntive.FirstOrDefault(i => i.TipoDescrizioneAggiuntiva == "B")?.Descrizione;
                     RigaOrdine.DescrizioniAggiuntive = null;
                 }
                 else
