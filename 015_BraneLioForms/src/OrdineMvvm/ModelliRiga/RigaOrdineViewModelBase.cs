@@ -592,10 +592,10 @@ namespace BraneLio.Forms.OrdineMvvm.ModelliRiga
         #endregion
         #region Proprieta pubbliche da classi derivate
         /// <summary>
-        /// On a return order, this error shows until the line has additional descriptions. The note
-        /// text on its own does not clear it.
+        /// On a return order, this error shows until the line has additional descriptions or a
+        /// non-empty note.
         /// </summary>
-        public bool IsVisibleErroreMancanzaNote => this.IsOrdineDireso && !this.RigaOrdine.IsRigaConDescrizioniAggiuntive;
+        public bool IsVisibleErroreMancanzaNote => this.IsOrdineDireso && !this.RigaOrdine.IsRigaConDescrizioniAggiuntive && string.IsNullOrEmpty(this.NoteDiRiga);
         /// <summary>
         /// On a return order, the note counts as entered if the line has additional descriptions or
         /// a non-empty note.
