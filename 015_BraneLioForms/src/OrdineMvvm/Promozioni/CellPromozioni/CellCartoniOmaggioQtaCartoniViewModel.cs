@@ -233,12 +233,12 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.CellPromozioni
               ColumnSpan_LabelValoreProvvigione = fieldGUI.Lunghezza > 0 ? fieldGUI.Lunghezza : 1;
               break;
 
-            // No visibility is read here. With a non-empty setup, IsVisiblePrezzoNetto keeps its
-            // false default whatever the entry says.
+            // Visibility is read from the entry's hidden flag, as for the other fields.
             case "PrezzoNetto":
               Row_PrezzoNetto = fieldGUI.IdRiga;
               Column_PrezzoNetto = fieldGUI.IdColonna;
               ColumnSpan_PrezzoNetto = fieldGUI.Lunghezza > 0 ? fieldGUI.Lunghezza : 1;
+              IsVisiblePrezzoNetto = !fieldGUI.IsNascosto;
               break;
             // The setup identifier for the net price label is "LabelValorePrezzoNetto", not
             // "LabelPrezzoNetto". An entry under the shorter name reaches the default case and
@@ -247,6 +247,7 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.CellPromozioni
               Row_LabelPrezzoNetto = fieldGUI.IdRiga;
               Column_LabelPrezzoNetto = fieldGUI.IdColonna;
               ColumnSpan_LabelPrezzoNetto = fieldGUI.Lunghezza > 0 ? fieldGUI.Lunghezza : 1;
+              IsVisibleLabelPrezzoNetto = !fieldGUI.IsNascosto;
               break;
 
             // Column_IsApplicabile has no initializer, so without a setup entry it sits in column
