@@ -11,8 +11,8 @@ namespace BraneLio.Forms.OrdineMvvm {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RicercaArticoliView : ContentView {
         /// <summary>
-        /// Set from BindingContext in OnBindingContextChanged; the focus handlers read it with no
-        /// null check, so they assume a bound RicercaArticoliViewModel.
+        /// Set from BindingContext in OnBindingContextChanged; the focus handlers assume a bound
+        /// RicercaArticoliViewModel on entry and check it again after their delay.
         /// </summary>
         private RicercaArticoliViewModel _model;
         /// <summary>
@@ -69,6 +69,8 @@ namespace BraneLio.Forms.OrdineMvvm {
                 // The delay lets bindings switch the visible Grid before Focus runs, so the entry
                 // that receives it is on screen.
                 await Task.Delay(500);
+                if(_model == null)
+                    return;
                 if(_model.IsActiveRicercaIndicizzata == true) {
                     if(_model.IsAbilitataRicercaVeloceConFiltroTreCampi == true) {
                         // In three-field mode, focus returns to whichever of Inizia or Contiene
@@ -94,6 +96,8 @@ namespace BraneLio.Forms.OrdineMvvm {
             // Unlike focusing, this runs even when results are shown.
             if(_model.IsRicercaAvanzata == false && _model.IsRicercaXUltimiOrdini == false) {
                 await Task.Delay(500);
+                if(_model == null)
+                    return;
                 if(_model.IsActiveRicercaIndicizzata == true) {
                     if(_model.IsAbilitataRicercaVeloceConFiltroTreCampi == true) {
                         if(IsLastFocusedContiene == true) {
