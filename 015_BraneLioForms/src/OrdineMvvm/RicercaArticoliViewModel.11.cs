@@ -117,6 +117,13 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 });
 
+                // As when nothing is found, the old results are dropped and the extended search
+                // form is reopened so the parameters can be narrowed; the empty-result alert is not shown.
+                Clear_resultItems();
+                LabelResultCount = ResultCount.ToString("#,0");
+                this.StatoPannello = StatePanel.InserisciParametri;
+                ShowRicercaEstesa?.Execute(null);
+                return;
             }
 
             // On iOS the whole page is built first and assigned as a new collection, then the view
