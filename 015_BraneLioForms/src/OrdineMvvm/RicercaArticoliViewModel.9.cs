@@ -66,6 +66,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     {
                         // The page index is advanced before the delay, so it moves on even when
                         // _resultItems is cleared meanwhile and nothing is loaded.
+                        this.isLoading = true;
                         this.viewModel._page += 1;
                         PopUpManager.OpenPopUpCaricamento("");
                         // During this pause the result source can be cleared by a new search, so
@@ -85,6 +86,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         }
                         else
                         {
+                            this.isLoading = false;
                             PopUpManager.ClosePopUpCaricamento();
                         }
                     }
