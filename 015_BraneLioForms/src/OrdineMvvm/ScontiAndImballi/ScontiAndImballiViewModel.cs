@@ -3230,9 +3230,9 @@ namespace BraneLio.Forms.OrdineMvvm.ScontiAndImballi
         /// </summary>
         private void ChangeValoreNetto()
         {
-            // The net price can be edited only while net mode is checked and the parameter allows
-            // it.
-            if (IsCheckedPrezzaturaNetto && Ambiente.ambienteCorrente.ParametriDAL.IsPrezzoNettoModificabile)
+            // The net price can be edited only while net mode is checked, the parameter allows
+            // it and the net field of the line is not locked.
+            if (IsCheckedPrezzaturaNetto && Ambiente.ambienteCorrente.ParametriDAL.IsPrezzoNettoModificabile && PrezzoNettoImputato_IsEnabled)
             {
                 PopUpBaseViewModel tastierinoPopUp = new TastierinoPopUpViewModel(RigaOrdine.PrezzaturaImputata.PrezzoNettoXVisualizzazione, true);
                 // Apro pop up e imposto l'azione da eseguire alla pressione del pulsante conferma
