@@ -46,6 +46,11 @@ namespace BraneLio.Forms.OrdineMvvm.ScontiAndImballi
             {
                 await Task.Delay(500);
 
+                if (!ReferenceEquals(_model, sender))
+                {
+                    return;
+                }
+
                 // The flag is read again after the pause, so rapid toggles leave the focus
                 // matching the latest value rather than the one that raised the event.
                 if (_model.IsSettingRigaOmaggio)
