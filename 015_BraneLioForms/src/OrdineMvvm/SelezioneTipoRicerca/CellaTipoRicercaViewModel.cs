@@ -55,6 +55,7 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca
             MessagingCenter.Subscribe<string>(this, "ResetPreferitoTipoRicerca", msg =>
             {
                 RaisePropertyChanged(() => IsRicercaPreferita);
+                SetPreferito?.ChangeCanExecute();
             });
         }
 
