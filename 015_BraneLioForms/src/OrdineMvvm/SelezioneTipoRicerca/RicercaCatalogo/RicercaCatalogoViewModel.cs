@@ -377,7 +377,7 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaCatalogo
 
             // Subscriptions carry the FunctionId suffix so that several instances of this screen
             // do not react to each other's taps. They are tied to this instance as subscriber, and
-            // Dispose does not unsubscribe them.
+            // Dispose unsubscribes them.
             MessagingCenter.Subscribe<PreviewCatalogoCellViewModel>(this, $"OpenCatalogoTap_{FunctionId}", Libreria_SelectedPreview);
             MessagingCenter.Subscribe<PreviewCatalogoCellViewModel>(this, $"OpenCatalogoDoubleTap_{FunctionId}", (previewCell) =>
             {
@@ -422,13 +422,13 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaCatalogo
                 }
                 else
                 {
-                    // IsActiveCarrello is not reset on this path and ShowCarrello is not
-                    // re-evaluated.
+                    // Every other tab is deactivated and all Show* commands are re-evaluated.
                     IsActiveLibreria = true;
-                    IsActiveVisualizzatore = IsActiveDesiderato = false;
+                    IsActiveVisualizzatore = IsActiveDesiderato = IsActiveCarrello = false;
                     ShowLibreria?.ChangeCanExecute();
                     ShowVisualizzatore?.ChangeCanExecute();
                     ShowDesiderato?.ChangeCanExecute();
+                    ShowCarrello?.ChangeCanExecute();
                     RaisePropertyChanged("IsVisibleFiltro");
                 }
 
@@ -652,6 +652,12 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaCatalogo
         /// </summary>
         public void Dispose()
         {
+            MessagingCenter.Unsubscribe<PreviewCatalogoCellViewModel>(this, $"OpenCatalogoTap_{FunctionId}");
+            MessagingCenter.Unsubscribe<PreviewCatalogoCellViewModel>(this, $"OpenCatalogoDoubleTap_{FunctionId}");
+            MessagingCenter.Unsubscribe<DettaglioCatalogoCellViewModel>(this, $"OpenCatalogoTap_{FunctionId}");
+            MessagingCenter.Unsubscribe<DettaglioCatalogoCellViewModel>(this, $"OpenCatalogoDoubleTap_{FunctionId}");
+            MessagingCenter.Unsubscribe<Articolo>(this, $"OpenRicercaCatalogo_{FunctionId}");
+            MessagingCenter.Unsubscribe<string>(this, $"ResetRicercaCarrello{FunctionId}");
             LibreriaCataloghiViewModel?.Dispose();
             LibreriaCataloghiViewModel = null;
             VisualizzatoreCatalogoViewModel?.Dispose();
