@@ -255,8 +255,8 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca.RicercaEstesa
                 {
                     // Only the field built from the Selecttipoarticolo layout entry is told about
                     // the new value; if the layout holds no such entry, _fieldSelettoreTipologia
-                    // stays null and this line throws.
-                    _fieldSelettoreTipologia.SetTipoTipologiaSelezionata(fieldCambiato.ParametroDiRicerca?.valore);
+                    // stays null and nothing is updated.
+                    _fieldSelettoreTipologia?.SetTipoTipologiaSelezionata(fieldCambiato.ParametroDiRicerca?.valore);
                 }
             }
         }
