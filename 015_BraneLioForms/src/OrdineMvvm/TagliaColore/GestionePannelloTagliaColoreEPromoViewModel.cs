@@ -70,7 +70,9 @@ namespace BraneLio.Forms.OrdineMvvm.TagliaColore
                 PannelloPromozioni = new Promozioni.PannelloPromozioniViewModel(_testataOrdine, RigaOrdineAppoggio, _listaRigheRicerca, _isGestioneRicerca, _isAggiutaPromoDiretta, _conversationId);
             }
 
-            if (isDaPromo)
+            // Without sizes or colours there is no size/colour panel, so the promotions panel is
+            // the active one, as when coming from a promotion.
+            if (isDaPromo || !IsVisibileGestioneTagliaEColore)
             {
                 IsActivePannelloTagliaEColore = false;
                 IsActivePannelloPromozioni = true;
