@@ -309,10 +309,10 @@ namespace BraneLio.Forms.OrdineMvvm.TagliaColore
                 }
             }
 
-            // The promotions panel opens first only when coming from a promotion on an article
-            // without sizes or colours; otherwise the size/colour panel starts active. Exactly one
-            // of the two is active.
-            IsActivePannelloPromozioni = isDaPromo && !isGestitoTaglieColori;
+            // The promotions panel opens first on an article without sizes or colours, since
+            // there is no size/colour panel; otherwise the size/colour panel starts active.
+            // Exactly one of the two is active.
+            IsActivePannelloPromozioni = !isGestitoTaglieColori;
             IsActivePannelloTagliaColore = !IsActivePannelloPromozioni;
 
             IsVisibilePannelloTagliaColore = isGestitoTaglieColori;
