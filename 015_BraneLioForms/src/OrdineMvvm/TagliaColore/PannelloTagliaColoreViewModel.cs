@@ -202,16 +202,16 @@ namespace BraneLio.Forms.OrdineMvvm.TagliaColore
                 foreach (var cell in ListaTaglieColori)
                 {
                     if (cell.IsSelectedAddQuantity)
-                        totaleQuantita += cell.Quantity - (GestioneArticolo.GetImballoDiDefault(ambienteCorrente, RigaOrdine.art)?.QtaXImballo ?? 1);
+                        totaleQuantita += Math.Max(0, cell.Quantity - (GestioneArticolo.GetImballoDiDefault(ambienteCorrente, RigaOrdine.art)?.QtaXImballo ?? 1));
                     else
                         totaleQuantita += cell.Quantity;
                 }
                 if (ModificaQuantita(RigaOrdine, totaleQuantita))
                 {
-                    // Cells already at 0 are skipped here but were still reduced in the checked
-                    // total, so the checked total can be lower than the one applied.
+                    // Cells already at 0 are skipped here and stay at 0 in the checked total, and
+                    // no cell goes below 0.
                     ListaTaglieColori.Where(tc => tc.IsSelectedAddQuantity && tc.Quantity != 0)
-                        .ForEach(tc => tc.Quantity -= GestioneArticolo.GetImballoDiDefault(ambienteCorrente, RigaOrdine.art)?.QtaXImballo ?? 1);
+                        .ForEach(tc => tc.Quantity = Math.Max(0, tc.Quantity - (GestioneArticolo.GetImballoDiDefault(ambienteCorrente, RigaOrdine.art)?.QtaXImballo ?? 1)));
                     SetNewQuantitySuRigaOrdine();
                 }
             });
