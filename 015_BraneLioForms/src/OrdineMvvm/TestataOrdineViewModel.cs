@@ -628,6 +628,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 var clienteSelezionato = Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodiceInterno(ricercaClientiPopUp.ItemSelezionato.Cliente.CodiceInterno);
 
+                _testataTicket = null;
                 Cliente = clienteSelezionato;
 
                 var indirizziCliente = Ambiente.ambienteCorrente.SoggettoDAL.GetListaIndirizziClienteSemplice(clienteSelezionato.CodiceInterno, null, true, agentiSelectedCollection);
