@@ -335,7 +335,7 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
                     }
                 }
 
-                RigaPadre.QuantitaImputata = ListaVarianti.Sum(i => i.RigaOrdine.QuantitaImputata);
+                RigaPadre.QuantitaImputata = righeOrdineFiglie.Sum(i => i.QuantitaImputata);
             }
 
             var variantiCollection = righeOrdineFiglie.Select(i => GetCellVarianti(i)).ToList();
@@ -484,6 +484,11 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
                             // the argument is false.
                             if (rigaOrdineGiaInseritaPopUp.IsModificaRiga)
                             {
+                                if (rigaOrdineGiaInseritaPopUp.ItemSelezionato == null)
+                                {
+                                    rigaOrdineGiaInseritaPopUp.ItemSelezionato = rigaOrdineGiaInseritaPopUp.ListaRigheGiaInserite.FirstOrDefault();
+                                }
+
                                 CloseCommand?.Execute(null);
                                 MessagingCenter.Send(rigaOrdineGiaInseritaPopUp.ItemSelezionato.IdRiga.ToString(), string.Format("RicercaToCarrello_{0}", _functionId));
                             }
@@ -1280,10 +1285,10 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
             SetTotaleArticoli();
             PopUpManager.ClosePopUpCaricamento();
 
-            // After a barcode search, with minimum packaging addition enabled, one packaging unit
-            // is added to the selected variant. The variant is also confirmed into the cart when
-            // automatic addition is on.
-            if(_isRicercaXBarcode && _isAggiuntaImballoMinimo)
+            // After a barcode search, on the first load only, with minimum packaging addition
+            // enabled, one packaging unit is added to the selected variant. The variant is also
+            // confirmed into the cart when automatic addition is on.
+            if(_isRicercaXBarcode && _isAggiuntaImballoMinimo && SelectedItem != null)
             {
                 SelectedItem.AumentoQuantitaCommand?.Execute(null);
                 
@@ -1292,6 +1297,7 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
                     ConfirmCommand?.Execute(null);
                 }
             }
+            _isRicercaXBarcode = false;
         }
 
         #endregion
