@@ -585,7 +585,7 @@ namespace BraneLio.Forms
 				{
 					IndirizzoSel = Indirizzo;
 				}
-				model.lDescrDestinazione_Text = IndirizzoSel.IndirizzoCompleto;
+				model.lDescrDestinazione_Text = IndirizzoSel?.IndirizzoCompleto ?? model.defaultDestinazione;
 				model.isVisibleSwitchDestinazioni = false;
 			}
 			else
@@ -625,7 +625,7 @@ namespace BraneLio.Forms
 				{
 					clienteRid.IndirizzoSelezionato = IndirizzoSel;
 				}
-				model.lDescrDestinazione_Text = IndirizzoSel.IndirizzoCompleto;
+				model.lDescrDestinazione_Text = IndirizzoSel?.IndirizzoCompleto ?? model.defaultDestinazione;
 				impostaDestinazione();
 			});
 
