@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using GalaSoft.MvvmLight.Ioc;
 using static Login.BraneLio.Ambiente;
@@ -514,7 +515,7 @@ namespace BraneLio.Forms
                 listaTipiPeriodo.Add(new CoppiaValori("5", TranslateHelper.GetLabel(this, "12MESI")));
 
             // Seleziona di default il campo "2 mesi"
-            model.TipoPeriodoSel = listaTipiPeriodo.Where(x => x.Codice == "2").FirstOrDefault();
+            model.TipoPeriodoSel = listaTipiPeriodo.Where(x => x.Codice == "2").FirstOrDefault() ?? listaTipiPeriodo.Where(x => x.Codice == "0").FirstOrDefault();
 
             // The default dates start on the 1st of the previous month and end now. This is the
             // same range preset "2" gives, except that the end keeps the time of day.
@@ -799,7 +800,7 @@ namespace BraneLio.Forms
                         break;
                 }
                 // The button texts are written in dd/MM/yyyy. The calendar handlers later read
-                // them back with DateTime.Parse, so the date fields and the texts must stay in
+                // them back with ParseExact, so the date fields and the texts must stay in
                 // step.
                 model.bDataInizio_Text = String.Format("{0:dd/MM/yyyy}", DaDataSel);
                 model.bDataFine_Text = String.Format("{0:dd/MM/yyyy}", ADataSel);
@@ -824,7 +825,7 @@ namespace BraneLio.Forms
             pu.ClickedOk += (senderP, eP) =>
             {
                 // l'app non accetta una data di inizio maggiore rispetto alla data di fine ricerca
-                if ((DateTime)senderP > DateTime.Parse(model.bDataFine_Text))
+                if ((DateTime)senderP > DateTime.ParseExact(model.bDataFine_Text, "dd/MM/yyyy", CultureInfo.CurrentCulture))
                 {
                     PopUpMessaggioView messaggio = new PopUpMessaggioView(false, "ErroreSelDataDoc");
                     var mess = BaseLayout.FindBaseLayout(this).OpenPopup(messaggio, 450, 250);
@@ -855,7 +856,7 @@ namespace BraneLio.Forms
             pu.ClickedOk += (senderP, eP) =>
             {
                 // l'app non accetta una data di fine minore rispetto alla data di inizio ricerca
-                if ((DateTime)senderP < DateTime.Parse(model.bDataInizio_Text))
+                if ((DateTime)senderP < DateTime.ParseExact(model.bDataInizio_Text, "dd/MM/yyyy", CultureInfo.CurrentCulture))
                 {
                     PopUpMessaggioView messaggio = new PopUpMessaggioView(false, "ErroreSelDataDoc");
                     var mess = BaseLayout.FindBaseLayout(this).OpenPopup(messaggio, 450, 250);
@@ -983,7 +984,7 @@ namespace BraneLio.Forms
             pu.ClickedOk += (senderP, eP) =>
             {
                 // l'app non accetta una data di fine minore rispetto alla data di inizio ricerca
-                if ((DateTime)senderP < DateTime.Parse(model.bDataInizioScadenza_Text))
+                if ((DateTime)senderP < DateTime.ParseExact(model.bDataInizioScadenza_Text, "dd/MM/yyyy", CultureInfo.CurrentCulture))
                 {
                     PopUpMessaggioView messaggio = new PopUpMessaggioView(false, "ErroreSelDataDoc");
                     var mess = BaseLayout.FindBaseLayout(this).OpenPopup(messaggio, 450, 250);
