@@ -388,9 +388,9 @@ namespace BraneLio.Forms
                 listaTipiPeriodo.Add(new CoppiaValori("5", TranslateHelper.GetLabel(this, "12MESI")));
 
 
-            // Returns null when the day parameter is below 60, because "2" is only added from 60
-            // days up. SelezionePeriodoScadenza then reads .Codice from that null value.
-            model.TipoPeriodoSelScadenza = listaTipiPeriodo.Where(x => x.Codice == "2").FirstOrDefault();
+            // "2" is only added from 60 days up; below that the preset falls back to "0", since
+            // the model's setter reads the value at once.
+            model.TipoPeriodoSelScadenza = listaTipiPeriodo.Where(x => x.Codice == "2").FirstOrDefault() ?? listaTipiPeriodo.Where(x => x.Codice == "0").FirstOrDefault();
             DateTime dataAppo = DateTime.Now;
             // The month is stepped back before day 1 is set. On 31 March, AddMonths(-1) gives 28
             // or 29 February, and the next line turns it into 1 February.
@@ -557,9 +557,8 @@ namespace BraneLio.Forms
                 listaTipiPeriodo.Add(new CoppiaValori("5", TranslateHelper.GetLabel(this, "12MESI")));
 
 
-            // Returns null when fewer than 60 days are configured, because "2" is then absent from
-            // the list.
-            model.TipoPeriodoSelMaturazione = listaTipiPeriodo.Where(x => x.Codice == "2").FirstOrDefault();
+            // With fewer than 60 days configured "2" is absent from the list, and "0" is taken.
+            model.TipoPeriodoSelMaturazione = listaTipiPeriodo.Where(x => x.Codice == "2").FirstOrDefault() ?? listaTipiPeriodo.Where(x => x.Codice == "0").FirstOrDefault();
             DateTime dataAppo = DateTime.Now;
             dataAppo = dataAppo.AddMonths(-1);
             DaDataSelMaturazione = new DateTime(dataAppo.Year, dataAppo.Month, 1);
@@ -718,9 +717,8 @@ namespace BraneLio.Forms
                 listaTipiPeriodo.Add(new CoppiaValori("5", TranslateHelper.GetLabel(this, "12MESI")));
 
 
-            // Returns null when fewer than 60 days are configured, because "2" is then absent from
-            // the list.
-            model.TipoPeriodoSelLiquidazione = listaTipiPeriodo.Where(x => x.Codice == "2").FirstOrDefault();
+            // With fewer than 60 days configured "2" is absent from the list, and "0" is taken.
+            model.TipoPeriodoSelLiquidazione = listaTipiPeriodo.Where(x => x.Codice == "2").FirstOrDefault() ?? listaTipiPeriodo.Where(x => x.Codice == "0").FirstOrDefault();
             DateTime dataAppo = DateTime.Now;
             dataAppo = dataAppo.AddMonths(-1);
             DaDataSelLiquidazione = new DateTime(dataAppo.Year, dataAppo.Month, 1);
