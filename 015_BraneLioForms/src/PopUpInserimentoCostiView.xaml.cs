@@ -51,8 +51,8 @@ namespace BraneLio.Forms
             {
                 rigaCosto.TipoSpesa = new CoppiaValori(Ambiente.ambienteCorrente.ParametriDAL.CodiceTipoSpesaXInserimentoOreAssTec, model.VoceDiSpesa);
                 // DataInizio and DataFine hold text made with ToString("d"), so Parse reads them
-                // back only under the same culture. Parse throws on an empty string, and
-                // SetConfermaVisibile does not check either date.
+                // back only under the same culture. Parse throws on an empty string, so
+                // SetConfermaVisibile requires both dates in hours mode.
                 rigaCosto.DataInizio = DateTime.Parse(model.DataInizio);
                 rigaCosto.DataFine = DateTime.Parse(model.DataFine);
                 // Hours lines always use the fixed hours type code, not model.CodiceTipoSpesa, so
@@ -125,6 +125,11 @@ namespace BraneLio.Forms
             // The picker raises eventoOk with the chosen CoppiaValori as sender.
             popUpGenerico.eventoOk += (object sender1, EventArgs e1) =>
             {
+                if (!isListaOre && model.CodiceTipoSpesa != (sender1 as CoppiaValori).Codice)
+                {
+                    model.codiceTipoTariffa = null;
+                    model.Tariffa = null;
+                }
                 model.VoceDiSpesa = (sender1 as CoppiaValori).Descrizione;
                 model.CodiceTipoSpesa = (sender1 as CoppiaValori).Codice;
 
@@ -335,15 +340,15 @@ namespace BraneLio.Forms
 
         #region Utilities
         /// <summary>
-        /// Hours lines need quantity, type and tariff. Expense lines also need an amount. Dates are
-        /// not checked in either mode.
+        /// Hours lines need quantity, type, tariff and both dates. Expense lines need quantity,
+        /// type, tariff and an amount. Dates are not checked in expense mode.
         /// </summary>
         public void SetConfermaVisibile()
         {
 
             if (isListaOre)
             {
-                if (!String.IsNullOrEmpty(model.Quantita) && !String.IsNullOrEmpty(model.VoceDiSpesa) && !String.IsNullOrEmpty(model.Tariffa))
+                if (!String.IsNullOrEmpty(model.Quantita) && !String.IsNullOrEmpty(model.VoceDiSpesa) && !String.IsNullOrEmpty(model.Tariffa) && !String.IsNullOrEmpty(model.DataInizio) && !String.IsNullOrEmpty(model.DataFine))
                 {
                     model.IsButtonConfermaVisibile = true;
                 }
