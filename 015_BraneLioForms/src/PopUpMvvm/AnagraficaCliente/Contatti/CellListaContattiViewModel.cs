@@ -31,6 +31,8 @@ namespace BraneLio.Forms.PopUpMvvm.AnagraficaCliente.Contatti
                 Nome += " " + RiferimentoAziendale.Cognome;
 
             Ruolo = RiferimentoAziendale.DescrizioneFunzioneAziendale;
+
+            SetDatiPerFatturazioneElettronica();
         }
         #endregion
 
