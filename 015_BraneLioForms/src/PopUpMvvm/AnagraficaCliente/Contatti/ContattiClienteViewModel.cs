@@ -125,7 +125,7 @@ namespace BraneLio.Forms.PopUpMvvm.AnagraficaCliente.Contatti
 
         public string NomeUtente
         {
-            get { return RiferimentoSelezionato.RiferimentoAziendale.NrTelAggiuntivo + " " + RiferimentoSelezionato.RiferimentoAziendale.Cognome; }
+            get { return RiferimentoSelezionato.RiferimentoAziendale.Nome + " " + RiferimentoSelezionato.RiferimentoAziendale.Cognome; }
         }
 
         /// <summary>
