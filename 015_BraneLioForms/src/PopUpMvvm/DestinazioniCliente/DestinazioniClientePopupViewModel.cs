@@ -164,15 +164,20 @@ namespace BraneLio.Forms.PopUpMvvm.DestinazioniCliente
         private StatePanel _statePanel;
         public StatePanel StatePanel { set { _statePanel = value; RaisePropertyChanged(() => StatePanel); } get { return _statePanel; } }
 
+        private int _filterVersion;
+
         private async void ApplyFilter()
         {
             // Cells are rebuilt as new instances, so the old selection is cleared first. This also
             // raises IsConfermaVisibile and hides the confirm button.
             SelectedItem = null;
+            int version = ++_filterVersion;
             IndirizziCliente.Clear();
             StatePanel = StatePanel.Caricamento;
             // The short pause lets the view show the loading state before the list is rebuilt.
             await Task.Delay(150);
+            if (version != _filterVersion)
+                return;
 
             var split = GestioneUtility.GetSplitFilterStandard(SearchCriteria, out Regex rex);
 
@@ -200,12 +205,15 @@ namespace BraneLio.Forms.PopUpMvvm.DestinazioniCliente
         private async void ClearFilter()
         {
             SearchCriteria = string.Empty;
+            int version = ++_filterVersion;
             SelectedItem = null;
             IndirizziCliente.Clear();
             StatePanel = StatePanel.Caricamento;
             // The same pause as in ApplyFilter, so the loading state is visible before the full
             // list returns.
             await Task.Delay(150);
+            if (version != _filterVersion)
+                return;
 
             //Evita di ricaricare nuovamente la lista e mostra direttamente la lista filtrata presente in memoria.
             foreach (Indirizzo item in _listaIndirizziOriginale)
