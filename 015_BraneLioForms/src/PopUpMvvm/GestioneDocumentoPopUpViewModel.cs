@@ -94,10 +94,9 @@ namespace BraneLio.Forms.PopUpMvvm
                         // Inoltra and SetProvvisorio share one rule: every selected document must
                         // be in ErroreElaborazioneRemota.
                         IsVisibleSetProvvisorio = IsVisibleInoltra = _testateCollection.Count(x => x.FaseOrdineNonInoltrato != FaseTestataOrdine.ErroreElaborazioneRemota) == 0;
-                        // Exactly one selected document in either error phase enables Duplica,
-                        // even if others are selected; Duplica then sends the first document in
-                        // the list, which need not be that one.
-                        IsVisibleDuplica = _testateCollection.Count(i => i.FaseOrdineNonInoltrato == FaseTestataOrdine.ConErrori || i.FaseOrdineNonInoltrato == FaseTestataOrdine.ErroreElaborazioneRemota) == 1 && ambienteCorrente.ParametriDAL.IsAbilitatoDuplicaDocumento;
+                        // Duplica needs exactly one selected document, in either error phase,
+                        // because Duplica sends the first document in the list.
+                        IsVisibleDuplica = _testateCollection.Count == 1 && _testateCollection.Count(i => i.FaseOrdineNonInoltrato == FaseTestataOrdine.ConErrori || i.FaseOrdineNonInoltrato == FaseTestataOrdine.ErroreElaborazioneRemota) == 1 && ambienteCorrente.ParametriDAL.IsAbilitatoDuplicaDocumento;
                         break;
                     case TipologiaDocumento.InAccettazione:
 
