@@ -73,8 +73,8 @@ namespace BraneLio.Forms.PopUpMvvm.GestioneVarianti
 
         /// <summary>
         /// The incoming list has one entry per variant value. Types are deduplicated by Id. Values
-        /// are deduplicated by display text only, so a second entry with the same
-        /// ValoreXVisualizzazione is skipped even when its Id differs.
+        /// are deduplicated by Id and display text together, so entries of different types with
+        /// the same ValoreXVisualizzazione are each kept.
         /// </summary>
         private void PrepareListaVarianti(List<CaratteristicaTecnica> varianti, List<CaratteristicaTecnica> filtri)
         {
@@ -88,7 +88,7 @@ namespace BraneLio.Forms.PopUpMvvm.GestioneVarianti
                     ListaTipiVarianti.Add(item);
                 }
 
-                if (!ListaValoriVarianti.Any(i => i.CaratteristicaTecnica.ValoreXVisualizzazione == item.ValoreXVisualizzazione))
+                if (!ListaValoriVarianti.Any(i => i.CaratteristicaTecnica.Id == item.Id && i.CaratteristicaTecnica.ValoreXVisualizzazione == item.ValoreXVisualizzazione))
                 {
                     // A value starts selected only when a starting filter matches both its Id and
                     // its display text.
