@@ -179,16 +179,15 @@ namespace BraneLio.Forms.PopUpMvvm
                 _labelMarca = value;
                 RaisePropertyChanged(nameof(LabelMarca));
 
-                // After any assignment, the required flag follows emptiness alone. An empty brand
-                // makes it required and a filled one makes it optional, whatever the setting said.
-                // It also re-raises LabelMarca for the view.
+                // After any assignment, a filled brand makes the required flag off, and an empty
+                // brand restores it from the setting. It also re-raises LabelMarca for the view.
                 if (!string.IsNullOrEmpty(_labelMarca))
                 {
                     IsObbligatoriaMarca = false;
                 }
                 else
                 {
-                    IsObbligatoriaMarca = true;
+                    IsObbligatoriaMarca = Ambiente.ambienteCorrente.ParametriDAL.ArticoloNuovoGestioneMarca == "VO";
                 }
 
                 ControlloVisibilityConferma();
@@ -596,7 +595,7 @@ namespace BraneLio.Forms.PopUpMvvm
                 LabelFornitore = rigaNuovoArticolo.DescrizioneFornitore;
 
                 // The brand is looked up by code. When the code is not found or brands are
-                // disabled, the label becomes null, and the brand's required flag turns on.
+                // disabled, the label becomes null, and the brand's required flag follows the setting.
                 _marcaSelezionata = _marcaCollection?.FirstOrDefault(i => i.Codice == rigaNuovoArticolo.CodiceMarca);
                 LabelMarca = _marcaSelezionata?.Descrizione;
 
