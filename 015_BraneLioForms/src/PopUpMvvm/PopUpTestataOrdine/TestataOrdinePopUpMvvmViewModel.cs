@@ -513,8 +513,8 @@ namespace BraneLio.Forms.PopUpMvvm.PopUpTestataOrdine
                     }
                 }
             }
-            // Only these three codes are accepted. Single throws when the order's code, or the
-            // address's fallback code, is none of them, and also when it is null.
+            // Only these three codes are shown; a missing or unknown code, on the order or in the
+            // address's fallback, shows an empty string.
             var teso = new List<CoppiaValori>
             {
                 new CoppiaValori("C", "Con Saldo"),
@@ -527,13 +527,13 @@ namespace BraneLio.Forms.PopUpMvvm.PopUpTestataOrdine
             if (string.IsNullOrEmpty(TestataOrdine.TipoSaldoOrdine))
             {
                 string tso = TestataOrdine.IndirizzoDoc.FlagTipoSaldoOrdini;
-                var tipoSaldoOrdini = teso.Where(x => x.Codice.Equals(tso)).Single();
-                TipoEvasione = tipoSaldoOrdini.Codice + " - " + tipoSaldoOrdini.Descrizione;
+                var tipoSaldoOrdini = teso.Where(x => x.Codice.Equals(tso)).SingleOrDefault();
+                TipoEvasione = tipoSaldoOrdini != null ? tipoSaldoOrdini.Codice + " - " + tipoSaldoOrdini.Descrizione : "";
             }
             else
             {
-                var tipoSaldoOrdini = teso.Where(x => x.Codice.Equals(TestataOrdine.TipoSaldoOrdine)).Single();
-                TipoEvasione = tipoSaldoOrdini.Codice + " - " + tipoSaldoOrdini.Descrizione;
+                var tipoSaldoOrdini = teso.Where(x => x.Codice.Equals(TestataOrdine.TipoSaldoOrdine)).SingleOrDefault();
+                TipoEvasione = tipoSaldoOrdini != null ? tipoSaldoOrdini.Codice + " - " + tipoSaldoOrdini.Descrizione : "";
             }
             if (TestataOrdine.IsBloccoPrelievo)
             {
