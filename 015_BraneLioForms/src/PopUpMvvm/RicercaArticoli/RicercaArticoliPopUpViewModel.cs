@@ -642,6 +642,8 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoli
             SecondaVariante = listCaratteristicheTecnicheArticoloPadre.ElementAtOrDefault(1)?.Descrizione;
             TerzaVariante = listCaratteristicheTecnicheArticoloPadre.ElementAtOrDefault(2)?.Descrizione;
             QuartaVariante = listCaratteristicheTecnicheArticoloPadre.ElementAtOrDefault(3)?.Descrizione;
+            IsVisibleQuartaVariante = listCaratteristicheTecnicheArticoloPadre.Count > 3;
+            RaisePropertyChanged(nameof(IsVisibleQuartaVariante));
 
             List<string> listCodiciVariantiFigli = Ambiente.ambienteCorrente.ArticoloDAL.GetListaCodiciVariantiFigliFromCodicePadre(codiceInternoPadre);
             // With no child codes the advanced query is skipped and the panel ends in
