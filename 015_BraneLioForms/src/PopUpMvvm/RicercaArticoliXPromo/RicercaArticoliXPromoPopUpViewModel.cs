@@ -174,6 +174,8 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoliXPromo
                 ListArticoli.Add(cellRicercaArticoliVM);
             }
 
+            NumberCartoniInseriti = 0;
+
             // These values are computed from the list, so they must be raised by hand after it is
             // refilled.
             RaisePropertyChanged("TotalArticoli");
@@ -259,7 +261,7 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoliXPromo
         #region Helper
         public string TotalArticoli => string.Format("{0} {1}", ListArticoli.Count, TranslateHelper.GetLabel("RicercaArticoliXPromoPopUp.articoli"));
 
-        public string MessageCartoniTotali => string.Format("RicercaArticoliXPromoPopUp.CartoniOmaggioSelezionati", NumberCartoniInseriti, _rigaPromozione.QtaOmaggio );
+        public string MessageCartoniTotali => string.Format(TranslateHelper.GetLabel("RicercaArticoliXPromoPopUp.CartoniOmaggioSelezionati"), NumberCartoniInseriti, _rigaPromozione.QtaOmaggio );
 
         private void SetState_IsCaricamentoDati(bool isCaricamento)
         {
