@@ -556,8 +556,16 @@ namespace BraneLio.Forms.PopUpMvvm.SceltaPeriodoCruscotto
             var codicePreferito = cellaSceltaPeriodo.Periodo.Codice;
             GestioneUtility.SaveTipoPeriodoImpostazioniStaticaPreferitoStatisticaVenduto(Ambiente.ambienteCorrente, codicePreferito);
             // This goes through the property setter, so the month-range visibility follows the new
-            // favourite. Unlike SetSelezionato, this path does not reset the dates.
+            // favourite. Unlike SetSelezionato, this path keeps dates already chosen for a range.
+            var isGiaSceltaPeriodo = TipoPeriodoSelezionato?.Codice == "2";
             TipoPeriodoSelezionato = cellaSceltaPeriodo.Periodo;
+            if (TipoPeriodoSelezionato.Codice == "2" && isGiaSceltaPeriodo == false)
+            {
+                DataInzioPeriodo = new DateTime(DateTime.Now.Year, 1, 1);
+                DataFinePeriodo = DateTime.Now.Date;
+                LabelInizioPeriodo = TranslateHelper.GetLabel("ParametriFiltroClienteStatistica.Mese_0");
+                LabelFinePeriodo = TranslateHelper.GetLabel("ParametriFiltroClienteStatistica.Oggi");
+            }
             foreach (var item in ListaTipiPeriodo)
             {
                 item.IsTipoPreferito = item.Periodo.Codice == TipoPeriodoSelezionato.Codice;
