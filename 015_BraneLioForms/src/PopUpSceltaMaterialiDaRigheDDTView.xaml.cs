@@ -130,9 +130,9 @@ namespace BraneLio.Forms
             }
             else
             {
-                // This path reads DDTSelezionato.testataDocumento, so it needs a DDT selected
-                // through DDTSelezionato_Changed.
-                dettaglioRigheDDTPerSceltaMaterialiView.model.LoadDati(DDTSelezionato.testataDocumento.PkDocDefinitivo, intervento);
+                // This path reads DDTSelezionato.testataDocumento when a DDT is selected through
+                // DDTSelezionato_Changed, and PkDDT otherwise.
+                dettaglioRigheDDTPerSceltaMaterialiView.model.LoadDati(DDTSelezionato != null ? DDTSelezionato.testataDocumento.PkDocDefinitivo : PkDDT, intervento);
             }
 
 
