@@ -84,9 +84,8 @@ namespace BraneLio.Forms
             bMinusNumeri.FontAttributes = FontAttributes.Bold;
 
             lNumero = new ButtonExt { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, BorderWidth = 1, BackgroundColor = Color.Transparent, BorderColor = Color.FromHex("C0C0C0") };
-            // A null start shows "0"; an empty start is kept as is, and then plus and minus fail
-            // to parse until a digit is entered.
-            lNumero.Text = numeroDiPartenza == null ? "0" : numeroDiPartenza;
+            // A null or empty start shows "0", so plus and minus always have a number to parse.
+            lNumero.Text = string.IsNullOrEmpty(numeroDiPartenza) ? "0" : numeroDiPartenza;
             lNumero.TextColor = Color.FromHex("00A9E4");
 
             var bPlusNumeri = new ButtonExt { Text = "+", HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, BackgroundColor = Color.Transparent };
