@@ -388,7 +388,7 @@ namespace BraneLio.Forms
             }
             // When a cached order exists, it replaces the list from GetFieldsOfGUI entirely.
             // Fields missing from the cache are dropped, and cached keys with no matching field
-            // add a null entry through FirstOrDefault.
+            // are skipped.
             var ordinamentoCollegamenti = GestioneUtility.GetListaCacheOrdinamentoCollegamenti(Ambiente.ambienteCorrente, IDForm);
 
             if (ordinamentoCollegamenti != null)
@@ -396,7 +396,9 @@ namespace BraneLio.Forms
                 // Entries are taken in ascending order of their cached position value.
                 foreach (var item in ordinamentoCollegamenti.OrderBy(x => x.Value))
                 {
-                    ListaCollegamentiDinamici.Add(collegamenti.Where(x => x.IdField == item.Key).FirstOrDefault());
+                    var campo = collegamenti.Where(x => x.IdField == item.Key).FirstOrDefault();
+                    if (campo != null)
+                        ListaCollegamentiDinamici.Add(campo);
                 }
 
             }
