@@ -90,6 +90,7 @@ namespace BraneLio.Forms
                     if (Login.BraneLio.Ambiente.ambienteCorrente.ListinoDAL.GetListaScontiXCategorieDiScontoXIndirizzoCliente(cliente.CodiceInterno, codiceIndirizzo, DateTime.Today).Count > 0)
                     {
                         attivoIndirizzo = true;
+                        break;
                     }
                     else if (Login.BraneLio.Ambiente.ambienteCorrente.ListinoDAL.GetListaScontiXCategorieDiScontoXIndirizzoCliente(cliente.CodiceInterno, codiceIndirizzo, DateTime.Today).Count == 0)
                     {
@@ -168,7 +169,7 @@ namespace BraneLio.Forms
                 // (CausaleDocumentoDiSaldo) are excluded. When clienteDaTestata is given, its
                 // IndirizzoSelezionato must be set, because its Codice is read without a null
                 // check.
-                attivoultimoVenduto = bUltimoVenduto_AbilitatoControllo && (Login.BraneLio.Ambiente.ambienteCorrente.AmministrazioneEStatisticheDAL.GetStoricoVendite(clienteDaTestata?.CodiceInterno, codiceInternoArticolo, new DateTime(1900, 1, 1), new DateTime(3999, 12, 31), clienteDaTestata?.IndirizzoSelezionato.Codice, null, null).Where(x => x.PkDocDefinitivo.CausaleDocumento != Login.BraneLio.Ambiente.ambienteCorrente.ParametriDAL.CausaleDocumentoDiSaldo).ToList().Count > 0 ? true : false);
+                attivoultimoVenduto = bUltimoVenduto_AbilitatoControllo && (Login.BraneLio.Ambiente.ambienteCorrente.AmministrazioneEStatisticheDAL.GetStoricoVendite(clienteDaTestata?.CodiceInterno ?? codiceInternoCliente, codiceInternoArticolo, new DateTime(1900, 1, 1), new DateTime(3999, 12, 31), clienteDaTestata?.IndirizzoSelezionato.Codice, null, null).Where(x => x.PkDocDefinitivo.CausaleDocumento != Login.BraneLio.Ambiente.ambienteCorrente.ParametriDAL.CausaleDocumentoDiSaldo).ToList().Count > 0 ? true : false);
             }
             bool attivocatalogo = false;
             // The catalogue lookup is keyed by the article's Codice, while the other lookups here
@@ -469,6 +470,10 @@ namespace BraneLio.Forms
             this.bAlternativi_Enabled = modelCollegamenti.bAlternativi_Enabled;
             this.bAccessori_Enabled = modelCollegamenti.bAccessori_Enabled;
             this.bArticoliDiCuiAccessori_Enabled = modelCollegamenti.bArticoliDiCuiAccessori_Enabled;
+            this.bKit_Enabled = modelCollegamenti.bKit_Enabled;
+            this.bAttrezzature_Enabled = modelCollegamenti.bAttrezzature_Enabled;
+            this.bConsigliati_Enabled = modelCollegamenti.bConsigliati_Enabled;
+            this.bPDFListino_Enabled = modelCollegamenti.bPDFListino_Enabled;
 
             SetPulsantiVisibili();
         }
@@ -568,6 +573,9 @@ namespace BraneLio.Forms
                 this.bAlternativi_Visible = true;
                 this.bAccessori_Visible = true;
                 this.bArticoliDiCuiAccessori_Visible = true;
+                this.bKit_Visible = true;
+                this.bAttrezzature_Visible = true;
+                this.bConsigliati_Visible = true;
                 this.bPDFListino_Visible = true;
             }
         }
