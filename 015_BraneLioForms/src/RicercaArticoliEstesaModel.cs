@@ -1236,7 +1236,7 @@ namespace BraneLio.Forms
         {
             // True only when nothing counts as set. The text checks use IsNullOrEmpty without
             // trimming, so whitespace counts as a criterion. For example, codiceArticolo = " "
-            // makes esito false and shows both buttons. The fields that count are the six text
+            // makes esito false and shows both buttons. The fields that count are the seven text
             // fields listed plus the toggles. Each toggle counts by its own flag, whatever code
             // value it has.
             bool esito =
@@ -1246,6 +1246,7 @@ namespace BraneLio.Forms
                 string.IsNullOrEmpty(codiceArticoloInterno) &&
                 string.IsNullOrEmpty(barcodeArticolo) &&
                 string.IsNullOrEmpty(descrizioneArticolo) &&
+                string.IsNullOrEmpty(ricercaEstesaArticolo) &&
                 !Gruppo_Istoggled &&
                 !Marca_Istoggled &&
                 !Stato_Istoggled &&
