@@ -51,6 +51,7 @@ namespace BraneLio.Forms.RicercaClientiMvvm.SelezioneTipoRicercaClienti
             MessagingCenter.Subscribe<string>(this, $"ResetPreferitoTipoRicercaCliente", (msg) =>
             {
                 RaisePropertyChanged(nameof(IsRicercaPreferita));
+                SetPreferito.ChangeCanExecute();
             });
         }
 
