@@ -34,6 +34,8 @@ namespace BraneLio.Forms.RicercaProspect
         private async void CheckCliente()
         {
             BraneLio.Forms.UtilityMvvm.PopUp.PopUpManager.OpenPopUpCaricamento("");
+            try
+            {
             await Task.Delay(150);
 
             if (ambienteCorrente.Platform.CheckNetworkConnectivity())
@@ -140,9 +142,18 @@ namespace BraneLio.Forms.RicercaProspect
                 });
             }
 
-            // Reached on every path that returns normally; an exception from a service call in
-            // this async void method skips it and leaves the loading pop-up open.
-            PopUpManager.ClosePopUpCaricamento();
+            }
+            catch (Exception)
+            {
+                IsDisabledEntryPartitaIva = false;
+                LabelConferma = "Cerca";
+                ConfirmCommand = new Command(CheckCliente);
+            }
+            finally
+            {
+                // Reached on every path, including an exception from a service call.
+                PopUpManager.ClosePopUpCaricamento();
+            }
         }
 
         private void GenerateMail(string message)
@@ -168,6 +179,8 @@ namespace BraneLio.Forms.RicercaProspect
                 {
                     Set(ref _labelPartitaIVA, value);
                     CheckLabelPartitaIVA();
+                    LabelConferma = "Cerca";
+                    ConfirmCommand = new Command(CheckCliente);
                 }
             }
         }
