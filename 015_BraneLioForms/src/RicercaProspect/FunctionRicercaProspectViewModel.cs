@@ -42,7 +42,8 @@ namespace BraneLio.Forms.RicercaProspect
             {
                 ChiudiCommand = new Command(CloseGestioneProspect),
                 ConfirmCommand = new Command(SaveTicketProspect),
-                DeleteCommand = new Command(DeleteTicketProspect)
+                // The panel deletes the prospect it was opened for, whatever the list selects now.
+                DeleteCommand = new Command(() => DeleteTicketProspect(_ticketInGestione))
             };
 
             ResetSelezioneCommand = new Command(ResetSelezione);
@@ -242,7 +243,7 @@ namespace BraneLio.Forms.RicercaProspect
             {
                 PopUpManager.ClosePopUp();
 
-                var ticket = ListaProspect.ItemSelected?.TestataTicket;
+                var ticket = _ticketInGestione = ListaProspect.ItemSelected?.TestataTicket;
                 // Editing always loads the default IDFORM, whichever form the prospect was created
                 // with; the ticket id comes from the current selection.
                 OpenGestioneProspect(ticket.IdElaborazione, IDFORM, subject: null, subjectScore: null, isCreateNew: false);
@@ -262,7 +263,7 @@ namespace BraneLio.Forms.RicercaProspect
                 avvisoCancellazioneProspect.ConfirmCommand = new Command(() =>
                 {
                     PopUpManager.ClosePopUp();
-                    DeleteTicketProspect();
+                    DeleteTicketProspect(ListaProspect.ItemSelected.TestataTicket);
                 });
             };
         }
@@ -289,6 +290,7 @@ namespace BraneLio.Forms.RicercaProspect
         }
 
         private bool _isOpenPanelGestioneProspect;
+        private Login.BraneLio.Entity.TestataTicket _ticketInGestione;
 
         /// <summary>
         /// The fields are loaded before the panel is shown, so it never shows data left over from
@@ -331,10 +333,9 @@ namespace BraneLio.Forms.RicercaProspect
             });
         }
 
-        private void DeleteTicketProspect()
+        private void DeleteTicketProspect(Login.BraneLio.Entity.TestataTicket ticket)
         {
-             // This needs a selected item; ItemSelected is dereferenced with no null check.
-             Login.BraneLio.BLL.GestioneTicket.DeleteTestataTicket(Login.BraneLio.Ambiente.ambienteCorrente, ListaProspect.ItemSelected.TestataTicket);
+             Login.BraneLio.BLL.GestioneTicket.DeleteTestataTicket(Login.BraneLio.Ambiente.ambienteCorrente, ticket);
 
             var avvisoConfermaConsolidazione = new AlertPopUpViewModel(title: TranslateHelper.GetLabel("FunctionRicercaProspect.ProspectEliminato"),
                   content: TranslateHelper.GetLabel("FunctionRicercaProspect.NuovoProspectEliminatoConSuccesso"), confirm: TranslateHelper.GetLabel("FunctionRicercaProspect.Ok"), height: 250);
