@@ -21,8 +21,8 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
             // button row leave it less room.
             var realWidth = RepeatableWrap.Width;
             var realHeight = RepeatableWrap.Height;
-            // Zero means the wrap is not yet measured.
-            if (_model != null && realWidth != 0 && realHeight != 0)
+            // Zero or less means the wrap is not yet measured.
+            if (_model != null && realWidth > 0 && realHeight > 0)
                 if (_model.ParentWidth != realWidth || _model.ParentHeight != realHeight)
                 {
                     _model.UpdateSizeRequested(realWidth, realHeight);
