@@ -791,7 +791,7 @@ namespace BraneLio.Forms
                         // When the gift is the same article as this row, no extra text is shown.
                         // Only a different article is marked as external, with its code and
                         // description.
-                        if (articolo_omaggio != null && articolo_omaggio.CodiceInterno == rigaOrdine.art.CodiceInterno)
+                        if (articolo_omaggio == null || articolo_omaggio.CodiceInterno == rigaOrdine.art.CodiceInterno)
                         {
                             codiceArticoloOmaggio   = "";
                             descrizioneArticoloOmaggio = "";
