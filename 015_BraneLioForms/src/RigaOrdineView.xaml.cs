@@ -41,10 +41,13 @@ namespace BraneLio.Forms
 		}
 	
 		
+		private double altezzaBase = -1;
+		
 		void ClickedButton(System.Object sender, System.EventArgs e)
 		{
 			//ESPANDE LA RIGA SELEZIONATA E MANDA EVENTO ALL'EREDE AFFINCHE' SEGNALI OGNI ALTRO RENDER IN SELECTED RICHIUDENDOLO
-			this.HeightRequest = this.Height*1.33;					
+			if (altezzaBase < 0) altezzaBase = this.Height;
+			this.HeightRequest = altezzaBase*1.33;					
 			// Re-lays out the row now, so it is already enlarged when the selection is reported.
 			this.ForceLayout();											
 			viewcell.PerformSelection();
