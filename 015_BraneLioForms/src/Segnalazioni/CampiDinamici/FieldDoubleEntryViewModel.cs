@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Login.BraneLio.Entity;
 
@@ -15,13 +16,14 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
         private bool _isEnabledTextArea;
         private bool _labelControlloIsVisible;
         private readonly bool _isObbligatorio;
+        private static readonly NumberFormatInfo CommaFormat = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
         public override event EventHandler<EventArgs> ChangedValue;
 
         public FieldDoubleEntryViewModel(FieldGUI fieldGUI, ObjClassInstance dynamicClassInstance, bool isSolaLettura) : base(fieldGUI, dynamicClassInstance, isSolaLettura)
         {
             // A stored 12,5 becomes "12" and "5". A null value is treated as 0, and with no comma
             // in the text the second part falls back to "0".
-            string[] vs = (DynamicPropertyInstance.GetDecimalValue ?? 0).ToString().Split(',');
+            string[] vs = (DynamicPropertyInstance.GetDecimalValue ?? 0).ToString(CommaFormat).Split(',');
 
             FirstStringValue = vs.ElementAtOrDefault(0) ?? "0";
             SecondStringValue = vs.ElementAtOrDefault(1) ?? "0";
@@ -34,7 +36,7 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
 
             // Unparsable text and zero both count as empty, so a required field stays flagged
             // until it holds a non-zero number.
-            bool isValidCoordinate = decimal.TryParse(FirstStringValue + "," + SecondStringValue, out decimal value);
+            bool isValidCoordinate = decimal.TryParse(FirstStringValue + "," + SecondStringValue, NumberStyles.Number, CommaFormat, out decimal value);
             LabelControlloIsVisible = _isObbligatorio && IsEnabledTextArea && !(isValidCoordinate && value != decimal.Zero);
         }
 
@@ -53,7 +55,7 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
                     _firstStringValue = value;
                     RaisePropertyChanged();
 
-                    bool isValidCoordinate = decimal.TryParse(FirstStringValue + "," + SecondStringValue, out decimal number);
+                    bool isValidCoordinate = decimal.TryParse(FirstStringValue + "," + SecondStringValue, NumberStyles.Number, CommaFormat, out decimal number);
                     LabelControlloIsVisible = _isObbligatorio && IsEnabledTextArea && !(isValidCoordinate && number != decimal.Zero);
 
                     // The notice is recomputed before the form is told, so listeners see the
@@ -72,7 +74,7 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
                     _secondStringValue = value;
                     RaisePropertyChanged();
 
-                    bool isValidCoordinate = decimal.TryParse(FirstStringValue + "," + SecondStringValue, out decimal number);
+                    bool isValidCoordinate = decimal.TryParse(FirstStringValue + "," + SecondStringValue, NumberStyles.Number, CommaFormat, out decimal number);
                     LabelControlloIsVisible = _isObbligatorio && IsEnabledTextArea && !(isValidCoordinate && number != decimal.Zero);
 
                     ChangedValue?.Invoke(null, null);
@@ -103,7 +105,7 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
         /// </summary>
         public override bool IsObbligatoryError()
         {
-            bool isValidCoordinate = decimal.TryParse(FirstStringValue + "," + SecondStringValue, out decimal value);
+            bool isValidCoordinate = decimal.TryParse(FirstStringValue + "," + SecondStringValue, NumberStyles.Number, CommaFormat, out decimal value);
             return _isObbligatorio && IsEnabledTextArea && !(isValidCoordinate && value != decimal.Zero);
         }
 
@@ -111,7 +113,7 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
         {
             // When the joined text does not parse, nothing is written and the record keeps its
             // previous value.
-            if (decimal.TryParse(FirstStringValue + "," + SecondStringValue, out decimal doppioNumero))
+            if (decimal.TryParse(FirstStringValue + "," + SecondStringValue, NumberStyles.Number, CommaFormat, out decimal doppioNumero))
             {
                 DynamicPropertyInstance.DecimalValue = doppioNumero;
                 DynamicClassInstance.SetProperty(DynamicPropertyInstance);
