@@ -45,12 +45,12 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
                     {
                         // Notifies the field this one refers to, which clears itself and is
                         // enabled only if this value equals its DefaultValue.
-                        MessagingCenter.Send(StringValue, "ChangeRefferredProperty" + FieldGUI.RiferimentoCampo);
+                        MessagingCenter.Send(StringValue ?? string.Empty, "ChangeRefferredProperty" + FieldGUI.RiferimentoCampo);
                     }
 
                     if (FieldGUI.IdField == "Categoria")
                     {
-                        MessagingCenter.Send(StringValue, "ChangeRefferredPropertySettoreMerceologico");
+                        MessagingCenter.Send(StringValue ?? string.Empty, "ChangeRefferredPropertySettoreMerceologico");
                     }
 
                     // The warning shows only when the field is required, enabled and empty, so a
