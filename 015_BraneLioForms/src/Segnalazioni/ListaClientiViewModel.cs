@@ -261,6 +261,7 @@ namespace BraneLio.Forms.Segnalazioni
                 await Task.Delay(150);
 
                 ClientiCompleteCollection
+                    .Where(i => i.IsVisible == true)
                     .Skip(_page * _pageSize)
                     .Take(_pageSize)
                     .ForEach(i => ListaClienti.Add(i));
