@@ -88,7 +88,7 @@ namespace BraneLio.Forms.Segnalazioni
 
         /// <summary>
         /// True also when nothing is selected, because null?.Codice is not equal to -1;
-        /// NuovaSegnalazione repeats the same check.
+        /// NuovaSegnalazione repeats the same check and also requires a selection.
         /// </summary>
         public bool IsVisibleNuovaSegnalazione => TipoSegnalazioneSelected?.Codice != -1;
 
@@ -249,7 +249,7 @@ namespace BraneLio.Forms.Segnalazioni
 
         private void NuovaSegnalazione()
         {
-            if (TipoSegnalazioneSelected?.Codice != -1)
+            if (TipoSegnalazioneSelected != null && TipoSegnalazioneSelected.Codice != -1)
             {
                 MessagingCenter.Send(TipoSegnalazioneSelected.Codice.ToString(), $"NuovaSegnalazioneMessage_{_functionId}");
             }
