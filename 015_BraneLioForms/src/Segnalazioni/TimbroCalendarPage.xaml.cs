@@ -87,7 +87,7 @@ namespace BraneLio.Forms.Segnalazioni
                 var insertDateButton = new Button();
                 Grid.SetRow(insertDateButton, 1);
                 Grid.SetColumn(insertDateButton, 4);
-                insertDateButton.SetBinding(Button.TextProperty, new Binding("ObjClassInstance.InsertDate", stringFormat: "{0:dd/MM/yyyy hh:mm}"));
+                insertDateButton.SetBinding(Button.TextProperty, new Binding("ObjClassInstance.InsertDate", stringFormat: "{0:dd/MM/yyyy HH:mm}"));
                 // Styled as a chip for display only. Being input-transparent, taps go to the cell
                 // instead of being swallowed by the button.
                 insertDateButton.InputTransparent = true;
@@ -104,7 +104,7 @@ namespace BraneLio.Forms.Segnalazioni
                 // IsDefinitivoOProvvisorio while toSendButton's goes through BoolToNotBool, so
                 // exactly one of the two shows in that cell.
                 Grid.SetColumn(lastOperationButton, 5);
-                lastOperationButton.SetBinding(Button.TextProperty, new Binding("ObjClassInstance.LastOperation", stringFormat: "{0:dd/MM/yyyy hh:mm}"));
+                lastOperationButton.SetBinding(Button.TextProperty, new Binding("ObjClassInstance.LastOperation", stringFormat: "{0:dd/MM/yyyy HH:mm}"));
                 lastOperationButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("ObjClassInstance.IsDefinitivoOProvvisorio"));
                 lastOperationButton.InputTransparent = true;
                 lastOperationButton.FontSize = 10;
