@@ -396,7 +396,7 @@ namespace BraneLio.Forms {
                 // The first header with a blocking anomaly shows an alert and stops the check. If
                 // that is the first header, isFound is still false and the run halts; otherwise
                 // the orders are sent anyway.
-                foreach(TestataOrdine t in listaTestateDaInoltrare) {   //Verifico se ci sono anomalie che bloccano l'inoltro
+                foreach(TestataOrdine t in listaTestateDaInoltrare ?? new List<TestataOrdine>()) {   //Verifico se ci sono anomalie che bloccano l'inoltro
                     //l'importo minimo del doc è da recuperarsi dall'agente
                     TestataOrdine t2 = new TestataOrdine();
                     t2 = t;
@@ -459,10 +459,10 @@ namespace BraneLio.Forms {
 
         [Obsolete("Questo metodo è deprecato e si deve utilizzare \"InoltroTicketV2\" quando i server saranno aggiornati")]
         public void InoltroTicket() {
-            // This checks cb_isEnabled rather than cb_isToggled like the other steps.
+            // This checks cb_isToggled like the other steps.
             // eventoConfermaClicked sets cb_isEnabled to false on the other models but never on
             // ticketModel.
-            if (ticketModel.cb_isEnabled && isWorking) {
+            if (ticketModel.cb_isToggled && isWorking) {
                 BarraSincronizzazioneModel model = ticketModel;
 
                 model.lbNome_Text = TranslateHelper.GetLabel(this, "Invioticketincorso");
@@ -579,12 +579,13 @@ namespace BraneLio.Forms {
                         s.WaitOne();
                         return sr;
                     };
-                // On a download error the pipeline is not advanced, so the run stops at this step.
+                // On a download error the pipeline moves on to the next step.
                 ddbz2.eventoErrore +=
                     delegate (string m) {
                         model.lbNome_Text = TranslateHelper.GetLabel(this, "Errore");
                         model.lbStatoAvanz_Text = m.ToString();
                         progressbarManagerDownloadDB.work = false;
+                        Device.BeginInvokeOnMainThread(() => { NextActivity(Process.SincronizzazioneDB); });
                     };
                 ddbz2.eventoTerminato +=
                     async delegate () {
@@ -1126,8 +1127,8 @@ namespace BraneLio.Forms {
                 dfot.eventoErroreHTTP +=
                     delegate (string m) {
                         // Here the handler itself restarts the whole photo step when the user says
-                        // yes, and always returns false to the process. When isWorking is false it
-                        // returns false without asking.
+                        // yes, or moves on to the next step on no, and always returns false to the
+                        // process. When isWorking is false it returns false without asking.
                         if (isWorking) {
                             Semaphore s = new Semaphore(1, 1);
                             s.WaitOne();
@@ -1145,6 +1146,8 @@ namespace BraneLio.Forms {
                                     Task.Delay(1000);
                                     SincronizzazioneFotoArticoli();
                                 }
+                                else
+                                    NextActivity(Process.SincronizzazioneFotoArticoli);
                             });
                             s.WaitOne();
                             return false;
@@ -1158,6 +1161,7 @@ namespace BraneLio.Forms {
                         model.lbNome_Text = TranslateHelper.GetLabel(this, "Errore");
                         model.lbStatoAvanz_Text = m.ToString();
                         progressbarManagerFoto.work = false;
+                        Device.BeginInvokeOnMainThread(() => { NextActivity(Process.SincronizzazioneFotoArticoli); });
                     };
                 // When isWorking has been cleared, the labels are updated but the pipeline is not
                 // advanced.
@@ -1169,13 +1173,13 @@ namespace BraneLio.Forms {
                             model.lbNome_Text = TranslateHelper.GetLabel(this, "Aggiornamentonuoviindici");
                             progressbarManagerFoto.work = false;
                             // Reindexing runs off the main thread. The next step is then started
-                            // from that pool thread.
+                            // on the main thread.
                             Task.Factory.StartNew(() => {
                                 model.lbNome_Text = TranslateHelper.GetLabel(this, "Sincfotocompletata") + "(" + dfot.GetMinuti.ToString() + TranslateHelper.GetLabel(this, "min") + ((int)dfot.mediaDown).ToString() + TranslateHelper.GetLabel(this, "KB/s");
                                 Ambiente.ambienteCorrente.Platform.Riindicizza(Ambiente.ambienteCorrente);
                                 Ambiente.ambienteCorrente.Platform.Riindicizza_Cat(Ambiente.ambienteCorrente);
                                 model.lbNome_Text = TranslateHelper.GetLabel(this, "Sincfotoindicescrittoin") + (int)(Ambiente.ambienteCorrente.UtilityDAL.pTempoIndice / 1000) + TranslateHelper.GetLabel(this, "sec"); ;
-                                NextActivity(Process.SincronizzazioneFotoArticoli);
+                                Device.BeginInvokeOnMainThread(() => { NextActivity(Process.SincronizzazioneFotoArticoli); });
                             });
                         }
                         else {
@@ -1706,6 +1710,8 @@ namespace BraneLio.Forms {
             NextActivity(Process.PostSincronizzazione);
         }
         public async void Fine() {
+            if (SincronizzazioneAnnullata)
+                return;
             SincronizzazioneCompletata = true;
             model.btChiudi_isVisible = true;
             model.btAnnulla_isVisible = false;
