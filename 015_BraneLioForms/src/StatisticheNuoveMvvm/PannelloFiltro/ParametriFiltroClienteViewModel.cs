@@ -1594,22 +1594,46 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.PannelloFiltro
             if (!IsToggledNazione)
             {
                 List<CoppiaValori> nazioniCollection = Ambiente.ambienteCorrente.LogisticaDAL.GetNazioni(codiceProvincia, codiceRegione, codiceNazione, _agentiCollection, null, null);
-                Nazione = null;
-                IsToggledNazione = false;
+                if (nazioniCollection.Count == 1)
+                {
+                    Nazione = nazioniCollection.FirstOrDefault();
+                    IsToggledNazione = true;
+                }
+                else
+                {
+                    Nazione = null;
+                    IsToggledNazione = false;
+                }
             }
 
             if (!IsToggledRegione)
             {
                 List<CoppiaValori> regioniCollection = Ambiente.ambienteCorrente.LogisticaDAL.GetRegioni(codiceProvincia, codiceRegione, codiceNazione, _agentiCollection, null, null);
-                Regione = null;
-                IsToggledRegione = false;
+                if (regioniCollection.Count == 1)
+                {
+                    Regione = regioniCollection.FirstOrDefault();
+                    IsToggledRegione = true;
+                }
+                else
+                {
+                    Regione = null;
+                    IsToggledRegione = false;
+                }
             }
 
             if (!IsToggledProvincia)
             {
                 List<CoppiaValori> provinceCollection = Ambiente.ambienteCorrente.LogisticaDAL.GetProvince(codiceProvincia, codiceRegione, codiceNazione, _agentiCollection, null, null);
-                Provincia = null;
-                IsToggledProvincia = false;
+                if (provinceCollection.Count == 1)
+                {
+                    Provincia = provinceCollection.FirstOrDefault();
+                    IsToggledProvincia = true;
+                }
+                else
+                {
+                    Provincia = null;
+                    IsToggledProvincia = false;
+                }
             }
         }
 
@@ -1766,7 +1790,9 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.PannelloFiltro
             SetZonaSelezionata(null);
             SetCategoriaStatisticaSelezionata(null);
             SetCategoriaAttivitaSelezionata(null);
+            SetPuntoVenditaSelezionato(null);
 
+            _tipoPeriodoData = null;
             TipoPeriodoData = _defaultTipoPeriodo;
         }
 
