@@ -38,7 +38,7 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
             // The stored preference picks the initial view: 0 is agent, 1 is customer, 2 is
             // product. Any other value matches no case below, so no view is marked preferred or
             // active.
-            int tipoStatisticaPredefinito =  GestioneUtility.GetCache_TipoStatisticaVendutoDefault(Ambiente.ambienteCorrente);
+            int tipoStatisticaPredefinito =  GestioneUtility.GetCache_TipoStatisticaMargineDefault(Ambiente.ambienteCorrente);
             // The agent view (0) is not kept for a user who is not multi-agent. The value falls
             // back to customer (1), and 1 is written back to the cache so the fallback is not
             // repeated on the next open.
@@ -46,7 +46,7 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
             {
                 //Se il falg del TipoStatisticaDefault è impostato orrettamente il codice non entrerà in questa condizione.
                 tipoStatisticaPredefinito = 1;
-                GestioneUtility.SetCache_TipoStatisticaVendutoDefault(Ambiente.ambienteCorrente, 1);
+                GestioneUtility.SetCache_TipoStatisticaMargineDefault(Ambiente.ambienteCorrente, 1);
             }
             switch (tipoStatisticaPredefinito)
             {
