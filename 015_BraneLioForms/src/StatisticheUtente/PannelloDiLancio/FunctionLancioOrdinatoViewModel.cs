@@ -33,13 +33,13 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
 
 			// 0 means agent, 1 customer and 2 article, the same codes the preferred-view setters
 			// below store.
-			var tipoPreferito = GestioneUtility.GetCache_TipoStatisticaVendutoDefault(Ambiente.ambienteCorrente);
+			var tipoPreferito = GestioneUtility.GetCache_TipoStatisticaOrdinatoDefault(Ambiente.ambienteCorrente);
 			// A user without multiple agents never sees the agent choice, so a stored 0 is turned
 			// into 1 (customer) and saved. The panel then does not start with a hidden preference.
 			if ((tipoPreferito == 0) && (!GestioneSoggetto.IsMultiAgenteXUtente(Ambiente.ambienteCorrente)))
 			{
 				tipoPreferito = 1;
-				GestioneUtility.SetCache_TipoStatisticaVendutoDefault(Ambiente.ambienteCorrente, 1);
+				GestioneUtility.SetCache_TipoStatisticaOrdinatoDefault(Ambiente.ambienteCorrente, 1);
 			}
 			// The preferred view is made active if it is not blocked. Otherwise the first free
 			// choice in a fixed fallback order is used. If every choice is blocked, none is active
