@@ -46,14 +46,14 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
 
             // The stored favourite is 0 for agent, 1 for customer and 2 for article. This matches
             // the values written by the SetPreferito methods below.
-            var prefereitoXTipoStatistica = GestioneUtility.GetCache_TipoStatisticaVendutoDefault(Ambiente.ambienteCorrente);
+            var prefereitoXTipoStatistica = GestioneUtility.GetCache_TipoStatisticaSaldatoDefault(Ambiente.ambienteCorrente);
             // A favourite of 0 (agent) is not kept for a user who is not multi-agent. It is
             // changed to 1 (customer) and written back to the cache, so the same fallback also
             // applies on the next launch.
             if ((0 == prefereitoXTipoStatistica) && !GestioneSoggetto.IsMultiAgenteXUtente(Ambiente.ambienteCorrente))
             {
                 prefereitoXTipoStatistica = 1;
-                GestioneUtility.SetCache_TipoStatisticaVendutoDefault(Ambiente.ambienteCorrente, 1);
+                GestioneUtility.SetCache_TipoStatisticaSaldatoDefault(Ambiente.ambienteCorrente, 1);
             }
             // Any other stored value matches no case. The panel is then left with no favourite and
             // no active view.
