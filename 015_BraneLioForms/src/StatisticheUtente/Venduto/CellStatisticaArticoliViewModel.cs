@@ -57,9 +57,8 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto
 			set
 			{
 				_isSelectedAll = value;
-				// Only this property raises change notification. The values set in
-				// LoadDatiCellaGrafica raise none, so a view bound to them will not refresh unless
-				// it rebinds after loading.
+				// The values set in LoadDatiCellaGrafica are notified together at the end of
+				// that method.
 				RaisePropertyChanged(nameof(IsSelectedAll));
 			}
 		}
@@ -302,6 +301,9 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto
 				SetValoriMargine_Standard();
 				SetValoriMargine_FullScreen();
 			}
+
+			// An empty property name tells bound views that every property has changed.
+			RaisePropertyChanged(string.Empty);
 		}
 	}
 }
