@@ -36,7 +36,7 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto
                 this.ButtonValoreAnnoPrecedente.SetBinding(VisualElement.BackgroundColorProperty, new Binding(IsSelectedAnnoPrecedenteBinding, BindingMode.OneWay, new BoolToWhiteOr00A9E4()));
                 this.ButtonValoreAnnoPrecedente.SetBinding(Button.TextColorProperty, new Binding(IsSelectedAnnoPrecedenteBinding, BindingMode.OneWay, new BoolToBlackOrWhite()));
 
-                this.ValorePercentualeAnnoTerzo.SetBinding(ButtonPercStatisticaView.ValorePercentualeProperty, ValorePercentualeAnnoCorrenteBinding);
+                this.ValorePercentualeAnnoTerzo.SetBinding(ButtonPercStatisticaView.ValorePercentualeProperty, ValorePercentualeAnnoPrecedenteBinding);
                 this.ButtonValoreAnnoTerzo.SetBinding(Button.TextProperty, ValoreTerzoAnnoBinding);
                 this.ButtonValoreAnnoTerzo.SetBinding(Button.CommandProperty, ValoreTerzoAnnoCommandBinding);
                 this.ButtonValoreAnnoTerzo.SetBinding(VisualElement.BackgroundColorProperty, new Binding(IsSelectedTerzoAnnoBinding, BindingMode.OneWay, new BoolToWhiteOr00A9E4()));
