@@ -422,6 +422,8 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto.StatCliente
 
             //Imposto i parametri a video in base a quanto selezionato nel filtro
             SetParametriFiltro();
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
 
             //Primo Tab visibile
             ShowTabClienti();
@@ -438,6 +440,8 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto.StatCliente
             // The period is taken from the monthly-data selection before reloading, so the
             // customer list queries the newly chosen year and month.
             SetPeriodoSelezionato(ListaDatiMensili.IndiceAnnoSelezionato, ListaDatiMensili.IndiceMeseSelezionato);
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
 
             ShowTabClienti();
 
