@@ -1055,6 +1055,7 @@ namespace BraneLio.Forms.StatoEconomico.PannelloFiltro {
             // Needed because the toggle setter resets the preset only when the filter goes from on
             // to off. If the document filter was already on, this is the line that restores the
             // default.
+            _tipoPeriodoDocumento = null;
             TipoPeriodoDocumento = _defaultTipoPeriodoDocumento;
 
             // Has an effect only if the filter is on. When it was already off, the preset and
