@@ -36,6 +36,10 @@ namespace BraneLio.Forms.StatoEconomico.Provvigioni
         /// in memory, with no new query, each time the selection above them changes.
         /// </summary>
         private System.Collections.Generic.List<Login.BraneLio.Entity.RigaProvvigione> _provvigioniGrezzeCollection = null;
+        /// <summary>
+        /// Agent code the invoice list was last built for.
+        /// </summary>
+        private string _riferimentoAgenteDocumento = null;
 
         #endregion
 
@@ -297,18 +301,20 @@ namespace BraneLio.Forms.StatoEconomico.Provvigioni
 
                 string codiceInternoAgente = this.ProvvigioniAgente.ItemSelezionato?.RigaProvvigione.CodiceInternoAgente;
 
-                // The agent code is passed to the load, but the check below compares only the
-                // customer and the select-all flag.
+                // The agent code is passed to the load and compared by the check below, together
+                // with the customer and the select-all flag.
                 string codiceInternoCliente = this.ProvvigioniCliente.ItemSelezionato?.RigaProvvigione.CodiceInternoCliente;
 
 
-                // The invoice list is rebuilt only when the customer reference or the customer
-                // select-all state differs from the one it was built for.
+                // The invoice list is rebuilt only when the agent, the customer reference or the
+                // customer select-all state differs from the one it was built for.
                 if (
                         this.ProvvigioniDocumento.IsSelectedAllClienti != this.ProvvigioniCliente.IsActiveSelectedAll ||
-                        this.ProvvigioniDocumento.RiferimentoClienteSelezionato != codiceInternoCliente
+                        this.ProvvigioniDocumento.RiferimentoClienteSelezionato != codiceInternoCliente ||
+                        this._riferimentoAgenteDocumento != codiceInternoAgente
                     )
                 {
+                    this._riferimentoAgenteDocumento = codiceInternoAgente;
                     this.ProvvigioniDocumento.LoadProvvigioniDocumento(_provvigioniGrezzeCollection, codiceInternoAgente, codiceInternoCliente, this.ProvvigioniCliente.IsActiveSelectedAll);
                     this.SetRiferimentoDocumentoSelezionato();
                 }
