@@ -149,15 +149,14 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.DataConsegna
             this.LabelRiferimentoCliente.Spans.Add(new Span { Text = "\t" });
             this.LabelRiferimentoCliente.Spans.Add(new Span { Text = this.TestataOrdine.IndirizzoDoc.IndirizzoCompleto, Style = (Style)Application.Current.Resources["labelStatistica10NB"] });
             // The label shows either the external document number or "causale - number" from the
-            // definitive key; the latter dereferences PkDocDefinitivo without a null check, unlike
-            // line 113.
+            // definitive key; a null PkDocDefinitivo leaves both parts of the latter empty.
             if (ambienteCorrente.ParametriDAL.IsAbilitataVisualizzazioneNumeroDocumentoEsterno)
             {
                 this.LabelRiferimentoDocumento = TestataOrdine.DocumentoEsterno;
             }
             else
             {
-                this.LabelRiferimentoDocumento = string.Format("{0} - {1}", this.TestataOrdine.PkDocDefinitivo.CausaleDocumento, this.TestataOrdine.PkDocDefinitivo.NumeroDocumento);
+                this.LabelRiferimentoDocumento = string.Format("{0} - {1}", this.TestataOrdine.PkDocDefinitivo?.CausaleDocumento, this.TestataOrdine.PkDocDefinitivo?.NumeroDocumento);
             }
             // DateTime.MinValue marks a line without its own delivery date, in which case the
             // header date is used.
