@@ -146,6 +146,10 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.DataConsegna
 		// Collection agenti selezionati
 		private readonly List<Agente> _agentiSelezionati;
 
+		// Agente usato nell'ultimo caricamento di indirizzi e articoli
+		private string _agenteIndirizziCaricati;
+		private string _agenteArticoliCaricati;
+
 		// Commands
 		public Command ShowResiduoAgente { get; private set; }
 		public Command ShowResiduoCliente { get; private set; }
@@ -368,10 +372,11 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.DataConsegna
 			string clienteSelezionato = ListaResiduoCliente.ItemSelezionato?.TestataOrdine.ClienteDoc.CodiceInterno;
 
 			// Se sono cambiate le selezioni ricarico i dati
-			if(ListaResiduoIndirizzo.IsSelectedAllClienti != ListaResiduoCliente.IsActiveSelectedAll || ListaResiduoIndirizzo.RiferimentoClienteSelezionato != clienteSelezionato)
+			if(ListaResiduoIndirizzo.IsSelectedAllClienti != ListaResiduoCliente.IsActiveSelectedAll || ListaResiduoIndirizzo.RiferimentoClienteSelezionato != clienteSelezionato || _agenteIndirizziCaricati != agenteSelezionato)
 			{
 				// Popolo lista residui destinazioni
 				ListaResiduoIndirizzo.LoadResiduoIndirizzo(_testateOrdiniGrezzeCollection, clienteSelezionato, ListaResiduoCliente.IsActiveSelectedAll, agenteSelezionato);
+				_agenteIndirizziCaricati = agenteSelezionato;
 			}
 
 			// Set riferimento destinazione
@@ -405,26 +410,28 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.DataConsegna
 			if (_isClienteMultiDestinazioni == true)
 			{
 				// Se sono cambiate le selezioni ricarico i dati
-				if(GestioneTabArticolo.ListaResiduoArticolo.IsSelectedAllIndirizzi != ListaResiduoIndirizzo.IsActiveSelectedAll || GestioneTabArticolo.ListaResiduoArticolo.RiferimentoIndirizzoSelezionato != indirizzoDoc)
+				if(GestioneTabArticolo.ListaResiduoArticolo.IsSelectedAllIndirizzi != ListaResiduoIndirizzo.IsActiveSelectedAll || GestioneTabArticolo.ListaResiduoArticolo.RiferimentoIndirizzoSelezionato != indirizzoDoc || GestioneTabArticolo.ListaResiduoArticolo.RiferimentoClienteSelezionato != clienteSelezionato || _agenteArticoliCaricati != agenteSelezionato)
 				{
 					// Pulisco l'articolo selezionato
 					GestioneTabArticolo.ClearItemSelected();
 
 					// Popolo lista residui Articoli
 					GestioneTabArticolo.ListaResiduoArticolo.LoadResiduoArticoli(_testateOrdiniGrezzeCollection, clienteSelezionato, ListaResiduoCliente.IsActiveSelectedAll, indirizzoDoc, ListaResiduoIndirizzo.IsActiveSelectedAll, agenteSelezionato);
+					_agenteArticoliCaricati = agenteSelezionato;
 				}
 			}
 			// Il cliente non ha le destinazioni multiple
 			else
 			{
 				// Se sono cambiate le selezioni ricarico i dati
-				if (GestioneTabArticolo.ListaResiduoArticolo.IsSelectedAllClienti != ListaResiduoCliente.IsActiveSelectedAll || GestioneTabArticolo.ListaResiduoArticolo.RiferimentoClienteSelezionato != clienteSelezionato)
+				if (GestioneTabArticolo.ListaResiduoArticolo.IsSelectedAllClienti != ListaResiduoCliente.IsActiveSelectedAll || GestioneTabArticolo.ListaResiduoArticolo.RiferimentoClienteSelezionato != clienteSelezionato || _agenteArticoliCaricati != agenteSelezionato)
 				{
 					// Pulisco l'articolo selezionato
 					GestioneTabArticolo.ClearItemSelected();
 
 					// Passo null come indirizzo perche questo cliente non ha destinazioni multiple
 					GestioneTabArticolo.ListaResiduoArticolo.LoadResiduoArticoli(_testateOrdiniGrezzeCollection, clienteSelezionato, ListaResiduoCliente.IsActiveSelectedAll, null, false, agenteSelezionato);
+					_agenteArticoliCaricati = agenteSelezionato;
 				}
 			}
 
@@ -731,6 +738,7 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.DataConsegna
 				// Without an agent the client tab is hidden. The client list keeps its data until
 				// the next reload.
 				IsVisibileTabCliente = false;
+				IsVisibileTabIndirizzo = false;
 
 				IsVisibileTabArticolo = false;
 			}
