@@ -26,6 +26,10 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
         private readonly List<Agente> _agentiSelezionati;
         private readonly List<TestataOrdine> _testateOrdiniGrezzeCollection;
 
+        private string _riferimentoAgenteDocumenti;
+        private string _riferimentoAgenteArticoli;
+        private string _riferimentoClienteArticoli;
+
         #region BottoniIntestazione
 
         public Command ShowResiduoAgente { get; private set; }
@@ -187,11 +191,11 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
             string riferimentoAgenteSelezionato = ListaResiduoAgente.ItemSelezionato?.TestataOrdine.AgenteDoc.CodiceInterno;
             string riferimentoClienteSelezionato = ListaResiduoCliente.ItemSelezionato?.TestataOrdine.ClienteDoc.CodiceInterno;
 
-            // This compares only the customer choice, not the agent. If a different agent is
-            // picked with the same customer reference (or with "all customers" both times), the
-            // documents are not reloaded.
-            if (ListaResiduoDocumenti.RiferimentoIsSelectedAllClienti != ListaResiduoCliente.IsActiveSelectedAll || ListaResiduoDocumenti.RiferimentoCodiceInternoCliente != riferimentoClienteSelezionato)
+            // This compares both the customer choice and the agent the documents were last
+            // loaded with.
+            if (ListaResiduoDocumenti.RiferimentoIsSelectedAllClienti != ListaResiduoCliente.IsActiveSelectedAll || ListaResiduoDocumenti.RiferimentoCodiceInternoCliente != riferimentoClienteSelezionato || _riferimentoAgenteDocumenti != riferimentoAgenteSelezionato)
             {
+                _riferimentoAgenteDocumenti = riferimentoAgenteSelezionato;
                 ListaResiduoDocumenti.LoadResiduoDocumenti(_testateOrdiniGrezzeCollection, riferimentoAgenteSelezionato, riferimentoClienteSelezionato, ListaResiduoCliente.IsActiveSelectedAll);
                 SetRiferimentoDocumentoSelezionato();
             }
@@ -217,11 +221,13 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
             string riferimentoAgenteSelezionato = ListaResiduoAgente.ItemSelezionato?.TestataOrdine.AgenteDoc.CodiceInterno;
             string riferimentoClienteSelezionato = ListaResiduoCliente.ItemSelezionato?.TestataOrdine.ClienteDoc.CodiceInterno;
 
-            if (ListaResiduoArticolo.RiferimentoIsSelectedAllDocumenti != ListaResiduoDocumenti.IsActiveSelectedAll || ListaResiduoArticolo.RiferimentoChiaveDocumento != chiaveDocumentoSelezionato)
+            if (ListaResiduoArticolo.RiferimentoIsSelectedAllDocumenti != ListaResiduoDocumenti.IsActiveSelectedAll || ListaResiduoArticolo.RiferimentoChiaveDocumento != chiaveDocumentoSelezionato || _riferimentoAgenteArticoli != riferimentoAgenteSelezionato || _riferimentoClienteArticoli != riferimentoClienteSelezionato)
             {
                 // The last argument is passed as null, and the agent and customer references act
-                // as extra filters. Only a change of document or of the all-documents flag
-                // triggers a reload.
+                // as extra filters. A change of document, of the all-documents flag, of agent or
+                // of customer triggers a reload.
+                _riferimentoAgenteArticoli = riferimentoAgenteSelezionato;
+                _riferimentoClienteArticoli = riferimentoClienteSelezionato;
                 ListaResiduoArticolo.LoadResiduoArticoli(_testateOrdiniGrezzeCollection, chiaveDocumentoSelezionato, ListaResiduoDocumenti.IsActiveSelectedAll, riferimentoAgenteSelezionato, riferimentoClienteSelezionato, null);
                 SetRiferimentoArticoloSelezionato();
             }
