@@ -23,9 +23,9 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario
                 IsScadenzaDaEscludere = Scadenza.CodiceTipoScadenza == ambienteCorrente.ParametriDAL.CodiceTipoScadenzaDaNonContare;
                 // Due today or later counts as on time (green) even if partly collected; once past
                 // due, any collection makes it partly paid (yellow), none makes it overdue (red).
-                // The date is compared to DateTime.Now, so a due date at midnight today already
-                // counts as past.
-                IconTypeScadenza = Scadenza.DataScadenza >= System.DateTime.Now ? "ball_green_300.png" : (hasIncassi) ? "ball_yellow_72.png" : "ball_red_300.png";
+                // The date is compared to DateTime.Today, so a due date at midnight today still
+                // counts as on time.
+                IconTypeScadenza = Scadenza.DataScadenza >= System.DateTime.Today ? "ball_green_300.png" : (hasIncassi) ? "ball_yellow_72.png" : "ball_red_300.png";
             }
 
             if (this.IsCellaDettaglioDocumento)
