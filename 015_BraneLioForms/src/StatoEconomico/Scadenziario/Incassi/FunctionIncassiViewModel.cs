@@ -101,6 +101,10 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario.Incassi
 
         public FunctionIncassiViewModel()
         {
+            // The agent cache is read before the list models are built, so they receive the
+            // cached selection.
+            _agentiSelezionati = GestioneUtility.GetListaAgentiSelezionatiCache(Ambiente.ambienteCorrente);
+
             // Liste e pulsanti pagina
             ListaAgentiModel = new ListaAgentiViewModel(_agentiSelezionati, true, FunctionId);
             ListaAgentiModel.PropertyChanged += ListaAgenti_PropertyChanged;
@@ -125,9 +129,6 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario.Incassi
                 NodoListaFieldGUI.TipoCollegamenti.CollegamentiDa, NodoListaFieldGUI.TipoCategoria.Nessuno,
                 NodoListaFieldGUI.TipoCategoriaDocumenti.Nessuno, false, FunctionId);
 
-            // The agent cache is read after the list models are built, and the models received the
-            // field's value at that earlier time.
-            _agentiSelezionati = GestioneUtility.GetListaAgentiSelezionatiCache(Ambiente.ambienteCorrente);
             _isUtenteMultiAgente = GestioneSoggetto.IsMultiAgenteXUtente(Ambiente.ambienteCorrente);
 
             // Multi-agent users start on the agent tab and everyone else on the customer tab.
@@ -1132,7 +1133,17 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario.Incassi
             // Panels are closed before auto-selection changes the tabs.
             CloseAllPanels();
 
+            var wasActiveListaIncassi = IsActiveListaIncassi;
             GestioneAutoSelezione();
+
+            // When the payments tab stays active, ShowListaIncassi returns early, so the cleared
+            // payments are loaded here.
+            if (wasActiveListaIncassi && IsActiveListaIncassi && ListaIncassiModel != null)
+            {
+                ListaIncassiModel.LoadDatiIncassi(
+                    ListaClientiModel.ItemSelezionato?.DatiAmministrativiCliente.CodiceInternoCliente);
+                SetRiferimentoIncassoSelezionato();
+            }
         }
 
         /// <summary>
