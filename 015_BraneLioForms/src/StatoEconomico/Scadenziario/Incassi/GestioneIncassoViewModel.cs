@@ -138,6 +138,7 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario.Incassi
                         {
                             ListaIncassixScadenze.Add(GetCellAcconto(importoScadenzeInesistenti, DateTime.Now));
                         }
+                        SetTotali();
                     });
                 }
             }
