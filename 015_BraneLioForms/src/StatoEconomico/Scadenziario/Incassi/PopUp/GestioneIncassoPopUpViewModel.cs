@@ -57,9 +57,8 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario.Incassi.PopUp
 
                     incasso.TipoIncasso = gestioneTipoPagamentoPopUp.ListaTipiPagamento.FirstOrDefault(i => i.IsSelectedTipoPagamento)?.TipoIncasso;
 
-                    SaveIncasso(incasso);
-
-                    ConfirmCommand?.Execute(null);
+                    if (SaveIncasso(incasso))
+                        ConfirmCommand?.Execute(null);
                 });
             }
             else
@@ -68,7 +67,7 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario.Incassi.PopUp
             }
         }
 
-        private void SaveIncasso(IncassoXVisualizzazione incasso)
+        private bool SaveIncasso(IncassoXVisualizzazione incasso)
         {
             var Ambiente = Login.BraneLio.Ambiente.ambienteCorrente;
 
@@ -107,10 +106,16 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario.Incassi.PopUp
 
             incasso.IdBusta = potentialIdBustaAperta;
 
-            int id, codiceErroreBMS;
+            int id, idAllegato;
 
-            // The returned id and error code are not checked here.
-            Login.BraneLio.BLL.GestioneAmministrazioneEStatistiche.InsertOrUpdateIncasso(Ambiente, incasso, out id, out codiceErroreBMS);
+            // The returned ids are not checked here; the outcome tells whether the save worked.
+            var esito = Login.BraneLio.BLL.GestioneAmministrazioneEStatistiche.InsertOrUpdateIncasso(Ambiente, incasso, out id, out idAllegato);
+
+            if (esito.IsErrore)
+            {
+                PopUpManager.OpenAlertPopUp("Attenzione!", "Si è verificato un errore durante il salvataggio dell'incasso", "Ok", 400, 250);
+            }
+            return !esito.IsErrore;
         }
     }
 }
