@@ -247,10 +247,10 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
 			// The bank comes from the customer's own selected address, not from Indirizzo, so it
 			// can differ from the other fields shown.
 			Banca = cliente.IndirizzoSelezionato.DescrizioneBancaCliente;
-			// FirstOrDefault returns null when no port matches Indirizzo.Porto, and the next line
-			// then throws.
+			// FirstOrDefault returns null when no port matches Indirizzo.Porto, and the port is
+			// then shown empty.
 			var porto = Ambiente.ambienteCorrente.ListinoDAL.GetListaPorti().FirstOrDefault(i => i.Codice == Indirizzo.Porto);
-			Porto = porto.Codice + "  -  " + porto.Descrizione;
+			Porto = porto != null ? porto.Codice + "  -  " + porto.Descrizione : string.Empty;
 			string sconto1 = Indirizzo.ScontoORicarica1.ToString();
 			string sconto2 = Indirizzo.ScontoORicarica2.ToString();
 			string sconto3 = Indirizzo.ScontoORicarica3.ToString();
@@ -297,22 +297,19 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
                 // Credit headroom: a negative value means exposure exceeds the credit limit.
                 Differenza = DatiAmministrativiCliente.FidoTotale - DatiAmministrativiCliente.EsposizioneTotale;
 
+                // Open orders are read only when customer data is present.
+                var listaOrdini =
+                    GestioneDocumento.GetListaOrdiniInoltrati(Ambiente.ambienteCorrente, TipoDocumento.OrdineCliente,
+                        false, true, "T", null, 0, 0, DatiAmministrativiCliente.CodiceInternoCliente, null, null, null, null, null,
+                        GestioneUtility.GetListaAgentiSelezionatiCache(Ambiente.ambienteCorrente), "S").Where(o => o.TotaliDocumentoQuantitaResidua[0] > 0)
+                        .ToList();
+                var listaTestateOrdineRaggruppateXCliente =
+                    GestioneDocumento.GetListaTotaliTestateOrdineRaggruppateXCliente(listaOrdini, null);
 
+                // Sum of residual totals over the per-customer grouped headers; zero when there are no
+                // open orders.
+                ResiduoCliente = listaTestateOrdineRaggruppateXCliente.Sum(i => i.TotaliDocumentoQuantitaResidua[0]);
             }
-
-            // This runs even when DatiAmministrativiCliente is null, so a null argument throws
-            // here and the loading popup opened above is never closed.
-            var listaOrdini =
-                GestioneDocumento.GetListaOrdiniInoltrati(Ambiente.ambienteCorrente, TipoDocumento.OrdineCliente,
-                    false, true, "T", null, 0, 0, DatiAmministrativiCliente.CodiceInternoCliente, null, null, null, null, null,
-                    GestioneUtility.GetListaAgentiSelezionatiCache(Ambiente.ambienteCorrente), "S").Where(o => o.TotaliDocumentoQuantitaResidua[0] > 0)
-                    .ToList();
-            var listaTestateOrdineRaggruppateXCliente =
-                GestioneDocumento.GetListaTotaliTestateOrdineRaggruppateXCliente(listaOrdini, null);
-
-            // Sum of residual totals over the per-customer grouped headers; zero when there are no
-            // open orders.
-            ResiduoCliente = listaTestateOrdineRaggruppateXCliente.Sum(i => i.TotaliDocumentoQuantitaResidua[0]);
             
             PopUpManager.ClosePopUpCaricamento();
 
