@@ -52,7 +52,7 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
         public void SetDatiRubricaCliente(DatiAmministrativiCliente datiAmministrativiCliente, Indirizzo indirizzo)
         {
             DatiAmministrativiCliente = datiAmministrativiCliente;
-            var cliente = Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodiceInterno(DatiAmministrativiCliente.CodiceInternoCliente, false);
+            var cliente = DatiAmministrativiCliente != null ? Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodiceInterno(DatiAmministrativiCliente.CodiceInternoCliente, false) : null;
             if (indirizzo != null)
             {
                 Indirizzo = indirizzo;
@@ -61,7 +61,7 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
             {
                 // Without an explicit address, the registered-office address of the client is
                 // used. Every later field reads from whichever address ends up in Indirizzo.
-                Indirizzo = cliente.IndirizzoSedeLegale;
+                Indirizzo = cliente?.IndirizzoSedeLegale;
             }
             if(DatiAmministrativiCliente != null)
             {
