@@ -14,8 +14,6 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
             // The item template is set only when ListView is non-null after InitializeComponent.
             if (ListView != null)
                 ListView.ItemTemplate = CreateItemTemplate();
-
-            BindingContext = this;
         }
 
         private DataTemplate CreateItemTemplate()
