@@ -66,6 +66,9 @@ namespace BraneLio.Forms
 				{
 					if (App.Current.Resources.ContainsKey(si.Codice))
 					{ App.Current.Resources.Remove(si.Codice); }
+					string chiaveImplicita = GetChiaveStileImplicito(si);
+					if (chiaveImplicita != null && App.Current.Resources.ContainsKey(chiaveImplicita))
+					{ App.Current.Resources.Remove(chiaveImplicita); }
 				}
 			}
 
@@ -154,6 +157,30 @@ namespace BraneLio.Forms
 			}
 			catch
 			{
+			}
+		}
+
+		/// <summary>
+		/// Key under which an implicit (Default) style of this record was added, or null.
+		/// </summary>
+		static private string GetChiaveStileImplicito(StyleGUI stile)
+		{
+			switch (stile.Tipo)
+			{
+				case TipoCampoGui.Entry:
+					return stile.Codice == "entryDefault" ? typeof(Entry).FullName : null;
+				case TipoCampoGui.BaseLayout:
+					return stile.Codice == "baselayoutDefault" ? typeof(BaseLayout).FullName : null;
+				case TipoCampoGui.Label:
+					return stile.Codice == "labelDefault" ? typeof(Label).FullName : null;
+				case TipoCampoGui.View:
+					return stile.Codice == "viewDefault" ? typeof(View).FullName : null;
+				case TipoCampoGui.ListView:
+					return stile.Codice == "listviewDefault" ? typeof(ListView).FullName : null;
+				case TipoCampoGui.Button:
+					return stile.Codice == "buttonDefault" ? typeof(Button).FullName : null;
+				default:
+					return null;
 			}
 		}
 
