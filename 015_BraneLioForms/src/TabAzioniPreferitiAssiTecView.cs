@@ -125,8 +125,9 @@ namespace BraneLio.Forms
             // BindingContext is set after Content, so the new grid picks up this model.
             BindingContext = model;
 
-            // PrecedenteSelezionato starts as Empty, so this first call passes the guard and
+            // PrecedenteSelezionato is reset to Empty, so this call passes the guard and
             // paints and opens the Azioni tab.
+            PrecedenteSelezionato = TabSelezionato.Empty;
             TabAzioni_Clicked(null, null);
         }
 
