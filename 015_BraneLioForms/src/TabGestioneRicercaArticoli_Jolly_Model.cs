@@ -35,7 +35,7 @@ namespace BraneLio.Forms
             set
             {
                 _lbricercaArtTipo1_Text1 = value;
-                OnPropertyChanged("labelTotali");
+                OnPropertyChanged();
             }
         }
 
