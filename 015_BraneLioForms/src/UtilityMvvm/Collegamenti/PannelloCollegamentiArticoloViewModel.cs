@@ -161,13 +161,14 @@ namespace BraneLio.Forms.UtilityMvvm.Collegamenti
         /// </summary>
         void UpdateEnabledLinks()
         {
+            var categorie = ItemsCollegamentiDinamici.ToList();
             Task.Factory.StartNew(() =>
             {
                 try
                 {
                     if (Articolo != null)
                     {
-                        foreach (var cat in ItemsCollegamentiDinamici)
+                        foreach (var cat in categorie)
                         {
                             foreach (var link in cat.Links)
                             {
@@ -192,7 +193,7 @@ namespace BraneLio.Forms.UtilityMvvm.Collegamenti
                     {
                         // With no product every link is disabled, so nothing can open without a
                         // context.
-                        ItemsCollegamentiDinamici.ForEach(c =>
+                        categorie.ForEach(c =>
                         {
                             c.Links.ForEach(l =>
                             {
@@ -312,6 +313,7 @@ namespace BraneLio.Forms.UtilityMvvm.Collegamenti
             {
                 articoli.ForEach(i => ArticoliMultipli.Add(i));
                 SelectedArticolo = ArticoliMultipli.FirstOrDefault();
+                Articolo = SelectedArticolo;
             }
 
             IsMultiCollegamenti = ArticoliMultipli.Any();
