@@ -224,7 +224,10 @@ namespace BraneLio.Forms
                                 PopUpManager.OpenAlertPopUp("Aggiornamento Disponibilità", "Disponibilità invariata per gli articoli selezionati", "Ok");
                         }
                         else
+                        {
+                            PopUpManager.ClosePopUpCaricamento();
                             PopUpManager.OpenAlertPopUp("Aggiornamento Disponibilità", "Disponibilità invariata per gli articoli selezionati", "Ok");
+                        }
                     };
 
                     service.GetSaldiArticoli(celleGraficheCollection.Select(i => i.RigaOrdine.art).ToList());
@@ -301,7 +304,10 @@ namespace BraneLio.Forms
                                 PopUpManager.OpenAlertPopUp("Aggiornamento Disponibilità", "Disponibilità invariata per gli articoli selezionati", "Ok");
                         }
                         else
+                        {
+                            PopUpManager.ClosePopUpCaricamento();
                             PopUpManager.OpenAlertPopUp("Aggiornamento Disponibilità", "Disponibilità invariata per gli articoli selezionati", "Ok");
+                        }
                     };
 
                     service.GetSaldiArticoli(celleGraficheCollection.Select(i => i.RigaOrdine.art).ToList());
@@ -525,16 +531,16 @@ namespace BraneLio.Forms
                                     {
                                         bakp.Remove(objCurrent);
                                         objCurrent.Index = fwIndex + fwLength;
-                                        // Index has already been reassigned on the previous line,
-                                        // so this length is computed from the new start.
-                                        objCurrent.Length = (objCurrent.Length + objCurrent.Index) - (fwIndex + fwLength) - 1;
+                                        // The length runs from the new start to the original end,
+                                        // captured before Index was reassigned.
+                                        objCurrent.Length = _currentc - (fwIndex + fwLength);
                                         bakp.Add(objCurrent);
                                     }
                                 }
                             }
                         }
 
-                        likeTerms = bakp;
+                        likeTerms = bakp.OrderBy(x => x.Index).ToList();
                         for (var i = 0; i < likeTerms.Count(); i++)
                         {
                             int fwIndex = likeTerms[i].Index;
