@@ -73,7 +73,7 @@ namespace MyMBForms_Android
 
         public void CloseApplication()
         {
-            Activity activity = (Activity)Android.App.Application.Context;
+            Activity activity = MainActivity.Instance as Activity;
             activity.FinishAffinity();
         }
 
@@ -687,7 +687,7 @@ namespace MyMBForms_Android
                     rendererPageHeight = rendererPageWidth = 1;
 
                 Bitmap page = Bitmap.CreateBitmap(rendererPageWidth, rendererPageHeight, Bitmap.Config.Argb8888);
-                page.EraseColor(Android.Resource.Color.White);
+                page.EraseColor(Android.Graphics.Color.White.ToArgb());
 
 
                 Android.Graphics.Matrix m = new Android.Graphics.Matrix();
@@ -1119,6 +1119,10 @@ namespace MyMBForms_Android
             rendererPage.Render(page, dest, m, Android.Graphics.Pdf.PdfRenderMode.ForDisplay);
 
 
+            rendererPage.Close();
+            renderer.Close();
+            fileDescriptor.Close();
+
             MemoryStream temp = new System.IO.MemoryStream();
             page.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, temp);
             temp.Position = 0;
@@ -1273,6 +1277,8 @@ namespace MyMBForms_Android
             }
             catch (System.Exception ex)
             {
+                Android.Widget.Toast.MakeText(context,
+                    "Nessuna applicazione disponibile per questo tipo di documento.", Android.Widget.ToastLength.Short).Show();
             }
         }
 

@@ -12,6 +12,7 @@ namespace Android.Graphics
         internal SD.Color Value;
         public Color(int r, int g, int b, int a) { Value = SD.Color.FromArgb(a, r, g, b); }
         public static Color White => new Color(255, 255, 255, 255);
+        public int ToArgb() => Value.ToArgb();
     }
 
     public class Bitmap : Java.Lang.Object
