@@ -100,8 +100,8 @@ namespace MyMBForms_Android.Render
             // Background and outline come before base.Draw, so child content paints over them.
             if (_frame != null)
             {
-                DrawBackground(canvas, canvas.Width, canvas.Height, this.Context.ToPixels(_frame.CornerRadius), false);
-                DrawOutline(canvas, canvas.Width, canvas.Height, this.Context.ToPixels(_frame.CornerRadius));
+                DrawBackground(canvas, canvas.Width, canvas.Height, _frame.CornerRadius, false);
+                DrawOutline(canvas, canvas.Width, canvas.Height, _frame.CornerRadius);
             }
             base.Draw(canvas);
         }
