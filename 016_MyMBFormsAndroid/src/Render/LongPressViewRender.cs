@@ -28,8 +28,20 @@ namespace MyMBForms_Android.Render
             base.OnElementChanged(e);
             // Null when the element is not a LongPressView; the handlers then do nothing.
             _longPressView = e.NewElement as LongPressView;
+            Click -= LongPressViewRender_Click;
+            LongClick -= LongPressViewRender_LongClick;
             Click += LongPressViewRender_Click;
             LongClick += LongPressViewRender_LongClick;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Click -= LongPressViewRender_Click;
+                LongClick -= LongPressViewRender_LongClick;
+            }
+            base.Dispose(disposing);
         }
 
         private void LongPressViewRender_Click(object sender, EventArgs e)
