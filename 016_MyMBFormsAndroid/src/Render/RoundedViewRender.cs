@@ -37,7 +37,7 @@ namespace MyMBForms_Android.Render
             {
                 Android.Graphics.Rect rect = new Rect();
                 this.GetDrawingRect(rect);
-                Android.Graphics.Rect rectInset = rect;
+                Android.Graphics.Rect rectInset = new Rect(rect);
                 // Insets by the whole stroke thickness on each side, truncated to int. A 100x40
                 // rect with thickness 2 becomes 96x36 starting at (2,2); a thickness of 1.5 insets
                 // by 1.
