@@ -150,9 +150,10 @@ namespace BraneLio.Forms
 				{
 					abs.Children.Remove(cv);
 
-					// In modes 2 and 3, LastOpen is cleared whenever any view is removed, even one
-					// that was not open, so the next Open will not hide the previous view.
-					LastOpen = null;
+					// In mode 2, LastOpen is cleared only when the removed view is the open one. In
+					// mode 3 it is cleared whenever any view is removed, so the next Open will not hide the previous view.
+					if (LastOpen == cv)
+						LastOpen = null;
 
 					if (EventRemove != null)
 						EventRemove(cv, null );
