@@ -440,6 +440,8 @@ namespace Login.BraneLio.PdfViewer.iOSu
 						ControllaAltezza(cont1, righeOrdine);
 					}
 				}
+				if (cont1 == 0)
+					ControllaAltezza(0, righeOrdine);
 			}
 			else
 			{
@@ -461,6 +463,8 @@ namespace Login.BraneLio.PdfViewer.iOSu
 						ControllaAltezza(cont, righeOrdine);
 					}
 				}
+				if (cont == 0)
+					ControllaAltezza(0, righeOrdine);
 			}
 		}
 
@@ -1083,11 +1087,10 @@ namespace Login.BraneLio.PdfViewer.iOSu
 			};
 			fineCorpo.AddCell(Sottolinea1Cell);
 
-            // No null check is made here: if the company is not found, reading RagioneSociale
-            // throws.
+            // If the company is not found, the note is written without its name.
             Societa societa = GestioneAmministrazioneEStatistiche.GetSocieta(Ambiente.ambienteCorrente, Ambiente.ambienteCorrente.UtenteCorrente.CodiceSocietario);
 
-            PdfPCell tipoInstradamentoCell = new PdfPCell(new Phrase(Utility_PDF.GetLabel("OffertaListinoPDF.NB", this._labelDictionary) + Utility_PDF.GetLabel("OffertaListinoPDF.IlPresenteDocumentoVieneRilasciatoConRiservaDiAccettazione", this._labelDictionary) + Utility_PDF.GetLabel("OffertaListinoPDF.DaParteDellaSocieta", this._labelDictionary) + "  " + societa.RagioneSociale , boldTableFontRED))
+            PdfPCell tipoInstradamentoCell = new PdfPCell(new Phrase(Utility_PDF.GetLabel("OffertaListinoPDF.NB", this._labelDictionary) + Utility_PDF.GetLabel("OffertaListinoPDF.IlPresenteDocumentoVieneRilasciatoConRiservaDiAccettazione", this._labelDictionary) + Utility_PDF.GetLabel("OffertaListinoPDF.DaParteDellaSocieta", this._labelDictionary) + "  " + (societa != null ? societa.RagioneSociale : "") , boldTableFontRED))
 			{
 				Border = 0,
 				Colspan = 9,
@@ -1119,10 +1122,10 @@ namespace Login.BraneLio.PdfViewer.iOSu
 		/// </summary>
 		public void ControllaAltezza(int i, List<RigaOrdine> righeOrdine)
 		{
-			// i counts only normal and default rows, but is compared with righeOrdine.Count, which
-			// includes every row type. If the list holds rows of other types, i never reaches
-			// Count and no branch here closes the table.
-			if (i == righeOrdine.Count && itemsListTable.TotalHeight < 530)
+			// i counts only normal and default rows, so it is compared with the number of such
+			// rows in righeOrdine.
+			int totale = righeOrdine.Count(r => r.TipoVisualizzazione.Equals(TipoVisualizzazioneRiga.RigaNormale) || r.TipoVisualizzazione.Equals(TipoVisualizzazioneRiga.RigaDefault));
+			if (i == totale && itemsListTable.TotalHeight < 530)
 			{
 				// Each empty cell fills one of nine columns, so the height grows only when a row
 				// of nine is complete. The loop ends as soon as the completed rows reach 530
@@ -1133,7 +1136,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
 				}
 				CloseItemTable();
 			}
-			else if (i < righeOrdine.Count - 1 && itemsListTable.TotalHeight > 530)
+			else if (i < totale - 1 && itemsListTable.TotalHeight > 530)
 			{
 				System.Console.WriteLine("Cambio pagina");
 				CloseItemTable();
@@ -1152,7 +1155,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
 					AddHeaderListNoFoto();
 				}
 			}
-			else if (i == righeOrdine.Count && itemsListTable.TotalHeight >= 530)
+			else if (i == totale && itemsListTable.TotalHeight >= 530)
 			{
 				CloseItemTable();
 			}
