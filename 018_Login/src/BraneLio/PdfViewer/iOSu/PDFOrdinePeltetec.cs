@@ -405,25 +405,24 @@ namespace Login.BraneLio.PdfViewer.iOSu
 
             int i = 0;
             // Only Normale and Separatore lines raise i. Lines of any other display type are
-            // skipped and never counted. If such lines exist, i never reaches righeOrdine.Count,
-            // so none of the end-of-list branches in ControllaAltezza run, and the last table and
-            // its totals are never added.
+            // skipped and never counted, so ControllaAltezza is given only the printed lines.
+            var righeStampate = righeOrdine.Where(x => x.TipoVisualizzazione == TipoVisualizzazioneRiga.Normale || x.TipoVisualizzazione == TipoVisualizzazioneRiga.Separatore).ToList();
             foreach (var riga in righeOrdine)
             {
                 if (riga.TipoVisualizzazione == TipoVisualizzazioneRiga.Normale)
                 {
                     // i is a 1-based count of the lines already handed to the table.
-                    // ControllaAltezza compares it with righeOrdine.Count to spot the last line.
+                    // ControllaAltezza compares it with the printed-line count to spot the last line.
                     i++;
                     AddItemTable(riga, testataOrdine, i);
-                    ControllaAltezza(i, righeOrdine);
+                    ControllaAltezza(i, righeStampate);
                 }
 
                 if (riga.TipoVisualizzazione == TipoVisualizzazioneRiga.Separatore)
                 {
                     i++;
                     AddSeparatore();
-                    ControllaAltezza(i, righeOrdine);
+                    ControllaAltezza(i, righeStampate);
                 }
             }
         }
@@ -482,10 +481,9 @@ namespace Login.BraneLio.PdfViewer.iOSu
             PdfPCell totaliDoc2_2 = new PdfPCell(new iTextSharp.text.Phrase(vettore, font8)) { BorderWidthTop = 0, BorderWidthLeft = 1, BorderWidthRight = 0, BorderWidthBottom = 1, HorizontalAlignment = Element.ALIGN_RIGHT, Colspan = 2 };
             TotaliDoc.AddCell(totaliDoc2_2);
 
-            // Single throws when the freight-terms code matches none or more than one entry, so
-            // the ?. after it never helps. Every CodicePorto on the order must exist exactly once
-            // in the list.
-            string porto = Ambiente.ambienteCorrente.ListinoDAL.GetListaPorti().Where(x => x.Codice == testataOrdine?.CodicePorto).Single()?.Descrizione;
+            // SingleOrDefault gives null when no freight-terms entry matches the order's code, and
+            // the cell is then empty. More than one match throws.
+            string porto = Ambiente.ambienteCorrente.ListinoDAL.GetListaPorti().Where(x => x.Codice == testataOrdine?.CodicePorto).SingleOrDefault()?.Descrizione;
             PdfPCell totaliDoc3_2 = new PdfPCell(new iTextSharp.text.Phrase(porto, font8)) { BorderWidthTop = 0, BorderWidthLeft = 1, BorderWidthRight = 0, BorderWidthBottom = 1, HorizontalAlignment = Element.ALIGN_RIGHT };
             TotaliDoc.AddCell(totaliDoc3_2);
 
