@@ -385,9 +385,9 @@ namespace Login.BraneLio.PdfViewer.iOSu
             addIdIntervento(intervento_);
             addDettaglioTestata(intervento_);
 
-            // This sum uses the tables built by the sub-methods, so it requires those tables to
-            // exist.
-            _altezzaHeader = datiAziendali.TotalHeight + idIntervento.TotalHeight + dettaglioTestata.TotalHeight;
+            // This sum uses the tables built by the sub-methods. The company block counts as zero
+            // height when it was skipped.
+            _altezzaHeader = (datiAziendali != null ? datiAziendali.TotalHeight : 0f) + idIntervento.TotalHeight + dettaglioTestata.TotalHeight;
         }
 
         /// <summary>
