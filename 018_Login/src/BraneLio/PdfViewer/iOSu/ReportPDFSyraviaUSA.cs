@@ -535,6 +535,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
             // header alone.
             if (ultimaPosizione == 0 && _altezzaRigheCosti > 740f)
             {
+                document.NewPage();
                 AddDocHeader();
                 _altezzaRigheCosti = _altezzaHeader;
             }
@@ -615,6 +616,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
             // of the parts section.
             if (ultimaPosizione == 0 && _altezzaRigheArticoli > 740f)
             {
+                document.NewPage();
                 AddDocHeader();
                 _altezzaRigheArticoli = _altezzaHeader;
             }
