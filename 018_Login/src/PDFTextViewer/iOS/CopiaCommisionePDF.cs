@@ -66,6 +66,8 @@ namespace Login.PDFTextViewer.iOS
 
         private readonly IDictionary _labelDictionary;
 
+        private bool isTabellaChiusa;
+
         public string nomeFile_
         {
             get;
@@ -803,6 +805,8 @@ namespace Login.PDFTextViewer.iOS
         /// </summary>
         public void controllaAltezza(int i, List<RigaOrdine> righeOrdine)
         {
+            if (isTabellaChiusa)
+                return;
             // For example, with 12 lines and a table 300pt high after line 12, blank cells are
             // added until the height reaches 510pt, then the totals are added.
             if (i == righeOrdine.Count && itemsListTable.TotalHeight < 510)
@@ -816,6 +820,7 @@ namespace Login.PDFTextViewer.iOS
                 }
 
                 closeItemTable();
+                isTabellaChiusa = true;
                 // Return requests have no prices, so no totals block is printed.
                 if (this.isOrdineDiReso == false)
                     addTotaliDoc(testata_);
@@ -835,6 +840,7 @@ namespace Login.PDFTextViewer.iOS
             else if (i == righeOrdine.Count && itemsListTable.TotalHeight >= 510)
             {
                 closeItemTable();
+                isTabellaChiusa = true;
                 if (this.isOrdineDiReso == false)
                     addTotaliDoc(testata_);
             }
