@@ -98,6 +98,8 @@ namespace Login.PDFTextViewer.iOS
 
         private string codiceRicerca;
 
+        private bool isTabellaChiusa;
+
         private List<string> sourcePaths;
 
         public CopiaCommissioneConFotoPDF(string titolo, TestataOrdine testata, List<RigaOrdine> righeOrdine, bool isPreventivo, bool isInoltrato, bool isMostraLordoEScontiOSoloNetto, bool isVisualizzaBarcode, bool isOrdineDiReso, bool isStampaConsegnato, bool isStampaSaldato, bool isStampaResiduo, bool isStampaEvadibile, string codiceLingua)
@@ -786,6 +788,10 @@ namespace Login.PDFTextViewer.iOS
         public void controllaAltezza(int i, List<RigaOrdine> righeOrdine)
         {
             float totalHeight = this.itemsListTable.TotalHeight;
+            if (isTabellaChiusa)
+            {
+                return;
+            }
             // Each AddCell("") fills one default cell of 5pt bottom padding, so the loop adds
             // cells until the measured height reaches 510pt.
             if (i == righeOrdine.Count && this.itemsListTable.TotalHeight < 510f)
@@ -795,6 +801,7 @@ namespace Login.PDFTextViewer.iOS
                     this.itemsListTable.AddCell("");
                 }
                 this.closeItemTable();
+                isTabellaChiusa = true;
                 // Returns carry no prices, so no totals box is printed for them.
                 if (!isOrdineDiReso) {
                     this.addTotaliDoc(testata_);
@@ -813,6 +820,7 @@ namespace Login.PDFTextViewer.iOS
             else if (i == righeOrdine.Count && this.itemsListTable.TotalHeight >= 510f)
             {
                 this.closeItemTable();
+                isTabellaChiusa = true;
                 if (!isOrdineDiReso)
                 {
                     this.addTotaliDoc(this.testata_);
