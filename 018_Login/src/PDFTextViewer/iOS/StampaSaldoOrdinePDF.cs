@@ -456,12 +456,13 @@ namespace Login.PDFTextViewer.iOS
             // decide when to write the totals.
             foreach (var riga in righeOrdine)
             {                
-                // Normal rows add their cells without a height check. The page break and the
-                // totals run only when a height check is made from the other row kinds.
+                // Every row kind is followed by a height check, which handles the page break
+                // and, on the last row, the totals.
                 if (riga.TipoVisualizzazione== TipoVisualizzazioneRiga.Normale)
                 {                    
                     i = i + 1;
                     addItem2Table(riga,i);                    
+                    controllaAltezza(i, righeOrdine);
                 }
                 else if (riga.TipoVisualizzazione == TipoVisualizzazioneRiga.DecrizioneAggiuntiva)
                 {
@@ -476,6 +477,10 @@ namespace Login.PDFTextViewer.iOS
                     controllaAltezza(i, righeOrdine);
                 }
                 
+            }
+            if (righeOrdine.Count == 0)
+            {
+                controllaAltezza(i, righeOrdine);
             }
             
         }
@@ -836,9 +841,9 @@ namespace Login.PDFTextViewer.iOS
             riga.DescrizioniAggiuntive = Ambiente.ambienteCorrente.DocumentoDAL.
                 GetRigheDescrizioneAggiuntiva(t.IsDefinitivoOProvvisorio, t.IDElaborazione,
                 t.ProgressivoElaborazione, t.PkDocDefinitivo, riga.IdRiga, -1);
-            // When a row has no extra descriptions, the height is still checked once, so the
-            // last-row totals and the page break still happen.
-            if (riga.DescrizioniAggiuntive.Count == 0)  { controllaAltezza(y, righeOrdine_); }
+            // Here the height is checked only for a page break; the caller makes the check that
+            // writes the last-row totals.
+            if (riga.DescrizioniAggiuntive.Count == 0)  { controllaAltezza(0, righeOrdine_); }
             int z = 0;
             foreach (RigaDescrizioneAggiuntiva cNota in riga.DescrizioniAggiuntive)
             {
@@ -852,7 +857,7 @@ namespace Login.PDFTextViewer.iOS
                 itemsListTable.AddCell("");
                 itemsListTable.AddCell("");
                 itemsListTable.AddCell(costoNetto);
-                controllaAltezza(y, righeOrdine_);
+                controllaAltezza(0, righeOrdine_);
             }          
             return idOrdPerVisualizzazione;
         }
