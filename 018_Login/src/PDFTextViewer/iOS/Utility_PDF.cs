@@ -387,7 +387,7 @@ namespace Login.PDFTextViewer.iOS
 							});
 							break;
 						case TipoCampoGui.EditorDate:
-							String valueDate = null;
+							String valueDate = field.Value;
 							switch (field.Value)
 							{
 								case "0":
