@@ -213,7 +213,7 @@ namespace BraneLio.Forms.OrdineMvvm
             }
             // Set on every open message, even when the panel is already attached, so it always
             // shows the view model's current RicercaCatalogoViewModel.
-            ContentRicercaCatalogoView.BindingContext = _model.RicercaCatalogoViewModel;
+            ContentRicercaCatalogoView.BindingContext = _model?.RicercaCatalogoViewModel;
         }
 
         /// <summary>
@@ -231,7 +231,7 @@ namespace BraneLio.Forms.OrdineMvvm
             }
             // Rebound on each open so the panel follows whatever VariantiPanelViewModel the order
             // holds now.
-            VariantiPanelView.BindingContext = _model.VariantiPanelViewModel;
+            VariantiPanelView.BindingContext = _model?.VariantiPanelViewModel;
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 PanelPromozioniView.Content = PannelloMultiPromoView;
             }
             // Rebound on each open to the current PromozioniPanelViewModel.
-            PannelloMultiPromoView.BindingContext = _model.PromozioniPanelViewModel;
+            PannelloMultiPromoView.BindingContext = _model?.PromozioniPanelViewModel;
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 PanelAlternativiAccessoriView.Content = PannelloAlternativiAccessoriView;
             }
             // Rebound on each open to the current AlternativiAccessoriModel.
-            PannelloAlternativiAccessoriView.BindingContext = _model.AlternativiAccessoriModel;
+            PannelloAlternativiAccessoriView.BindingContext = _model?.AlternativiAccessoriModel;
         }
 
         /// <summary>
@@ -314,7 +314,7 @@ namespace BraneLio.Forms.OrdineMvvm
             }
             // Bound to OldPanelTCePromoRicerca, which keeps this instance separate from the
             // Carrello one.
-            PannelloTagliaColoreRicerca.BindingContext = _model.OldPanelTCePromoRicerca;
+            PannelloTagliaColoreRicerca.BindingContext = _model?.OldPanelTCePromoRicerca;
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 PanelTagliaColoreCarrelloView.Content = PannelloTagliaColoreCarrello;
             }
             // Bound to OldPanelTCePromoCarrello on each open.
-            PannelloTagliaColoreCarrello.BindingContext = _model.OldPanelTCePromoCarrello;
+            PannelloTagliaColoreCarrello.BindingContext = _model?.OldPanelTCePromoCarrello;
         }
 
         /// <summary>
