@@ -1085,7 +1085,7 @@ namespace BraneLio.Forms.CataloghiMvvm
             if(rigaPrincipale != null && rigaPrincipale.RigaOrdine.QuantitaImputata > 0)
                 listaSupplementari.Add(rigaPrincipale.RigaOrdine);
 
-            var righeAssortimento = PromozioniPanelViewModel.ListaPromozioni.Where(i => i.IsGestionePromoAssortimento).SelectMany(i => i.RigheCoinvolteXAssortimento);
+            var righeAssortimento = PromozioniPanelViewModel.ListaPromozioni.Where(i => i.IsGestionePromoAssortimento && i.RigheCoinvolteXAssortimento != null).SelectMany(i => i.RigheCoinvolteXAssortimento);
             if(righeAssortimento != null && righeAssortimento.Any())
             {
                 foreach (var riga in righeAssortimento)
@@ -1162,7 +1162,7 @@ namespace BraneLio.Forms.CataloghiMvvm
             // Assortment companion rows are saved first, with their promotion fields cleared and a
             // null promotion. Only then are the rows with a quantity saved with their own
             // RigaPromo.
-            var righeAssortimentoDaSalvare = PromozioniPanelViewModel.ListaPromozioni.Where(i => i.RigaOrdine.QuantitaImputata > 0 && i.IsGestionePromoAssortimento).SelectMany(i => i.RigheCoinvolteXAssortimento).Select(i => new Tuple<RigaOrdine, RigaPromozioneXVisualizzazione>(i, null)).ToList();
+            var righeAssortimentoDaSalvare = PromozioniPanelViewModel.ListaPromozioni.Where(i => i.RigaOrdine.QuantitaImputata > 0 && i.IsGestionePromoAssortimento && i.RigheCoinvolteXAssortimento != null).SelectMany(i => i.RigheCoinvolteXAssortimento).Select(i => new Tuple<RigaOrdine, RigaPromozioneXVisualizzazione>(i, null)).ToList();
             foreach (var item in righeAssortimentoDaSalvare)
             {
                 item.Item1.CodicePromozione = null;
