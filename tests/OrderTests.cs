@@ -345,5 +345,21 @@ namespace BraneLio.Tests
             Assert.Contains("label titolo \"C000 - Cliente modello\"", schermi[5]);
             Assert.Equal("Nuova Ditta srl 0", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT GROUP_CONCAT(TNOTA_SALFA_00 || ' ' || OELEN_DDOCU, '|') FROM A_MYTICKTE"));
         }
+
+        // J26 from the close popup, draft chosen and then send-later unticked: sending now makes the document definitive; it is closed
+        // and the sync is offered at once.
+        [Fact]
+        public void J26TogliereInvioSuccessivoAlProvvisorioLoRendeDefinitivoEDaInviare()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, NuovoOrdine + DueTrapani + "tap CARRELLOARTICOLI.CONFERMA\ntap POPUPCHIUSURADOCUMENTO.DEFINITIVO>area\n"
+                + "tap POPUPCHIUSURADOCUMENTO.IMMEDIATO>area\ntap POPUPCHIUSURADOCUMENTO.CONFERMA\nshow\n");
+
+            Assert.Contains("button - \"SINCRONIZZA\"", schermo.Substring(schermo.LastIndexOf("> show")));
+            Assert.Equal("S N", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT BCHIU_DTESD || ' ' || BSOSP FROM A_MYTESDOC"));
+        }
     }
 }
