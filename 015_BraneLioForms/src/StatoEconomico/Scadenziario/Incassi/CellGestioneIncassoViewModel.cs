@@ -211,9 +211,9 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario.Incassi
                 // payment's own share. Example: due 1000, other payments 300, this payment 200
                 // gives 700. A null list counts as zero.
                 ImportoScadenza = Scadenza.ImportoScadenza - (Scadenza.IncassiXScadenza?.Where(i => i.IdIncasso != _idIncasso).Sum(i => i.Importo) ?? decimal.Zero);
-                // A due date later today still counts as not overdue, because the comparison uses
-                // the current time, not the date alone.
-                IconTypeScadenza = Scadenza.DataScadenza >= System.DateTime.Now ? "ball_green_300.png" : "ball_red_300.png";
+                // A due date of today still counts as not overdue, because the comparison uses
+                // today's date, not the current time.
+                IconTypeScadenza = Scadenza.DataScadenza >= System.DateTime.Today ? "ball_green_300.png" : "ball_red_300.png";
             }
 
             if (IsCellaDettaglioDocumento)
