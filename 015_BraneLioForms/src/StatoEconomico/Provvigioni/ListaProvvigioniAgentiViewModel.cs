@@ -482,7 +482,7 @@ namespace BraneLio.Forms.StatoEconomico.Provvigioni
                 if (!string.IsNullOrEmpty(codiceSelezionato))
                 {
                     // When the code is not found, FirstOrDefault gives null and IndexOf gives -1;
-                    // integer division then gives page 1, so only one page is loaded.
+                    // integer division then gives page 0, so only one page is loaded.
                     var indexSelezionato = ProvvigioniAgenteCompleteCollection.IndexOf(ProvvigioniAgenteCompleteCollection.FirstOrDefault(i =>
                         i.RigaProvvigione.CodiceInternoAgente == codiceSelezionato));
                     // This loads every page up to and including the one holding the selected row,
