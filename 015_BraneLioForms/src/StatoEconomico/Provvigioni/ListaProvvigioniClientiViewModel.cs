@@ -454,7 +454,7 @@ namespace BraneLio.Forms.StatoEconomico.Provvigioni
             {
                 // Enough pages are loaded to include the previously selected row. The page is its
                 // index / 30, so index 65 gives page 2, and 90 visible rows are added at once.
-                // Later NextPage calls then continue from page 3.
+                // Later NextPage calls then continue after page 2.
                 if (!string.IsNullOrEmpty(codiceSelezionato))
                 {
                     int indexSelezionato = ProvvigioniClientiCompleteCollection.IndexOf(ProvvigioniClientiCompleteCollection.FirstOrDefault(i => i.RigaProvvigione.CodiceInternoCliente == codiceSelezionato));
