@@ -37,13 +37,13 @@ namespace BraneLio.Forms.StatisticheUtente.PannelloDiLancio
 
             // A stored value of 0 selects the agent view, 1 the customer view and 2 the item view.
             // Any other value matches no case, so no preferred or active flag is set here.
-            int preferitoXResiduo = GestioneUtility.GetCache_TipoStatisticaVendutoDefault(Ambiente.ambienteCorrente);
+            int preferitoXResiduo = GestioneUtility.GetCache_TipoStatisticaResiduoDefault(Ambiente.ambienteCorrente);
             // A user who is not multi-agent has the agent view replaced by the customer view, and
             // that choice is written back so the next launch starts from 1 as well.
             if (preferitoXResiduo == 0 && !GestioneSoggetto.IsMultiAgenteXUtente(Ambiente.ambienteCorrente))
             {
                 preferitoXResiduo = 1;
-                GestioneUtility.SetCache_TipoStatisticaVendutoDefault(Ambiente.ambienteCorrente, 1);
+                GestioneUtility.SetCache_TipoStatisticaResiduoDefault(Ambiente.ambienteCorrente, 1);
             }
             switch (preferitoXResiduo)
             {
