@@ -594,6 +594,9 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato.StatisticaOrdin
 
             //Imposto i parametri di filtro per la ricerca
             SetParametriFiltro();
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
 
             //Carico dati lista agente
             //Visualizzo tab agenti
@@ -615,6 +618,9 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato.StatisticaOrdin
         private async void LaunchNewPeriodo()
         {
             SetPeriodoSelezionato(ListaDatiMensili.IndiceAnnoSelezionato, ListaDatiMensili.IndiceMeseSelezionato);
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
             ShowTabAgenti();
             PopUpManager.OpenPopUpCaricamento("");
             await Task.Delay(150);
