@@ -499,12 +499,15 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato.StatisticaOrdin
 
             // RECUPERO I PARAMETRI DI FILTRO PER I CARICAMENTI  
             SetParametriFiltro();
+            this.ListaStatisticaClienti.ResetDatiCaricati();
+            this.ListaStatisticaAgenti.ResetDatiCaricati();
             
             // The top level is the group list when grouping is on, otherwise the article list; the
             // tab is activated before loading so the headers reflect the fresh data.
             if (this.IsGestioneRaggruppamenti)
             {
                 this.ShowTabRaggruppamenti();
+                this.ListaStatisticaArticoli.ResetDatiCaricati();
 
                 this.ListaStatisticaRaggruppata.LoadListaArticoli(null, false, null, false);
 
@@ -527,6 +530,8 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato.StatisticaOrdin
         private async void LaunchNewPeriodo()
         {
             this.SetPeriodoSelezionato(this.ListaDatiMensili.IndiceAnnoSelezionato, this.ListaDatiMensili.IndiceMeseSelezionato);
+            this.ListaStatisticaClienti.ResetDatiCaricati();
+            this.ListaStatisticaAgenti.ResetDatiCaricati();
 
             // The articles tab is activated before the load so the reloaded list is the one on
             // screen.
