@@ -392,6 +392,8 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato.StatisticaOrdin
             // list loaded, and headers are rebuilt last from the fresh selection.
             this.CloseAllPanels();
             this.SetParametriFiltro();
+            this.ListaStatisticaRaggruppata.ResetDatiCaricati();
+            this.ListaStatisticaArticoli.ResetDatiCaricati();
             this.ShowTabClienti();
             this.ListaStatisticaClienti.LoadListaClienti(null, false);
             this.SetRiferimentiClienteSelezionato();
@@ -406,6 +408,8 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato.StatisticaOrdin
             // chosen in the monthly data.
             this.SetPeriodoSelezionato(this.ListaDatiMensili.IndiceAnnoSelezionato,
                 this.ListaDatiMensili.IndiceMeseSelezionato);
+            this.ListaStatisticaRaggruppata.ResetDatiCaricati();
+            this.ListaStatisticaArticoli.ResetDatiCaricati();
             this.ShowTabClienti();
             PopUpManager.OpenPopUpCaricamento(string.Empty);
             await Task.Delay(150);
