@@ -538,6 +538,9 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato.StatSaldatoAgente
         {
             CloseAllPanels();
             SetParametriFiltro();
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
 
             ShowTabAgenti();
 
@@ -555,6 +558,9 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato.StatSaldatoAgente
         {
             //Salvo riferimenti nuovo periodo
             SetPeriodoSelezionato(ListaDatiMensili.IndiceAnnoSelezionato, ListaDatiMensili.IndiceMeseSelezionato);
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
 
             //Seleziono la tab agente
             ShowTabAgenti();
