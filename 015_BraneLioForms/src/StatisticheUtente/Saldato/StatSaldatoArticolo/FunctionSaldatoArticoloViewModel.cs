@@ -485,12 +485,15 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato.StatSaldatoArticolo
             CloseAllPanels();
 
             SetParametriFiltro();
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaAgenti.ResetDatiCaricati();
 
             if (IsGestioneRaggruppamenti)
             {
                 // ShowTabArticoli is async void and may start its own load; here it runs before
                 // the explicit load that follows it.
                 ShowTabRaggruppamenti();
+                ListaStatisticaArticoli.ResetDatiCaricati();
                 ListaStatisticaRaggruppata.LoadListaArticoli();
                 SetRiferimentiRaggruppamentoSelezionato();
             }
@@ -509,6 +512,8 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato.StatSaldatoArticolo
         private async void LaunchNewPeriodo()
         {
             SetPeriodoSelezionato(ListaDatiMensili.IndiceAnnoSelezionato, ListaDatiMensili.IndiceMeseSelezionato);
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaAgenti.ResetDatiCaricati();
             ShowTabArticoli();
             PopUpManager.OpenPopUpCaricamento();
             await Task.Delay(150);
