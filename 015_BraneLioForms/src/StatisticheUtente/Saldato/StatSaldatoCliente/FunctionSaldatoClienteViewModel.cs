@@ -393,6 +393,8 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato.StatSaldatoCliente
             CloseAllPanels();
 
             SetParametriFiltro();
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
             // Switching to the clients tab first means a new search always starts from the client
             // level.
             ShowTabClienti();
@@ -411,6 +413,8 @@ namespace BraneLio.Forms.StatisticheUtente.Saldato.StatSaldatoCliente
             // The period is taken from the monthly list's selected year and month indexes before
             // the clients are reloaded for it.
             SetPeriodoSelezionato(ListaDatiMensili.IndiceAnnoSelezionato, ListaDatiMensili.IndiceMeseSelezionato);
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
             ShowTabClienti();
 
             PopUpManager.OpenPopUpCaricamento("");
