@@ -591,6 +591,9 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto.StatAgente
             // and refresh the headers from the new selection state.
             CloseAllPanels();
             SetParametriFiltro();
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
             ShowTabAgenti();
             ListaStatisticaAgenti.LoadListaAgenti(
                                         null, false, null, null, false, null,
@@ -605,6 +608,9 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto.StatAgente
         private async void LaunchNewPeriodo()
         {
             SetPeriodoSelezionato(ListaDatiMensili.IndiceAnnoSelezionato, ListaDatiMensili.IndiceMeseSelezionato);
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaRaggruppata.ResetDatiCaricati();
+            ListaStatisticaArticoli.ResetDatiCaricati();
             ShowTabAgenti();
             PopUpManager.OpenPopUpCaricamento();
             await Task.Delay(150);
