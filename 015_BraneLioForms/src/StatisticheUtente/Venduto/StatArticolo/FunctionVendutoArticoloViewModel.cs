@@ -579,11 +579,14 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto.StatArticolo
         {
             CloseAllPanels();
             SetParametriFiltro();
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaAgenti.ResetDatiCaricati();
 
             // Tabs
             if (IsGestioneRaggruppamenti)
             {
                 ShowTabRaggruppamenti();
+                ListaStatisticaArticoli.ResetDatiCaricati();
                 ListaStatisticaRaggruppata.LoadListaArticoli(null, false, null, false);
                 SetRiferimentiRaggruppamentoSelezionato();
             }
@@ -602,6 +605,8 @@ namespace BraneLio.Forms.StatisticheUtente.Venduto.StatArticolo
         private async void LaunchNewPeriodo()
         {
             SetPeriodoSelezionato(ListaDatiMensili.IndiceAnnoSelezionato, ListaDatiMensili.IndiceMeseSelezionato);
+            ListaStatisticaClienti.ResetDatiCaricati();
+            ListaStatisticaAgenti.ResetDatiCaricati();
 
             // Articoli
             ShowTabArticoli();
