@@ -608,6 +608,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
                 // header height.
                 if (_altezzaRigheCosti > 740)
                 {
+                    document.NewPage();
                     AddDocHeader();
                     _altezzaRigheCosti = _altezzaHeader;
                 }
@@ -700,6 +701,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
                 // is repeated and the measure restarts from its height.
                 if (_altezzaRigheArticoli > 740)
                 {
+                    document.NewPage();
                     AddDocHeader();
                     _altezzaRigheArticoli = _altezzaHeader;
                 }
