@@ -628,14 +628,13 @@ namespace Login.BraneLio.PdfViewer.iOSu
 
         public void addTabellaArticoli(ReportIntervento intervento, int ultimaPosizione)
         {
-            // On a first call, if the header plus hours table already exceeds 740pt, the header is
-            // drawn again and the height is reset to the header alone. This only adds content: no
-            // NewPage is called here, and iTextSharp flows the header onto the next page when it
-            // does not fit.
+            // On a first call, if the header plus hours table already exceeds 740pt, a new page
+            // starts with the header and the height is reset to the header alone.
             if (ultimaPosizione == 0)
             {
                 if (_altezzaRigheCosti > 740)
                 {
+                    document.NewPage();
                     AddDocHeader();
                     _altezzaRigheCosti = _altezzaHeader;
                 }
@@ -732,6 +731,7 @@ namespace Login.BraneLio.PdfViewer.iOSu
             {
                 if (_altezzaRigheArticoli > 740)
                 {
+                    document.NewPage();
                     AddDocHeader();
                     _altezzaRigheArticoli = _altezzaHeader;
                 }
