@@ -388,6 +388,7 @@ namespace Login.BraneLio.PdfViewer.iOSu {
 			// On the first call, if the hours section already reaches past 740pt, the header is
 			// written again. The material table is then measured from the header height alone.
 			if (ultimaPosizione == 0 && this._altezzaRigheCosti > 740) { //Vincolo di pagina.
+				this.document.NewPage();
 				this.AddDocHeader();
 				this._altezzaRigheCosti = this._altezzaHeader;
 			}
@@ -455,6 +456,7 @@ namespace Login.BraneLio.PdfViewer.iOSu {
 			// Same 740pt rule as in addTabellaArticoli, here applied to the end of the material
 			// table.
 			if (ultimaPosizione == 0 && this._altezzaRigheArticoli > 740) { //Vincolo di pagina.
+				this.document.NewPage();
 				this.AddDocHeader();
 				this._altezzaRigheArticoli = this._altezzaHeader;
 			}
