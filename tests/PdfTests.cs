@@ -162,5 +162,24 @@ namespace BraneLio.Tests
 
             Assert.Contains("|C009 - Bar Centrale|", string.Concat(Pagine(Path.Combine(dir, nome + ".pdf"))));
         }
+
+        // An offer whose article carries an additional description still has its items table and the closing note.
+        [Fact]
+        public void OffertaConUnaDescrizioneAggiuntivaHaLaTabellaDegliArticoliELaNotaFinale()
+        {
+            var dir = Workspace(new Dictionary<string, Func<object[], object>>());
+            var righe = new List<RigaOrdine>
+            {
+                new RigaOrdine { IdRiga = 1, TipoVisualizzazione = TipoVisualizzazioneRiga.Articolo, art = new Articolo { Codice = "ART01", Descrizione = "Articolo 1" }, Nota = "" },
+                new RigaOrdine { IdRiga = 1, TipoVisualizzazione = TipoVisualizzazioneRiga.DescrizioneAggiuntiva, art = new Articolo(), Nota = "" }
+            };
+
+            var nome = new GeneraPDF().Offerta_ListinoPDF("Offerta", new TestataOrdine { ClienteDoc = new Cliente { Codice = "C001" } }, righe, false, false, false);
+
+            var testo = string.Concat(Pagine(Path.Combine(dir, nome + ".pdf")));
+            Assert.Contains("|ART01|", testo);
+            Assert.Contains("OFFERTALISTINOPDF.NB", testo);
+        }
+
     }
 }
