@@ -6,6 +6,7 @@ using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Text;
+using System.Text.RegularExpressions;
 using iTextSharp.text.pdf;
 using Login.BraneLio;
 using Login.BraneLio.BLL;
@@ -181,5 +182,23 @@ namespace BraneLio.Tests
             Assert.Contains("OFFERTALISTINOPDF.NB", testo);
         }
 
+        // An order whose last row is an additional description gets its totals once.
+        [Fact]
+        public void CopiaCommissioneCheFinisceConUnaDescrizioneAggiuntivaHaITotaliUnaVolta()
+        {
+            var dir = Workspace(new Dictionary<string, Func<object[], object>>());
+            var testata = new TestataOrdine { IsDefinitivoOProvvisorio = true, ClienteDoc = new Cliente { Codice = "C001" }, AgenteDoc = new Agente(), TotaliDocumento = new[] { 1000m, 220m, 1234.56m } };
+            var righe = new List<RigaOrdine>
+            {
+                new RigaOrdine { IdRiga = 1, TipoVisualizzazione = TipoVisualizzazioneRiga.Articolo, art = new Articolo { Codice = "ART01", Descrizione = "Articolo 1", UM = "PZ" }, Nota = "", QuantitaImputata = 1 },
+                new RigaOrdine { IdRiga = 1, TipoVisualizzazione = TipoVisualizzazioneRiga.DescrizioneAggiuntiva, art = new Articolo(), Nota = "" }
+            };
+
+            var nome = new GeneraPDF().CopiaCommisionePDF("Copia", testata, righe, false, true, false, false, false, false, false, false, false);
+
+            var testo = string.Concat(Pagine(Path.Combine(dir, nome + ".pdf")));
+            Assert.Contains("|ART01|", testo);
+            Assert.Single(Regex.Matches(testo, Regex.Escape("|1.234,56|")).Cast<Match>());
+        }
     }
 }
