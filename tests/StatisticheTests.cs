@@ -222,5 +222,18 @@ namespace BraneLio.Tests
                 Assert.Contains(campo + "|", pagina);
             Assert.DoesNotContain("Raccordo da sostituire", pagina);
         }
+
+        // Another month picked beside the sold list: the customer picked again shows that month's articles, not the year's.
+        [Fact]
+        public void J47UnAltroMeseDelVendutoMostraGliArticoliDelClienteInQuelMese()
+        {
+            var schermi = Schermi(Avvia(Lancia("VENDUTO") + "tap FUNCTIONVENDUTOCLIENTE.CARICAARTICOLI\nshow\ntap ButtonValoreAnnoCorrente#2\n" +
+                "tap Bar Sport snc\ntap FUNCTIONVENDUTOCLIENTE.CARICAARTICOLI\nshow\n"));
+
+            Assert.Matches("\"Trapano 800W\"\\s+button - \"800,00\"", Funzione(schermi[1]));
+            var febbraio = Funzione(schermi[2]);
+            Assert.Matches("label - \"febbraio \\d+\"", febbraio);
+            Assert.Matches("\"Trapano 800W\"\\s+button - \"0,00\"", febbraio);
+        }
     }
 }
