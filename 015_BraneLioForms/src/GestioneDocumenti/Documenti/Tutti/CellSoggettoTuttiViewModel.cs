@@ -50,7 +50,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Tutti
         /// </summary>
         private void NonInoltratiSelected()
         {
-            if (!IsSelectedProvvisori)
+            if (!IsSelectedNonInoltrati)
             {
                 TipologiaDocumento = FunctionDocumentiBaseViewModel.TipologiaDocumento.NonInoltrato;
                 // Raised with null sender and null args, so subscribers must not rely on either.
