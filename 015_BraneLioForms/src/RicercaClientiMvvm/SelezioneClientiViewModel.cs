@@ -117,7 +117,7 @@ namespace BraneLio.Forms.RicercaClientiMvvm
 
                         // The results are re-enumerated from the start on every page, sorting
                         // included, because _resultItems is a deferred ordered query.
-                        _resultItems.Skip(_page * _pageSize).Take(_pageSize).ForEach(i =>
+                        _resultItems?.Skip(_page * _pageSize).Take(_pageSize).ForEach(i =>
                                 _listaClienti.Add(GetCellaCliente(i)));
                     }
                 });
@@ -608,7 +608,7 @@ namespace BraneLio.Forms.RicercaClientiMvvm
             {
                 ObservableCollection<ClienteCellViewModel> tempRicerca = new ObservableCollection<ClienteCellViewModel>();
 
-                _resultItems.ForEach(i =>
+                _resultItems?.ForEach(i =>
                 {
                     tempRicerca.Add(GetCellaCliente(i));
                 });
@@ -728,7 +728,7 @@ namespace BraneLio.Forms.RicercaClientiMvvm
             {
                 ObservableCollection<ClienteCellViewModel> tempRicerca = new ObservableCollection<ClienteCellViewModel>();
 
-                _resultItems.ForEach(i =>
+                _resultItems?.ForEach(i =>
                 {
                     tempRicerca.Add(GetCellaCliente(i));
                 });
