@@ -25,6 +25,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.DDT
 
         public ObservableCollection<CellArticoloDDTViewModel> ListaDettaglioTC { get; set; } = new ObservableCollection<CellArticoloDDTViewModel>();
         public int RiferimentoRigaOrdineSelezionata;
+        private int _idCaricamento;
 
         private int _tipoOrdinamento;
         private bool _isOrdinamentoCrescente;
@@ -61,7 +62,12 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.DDT
             ItemSelezionato = null;
             this.ClearListaDettaglioTC();
 
+            var idCaricamento = ++_idCaricamento;
             await Task.Delay(150);
+            if (idCaricamento != _idCaricamento || ListaDettaglioTC == null)
+            {
+                return;
+            }
 
             RiferimentoRigaOrdineSelezionata = rigaDDTMadre.IdRiga;
 
@@ -328,7 +334,12 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.DDT
             ItemSelezionato = null;
             this.ClearListaDettaglioTC();
 
+            var idCaricamento = _idCaricamento;
             await Task.Delay(250);
+            if (idCaricamento != _idCaricamento || ListaDettaglioTC == null)
+            {
+                return;
+            }
             orderedCollection.ForEach((i) =>
             {
                 ListaDettaglioTC.Add(i);
