@@ -89,9 +89,8 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.CellMultiPromo
             this.LabelInfoPromozione.Spans.Add(new Span { Text = this.RigaPromo.testata.Codice, TextColor = Color.Black, FontSize = 12, FontAttributes = FontAttributes.Bold });
             this.LabelInfoPromozione.Spans.Add(new Span { Text = "  -  " + this.RigaPromo.testata.Descrizione, TextColor = Color.Black, FontSize = 12, FontAttributes = FontAttributes.None });
 
-            // DataFineValidita is read with .Value, so a promotion without an end date throws
-            // here.
-            this.LabelInfoFineValidita = TranslateHelper.GetLabel("CellPromozioni.FineValidita") + "    " + this.RigaPromo.testata.DataFineValidita.Value.ToString("dd/MM/yyyy");
+            // DataFineValidita may be missing; the date part of the label is then left empty.
+            this.LabelInfoFineValidita = TranslateHelper.GetLabel("CellPromozioni.FineValidita") + "    " + this.RigaPromo.testata.DataFineValidita?.ToString("dd/MM/yyyy");
         }
 
         /// <summary>
