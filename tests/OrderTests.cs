@@ -361,5 +361,23 @@ namespace BraneLio.Tests
             Assert.Contains("button - \"SINCRONIZZA\"", schermo.Substring(schermo.LastIndexOf("> show")));
             Assert.Equal("S N", Valore(Path.Combine(ws, "MYMB_DOC02.s3db"), "SELECT BCHIU_DTESD || ' ' || BSOSP FROM A_MYTESDOC"));
         }
+
+        // J25 with no discount editable (user profile 286-291 'N'): on net pricing the discounts popup says the net price cannot be
+        // changed, and a tap on the net price opens no keypad.
+        [Fact]
+        public void J25IlPrezzoNettoBloccatoNonApreIlTastierino()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+            Valore(Path.Combine(ws, "MYMB_SYS01.s3db"), "INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 286, '0', '0', 'N'), "
+                + "('01', '9101', 287, '0', '0', 'N'), ('01', '9101', 288, '0', '0', 'N'), ('01', '9101', 289, '0', '0', 'N'), ('01', '9101', 290, '0', '0', 'N'), ('01', '9101', 291, '0', '0', 'N')");
+
+            var schermo = StartTests.Run(home, NuovoOrdine + "type \"Filtro\" TR\ntap TR-100>0\ntap SCONTIEIMBALLI.PREZZATURA\ntap SCONTI.PREZZATURANETTO\ntap 89,90#5\nshow\n");
+
+            var popup = schermo.Substring(schermo.LastIndexOf("> show"));
+            Assert.DoesNotContain("TASTIERINOPOPUP", popup);
+            Assert.Contains("Attenzione, il prezzo netto non risulta modificabile", popup);
+        }
     }
 }
