@@ -129,7 +129,7 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
                     // so this channel must be built with the same prefix and with the referenced
                     // field's id.
                     if (!string.IsNullOrEmpty(FieldGUI.RiferimentoCampo))
-                        MessagingCenter.Send(StringValue, "ChangeRefferredProperty" + FieldGUI.RiferimentoCampo);
+                        MessagingCenter.Send(StringValue ?? string.Empty, "ChangeRefferredProperty" + FieldGUI.RiferimentoCampo);
 
                     LabelControlloSelectorIsVisible = _isObbligatorio && IsEnabledSelector && string.IsNullOrEmpty(StringValue);
 
@@ -287,8 +287,8 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
             else
             {
                 // Other linked fields enable the selector only when the linked value equals this
-                // field's DefaultValue, e.g. a null newValue enables it only if DefaultValue is
-                // also null.
+                // field's DefaultValue, e.g. an empty newValue (a cleared linked field) enables it
+                // only if DefaultValue is also empty.
                 IsEnabledSelector = (newValue == FieldGUI.DefaultValue);
                 LabelControlloSelectorIsVisible = _isObbligatorio && IsEnabledSelector && string.IsNullOrEmpty(StringValue);
             }
