@@ -28,7 +28,7 @@ namespace BraneLio.Forms.Segnalazioni.CampiDinamici
                         // Broadcast under the referenced field's key so that field's
                         // ChangeRefferredProperty handler reacts; the subscription below listens
                         // on this field's own IdField.
-                        MessagingCenter.Send(StringValue, "ChangeRefferredProperty" + FieldGUI.RiferimentoCampo);
+                        MessagingCenter.Send(StringValue ?? string.Empty, "ChangeRefferredProperty" + FieldGUI.RiferimentoCampo);
                     }
 
                     // The required warning shows only for an enabled, mandatory field whose code
