@@ -154,5 +154,15 @@ namespace BraneLio.Tests
             Assert.Contains("label - \"Bar Centrale snc\"", elenco);
             Assert.Contains("label - \"Via Dante 3  Como ()\"", elenco);
         }
+
+        // A VAT number typed anew after a found one is searched again, not made a prospect with the found company's data.
+        [Fact]
+        public void J21LaPartitaIvaRiscrittaDopoLaRicercaSiCercaDiNuovo()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.PROSPECT\ntap Crea prospect\ntype \"Obbligatorio\" 03344556677\ntap Cerca\n" +
+                                  "type \"Obbligatorio\" 09999999999\ntap RightButton\n");
+
+            Assert.Contains("La Partita IVA selezionata non risulta essere corretta", Dopo(schermo, "tap RightButton"));
+        }
     }
 }
