@@ -361,11 +361,11 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
             // NextPage.
             if (Device.RuntimePlatform == Device.iOS)
             {
-                ListaResiduoArticoli = new ObservableCollection<CellResiduoArticoliViewModel>(ResiduoArticoloCompleteCollection);
+                ListaResiduoArticoli = new ObservableCollection<CellResiduoArticoliViewModel>(ResiduoArticoloCompleteCollection.Where(i => i.IsVisible));
             }
             else
             {
-                ResiduoArticoloCompleteCollection.Take(_pageSize).ForEach(i => ListaResiduoArticoli.Add(i));
+                ResiduoArticoloCompleteCollection.Where(i => i.IsVisible).Take(_pageSize).ForEach(i => ListaResiduoArticoli.Add(i));
             }
 
             SetTotali();
@@ -381,6 +381,7 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
             // The separator starts visible when document rows are hidden, or on the last row of an
             // item.
             var cellResiduoArticoliViewModel = new CellResiduoArticoliViewModel(rigaOridineRaggruppata, !IsEnabledVisualizzaDocumenti || rigaOridineRaggruppata.TipoRecord == 3, _functionId);
+            cellResiduoArticoliViewModel.IsVisible = cellResiduoArticoliViewModel.IsGestioneArticolo || (IsEnabledVisualizzaDocumenti && cellResiduoArticoliViewModel.IsGestioneDocumento);
             cellResiduoArticoliViewModel.ShowImgArticolo = new Command(() =>
             {
                 ItemSelezionato = cellResiduoArticoliViewModel;
@@ -877,9 +878,9 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
             else if (!string.IsNullOrEmpty(codiceSelezionato))
             {
                 // FirstOrDefault yields null when no cell has that code. IndexOf then returns -1,
-                // and -1 / 30 + 1 gives one page.
+                // and -1 / 30 gives page 0, so one page is loaded.
                 int index = ResiduoArticoloCompleteCollection.IndexOf(ResiduoArticoloCompleteCollection.FirstOrDefault(i => i.CodiceRiferimento == codiceSelezionato));
-                // The page count is chosen so that the page holding the re-selected row is loaded.
+                // The page index is chosen so that the page holding the re-selected row is loaded.
                 // Index 45 gives _page 45 / 30 = 1, so the first 60 visible cells are added.
                 // The index is taken in the full collection, including hidden cells, so it can be
                 // larger than the cell's position among the visible ones.
