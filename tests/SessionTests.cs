@@ -264,5 +264,23 @@ namespace BraneLio.Tests
             Assert.Contains("label - \"Mario Rossi\"", dopo);
             Assert.DoesNotContain("Luca Bianchi", dopo);
         }
+
+        // J07 with the saved password no longer the server's: the database download is refused, the sync goes on past it and,
+        // the photos' retry declined, ends and gives the login back instead of hanging with ANNULLA.
+        [Fact]
+        public void J07LaSincronizzazioneForzataColDownloadRifiutatoFinisceERidaIlLogin()
+        {
+            var home = NuovaCartella();
+            OrderTests.Workspace(home, server.Url);
+            SQLiteSingleConnection.Dispose();
+            Login.BraneLio.DAL.SQLite.LoginDAL.SetUtenteEPassword(new Login.BraneLio.Ambiente { SQLiteConnectionString = "Data Source=" + Path.Combine(home, "MyMB_DEMO01", "MYMB.s3db") }, "AGENTE1", "sbagliata");
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = StartTests.Run(home, "longpress \"versione: 10.22 (5.286)\"\ntap SINCRONIZZA\nanswer NO\nshow\n");
+
+            Assert.Contains("label - \"ERRORE\"", Dopo(schermo, 1));
+            Assert.DoesNotContain("button - \"ANNULLA\"", Dopo(schermo, 3));
+            Assert.Contains("button - \"ACCEDI\"", Dopo(schermo, 3));
+        }
     }
 }
