@@ -466,8 +466,9 @@ namespace Login.BraneLio.BLL
         }
         public static void DeleteTestataTicket(IAmbiente Ambiente, IProvvisorioODefinitivo e)
         {
-            // Assumes the ticket exists; no match would throw on the next line.
-            TestataTicket oldTicket = Ambiente.TicketDAL.GetListaTestateTicket(e.IsDefinitivoOProvvisorio, e.IdElaborazione, AreaTicket.VERIFICA_DA_SISTEMA, null, null, null, null, null, e.PKRecord, null, null, null, null, null, null, null, null).FirstOrDefault();
+            // Looked up by its own keys in any area (Generale adds no area condition): prospects
+            // are saved under Cliente. Assumes the ticket exists; no match would throw on the next line.
+            TestataTicket oldTicket = Ambiente.TicketDAL.GetListaTestateTicket(e.IsDefinitivoOProvvisorio, e.IdElaborazione, AreaTicket.Generale, null, null, null, null, null, e.PKRecord, null, null, null, null, null, null, null, null).FirstOrDefault();
 
             //Se e' definitivo anche la struttura generica va eliminata (ma solo del menu del Ticket)
             if (oldTicket.IsDefinitivoOProvvisorio)
