@@ -164,5 +164,19 @@ namespace BraneLio.Tests
 
             Assert.Contains("La Partita IVA selezionata non risulta essere corretta", Dopo(schermo, "tap RightButton"));
         }
+
+        // A prospect made on the device is deleted from its Gestione popup: the deletion is confirmed and the list no longer holds it.
+        [Fact]
+        public void J21IlProspectEliminatoEsceDallElenco()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.PROSPECT\ntap Crea prospect\ntype \"Obbligatorio\" 03344556677\ntap Cerca\ntap Nuovo Prospect\n" +
+                                  "tap NUOVOPROSPECT.CONFERMA\ntap FUNCTIONRICERCAPROSPECT.OK\ntap Bar Centrale snc\ntap Gestione\ntap NUOVOPROSPECT.ELIMINA\n" +
+                                  "tap RightButton\ntap FUNCTIONRICERCAPROSPECT.OK\nshow\n");
+
+            Assert.Contains("FUNCTIONRICERCAPROSPECT.PROSPECTELIMINATO", Dopo(schermo, "tap RightButton"));
+            var elenco = Dopo(schermo, "show");
+            Assert.Contains("list - 0 rows", elenco);
+            Assert.DoesNotContain("Bar Centrale snc", elenco);
+        }
     }
 }
