@@ -1,9 +1,0 @@
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-
-namespace BraneLio.Forms.PopUpMvvm.ImpostazioniCruscotto
-{
-    public partial class ImpostazioniCruscottoView : ContentView
-    {     
-    }
-}
