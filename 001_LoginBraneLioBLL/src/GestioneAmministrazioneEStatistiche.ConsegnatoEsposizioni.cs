@@ -46,9 +46,7 @@ namespace Login.BraneLio.BLL
                     foreach (TestataDocumento doc in ListaDocumenti)
                     {
 
-                        // ClienteDoc is cast to Soggetto, so a customer of any other type throws
-                        // here and not in a later step.
-                        if (Utility.IsStringRegEx(((Soggetto)doc.ClienteDoc).Codice, item, myRegEx) || Utility.IsStringRegEx(((Soggetto)doc.ClienteDoc).Descrizione, item, myRegEx))
+                        if (Utility.IsStringRegEx(doc.ClienteDoc.Codice, item, myRegEx) || Utility.IsStringRegEx(doc.ClienteDoc.Descrizione, item, myRegEx))
                         {
                             ListaDocumentiUtilePerFiltri.Add(doc);
                         }
@@ -179,9 +177,7 @@ namespace Login.BraneLio.BLL
                     foreach (EsposizioneXVisualizzazione doc in ListaDocumenti)
                     {
 
-                        // Cli is cast to Soggetto, so a customer of any other type throws during
-                        // filtering.
-                        if (Utility.IsStringRegEx(((Soggetto)doc.Cli).Codice, item, myRegEx) || Utility.IsStringRegEx(((Soggetto)doc.Cli).Descrizione, item, myRegEx))
+                        if (Utility.IsStringRegEx(doc.Cli.Codice, item, myRegEx) || Utility.IsStringRegEx(doc.Cli.Descrizione, item, myRegEx))
                         {
                             ListaDocumentiUtilePerFiltri.Add(doc);
                         }
@@ -195,7 +191,7 @@ namespace Login.BraneLio.BLL
             bool codiceANumerico = false;
             // True when at least one remaining customer code does not parse as an Int32, for
             // example "C01". An empty list gives false.
-            codiceANumerico =ListaDocumenti.Where(x=> !Int32.TryParse(((Soggetto)x.Cli).Codice, out dummy)).Count() > 0;
+            codiceANumerico =ListaDocumenti.Where(x=> !Int32.TryParse(x.Cli.Codice, out dummy)).Count() > 0;
 
 
             #region ordinamento
@@ -206,11 +202,11 @@ namespace Login.BraneLio.BLL
                     // every code is numeric.
                     if (codiceANumerico)
                     {
-                        ListaDocumenti = ListaDocumenti.OrderBy(x => ((Soggetto)x.Cli).Codice).ToList();
+                        ListaDocumenti = ListaDocumenti.OrderBy(x => x.Cli.Codice).ToList();
                     }
                     else
                     {
-                        ListaDocumenti = ListaDocumenti.OrderBy(x => ((Soggetto)x.Cli).Codice).ToList();
+                        ListaDocumenti = ListaDocumenti.OrderBy(x => x.Cli.Codice).ToList();
                     }
                    
                     break;
@@ -218,48 +214,48 @@ namespace Login.BraneLio.BLL
                 
 
                 case (int)OrdinamentiEsposizione.esposizione_ragioneSociale_codiceCliente_ASC:
-                    ListaDocumenti = ListaDocumenti.OrderBy(x => ((Soggetto)x.Cli).Descrizione).ThenBy(x => ((Soggetto)x.Cli).Codice).ToList();
+                    ListaDocumenti = ListaDocumenti.OrderBy(x => x.Cli.Descrizione).ThenBy(x => x.Cli.Codice).ToList();
                     break;
 
                 case (int)OrdinamentiEsposizione.esposizione_totaleEsposto_codiceCliente_ASC:
-                    ListaDocumenti = ListaDocumenti.OrderBy(x => x.Esp.Totale).ThenBy(x => ((Soggetto)x.Cli).Codice).ToList();
+                    ListaDocumenti = ListaDocumenti.OrderBy(x => x.Esp.Totale).ThenBy(x => x.Cli.Codice).ToList();
                     break;
 
                 case (int)OrdinamentiEsposizione.esposizione_fidoTotale_codiceCliente_ASC:
-                    ListaDocumenti = ListaDocumenti.OrderBy(x => x.Esp.FidoTotale).ThenBy(x => ((Soggetto)x.Cli).Codice).ToList();
+                    ListaDocumenti = ListaDocumenti.OrderBy(x => x.Esp.FidoTotale).ThenBy(x => x.Cli.Codice).ToList();
                     break;
 
                 case (int)OrdinamentiEsposizione.esposizione_scaduto_codiceCliente_ASC:
                     // Overdue is the sum of overdue remittance and overdue bill exposure, so a
                     // customer with 100 + 50 ranks as 150.
-                    ListaDocumenti = ListaDocumenti.OrderBy(x => x.Esp.EsposizioneRimessaScaduto + x.Esp.EsposizioneCambiariaScaduto).ThenBy(x => ((Soggetto)x.Cli).Codice).ToList();
+                    ListaDocumenti = ListaDocumenti.OrderBy(x => x.Esp.EsposizioneRimessaScaduto + x.Esp.EsposizioneCambiariaScaduto).ThenBy(x => x.Cli.Codice).ToList();
                     break;
 
                 case (int)OrdinamentiEsposizione.esposizione_ClienteDESC:
                     if (codiceANumerico)
                     {
-                        ListaDocumenti = ListaDocumenti.OrderByDescending(x => ((Soggetto)x.Cli).Codice).ToList();
+                        ListaDocumenti = ListaDocumenti.OrderByDescending(x => x.Cli.Codice).ToList();
                     }
                     else
                     {
-                        ListaDocumenti = ListaDocumenti.OrderByDescending(x => ((Soggetto)x.Cli).Codice).ToList();
+                        ListaDocumenti = ListaDocumenti.OrderByDescending(x => x.Cli.Codice).ToList();
                     }
                     break;
 
                 case (int)OrdinamentiEsposizione.esposizione_ragioneSociale_codiceCliente_DESC:
-                    ListaDocumenti = ListaDocumenti.OrderByDescending(x => ((Soggetto)x.Cli).Descrizione).ThenByDescending(x => ((Soggetto)x.Cli).Codice).ToList();
+                    ListaDocumenti = ListaDocumenti.OrderByDescending(x => x.Cli.Descrizione).ThenByDescending(x => x.Cli.Codice).ToList();
                     break;
 
                 case (int)OrdinamentiEsposizione.esposizione_totaleEsposto_codiceCliente_DESC:
-                    ListaDocumenti = ListaDocumenti.OrderByDescending(x => x.Esp.Totale).ThenByDescending(x => ((Soggetto)x.Cli).Codice).ToList();
+                    ListaDocumenti = ListaDocumenti.OrderByDescending(x => x.Esp.Totale).ThenByDescending(x => x.Cli.Codice).ToList();
                     break;
 
                 case (int)OrdinamentiEsposizione.esposizione_fidoTotale_codiceCliente_DESC:
-                    ListaDocumenti = ListaDocumenti.OrderByDescending(x => x.Esp.FidoTotale).ThenByDescending(x => ((Soggetto)x.Cli).Codice).ToList();
+                    ListaDocumenti = ListaDocumenti.OrderByDescending(x => x.Esp.FidoTotale).ThenByDescending(x => x.Cli.Codice).ToList();
                     break;
 
                 case (int)OrdinamentiEsposizione.esposizione_scaduto_codiceCliente_DESC:
-                    ListaDocumenti = ListaDocumenti.OrderByDescending(x => x.Esp.EsposizioneRimessaScaduto + x.Esp.EsposizioneCambiariaScaduto).ThenByDescending(x => ((Soggetto)x.Cli).Codice).ToList();
+                    ListaDocumenti = ListaDocumenti.OrderByDescending(x => x.Esp.EsposizioneRimessaScaduto + x.Esp.EsposizioneCambiariaScaduto).ThenByDescending(x => x.Cli.Codice).ToList();
                     break;
             }
             #endregion

@@ -75,7 +75,7 @@ namespace Login.BraneLio.BLL
             }
 
             //E' il terzo livello di filtro
-            List<StatisticaVenduto> TempZ = new List<StatisticaVenduto>();
+            List<StatisticaVenduto> ListaFiltrata = new List<StatisticaVenduto>();
             // This stays null when there is no text filter, and then the text search is skipped
             // entirely.
             string[] StringheDaCercare =null;
@@ -83,7 +83,7 @@ namespace Login.BraneLio.BLL
             // The text search runs on rows that already passed the year and month filters.
             if (!string.IsNullOrEmpty(filtro))
             {
-                TempZ = new List<StatisticaVenduto>();
+                ListaFiltrata = new List<StatisticaVenduto>();
                 // This pattern is passed to Utility.IsStringRegEx for every field and every search
                 // token, so changing it changes how every field is matched.
                 Regex rex = new Regex("[^*#\\w]");
@@ -113,7 +113,7 @@ namespace Login.BraneLio.BLL
                     {
                         // A fresh list is made for each token, so each pass holds only the
                         // survivors of that token.
-                        TempZ = new List<StatisticaVenduto>();
+                        ListaFiltrata = new List<StatisticaVenduto>();
                         foreach (StatisticaVenduto SVTemp in listaRit)
                         {
                             // This field list must stay the same as the OR branch below, or the
@@ -131,12 +131,12 @@ namespace Login.BraneLio.BLL
                                 Utility.IsStringRegEx(SVTemp.DescrizioneIndirizzo, s, rex) 
                                 )
                             {
-                                TempZ.Add(SVTemp);
+                                ListaFiltrata.Add(SVTemp);
                             }
 
                         }
                         // The next token is tested only against rows that matched this one.
-                        listaRit = TempZ;
+                        listaRit = ListaFiltrata;
                     }
                 }
                 else //E' un filtro OR nel quale basta che uno dei campi contenga una qualsiasi delle stringhe ricercate

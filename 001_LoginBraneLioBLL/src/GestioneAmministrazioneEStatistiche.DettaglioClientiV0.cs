@@ -151,7 +151,7 @@ namespace Login.BraneLio.BLL
 			// When any code is non-numeric, the code sorts compare the codes as text, so "10"
 			// comes before "9". When every code is numeric, they compare as integers. The choice
 			// applies to the whole filtered list, not to each item.
-			bool c = ListaDettagliataXCliente_V1.Where(x => !(int.TryParse(x.CodiceCliente, out dummy))).Count() > 0;
+			bool isCodiceAlfanumerico = ListaDettagliataXCliente_V1.Where(x => !(int.TryParse(x.CodiceCliente, out dummy))).Count() > 0;
 
 			
 			// TipoOrdinamento 1 to 4 sort ascending and -1 to -4 descending, by code, name,
@@ -161,7 +161,7 @@ namespace Login.BraneLio.BLL
 				#region Per codice cliente crescente
 				case 1:
 
-					if (c == true)
+					if (isCodiceAlfanumerico == true)
 						ListaDettagliataXCliente_V1 = ListaDettagliataXCliente_V1.OrderBy(x => x.CodiceCliente).ThenBy(x => x.CodiceIndirizzoCliente).ToList();
 					else
 						ListaDettagliataXCliente_V1 = ListaDettagliataXCliente_V1.OrderBy(x => int.Parse(x.CodiceCliente)).ThenBy(x => x.CodiceIndirizzoCliente).ToList();
@@ -215,7 +215,7 @@ namespace Login.BraneLio.BLL
 				#region Per codice cliente decrescente
 				case -1:
 
-					if (c == true)
+					if (isCodiceAlfanumerico == true)
 						ListaDettagliataXCliente_V1 = ListaDettagliataXCliente_V1.OrderByDescending(x => x.CodiceCliente).ThenBy(x => x.CodiceIndirizzoCliente).ToList();
 					else
 						ListaDettagliataXCliente_V1 = ListaDettagliataXCliente_V1.OrderByDescending(x => int.Parse(x.CodiceCliente)).ThenBy(x => x.CodiceIndirizzoCliente).ToList();

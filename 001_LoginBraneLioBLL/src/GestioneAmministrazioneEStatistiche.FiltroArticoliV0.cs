@@ -27,7 +27,7 @@ namespace Login.BraneLio.BLL
             // -1 means no grouping. Values 0 to 4 select item type, typology, brand, state or
             // storage category. Any other value yields no subtotal rows at all, but the grand
             // total is still appended.
-            bool IsConRaggruppamento = (TipoRaggruppamento != -1) ? true : false;
+            bool IsConRaggruppamento = (TipoRaggruppamento != (int)TipoRaggruppamentoStatisticaVenduto.noRaggruppamento) ? true : false;
             string[] StringheDaCercare = null;
 
             #endregion
@@ -97,7 +97,7 @@ namespace Login.BraneLio.BLL
 
             // Holds one subtotal row per distinct group code. It is sorted on its own, and then
             // each subtotal is emitted after its detail rows.
-            List<StatisticaVenduto> ListaDiSupporHentavolalaDoppiaTabellaPerChiNonVuoleIRaggruppamenti = new List<StatisticaVenduto>();
+            List<StatisticaVenduto> ListaRigheRottura = new List<StatisticaVenduto>();
 
             // With no rows left after filtering, an empty list is returned without a grand-total
             // row.
@@ -111,7 +111,7 @@ namespace Login.BraneLio.BLL
 
                     #region Crearione Lista di Appoggio e Lista dei Codici
 
-                    if (TipoRaggruppamento == 0)
+                    if (TipoRaggruppamento == (int)TipoRaggruppamentoStatisticaVenduto.raggruppaPerTipoArticolo)
                     {
                         ListaPerDescrizioniTipoArtPerSpezzamenti = Ambiente.ArticoloDAL.GetListaTipiArticolo(null)
                                                                     .Select(riga => new CoppiaValori(riga.Codice, riga.Descrizione)).ToList();
@@ -131,7 +131,7 @@ namespace Login.BraneLio.BLL
                             // TipoVisualizzazione 1 marks a subtotal row, and 2 marks the
                             // grand-total row. Raw detail rows keep whatever value they arrived
                             // with.
-                            st_Riga.TipoVisualizzazione = 1;
+                            st_Riga.TipoVisualizzazione = (int)TipoVisualizzazioneStatisticaVenduto.intestazioneRottura;
 
                             st_Riga.CodicePerRottura = CodiceDiSpezzamento;
 
@@ -164,10 +164,10 @@ namespace Login.BraneLio.BLL
                             // The count is of distinct item codes, not rows. Two rows with the
                             // same code in one group count as 1.
                             st_Riga.NumeroArticoli = ListaConDatiGrezzi.Where(x => x.CodiceTipoArticolo == CodiceDiSpezzamento).Select(x => x.CodiceArticolo).Distinct().Count();
-                            ListaDiSupporHentavolalaDoppiaTabellaPerChiNonVuoleIRaggruppamenti.Add(st_Riga);
+                            ListaRigheRottura.Add(st_Riga);
                         }
                     }
-                    else if (TipoRaggruppamento == 1)
+                    else if (TipoRaggruppamento == (int)TipoRaggruppamentoStatisticaVenduto.raggruppaPerTipoTipologiaArticolo)
                     {
                         ListaPerDescrizioniTipoArtPerSpezzamenti = Ambiente.ArticoloDAL.GetListaTipiTipologiaArticolo()
                                                                     .Select(riga => new CoppiaValori(riga.Codice, riga.Descrizione)).ToList();
@@ -181,7 +181,7 @@ namespace Login.BraneLio.BLL
                             AnnoPrecedente = new FatturatoAnnuale();
                             Anno2Precedente = new FatturatoAnnuale();
 
-                            st_Riga.TipoVisualizzazione = 1;
+                            st_Riga.TipoVisualizzazione = (int)TipoVisualizzazioneStatisticaVenduto.intestazioneRottura;
 
                             st_Riga.CodicePerRottura = CodiceDiSpezzamento;
 
@@ -206,10 +206,10 @@ namespace Login.BraneLio.BLL
                             st_Riga.AnnoPrecedente = AnnoPrecedente;
                             st_Riga.Anno2Precedente = Anno2Precedente;
                             st_Riga.NumeroArticoli = ListaConDatiGrezzi.Where(x => x.CodiceTipoTipologiaArticolo == CodiceDiSpezzamento).Select(x => x.CodiceArticolo).Distinct().Count();
-                            ListaDiSupporHentavolalaDoppiaTabellaPerChiNonVuoleIRaggruppamenti.Add(st_Riga);
+                            ListaRigheRottura.Add(st_Riga);
                         }
                     }
-                    else if (TipoRaggruppamento == 2)
+                    else if (TipoRaggruppamento == (int)TipoRaggruppamentoStatisticaVenduto.raggruppaPerMarca)
                     {
                         ListaPerDescrizioniTipoArtPerSpezzamenti = Ambiente.ArticoloDAL.GetListaMarcheArticolo()
                                                             .Select(riga => new CoppiaValori(riga.Codice, riga.Descrizione)).ToList();
@@ -223,7 +223,7 @@ namespace Login.BraneLio.BLL
                             AnnoPrecedente = new FatturatoAnnuale();
                             Anno2Precedente = new FatturatoAnnuale();
 
-                            st_Riga.TipoVisualizzazione = 1;
+                            st_Riga.TipoVisualizzazione = (int)TipoVisualizzazioneStatisticaVenduto.intestazioneRottura;
 
                             st_Riga.CodicePerRottura = CodiceDiSpezzamento;
                             var ListaSupportoDescrizioniPerRotture = ListaPerDescrizioniTipoArtPerSpezzamenti.Where(x => x.Codice == CodiceDiSpezzamento).ToList();
@@ -247,10 +247,10 @@ namespace Login.BraneLio.BLL
                             st_Riga.AnnoPrecedente = AnnoPrecedente;
                             st_Riga.Anno2Precedente = Anno2Precedente;
                             st_Riga.NumeroArticoli = ListaConDatiGrezzi.Where(x => x.CodiceMarcaArticolo == CodiceDiSpezzamento).Select(x => x.CodiceArticolo).Distinct().Count();
-                            ListaDiSupporHentavolalaDoppiaTabellaPerChiNonVuoleIRaggruppamenti.Add(st_Riga);
+                            ListaRigheRottura.Add(st_Riga);
                         }
                     }
-                    else if (TipoRaggruppamento == 3)
+                    else if (TipoRaggruppamento == (int)TipoRaggruppamentoStatisticaVenduto.raggruppaPerStatoArticolo)
                     {
                         ListaPerDescrizioniTipoArtPerSpezzamenti = Ambiente.ArticoloDAL.GetListaStatiArticolo()
                                                                     .Select(riga => new CoppiaValori(riga.Codice, riga.Descrizione)).ToList();
@@ -264,7 +264,7 @@ namespace Login.BraneLio.BLL
                             AnnoPrecedente = new FatturatoAnnuale();
                             Anno2Precedente = new FatturatoAnnuale();
 
-                            st_Riga.TipoVisualizzazione = 1;
+                            st_Riga.TipoVisualizzazione = (int)TipoVisualizzazioneStatisticaVenduto.intestazioneRottura;
 
                             st_Riga.CodicePerRottura = CodiceDiSpezzamento;
 
@@ -289,7 +289,7 @@ namespace Login.BraneLio.BLL
                             st_Riga.AnnoPrecedente = AnnoPrecedente;
                             st_Riga.Anno2Precedente = Anno2Precedente;
                             st_Riga.NumeroArticoli = ListaConDatiGrezzi.Where(x => x.CodiceStatoArticolo == CodiceDiSpezzamento).Select(x => x.CodiceArticolo).Distinct().Count();
-                            ListaDiSupporHentavolalaDoppiaTabellaPerChiNonVuoleIRaggruppamenti.Add(st_Riga);
+                            ListaRigheRottura.Add(st_Riga);
                         }
                     }
                     else if (TipoRaggruppamento == 4)
@@ -307,7 +307,7 @@ namespace Login.BraneLio.BLL
                             AnnoPrecedente = new FatturatoAnnuale();
                             Anno2Precedente = new FatturatoAnnuale();
 
-                            st_Riga.TipoVisualizzazione = 1;
+                            st_Riga.TipoVisualizzazione = (int)TipoVisualizzazioneStatisticaVenduto.intestazioneRottura;
 
                             st_Riga.CodicePerRottura = CodiceDiSpezzamento;
 
@@ -332,7 +332,7 @@ namespace Login.BraneLio.BLL
                             st_Riga.AnnoPrecedente = AnnoPrecedente;
                             st_Riga.Anno2Precedente = Anno2Precedente;
                             st_Riga.NumeroArticoli = ListaConDatiGrezzi.Where(x => x.CodiceCategoriaDiStoccaggio == CodiceDiSpezzamento).Select(x => x.CodiceArticolo).Distinct().Count();
-                            ListaDiSupporHentavolalaDoppiaTabellaPerChiNonVuoleIRaggruppamenti.Add(st_Riga);
+                            ListaRigheRottura.Add(st_Riga);
                         }
                     }
 
@@ -341,9 +341,9 @@ namespace Login.BraneLio.BLL
                     #region Ordinamento in base ai MESI
 
                     //Ordiniamo per mese la lista dei raggruppamenti, sempre se necessario
-                    OrdinaListaStatistica01_V0(ref ListaDiSupporHentavolalaDoppiaTabellaPerChiNonVuoleIRaggruppamenti, OrdinamentoGruppi, MeseIniziale, MeseFinale, true);
+                    OrdinaListaStatistica01_V0(ref ListaRigheRottura, OrdinamentoGruppi, MeseIniziale, MeseFinale, true);
 
-                    foreach (var svst in ListaDiSupporHentavolalaDoppiaTabellaPerChiNonVuoleIRaggruppamenti)
+                    foreach (var svst in ListaRigheRottura)
                     {
                         //Non Voler visualizzare i Dettagli
                         if (!IsSoloSubTotali)
@@ -354,16 +354,16 @@ namespace Login.BraneLio.BLL
                             // subtotal.
                             switch (TipoRaggruppamento)
                             {
-                                case 0:
+                                case (int)TipoRaggruppamentoStatisticaVenduto.raggruppaPerTipoArticolo:
                                     ListaStSupport = ListaConDatiGrezzi.Where(x => x.CodiceTipoArticolo == svst.CodicePerRottura).ToList();
                                     break;
-                                case 1:
+                                case (int)TipoRaggruppamentoStatisticaVenduto.raggruppaPerTipoTipologiaArticolo:
                                     ListaStSupport = ListaConDatiGrezzi.Where(x => x.CodiceTipoTipologiaArticolo == svst.CodicePerRottura).ToList();
                                     break;
-                                case 2:
+                                case (int)TipoRaggruppamentoStatisticaVenduto.raggruppaPerMarca:
                                     ListaStSupport = ListaConDatiGrezzi.Where(x => x.CodiceMarcaArticolo == svst.CodicePerRottura).ToList();
                                     break;
-                                case 3:
+                                case (int)TipoRaggruppamentoStatisticaVenduto.raggruppaPerStatoArticolo:
                                     ListaStSupport = ListaConDatiGrezzi.Where(x => x.CodiceStatoArticolo == svst.CodicePerRottura).ToList();
                                     break;
                                 case 4:
@@ -421,7 +421,7 @@ namespace Login.BraneLio.BLL
                 // appearing in several groups is counted once here, so the total can be less than
                 // the sum of the subtotal counts.
                 svTOTALE.NumeroArticoli = ListaConDatiGrezzi.Select(x => x.CodiceArticolo).Distinct().Count();
-                svTOTALE.TipoVisualizzazione = 2;
+                svTOTALE.TipoVisualizzazione = (int)TipoVisualizzazioneStatisticaVenduto.totaleFinale;
 
                 ListaStatisticaVenduto.Add(svTOTALE);
 

@@ -189,13 +189,11 @@ namespace Login.BraneLio.BLL
             // among them are left out of both counts.
             var listaCausali = GestioneDocumento.GetCausaliXInserimentoDoc(Ambiente.ambienteCorrente).Where(x => x.TipoDoc == TipoCausaleDocumento.CondizioniSpedizioneGiacenza).ToList();
 
-            // Every open document is cast to TestataDocumento; an element of another type throws
-            // InvalidCastException.
-            var listaNonInoltrati = listaDocAperti.Count(p => listaCausali.All(i => i.Codice != ((TestataDocumento)p).PkDocDefinitivo.CausaleDocumento));
+            var listaNonInoltrati = listaDocAperti.Count(p => listaCausali.All(i => i.Codice != p.PkDocDefinitivo.CausaleDocumento));
 
             // Subset of the counted documents that have blocking anomalies, a send error, or an
             // order still in the Confermare phase.
-            var listaErroreInoltrati = listaDocAperti.Count(p => (p.IsAnomalieXBloccoInoltro || p.IsErroreInoltro || p.FaseOrdineNonInoltrato == FaseTestataOrdine.Confermare) && listaCausali.All(i => i.Codice != ((TestataDocumento)p).PkDocDefinitivo.CausaleDocumento));
+            var listaErroreInoltrati = listaDocAperti.Count(p => (p.IsAnomalieXBloccoInoltro || p.IsErroreInoltro || p.FaseOrdineNonInoltrato == FaseTestataOrdine.Confermare) && listaCausali.All(i => i.Codice != p.PkDocDefinitivo.CausaleDocumento));
 
             var indicatorePrincipale = new IndicatoreStatistico
             {

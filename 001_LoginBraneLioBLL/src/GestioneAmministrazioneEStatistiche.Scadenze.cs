@@ -80,7 +80,7 @@ namespace Login.BraneLio.BLL
                     {
                         //  incollo il record perchè è cambiata la tipoSC+Data e azzero i valori
                         Scadenza record = new Scadenza();
-                        record.TipoVisualizzazione = 2;
+                        record.TipoVisualizzazione = (int)TipoVisualizzazioneIncassiDetail.GRUPPO_TOTALE;
                         record.ImportoScadenza = totaleScadenza;
                         record.ImportoScadenzaInValuta = totaleScadenzaInValuta;
 
@@ -96,7 +96,7 @@ namespace Login.BraneLio.BLL
 
                     //  incollo il record di raggruppamento x importo totale della pagina
                     Scadenza scadenzaR = new Scadenza();
-                    scadenzaR.TipoVisualizzazione = -1;
+                    scadenzaR.TipoVisualizzazione = (int)TipoVisualizzazioneIncassiDetail.GRUPPO_TESTATA;
                     scadenzaR.DataScadenza = s.DataScadenza;
                     scadenzaR.CodiceTipoScadenza = s.CodiceTipoScadenza;
                     scadenzaR.CodiceValuta = s.CodiceValuta;
@@ -108,7 +108,7 @@ namespace Login.BraneLio.BLL
                     dataScadenzaAppoggio = s.DataScadenza;
                 }
 
-                s.TipoVisualizzazione = 1;
+                s.TipoVisualizzazione = (int)TipoVisualizzazioneIncassiDetail.ELEMENTO;
                 lsd.Add(s);
 
 
@@ -130,7 +130,7 @@ namespace Login.BraneLio.BLL
             {
                 //aggiungo il subtotale dell'ultimo raggruppamento (tipo 2)
                 Scadenza record = new Scadenza();
-                record.TipoVisualizzazione = 2;
+                record.TipoVisualizzazione = (int)TipoVisualizzazioneIncassiDetail.GRUPPO_TOTALE;
                 record.ImportoScadenza = totaleScadenza;
                 record.ImportoScadenzaInValuta = totaleScadenzaInValuta;
                 lsd.Add(record);
@@ -138,7 +138,7 @@ namespace Login.BraneLio.BLL
             //cerco le righe degli importi subtotali tra scadenza e scadenza
             for (int i = 0; i < lsd.Count; i++)
             {
-                if (lsd[i].TipoVisualizzazione == -1)
+                if (lsd[i].TipoVisualizzazione == (int)TipoVisualizzazioneIncassiDetail.GRUPPO_TESTATA)
                 {
                     // Header amounts are recomputed from every row of the group, including the
                     // excluded type, while the type-2 subtotals skip it. For a group of the

@@ -64,16 +64,16 @@ namespace Login.BraneLio.BLL
                 }
             }
 
-            bool IsCodiceNumerico = false;
-            bool IsAgenteNumerico = false;
-            IsCodiceNumerico = StatoClienti.Where((x) => { return !int.TryParse(x.CodiceCliente, out dummy); }).Count() > 0 ? true : false;
-            IsAgenteNumerico = StatoClienti.Where((x) => { return !int.TryParse(x.CodiceAgenteSedeLegale, out dummy); }).Count() > 0 ? true : false;
+            bool IsCodiceAlfanumerico = false;
+            bool IsAgenteAlfanumerico = false;
+            IsCodiceAlfanumerico = StatoClienti.Where((x) => { return !int.TryParse(x.CodiceCliente, out dummy); }).Count() > 0 ? true : false;
+            IsAgenteAlfanumerico = StatoClienti.Where((x) => { return !int.TryParse(x.CodiceAgenteSedeLegale, out dummy); }).Count() > 0 ? true : false;
 
             switch (TipoOrdinamento)
             {
                 case 1:
 
-                    if (IsCodiceNumerico)
+                    if (IsCodiceAlfanumerico)
                     {
                         // CodiceCliente is a string, so the order is by text, not by number: "10"
                         // sorts before "9".
@@ -91,7 +91,7 @@ namespace Login.BraneLio.BLL
                     break;
 
                 case 3:
-                    if (IsAgenteNumerico)
+                    if (IsAgenteAlfanumerico)
                     {
                         StatoClienti = StatoClienti.OrderBy((x) => x.CodiceAgenteSedeLegale).ThenBy((x) => x.DescrizioneCliente).ToList<DatiAmministrativiCliente>();
                     }
@@ -136,7 +136,7 @@ namespace Login.BraneLio.BLL
                     break;
 
                 case -1:
-                    if (IsCodiceNumerico)
+                    if (IsCodiceAlfanumerico)
                     {
                         StatoClienti = StatoClienti.OrderByDescending((x) => x.CodiceCliente).ToList<DatiAmministrativiCliente>();
                     }
@@ -152,7 +152,7 @@ namespace Login.BraneLio.BLL
                     break;
 
                 case -3:
-                    if (IsAgenteNumerico)
+                    if (IsAgenteAlfanumerico)
                     {
                         StatoClienti = StatoClienti.OrderByDescending((x) => x.CodiceAgenteSedeLegale).ThenByDescending((x) => x.DescrizioneCliente).ToList<DatiAmministrativiCliente>();
                     }

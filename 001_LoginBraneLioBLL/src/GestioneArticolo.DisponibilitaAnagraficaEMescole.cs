@@ -622,8 +622,8 @@ namespace Login.BraneLio.BLL
                         // Layer letters come from ListaCoppie, which has entries only for indexes
                         // 0 to 8. A higher index finds no pair, and FirstOrDefault then returns
                         // null, so reading Descrizione throws.
-                        string caratteredelgnridellafruscia = ListaCoppie.Where(x => x.Codice == NuovoStrato.ToString()).FirstOrDefault().Descrizione;
-                        KeyValuePair<string, decimal> pair = new KeyValuePair<string, decimal>(caratteredelgnridellafruscia, PercDaInserireSuOgniStrato);
+                        string letteraStrato = ListaCoppie.Where(x => x.Codice == NuovoStrato.ToString()).FirstOrDefault().Descrizione;
+                        KeyValuePair<string, decimal> pair = new KeyValuePair<string, decimal>(letteraStrato, PercDaInserireSuOgniStrato);
                         ListaStrati.Add(pair);
                         NuovoStrato += 1;
                     }

@@ -194,17 +194,17 @@ namespace Login.BraneLio.BLL
             // Each item keeps its original index so that a replacement can be written back into
             // the same position, which keeps the list order. A product listed as its own
             // replacement is excluded.
-            var test = listaArticoli.Select((articolo, index) => new { articolo, index })
+            var articoliConSostituto = listaArticoli.Select((articolo, index) => new { articolo, index })
                        .Where(i => Utility.IsCodiceValorizzato(i.articolo.CodiceArticoloInternoSostitutivo)
                         && i.articolo.CodiceInterno != i.articolo.CodiceArticoloInternoSostitutivo);
 
             //Aggiungo Gli indici mantenedo l'ordinamento
-            if (test.Any())
+            if (articoliConSostituto.Any())
             {
                 // Keeps only the first item for each replacement code. When several products share
                 // a replacement, only the first position is replaced and the later ones stay as
                 // they are.
-                var listaArticoliDaCercare = test
+                var listaArticoliDaCercare = articoliConSostituto
                                 .GroupBy(x => x.articolo.CodiceArticoloInternoSostitutivo)
                                 .Select(g => g.First()).ToList();
 

@@ -159,16 +159,16 @@ namespace Login.BraneLio.BLL
             var listaCodInterni = listaArticoliFigliRif.Select(x => x.ArtRiferito.CodiceInterno).ToList <String>();
             listaCodInterni.Add(CodiceInternoArticolo);
             var listaFullArt = Ambiente.ArticoloDAL.GetListaArticolo(false,
-                (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null,
-                (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null,
-                (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null,
-                (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null,
-                (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null,
-                (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null, (ParametroRicercaStringa)null,
-                (ParametroRicercaStringa)null,
-                (List<String>)null, listaCodInterni, (List<Listino>)null, (DateTime?)null,
-                (String)null, (String)null, (String)null, (String)null, false, (String)null, (String)null,
-                true, false, false, (String)null, (String)null, (List<SearchProperty>)null);
+                null, null, null, null, null,
+                null, null, null, null, null,
+                null, null, null, null, null,
+                null, null, null, null, null,
+                null, null, null, null, null,
+                null, null, null, null, null,
+                null,
+                null, listaCodInterni, null, null,
+                null, null, null, null, false, null, null,
+                true, false, false, null, null, null);
             var artFull = listaFullArt.Where(x => x.CodiceInterno == CodiceInternoArticolo).FirstOrDefault();
 
             foreach (var artRif in listaArticoliFigliRif)

@@ -144,9 +144,9 @@ namespace Login.BraneLio.BLL
                     // Keeps only the rows of the document (causale, year, number) that the chosen
                     // row belongs to, so "last order" means one whole document rather than one
                     // date. This dereferences the chosen row, so it needs a match.
-                    righeUltimoOrdinato = righeUltimoOrdinato.Where(i => ((ChiaveDocumento)i.PkRiga).CausaleDocumento == ((ChiaveDocumento)ultimoOrdine.PkRiga).CausaleDocumento
-                                                                && ((ChiaveDocumento)i.PkRiga).AnnoDocumento == ((ChiaveDocumento)ultimoOrdine.PkRiga).AnnoDocumento
-                                                                && ((ChiaveDocumento)i.PkRiga).NumeroDocumento == ((ChiaveDocumento)ultimoOrdine.PkRiga).NumeroDocumento).ToList();
+                    righeUltimoOrdinato = righeUltimoOrdinato.Where(i => i.PkRiga.CausaleDocumento == ultimoOrdine.PkRiga.CausaleDocumento
+                                                                && i.PkRiga.AnnoDocumento == ultimoOrdine.PkRiga.AnnoDocumento
+                                                                && i.PkRiga.NumeroDocumento == ultimoOrdine.PkRiga.NumeroDocumento).ToList();
                 }
                 // Rows with zero quantity are dropped, so an item listed in an order but never
                 // ordered or settled is not returned. Duplicate item codes are kept as they come.

@@ -46,8 +46,7 @@ namespace Login.BraneLio.BLL
                 // A null flag is passed through to build the filter, so the search can run without
                 // a company-or-person restriction.
                 var filroRicerca = _cervedClient.GetFiltroRicerca(isCompanyOrPeole);
-                var result = _cervedClient.EntitySearchGETAsync(stringToSearch, filroRicerca, isEscludiCessatiECancellati, cancellationToken);
-                return result;
+                return _cervedClient.EntitySearchGETAsync(stringToSearch, filroRicerca, isEscludiCessatiECancellati, cancellationToken);
             }
             catch (Exception)
             {
@@ -67,8 +66,7 @@ namespace Login.BraneLio.BLL
                 {
                     throw new Exception($"l' Id Soggetto {idSoggetto} deve essere convertibile in long");
                 }
-                var result = _cervedClient.EntityProfileGETAsync(longIdSoggetto, cancellationToken);
-                return result;
+                return _cervedClient.EntityProfileGETAsync(longIdSoggetto, cancellationToken);
             }
             catch (Exception)
             {
@@ -86,8 +84,7 @@ namespace Login.BraneLio.BLL
             {
                 // The score code is fixed, so every call asks for the same score type. A null
                 // idSoggetto throws here, synchronously, before the request starts.
-                var result = _cervedClient.ScoreImpresaCorporateGETAsync(Codice_score.Iw8900groupV2, idSoggetto.ToString(), partitaIva, cancellationToken);
-                return result;
+                return _cervedClient.ScoreImpresaCorporateGETAsync(Codice_score.Iw8900groupV2, idSoggetto.ToString(), partitaIva, cancellationToken);
             }
             catch (Exception)
             {

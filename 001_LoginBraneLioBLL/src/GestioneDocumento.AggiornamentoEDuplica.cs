@@ -247,8 +247,8 @@ namespace Login.BraneLio.BLL
         {
             int Esito = 0;
 
-            Prezzatura prezzatura1 = null;
-            Prezzatura prezzatura2 = null;
+            Prezzatura prezzaturaStandard = null;
+            Prezzatura prezzaturaImputata = null;
 
 
             List<RigaOrdine> ListaRighe = GetRighe(Ambiente, To, false);
@@ -271,21 +271,21 @@ namespace Login.BraneLio.BLL
 
                     //Cerco il prezzo
                     //Per la diversificazione cliente ce la faccio fare la SP (ClienteDoc contiene il cliente in FatturaA)
-                    prezzatura1 = null;
-                    prezzatura2 = null;
+                    prezzaturaStandard = null;
+                    prezzaturaImputata = null;
                     // The price is recalculated every time, even when the quantity has not
                     // changed, because forced discounts may have lapsed since the line was priced.
                     // The lookup uses the current time.
-                    prezzatura1 = GestioneListino.GetPrezzatura(Ambiente, ro.art,
+                    prezzaturaStandard = GestioneListino.GetPrezzatura(Ambiente, ro.art,
                         To.ClienteDoc, To.IndirizzoDoc,
                         To.PagamentoDoc, DateTime.Now, ro.QuantitaImputata, true, To.IVATestata, To.ContrattoApplicato, null, To.GrigliaScontiTestata);
 
                     // The imputed price starts as a separate copy of the standard price, so later
                     // edits to one do not change the other.
-                    prezzatura2 = prezzatura1.Clone() as Prezzatura;
+                    prezzaturaImputata = prezzaturaStandard.Clone() as Prezzatura;
 
-                    ro.PrezzaturaStandard = prezzatura1;
-                    ro.PrezzaturaImputata = prezzatura2;
+                    ro.PrezzaturaStandard = prezzaturaStandard;
+                    ro.PrezzaturaImputata = prezzaturaImputata;
 
                     UpdateRigaOrdine(Ambiente, ro, To);
 
@@ -476,8 +476,8 @@ namespace Login.BraneLio.BLL
             #region Righe
             List<RigaOrdine> ListaRighe = GetRighe(Ambiente, toOriginale, false);
 
-            Prezzatura prezzatura1 = null;
-            Prezzatura prezzatura2 = null;
+            Prezzatura prezzaturaStandard = null;
+            Prezzatura prezzaturaImputata = null;
             // The source lines are reused and re-keyed to the new order instead of being copied.
             // The objects in ListaRighe are changed in place.
             foreach (RigaOrdine ro in ListaRighe)
@@ -491,16 +491,16 @@ namespace Login.BraneLio.BLL
                 {
                     //Cerco il prezzo
                     //Per la diversificazione cliente ce la faccio fare la SP (ClienteDoc contiene il cliente in FatturaA)
-                    prezzatura1 = null;
-                    prezzatura2 = null;
-                    prezzatura1 = GestioneListino.GetPrezzatura(Ambiente, ro.art,
+                    prezzaturaStandard = null;
+                    prezzaturaImputata = null;
+                    prezzaturaStandard = GestioneListino.GetPrezzatura(Ambiente, ro.art,
                         toNuovo.ClienteDoc, toNuovo.IndirizzoDoc,
                         toNuovo.PagamentoDoc, DateTime.Now, ro.QuantitaImputata, true, toNuovo.IVATestata, toNuovo.ContrattoApplicato, null, toNuovo.GrigliaScontiTestata);
 
-                    prezzatura2 = prezzatura1.Clone() as Prezzatura;
+                    prezzaturaImputata = prezzaturaStandard.Clone() as Prezzatura;
 
-                    ro.PrezzaturaStandard = prezzatura1;
-                    ro.PrezzaturaImputata = prezzatura2;
+                    ro.PrezzaturaStandard = prezzaturaStandard;
+                    ro.PrezzaturaImputata = prezzaturaImputata;
                 }
                 // The line id is passed in as the starting value. The DAL may return a different
                 // one through ref.

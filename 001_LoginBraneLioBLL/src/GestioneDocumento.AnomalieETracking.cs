@@ -378,8 +378,7 @@ namespace Login.BraneLio.BLL
         /// <returns>Lista delle fatture</returns>
         public static List<TestataDocumento> GetFattureFromOrdine(IAmbiente Ambiente, ChiaveDocumento PkOrdine)
         {
-            List<TestataDocumento> tdDDT = Ambiente.DocumentoDAL.GetFattureFromOrdine(PkOrdine);
-            return tdDDT;
+            return Ambiente.DocumentoDAL.GetFattureFromOrdine(PkOrdine);
         }
         /// <summary>
         /// Restituisce la lista delle righe DDT relativa al documento selezionato
@@ -393,7 +392,7 @@ namespace Login.BraneLio.BLL
         public static List<RigaDDT> GetRigheDDT(IAmbiente Ambiente, TestataDocumento tdDDT, bool IsEvitaPopolamentoSottoEntita, bool? IsSoloFiglieOSoloMadri, int IdRigaDiRiferimento)
         {
             // The shorter overload passes false, null and null for the extra filters.
-            return GetRigheDDT(Ambiente, tdDDT, IsEvitaPopolamentoSottoEntita, IsSoloFiglieOSoloMadri, IdRigaDiRiferimento, false, (string)null, (decimal?)null);
+            return GetRigheDDT(Ambiente, tdDDT, IsEvitaPopolamentoSottoEntita, IsSoloFiglieOSoloMadri, IdRigaDiRiferimento, false, null, null);
         }
     }
 }

@@ -346,17 +346,17 @@ namespace Login.BraneLio.BLL
                                 // supplier delivery within the window lets the line through with
                                 // an "arriving" notice. Otherwise stock is reported as
                                 // unavailable.
-                                RigaOrdineFornitoreXarticolo rigaOrdineFornitoreXarticolo2 = Ambiente.ambienteCorrente.DocumentoDAL.GetRigheOrdiniFornitoreXArticolo(rigaOrdine.art.CodiceInterno, null, null).OrderBy((RigaOrdineFornitoreXarticolo x) => x.DataConsegna).FirstOrDefault();
-                                int numeroGiorniPerInserireArticoliConArrivoMerceNelCarrello2 = Ambiente.ambienteCorrente.ParametriDAL.NumeroGiorniPerInserireArticoliConArrivoMerceNelCarrello;
-                                if (rigaOrdineFornitoreXarticolo2 == null || rigaOrdineFornitoreXarticolo2?.DataConsegna > DateTime.Now.Date.AddDays(numeroGiorniPerInserireArticoliConArrivoMerceNelCarrello2))
+                                RigaOrdineFornitoreXarticolo rigaOrdineFornitoreXarticolo = Ambiente.ambienteCorrente.DocumentoDAL.GetRigheOrdiniFornitoreXArticolo(rigaOrdine.art.CodiceInterno, null, null).OrderBy((RigaOrdineFornitoreXarticolo x) => x.DataConsegna).FirstOrDefault();
+                                int numeroGiorniPerInserireArticoliConArrivoMerceNelCarrello = Ambiente.ambienteCorrente.ParametriDAL.NumeroGiorniPerInserireArticoliConArrivoMerceNelCarrello;
+                                if (rigaOrdineFornitoreXarticolo == null || rigaOrdineFornitoreXarticolo?.DataConsegna > DateTime.Now.Date.AddDays(numeroGiorniPerInserireArticoliConArrivoMerceNelCarrello))
                                 {
                                     return ControlloQuantitaInseritaReturnValues.giacenzaNonDisponibile;
                                 }
 
                                 DateTime? dataConsegna;
-                                if ((dataConsegna = rigaOrdineFornitoreXarticolo2?.DataConsegna) != null && dataConsegna < DateTime.Now.Date.AddDays(numeroGiorniPerInserireArticoliConArrivoMerceNelCarrello2))
+                                if ((dataConsegna = rigaOrdineFornitoreXarticolo?.DataConsegna) != null && dataConsegna < DateTime.Now.Date.AddDays(numeroGiorniPerInserireArticoliConArrivoMerceNelCarrello))
                                 {
-                                    dataConsegna = rigaOrdineFornitoreXarticolo2?.DataConsegna;
+                                    dataConsegna = rigaOrdineFornitoreXarticolo?.DataConsegna;
                                     DateTime? dateTime = dataConsegna;
                                     DateTime now = DateTime.Now;
                                     if ((dateTime.HasValue ? (dateTime.GetValueOrDefault() >= now.Date ? new bool?(true) : new bool?(false)) : null) == true)
@@ -396,7 +396,7 @@ namespace Login.BraneLio.BLL
             }
             else
             {
-                prezzatura = GestioneListino.GetPrezzatura(ambiente, rigaOrdine.art, ((TestataDocumento)testataOrdine).ClienteDoc, ((TestataDocumento)testataOrdine).IndirizzoDoc, ((TestataDocumento)testataOrdine).PagamentoDoc, DateTime.Now, rigaOrdine.QuantitaImputata, true, ((TestataDocumento)testataOrdine).IVATestata, testataOrdine.ContrattoApplicato, rigaPromozioneDaRigaOrdine, ((TestataDocumento)testataOrdine).GrigliaScontiTestata);
+                prezzatura = GestioneListino.GetPrezzatura(ambiente, rigaOrdine.art, testataOrdine.ClienteDoc, testataOrdine.IndirizzoDoc, testataOrdine.PagamentoDoc, DateTime.Now, rigaOrdine.QuantitaImputata, true, testataOrdine.IVATestata, testataOrdine.ContrattoApplicato, rigaPromozioneDaRigaOrdine, testataOrdine.GrigliaScontiTestata);
                 // When the recalculated pricing equals the stored standard pricing, only the
                 // standard is replaced and the imputed (possibly hand-edited) pricing is kept. Any
                 // change in the standard discards manual edits by resetting the imputed pricing to

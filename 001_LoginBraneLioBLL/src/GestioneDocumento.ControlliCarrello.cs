@@ -332,8 +332,7 @@ namespace Login.BraneLio.BLL {
             bool articoloConQuantitaDecimali = (um != null && um.NrDecimali > 0) ? true : false;
             // True only when the article has no sellable packages and its unit of measure allows
             // decimals; an unknown unit counts as whole quantities.
-            bool result = (nrImballiArticolo == 0 && articoloConQuantitaDecimali);
-            return result;
+            return (nrImballiArticolo == 0 && articoloConQuantitaDecimali);
         }
 
         public static bool IsPrezzaturaMancanteRigaOrdine(IAmbiente ambiente, RigaOrdine rigaOrdine, TestataOrdine testataOrdine) {
@@ -454,7 +453,7 @@ namespace Login.BraneLio.BLL {
             PesoStimato = Peso;
             // The estimated volume is raised by the configured percentage. Example: 10 with 15%
             // gives 11.5.
-            VolumeStimato = Volume * ((new Decimal(100) + (Decimal)ambiente.
+            VolumeStimato = Volume * ((new Decimal(100) + ambiente.
                 ParametriDAL.PercentualeXVolumeStimato) / new Decimal(100));
         }
 
@@ -469,7 +468,7 @@ namespace Login.BraneLio.BLL {
             // Each open document is checked for anomalies that block sending, using the minimum
             // order amount.
             if (listaDocCliente != null && listaDocCliente.Any()) {
-                Decimal importoMinimoOrdine = (Decimal)ambiente.ParametriDAL.ImportoMinimoOrdine;
+                Decimal importoMinimoOrdine = ambiente.ParametriDAL.ImportoMinimoOrdine;
                 listaDocCliente.ForEach(doc => {
                     TestataOrdine testataOrdine = doc;
                     SetAnomalieXBloccoInoltro(ambiente, ref testataOrdine, importoMinimoOrdine);

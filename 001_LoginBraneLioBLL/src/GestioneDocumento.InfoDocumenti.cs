@@ -99,17 +99,17 @@ namespace Login.BraneLio.BLL
                 ListaOrdiniInoltrati = ListaOrdiniInoltrati.Where(x => x.FaseOrdineInoltrato != FaseTestataOrdine.Acquisito).ToList();
             }
             #endregion
-            List<InfoDocumentiXSoggetto> l1 = null;
-            List<InfoDocumentiXSoggetto> l2= null;
-            List<InfoDocumentiXSoggetto> l3 = null;
-            List<InfoDocumentiXSoggetto> l4 = null;
+            List<InfoDocumentiXSoggetto> infoOrdini = null;
+            List<InfoDocumentiXSoggetto> infoOrdiniInoltrati= null;
+            List<InfoDocumentiXSoggetto> infoDDT = null;
+            List<InfoDocumentiXSoggetto> infoFatture = null;
 
             // Se richiesto solo il conteggio
             if (IsSoloXConteggioXAgenti)
             {
                 // The agent branch is checked first, so if both counting flags are true the counts
                 // are grouped by agent only.
-                l1 = ListaOrdini
+                infoOrdini = ListaOrdini
                    .GroupBy(e => new { e.AgenteDoc })
                    .Select(g => new InfoDocumentiXSoggetto()
                    {
@@ -121,7 +121,7 @@ namespace Login.BraneLio.BLL
                    }).ToList();
 
 
-                l2 = ListaOrdiniInoltrati
+                infoOrdiniInoltrati = ListaOrdiniInoltrati
                    .GroupBy(e => new { e.AgenteDoc })
                    .Select(g => new InfoDocumentiXSoggetto()
                    {
@@ -133,7 +133,7 @@ namespace Login.BraneLio.BLL
                    }).ToList();
 
 
-               l3 = ListaDDT
+               infoDDT = ListaDDT
                   .GroupBy(e => new { e.AgenteDoc })
                   .Select(g => new InfoDocumentiXSoggetto()
                   {
@@ -145,7 +145,7 @@ namespace Login.BraneLio.BLL
                   }).ToList();
 
 
-                l4 = ListaFatture
+                infoFatture = ListaFatture
                      .GroupBy(e => new { e.AgenteDoc })
                      .Select(g => new InfoDocumentiXSoggetto()
                      {
@@ -160,7 +160,7 @@ namespace Login.BraneLio.BLL
 
                 // Same counting as the agent branch, with the subject taken from ClienteDoc. Any
                 // change to a counter rule must be made in both branches.
-                l1 = ListaOrdini
+                infoOrdini = ListaOrdini
                    .GroupBy(e => new { e.ClienteDoc })
                    .Select(g => new InfoDocumentiXSoggetto()
                    {
@@ -172,7 +172,7 @@ namespace Login.BraneLio.BLL
                    }).ToList();
 
 
-                l2 = ListaOrdiniInoltrati
+                infoOrdiniInoltrati = ListaOrdiniInoltrati
                    .GroupBy(e => new { e.ClienteDoc })
                    .Select(g => new InfoDocumentiXSoggetto()
                    {
@@ -184,7 +184,7 @@ namespace Login.BraneLio.BLL
                    }).ToList();
 
 
-                l3 = ListaDDT
+                infoDDT = ListaDDT
                    .GroupBy(e => new { e.ClienteDoc })
                    .Select(g => new InfoDocumentiXSoggetto()
                    {
@@ -196,7 +196,7 @@ namespace Login.BraneLio.BLL
                    }).ToList();
 
 
-                l4 = ListaFatture
+                infoFatture = ListaFatture
                    .GroupBy(e => new { e.ClienteDoc })
                    .Select(g => new InfoDocumentiXSoggetto()
                    {
@@ -214,7 +214,7 @@ namespace Login.BraneLio.BLL
                 // Builds the set of subjects that appear in any of the four partial counts, so a
                 // subject with only invoices, or only forwarded orders, still gets a row. Each
                 // subject yields one row.
-                foreach (var v in ((List<Soggetto>)l1.Select(x => x.SoggettoCorrente).Distinct().ToList()).Union(l2.Select(x => x.SoggettoCorrente)).Distinct().ToList().Union(l3.Select(x => x.SoggettoCorrente)).Distinct().ToList().Union(l4.Select(x => x.SoggettoCorrente)).Distinct().ToList())
+                foreach (var v in infoOrdini.Select(x => x.SoggettoCorrente).Distinct().ToList().Union(infoOrdiniInoltrati.Select(x => x.SoggettoCorrente)).Distinct().ToList().Union(infoDDT.Select(x => x.SoggettoCorrente)).Distinct().ToList().Union(infoFatture.Select(x => x.SoggettoCorrente)).Distinct().ToList())
                 {
                     // Counters whose source list has no entry for this subject keep the value of a
                     // freshly constructed object.
@@ -224,39 +224,39 @@ namespace Login.BraneLio.BLL
 
                     // Each partial list has at most one entry per subject because it was grouped
                     // by that subject, so taking the first match loses nothing.
-                    InfoDocumentiXSoggetto X1 = l1.Where(x => x.SoggettoCorrente == v).FirstOrDefault();
-                    if (X1 != null)
+                    InfoDocumentiXSoggetto infoTrovata = infoOrdini.Where(x => x.SoggettoCorrente == v).FirstOrDefault();
+                    if (infoTrovata != null)
                     {
-                        InfoDocSoggetto.NrDocInCarrello = X1.NrDocInCarrello;
-                        InfoDocSoggetto.NrDocInAnomalia = X1.NrDocInAnomalia;
-                        InfoDocSoggetto.NrDocInErrore = X1.NrDocInErrore;
-                        InfoDocSoggetto.NrDocDaInviare = X1.NrDocDaInviare;
+                        InfoDocSoggetto.NrDocInCarrello = infoTrovata.NrDocInCarrello;
+                        InfoDocSoggetto.NrDocInAnomalia = infoTrovata.NrDocInAnomalia;
+                        InfoDocSoggetto.NrDocInErrore = infoTrovata.NrDocInErrore;
+                        InfoDocSoggetto.NrDocDaInviare = infoTrovata.NrDocDaInviare;
                     }
 
-                    X1 = l2.Where(x => x.SoggettoCorrente == v).FirstOrDefault();
-                    if (X1 != null)
+                    infoTrovata = infoOrdiniInoltrati.Where(x => x.SoggettoCorrente == v).FirstOrDefault();
+                    if (infoTrovata != null)
                     {
-                        InfoDocSoggetto.NrDocInAccettazione = X1.NrDocInAccettazione;
-                        InfoDocSoggetto.NrDocDaEvadere = X1.NrDocDaEvadere;
-                        InfoDocSoggetto.NrDocEvasi = X1.NrDocEvasi;
-                        InfoDocSoggetto.NrDocAltri = X1.NrDocAltri;
+                        InfoDocSoggetto.NrDocInAccettazione = infoTrovata.NrDocInAccettazione;
+                        InfoDocSoggetto.NrDocDaEvadere = infoTrovata.NrDocDaEvadere;
+                        InfoDocSoggetto.NrDocEvasi = infoTrovata.NrDocEvasi;
+                        InfoDocSoggetto.NrDocAltri = infoTrovata.NrDocAltri;
                     }
 
-                    X1 = l3.Where(x => x.SoggettoCorrente == v).FirstOrDefault();
-                    if (X1 != null)
+                    infoTrovata = infoDDT.Where(x => x.SoggettoCorrente == v).FirstOrDefault();
+                    if (infoTrovata != null)
                     {
-                        InfoDocSoggetto.NrDDTConsegnati = X1.NrDDTConsegnati;
-                        InfoDocSoggetto.NrDDTResi = X1.NrDDTResi;
-                        InfoDocSoggetto.NrDDTContoVisione = X1.NrDDTContoVisione;
-                        InfoDocSoggetto.NrDDTContoRiparazione = X1.NrDDTContoRiparazione;
+                        InfoDocSoggetto.NrDDTConsegnati = infoTrovata.NrDDTConsegnati;
+                        InfoDocSoggetto.NrDDTResi = infoTrovata.NrDDTResi;
+                        InfoDocSoggetto.NrDDTContoVisione = infoTrovata.NrDDTContoVisione;
+                        InfoDocSoggetto.NrDDTContoRiparazione = infoTrovata.NrDDTContoRiparazione;
                     }
 
-                    X1 = l4.Where(x => x.SoggettoCorrente == v).FirstOrDefault();
-                    if (X1 != null)
+                    infoTrovata = infoFatture.Where(x => x.SoggettoCorrente == v).FirstOrDefault();
+                    if (infoTrovata != null)
                     {
-                        InfoDocSoggetto.NrFattureAccompagnatorie = X1.NrFattureAccompagnatorie;
-                        InfoDocSoggetto.NrFattureDifferite = X1.NrFattureDifferite;
-                        InfoDocSoggetto.NrFattureScontrini = X1.NrFattureScontrini;
+                        InfoDocSoggetto.NrFattureAccompagnatorie = infoTrovata.NrFattureAccompagnatorie;
+                        InfoDocSoggetto.NrFattureDifferite = infoTrovata.NrFattureDifferite;
+                        InfoDocSoggetto.NrFattureScontrini = infoTrovata.NrFattureScontrini;
                     }
                     ListaInfoDocumentiXSoggetto.Add(InfoDocSoggetto);
                 }

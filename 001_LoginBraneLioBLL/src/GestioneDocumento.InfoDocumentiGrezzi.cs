@@ -200,7 +200,7 @@ namespace Login.BraneLio.BLL
                 // totals must be computed before the anomaly check reads them.
                 if (ListaOrdiniNonInoltrati != null && ListaOrdiniNonInoltrati.Count > 0)
                 {
-                    decimal ValoreMinimoImportoOrdine = (decimal)Ambiente.ParametriDAL.ImportoMinimoOrdine;
+                    decimal ValoreMinimoImportoOrdine = Ambiente.ParametriDAL.ImportoMinimoOrdine;
                     foreach (TestataOrdine ordine in ListaOrdiniNonInoltrati)
                     {
                         // A local copy is needed because a foreach variable cannot be passed by

@@ -118,12 +118,12 @@ namespace Login.BraneLio.BLL
                     QuantitaResiduaDaPreparare = g.Sum(x => x.QuantitaResiduaDaPreparare),
                     QuantitaAssegnata = g.Sum(x => x.QuantitaAssegnata),
                     IsRigaOrdineEvasa = !g.Any(x => x.IsRigaOrdineEvasa == false),
-                    Valore = new decimal[] { (decimal)g.Sum(x => x.Valore[0]),  (decimal)g.Sum(x => x.Valore[1]),  (decimal)g.Sum(x => x.Valore[2]) }, //Valore solo a qty
-                    ValoreQuantitaSaldata = new decimal[] { (decimal)g.Sum(x => x.ValoreQuantitaSaldata[0]), (decimal)g.Sum(x => x.ValoreQuantitaSaldata[1]), (decimal)g.Sum(x => x.ValoreQuantitaSaldata[2]) },
-                    ValoreQuantitaBollettata = new decimal[]{(decimal)g.Sum(x => x.ValoreQuantitaBollettata[0]), (decimal)g.Sum(x => x.ValoreQuantitaBollettata[1]), (decimal)g.Sum(x => x.ValoreQuantitaBollettata[2]) },
-                    ValoreQuantitaPreparataMaNonSpedita = new decimal[]{(decimal)g.Sum(x => x.ValoreQuantitaPreparataMaNonSpedita[0]), (decimal)g.Sum(x => x.ValoreQuantitaPreparataMaNonSpedita[1]), (decimal)g.Sum(x => x.ValoreQuantitaPreparataMaNonSpedita[2]) },
-                    ValoreQuantitaResiduaDaPreparare = new decimal[]{(decimal)g.Sum(x => x.ValoreQuantitaResiduaDaPreparare[0]), (decimal)g.Sum(x => x.ValoreQuantitaResiduaDaPreparare[1]), (decimal)g.Sum(x => x.ValoreQuantitaResiduaDaPreparare[2]) },
-                    ValoreQuantitaAssegnata = new decimal[]{(decimal)g.Sum(x => x.ValoreQuantitaAssegnata[0]), (decimal)g.Sum(x => x.ValoreQuantitaAssegnata[1]), (decimal)g.Sum(x => x.ValoreQuantitaAssegnata[2]) }
+                    Valore = new decimal[] { g.Sum(x => x.Valore[0]),  g.Sum(x => x.Valore[1]),  g.Sum(x => x.Valore[2]) }, //Valore solo a qty
+                    ValoreQuantitaSaldata = new decimal[] { g.Sum(x => x.ValoreQuantitaSaldata[0]), g.Sum(x => x.ValoreQuantitaSaldata[1]), g.Sum(x => x.ValoreQuantitaSaldata[2]) },
+                    ValoreQuantitaBollettata = new decimal[]{g.Sum(x => x.ValoreQuantitaBollettata[0]), g.Sum(x => x.ValoreQuantitaBollettata[1]), g.Sum(x => x.ValoreQuantitaBollettata[2]) },
+                    ValoreQuantitaPreparataMaNonSpedita = new decimal[]{g.Sum(x => x.ValoreQuantitaPreparataMaNonSpedita[0]), g.Sum(x => x.ValoreQuantitaPreparataMaNonSpedita[1]), g.Sum(x => x.ValoreQuantitaPreparataMaNonSpedita[2]) },
+                    ValoreQuantitaResiduaDaPreparare = new decimal[]{g.Sum(x => x.ValoreQuantitaResiduaDaPreparare[0]), g.Sum(x => x.ValoreQuantitaResiduaDaPreparare[1]), g.Sum(x => x.ValoreQuantitaResiduaDaPreparare[2]) },
+                    ValoreQuantitaAssegnata = new decimal[]{g.Sum(x => x.ValoreQuantitaAssegnata[0]), g.Sum(x => x.ValoreQuantitaAssegnata[1]), g.Sum(x => x.ValoreQuantitaAssegnata[2]) }
                 });
 
             foreach (var gruppo in gruppi)

@@ -49,7 +49,7 @@ namespace Login.BraneLio.BLL
 
             foreach (TestataOrdine to in lo)
             {
-                ((TestataDocumento)to).NrRighe = ambiente.DocumentoDAL.GetNumeroRighe(((TestataDocumento)to).IsDefinitivoOProvvisorio, to.IDElaborazione, to.ProgressivoElaborazione,         ((TestataDocumento)to).PkDocDefinitivo);
+                to.NrRighe = ambiente.DocumentoDAL.GetNumeroRighe(to.IsDefinitivoOProvvisorio, to.IDElaborazione, to.ProgressivoElaborazione,         to.PkDocDefinitivo);
                 // A foreach iteration variable cannot be passed by ref, so it is copied to a
                 // local. If SetTotaliDocumento replaces t with a new object, the list still holds
                 // the original one.
@@ -91,7 +91,7 @@ namespace Login.BraneLio.BLL
             if (loInoltrati != null && loInoltrati.Count > 0)
                 foreach (TestataOrdine to in loInoltrati)
                 {
-                    ((TestataDocumento)to).NrRighe = Ambiente.DocumentoDAL.GetNumeroRighe(((TestataDocumento)to).IsDefinitivoOProvvisorio, to.IDElaborazione, to.ProgressivoElaborazione,            ((TestataDocumento)to).PkDocDefinitivo);
+                    to.NrRighe = Ambiente.DocumentoDAL.GetNumeroRighe(to.IsDefinitivoOProvvisorio, to.IDElaborazione, to.ProgressivoElaborazione,            to.PkDocDefinitivo);
 
                     TestataOrdine t = to;
                     SetTotaliDocumento(Ambiente, ref t);

@@ -28,7 +28,7 @@ namespace Login.BraneLio.BLL
             // builds a new list.
             ListaTestateOrdinate = ListaTestate;
             string[] arrFiltro = null;
-            bool ordinaperDescrizioni;
+            bool isCodiceAlfanumerico;
             if (!string.IsNullOrEmpty(filtro))
             {
                 List<TestataDocumento> ListaTestateFiltrate = new List<TestataDocumento>();
@@ -55,9 +55,9 @@ namespace Login.BraneLio.BLL
                     {
                         // A header is added at most once per term. The else-if chain stops at the
                         // first matching field, so one header never appears twice.
-                        if (Entity.Utility.IsStringRegEx(((Soggetto)testa.ClienteDoc).Codice, strfiltro, rgxNotAlfaNum))
+                        if (Entity.Utility.IsStringRegEx(testa.ClienteDoc.Codice, strfiltro, rgxNotAlfaNum))
                             ListaTestateFiltrate.Add(testa);
-                        else if (Entity.Utility.IsStringRegEx(((Soggetto)testa.ClienteDoc).Descrizione, strfiltro, rgxNotAlfaNum))
+                        else if (Entity.Utility.IsStringRegEx(testa.ClienteDoc.Descrizione, strfiltro, rgxNotAlfaNum))
                             ListaTestateFiltrate.Add(testa);
                         else if (Entity.Utility.IsStringRegEx(testa.IndirizzoDoc.IndirizzoCompleto, strfiltro, rgxNotAlfaNum))
                             ListaTestateFiltrate.Add(testa);
@@ -65,21 +65,21 @@ namespace Login.BraneLio.BLL
                     ListaTestateOrdinate = ListaTestateFiltrate;
                 }
             }
-            ordinaperDescrizioni = false;
+            isCodiceAlfanumerico = false;
             // If even one code is not a valid Int32, every code is sorted as a string. Otherwise
             // codes sort numerically, so "9" comes before "10". As strings, "10" would sort before
             // "9".
-            if (ListaTestateOrdinate.Where(x => !Int32.TryParse(((Soggetto)x.ClienteDoc).Codice, out dummy)).Count() > 0)
-                ordinaperDescrizioni = true;
+            if (ListaTestateOrdinate.Where(x => !Int32.TryParse(x.ClienteDoc.Codice, out dummy)).Count() > 0)
+                isCodiceAlfanumerico = true;
             switch (TipoOrdinamento)
             {
                 // The customer-code sort parses codes only when the check above proved that all of
                 // them parse, so Int32.Parse cannot fail here.
                 case 1:
-                    if (ordinaperDescrizioni)
-                        ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => ((Soggetto)x.ClienteDoc).Codice).ToList();
+                    if (isCodiceAlfanumerico)
+                        ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => x.ClienteDoc.Codice).ToList();
                     else
-                        ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => Int32.Parse(((Soggetto)x.ClienteDoc).Codice)).ToList();
+                        ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => Int32.Parse(x.ClienteDoc.Codice)).ToList();
                     break;
                 case 2:
                     ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => x.DataRegistrazione).ToList();
@@ -105,10 +105,10 @@ namespace Login.BraneLio.BLL
                 // Negative cases mirror the positive ones in descending order, using the same
                 // string-or-numeric rule for the customer code.
                 case -1:
-                    if (ordinaperDescrizioni) 
-                        ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => ((Soggetto)x.ClienteDoc).Codice).ToList();
+                    if (isCodiceAlfanumerico) 
+                        ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => x.ClienteDoc.Codice).ToList();
                     else
-                        ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => Int32.Parse(((Soggetto)x.ClienteDoc).Codice)).ToList();
+                        ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => Int32.Parse(x.ClienteDoc.Codice)).ToList();
                     break;
                 case -2:
                     ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => x.DataRegistrazione).ToList();
@@ -143,7 +143,7 @@ namespace Login.BraneLio.BLL
             List<TestataDocumento> ListaTestateOrdinate = new List<TestataDocumento>();
             ListaTestateOrdinate = ListaTestate;
             string[] arrFiltro = null;
-            bool ordinaperDescrizioni;
+            bool isCodiceAlfanumerico;
             if (!string.IsNullOrEmpty(filtro))
             {
                 List<TestataDocumento> ListaTestateFiltrate = new List<TestataDocumento>();
@@ -164,11 +164,11 @@ namespace Login.BraneLio.BLL
                     ListaTestateFiltrate = new List<TestataDocumento>();
                     foreach (TestataDocumento testa in ListaTestateOrdinate)
                     {
-                        // The else-if chain adds a header at most once per term. ClienteDoc must
-                        // be a Soggetto and IndirizzoDoc must be non-null.
-                        if (Entity.Utility.IsStringRegEx(((Soggetto)testa.ClienteDoc).Codice, strfiltro, rgxNotAlfaNum))
+                        // The else-if chain adds a header at most once per term. IndirizzoDoc must
+                        // be non-null.
+                        if (Entity.Utility.IsStringRegEx(testa.ClienteDoc.Codice, strfiltro, rgxNotAlfaNum))
                             ListaTestateFiltrate.Add(testa);
-                        else if (Entity.Utility.IsStringRegEx(((Soggetto)testa.ClienteDoc).Descrizione, strfiltro, rgxNotAlfaNum))
+                        else if (Entity.Utility.IsStringRegEx(testa.ClienteDoc.Descrizione, strfiltro, rgxNotAlfaNum))
                             ListaTestateFiltrate.Add(testa);
                         else if (Entity.Utility.IsStringRegEx(testa.IndirizzoDoc.IndirizzoCompleto, strfiltro, rgxNotAlfaNum))
                             ListaTestateFiltrate.Add(testa);
@@ -176,18 +176,18 @@ namespace Login.BraneLio.BLL
                     ListaTestateOrdinate = ListaTestateFiltrate;
                 }
             }
-            ordinaperDescrizioni = false;
+            isCodiceAlfanumerico = false;
             // A single non-Int32 code switches the customer-code sort to string order for the
             // whole list, so that Int32.Parse below never sees an invalid code.
-            if (ListaTestateOrdinate.Where(x => !Int32.TryParse(((Soggetto)x.ClienteDoc).Codice, out dummy)).Count() > 0)
-                ordinaperDescrizioni = true;
+            if (ListaTestateOrdinate.Where(x => !Int32.TryParse(x.ClienteDoc.Codice, out dummy)).Count() > 0)
+                isCodiceAlfanumerico = true;
             switch (TipoOrdinamento)
             {
                 case 1:
-                    if (ordinaperDescrizioni)
-                        ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => ((Soggetto)x.ClienteDoc).Codice).ToList();
+                    if (isCodiceAlfanumerico)
+                        ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => x.ClienteDoc.Codice).ToList();
                     else
-                        ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => Int32.Parse(((Soggetto)x.ClienteDoc).Codice)).ToList();
+                        ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => Int32.Parse(x.ClienteDoc.Codice)).ToList();
                     break;
                 case 2:
                     ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => x.DataRegistrazione).ToList();
@@ -210,10 +210,10 @@ namespace Login.BraneLio.BLL
                     ListaTestateOrdinate = ListaTestateOrdinate.OrderBy(x => x.TotaliDocumento[2]).ToList();
                     break;
                 case -1:
-                    if (ordinaperDescrizioni)
-                        ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => ((Soggetto)x.ClienteDoc).Codice).ToList();
+                    if (isCodiceAlfanumerico)
+                        ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => x.ClienteDoc.Codice).ToList();
                     else
-                        ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => Int32.Parse(((Soggetto)x.ClienteDoc).Codice)).ToList();
+                        ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => Int32.Parse(x.ClienteDoc.Codice)).ToList();
                     break;
                 case -2:
                     ListaTestateOrdinate = ListaTestateOrdinate.OrderByDescending(x => x.DataRegistrazione).ToList();

@@ -11,7 +11,7 @@ namespace Login.BraneLio.BLL
         public static List<InfoDocumentiXSoggetto> GetListaInfoDocumenti_OrdinamentiFiltro(List<InfoDocumentiXSoggetto> ListaInfoDocumenti, string filtro, int TipoOrdinamento)
         {
             // This is only the out target for int.TryParse; its value is never read.
-            int test;
+            int dummy;
             List<InfoDocumentiXSoggetto> ListaInfoDocumentiXSoggettoOrdinati = new List<InfoDocumentiXSoggetto>();
             // This aliases the caller's list rather than copying it. With no filter and an
             // unmatched TipoOrdinamento, the very same instance is returned. Every other path
@@ -66,14 +66,14 @@ namespace Login.BraneLio.BLL
                     ListaInfoDocumentiXSoggettoOrdinati = ListaInfoDocumentiTemp;
                 }
             }
-            bool codiceNumerico = false;
+            bool codiceAlfanumerico = false;
 
             // The flag is set when at least one code does not parse as an int, and it is evaluated
             // on the already filtered list. So a true value selects plain string ordering, and
             // false selects numeric ordering. An empty list leaves it false.
-            if (ListaInfoDocumentiXSoggettoOrdinati.Where(x => !int.TryParse(x.SoggettoCorrente.Codice, out test)).Count() > 0)
+            if (ListaInfoDocumentiXSoggettoOrdinati.Where(x => !int.TryParse(x.SoggettoCorrente.Codice, out dummy)).Count() > 0)
             {
-                codiceNumerico = true;
+                codiceAlfanumerico = true;
             }
             // Positive values sort ascending and their negatives sort the same key descending. 29
             // and -29 sort by description. A value with no case leaves the order from the input or
@@ -87,7 +87,7 @@ namespace Login.BraneLio.BLL
                     // This branch runs when some code is not numeric, so codes compare as strings,
                     // and "10" sorts before "9". The int.Parse branch is reached only when every
                     // code parsed, so it cannot throw on format.
-                    if (codiceNumerico == true)
+                    if (codiceAlfanumerico == true)
                     {
                         ListaInfoDocumentiXSoggettoOrdinati = ListaInfoDocumentiXSoggettoOrdinati.OrderBy(x => x.SoggettoCorrente.Codice).ToList();
                     }
@@ -171,7 +171,7 @@ namespace Login.BraneLio.BLL
                 case -1://ORDINAMENTO CODICE SOGGETTO DECRESCENTE
                     // This mirrors case 1 in reverse. String ordering applies when any code is
                     // non-numeric, and int.Parse is used only when all codes parsed.
-                    if (codiceNumerico == true)
+                    if (codiceAlfanumerico == true)
                     {
                         ListaInfoDocumentiXSoggettoOrdinati = ListaInfoDocumentiXSoggettoOrdinati.OrderByDescending(x => x.SoggettoCorrente.Codice).ToList();
                     }

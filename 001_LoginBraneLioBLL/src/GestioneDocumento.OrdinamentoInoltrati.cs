@@ -26,7 +26,7 @@ namespace Login.BraneLio.BLL
 
             if (!string.IsNullOrEmpty(filtro))
             {
-                List<TestataOrdine> tmp = new List<TestataOrdine>();
+                List<TestataOrdine> testateFiltrate = new List<TestataOrdine>();
                 Regex r = new Regex("[^*#\\w]");
 
                 // The filter is trimmed and upper-cased once here. The separate terms from Split
@@ -49,7 +49,7 @@ namespace Login.BraneLio.BLL
                 {
                     // Starts a new list for each term, so the headers that matched an earlier term
                     // are not changed.
-                    tmp = new List<TestataOrdine>();
+                    testateFiltrate = new List<TestataOrdine>();
 
                     foreach (TestataOrdine doc in lstTestate)
                     {
@@ -59,11 +59,11 @@ namespace Login.BraneLio.BLL
                             Utility.IsStringRegEx(doc.ClienteDoc.Descrizione, item, r) ||
                             Utility.IsStringRegEx(doc.IndirizzoDoc.IndirizzoCompleto, item, r))
                         {
-                            tmp.Add(doc);
+                            testateFiltrate.Add(doc);
                         }
                     }
 
-                    lstTestate = tmp;
+                    lstTestate = testateFiltrate;
                 }
             }
 

@@ -29,7 +29,7 @@ namespace Login.BraneLio.BLL
 
             if (!string.IsNullOrEmpty(filtro))
             {
-                List<TestataOrdine> listtempTestataOrdine = new List<TestataOrdine>();
+                List<TestataOrdine> testateFiltrate = new List<TestataOrdine>();
                 Regex regIsCheck = new Regex(@"[^*#\w]");
 
                 filtro = filtro.Trim().ToUpper();
@@ -48,20 +48,20 @@ namespace Login.BraneLio.BLL
 
                 foreach (string f in filtri)
                 {
-                    listtempTestataOrdine = new List<TestataOrdine>();
+                    testateFiltrate = new List<TestataOrdine>();
                     foreach (TestataOrdine testata in listTestataOrdine)
                     {
                         if (Utility.IsStringRegEx(testata.ClienteDoc.Codice, f, regIsCheck) ||
                             Utility.IsStringRegEx(testata.ClienteDoc.Descrizione, f, regIsCheck) ||
                             Utility.IsStringRegEx(testata.IndirizzoDoc.IndirizzoCompleto, f, regIsCheck))
                         {
-                            listtempTestataOrdine.Add(testata);
+                            testateFiltrate.Add(testata);
                         }
                     }
                     // Each term narrows the list left by the previous term, so terms combine as
                     // AND. With "ROSSI,MILANO" an order is kept only if some field matches ROSSI
                     // and some field matches MILANO.
-                    listTestataOrdine = listtempTestataOrdine;
+                    listTestataOrdine = testateFiltrate;
                 }
             }
             #endregion

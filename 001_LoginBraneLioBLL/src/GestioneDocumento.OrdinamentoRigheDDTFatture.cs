@@ -19,14 +19,14 @@ using System.Text.RegularExpressions;
                 int dummy;
 
                 ///filtro
-                List<RigaDDT> TList = new List<RigaDDT>();
-                // TList starts as the caller's own list, so with no filter and no sort case the
+                List<RigaDDT> righeDDT = new List<RigaDDT>();
+                // righeDDT starts as the caller's own list, so with no filter and no sort case the
                 // same instance is returned; the filter and sort cases build new lists instead.
-                TList = ListaRighe;
+                righeDDT = ListaRighe;
                 string[] arrayFiltro = null;
                 if (!string.IsNullOrEmpty(filtro))
                 {
-                    List<RigaDDT> TList2 = new List<RigaDDT>();
+                    List<RigaDDT> righeFiltrate = new List<RigaDDT>();
 
                     // Passed to Utility.IsStringRegEx together with each term; it matches every
                     // character that is not a word character, '*' or '#'.
@@ -51,20 +51,20 @@ using System.Text.RegularExpressions;
                     // AND, not OR.
                     foreach (string filtroSpezzo in arrayFiltro)
                     {
-                        TList2 = new List<RigaDDT>();
+                        righeFiltrate = new List<RigaDDT>();
 
-                        foreach (RigaDDT riga in TList)
+                        foreach (RigaDDT riga in righeDDT)
                         {
                             // art, art.Codice and art.Descrizione are read for every line; a line
                             // with a null art throws here.
                             if (Utility.IsStringRegEx(riga.art.Codice, filtroSpezzo, charsToFilter) || Utility.IsStringRegEx(riga.art.Descrizione, filtroSpezzo, charsToFilter))
                             {
-                                TList2.Add(riga);
+                                righeFiltrate.Add(riga);
                             }
                         }
 
                         // From here on only the lines that matched this term are searched.
-                        TList = TList2;
+                        righeDDT = righeFiltrate;
                     }
                 }
 
@@ -72,7 +72,7 @@ using System.Text.RegularExpressions;
                 // One non-integer code (empty, null, too large for int or alphanumeric) switches
                 // both code sorts to string order; otherwise codes sort as numbers, so "10" comes
                 // after "9" instead of before "2".
-                codiceAlfanumerico = TList.Where(x => !int.TryParse(x.art.Codice, out dummy)).Count() > 0;
+                codiceAlfanumerico = righeDDT.Where(x => !int.TryParse(x.art.Codice, out dummy)).Count() > 0;
 
                 ///ordinamento
                 switch (TipoOrdinamento)
@@ -81,85 +81,85 @@ using System.Text.RegularExpressions;
                         if (codiceAlfanumerico)
                         {
                             // String order, for example "10" < "2" < "A1".
-                            TList = TList.OrderBy(x => x.art.Codice).ToList();
+                            righeDDT = righeDDT.OrderBy(x => x.art.Codice).ToList();
                         }
                         else
                         {
                             // Safe to parse: codiceAlfanumerico is false only when every code
                             // passed int.TryParse.
-                            TList = TList.OrderBy(x => int.Parse(x.art.Codice)).ToList();
+                            righeDDT = righeDDT.OrderBy(x => int.Parse(x.art.Codice)).ToList();
                         }
                         break;
 
                     case 2:
-                        TList = TList.OrderBy(x => x.IdRiga).ToList();
+                        righeDDT = righeDDT.OrderBy(x => x.IdRiga).ToList();
                         break;
 
                     case 3:
-                        TList = TList.OrderBy(x => x.PkRigaOrdineProvenienza).ToList();
+                        righeDDT = righeDDT.OrderBy(x => x.PkRigaOrdineProvenienza).ToList();
                         break;
 
                     case 4:
-                        TList = TList.OrderBy(x => x.art.UM).ToList();
+                        righeDDT = righeDDT.OrderBy(x => x.art.UM).ToList();
                         break;
 
                     case 5:
-                        TList = TList.OrderBy(x => x.QuantitaImputata).ToList();
+                        righeDDT = righeDDT.OrderBy(x => x.QuantitaImputata).ToList();
                         break;
 
                     case 6:
                         // PrezzaturaImputata must not be null on any line when this sort is
                         // chosen.
-                        TList = TList.OrderBy(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList();
+                        righeDDT = righeDDT.OrderBy(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList();
                         break;
 
                     case 7:
                         // Valore must have at least one element here; case 8 needs at least three,
                         // since it reads index 2.
-                        TList = TList.OrderBy(x => x.Valore[0]).ToList();
+                        righeDDT = righeDDT.OrderBy(x => x.Valore[0]).ToList();
                         break;
 
                     case 8:
-                        TList = TList.OrderBy(x => x.Valore[2]).ToList();
+                        righeDDT = righeDDT.OrderBy(x => x.Valore[2]).ToList();
                         break;
 
                     case -1:
                         if (codiceAlfanumerico)
                         {
-                            TList = TList.OrderByDescending(x => x.art.Codice).ToList();
+                            righeDDT = righeDDT.OrderByDescending(x => x.art.Codice).ToList();
                         }
                         else
                         {
-                            TList = TList.OrderByDescending(x => int.Parse(x.art.Codice)).ToList();
+                            righeDDT = righeDDT.OrderByDescending(x => int.Parse(x.art.Codice)).ToList();
                         }
                         break;
 
                     case -2:
-                        TList = TList.OrderByDescending(x => x.IdRiga).ToList();
+                        righeDDT = righeDDT.OrderByDescending(x => x.IdRiga).ToList();
                         break;
 
                     case -3:
-                        TList = TList.OrderByDescending(x => x.PkRigaOrdineProvenienza).ToList();
+                        righeDDT = righeDDT.OrderByDescending(x => x.PkRigaOrdineProvenienza).ToList();
                         break;
 
                     case -4:
-                        TList = TList.OrderByDescending(x => x.art.UM).ToList();
+                        righeDDT = righeDDT.OrderByDescending(x => x.art.UM).ToList();
                         break;
 
                     case -5:
-                        TList = TList.OrderByDescending(x => x.QuantitaImputata).ToList();
+                        righeDDT = righeDDT.OrderByDescending(x => x.QuantitaImputata).ToList();
                         break;
 
                     case -6:
-                        TList = TList.OrderByDescending(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList();
+                        righeDDT = righeDDT.OrderByDescending(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList();
                         break;
 
                     case -7:
-                        TList = TList.OrderByDescending(x => x.Valore[0]).ToList();
+                        righeDDT = righeDDT.OrderByDescending(x => x.Valore[0]).ToList();
                         break;
 
                     case -8:
-                        TList = TList.OrderByDescending(x => x.Valore[2]).ToList();
+                        righeDDT = righeDDT.OrderByDescending(x => x.Valore[2]).ToList();
                         break;
 
                     case -9:
@@ -167,7 +167,7 @@ using System.Text.RegularExpressions;
                     case 9:
                         break;
                 }
-                return TList;
+                return righeDDT;
             }
 
 
@@ -180,14 +180,14 @@ using System.Text.RegularExpressions;
             int dummy;
 
             ///filtro
-            List<RigaDDT> TList = new List<RigaDDT>();
+            List<RigaDDT> righeFattura = new List<RigaDDT>();
             // As in the delivery-note version, the caller's list is returned as is when there is
             // no filter and no sort.
-            TList = ListaRighe;
+            righeFattura = ListaRighe;
             string[] arrayFiltro = null;
             if (!string.IsNullOrEmpty(filtro))
             {
-                List<RigaDDT> TList2 = new List<RigaDDT>();
+                List<RigaDDT> righeFiltrate = new List<RigaDDT>();
 
                 Regex charsToFilter = new Regex("[^*#\\w]");
                 filtro = filtro.Trim().ToUpper();
@@ -205,24 +205,24 @@ using System.Text.RegularExpressions;
                 // Each term narrows the result of the previous one, so every term must match.
                 foreach (string filtroSpezzo in arrayFiltro)
                 {
-                    TList2 = new List<RigaDDT>();
+                    righeFiltrate = new List<RigaDDT>();
 
-                    foreach (RigaDDT riga in TList)
+                    foreach (RigaDDT riga in righeFattura)
                     {
                         if (Utility.IsStringRegEx(riga.art.Codice, filtroSpezzo, charsToFilter) || Utility.IsStringRegEx(riga.art.Descrizione, filtroSpezzo, charsToFilter))
                         {
-                            TList2.Add(riga);
+                            righeFiltrate.Add(riga);
                         }
                     }
 
-                    TList = TList2;
+                    righeFattura = righeFiltrate;
                 }
             }
 
             bool codiceAlfanumerico = false;
             // A single code that is not an int makes case 1 and -1 sort by string; all-integer
             // codes sort numerically.
-            codiceAlfanumerico = TList.Where(x => !int.TryParse(x.art.Codice, out dummy)).Count() > 0;
+            codiceAlfanumerico = righeFattura.Where(x => !int.TryParse(x.art.Codice, out dummy)).Count() > 0;
 
             ///ordinamento
             switch (TipoOrdinamento)
@@ -230,87 +230,87 @@ using System.Text.RegularExpressions;
                 case 1:
                     if (codiceAlfanumerico)
                     {
-                        TList = TList.OrderBy(x => x.art.Codice).ToList();
+                        righeFattura = righeFattura.OrderBy(x => x.art.Codice).ToList();
                     }
                     else
                     {
                         // int.Parse cannot fail here because every code passed int.TryParse above.
-                        TList = TList.OrderBy(x => int.Parse(x.art.Codice)).ToList();
+                        righeFattura = righeFattura.OrderBy(x => int.Parse(x.art.Codice)).ToList();
                     }
                     break;
 
                 case 2:
-                    TList = TList.OrderBy(x => x.IdRiga).ToList();
+                    righeFattura = righeFattura.OrderBy(x => x.IdRiga).ToList();
                     break;
 
                 case 3:
-                    TList = TList.OrderBy(x => x.PkRigaOrdineProvenienza).ToList();
+                    righeFattura = righeFattura.OrderBy(x => x.PkRigaOrdineProvenienza).ToList();
                     break;
 
                 case 4:
-                    TList = TList.OrderBy(x => x.art.UM).ToList();
+                    righeFattura = righeFattura.OrderBy(x => x.art.UM).ToList();
                     break;
 
                 case 5:
-                    TList = TList.OrderBy(x => x.QuantitaImputata).ToList();
+                    righeFattura = righeFattura.OrderBy(x => x.QuantitaImputata).ToList();
                     break;
 
                 case 6:
-                    TList = TList.OrderBy(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList();
+                    righeFattura = righeFattura.OrderBy(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList();
                     break;
 
                 case 7:
-                    TList = TList.OrderBy(x => x.Valore[0]).ToList();
+                    righeFattura = righeFattura.OrderBy(x => x.Valore[0]).ToList();
                     break;
 
                 case 8:
-                    TList = TList.OrderBy(x => x.Valore[2]).ToList();
+                    righeFattura = righeFattura.OrderBy(x => x.Valore[2]).ToList();
                     break;
 
                 case -1:
                     if (codiceAlfanumerico)
                     {
-                        TList = TList.OrderByDescending(x => x.art.Codice).ToList();
+                        righeFattura = righeFattura.OrderByDescending(x => x.art.Codice).ToList();
                     }
                     else
                     {
-                        TList = TList.OrderByDescending(x => int.Parse(x.art.Codice)).ToList();
+                        righeFattura = righeFattura.OrderByDescending(x => int.Parse(x.art.Codice)).ToList();
                     }
                     break;
 
                 case -2:
-                    TList = TList.OrderByDescending(x => x.IdRiga).ToList();
+                    righeFattura = righeFattura.OrderByDescending(x => x.IdRiga).ToList();
                     break;
 
                 case -3:
-                    TList = TList.OrderByDescending(x => x.PkRigaOrdineProvenienza).ToList();
+                    righeFattura = righeFattura.OrderByDescending(x => x.PkRigaOrdineProvenienza).ToList();
                     break;
 
                 case -4:
-                    TList = TList.OrderByDescending(x => x.art.UM).ToList();
+                    righeFattura = righeFattura.OrderByDescending(x => x.art.UM).ToList();
                     break;
 
                 case -5:
-                    TList = TList.OrderByDescending(x => x.QuantitaImputata).ToList();
+                    righeFattura = righeFattura.OrderByDescending(x => x.QuantitaImputata).ToList();
                     break;
 
                 case -6:
-                    TList = TList.OrderByDescending(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList();
+                    righeFattura = righeFattura.OrderByDescending(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList();
                     break;
 
                 case -7:
-                    TList = TList.OrderByDescending(x => x.Valore[0]).ToList();
+                    righeFattura = righeFattura.OrderByDescending(x => x.Valore[0]).ToList();
                     break;
 
                 case -8:
-                    TList = TList.OrderByDescending(x => x.Valore[2]).ToList();
+                    righeFattura = righeFattura.OrderByDescending(x => x.Valore[2]).ToList();
                     break;
 
                 case -9:
                 case 9:
                     break;
             }
-            return TList;
+            return righeFattura;
         }
     }
     }

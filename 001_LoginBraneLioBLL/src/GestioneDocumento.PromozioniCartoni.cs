@@ -231,7 +231,7 @@ namespace Login.BraneLio.BLL
 
         internal static decimal GetQuantitaOmaggioConPromoQtaCartoniOmaggioInerente(IAmbiente Ambiente, TestataOrdine to, RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione rigaPromozione)
         {
-            decimal per = 0;
+            decimal qtaOmaggio = 0;
 
             if (IsPromozioneRigaQtaCartoniOmaggioInerenteApplicabile(Ambiente, to, rigaOrdine, rigaPromozione, rigaOrdine.QuantitaImputata))
             {
@@ -242,7 +242,7 @@ namespace Login.BraneLio.BLL
                     // Only whole cartons count toward the promotion. Example: 25 pieces with 12
                     // per carton gives 2 complete cartons, and the 1 leftover piece is ignored.
                     decimal ncompleti = Math.Floor(rigaOrdine.QuantitaImputata / QtaXImballoCartone);
-                    decimal riciclo;
+                    decimal cartoniOmaggio;
                     // The QtaNecessaria > 0 check guards the division in the non-fixed branch. A
                     // promotion row with zero required cartons always yields no free goods.
                     if ((rigaPromozione.riga.QtaNecessaria > 0) && (ncompleti >= rigaPromozione.riga.QtaNecessaria))
@@ -250,34 +250,34 @@ namespace Login.BraneLio.BLL
 
                         if (rigaPromozione.riga.IsQuantitaOmaggioFissa)
                         {
-                            riciclo = rigaPromozione.riga.QtaOmaggio;
+                            cartoniOmaggio = rigaPromozione.riga.QtaOmaggio;
                         }
                         else
                         {
                             // The non-fixed mode grants QtaOmaggio once for each full multiple of
                             // QtaNecessaria. Example: 7 cartons, 3 needed and 1 free gives 1 *
                             // floor(7/3) = 2 free cartons.
-                            riciclo = rigaPromozione.riga.QtaOmaggio * Math.Floor(ncompleti / rigaPromozione.riga.QtaNecessaria);
+                            cartoniOmaggio = rigaPromozione.riga.QtaOmaggio * Math.Floor(ncompleti / rigaPromozione.riga.QtaNecessaria);
                         }
                     }
                     else
                     {
-                        riciclo = 0;
+                        cartoniOmaggio = 0;
                     }
                     // The free amount is counted in cartons up to this point, so it is converted
                     // back to pieces. Example: 2 free cartons at 12 per carton gives 24 pieces.
-                    per = riciclo * QtaXImballoCartone;
+                    qtaOmaggio = cartoniOmaggio * QtaXImballoCartone;
                 }
                 else
                 {
-                    per = 0;
+                    qtaOmaggio = 0;
                 }
             }
             else
             {
-                per = 0;
+                qtaOmaggio = 0;
             }
-            return per;
+            return qtaOmaggio;
         }
 
         public static RigaOrdine GetFigliaOmaggioDaPromozione(IAmbiente ambiente, TestataOrdine testataOrdine, RigaOrdine rigaOrdine)
@@ -366,20 +366,20 @@ namespace Login.BraneLio.BLL
                 NumeroCartoniOmaggio = (int)rigaPromozione.riga.QtaOmaggio;
             }
             Listino listinoTer = ambiente.ParametriDAL.ListinoBaseXPromozioni;
-            Prezzatura obj;
+            Prezzatura prezzaturaListinoBase;
             if (!string.IsNullOrEmpty(listinoTer.Codice))
             {
-                obj = GestioneListino.GetPrezzaturaDaListino(ambiente, testataOrdine, listinoTer, rigaOrdine.art, rigaOrdine.QuantitaImputata);
+                prezzaturaListinoBase = GestioneListino.GetPrezzaturaDaListino(ambiente, testataOrdine, listinoTer, rigaOrdine.art, rigaOrdine.QuantitaImputata);
             }
             else
             {
-                obj = GestioneListino.GetPrezzatura(ambiente, rigaOrdine.art,
+                prezzaturaListinoBase = GestioneListino.GetPrezzatura(ambiente, rigaOrdine.art,
                 testataOrdine.ClienteDoc, testataOrdine.IndirizzoDoc, testataOrdine.PagamentoDoc, DateTime.Now,
                 rigaOrdine.QuantitaImputata, true, testataOrdine.IVATestata, testataOrdine.ContrattoApplicato,
                 null, testataOrdine.GrigliaScontiTestata);
             }
             // When no pricing is found, the reported base net price is 0.
-            PrezzoNettoListinoBase = obj != null ? obj.PrezzoNettoXVisualizzazione : 0;
+            PrezzoNettoListinoBase = prezzaturaListinoBase != null ? prezzaturaListinoBase.PrezzoNettoXVisualizzazione : 0;
         }
 
         public static RigaOrdine GetPrezzaturaRigaOrdineConPromozioneRigaQuantitaCartoniOmaggioInterno(IAmbiente ambiente, TestataOrdine testataOrdine, RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione rigaPromozione)
@@ -410,14 +410,14 @@ namespace Login.BraneLio.BLL
         public static List<RigaOrdine> GetListaRigheOmaggioXTestataQuantitaCartoniOmaggioInerente(IAmbiente Ambiente, TestataOrdine to, TestataPromozione tp)
         {
             List<RigaOrdine> result = new List<RigaOrdine>();
-            Listino router = null;
+            Listino listinoBase = null;
 
-            int RigheOrdineCorrettamenteInzializzate = 0, RigheTotaliOrdine = 0;
+            int idImballoXscatola = 0, nrCartoniOmaggio = 0;
             RigaPromozione rp = null;
 
-            var lroxomaggi = GetDatiXRigheOmaggioXTestataQuantitaCartoniOmaggioInerente(Ambiente, to, tp, ref router,
-                ref RigheOrdineCorrettamenteInzializzate,
-                ref RigheTotaliOrdine,
+            var lroxomaggi = GetDatiXRigheOmaggioXTestataQuantitaCartoniOmaggioInerente(Ambiente, to, tp, ref listinoBase,
+                ref idImballoXscatola,
+                ref nrCartoniOmaggio,
                 ref rp);
 
             if (lroxomaggi != null)
@@ -539,10 +539,10 @@ namespace Login.BraneLio.BLL
             // The existing promotion is removed before the data is recalculated, so the rebuilt
             // discounts start from clean pricing.
             EliminaPromozioneDiRigaRigaQuantitaCartoneSconto(ambiente, testataOrdine, rigaOrdine, rigaPromozione, lro);
-            Listino r = null;
-            int RigheOrdineCorrettamenteInzializzate = 0, RigheTotaliOrdine = 0;
+            Listino listinoBase = null;
+            int idImballoXscatola = 0, nrCartoniDellaPromozione = 0;
             List<RigaOrdine> lroMOD = null;
-            if (GetDatiXRigaQuantitaCartoneSconto(ambiente, testataOrdine, ref lro, rigaPromozione, ref r, ref RigheOrdineCorrettamenteInzializzate, ref RigheTotaliOrdine, ref lroMOD))
+            if (GetDatiXRigaQuantitaCartoneSconto(ambiente, testataOrdine, ref lro, rigaPromozione, ref listinoBase, ref idImballoXscatola, ref nrCartoniDellaPromozione, ref lroMOD))
             {
                 // Every line modified by the calculation is repriced and saved, not only the
                 // triggering line, because removing a line can change the discount on the others.

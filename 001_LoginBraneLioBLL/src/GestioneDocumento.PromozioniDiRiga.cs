@@ -230,7 +230,6 @@ namespace Login.BraneLio.BLL
 
         public static bool IsPromozioneGiaApplicata(IAmbiente Ambiente, TestataOrdine to, TestataPromozione tp)
         {
-            bool isPromoApplicata = false;
             // Free shipping is not stored on the lines; it counts as applied when the header's
             // shipping terms code equals the configured free-shipping code.
             if (tp.TipoPromozione == TipoTestataPromozione.PortoFranco)
@@ -242,8 +241,7 @@ namespace Login.BraneLio.BLL
             {
                 // For every other type the promotion counts as applied when at least one order
                 // line carries its code.
-                isPromoApplicata = GetRighe(Ambiente, to, false, null).Where(x => x.CodicePromozione == tp.Codice).Count() > 0;
-                return isPromoApplicata;
+                return GetRighe(Ambiente, to, false, null).Where(x => x.CodicePromozione == tp.Codice).Count() > 0;
             }            
         }
 

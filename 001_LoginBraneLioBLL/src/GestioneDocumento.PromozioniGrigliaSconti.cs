@@ -349,7 +349,7 @@ namespace Login.BraneLio.BLL
                             // ratio uses QtaNecessaria. Example: 23 cartons with QtaNecessaria 10
                             // gives floor(2.3) = 2 multiples. With QtaOmaggio 3 that is floor(3*2)
                             // = 6 free units.
-                            divisione = Math.Floor((decimal)NumeroTotaleCartoni / rr.QtaNecessaria);
+                            divisione = Math.Floor(NumeroTotaleCartoni / rr.QtaNecessaria);
                         }
                         else
                         {

@@ -51,7 +51,7 @@ namespace Login.BraneLio.BLL
             ListaRighePartecipantiAPromozione = GetRighePromozionabiliXTestataImportoMinimoSconto(Ambiente, to, tp, ListaRigheOrdineCompleta, ref ListinoBase);
 
             //Recupero le prezzature delle righe in cui non partecipano alla promo...
-            decimal tmp = 0;
+            decimal valoreRiga = 0;
             foreach (RigaOrdine ro in ListaRigheOrdineCompleta)
             {
                 // A line with no matching IdRiga among the participating lines is counted at its
@@ -61,8 +61,8 @@ namespace Login.BraneLio.BLL
                 {
                     if (ro.IsRigaOmaggio == false)
                     {
-                        tmp = ro.QuantitaImputata * ro.PrezzaturaImputata.PrezzoNettoXVisualizzazione;
-                        ValoreAttualeXPromozione += tmp;
+                        valoreRiga = ro.QuantitaImputata * ro.PrezzaturaImputata.PrezzoNettoXVisualizzazione;
+                        ValoreAttualeXPromozione += valoreRiga;
                     }
                 }
                 else
@@ -75,8 +75,8 @@ namespace Login.BraneLio.BLL
                     p.ScontiORicariche.AccodaSconto(RigaPromozioneXImportoMinimo.ScontoORicarica1);
                     p.ScontiORicariche.AccodaSconto(RigaPromozioneXImportoMinimo.ScontoORicarica2);
                     p.ScontiORicariche.AccodaSconto(RigaPromozioneXImportoMinimo.ScontoORicarica3);
-                    tmp = ro.QuantitaImputata * p.PrezzoNettoXVisualizzazione;
-                    ValoreAttualeXPromozione += tmp;
+                    valoreRiga = ro.QuantitaImputata * p.PrezzoNettoXVisualizzazione;
+                    ValoreAttualeXPromozione += valoreRiga;
                 }
             }
 

@@ -22,7 +22,7 @@ namespace Login.BraneLio.BLL
       {
         // The free line type comes from the document reason; if that lookup throws, the global
         // default is used, and an empty result is treated as a configuration error.
-        TipoRigaOmaggio = GestioneDocumento.GetTipoRigaOmaggio(Ambiente, ((TestataDocumento) to).PkDocDefinitivo.CausaleDocumento);
+        TipoRigaOmaggio = GestioneDocumento.GetTipoRigaOmaggio(Ambiente, to.PkDocDefinitivo.CausaleDocumento);
       }
       catch (Exception)
       {
@@ -30,12 +30,12 @@ namespace Login.BraneLio.BLL
       }
       if (string.IsNullOrEmpty(TipoRigaOmaggio))
         throw new Exception("Errore reperimento Tipo Riga Omaggio ");
-      List<RigaOrdineXCalcoloOmaggio> oledGetDatiXRigheOmaggio = GestioneDocumento.GetDatiXRigheOmaggioXTestataQuantitaCartoniOmaggioInerente(Ambiente, to, tp, ref ListinoBase, ref IdImballoXscatola, ref NrCartoniOmaggio, ref RigaPromozioneConQtaCartoni);
+      List<RigaOrdineXCalcoloOmaggio> righeXCalcoloOmaggio = GestioneDocumento.GetDatiXRigheOmaggioXTestataQuantitaCartoniOmaggioInerente(Ambiente, to, tp, ref ListinoBase, ref IdImballoXscatola, ref NrCartoniOmaggio, ref RigaPromozioneConQtaCartoni);
       // The helper returns no rows when the threshold is not met, so stop here without touching
       // any line.
-      if (NrCartoniOmaggio <= 0 || oledGetDatiXRigheOmaggio == null)
+      if (NrCartoniOmaggio <= 0 || righeXCalcoloOmaggio == null)
         return;
-      foreach (RigaOrdineXCalcoloOmaggio row in oledGetDatiXRigheOmaggio)
+      foreach (RigaOrdineXCalcoloOmaggio row in righeXCalcoloOmaggio)
       {
         // The whole line becomes a gift: it is turned into a free line in place and keeps no
         // reference, since there is no paid part left.
@@ -66,9 +66,9 @@ namespace Login.BraneLio.BLL
           riga.IdRigaDiRiferimento = new int?(row.RigaOriginale.IdRiga);
           riga.PrezzaturaImputata.PrezzoInValuta = Decimal.Zero;
           riga.Provvigione = new RigaProvvigioneXRigaOrdine();
-          int output = 0;
-          Ambiente.DocumentoDAL.InsertRiga(riga, ref output);
-          riga.IdRiga = output;
+          int idNuovaRiga = 0;
+          Ambiente.DocumentoDAL.InsertRiga(riga, ref idNuovaRiga);
+          riga.IdRiga = idNuovaRiga;
         }
         // The paid remainder stays on the original line, tagged with the promotion so it is found
         // again on removal, and its commission is recalculated for the reduced quantity.
@@ -90,12 +90,12 @@ namespace Login.BraneLio.BLL
     {
       bool IsAbilitatoCalcoloProvvigione = Ambiente.ParametriDAL.IsAbilitatoCalcoloProvvigioneSuRiga;
       bool IsProvvigioneSoloAPromo = Ambiente.ParametriDAL.IsProvvigioneCalcolataSoloSePresentePromozione;
-      string causaleDocumento = ((TestataDocumento) to).PkDocDefinitivo.CausaleDocumento;
+      string causaleDocumento = to.PkDocDefinitivo.CausaleDocumento;
       string TipoRigaDefaultXCausaleDocumento = GestioneDocumento.GetTipoRigaDefaultXCausaleDocumento(Ambiente, causaleDocumento);
       string TipoRigaOmaggio = string.Empty;
       try
       {
-        TipoRigaOmaggio = GestioneDocumento.GetTipoRigaOmaggio(Ambiente, ((TestataDocumento) to).PkDocDefinitivo.CausaleDocumento);
+        TipoRigaOmaggio = GestioneDocumento.GetTipoRigaOmaggio(Ambiente, to.PkDocDefinitivo.CausaleDocumento);
       }
       catch (Exception)
       {
@@ -103,29 +103,29 @@ namespace Login.BraneLio.BLL
       }
       if (string.IsNullOrEmpty(TipoRigaOmaggio))
         throw new Exception("Errore reperimento Tipo Riga Omaggio ");
-      List<RigaOrdine> modified = GestioneDocumento.GetRighe(Ambiente, to, false, (List<string>) null).Where<RigaOrdine>(x => x.CodicePromozione == tp.Codice).ToList<RigaOrdine>();
+      List<RigaOrdine> righeConPromozione = GestioneDocumento.GetRighe(Ambiente, to, false, null).Where<RigaOrdine>(x => x.CodicePromozione == tp.Codice).ToList<RigaOrdine>();
       // Free lines split off from a paid line: their quantity is added back to the source line of
       // the same article before they are deleted. If the source line is not found the free line is
       // still deleted and its quantity is lost.
-      List<RigaOrdine> list = modified.Where<RigaOrdine>(x => x.IdRigaDiRiferimento.HasValue && x.IdRigaDiRiferimento.Value != 0 && x.IsRigaOmaggio).ToList<RigaOrdine>();
-      foreach (RigaOrdine roOmaggio in list)
+      List<RigaOrdine> righeOmaggioConRiferimento = righeConPromozione.Where<RigaOrdine>(x => x.IdRigaDiRiferimento.HasValue && x.IdRigaDiRiferimento.Value != 0 && x.IsRigaOmaggio).ToList<RigaOrdine>();
+      foreach (RigaOrdine roOmaggio in righeOmaggioConRiferimento)
       {
-        RigaOrdine roD = modified.Where<RigaOrdine>(x => x.IdRiga == roOmaggio.IdRigaDiRiferimento && roOmaggio.art.CodiceInterno == x.art.CodiceInterno).FirstOrDefault<RigaOrdine>();
-        if (roD != null)
+        RigaOrdine rigaDiRiferimento = righeConPromozione.Where<RigaOrdine>(x => x.IdRiga == roOmaggio.IdRigaDiRiferimento && roOmaggio.art.CodiceInterno == x.art.CodiceInterno).FirstOrDefault<RigaOrdine>();
+        if (rigaDiRiferimento != null)
         {
-          roD.QuantitaImputata = roD.QuantitaImputata + roOmaggio.QuantitaImputata;
-          Ambiente.DocumentoDAL.UpdateRiga(roD);
+          rigaDiRiferimento.QuantitaImputata = rigaDiRiferimento.QuantitaImputata + roOmaggio.QuantitaImputata;
+          Ambiente.DocumentoDAL.UpdateRiga(rigaDiRiferimento);
         }
-        Ambiente.DocumentoDAL.DeleteRighe(((TestataDocumento) to).IsDefinitivoOProvvisorio, to.IDElaborazione, to.ProgressivoElaborazione, ((TestataDocumento) to).PkDocDefinitivo, roOmaggio.IdRiga);
+        Ambiente.DocumentoDAL.DeleteRighe(to.IsDefinitivoOProvvisorio, to.IDElaborazione, to.ProgressivoElaborazione, to.PkDocDefinitivo, roOmaggio.IdRiga);
       }
       // Lines are read again because the merge above changed quantities and removed rows; the free
       // lines still found here are deleted a second time defensively.
-      foreach (RigaOrdine riga in GestioneDocumento.GetRighe(Ambiente, to, false, (List<string>) null).Where<RigaOrdine>(x => x.CodicePromozione == tp.Codice).ToList<RigaOrdine>())
+      foreach (RigaOrdine riga in GestioneDocumento.GetRighe(Ambiente, to, false, null).Where<RigaOrdine>(x => x.CodicePromozione == tp.Codice).ToList<RigaOrdine>())
       {
         bool HasRigaDiRiferimento = riga.IdRigaDiRiferimento.HasValue && riga.IdRigaDiRiferimento.Value != 0;
         if (HasRigaDiRiferimento && riga.IsRigaOmaggio)
         {
-          Ambiente.DocumentoDAL.DeleteRighe(((TestataDocumento) to).IsDefinitivoOProvvisorio, to.IDElaborazione, to.ProgressivoElaborazione, ((TestataDocumento) to).PkDocDefinitivo, riga.IdRiga);
+          Ambiente.DocumentoDAL.DeleteRighe(to.IsDefinitivoOProvvisorio, to.IDElaborazione, to.ProgressivoElaborazione, to.PkDocDefinitivo, riga.IdRiga);
           continue;
         }
         // A free line with no reference was a whole line converted in place, so it goes back to
@@ -154,23 +154,23 @@ namespace Login.BraneLio.BLL
       ListinoBase = Ambiente.ParametriDAL.ListinoBaseXPromozioni;
       IdImballoXscatola = Ambiente.ParametriDAL.IdImballoDefinitoXScatola;
       NrCartoniOmaggio = 0;
-      List<RigaOrdine> lstRo = GestioneDocumento.GetRighe(Ambiente, to, false, (List<string>) null);
-      List<RigaPromozione> list = Ambiente.ListinoDAL.GetRighePromozioneFromCodiceTestata(tp.Codice).Where<RigaPromozione>(x => x.TipoRiga == TipoRigaPromozione.QuantitaCartoni).ToList<RigaPromozione>();
+      List<RigaOrdine> lstRo = GestioneDocumento.GetRighe(Ambiente, to, false, null);
+      List<RigaPromozione> righeQuantitaCartoni = Ambiente.ListinoDAL.GetRighePromozioneFromCodiceTestata(tp.Codice).Where<RigaPromozione>(x => x.TipoRiga == TipoRigaPromozione.QuantitaCartoni).ToList<RigaPromozione>();
       // Exactly one carton-quantity row is required; with none or several, the method returns an
       // empty list and NrCartoniOmaggio stays 0, so nothing is applied.
-      if (list.Count != 1)
+      if (righeQuantitaCartoni.Count != 1)
         return calcoloOmaggioList;
-      RigaPromozioneConQtaCartoni = list.First<RigaPromozione>();
+      RigaPromozioneConQtaCartoni = righeQuantitaCartoni.First<RigaPromozione>();
       RigaPromozioneXVisualizzazione promozioneXvisualizzazione = new RigaPromozioneXVisualizzazione()
       {
         testata = tp,
         riga = RigaPromozioneConQtaCartoni
       };
-      List<RigaOrdine> list1 = GestioneDocumento.GetRighePromozionabiliXTestataQuantitaCartoniOmaggioInerente(Ambiente, to, promozioneXvisualizzazione, lstRo, ListinoBase, IdImballoXscatola, new bool?());
-      if (list1 != null && list1.Count != 0)
+      List<RigaOrdine> righePromozionabili = GestioneDocumento.GetRighePromozionabiliXTestataQuantitaCartoniOmaggioInerente(Ambiente, to, promozioneXvisualizzazione, lstRo, ListinoBase, IdImballoXscatola, new bool?());
+      if (righePromozionabili != null && righePromozionabili.Count != 0)
       {
         decimal totaleCartoni = 0.0M;
-        foreach (RigaOrdine riga in list1)
+        foreach (RigaOrdine riga in righePromozionabili)
         {
           decimal qtaXimballoCartone = GestioneArticolo.GetQtaXImballoCartone(Ambiente, riga.art, new int?(IdImballoXscatola));
           if (qtaXimballoCartone > Decimal.Zero)
@@ -199,15 +199,15 @@ namespace Login.BraneLio.BLL
       }
       if (NrCartoniOmaggio > 0)
       {
-        int NrCartoniOmaggio1 = NrCartoniOmaggio;
-        int IdImballoXscatola1 = Ambiente.ParametriDAL.IdImballoDefinitoXScatola;
+        int NrCartoniOmaggioResidui = NrCartoniOmaggio;
+        int IdImballoXscatolaPerOrdinamento = Ambiente.ParametriDAL.IdImballoDefinitoXScatola;
         // Cheapest carton first: lines are ordered by net price times units per carton, then by
         // quantity, so free cartons are taken from the lowest-value cartons before dearer ones.
-        List<RigaOrdine> list2 = list1.OrderBy<RigaOrdine, Decimal>(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione * GestioneArticolo.GetQtaXImballoCartone(Ambiente, x.art, new int?(IdImballoXscatola1))).ThenBy<RigaOrdine, Decimal>(x => x.QuantitaImputata).ToList<RigaOrdine>();
-        foreach (RigaOrdine riga in list2)
+        List<RigaOrdine> righeOrdinatePerValore = righePromozionabili.OrderBy<RigaOrdine, Decimal>(x => x.PrezzaturaImputata.PrezzoNettoXVisualizzazione * GestioneArticolo.GetQtaXImballoCartone(Ambiente, x.art, new int?(IdImballoXscatolaPerOrdinamento))).ThenBy<RigaOrdine, Decimal>(x => x.QuantitaImputata).ToList<RigaOrdine>();
+        foreach (RigaOrdine riga in righeOrdinatePerValore)
         {
           decimal qtaXimballoCartone = GestioneArticolo.GetQtaXImballoCartone(Ambiente, riga.art, new int?(IdImballoXscatola));
-          // No zero guard here: every line in list1 also passed through the promotable filter, but
+          // No zero guard here: every line in righePromozionabili also passed through the promotable filter, but
           // a line whose article has no carton size would divide by zero; the first pass skipped
           // such lines with a > 0 check.
           decimal cartoniRiga = Math.Floor(riga.QuantitaImputata / qtaXimballoCartone);
@@ -219,25 +219,25 @@ namespace Login.BraneLio.BLL
               NuovaQuantitaRiga = riga.QuantitaImputata,
               QuantitaOmaggio = 0.0M
             };
-            if (NrCartoniOmaggio1 > 0)
+            if (NrCartoniOmaggioResidui > 0)
             {
               // Partial case: fewer free cartons remain than this line holds, so only that many
               // cartons become free and the rest stays paid. Example: 3 free cartons left, line
               // has 5 cartons of 12 = 60 units; free quantity 36, new line quantity 24, and
               // nothing is left to give.
-              if ((decimal) NrCartoniOmaggio1 < cartoniRiga)
+              if (NrCartoniOmaggioResidui < cartoniRiga)
               {
-                calcoloOmaggio.QuantitaOmaggio = (decimal) NrCartoniOmaggio1 * qtaXimballoCartone;
+                calcoloOmaggio.QuantitaOmaggio = NrCartoniOmaggioResidui * qtaXimballoCartone;
                 if (calcoloOmaggio.QuantitaOmaggio > calcoloOmaggio.RigaOriginale.QuantitaImputata)
                   throw new Exception("Errore nel calcolo cartoni omaggio riga " + calcoloOmaggio.RigaOriginale.IdRiga.ToString() + " Qta Omaggio Calcolata: " + calcoloOmaggio.QuantitaOmaggio.ToString() + "; Qta Originale: " + calcoloOmaggio.RigaOriginale.QuantitaImputata.ToString());
                 calcoloOmaggio.NuovaQuantitaRiga = calcoloOmaggio.RigaOriginale.QuantitaImputata - calcoloOmaggio.QuantitaOmaggio;
-                NrCartoniOmaggio1 = 0;
+                NrCartoniOmaggioResidui = 0;
               }
               else
               {
                 calcoloOmaggio.QuantitaOmaggio = calcoloOmaggio.RigaOriginale.QuantitaImputata;
                 calcoloOmaggio.NuovaQuantitaRiga = 0.0M;
-                NrCartoniOmaggio1 = NrCartoniOmaggio1 - (int) cartoniRiga;
+                NrCartoniOmaggioResidui = NrCartoniOmaggioResidui - (int) cartoniRiga;
               }
             }
             // Lines reached after the free cartons run out are still added, with zero free
@@ -267,30 +267,30 @@ namespace Login.BraneLio.BLL
 
     public static int GetNumeroCartoniXDocumentoUtilizzabiliXPromozione(IAmbiente Ambiente, TestataOrdine to, TestataPromozione tp)
     {
-      List<RigaOrdine> lstRo = GestioneDocumento.GetRighe(Ambiente, to, false, (List<string>) null);
+      List<RigaOrdine> lstRo = GestioneDocumento.GetRighe(Ambiente, to, false, null);
       int IdImballoXscatola = Ambiente.ParametriDAL.IdImballoDefinitoXScatola;
       Listino ListinoBase = Ambiente.ParametriDAL.ListinoBaseXPromozioni;
-      List<RigaPromozione> list1 = Ambiente.ListinoDAL.GetRighePromozioneFromCodiceTestata(tp.Codice).Where<RigaPromozione>(x => x.TipoRiga == TipoRigaPromozione.QuantitaCartoni).ToList<RigaPromozione>();
-      if (list1.Count != 1)
+      List<RigaPromozione> righeQuantitaCartoni = Ambiente.ListinoDAL.GetRighePromozioneFromCodiceTestata(tp.Codice).Where<RigaPromozione>(x => x.TipoRiga == TipoRigaPromozione.QuantitaCartoni).ToList<RigaPromozione>();
+      if (righeQuantitaCartoni.Count != 1)
         return 0;
-      RigaPromozione riga = list1.First<RigaPromozione>();
+      RigaPromozione riga = righeQuantitaCartoni.First<RigaPromozione>();
       RigaPromozioneXVisualizzazione promozioneXvisualizzazione = new RigaPromozioneXVisualizzazione()
       {
         testata = tp,
         riga = riga
       };
-      List<RigaOrdine> list2;
+      List<RigaOrdine> righePromozionabili;
       // This counts the same cartons as the apply path, so the user can be shown how many cartons
       // qualify; it returns 0 when the promotion has no single carton row.
-      if ((list2 = GestioneDocumento.GetRighePromozionabiliXTestataQuantitaCartoniOmaggioInerente(Ambiente, to, promozioneXvisualizzazione, lstRo, ListinoBase, IdImballoXscatola, new bool?())).Count == 0)
+      if ((righePromozionabili = GestioneDocumento.GetRighePromozionabiliXTestataQuantitaCartoniOmaggioInerente(Ambiente, to, promozioneXvisualizzazione, lstRo, ListinoBase, IdImballoXscatola, new bool?())).Count == 0)
         return 0;
       decimal totaleCartoni = 0.0M;
-      foreach (RigaOrdine riga1 in list2)
+      foreach (RigaOrdine rigaPromozionabile in righePromozionabili)
       {
-        decimal qtaXimballoCartone = GestioneArticolo.GetQtaXImballoCartone(Ambiente, riga1.art, new int?(IdImballoXscatola));
+        decimal qtaXimballoCartone = GestioneArticolo.GetQtaXImballoCartone(Ambiente, rigaPromozionabile.art, new int?(IdImballoXscatola));
         if (qtaXimballoCartone > Decimal.Zero)
         {
-          decimal cartoniRiga = Math.Floor(riga1.QuantitaImputata / qtaXimballoCartone);
+          decimal cartoniRiga = Math.Floor(rigaPromozionabile.QuantitaImputata / qtaXimballoCartone);
           totaleCartoni += (int) cartoniRiga;
         }
       }
@@ -299,11 +299,11 @@ namespace Login.BraneLio.BLL
 
     internal static bool IsTestataImportoMinimoScontoApplicabile(IAmbiente Ambiente, TestataOrdine to, TestataPromozione tp, List<RigaOrdine> lro, ref RigaPromozione rigaPromozione)
     {
-      Listino lst = null;
-      decimal MoltiplicatoreImportoMinimo = 0.0M;
-      List<RigaOrdine> lstRo = null;
+      Listino ListinoBase = null;
+      decimal ValoreAttualeXPromozione = 0.0M;
+      List<RigaOrdine> ListaRighePartecipanti = null;
       RigaPromozione riga = null;
-      bool result = GestioneDocumento.GetDatiXTestataImportoMinimoSconto(Ambiente, to, ref lro, tp, ref lst, ref MoltiplicatoreImportoMinimo, ref lstRo, ref riga);
+      bool result = GestioneDocumento.GetDatiXTestataImportoMinimoSconto(Ambiente, to, ref lro, tp, ref ListinoBase, ref ValoreAttualeXPromozione, ref ListaRighePartecipanti, ref riga);
       rigaPromozione = riga;
       return result;
     }
@@ -343,27 +343,27 @@ namespace Login.BraneLio.BLL
       // The promotion is removed first so prices start from standard and the eligibility check
       // does not see discounts that are already applied.
       GestioneDocumento.EliminaPromozioneTestataImportoMinimoSconto(Ambiente, to, tp);
-      List<RigaOrdine> righeOrdine = GestioneDocumento.GetRighe(Ambiente, to, false, (List<string>) null);
-      Listino lst = null;
-      decimal MoltiplicatoreImportoMinimo = 0.0M;
-      List<RigaOrdine> lro1 = null;
+      List<RigaOrdine> righeOrdine = GestioneDocumento.GetRighe(Ambiente, to, false, null);
+      Listino ListinoBase = null;
+      decimal ValoreAttualeXPromozione = 0.0M;
+      List<RigaOrdine> righePartecipanti = null;
       RigaPromozione riga = null;
-      if (!GestioneDocumento.GetDatiXTestataImportoMinimoSconto(Ambiente, to, ref righeOrdine, tp, ref lst, ref MoltiplicatoreImportoMinimo, ref lro1, ref riga))
+      if (!GestioneDocumento.GetDatiXTestataImportoMinimoSconto(Ambiente, to, ref righeOrdine, tp, ref ListinoBase, ref ValoreAttualeXPromozione, ref righePartecipanti, ref riga))
         return;
-      foreach (RigaOrdine L in lro1)
+      foreach (RigaOrdine rigaPartecipante in righePartecipanti)
       {
         // Pricing is reset to the standard one before the three promotion discounts are appended,
         // so applying twice never stacks discounts.
-        L.PrezzaturaImputata = L.PrezzaturaStandard.Clone() as Prezzatura;
-        L.PrezzaturaImputata.ScontiORicariche.AccodaSconto(riga.ScontoORicarica1);
-        L.PrezzaturaImputata.ScontiORicariche.AccodaSconto(riga.ScontoORicarica2);
-        L.PrezzaturaImputata.ScontiORicariche.AccodaSconto(riga.ScontoORicarica3);
-        L.CodicePromozione = tp.Codice;
-        L.IdRigaPromozione = new int?(riga.IdRiga);
-        L.Provvigione = new RigaProvvigioneXRigaOrdine();
+        rigaPartecipante.PrezzaturaImputata = rigaPartecipante.PrezzaturaStandard.Clone() as Prezzatura;
+        rigaPartecipante.PrezzaturaImputata.ScontiORicariche.AccodaSconto(riga.ScontoORicarica1);
+        rigaPartecipante.PrezzaturaImputata.ScontiORicariche.AccodaSconto(riga.ScontoORicarica2);
+        rigaPartecipante.PrezzaturaImputata.ScontiORicariche.AccodaSconto(riga.ScontoORicarica3);
+        rigaPartecipante.CodicePromozione = tp.Codice;
+        rigaPartecipante.IdRigaPromozione = new int?(riga.IdRiga);
+        rigaPartecipante.Provvigione = new RigaProvvigioneXRigaOrdine();
         if (IsAbilitatoCalcoloProvvigione || IsProvvigioneSoloAPromo)
-          L.Provvigione = GestioneDocumento.GetScaglioneProvvigioneRiga(Ambiente, to, L, IsProvvigioneSoloAPromo);
-        Ambiente.DocumentoDAL.UpdateRiga(L);
+          rigaPartecipante.Provvigione = GestioneDocumento.GetScaglioneProvvigioneRiga(Ambiente, to, rigaPartecipante, IsProvvigioneSoloAPromo);
+        Ambiente.DocumentoDAL.UpdateRiga(rigaPartecipante);
       }
     }
 
@@ -371,7 +371,7 @@ namespace Login.BraneLio.BLL
     {
       bool IsAbilitatoCalcoloProvvigione = Ambiente.ParametriDAL.IsAbilitatoCalcoloProvvigioneSuRiga;
       bool IsProvvigioneSoloAPromo = Ambiente.ParametriDAL.IsProvvigioneCalcolataSoloSePresentePromozione;
-      List<RigaOrdine> lst = GestioneDocumento.GetRighe(Ambiente, to, false, (List<string>) null).Where<RigaOrdine>(x => x.CodicePromozione == tp.Codice).ToList<RigaOrdine>();
+      List<RigaOrdine> lst = GestioneDocumento.GetRighe(Ambiente, to, false, null).Where<RigaOrdine>(x => x.CodicePromozione == tp.Codice).ToList<RigaOrdine>();
       if (lst == null || lst.Count <= 0)
         return;
       foreach (RigaOrdine riga in lst)

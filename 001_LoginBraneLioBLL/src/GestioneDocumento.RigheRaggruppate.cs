@@ -91,7 +91,7 @@ namespace Login.BraneLio.BLL
                 // TipoRecord 1 marks a summary row; the final ThenByDescending on TipoRecord puts
                 // it ahead of the order lines of the same article, assuming those lines carry a
                 // lower value.
-                entity.TipoRecord = 1;
+                entity.TipoRecord = (int)TipoRecordXListaArticoliRaggruppati.ArticoloRaggruppato;
                 entity.Riga.art.CodiceInterno = item.ArticoloRaggruppato.CodiceInterno;
                 entity.Riga.art.Codice = item.ArticoloRaggruppato.Codice;
                 entity.Riga.art.Descrizione = item.ArticoloRaggruppato.Descrizione;

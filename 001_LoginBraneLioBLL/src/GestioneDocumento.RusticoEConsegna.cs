@@ -97,15 +97,15 @@ namespace Login.BraneLio.BLL
         /// </summary>
         public static string GetStringaDescrizioniAggiuntiveFromLista(List<RigaDescrizioneAggiuntiva> lrda)
         {
-            string temp = "";
+            string testoUnico = "";
             if (lrda != null && lrda.Count > 0)
             {
                 foreach (var item in lrda)
                 {
-                    temp += item.Descrizione;
+                    testoUnico += item.Descrizione;
                 }
             }
-            return temp;
+            return testoUnico;
         }
 
         /// <summary>
@@ -549,7 +549,7 @@ namespace Login.BraneLio.BLL
 
             //Creo la riga RigaOrdineRaggruppata di totalizzazione delle quantità
             RigaOrdineRaggruppata totalizzazione = new RigaOrdineRaggruppata();
-            totalizzazione.TipoRecord = 1;//1 è il valore della riga totalizzante
+            totalizzazione.TipoRecord = (int)TipoRecordXListaArticoliRaggruppati.ArticoloRaggruppato;//1 è il valore della riga totalizzante
             //Creo tutte le varibili di calcolo
             decimal totImp = 0,
                 totVal = 0,

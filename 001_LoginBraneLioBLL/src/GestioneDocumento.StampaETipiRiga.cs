@@ -240,12 +240,8 @@ namespace Login.BraneLio.BLL
         /// </summary>
         public static bool IsTipoRigaOmaggio(IAmbiente Ambiente, string causaleDocumento, string TipoRiga)
         {
-            string RigaOmaggio = string.Empty;
-
             List<TipoRiga> TipiRiga = Ambiente.DocumentoDAL.GetTipiRigaXCausaleDocumento(causaleDocumento, false, TipoRiga);
-            int ret = TipiRiga.Where(x => x.FlagTipoMerce.Equals("I") || x.FlagTipoMerce.Equals("N") || x.FlagTipoMerce.Equals("S")).ToList<TipoRiga>().Count;
-
-            return ret > 0;
+            return TipiRiga.Where(x => x.FlagTipoMerce.Equals("I") || x.FlagTipoMerce.Equals("N") || x.FlagTipoMerce.Equals("S")).ToList<TipoRiga>().Count > 0;
         }
 
         public static bool IsTipoRigaComodato(IAmbiente Ambiente, string TipoRiga)

@@ -45,7 +45,7 @@ namespace Login.BraneLio.BLL
         public static bool UpdatePortoTestataXCambioImporto(IAmbiente Ambiente, Int32 IdElaborazione, Int32 ProgressivoElaborazione)
         {
             bool isPortoModificato = false;
-            decimal importoMinimoPortoFranco = (decimal)Ambiente.ParametriDAL.ImportoMinimoPortoFranco;
+            decimal importoMinimoPortoFranco = Ambiente.ParametriDAL.ImportoMinimoPortoFranco;
             // A threshold of zero or less, or a free-carriage code that is empty or "0", disables
             // the rule entirely and nothing is read.
             if (importoMinimoPortoFranco > 0)
@@ -158,9 +158,9 @@ namespace Login.BraneLio.BLL
             // below are appended to the confirmed list itself.
             llFinalList = ltoInoltratiDaBMS;
 
-            foreach (var loltoInNONDaBMS3 in loltoInNONDaBMS)
+            foreach (var testataNonDaBMS in loltoInNONDaBMS)
             {
-                llFinalList.Add(loltoInNONDaBMS3);
+                llFinalList.Add(testataNonDaBMS);
             }
 
 

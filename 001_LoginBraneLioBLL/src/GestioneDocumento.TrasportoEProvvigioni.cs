@@ -43,9 +43,9 @@ namespace Login.BraneLio.BLL
             //di evento Keypress sulle textbox
             if (ListaRigheNonInseriteInCarrello != null)
             {
-                foreach (RigaOrdine ro2 in ListaRigheNonInseriteInCarrello)
+                foreach (RigaOrdine rigaNonInserita in ListaRigheNonInseriteInCarrello)
                 {
-                    ListaRigheOrdineCompleta.Add(ro2);
+                    ListaRigheOrdineCompleta.Add(rigaNonInserita);
                 }
             }
             #endregion Gestione righe non inserite nel carrello per sopperire al mancato aggiornamento del db
@@ -157,9 +157,9 @@ namespace Login.BraneLio.BLL
             //di evento Keypress sulle textbox
             if (ListaRigheNonInseriteInCarrello != null)
             {
-                foreach (RigaOrdine ro2 in ListaRigheNonInseriteInCarrello)
+                foreach (RigaOrdine rigaNonInserita in ListaRigheNonInseriteInCarrello)
                 {
-                    ListaRigheOrdineCompleta.Add(ro2);
+                    ListaRigheOrdineCompleta.Add(rigaNonInserita);
                 }
             }
             #endregion Gestione righe non inserite nel carrello per sopperire al mancato aggiornamento del db

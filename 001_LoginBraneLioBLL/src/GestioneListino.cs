@@ -1843,21 +1843,21 @@ namespace Login.BraneLio.BLL
         {
             List<Entity.RigaPromozione> result = new List<Entity.RigaPromozione>();
 
-            List<Entity.RigaPromozione> lrp1 = null;
-            List<Entity.RigaPromozione> lrp2 = null;
+            List<Entity.RigaPromozione> righePromozione = null;
+            List<Entity.RigaPromozione> righePromozioneTagliaEColore = null;
 
             //priorità di copia a toglia e colore rispetto a padri di promozione.
             if (IsSoloArticoliTagliaEColoreOArticoliPadri == false || IsSoloArticoliTagliaEColoreOArticoliPadri == null)
             {
-                lrp1 = Ambiente.ListinoDAL.GetRighePromozione(ltp, art);
+                righePromozione = Ambiente.ListinoDAL.GetRighePromozione(ltp, art);
             }
             if (IsSoloArticoliTagliaEColoreOArticoliPadri == true || IsSoloArticoliTagliaEColoreOArticoliPadri == null)
             {
-                lrp2 = Ambiente.ListinoDAL.GetRighePromozioneSoloTagliaEColore(ltp, art);
+                righePromozioneTagliaEColore = Ambiente.ListinoDAL.GetRighePromozioneSoloTagliaEColore(ltp, art);
             }
 
-            if (lrp1 != null && lrp1.Any()) result.AddRange(lrp1);
-            if (lrp2 != null && lrp2.Any()) result.AddRange(lrp2);
+            if (righePromozione != null && righePromozione.Any()) result.AddRange(righePromozione);
+            if (righePromozioneTagliaEColore != null && righePromozioneTagliaEColore.Any()) result.AddRange(righePromozioneTagliaEColore);
 
             result = GetListaRighePromozioniConvertite(Ambiente, art, result);
             return result;
@@ -1963,10 +1963,10 @@ namespace Login.BraneLio.BLL
             // and its channels are loaded.
             if (!string.IsNullOrEmpty(codicePromo))
             {
-                Entity.TestataPromozione x = Ambiente.ListinoDAL.GetTestataPromozione(codicePromo);
-                if (x != null)
+                Entity.TestataPromozione testataPromozione = Ambiente.ListinoDAL.GetTestataPromozione(codicePromo);
+                if (testataPromozione != null)
                 {
-                    ltp.Add(x);
+                    ltp.Add(testataPromozione);
                 }
             }
             else
@@ -2218,7 +2218,7 @@ namespace Login.BraneLio.BLL
         {
             List<Entity.RigaPromozioneEstensione01> lrpec = Ambiente.ListinoDAL.GetRighePromozioneEstensione01FromCodiceTestata(CodicePromozione);
 
-            List<Entity.RigaPromozioneEstensione01XRigaOrdine> bola = new List<Entity.RigaPromozioneEstensione01XRigaOrdine>();
+            List<Entity.RigaPromozioneEstensione01XRigaOrdine> righeOrdineConPromozione = new List<Entity.RigaPromozioneEstensione01XRigaOrdine>();
 
             // Keeps order lines whose article type appears in the extension, paired with the rows
             // whose technical-characteristic value the article has.
@@ -2229,16 +2229,16 @@ namespace Login.BraneLio.BLL
                 List<Entity.RigaPromozioneEstensione01> lrpecXAgg = lrpec.Where(prom => lcaratTecn.Any(cartec => cartec.Valore == prom.ValoreCaratteristicaTecnica)).ToList();
                 if (lrpecXAgg != null && lrpecXAgg.Count > 0)
                 {
-                    Entity.RigaPromozioneEstensione01XRigaOrdine pp1 = new Entity.RigaPromozioneEstensione01XRigaOrdine
+                    Entity.RigaPromozioneEstensione01XRigaOrdine rigaOrdineConPromozione = new Entity.RigaPromozioneEstensione01XRigaOrdine
                     {
                         RigaOrd = rigaOrdine,
                         RighePromozioneEstensione01 = lrpecXAgg
                     };
-                    bola.Add(pp1);
+                    righeOrdineConPromozione.Add(rigaOrdineConPromozione);
                 }
             }
 
-            return bola;
+            return righeOrdineConPromozione;
         }
 
         public static List<Entity.TestataPromozione> GetListaPromozioniPerCliente(Interface.IAmbiente ambiente, Entity.TestataOrdine testataOrdine)

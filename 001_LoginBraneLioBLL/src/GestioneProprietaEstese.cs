@@ -220,10 +220,10 @@ namespace Login.BraneLio.BLL
 
             LoadCacheTipoCellaVisualizzazione(ambiente);
 
-            List<FieldGUI> list = null;
-            if (_cacheTipoCellaVisualizzazione?.TryGetValue(tipoCellaVisualizzazione, out list) ?? false)
+            List<FieldGUI> listaFieldGUI = null;
+            if (_cacheTipoCellaVisualizzazione?.TryGetValue(tipoCellaVisualizzazione, out listaFieldGUI) ?? false)
             {
-                foreach (FieldGUI item in list)
+                foreach (FieldGUI item in listaFieldGUI)
                 {
                     // The cached FieldGUI is cloned before its Value is set, so the shared cache
                     // entries are never changed.

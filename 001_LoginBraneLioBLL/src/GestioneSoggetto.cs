@@ -904,8 +904,8 @@ namespace Login.BraneLio.BLL
             if (IsNuovoUser)
             {
                 string CodiceUtenteNuovo = CodiceUtente;
-                List<AgenteEsternoMyMB> mmm = Ambiente.SoggettoDAL.GetAgentiEsterni(CodiceUtenteDaSostituire, Entity.TipoUtente.SuperAdmin, null, null);
-                foreach (AgenteEsternoMyMB ae in mmm)
+                List<AgenteEsternoMyMB> agentiEsterni = Ambiente.SoggettoDAL.GetAgentiEsterni(CodiceUtenteDaSostituire, Entity.TipoUtente.SuperAdmin, null, null);
+                foreach (AgenteEsternoMyMB ae in agentiEsterni)
                 {
                     ae.CodiceUtente = CodiceUtenteNuovo;
                     ae.CodiceUtenteInterno = CodiceInternoUtente;
@@ -1600,10 +1600,10 @@ namespace Login.BraneLio.BLL
         public static List<InfoFormSchedaCliente> GetInfoFormClienteModelloXNazioni(IAmbiente Ambiente)
         {
             string NomeFormDefault = "SchedaCliente";
-            List<Gerecord> mmm = Ambiente.UtilityDAL.GetGerecord("F.009101-CLI-MOD-XNAZI", null);
+            List<Gerecord> modelliXNazioni = Ambiente.UtilityDAL.GetGerecord("F.009101-CLI-MOD-XNAZI", null);
             List<InfoFormSchedaCliente> ListaRet = new List<InfoFormSchedaCliente>();
 
-            foreach (Gerecord ger in mmm)
+            foreach (Gerecord ger in modelliXNazioni)
             {
                 InfoFormSchedaCliente ifsc = new InfoFormSchedaCliente();
                 ifsc.CodiceNazione = ger.ElementoRecord;
@@ -1961,10 +1961,10 @@ namespace Login.BraneLio.BLL
 
                     if (ListaInd.Count > 0)
                     {
-                        List<TestataOrdine> mmm = ambiente.DocumentoDAL.GetListaTestateOrdini(false, Entity.TipoDocumento.NonDefinito, null, null, null, 0, 0, 0, CliTemporaneo.CodiceInterno, null, null, null, null, false, null, null, null, null, true, null, null, null, null, null, null, null, null, null, null, null, null, null, false, false, null);
+                        List<TestataOrdine> testateOrdiniCliente = ambiente.DocumentoDAL.GetListaTestateOrdini(false, Entity.TipoDocumento.NonDefinito, null, null, null, 0, 0, 0, CliTemporaneo.CodiceInterno, null, null, null, null, false, null, null, null, null, true, null, null, null, null, null, null, null, null, null, null, null, null, null, false, false, null);
                         foreach (Indirizzo ind in ListaInd)
                         {
-                            foreach (TestataOrdine to in mmm.Where(x => x.IndirizzoDoc.Codice == ind.CodiceTemporaneo).ToList())
+                            foreach (TestataOrdine to in testateOrdiniCliente.Where(x => x.IndirizzoDoc.Codice == ind.CodiceTemporaneo).ToList())
                             {
                                 ambiente.Logger.LogEvent(LevelMessage.INFO, "ConfermaNuovoCliente", string.Format("Prima di UpdateClienteEIndirizzoInOrdineProvvisorio to.IDElaborazione {0};", to.IDElaborazione) + string.Format("to.ProgressivoElaborazione: {0};", to.ProgressivoElaborazione) + "ClienteDefinitivo.CodiceInterno: " + ClienteDefinitivo.CodiceInterno + ";ind.Codice: " + ind.Codice);
                                 ambiente.DocumentoDAL.UpdateClienteEIndirizzoInOrdineProvvisorio(to.IDElaborazione, to.ProgressivoElaborazione, ClienteDefinitivo.CodiceInterno, ind.Codice);

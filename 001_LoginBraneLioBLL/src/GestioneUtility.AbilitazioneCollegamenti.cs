@@ -32,49 +32,48 @@ namespace Login.BraneLio.BLL
         /// <param name="tipoTastiera"></param>
         public static void SaveCambioTipoTastieraOrCriterioXRicercaCliente(IAmbiente ambiente, string idField, TipoRicercaStringa tipoCriterio, TipoTastiera tipoTastiera)
         {
-            Dictionary<string, string> dictionary = GetCacheRicecaEstesaCliente(ambiente);
+            Dictionary<string, string> valoriCache = GetCacheRicecaEstesaCliente(ambiente);
             // Criterion and keyboard are stored under separate keys built from the field id, so
             // each search field keeps its own pair.
             var parametroCriterio = "criterio_" + idField;
-            if (dictionary.ContainsKey(parametroCriterio))
-                dictionary[parametroCriterio] = tipoCriterio.ToString();
+            if (valoriCache.ContainsKey(parametroCriterio))
+                valoriCache[parametroCriterio] = tipoCriterio.ToString();
             else
-                dictionary.Add(parametroCriterio, tipoCriterio.ToString());
+                valoriCache.Add(parametroCriterio, tipoCriterio.ToString());
             var parametroTastiera = "tastiera_" + idField;
-            if (dictionary.ContainsKey(parametroTastiera))
-                dictionary[parametroTastiera] = tipoTastiera.ToString();
+            if (valoriCache.ContainsKey(parametroTastiera))
+                valoriCache[parametroTastiera] = tipoTastiera.ToString();
             else
-                dictionary.Add(parametroTastiera, tipoTastiera.ToString());
+                valoriCache.Add(parametroTastiera, tipoTastiera.ToString());
             // Both values are written back together in one save after the dictionary is updated.
-            SaveCacheRicercaEstesaCliente(ambiente, dictionary);
+            SaveCacheRicercaEstesaCliente(ambiente, valoriCache);
         }
 
         private static Dictionary<string, string> GetCacheTipoFocusFiltroVeloce(IAmbiente ambiente)
         {
             // When no history record exists an empty dictionary is returned, so the first save
             // creates the entry instead of reading a missing cache.
-            Dictionary<string, string> dictionary = !RecordMyCache.IsValorizato(GetRecordCache(ambiente, "TipoFocusFiltroVeloce", TipoRecordCache.Cache_Storico)) ? new Dictionary<string, string>() : GetCache(ambiente, "TipoFocusFiltroVeloce");
-            return dictionary;
+            return !RecordMyCache.IsValorizato(GetRecordCache(ambiente, "TipoFocusFiltroVeloce", TipoRecordCache.Cache_Storico)) ? new Dictionary<string, string>() : GetCache(ambiente, "TipoFocusFiltroVeloce");
         }
 
         public static void SaveCache_TipoFocusFiltroVeloce(IAmbiente ambiente, string valore)
         {
-            Dictionary<string, string> dictionary = GetCacheTipoFocusFiltroVeloce(ambiente);
+            Dictionary<string, string> valoriCache = GetCacheTipoFocusFiltroVeloce(ambiente);
             // The single key is added on the first save and overwritten afterwards.
-            if (!dictionary.ContainsKey("TipoFocusFiltroVeloce"))
-                dictionary.Add("TipoFocusFiltroVeloce", valore);
+            if (!valoriCache.ContainsKey("TipoFocusFiltroVeloce"))
+                valoriCache.Add("TipoFocusFiltroVeloce", valore);
             else
-                dictionary["TipoFocusFiltroVeloce"] = valore;
-            InsertOrUpdateCache(ambiente, "TipoFocusFiltroVeloce", dictionary);
+                valoriCache["TipoFocusFiltroVeloce"] = valore;
+            InsertOrUpdateCache(ambiente, "TipoFocusFiltroVeloce", valoriCache);
         }
 
         public static bool GetCache_TipoFocusFiltroVeloce(IAmbiente ambiente)
         {
-            Dictionary<string, string> dictionary = !RecordMyCache.IsValorizato(GetRecordCache(ambiente, "TipoFocusFiltroVeloce", TipoRecordCache.Cache_Storico)) ? new Dictionary<string, string>() : GetCache(ambiente, "TipoFocusFiltroVeloce");
-            bool flag = false;
-            if (dictionary != null)
-                flag = dictionary.FirstOrDefault(i => i.Key == "TipoFocusFiltroVeloce").Value == "1";
-            return flag;
+            Dictionary<string, string> valoriCache = !RecordMyCache.IsValorizato(GetRecordCache(ambiente, "TipoFocusFiltroVeloce", TipoRecordCache.Cache_Storico)) ? new Dictionary<string, string>() : GetCache(ambiente, "TipoFocusFiltroVeloce");
+            bool isFocusFiltroVeloce = false;
+            if (valoriCache != null)
+                isFocusFiltroVeloce = valoriCache.FirstOrDefault(i => i.Key == "TipoFocusFiltroVeloce").Value == "1";
+            return isFocusFiltroVeloce;
         }
 
         /// <summary>
@@ -192,7 +191,7 @@ namespace Login.BraneLio.BLL
                      if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Main)
                         return true;
                      else
-                        return GestioneAmministrazioneEStatistiche.GetScadenze(ambiente, codiceInternoCliente: new ParametroRicercaStringa(cliente.CodiceInterno, TipoRicercaStringa.Contiene)).Any(i => i.TipoVisualizzazione == 1);
+                        return GestioneAmministrazioneEStatistiche.GetScadenze(ambiente, codiceInternoCliente: new ParametroRicercaStringa(cliente.CodiceInterno, TipoRicercaStringa.Contiene)).Any(i => i.TipoVisualizzazione == (int)TipoVisualizzazioneIncassiDetail.ELEMENTO);
                case "bCatalogo":
                     return articolo != null && (ambiente.ArticoloDAL.GetListaLinkArticoloInCataloghi(articolo.Codice).Any() || (articolo.IsArticoloFiglioVarianti() && ambiente.ArticoloDAL.GetListaLinkArticoloInCataloghi(articolo.CodiceRiferimentoXVarianti).Any()));
                case "bResiduo":
@@ -320,12 +319,12 @@ namespace Login.BraneLio.BLL
             // The menu structure is built in the current user's culture and then grouped by
             // document type.
             GestioneDocumentoTecnico.GetStrutturaMenuArticolo(ambiente, codiceInternoArticolo, out rigaStrutturaGenerica, ambiente.UtenteCorrente.userCulture);
-            List<InfoDocXTipoDocumento> list = GestioneDocumentoTecnico.GetListaNrDocXTipoDocumento(ambiente, rigaStrutturaGenerica);
-            if (list.Any(i => i.TpDoc == tipoDocumento))
+            List<InfoDocXTipoDocumento> listaInfoDocumenti = GestioneDocumentoTecnico.GetListaNrDocXTipoDocumento(ambiente, rigaStrutturaGenerica);
+            if (listaInfoDocumenti.Any(i => i.TpDoc == tipoDocumento))
             {
                 // A document type counts only when its group holds at least one node of type
                 // Documento; a group with only folders or other nodes keeps the link disabled.
-                if (list.FirstOrDefault(i => i.TpDoc == tipoDocumento).ListaElementi.Count(x => x.Tipo == TipoNodo.Documento) != 0)
+                if (listaInfoDocumenti.FirstOrDefault(i => i.TpDoc == tipoDocumento).ListaElementi.Count(x => x.Tipo == TipoNodo.Documento) != 0)
                     return true;
                 else
                     return false;
@@ -375,25 +374,25 @@ namespace Login.BraneLio.BLL
         /// <returns></returns>
         public static Dictionary<string, string> GetCacheChiusuraDocumento(IAmbiente ambiente)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> valoriCache;
             // On the first read the defaults come from the parameters and are written back at
             // once, so later reads and saves see the same three keys even if the parameters
             // change.
             if (!RecordMyCache.IsValorizato(GetRecordCache(ambiente, "ChiusuraDocumento", TipoRecordCache.Cache_Storico)))
             {
-                dictionary = new Dictionary<string, string>()
+                valoriCache = new Dictionary<string, string>()
                 {
                    { "TipoStatoDocumento", ambiente.ParametriDAL.DefaultPopUpChiusuraDocumento_StatoDocumento },
                    { "TipoInvioDocumento", ambiente.ParametriDAL.DefaultPopUpChiusuraDocumento_InvioImmediato && ambiente.ParametriDAL.DefaultPopUpChiusuraDocumento_StatoDocumento == "1" ? "1" : "0" },
                    { "TipoVisualizzaPDF", ambiente.ParametriDAL.DefaultPopUpChiusuraDocumento_StampaPDF ? "1" : "0" }
                 };
-                InsertOrUpdateCache(ambiente, "ChiusuraDocumento", dictionary);
+                InsertOrUpdateCache(ambiente, "ChiusuraDocumento", valoriCache);
             }
             else
             {
-                dictionary = GetCache(ambiente, "ChiusuraDocumento");
+                valoriCache = GetCache(ambiente, "ChiusuraDocumento");
             }
-            return dictionary;
+            return valoriCache;
         }
 
         /// <summary>
@@ -407,13 +406,13 @@ namespace Login.BraneLio.BLL
             // Reading through GetCacheChiusuraDocumento first creates the defaults when nothing is
             // stored yet, so the key check below only fails for codes outside the three known
             // keys.
-            Dictionary<string, string> dictionary = GetCacheChiusuraDocumento(ambiente);
+            Dictionary<string, string> valoriCache = GetCacheChiusuraDocumento(ambiente);
             // Only existing keys may be updated; an unknown code throws instead of silently adding
             // a new option to the stored set.
-            if (!dictionary.ContainsKey(codice))
+            if (!valoriCache.ContainsKey(codice))
                 throw new KeyNotFoundException("Non è stata trovata la chiave " + codice + " nel cache dei tipi per la chiusura documento");
-            dictionary[codice] = valore;
-            InsertOrUpdateCache(ambiente, "ChiusuraDocumento", dictionary);
+            valoriCache[codice] = valore;
+            InsertOrUpdateCache(ambiente, "ChiusuraDocumento", valoriCache);
         }
 
         /// <summary>
@@ -445,21 +444,21 @@ namespace Login.BraneLio.BLL
 
         public static Dictionary<string, string> GetCacheTipoLibreriaCataloghi(IAmbiente ambiente)
         {
-            Dictionary<string, string> dictionary;
+            Dictionary<string, string> valoriCache;
             // The first read stores view mode "0" as default, so later reads always find the key.
             if (!RecordMyCache.IsValorizato(GetRecordCache(ambiente, "TipoLibreriaCataloghi", TipoRecordCache.Cache_Storico)))
             {
-                dictionary = new Dictionary<string, string>()
+                valoriCache = new Dictionary<string, string>()
                 {
                     { "TipoVisualizzazione", "0" }                   
                 };
-                InsertOrUpdateCache(ambiente, "TipoLibreriaCataloghi", dictionary);
+                InsertOrUpdateCache(ambiente, "TipoLibreriaCataloghi", valoriCache);
             }
             else
             {
-                dictionary = GetCache(ambiente, "TipoLibreriaCataloghi");
+                valoriCache = GetCache(ambiente, "TipoLibreriaCataloghi");
             }
-            return dictionary;
+            return valoriCache;
         }
 
         public static bool IsTipoDettaglioPredefinitaPerCataloghi(IAmbiente ambiente)
@@ -471,9 +470,9 @@ namespace Login.BraneLio.BLL
 
         public static void SaveCacheTipoLibreriaCataloghi(IAmbiente ambiente, bool valore)
         {
-            Dictionary<string, string> dictionary = GetCacheTipoLibreriaCataloghi(ambiente);            
-            dictionary["TipoVisualizzazione"] = valore ? "1" : "0";            
-            InsertOrUpdateCache(ambiente, "TipoLibreriaCataloghi", dictionary);
+            Dictionary<string, string> valoriCache = GetCacheTipoLibreriaCataloghi(ambiente);            
+            valoriCache["TipoVisualizzazione"] = valore ? "1" : "0";            
+            InsertOrUpdateCache(ambiente, "TipoLibreriaCataloghi", valoriCache);
         }
 
         /// <summary>

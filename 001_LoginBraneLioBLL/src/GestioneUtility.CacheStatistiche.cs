@@ -511,14 +511,14 @@ namespace Login.BraneLio.BLL
         /// <returns></returns>
         public static DateTime? GetUltimaSincronizzazioneValida(IAmbiente Ambiente, TipoEvento TpEvento, bool IsInErrore)
         {
-            List<Sincronizzazione> list = Ambiente.UtilityDAL.GetListaEventiSincronizzazione(TpEvento, IsInErrore, null, null, null, Ambiente.UtenteCorrente.Codice, null, null, null, null, null, true);
+            List<Sincronizzazione> listaSincronizzazioni = Ambiente.UtilityDAL.GetListaEventiSincronizzazione(TpEvento, IsInErrore, null, null, null, Ambiente.UtenteCorrente.Codice, null, null, null, null, null, true);
             // A null or empty list both mean no synchronization, reported as null.
-            if(list == null || list.Count == 0)
+            if(listaSincronizzazioni == null || listaSincronizzazioni.Count == 0)
             {
                 return null;
             }
 
-            return list.First().Inizio;
+            return listaSincronizzazioni.First().Inizio;
         }
         #endregion
 

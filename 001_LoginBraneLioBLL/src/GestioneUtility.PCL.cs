@@ -480,8 +480,8 @@ namespace Login.BraneLio.BLL
         {
             // A stored style is found by Codice + Tipo. A match whose Codice is empty is treated
             // as absent and leads to an insert.
-            StyleGUI s2 = Ambiente.UtilityDAL.GetStili(s.Codice, s.Tipo).FirstOrDefault();
-            if (s2 == null || string.IsNullOrEmpty(s2.Codice))
+            StyleGUI stileEsistente = Ambiente.UtilityDAL.GetStili(s.Codice, s.Tipo).FirstOrDefault();
+            if (stileEsistente == null || string.IsNullOrEmpty(stileEsistente.Codice))
                 Ambiente.UtilityDAL.InsertStile(s);
             else
                 Ambiente.UtilityDAL.UpdateStile(s);
