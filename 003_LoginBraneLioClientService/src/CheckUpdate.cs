@@ -108,7 +108,7 @@ namespace Login.BraneLio.ClientService
                        
                         var mr = await service.GetListaDocumentiTecniciJS();
 
-                        if(mr.cstat != 0)
+                        if(mr.cstat != CST.OK)
                         {
                             OnEventoErrore(mr.rmess);
                             service.work = false;

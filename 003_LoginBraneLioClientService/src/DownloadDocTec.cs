@@ -112,7 +112,7 @@ namespace Login.BraneLio.ClientService
                             var r = await service.GetListaDocumentiTecniciJS();
                             // A nonzero cstat means the list request failed; the end event is
                             // raised so listeners still see the job finish.
-                            if (r.cstat != 0)
+                            if (r.cstat != CST.OK)
                             {
                                 OnEventoTerminato();
                                 service.work = false;
@@ -126,7 +126,7 @@ namespace Login.BraneLio.ClientService
                         if (mode == 1)
                         {
                             var r = await service.GetListaDocumentiTecniciXArticoliJS(oarti, utente.userCulture);
-                            if (r.cstat != 0)
+                            if (r.cstat != CST.OK)
                             {
                                 OnEventoTerminato();
                                 service.work = false;
@@ -194,7 +194,7 @@ namespace Login.BraneLio.ClientService
                                     // Throwing here sends control to the catch below, which
                                     // reports the failure to the server and moves on to the next
                                     // id.
-                                    if (r.cstat != 0)
+                                    if (r.cstat != CST.OK)
                                     {
                                         service.work = false;
                                         error = true;
@@ -235,7 +235,7 @@ namespace Login.BraneLio.ClientService
 
 
                                     var r1 = await service.GetMetaDatiForDocumentoTecnicoJS(id);
-                                    if (r1.cstat != 0)
+                                    if (r1.cstat != CST.OK)
                                     {
                                         service.work = false;
                                         error = true;

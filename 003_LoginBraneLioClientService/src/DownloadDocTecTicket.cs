@@ -75,7 +75,7 @@ namespace Login.BraneLio.ClientService
                     List<int> ld = null;
 
                     MethodResult<List<InfoRidotteDocumentoAllegatoTicket>> mr = await service.GetListaDocumentiTecniciTicketJS();
-                    if (mr.cstat != 0)
+                    if (mr.cstat != CST.OK)
                     {
                         OnEventoTerminato();
                         service.work = false;
@@ -177,11 +177,11 @@ namespace Login.BraneLio.ClientService
                                     MethodResult < MemoryStream > mrs = await service.HttpStreamManagerAsync("DownloadDocTecWeb", null, null, null, "?id=" + id.ToString(), -1, true, NumeroTentativi);
                                     service.work = false;
 
-                                    if (mrs.cstat != 0)
+                                    if (mrs.cstat != CST.OK)
                                     {
                                         service.work = false;
                                         error = true;
-                                        throw new Exception((int)mrs.cstat + " " + mrs.rmess);
+                                        throw new Exception(mrs.cstat + " " + mrs.rmess);
                                     }
 
                                     if (!work) break;

@@ -110,7 +110,7 @@ namespace Login.BraneLio.ClientService
 			};
 			this.OnEventoAvanzamentoExt(-1, 0.0, base.GetLabel("MsgDownloadindici"), "", "");
 			MethodResult<int> mr_sizelist = await this.service.GetSizeListaFotoJS();
-			if (mr_sizelist.cstat != 0)
+			if (mr_sizelist.cstat != CST.OK)
 			{
 				this.OnEventoTerminato();
 				this.service.work = false;
@@ -135,37 +135,36 @@ namespace Login.BraneLio.ClientService
 			};
 			this.service.ErroreHTTP = ((string endpoint, int cstat, string msg, string longmsg) => this.OnEventoErroreHTTP(msg));
 			// The size from the first call is passed on as the expected length of the list stream.
-			MethodResult<MemoryStream> mr_sizelist2 = await this.service.HttpStreamManagerAsync("GetListaFotoWeb", null, null, null, null, (long)mr_sizelist.result, true, this.NumeroTentativi);
-			if (mr_sizelist2.cstat != 0)
+			MethodResult<MemoryStream> mr_listaFoto = await this.service.HttpStreamManagerAsync("GetListaFotoWeb", null, null, null, null, mr_sizelist.result, true, this.NumeroTentativi);
+			if (mr_listaFoto.cstat != CST.OK)
 			{
 				this.OnEventoTerminato();
 				this.service.work = false;
 				return false;
 			}
 			this.OnEventoAvanzamentoExt(-1, 0.0, base.GetLabel("MsgCalcolodifferenze"), "", "");
-			List<Photo> list = new List<Photo>(1000);
-			StreamReader rs = new StreamReader(mr_sizelist2.result);
+			List<Photo> fotoServer = new List<Photo>(1000);
+			StreamReader rs = new StreamReader(mr_listaFoto.result);
 			// Each line holds the size and the file name of a photo, separated by '_'.
 			using (rs)
 			{
 				while (rs.Peek() >= 0 && this.work)
 				{
-					string[] array = (await rs.ReadLineAsync()).Split('_');
-					int num;
+					string[] campi = (await rs.ReadLineAsync()).Split('_');
+					int dimensione;
 					// Lines whose first field is not an integer, including blank lines, are
 					// skipped without error.
-					if (int.TryParse(array[0], out num))
+					if (int.TryParse(campi[0], out dimensione))
 					{
 						// Drops the leading size field and rejoins the rest with '_', so a file
 						// name that itself contains '_' survives intact. For "2048_ab_c.jpg" the
 						// name is "ab_c.jpg".
-						string text2 = string.Join("_", array.Reverse().Take(array.Length - 1).Reverse());
-						Photo item = new Photo
+						string nomeFile = string.Join("_", campi.Reverse().Take(campi.Length - 1).Reverse());
+						fotoServer.Add(new Photo
 						{
-							filename = text2,
-							size = (long)num
-						};
-						list.Add(item);
+							filename = nomeFile,
+							size = dimensione
+						});
 					}
 				}
 				this.service.work = this.work;
@@ -180,12 +179,12 @@ namespace Login.BraneLio.ClientService
 			// files and not an earlier snapshot.
 			GestioneFotoArticoli.cache = null;
 			GestioneFotoArticoli.pathB2B = System.IO.Path.Combine(Ambiente.ambienteCorrente.baseDirectory, Ambiente.ambienteCorrente.ParametriDAL.PathRelativaImmaginiArticoli);
-			List<Photo> list2 = GestioneFotoArticoli.GetNamefilePhotoCache(Ambiente.ambienteCorrente).ToList<Photo>();
-			List<Photo> list3 = new List<Photo>(0);
-			List<Photo> list4 = new List<Photo>(0);
-			// list3 receives the photos to download and list4 the ones to delete.
-			GestioneFotoArticoli.DiffLinq(list, list2, out list3, out list4);
-			foreach (Photo photo in list4)
+			List<Photo> fotoLocali = GestioneFotoArticoli.GetNamefilePhotoCache(Ambiente.ambienteCorrente).ToList<Photo>();
+			List<Photo> daScaricare = new List<Photo>(0);
+			List<Photo> daEliminare = new List<Photo>(0);
+			// daScaricare receives the photos to download and daEliminare the ones to delete.
+			GestioneFotoArticoli.DiffLinq(fotoServer, fotoLocali, out daScaricare, out daEliminare);
+			foreach (Photo photo in daEliminare)
 			{
 				try
 				{
@@ -193,9 +192,9 @@ namespace Login.BraneLio.ClientService
 					{
 						break;
 					}
-					Photo photo2 = GestioneFotoArticoli.BuildPhotoFromFileName(photo.filename);
-					DirectoryInfo directoryInfo = new DirectoryInfo(System.IO.Path.Combine(this.b2b.FullName, photo2.codFornitore));
-					string fileDaEliminare = System.IO.Path.Combine(directoryInfo.FullName, photo2.filename);
+					Photo fotoLocale = GestioneFotoArticoli.BuildPhotoFromFileName(photo.filename);
+					DirectoryInfo directoryInfo = new DirectoryInfo(System.IO.Path.Combine(this.b2b.FullName, fotoLocale.codFornitore));
+					string fileDaEliminare = System.IO.Path.Combine(directoryInfo.FullName, fotoLocale.filename);
 					// Entries whose resolved path leaves the photo folder are skipped, never
 					// deleted.
 					if (!this.IsInB2bFolder(directoryInfo.FullName) || !this.IsInB2bFolder(fileDaEliminare))
@@ -219,9 +218,9 @@ namespace Login.BraneLio.ClientService
 				return false;
 			}
 			this.OnEventoAvanzamentoExt(-1, 0.0, base.GetLabel("MsgInizioDownloadFoto"), "", "");
-			if (list3.Count > 0)
+			if (daScaricare.Count > 0)
 			{
-				for (int i = 0; i < list3.Count; i++)
+				for (int i = 0; i < daScaricare.Count; i++)
 				{
 					// The download uses WebRequestUtils, not service, so the client is kept idle
 					// for every photo.
@@ -235,29 +234,28 @@ namespace Login.BraneLio.ClientService
 						{
 							break;
 						}
-						DateTime? dateTime = null;
-						DateTime? dateTime2 = null;
-						long num2 = 0L;
-						Photo photo3 = GestioneFotoArticoli.BuildPhotoFromFileName(list3[i].filename);
-						bool flag2 = true;
+						DateTime? inizioDownload = null;
+						DateTime? fineDownload = null;
+						long byteScaricati = 0L;
+						Photo nuovaFoto = GestioneFotoArticoli.BuildPhotoFromFileName(daScaricare[i].filename);
+						bool riprova = true;
 						int j = 0;
-						while (flag2)
+						while (riprova)
 						{
-							string text4 = string.Format("?csoci={0}&codInst={1}&oarti={2}&prog={3}", new object[]
+							string parametri = string.Format("?csoci={0}&codInst={1}&oarti={2}&prog={3}", new object[]
 							{
 								Ambiente.ambienteCorrente.UtenteCorrente.CodiceSocietario,
 								Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione,
-								photo3.oarti,
-								photo3.progressivo
+								nuovaFoto.oarti,
+								nuovaFoto.progressivo
 							});
 							try
 							{
-								dateTime = new DateTime?(DateTime.Now);
-								Stream stream = await (await WebRequestUtils.GetResponseStream(this.host + "GetFotoWebFast" + text4, Ambiente.ambienteCorrente.UtenteCorrente)).Content.ReadAsStreamAsync();
-								photo3.img = SupportoJson.ReadFully(stream);
-								flag2 = false;
-								num2 = (long)photo3.img.Length;
-								dateTime2 = new DateTime?(DateTime.Now);
+								inizioDownload = DateTime.Now;
+								nuovaFoto.img = SupportoJson.ReadFully(await (await WebRequestUtils.GetResponseStream(this.host + "GetFotoWebFast" + parametri, Ambiente.ambienteCorrente.UtenteCorrente)).Content.ReadAsStreamAsync());
+								riprova = false;
+								byteScaricati = nuovaFoto.img.Length;
+								fineDownload = DateTime.Now;
 							}
 							catch (Exception ex)
 							{
@@ -268,13 +266,13 @@ namespace Login.BraneLio.ClientService
 								// gives up on this photo.
 								if (j < this.NumeroTentativi)
 								{
-									flag2 = true;
+									riprova = true;
 									await Task.Delay(2000);
 								}
 								else
 								{
-									flag2 = this.OnEventoErroreHTTP(ex.Message);
-									if (flag2)
+									riprova = this.OnEventoErroreHTTP(ex.Message);
+									if (riprova)
 									{
 										j = 0;
 										await Task.Delay(2000);
@@ -284,53 +282,53 @@ namespace Login.BraneLio.ClientService
 						}
 						// When the caller gives up, img stays null and the whole download loop
 						// stops, not only this photo.
-						if (photo3.img == null)
+						if (nuovaFoto.img == null)
 						{
 							break;
 						}
 						// An empty supplier code is stored under folder "0".
-						if (photo3.codFornitore == "")
+						if (nuovaFoto.codFornitore == "")
 						{
-							photo3.codFornitore = "0";
+							nuovaFoto.codFornitore = "0";
 						}
-						DirectoryInfo directoryInfo2 = new DirectoryInfo(System.IO.Path.Combine(this.b2b.FullName, photo3.codFornitore));
+						DirectoryInfo directoryInfo2 = new DirectoryInfo(System.IO.Path.Combine(this.b2b.FullName, nuovaFoto.codFornitore));
 						// The same containment check guards the write, since supplier code and
 						// file name come from the server list.
-						if (!this.IsInB2bFolder(directoryInfo2.FullName) || !this.IsInB2bFolder(System.IO.Path.Combine(directoryInfo2.FullName, photo3.filename)))
+						if (!this.IsInB2bFolder(directoryInfo2.FullName) || !this.IsInB2bFolder(System.IO.Path.Combine(directoryInfo2.FullName, nuovaFoto.filename)))
 						{
 							continue;
 						}
 						directoryInfo2.Create();
-						GestioneFotoArticoli.SalvaFoto(Ambiente.ambienteCorrente, photo3.img, System.IO.Path.Combine(directoryInfo2.FullName, photo3.filename));
+						GestioneFotoArticoli.SalvaFoto(Ambiente.ambienteCorrente, nuovaFoto.img, System.IO.Path.Combine(directoryInfo2.FullName, nuovaFoto.filename));
 						this.newFoto = true;
 						this.NumeroTentativiCount = 0;
 						// The fraction counts finished photos, so the last photo reports 1.0.
-						double percentuale = (double)(i + 1) / (double)list3.Count;
+						double percentuale = (double)(i + 1) / daScaricare.Count;
 						string label = this.GetLabel("MsgDownloadfotoarticoli");
-						string str;
-						if (dateTime2 != null && dateTime != null)
+						string testoVelocita;
+						if (fineDownload != null && inizioDownload != null)
 						{
 							// Bytes over elapsed seconds over 1024 gives KB/s. For example, 204800
 							// bytes in 0.5 s gives 400.
-							int num6 = (int)((double)num2 / dateTime2.Value.Subtract(dateTime.Value).TotalSeconds / 1024.0);
-							str = num6.ToString() + " KB/s ";
+							int velocita = (int)(byteScaricati / fineDownload.Value.Subtract(inizioDownload.Value).TotalSeconds / 1024.0);
+							testoVelocita = velocita.ToString() + " KB/s ";
 						}
 						else
 						{
-							str = "";
+							testoVelocita = "";
 						}
-						this.OnEventoAvanzamentoExt(1, percentuale, label, str + (i + 1).ToString() + "/" + list3.Count.ToString(), System.IO.Path.Combine(directoryInfo2.FullName, photo3.filename));
-						if (dateTime2 != null && dateTime != null)
+						this.OnEventoAvanzamentoExt(1, percentuale, label, testoVelocita + (i + 1).ToString() + "/" + daScaricare.Count.ToString(), System.IO.Path.Combine(directoryInfo2.FullName, nuovaFoto.filename));
+						if (fineDownload != null && inizioDownload != null)
 						{
-							double num9 = (double)num2 / dateTime2.Value.Subtract(dateTime.Value).TotalSeconds / 1024.0;
+							double velocitaFoto = byteScaricati / fineDownload.Value.Subtract(inizioDownload.Value).TotalSeconds / 1024.0;
 							// Running mean of the per-photo speed. With a mean of 100 over 3
 							// samples and a new 200, the result is (300 + 200) / 4 = 125.
-							this.mediaDown = (this.mediaDown * (double)this.numCampioni + num9) / ((double)this.numCampioni + 1.0);
+							this.mediaDown = (this.mediaDown * this.numCampioni + velocitaFoto) / (this.numCampioni + 1.0);
 							this.numCampioni += 1L;
 						}
-						dateTime = null;
-						dateTime2 = null;
-						photo3 = null;
+						inizioDownload = null;
+						fineDownload = null;
+						nuovaFoto = null;
 					}
 					catch (Exception ex3)
 					{

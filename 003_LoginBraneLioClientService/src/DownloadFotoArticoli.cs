@@ -74,14 +74,14 @@ namespace Login.BraneLio.ClientService
 			};
 			this.OnEventoAvanzamentoExt(0, 0.0, base.GetLabel("MsgDownloadindici"), "", "");
 			MethodResult<List<DataProperty>> mr_prop = await this.service.GetMediaXChannels();
-			if (mr_prop.cstat != 0)
+			if (mr_prop.cstat != CST.OK)
 			{
 				this.Errore(mr_prop.rmess);
 				return;
 			}
 			List<SupervisorMedia> locali = GestioneMediaSupervisor.GetMediaLocali();
 			MethodResult<List<BaseSupervisorMedia>> mr_ref = await this.service.GetSupervisorMediaReferencesStream(Ambiente.ambienteCorrente, locali);
-			if (mr_ref.cstat != 0)
+			if (mr_ref.cstat != CST.OK)
 			{
 				this.Errore(mr_ref.rmess);
 				return;
@@ -92,7 +92,7 @@ namespace Login.BraneLio.ClientService
 			for (int i = 0; i < richiesti.Count && this.work; i++)
 			{
 				MethodResult<List<SupervisorMediaExchange>> mr_file = await this.service.GetSupervisorMediaFiles(new List<BaseSupervisorMedia> { richiesti[i] });
-				if (mr_file.cstat != 0)
+				if (mr_file.cstat != CST.OK)
 				{
 					errore = mr_file.rmess;
 					break;

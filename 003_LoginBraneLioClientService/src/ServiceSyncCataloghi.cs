@@ -68,7 +68,7 @@ namespace Login.BraneLio.ClientService
             {
                 // A non-zero cstat from the server is passed back to the caller unchanged as the
                 // failure code and message.
-                if (resultInfoCataloghi.cstat != 0)
+                if (resultInfoCataloghi.cstat != CST.OK)
                 {
                     _service.work = false;
                     return new MethodResult<bool>(false, resultInfoCataloghi.cstat, resultInfoCataloghi.rmess);

@@ -82,7 +82,7 @@ namespace Login.BraneLio.ClientService
             List<InfoFileDto> listaInfoFiles = null;
             using (var result = await _service.GetInfoFilesSincronizzazioneJs())
             {
-                if (result.cstat != 0)
+                if (result.cstat != CST.OK)
                 {
                     _service.work = false;
                     return new MethodResult<bool>(false, result.cstat, result.rmess);
