@@ -97,7 +97,7 @@ namespace Login.BraneLio.ClientService
                 if (!work) return;
                 service = new MyMBWebClient(url, Ambiente.ambienteCorrente.UtenteCorrente) { NumeroTentativi = 2 };
                 MethodResult<InfoInoltroRecord> res = await service.GetStatoInoltroTicketJS(TT.InfoIntoltro.IdElaborazioneBMS);
-                if (res.cstat != 0 || res.result == null)
+                if (res.cstat != CST.OK || res.result == null)
                 {
                     isError = true;
                     // On failure the ticket stays in client state 10 and keeps its id, so the next
@@ -126,7 +126,7 @@ namespace Login.BraneLio.ClientService
             // Every new send asks for a new processing id, so a ticket that is sent again takes a
             // new id and overwrites the old one.
             MethodResult<int> res1 = await service.GetIdElaborazioneTicketBMSJS();
-            if (res1.cstat != 0)
+            if (res1.cstat != CST.OK)
             {
                 isError = true;
                 SetEsitoInoltro(TT, new InfoInoltroRecord() { Stato = 10, MessaggioErrore = res1.rmess }, 10);
@@ -147,7 +147,7 @@ namespace Login.BraneLio.ClientService
             MethodResult<InfoInoltroRecord> res2 = await service.InsertTicketJS(TT);
             // A call that succeeds but has an empty result or an error flag is also a failure; the
             // error text joins the call message and the server message with " - ".
-            if (res2.cstat != 0 || res2.result == null || res2.result.IsErrore)
+            if (res2.cstat != CST.OK || res2.result == null || res2.result.IsErrore)
             {
                 isError = true;
                 SetEsitoInoltro(TT, (res2.result == null) ? new InfoInoltroRecord() { Stato = 10, MessaggioErrore = res2.rmess } : res2.result, 10);

@@ -76,7 +76,7 @@ namespace Login.BraneLio.ClientService
                 // twice.
                 if (distinta.InfoIntoltro.Stato == 10 && distinta.InfoIntoltro.IdElaborazioneBMS != 0) {
                     var responseGetStato = await service.GetStatoInoltroDistintaJS(distinta.InfoIntoltro.IdElaborazioneBMS);
-                    if (responseGetStato.cstat != 0 || responseGetStato.result == null) {
+                    if (responseGetStato.cstat != CST.OK || responseGetStato.result == null) {
                         isError = true;
                         string rmess = responseGetStato.rmess + (responseGetStato.result != null ? " - " + responseGetStato.result?.MessaggioErrore : "");
                         var infoInoltro = responseGetStato.result ?? new InfoInoltroRecord() { Stato = 10, IsErrore = true, MessaggioErrore = responseGetStato.rmess };
@@ -107,7 +107,7 @@ namespace Login.BraneLio.ClientService
 
             { //GETIDELABORAZIONEBMS
                 var response = await service.GetIdElaborazioneBmsJs();
-                if (response.cstat != 0) {
+                if (response.cstat != CST.OK) {
                     isError = true;
                     var infoInoltro = new InfoInoltroRecord { Stato = 10, IsErrore = true, MessaggioErrore = response.rmess };
                     SetEsitoInoltro(distinta, infoInoltro, 10);
@@ -126,7 +126,7 @@ namespace Login.BraneLio.ClientService
 
             { //INSERT
                 var responseInsert = await service.InsertDistintaJS(distinta, distinta.InfoIntoltro.IdElaborazioneBMS);
-                if (responseInsert.cstat != 0 || responseInsert.result == null || responseInsert.result.IsErrore) {
+                if (responseInsert.cstat != CST.OK || responseInsert.result == null || responseInsert.result.IsErrore) {
                     isError = true;
                     string rmess = responseInsert.rmess + (responseInsert.result!=null ? " - " + responseInsert.result?.MessaggioErrore :"");
                     var infoInoltro = responseInsert.result ?? new InfoInoltroRecord { Stato = 10, IsErrore = true, MessaggioErrore = responseInsert.rmess };

@@ -96,7 +96,7 @@ namespace Login.BraneLio.ClientService
                 MethodResult<InfoInoltroRecord> res = await service.GetStatoInoltroInterventoJS(ie.Intervento.InfoIntoltro.IdElaborazioneBMS, ie.Intervento.InfoIntoltro.ProgressivoElaborazioneBMS);
                 // A missing body is treated like a transport error, so the Confirmed check below
                 // never dereferences null.
-                if (res.cstat != 0 || res.result == null)
+                if (res.cstat != CST.OK || res.result == null)
                 {
                     this.isError = true;
                     ie.Intervento.InfoIntoltro.Stato = (int)Stato.RichiestoInoltroABMS;
@@ -134,7 +134,7 @@ namespace Login.BraneLio.ClientService
             service.NumeroTentativi = 2;
             MethodResult<int> resID = await service.GetIdElaborazioneBmsJs();
 
-            if (resID.cstat != 0)
+            if (resID.cstat != CST.OK)
             {
                 this.isError = true;
                 ie.Intervento.InfoIntoltro.IsErrore = true;
@@ -161,7 +161,7 @@ namespace Login.BraneLio.ClientService
                 service.NumeroTentativi = 2;
                 MethodResult<InfoInoltroRecord> resInoltroECreazione = await service.InsertInterventoJS(ie);
 
-                if (resInoltroECreazione.cstat != 0 || resInoltroECreazione.result == null || resInoltroECreazione.result.IsErrore)
+                if (resInoltroECreazione.cstat != CST.OK || resInoltroECreazione.result == null || resInoltroECreazione.result.IsErrore)
                 {
                     this.isError = true;
                     ie.Intervento.InfoIntoltro.IsErrore = true;

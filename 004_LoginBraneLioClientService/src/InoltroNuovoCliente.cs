@@ -119,7 +119,7 @@ namespace Login.BraneLio.ClientService
                 service = new MyMBWebClient(this.url, Ambiente.ambienteCorrente.UtenteCorrente);
                 service.NumeroTentativi = 2;
                 MethodResult<InfoInoltroRecord> res = await service.GetStatoInoltroNuovoClienteJS(c.InfoInoltro.IdElaborazioneBMS, c.InfoInoltro.ProgressivoElaborazioneBMS);
-                if (res.cstat != 0 || res.result == null)
+                if (res.cstat != CST.OK || res.result == null)
                 {
                     this.isError = true;
                     SetEsitoInoltro(c, res.result ?? new InfoInoltroRecord { Stato = (int)Stato.RichiestoInoltroABMS, MessaggioErrore = res.rmess }, (int)Stato.RichiestoInoltroABMS);
@@ -147,7 +147,7 @@ namespace Login.BraneLio.ClientService
             service.NumeroTentativi = 2;
             MethodResult<int> resID = await service.GetIdElaborazioneBmsJs();
 
-            if (resID.cstat != 0)
+            if (resID.cstat != CST.OK)
             {
                 this.isError = true;
                 SetEsitoInoltro(c, new InfoInoltroRecord { Stato = (int)Stato.RichiestoInoltroABMS, MessaggioErrore = resID.rmess }, (int)Stato.RichiestoInoltroABMS);
@@ -180,7 +180,7 @@ namespace Login.BraneLio.ClientService
 
             // A transport success still counts as a failure when the body is missing or flags
             // IsErrore.
-            if (resInoltroECreazione.cstat != 0 || resInoltroECreazione.result == null || resInoltroECreazione.result.IsErrore)
+            if (resInoltroECreazione.cstat != CST.OK || resInoltroECreazione.result == null || resInoltroECreazione.result.IsErrore)
             {
                 this.isError = true;
                 SetEsitoInoltro(c, resInoltroECreazione.result ?? new InfoInoltroRecord { Stato = (int)Stato.RichiestoInoltroABMS, MessaggioErrore = resInoltroECreazione.rmess }, (int)Stato.RichiestoInoltroABMS);
@@ -207,7 +207,7 @@ namespace Login.BraneLio.ClientService
                     if (c.InfoInoltro != null)
                     {
                         MethodResult<Cliente> item = GetNuovoClienteFromIdElaborazione(c.InfoInoltro.IdElaborazioneBMS, c.InfoInoltro.ProgressivoElaborazioneBMS);
-                        if (item.cstat == 0)
+                        if (item.cstat == CST.OK)
                             listaDaAggiornareLocale.Add(item.result);
                         else
                         {

@@ -77,7 +77,7 @@ namespace Login.BraneLio.ClientService
                         // Only the processing id is passed, since addresses are looked up without
                         // a progressivo.
                         MethodResult<Indirizzo> item = GetNuovoIndirizzoClienteFromIdElaborazione(ind.InfoInoltro.IdElaborazioneBMS);
-                        if (item.cstat == 0)
+                        if (item.cstat == CST.OK)
                             listaDaAggiornareLocale.Add(item.result);
                         else
                         {
@@ -112,7 +112,7 @@ namespace Login.BraneLio.ClientService
                 service = new MyMBWebClient(this.url, Ambiente.ambienteCorrente.UtenteCorrente);
                 service.NumeroTentativi = 2;
                 MethodResult<InfoInoltroRecord> res = await service.GetStatoInoltroNuovoIndirizzoClienteJS(ic.InfoInoltro.IdElaborazioneBMS);
-                if (res.cstat != 0 || res.result == null)
+                if (res.cstat != CST.OK || res.result == null)
                 {
                     this.isError = true;
                     SetEsitoInoltro(ic, res.result ?? new InfoInoltroRecord { Stato = (int)Stato.RichiestoInoltroABMS, MessaggioErrore = res.rmess }, (int)Stato.RichiestoInoltroABMS);
@@ -136,7 +136,7 @@ namespace Login.BraneLio.ClientService
             service.NumeroTentativi = 2;
             MethodResult<int> resID = await service.GetIdElaborazioneBmsJs();
 
-            if (resID.cstat != 0)
+            if (resID.cstat != CST.OK)
             {
                 this.isError = true;
                 SetEsitoInoltro(ic, new InfoInoltroRecord { Stato = (int)Stato.RichiestoInoltroABMS, MessaggioErrore = resID.rmess }, (int)Stato.RichiestoInoltroABMS);
@@ -154,7 +154,7 @@ namespace Login.BraneLio.ClientService
             // object is built.
             MethodResult<InfoInoltroRecord> resInoltroECreazione = await service.InsertNuovoIndirizzoClienteJS(this.CodiceInternoCliente, ic);
 
-            if (resInoltroECreazione.cstat != 0 || resInoltroECreazione.result == null || resInoltroECreazione.result.IsErrore)
+            if (resInoltroECreazione.cstat != CST.OK || resInoltroECreazione.result == null || resInoltroECreazione.result.IsErrore)
             {
                 this.isError = true;
                 SetEsitoInoltro(ic, resInoltroECreazione.result ?? new InfoInoltroRecord { Stato = (int)Stato.RichiestoInoltroABMS, MessaggioErrore = resInoltroECreazione.rmess }, (int)Stato.RichiestoInoltroABMS);

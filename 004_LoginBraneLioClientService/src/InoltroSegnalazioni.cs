@@ -61,7 +61,7 @@ namespace Login.BraneLio.ClientService
 
             // A null result with cstat 0 is handled the same way as a transport error.
             var response = await _service.CheckInObjClassInstance(segnalazione);
-            if (response.cstat != 0 || response.result == null) {
+            if (response.cstat != CST.OK || response.result == null) {
                 segnalazione.InfoSendObjClass = new InfoSendObjClass
                 {
                     Stato = 10,

@@ -24,7 +24,7 @@ namespace Login.BraneLio.ClientService {
         public async Task<AggiornamentoArriviArticolo> GetCaricoMagazzino(int numeroGiorniARitroso, bool isEstraiSoloNuovamenteDisponibili) {
             var response = await _service.GetAggiornamentoArriviArticoliJS(numeroGiorniARitroso, isEstraiSoloNuovamenteDisponibili);
 
-            if (response.cstat != 0) {
+            if (response.cstat != CST.OK) {
                 _service.work = false;
                 return null;
             }

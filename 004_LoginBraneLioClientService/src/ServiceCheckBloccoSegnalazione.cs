@@ -31,7 +31,7 @@ namespace Login.BraneLio.ClientService {
         /// </summary>
         public async void StartService(string instanceId) {
             var response = await _service.CheckOutObjClassInstance(instanceId, _ambiente.UtenteCorrente.CodiceInterno);
-            if (response.cstat != 0) {
+            if (response.cstat != CST.OK) {
                 _service.work = false;
                 eventoErrore?.Invoke(response.cstat, response.rmess);
                 return;

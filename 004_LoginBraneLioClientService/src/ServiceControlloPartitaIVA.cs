@@ -28,7 +28,7 @@ namespace Login.BraneLio.ClientService {
         /// </summary>
         public async Task<ClienteExchange> StartCall(string partitaIva, string codiceFiscale) {
             var response = await _service.GetClienteDaPartitaIvaOCodiceFiscale(partitaIva, codiceFiscale);
-            if (response.cstat != 0) {
+            if (response.cstat != CST.OK) {
                 _service.work = false;
                 return null;
             } else {

@@ -29,7 +29,7 @@ namespace Login.BraneLio.ClientService {
             // The client is used for a single call, because every path ends by setting work to
             // false.
             var response = await _service.DeleteObjClassInstance(instanceId);
-            if (response.cstat != 0) {
+            if (response.cstat != CST.OK) {
                 _service.work = false;
                 eventoErrore?.Invoke(response.cstat, response.rmess);
                 return;

@@ -86,7 +86,7 @@ namespace Login.BraneLio.ClientService
                         // If the server cannot report the old job's state, the header is marked as
                         // failed and not resent, so a job that may have completed is never
                         // submitted twice blindly.
-                        if (resultLavInterrotto.cstat != 0 || resultLavInterrotto.result == null)
+                        if (resultLavInterrotto.cstat != CST.OK || resultLavInterrotto.result == null)
                         {
                             SetEsitoInoltroErrato(worksTestata, resultLavInterrotto.rmess);
                             continue;
@@ -147,7 +147,7 @@ namespace Login.BraneLio.ClientService
 
             using (var result = await _service.GetIdElaborazioneBmsJs())
             {
-                if (result.cstat != 0)
+                if (result.cstat != CST.OK)
                 {
                     SetEsitoInoltroErrato(testataOrdine, result.rmess);
                     return false;
@@ -202,7 +202,7 @@ namespace Login.BraneLio.ClientService
             EsitoInoltro esitoInoltro;
             using (var ei = await _service.CreaDocumentoJs(ordineDB_Dto))
             {
-                if (ei.cstat != 0)
+                if (ei.cstat != CST.OK)
                 {
                     SetEsitoInoltroErrato(testataOrdine, ei.rmess);
                     return false;

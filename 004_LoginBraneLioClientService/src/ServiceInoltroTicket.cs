@@ -70,7 +70,7 @@ namespace Login.BraneLio.ClientService
                     using (var resultLavInterrotto = await _service.GetStatoInoltroTicketJS(item.InfoIntoltro.IdElaborazioneBMS))
                     {
                         // A failed status query marks the ticket as errored without resending it.
-                        if (resultLavInterrotto.cstat != 0 || resultLavInterrotto.result == null)
+                        if (resultLavInterrotto.cstat != CST.OK || resultLavInterrotto.result == null)
                         {
                             SetEsitoInoltroErrato(item, resultLavInterrotto.rmess);
                             continue;
@@ -118,7 +118,7 @@ namespace Login.BraneLio.ClientService
 
             using (var result = await _service.GetIdElaborazioneTicketBMSJS())
             {
-                if (result.cstat != 0)
+                if (result.cstat != CST.OK)
                 {
                     SetEsitoInoltroErrato(testataTicket, result.rmess);
                     return false;
@@ -145,7 +145,7 @@ namespace Login.BraneLio.ClientService
             InfoInoltroRecord rit;
             using (var result2 = await _service.InsertTicketJS(testataTicket))
             {
-                if (result2.cstat != 0)
+                if (result2.cstat != CST.OK)
                 {
                     SetEsitoInoltroErrato(testataTicket, result2.rmess);
                     return false;

@@ -42,7 +42,7 @@ namespace Login.BraneLio.ClientService
             var codiceArticoloCollection = articoloCollection.Select(i => i.CodiceInterno).ToList();
             var saldiResult = await _service.GetSaldiXListaArticoliCompletaJS(codiceArticoloCollection);
 
-            if (saldiResult.cstat != 0)
+            if (saldiResult.cstat != CST.OK)
             {
                 _service.work = false;
                 if (eventoErrore != null)
@@ -74,7 +74,7 @@ namespace Login.BraneLio.ClientService
         {
             var saldiResult =await _service.GetSaldiXListaArticoliCompletaJS(codiciArticoloCollection);
 
-            if (saldiResult.cstat != 0)
+            if (saldiResult.cstat != CST.OK)
             {
                 _service.work = false;
                 return null;

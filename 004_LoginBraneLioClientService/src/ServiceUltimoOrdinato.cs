@@ -31,7 +31,7 @@ namespace Login.BraneLio.ClientService {
             DateTime? dataRegistrazioneIniziale, DateTime? dataRegistrazioneFinale) {
             var response = await _service.GetListaRigheOrdineClienteIndirizzoXArticolo(codiceInternoCliente, codiceInternoArticolo,
                 dataRegistrazioneIniziale, dataRegistrazioneFinale);
-            if (response.cstat != 0) {
+            if (response.cstat != CST.OK) {
                 _service.work = false;
                 eventoErrore?.Invoke(response.cstat, response.rmess);
                 return;

@@ -30,7 +30,7 @@ namespace Login.BraneLio.ClientService {
 
         public async void StartService(string instanceId, int tokenId) {
             var response = await _service.UndoCheckOutObjClassInstance(instanceId, tokenId);
-            if (response.cstat != 0) {
+            if (response.cstat != CST.OK) {
                 _service.work = false;
                 eventoErrore?.Invoke(response.cstat, response.rmess);
                 return;

@@ -38,7 +38,7 @@ namespace Login.BraneLio.ClientService
         public async void Sincronizza(Articolo articolo)
         {
             MethodResult<List<Saldo>> saldiResult = await _service.GetSaldiXArticoloCompletaJS(articolo);
-            if (saldiResult.cstat != 0)
+            if (saldiResult.cstat != CST.OK)
             {
                 _service.work = false;
                 if (eventoErrore != null)

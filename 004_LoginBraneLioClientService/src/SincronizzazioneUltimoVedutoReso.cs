@@ -34,7 +34,7 @@ namespace Login.BraneLio.ClientService {
             try {
                 var myWebClient = new MyMBWebClient(host, Ambiente.ambienteCorrente.UtenteCorrente);
                 var response = await myWebClient.GetListaRigheDDTClienteIndirizzoXArticolo(codiceInternoCliente, codiceIndirizzo, dataRegistrazioneIniziale, dataRegistrazioneFinale,codiceInternoArticolo);
-                if (response.cstat == 0) {
+                if (response.cstat == CST.OK) {
                     // Setting isWorking to false before the reply arrives suppresses the success
                     // event, while server errors are still reported.
                     if (isWorking && eventoTerminato != null) {

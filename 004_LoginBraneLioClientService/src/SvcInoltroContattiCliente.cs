@@ -114,7 +114,7 @@ namespace Login.BraneLio.ClientService
                 this.service = new MyMBWebClient(this.host, Ambiente.ambienteCorrente.UtenteCorrente) { NumeroTentativi = 2 };
                 var resultLavInterrotto = await this.service.GetStatoInoltroInterrottoRiferimetoAziendaleJS(ra.IDElaborazioneBMS);
 
-                if (resultLavInterrotto.cstat != 0 || resultLavInterrotto.result == null)
+                if (resultLavInterrotto.cstat != CST.OK || resultLavInterrotto.result == null)
                 {
                     this.isError = true;
                     // The server's outcome is used when present, otherwise an outcome 10 carrying
@@ -155,7 +155,7 @@ namespace Login.BraneLio.ClientService
 
             this.service = new MyMBWebClient(this.host, Ambiente.ambienteCorrente.UtenteCorrente) { NumeroTentativi = 2 };
             var result = await this.service.GetIdElaborazioneBmsJs();
-            if (result.cstat != 0)
+            if (result.cstat != CST.OK)
             {
                 // Problema nello scaricare l'id transazione
                 this.isError = true;
@@ -181,7 +181,7 @@ namespace Login.BraneLio.ClientService
             
             // A missing result or non-zero outcome is treated as failure even when the transport
             // succeeded.
-            if (rnra.cstat != 0 || rnra.result == null || rnra.result.Esito != 0)
+            if (rnra.cstat != CST.OK || rnra.result == null || rnra.result.Esito != 0)
             {
                 // Problema nel creare il RA
                 this.isError = true;
