@@ -127,7 +127,7 @@ namespace Login.BraneLio.DAL.SQLite
             {
                 // A customer user is restricted to its own CANAG_SCLIE on the CLI alias. Any other
                 // user type gets no scope condition from these branches.
-                DALParametro dalP = new DALParametro("CANAG_SCLIE", ((Soggetto)Ambiente.UtenteCorrente.Cliente).CodiceInterno, Entity.TipoRicercaStringa.Uguaglianza, "CLI");
+                DALParametro dalP = new DALParametro("CANAG_SCLIE", Ambiente.UtenteCorrente.Cliente.CodiceInterno, Entity.TipoRicercaStringa.Uguaglianza, "CLI");
 
                 condizioneWhere = SupportDAL.GetSQLStatement(Ambiente, dalP, false);
                 SupportDAL.AccodaSQLStatement(ref SQL, condizioneWhere);

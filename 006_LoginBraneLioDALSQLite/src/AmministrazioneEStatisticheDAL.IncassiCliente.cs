@@ -307,31 +307,31 @@ namespace Login.BraneLio.DAL.SQLite
                                         AND SXI.CSOCI = INC.CSOCI
                                         AND SXI.OINCA = INC.OINCA";
 
-            string sql = _sqlBase.Replace("TABELLA_INCASSI", "A_MYINCASS");
-            sql = sql.Replace("TABELLA_SCAD_X_INCASSI", "A_MYSCXINC");
+            string sqlProvvisori = _sqlBase.Replace("TABELLA_INCASSI", "A_MYINCASS");
+            sqlProvvisori = sqlProvvisori.Replace("TABELLA_SCAD_X_INCASSI", "A_MYSCXINC");
             // The literal flag marks the origin of each row: 'N' for the provisional A_MY* tables,
             // 'S' for the confirmed ones. It becomes IsDefinitivoOProvvisorio.
-            sql = sql.Replace("FLAG_BDEFI_OPROV", "'N'");
+            sqlProvvisori = sqlProvvisori.Replace("FLAG_BDEFI_OPROV", "'N'");
 
             // The template has no TABELLA_DISTINTE or TABELLA_ALLEGATI placeholder, so these
             // replacements change nothing in the SQL as shown.
-            sql = sql.Replace("TABELLA_DISTINTE", "A_MYDISTIN");
-            sql = sql.Replace("TABELLA_ALLEGATI", "A_MYALLEPG");
+            sqlProvvisori = sqlProvvisori.Replace("TABELLA_DISTINTE", "A_MYDISTIN");
+            sqlProvvisori = sqlProvvisori.Replace("TABELLA_ALLEGATI", "A_MYALLEPG");
 
-            string sql1 = _sqlBase.Replace("TABELLA_INCASSI", "MYINCASS");
-            sql1 = sql1.Replace("TABELLA_SCAD_X_INCASSI", "MYSCXINC");
-            sql1 = sql1.Replace("FLAG_BDEFI_OPROV", "'S'");
+            string sqlDefinitivi = _sqlBase.Replace("TABELLA_INCASSI", "MYINCASS");
+            sqlDefinitivi = sqlDefinitivi.Replace("TABELLA_SCAD_X_INCASSI", "MYSCXINC");
+            sqlDefinitivi = sqlDefinitivi.Replace("FLAG_BDEFI_OPROV", "'S'");
 
             
-            sql1 = sql1.Replace("TABELLA_DISTINTE", "MYDISTIN");
-            sql1 = sql1.Replace("TABELLA_ALLEGATI", "MYALLEPG");
+            sqlDefinitivi = sqlDefinitivi.Replace("TABELLA_DISTINTE", "MYDISTIN");
+            sqlDefinitivi = sqlDefinitivi.Replace("TABELLA_ALLEGATI", "MYALLEPG");
 
             // UNION ALL keeps duplicates. A payment found in both table sets appears twice, once
             // with each flag. Both halves use the same @csoci and @canag_sclie parameters.
-            using (SqliteCommand cmd = SQLiteUtility.SQLiteCommand( sql +
+            using (SqliteCommand cmd = SQLiteUtility.SQLiteCommand( sqlProvvisori +
                                                                    @"
                                     UNION ALL
-                                    " + sql1, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
+                                    " + sqlDefinitivi, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(cmd, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(cmd, "canag_sclie", codiceInternoCliente);

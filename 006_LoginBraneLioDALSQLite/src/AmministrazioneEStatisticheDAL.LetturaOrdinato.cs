@@ -73,7 +73,7 @@ namespace Login.BraneLio.DAL.SQLite
             // Column names are turned into ordinals once, before the loop, so no row repeats the
             // name lookup. GetOrdinal fails when the named column is absent, so the query must
             // return every column that the chosen TipoEstrazione and flags require.
-            if ((TipoEstrazione == 0) | (TipoEstrazione==3))
+            if ((TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente) | (TipoEstrazione==(int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina))
             {
                 //cliente
                 //agente non è necessario, è la third col!!
@@ -87,7 +87,7 @@ namespace Login.BraneLio.DAL.SQLite
                 iCognome = dr.GetOrdinal("RCOGN");
 
             }
-            else if (TipoEstrazione == 1)
+            else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerArticolo)
             {
                 //articolo
                 iCodiceInternoArticolo = dr.GetOrdinal("OARTI");
@@ -105,7 +105,7 @@ namespace Login.BraneLio.DAL.SQLite
             // Mode 0 also reads the address and agent columns. Mode 3 reads only the agent code
             // columns, and mode 4 reads the agent identity. Any other value reads no descriptive
             // column and fills only the statistics.
-            if (TipoEstrazione == 0)
+            if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente)
             {
                 //cliente
                 iCAP = dr.GetOrdinal("CCAPP");
@@ -123,14 +123,14 @@ namespace Login.BraneLio.DAL.SQLite
                 iCodiceAgente = dr.GetOrdinal("CAGEN");
                 iRagioneSocialeAgente = dr.GetOrdinal("TRASO_SAGEN");
             }
-            else if (TipoEstrazione == 3)
+            else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina)
             {
 
                 iCodiceInternoAgente = dr.GetOrdinal("CANAG_SAGEN");
                 iCodiceAgente = dr.GetOrdinal("CAGEN");
                 iRagioneSocialeAgente = dr.GetOrdinal("TRASO_SAGEN");
             }
-            else if (TipoEstrazione == 4)
+            else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerAgente)
             {
                 //agente
                 iCodiceInternoAgente = dr.GetOrdinal("CANAG_SAGEN");
@@ -348,7 +348,7 @@ namespace Login.BraneLio.DAL.SQLite
                 StatisticaVenduto fel = new StatisticaVenduto();
                 // Modes 0 and 3 both carry the customer identity. Mode 3 then adds only the agent
                 // codes further down.
-                if ((TipoEstrazione == 0) | (TipoEstrazione==3))
+                if ((TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente) | (TipoEstrazione==(int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina))
                 {
                     fel.CodiceInternoCliente = Convert.ToString(dr[iCodiceInternoCliente]);
                     // 'S' means natural person. Convert.ToString turns a NULL into an empty
@@ -359,7 +359,7 @@ namespace Login.BraneLio.DAL.SQLite
                     fel.Nome = Convert.ToString(dr[iNome]);
                     fel.Cognome = Convert.ToString(dr[iCognome]);
                 }
-                else if (TipoEstrazione == 1)
+                else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerArticolo)
                 {
 
                     fel.CodiceInternoArticolo = Convert.ToString(dr[iCodiceInternoArticolo]);
@@ -379,7 +379,7 @@ namespace Login.BraneLio.DAL.SQLite
 
                 // Address fields and agent codes are filled only for mode 0; mode 3 fills agent
                 // codes in its own block.
-                if (TipoEstrazione == 0)
+                if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente)
                 {
                     //cliente
                     fel.CAP = Convert.ToString(dr[iCAP]);
@@ -399,7 +399,7 @@ namespace Login.BraneLio.DAL.SQLite
                     fel.RagioneSocialeAgente = Convert.ToString(dr[iRagioneSocialeAgente]);
                 }
 
-                if (TipoEstrazione == 3)
+                if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina)
                 {
                     //cliente primo step
                     fel.CodiceInternoAgente = Convert.ToString(dr[iCodiceInternoAgente]);
@@ -409,7 +409,7 @@ namespace Login.BraneLio.DAL.SQLite
 
                 // Mode 4 rows describe an agent, so the natural-person flag and the names come
                 // from the agent-specific columns.
-                if (TipoEstrazione == 4)
+                if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerAgente)
                 {
                     fel.CodiceInternoAgente = Convert.ToString(dr[iCodiceInternoAgente]);
                     fel.CodiceAgente = Convert.ToString(dr[iCodiceAgente]);

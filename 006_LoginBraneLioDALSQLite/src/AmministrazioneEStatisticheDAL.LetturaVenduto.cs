@@ -49,7 +49,7 @@ namespace Login.BraneLio.DAL.SQLite
 
             // Types 0 and 3 share the customer identity columns. Type 0 also adds address and
             // agent columns below, and type 3 adds only agent columns.
-            if ((TipoEstrazione == 0) || (TipoEstrazione == 3))
+            if ((TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente) || (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina))
             {
                 rPKCliente = dr.GetOrdinal("CANAG_SCLIE");
                 COL_PartitaIVA = dr.GetOrdinal("BPEFI_OPEGI");
@@ -58,7 +58,7 @@ namespace Login.BraneLio.DAL.SQLite
                 rNome = dr.GetOrdinal("RNOME");
                 rCognome = dr.GetOrdinal("RCOGN");
             }
-            else if (TipoEstrazione == 1)
+            else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerArticolo)
             {
                 rPKArticoloTrasportoAListinoFilter = dr.GetOrdinal("OARTI");
                 rPKArticolo = dr.GetOrdinal("CARTI");
@@ -97,7 +97,7 @@ namespace Login.BraneLio.DAL.SQLite
             // Each type's column lookup here must match its branch in the loop. A type that reads
             // a field here but not there, or the other way round, either throws or picks up column
             // 0.
-            if (TipoEstrazione == 0)
+            if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente)
             {
                 COL_CAP = dr.GetOrdinal("CCAPP");
                 COL_DescrCitta = dr.GetOrdinal("RCITT");
@@ -116,13 +116,13 @@ namespace Login.BraneLio.DAL.SQLite
                 COL_CodAgent = dr.GetOrdinal("CAGEN");
                 COL_RagioneSocialeAgente = dr.GetOrdinal("TRASO_SAGEN");
             }
-            else if (TipoEstrazione == 3)
+            else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina)
             {
                 COL_PKAgenteAssociato = dr.GetOrdinal("CANAG_SAGEN");
                 COL_CodAgent = dr.GetOrdinal("CAGEN");
                 COL_RagioneSocialeAgente = dr.GetOrdinal("TRASO_SAGEN");
             }
-            else if (TipoEstrazione == 4)
+            else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerAgente)
             {
                 COL_PKAgenteAssociato = dr.GetOrdinal("CANAG_SAGEN");
                 COL_CodAgent = dr.GetOrdinal("CAGEN");
@@ -452,7 +452,7 @@ namespace Login.BraneLio.DAL.SQLite
                 StatisticaVenduto StatisticaVenduto = new StatisticaVenduto();
 
 
-                if ((TipoEstrazione == 0) || (TipoEstrazione == 3))
+                if ((TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente) || (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina))
                 {
                     StatisticaVenduto.CodiceInternoCliente = Convert.ToString(dr[rPKCliente]);
                     // Only the exact string "S" sets the flag. Any other content, including a
@@ -463,7 +463,7 @@ namespace Login.BraneLio.DAL.SQLite
                     StatisticaVenduto.Nome = Convert.ToString(dr[rNome]);
                     StatisticaVenduto.Cognome = Convert.ToString(dr[rCognome]);
                 }
-                else if (TipoEstrazione == 1)
+                else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerArticolo)
                 {
                     StatisticaVenduto.CodiceInternoArticolo = Convert.ToString(dr[rPKArticoloTrasportoAListinoFilter]);
                     StatisticaVenduto.CodiceArticolo = Convert.ToString(dr[rPKArticolo]);
@@ -477,7 +477,7 @@ namespace Login.BraneLio.DAL.SQLite
                     StatisticaVenduto.CodiceArticoloFornitore = Convert.ToString(dr[COL_CodexArticolo]);
                 }
 
-                if (TipoEstrazione == 0)
+                if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente)
                 {
                     StatisticaVenduto.CAP = Convert.ToString(dr[COL_CAP]);
                     StatisticaVenduto.Citta = Convert.ToString(dr[COL_DescrCitta]);
@@ -497,13 +497,13 @@ namespace Login.BraneLio.DAL.SQLite
                     StatisticaVenduto.CodiceAgente = Convert.ToString(dr[COL_CodAgent]);
                     StatisticaVenduto.RagioneSocialeAgente = Convert.ToString(dr[COL_RagioneSocialeAgente]);
                 }
-                else if (TipoEstrazione == 3)
+                else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina)
                 {
                     StatisticaVenduto.CodiceInternoAgente = Convert.ToString(dr[COL_PKAgenteAssociato]);
                     StatisticaVenduto.CodiceAgente = Convert.ToString(dr[COL_CodAgent]);
                     StatisticaVenduto.RagioneSocialeAgente = Convert.ToString(dr[COL_RagioneSocialeAgente]);
                 }
-                else if (TipoEstrazione == 4)
+                else if (TipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerAgente)
                 {
                     StatisticaVenduto.CodiceInternoAgente = Convert.ToString(dr[COL_PKAgenteAssociato]);
                     StatisticaVenduto.CodiceAgente = Convert.ToString(dr[COL_CodAgent]);

@@ -20,7 +20,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             // Extraction type 2 is rejected here, before either builder runs, so neither builder
             // ever sees it; any other value is passed through unchecked.
-            if (tipoEstrazione == 2)
+            if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerTotali)
             {
                 // A plain Exception is thrown, so callers cannot tell this case apart from other
                 // failures by exception type.

@@ -183,7 +183,7 @@ namespace Login.BraneLio.DAL.SQLite
             string strSQLSegmento = string.Empty;
             // Customer grouping: one row per customer, address and agent, with customer master,
             // address and agent data.
-            if (tipoEstrazione == 0) //CLIENTE
+            if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente) //CLIENTE
             {
                 #region Cliente
 
@@ -357,7 +357,7 @@ namespace Login.BraneLio.DAL.SQLite
                  */
                 #endregion
             }
-            else if (tipoEstrazione == 1) //ARTICOLO
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerArticolo) //ARTICOLO
             {
                 #region Articolo
 
@@ -491,7 +491,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AccodaSQLStatement(ref strSQL, strSQLSegmento);
                 #endregion
             }
-            else if (tipoEstrazione == 2) //TOTALE
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerTotali) //TOTALE
             {
                 #region Totale
 
@@ -601,7 +601,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AccodaSQLStatement(ref strSQL, strSQLSegmento);
                 #endregion
             }
-            else if (tipoEstrazione == 3) //CLIENTI E AGENTI
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina) //CLIENTI E AGENTI
             {
                 #region Cliente e Agente
 
@@ -737,7 +737,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AccodaSQLStatement(ref strSQL, strSQLSegmento);
                 #endregion
             }
-            else if (tipoEstrazione == 4) //SOLO AGENTI
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerAgente) //SOLO AGENTI
             {
                 #region Agente
 
@@ -1165,7 +1165,7 @@ namespace Login.BraneLio.DAL.SQLite
             // Each GROUP BY must list exactly the non-aggregated columns of the matching SELECT. A
             // mismatch makes SQLite return an arbitrary row's value for the missing column.
             string strSQLGroupBy = string.Empty;
-            if (tipoEstrazione == 0) //CLIENTE
+            if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente) //CLIENTE
             {
                 strSQLGroupBy = @"GROUP BY
                                          STA.CANAG_SCLIE
@@ -1189,7 +1189,7 @@ namespace Login.BraneLio.DAL.SQLite
                                         ,AGE.CAGEN
                                         ,AGE.TRASO";
             }
-            else if (tipoEstrazione == 1) //ARTICOLO
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerArticolo) //ARTICOLO
             {
                 strSQLGroupBy = @"GROUP BY
                                  STA.CARTI
@@ -1205,12 +1205,12 @@ namespace Login.BraneLio.DAL.SQLite
                                 ,ANA.TPATH_DFOTO
                                 ,ANA.CCATE_SSTOC ";
             }
-            else if (tipoEstrazione == 2) //TOTALE
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerTotali) //TOTALE
             {
                 // The overall total has no grouping, so the result is a single aggregate row.
                 strSQLGroupBy = @"";
             }
-            else if (tipoEstrazione == 3) //CLIENTE E AGENTE
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina) //CLIENTE E AGENTE
             {
                 strSQLGroupBy = @"GROUP BY
                                      STA.CANAG_SCLIE
@@ -1223,7 +1223,7 @@ namespace Login.BraneLio.DAL.SQLite
                                     ,AGE.CAGEN
                                     ,AGE.TRASO";
             }
-            else if (tipoEstrazione == 4) //SOLO AGENTE
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerAgente) //SOLO AGENTE
             {
                 strSQLGroupBy = @"GROUP BY
                                          STA.CANAG_SAGEN

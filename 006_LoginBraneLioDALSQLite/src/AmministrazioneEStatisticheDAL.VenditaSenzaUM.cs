@@ -79,7 +79,7 @@ namespace Login.BraneLio.DAL.SQLite
             String join = String.Empty;
 
             #region Select
-            if (tipoEstrazione == 0)
+            if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente)
             {
                 sql =
                 @"SELECT
@@ -244,7 +244,7 @@ namespace Login.BraneLio.DAL.SQLite
                                 AND AGE.CANAG_SAGEN = STA.CANAG_SAGEN ";
                 SupportDAL.AccodaSQLStatement(ref sql, join);
             }   //end indirizzo Cliente
-            else if (tipoEstrazione == 1)
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerArticolo)
             {
                 sql =
                 @"SELECT
@@ -372,7 +372,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AccodaSQLStatement(ref sql, join);
 
             }// estrazione x articolo
-            else if (tipoEstrazione == 2)
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerTotali)
             {
                 // The grand total has no grouping columns. SQLite therefore returns exactly one
                 // row, with null sums when no row matches.
@@ -482,7 +482,7 @@ namespace Login.BraneLio.DAL.SQLite
                                     STA.CSOCI = @csoci ";
                 SupportDAL.AccodaSQLStatement(ref sql, join);
             }
-            else if (tipoEstrazione == 3)
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina)
             {
                 sql =
                 @"SELECT
@@ -611,7 +611,7 @@ namespace Login.BraneLio.DAL.SQLite
 
                 SupportDAL.AccodaSQLStatement(ref sql, join);
             }        //strumento Cliente
-            else if (tipoEstrazione == 4)
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerAgente)
             {
                 sql =
                 @"SELECT
@@ -1044,7 +1044,7 @@ namespace Login.BraneLio.DAL.SQLite
             }
 
             //Altri filtri e agreggati finali
-            if (tipoEstrazione == 0)  //indirizzo cliente
+            if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente)  //indirizzo cliente
             {
                 filtro =
                 @"GROUP BY
@@ -1069,7 +1069,7 @@ namespace Login.BraneLio.DAL.SQLite
                                         ,AGE.CAGEN
                                         ,AGE.TRASO";
             }
-            else if (tipoEstrazione == 1)  //articolo
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerArticolo)  //articolo
             {
                 filtro =
                 @"GROUP BY
@@ -1086,12 +1086,12 @@ namespace Login.BraneLio.DAL.SQLite
                                 ,ANA.TPATH_DFOTO
                                 ,ANA.CCATE_SSTOC ";
             }
-            else if (tipoEstrazione == 2)  //totale
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerTotali)  //totale
             {
                 // The grand total appends an empty string, so the query ends after the filters.
                 filtro = String.Empty;
             }
-            else if (tipoEstrazione == 3)  //strumento cliente
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerCliente_XPagina)  //strumento cliente
             {
                 filtro =
                 @"GROUP BY
@@ -1106,7 +1106,7 @@ namespace Login.BraneLio.DAL.SQLite
                                     ,AGE.TRASO";
 
             }
-            else if (tipoEstrazione == 4)  //agente
+            else if (tipoEstrazione == (int)TipoEstrazioneVendutoOrdinato.PerAgente)  //agente
             {
                 filtro =
                 @"GROUP BY

@@ -350,37 +350,37 @@ namespace Login.BraneLio.DAL.SQLite
             // so such articles match only when true is passed.
             if (isArticoliInseribiliInOrdine.HasValue)
             {
-                string s1 = isArticoliInseribiliInOrdine.Value ?
+                string condizioneInseribili = isArticoliInseribiliInOrdine.Value ?
                             " AND IFNULL(ART.BINSE_INOCL,'S') = 'S' "
                             : " AND IFNULL(ART.BINSE_INOCL,'S') = 'N' ";
 
-                SupportDAL.AccodaSQLStatement(ref query, s1);
+                SupportDAL.AccodaSQLStatement(ref query, condizioneInseribili);
             }
 
 
             // Builds one numbered placeholder per code. For three codes the clause becomes "AND
-            // ART.OARTI IN ( @oarti0 ,@oarti1 ,@oarti2 )", and the loop at 347 must bind the same
+            // ART.OARTI IN ( @oarti0 ,@oarti1 ,@oarti2 )", and the binding loop further down must bind the same
             // names in the same order.
-            string temp = string.Empty;
-            var s2 = "AND ART.OARTI IN ( ";
+            string segnaposto = string.Empty;
+            var clausolaIn = "AND ART.OARTI IN ( ";
             int i = 0;
             foreach (var item in codiciInterniFigli)
             {
-                temp = "@oarti" + i.ToString();
+                segnaposto = "@oarti" + i.ToString();
 
                 if (i > 0)
-                    temp = "," + temp;
+                    segnaposto = "," + segnaposto;
 
                 i++;
 
-                SupportDAL.AccodaSQLStatement(ref s2, temp);
+                SupportDAL.AccodaSQLStatement(ref clausolaIn, segnaposto);
             }
 
             // When the code list is empty the clause ends up as "IN ( )", with no values inside
             // the brackets.
-            s2 = $"{s2}\r\n) ";
+            clausolaIn = $"{clausolaIn}\r\n) ";
 
-            SupportDAL.AccodaSQLStatement(ref query, s2);
+            SupportDAL.AccodaSQLStatement(ref query, clausolaIn);
 
             using (var cmd = SQLiteUtility.SQLiteCommand(query, SQLiteSingleConnection.GetConnection(this.Ambiente.SQLiteConnectionString)))
             {

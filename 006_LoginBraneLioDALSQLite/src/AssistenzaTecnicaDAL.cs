@@ -2648,7 +2648,7 @@ namespace Login.BraneLio.DAL.SQLite
         public Byte[] GetFirmaIntervento(int IdElaborazione
                                        , int ProgressivoElaborazione)
         {
-            Byte[] iii = null;
+            Byte[] firma = null;
 
             string sqlStatement =
                 @"SELECT
@@ -2675,15 +2675,15 @@ namespace Login.BraneLio.DAL.SQLite
                     if (rd.HasRows)
                     {
                         rd.Read();
-                        Object iii_o = rd[0];
+                        Object valoreFirma = rd[0];
 
-                        if (iii_o == null || iii_o == System.DBNull.Value)
+                        if (valoreFirma == null || valoreFirma == System.DBNull.Value)
                         {
-                            iii = null;
+                            firma = null;
                         }
                         else
                         {
-                            iii = (Byte[])iii_o;
+                            firma = (Byte[])valoreFirma;
                         }
                     }
 
@@ -2692,7 +2692,7 @@ namespace Login.BraneLio.DAL.SQLite
                 }
             }
 
-            return iii;
+            return firma;
         }
         /// <summary>
         /// Imposta il codice allegato per un gruppo di righe alla volta

@@ -336,24 +336,24 @@ namespace Login.BraneLio.DAL.SQLite
 
 		public static System.Version GetVersionDBClient(Login.BraneLio.Interface.IAmbiente Ambiente)
 		{
-			System.Version a;
-			string x = GetParametroAlfaNumerico(Ambiente, "DB_CLIENT_INFO");
-			if (string.IsNullOrEmpty(x))
+			System.Version versione;
+			string valoreParametro = GetParametroAlfaNumerico(Ambiente, "DB_CLIENT_INFO");
+			if (string.IsNullOrEmpty(valoreParametro))
 			{
-				a = new System.Version(0, 0, 0, 0);
+				versione = new System.Version(0, 0, 0, 0);
 			}
 			else
 			{
 				try
 				{
-					a = new System.Version(x);
+					versione = new System.Version(valoreParametro);
 				}
 				catch
 				{
-					a = new System.Version(0, 0, 0, 0);
+					versione = new System.Version(0, 0, 0, 0);
 				} 
 			}
-			return a;
+			return versione;
 		}
 
 		public static void SetVersionDBClient(Login.BraneLio.Interface.IAmbiente Ambiente, System.Version v)

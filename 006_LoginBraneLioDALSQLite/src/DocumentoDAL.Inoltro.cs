@@ -221,9 +221,9 @@ namespace Login.BraneLio.DAL.SQLite
 
         internal string SQLGetElencoCampiTestate(bool IsDefinitivoOProvvisorio, bool IsSoloXConteggioXAgenti, bool IsSoloXConteggioXClienti)
         {
-            string q1 = string.Empty;
-            string w1 = string.Empty;
-            q1 = @"    SELECT
+            string sqlCampi = string.Empty;
+            string frammento = string.Empty;
+            sqlCampi = @"    SELECT
                                     IFNULL(DOC.OELEN,0)        AS OELEN
                                    ,IFNULL(DOC.NPROG_IELEN,0)  AS NPROG_IELEN
                                    ,DOC.CCAUS_SDOCU
@@ -237,7 +237,7 @@ namespace Login.BraneLio.DAL.SQLite
             // PulisciDocumenti.
             if (IsDefinitivoOProvvisorio)
             {
-                    q1 += @"       ,'N'                          AS BERRO_DINOL
+                    sqlCampi += @"       ,'N'                          AS BERRO_DINOL
                                    ,DOC.BCONS_DTESD              AS BCONS_DTESD
                                    ,'S'                          AS BCHIU_DTESD   
                                    ,99                           AS NSTAT_DINOL
@@ -246,7 +246,7 @@ namespace Login.BraneLio.DAL.SQLite
             }
             else
             {
-                    q1 += @"       ,IFNULL(BERRO_DINOL,'N')      AS BERRO_DINOL
+                    sqlCampi += @"       ,IFNULL(BERRO_DINOL,'N')      AS BERRO_DINOL
                                    ,'N'                          AS BCONS_DTESD 
                                    ,IFNULL(DOC.BCHIU_DTESD,'N')  AS BCHIU_DTESD
                                    ,IFNULL(NSTAT_DINOL,0)        AS NSTAT_DINOL
@@ -260,7 +260,7 @@ namespace Login.BraneLio.DAL.SQLite
             if (IsSoloXConteggioXClienti || (!IsSoloXConteggioXAgenti && !IsSoloXConteggioXClienti))
             {
 
-                q1 += @"       ,DOC.CANAG_SCLIE
+                sqlCampi += @"       ,DOC.CANAG_SCLIE
                                    ,DOC.CINDI_DCLIE
                                    ,CLI.TRASO
                                    ,CLI.BPEFI_OPEGI
@@ -284,7 +284,7 @@ namespace Login.BraneLio.DAL.SQLite
             // Agent columns are added when counting by agent or for the full column list.
             if (IsSoloXConteggioXAgenti || (!IsSoloXConteggioXAgenti && !IsSoloXConteggioXClienti))
             {
-                q1 += @"       ,DOC.CANAG_SAGEN            
+                sqlCampi += @"       ,DOC.CANAG_SAGEN            
                                    ,INC.CANAG_SAGEN  AS CANAG_SAGEN_I 
                                    ,AGE.CAGEN
                                    ,AGE.RCOGN        AS RCOGN_SAGEN
@@ -297,10 +297,10 @@ namespace Login.BraneLio.DAL.SQLite
            
 
             // The remaining columns are added only for the full list; when either counting flag is
-            // set, w1 stays empty and nothing more is appended here.
+            // set, frammento stays empty and nothing more is appended here.
             if (!IsSoloXConteggioXAgenti && !IsSoloXConteggioXClienti)
                 {
-                q1 += @"   ,DOC.CSTAT_DTESD
+                sqlCampi += @"   ,DOC.CSTAT_DTESD
                                    ,DOC.DREGI_DDOCU
                                    ,DOC.TNOTA_DDOCU
                                    ,DOC.CPVEN
@@ -331,11 +331,11 @@ namespace Login.BraneLio.DAL.SQLite
                                    ,DOC.ASPES_XTRAS              AS ASPES_XTRAS
                                    ,DOC.CCANA_DPROV              AS CCANA_DPROV";
 
-                w1 = string.Empty;
+                frammento = string.Empty;
                 // Temporary headers read their real sending columns; definitive ones get nulls and
                 // 'N', and OELEN_DBMSX takes the order's own OELEN.
                 if (!IsDefinitivoOProvvisorio)
-                    w1 = @"    ,DOC.DINIZ_DINOL
+                    frammento = @"    ,DOC.DINIZ_DINOL
                                    ,DOC.DFINE_DINOL
 								   ,DOC.DAGGI 
                                    ,IFNULL(DOC.BANNU_DINOL,'N')  AS BANNU_DINOL
@@ -349,7 +349,7 @@ namespace Login.BraneLio.DAL.SQLite
                                    ,DOC.TNOTA_DPAGA
 ";
                 else
-                    w1 = @"    ,NULL                         AS DINIZ_DINOL
+                    frammento = @"    ,NULL                         AS DINIZ_DINOL
                                    ,NULL                         AS DFINE_DINOL
                                    ,'N'                          AS BANNU_DINOL
                                    ,NULL                         AS TERRO_DINOL
@@ -357,7 +357,7 @@ namespace Login.BraneLio.DAL.SQLite
 ";
             }
 
-            SupportDAL.AccodaSQLStatement(ref q1, w1);
+            SupportDAL.AccodaSQLStatement(ref sqlCampi, frammento);
 
 
 
@@ -365,19 +365,19 @@ namespace Login.BraneLio.DAL.SQLite
             // MYORCLTE.
             if (!IsDefinitivoOProvvisorio)
             {
-                q1 += @"   FROM
+                sqlCampi += @"   FROM
                                     A_MYTESDOC DOC";
             }
             else
             {
-                q1 += @"   FROM
+                sqlCampi += @"   FROM
                                     MYORCLTE DOC";
             }
 
 
             // These joins are inner joins, so a header whose client, address, agent or currency is
             // missing or fails the 'S' checks is not returned at all.
-            w1 = @"      ,MYCLIENT   CLI
+            frammento = @"      ,MYCLIENT   CLI
                                    ,MYINDCLI   INC
                                    ,MYAGENTI   AGE
                                    ,MYVALUTE   VAL
@@ -404,9 +404,9 @@ namespace Login.BraneLio.DAL.SQLite
                                 AND INS.BDELE_SCLIE = 'S'
                                 AND INS.BDELE_SINDI = 'S'";
 
-            SupportDAL.AccodaSQLStatement(ref q1, w1);
+            SupportDAL.AccodaSQLStatement(ref sqlCampi, frammento);
 
-            return (q1);
+            return (sqlCampi);
         }
 
 
@@ -426,9 +426,9 @@ namespace Login.BraneLio.DAL.SQLite
                                    )
         {
 
-            string q1 = string.Empty;
-            string w1 = string.Empty;
-            q1  =
+            string sqlUpdate = string.Empty;
+            string frammento = string.Empty;
+            sqlUpdate  =
                 @" UPDATE
                                                      A_MYTESDOC  
                                                  SET
@@ -443,12 +443,12 @@ namespace Login.BraneLio.DAL.SQLite
             // are cleared so sending can start again.
             if (Stato == 0)
             {
-                SupportDAL.AccodaSQLStatement(ref q1, ",YCALE = NULL");
-                SupportDAL.AccodaSQLStatement(ref q1, ",NPROT_DDOCU = NULL");
-                SupportDAL.AccodaSQLStatement(ref q1, ",OELEN_DBMSX = NULL");
-                SupportDAL.AccodaSQLStatement(ref q1, ",NPROG_IELEN_B = NULL");
-                SupportDAL.AccodaSQLStatement(ref q1, ",DINIZ_DINOL = NULL");
-                SupportDAL.AccodaSQLStatement(ref q1, ",DFINE_DINOL = NULL");
+                SupportDAL.AccodaSQLStatement(ref sqlUpdate, ",YCALE = NULL");
+                SupportDAL.AccodaSQLStatement(ref sqlUpdate, ",NPROT_DDOCU = NULL");
+                SupportDAL.AccodaSQLStatement(ref sqlUpdate, ",OELEN_DBMSX = NULL");
+                SupportDAL.AccodaSQLStatement(ref sqlUpdate, ",NPROG_IELEN_B = NULL");
+                SupportDAL.AccodaSQLStatement(ref sqlUpdate, ",DINIZ_DINOL = NULL");
+                SupportDAL.AccodaSQLStatement(ref sqlUpdate, ",DFINE_DINOL = NULL");
 
             }
             else
@@ -458,50 +458,50 @@ namespace Login.BraneLio.DAL.SQLite
                 // header.
                 if (PkDocCreato != null)
                 {
-                    w1 = ",CCAUS_SDOCU = @ccaus_sdocu";
-                    SupportDAL.AccodaSQLStatement(ref q1, w1);
+                    frammento = ",CCAUS_SDOCU = @ccaus_sdocu";
+                    SupportDAL.AccodaSQLStatement(ref sqlUpdate, frammento);
 
-                    w1 = string.Format(",YCALE = {0}", PkDocCreato.AnnoDocumento.ToString());
-                    SupportDAL.AccodaSQLStatement(ref q1, w1);
+                    frammento = string.Format(",YCALE = {0}", PkDocCreato.AnnoDocumento.ToString());
+                    SupportDAL.AccodaSQLStatement(ref sqlUpdate, frammento);
 
-                    w1 = string.Format(",NPROT_DDOCU = {0}",PkDocCreato.NumeroDocumento.ToString());
-                    SupportDAL.AccodaSQLStatement(ref q1, w1);
+                    frammento = string.Format(",NPROT_DDOCU = {0}",PkDocCreato.NumeroDocumento.ToString());
+                    SupportDAL.AccodaSQLStatement(ref sqlUpdate, frammento);
                 
                 }
                 // External run keys are written only when a positive id is given; zero or less
                 // leaves the stored values unchanged.
                 if (IdElaborazioneBMS > 0)
                 {
-                    w1 = string.Format(",OELEN_DBMSX = {0}", IdElaborazioneBMS.ToString());
-                    SupportDAL.AccodaSQLStatement(ref q1, w1);
+                    frammento = string.Format(",OELEN_DBMSX = {0}", IdElaborazioneBMS.ToString());
+                    SupportDAL.AccodaSQLStatement(ref sqlUpdate, frammento);
 
-                    w1 = string.Format(",NPROG_IELEN_B = {0}", ProgressivoElaborazioneBMS.ToString());
-                    SupportDAL.AccodaSQLStatement(ref q1, w1);
+                    frammento = string.Format(",NPROG_IELEN_B = {0}", ProgressivoElaborazioneBMS.ToString());
+                    SupportDAL.AccodaSQLStatement(ref sqlUpdate, frammento);
                 }
 
 
                 // State 10 marks the start of sending and stores its time; state 99 marks the end
                 // and stores its time. Other states leave both times untouched.
-                if (Stato == 10)
+                if (Stato == (int)Login.BraneLio.Entity.Stato.RichiestoInoltroABMS)
                 {
-                    SupportDAL.AccodaSQLStatement(ref q1, ",DINIZ_DINOL = DATETIME('NOW', 'LOCALTIME')");
+                    SupportDAL.AccodaSQLStatement(ref sqlUpdate, ",DINIZ_DINOL = DATETIME('NOW', 'LOCALTIME')");
 
                 }
-                else if (Stato == 99)
+                else if (Stato == (int)Login.BraneLio.Entity.Stato.DaAcquisireDaBMS)
                 {
-                    SupportDAL.AccodaSQLStatement(ref q1, ",DFINE_DINOL = DATETIME('NOW', 'LOCALTIME')");
+                    SupportDAL.AccodaSQLStatement(ref sqlUpdate, ",DFINE_DINOL = DATETIME('NOW', 'LOCALTIME')");
                 }
             }
 
 
-            string q2 =
+            string sqlWhere =
             @"  WHERE 
                                                      CSOCI = @csoci
                                                  AND OELEN = @oelen
                                                  AND NPROG_IELEN = @nprog_ielen";
-            SupportDAL.AccodaSQLStatement(ref q1, q2);
+            SupportDAL.AccodaSQLStatement(ref sqlUpdate, sqlWhere);
 
-            using (SqliteCommand dbCmd = SQLiteUtility.SQLiteCommand(q1, SQLiteSingleConnection.GetConnection(this.Ambiente.SQLiteConnectionString)))
+            using (SqliteCommand dbCmd = SQLiteUtility.SQLiteCommand(sqlUpdate, SQLiteSingleConnection.GetConnection(this.Ambiente.SQLiteConnectionString)))
             {                
                 SupportDAL.AddParameter(dbCmd, "nstat_dinol", Stato);
                 SupportDAL.AddParameter(dbCmd, "bannu_dinol", IsAnnullato);

@@ -637,12 +637,12 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(scmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(scmd, "oelen", IdElaborazione);
                 SupportDAL.AddParameter(scmd, "nprog_ielen", ProgressivoElaborazione);
-                var obj = scmd.ExecuteScalar();
+                var maxRiga = scmd.ExecuteScalar();
                 // IFNULL already makes MAX return 0 on an empty set. The null check only covers
                 // the case where no value comes back at all.
-                if (obj != null)
+                if (maxRiga != null)
                 {
-                    nrRiga = Convert.ToInt32(obj.ToString());
+                    nrRiga = Convert.ToInt32(maxRiga.ToString());
                 }
                 else
                 {

@@ -142,14 +142,14 @@ namespace Login.BraneLio.DAL.SQLite
                 sqlStatement += @"
     AND INC.CANAG_SAGEN = @canag_sagen
 ";
-                parametriSQL.Add("canag_sagen", ((Agente)Ambiente.UtenteCorrente.Agente).CodiceInterno ?? string.Empty);
+                parametriSQL.Add("canag_sagen", Ambiente.UtenteCorrente.Agente.CodiceInterno ?? string.Empty);
             }
             else if (Ambiente.UtenteCorrente.TipoUtente == TipoUtente.CLIENTE)
             {
                 sqlStatement += @"
     AND DOC.CANAG_SCLIE = @canag_sclie
 ";
-                parametriSQL.Add("canag_sclie", ((Cliente)Ambiente.UtenteCorrente.Cliente).CodiceInterno ?? string.Empty);
+                parametriSQL.Add("canag_sclie", Ambiente.UtenteCorrente.Cliente.CodiceInterno ?? string.Empty);
             }
             else if (Ambiente.UtenteCorrente.TipoUtente == TipoUtente.SuperUser)
             {
@@ -189,20 +189,20 @@ namespace Login.BraneLio.DAL.SQLite
 
                 if (!string.IsNullOrEmpty(CausaleDocumento))
                 {
-                    DALParametro p2 = new DALParametro("CCAUS_SDOCU", CausaleDocumento, TipoRicercaStringa.UGUALE, "DOC");
-                    sqlCmp = SupportDAL.GetSQLStatement(Ambiente, p2, false);
+                    DALParametro causaleDoc = new DALParametro("CCAUS_SDOCU", CausaleDocumento, TipoRicercaStringa.UGUALE, "DOC");
+                    sqlCmp = SupportDAL.GetSQLStatement(Ambiente, causaleDoc, false);
                     SupportDAL.AccodaSQLStatement(ref sqlStatement, sqlCmp);
                 }
                 if (AnnoDocumento != 0)
                 {
-                    DALParametro p3 = new DALParametro("YCALE", AnnoDocumento.ToString(), TipoRicercaStringa.UGUALE, "DOC", true);
-                    sqlCmp = SupportDAL.GetSQLStatement(Ambiente, p3, false);
+                    DALParametro annoDoc = new DALParametro("YCALE", AnnoDocumento.ToString(), TipoRicercaStringa.UGUALE, "DOC", true);
+                    sqlCmp = SupportDAL.GetSQLStatement(Ambiente, annoDoc, false);
                     SupportDAL.AccodaSQLStatement(ref sqlStatement, sqlCmp);
                 }
                 if (NumeroDocumento != 0)
                 {
-                    DALParametro p4 = new DALParametro("NPROT_DDOCU", NumeroDocumento.ToString(), TipoRicercaStringa.UGUALE, "DOC", true);
-                    sqlCmp = SupportDAL.GetSQLStatement(Ambiente, p4, false);
+                    DALParametro numeroDoc = new DALParametro("NPROT_DDOCU", NumeroDocumento.ToString(), TipoRicercaStringa.UGUALE, "DOC", true);
+                    sqlCmp = SupportDAL.GetSQLStatement(Ambiente, numeroDoc, false);
                     SupportDAL.AccodaSQLStatement(ref sqlStatement, sqlCmp);
                 }
             }

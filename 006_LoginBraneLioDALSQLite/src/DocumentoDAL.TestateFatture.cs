@@ -8,7 +8,6 @@ using Login.SQL.Utility;
 using Login.BraneLio.Entity;
 using Login.BraneLio.Interface;
 using Login.BraneLio.DAL.Common;
-using Soggetto = Login.BraneLio.Entity.Soggetto;
 
 namespace Login.BraneLio.DAL.SQLite
 {
@@ -40,8 +39,8 @@ namespace Login.BraneLio.DAL.SQLite
             string strSQL = string.Empty;
             sqlStatement = "SELECT\r\n                                DOC.CRIVA\r\n                               ,DOC.YCALE_DRIVA\r\n                               ,DOC.NPROT_DRIVA\r\n                               ,DOC.OELEN\r\n                               ,DOC.NPROG_IELEN\r\n                               ,CAU.CTIPO_DDOCU\r\n                               ,CAU.BUSAT_XSALD\r\n                               ,CAU.BUSAT_XCTVI        \r\n                               ,CAU.BUSAT_XCTRI        \r\n                               ,CAU.BFATT_SACCO \r\n";
             // The two count flags pick which column groups are selected. When both are false, this
-            // is a full listing and every group is added. Line 166 must get the same flags, or the
-            // reader will look for columns that were not selected.
+            // is a full listing and every group is added. The reader call at the end must get the
+            // same flags, or the reader will look for columns that were not selected.
             if (IsSoloXConteggioXClienti || !IsSoloXConteggioXAgenti && !IsSoloXConteggioXClienti)
                 sqlStatement += "   ,DOC.CANAG_SCLIE\r\n                               ,INC.CINDI_DCLIE\r\n                               ,CLI.TRASO\r\n                               ,CLI.BPEFI_OPEGI\r\n                               ,CLI.RCOGN\r\n                               ,CLI.RNOME\r\n                               ,CLI.NCOCG\r\n                               ,INC.RINDI\r\n                               ,INC.TINDI\r\n                               ,INC.RCITT\r\n                               ,INC.RCOMU\r\n                               ,INC.CNAZI\r\n                               ,INC.CREGI\r\n                               ,INC.CPROV\r\n                               ,INC.CCAPP\r\n                               ,INS.BBLOC_DORCL  AS BBLOC_DORCL_SL\r\n                               ,INS.BBLOC_DFICL  AS BBLOC_DFICL_SL\r\n";
             if (IsSoloXConteggioXAgenti || !IsSoloXConteggioXAgenti && !IsSoloXConteggioXClienti)
@@ -65,7 +64,7 @@ namespace Login.BraneLio.DAL.SQLite
             else if (Ambiente.UtenteCorrente.TipoUtente == TipoUtente.Cliente)
             {
                 sqlStatement = sqlStatement + "\r\n    AND DOC.CANAG_SCLIE = @canag_sclie\r\n";
-                parametriFiltro.Add("canag_sclie", ((Soggetto)Ambiente.UtenteCorrente.Cliente).CodiceInterno ?? string.Empty);
+                parametriFiltro.Add("canag_sclie", Ambiente.UtenteCorrente.Cliente.CodiceInterno ?? string.Empty);
             }
             else
             {
@@ -80,13 +79,11 @@ namespace Login.BraneLio.DAL.SQLite
             // the time part of the arguments is dropped.
             if (DataRegistrazioneIniziale.HasValue)
             {
-                string str = string.Format("{0}", (object)("AND DOC.DREGI_DMOCG >= DATETIME('" + DataRegistrazioneIniziale.Value.ToString("yyyy-MM-dd") + " 00:00:00')"));
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, str);
+                SupportDAL.AccodaSQLStatement(ref sqlStatement, "AND DOC.DREGI_DMOCG >= DATETIME('" + DataRegistrazioneIniziale.Value.ToString("yyyy-MM-dd") + " 00:00:00')");
             }
             if (DataRegistrazioneFinale.HasValue)
             {
-                string str = string.Format("{0}", (object)("AND DOC.DREGI_DMOCG <= DATETIME('" + DataRegistrazioneFinale.Value.ToString("yyyy-MM-dd") + " 23:59:59')"));
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, str);
+                SupportDAL.AccodaSQLStatement(ref sqlStatement, "AND DOC.DREGI_DMOCG <= DATETIME('" + DataRegistrazioneFinale.Value.ToString("yyyy-MM-dd") + " 23:59:59')");
             }
             strSQL = SQLUtility.GetFiltroAgentiConEXISTS(AgentiCoinvolti, "INC");
             SupportDAL.AccodaSQLStatement(ref sqlStatement, strSQL);
@@ -125,26 +122,22 @@ namespace Login.BraneLio.DAL.SQLite
             }
             if (!string.IsNullOrEmpty(CodiceNazione))
             {
-                string str = string.Format("{0}", (object)"AND INC.CNAZI = @cnazi");
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, str);
+                SupportDAL.AccodaSQLStatement(ref sqlStatement, "AND INC.CNAZI = @cnazi");
                 parametriFiltro.Add("cnazi", CodiceNazione);
             }
             if (!string.IsNullOrEmpty(CodiceRegione))
             {
-                string str = string.Format("{0}", (object)"AND INC.CREGI = @cregi");
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, str);
+                SupportDAL.AccodaSQLStatement(ref sqlStatement, "AND INC.CREGI = @cregi");
                 parametriFiltro.Add("cregi", CodiceRegione);
             }
             if (!string.IsNullOrEmpty(CodiceProvincia))
             {
-                string str = string.Format("{0}", (object)"AND INC.CPROV = @cprov");
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, str);
+                SupportDAL.AccodaSQLStatement(ref sqlStatement, "AND INC.CPROV = @cprov");
                 parametriFiltro.Add("cprov", CodiceProvincia);
             }
             if (!string.IsNullOrEmpty(codiceZona))
             {
-                string str = string.Format("{0}", (object)"AND INC.CZONA = @czona");
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, str);
+                SupportDAL.AccodaSQLStatement(ref sqlStatement, "AND INC.CZONA = @czona");
                 parametriFiltro.Add("czona", codiceZona);
             }
             // The activity category wins over the statistic category. The statistic one is only
@@ -152,36 +145,34 @@ namespace Login.BraneLio.DAL.SQLite
             // mapped to it in MYCATATT.
             if (!string.IsNullOrEmpty(codiceCatgoriaAttivita))
             {
-                string str = string.Format("{0}", (object)"AND CLI.CCATE_SATTI = @ccate_satti");
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, str);
+                SupportDAL.AccodaSQLStatement(ref sqlStatement, "AND CLI.CCATE_SATTI = @ccate_satti");
                 parametriFiltro.Add("ccate_satti", codiceCatgoriaAttivita);
             }
             else if (!string.IsNullOrEmpty(codiceCategoriaStatistica))
             {
-                string str = string.Format("{0}", (object)"AND CLI.CCATE_SATTI IN (\r\n                                            SELECT \r\n                                                CAI.CCATE_SATTI\r\n                                            FROM \r\n                                                MYCATATT CAI\r\n                                            WHERE \r\n                                                CAI.CSOCI=@csoci\r\n                                                AND CAI.CCATE_SSTAT=@ccate_sstat)");
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, str);
+                SupportDAL.AccodaSQLStatement(ref sqlStatement, "AND CLI.CCATE_SATTI IN (\r\n                                            SELECT \r\n                                                CAI.CCATE_SATTI\r\n                                            FROM \r\n                                                MYCATATT CAI\r\n                                            WHERE \r\n                                                CAI.CSOCI=@csoci\r\n                                                AND CAI.CCATE_SSTAT=@ccate_sstat)");
                 parametriFiltro.Add("ccate_sstat", codiceCategoriaStatistica);
             }
             if (ListaCodiciInterniArticolo != null && ListaCodiciInterniArticolo.Count > 0)
             {
-                string str1 = string.Empty;
+                string segnaposto = string.Empty;
                 // Each item code gets its own positional parameter. For example, three codes give
                 // "IN (@oarti0,@oarti1,@oarti2)". Only the first name has no leading comma. The
                 // list is applied only when it is non-null and non-empty.
                 strSQL = "AND EXISTS (SELECT\r\n                                                     1\r\n                                                 FROM\r\n                                                 MYFATTRI RDO \r\n                                                 WHERE\r\n                                                     RDO.CSOCI = DOC.CSOCI\r\n                                                 AND RDO.OELEN = DOC.OELEN\r\n                                                 AND RDO.NPROG_IELEN = DOC.NPROG_IELEN\r\n                                                 AND RDO.OARTI IN (\r\n";
-                int num = 0;
+                int indiceParametro = 0;
                 foreach (string codiceInterno in ListaCodiciInterniArticolo)
                 {
-                    str1 = "@oarti" + num;
-                    if (num > 0)
-                        str1 = "," + str1;
+                    segnaposto = "@oarti" + indiceParametro;
+                    if (indiceParametro > 0)
+                        segnaposto = "," + segnaposto;
                     // A null item code is bound as an empty string, so it only matches rows that
                     // have an empty code.
-                    parametriFiltro.Add("oarti" + num, codiceInterno ?? string.Empty);
-                    ++num;
-                    SupportDAL.AccodaSQLStatement(ref strSQL, str1);
+                    parametriFiltro.Add("oarti" + indiceParametro, codiceInterno ?? string.Empty);
+                    ++indiceParametro;
+                    SupportDAL.AccodaSQLStatement(ref strSQL, segnaposto);
                 }
-                strSQL = string.Format("{0}\r\n)) ", (object)strSQL);
+                strSQL = string.Format("{0}\r\n)) ", strSQL);
                 SupportDAL.AccodaSQLStatement(ref sqlStatement, strSQL);
             }
             using (SqliteCommand sqLiteCommand = SQLiteUtility.SQLiteCommand(sqlStatement, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
@@ -209,63 +200,62 @@ namespace Login.BraneLio.DAL.SQLite
           TipoDocumento pTipoDocumento)
         {
             List<CausaleDocumento> causaleDocumentoList = new List<CausaleDocumento>();
-            string str1 = "SELECT\r\n                              CAU.CCAUS_SDOCU\r\n                             ,CAU.TCAUS_SDOCU\r\n                             ,CAU.CTIPO_DDOCU\r\n                             ,CAU.BUSAT_XSALD\r\n                             ,CAU.BUSAT_XCTVI        \r\n                             ,CAU.BUSAT_XCTRI        \r\n                             ,CAU.BFATT_SACCO \r\n                          FROM \r\n                              MYCAUDOC CAU INNER JOIN ";
-            string str2;
+            string sqlSelect = "SELECT\r\n                              CAU.CCAUS_SDOCU\r\n                             ,CAU.TCAUS_SDOCU\r\n                             ,CAU.CTIPO_DDOCU\r\n                             ,CAU.BUSAT_XSALD\r\n                             ,CAU.BUSAT_XCTVI        \r\n                             ,CAU.BUSAT_XCTRI        \r\n                             ,CAU.BFATT_SACCO \r\n                          FROM \r\n                              MYCAUDOC CAU INNER JOIN ";
+            string sqlJoin;
             switch (pTipoRicerca)
             {
                 case TabellaRicercaCausaliDocumento.OrdiniProvvisori:
-                    str2 = " A_MYTESDOC DOC ON (CAU.CSOCI = DOC.CSOCI AND CAU.CCAUS_SDOCU = DOC.CCAUS_SDOCU)";
+                    sqlJoin = " A_MYTESDOC DOC ON (CAU.CSOCI = DOC.CSOCI AND CAU.CCAUS_SDOCU = DOC.CCAUS_SDOCU)";
                     break;
                 case TabellaRicercaCausaliDocumento.OrdiniDefinitivi:
-                    str2 = " MYORCLTE DOC ON (CAU.CSOCI = DOC.CSOCI AND CAU.CCAUS_SDOCU = DOC.CCAUS_SDOCU)";
+                    sqlJoin = " MYORCLTE DOC ON (CAU.CSOCI = DOC.CSOCI AND CAU.CCAUS_SDOCU = DOC.CCAUS_SDOCU)";
                     break;
                 case TabellaRicercaCausaliDocumento.DDT:
-                    str2 = " MYBOCLTE DOC ON (CAU.CSOCI = DOC.CSOCI AND CAU.CCAUS_SDOCU = DOC.CCAUS_SDOCU)";
+                    sqlJoin = " MYBOCLTE DOC ON (CAU.CSOCI = DOC.CSOCI AND CAU.CCAUS_SDOCU = DOC.CCAUS_SDOCU)";
                     break;
                 case TabellaRicercaCausaliDocumento.FattureDifferite:
-                    str2 = " MYFATTTE DOC ON (CAU.CSOCI = DOC.CSOCI AND CAU.CCAUS_SDOCU = DOC.CRIVA)";
+                    sqlJoin = " MYFATTTE DOC ON (CAU.CSOCI = DOC.CSOCI AND CAU.CCAUS_SDOCU = DOC.CRIVA)";
                     break;
                 default:
                     // Any search table not listed above throws an exception instead of querying a
                     // default table.
                     throw new Exception("Tipo Documento non gestito");
             }
-            string str3 = str1 + str2 + "\r\nWHERE\r\n                              DOC.CSOCI = @csoci";
+            string sqlWhere = sqlSelect + sqlJoin + "\r\nWHERE\r\n                              DOC.CSOCI = @csoci";
             // TipoDocumento.None means all document types. Otherwise the enum's integer value is
             // compared as quoted text against CTIPO_DDOCU.
             if (pTipoDocumento != TipoDocumento.None)
             {
-                string str4 = string.Format("{0}", (object)("AND CAU.CTIPO_DDOCU = '" + ((int)pTipoDocumento).ToString() + "'"));
-                SupportDAL.AccodaSQLStatement(ref str3, str4);
+                SupportDAL.AccodaSQLStatement(ref sqlWhere, "AND CAU.CTIPO_DDOCU = '" + ((int)pTipoDocumento).ToString() + "'");
             }
             // Grouping on every selected column returns each causale once, however many documents
             // use it.
-            string sqlStatement = str3 + "\r\n         GROUP BY\r\n                              CAU.CCAUS_SDOCU\r\n                             ,CAU.TCAUS_SDOCU\r\n                             ,CAU.CTIPO_DDOCU\r\n                             ,CAU.BUSAT_XSALD\r\n                             ,CAU.BUSAT_XCTVI        \r\n                             ,CAU.BUSAT_XCTRI        \r\n                             ,CAU.BFATT_SACCO";
+            string sqlStatement = sqlWhere + "\r\n         GROUP BY\r\n                              CAU.CCAUS_SDOCU\r\n                             ,CAU.TCAUS_SDOCU\r\n                             ,CAU.CTIPO_DDOCU\r\n                             ,CAU.BUSAT_XSALD\r\n                             ,CAU.BUSAT_XCTVI        \r\n                             ,CAU.BUSAT_XCTRI        \r\n                             ,CAU.BFATT_SACCO";
             using (SqliteCommand sqLiteCommand = SQLiteUtility.SQLiteCommand(sqlStatement, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(sqLiteCommand, "csoci", (object)Ambiente.UtenteCorrente.CodiceSocietario);
                 SqliteDataReader dataReader = SupportDAL.GetDataReader(sqLiteCommand);
-                int ordinal1 = dataReader.GetOrdinal("CCAUS_SDOCU");
-                int ordinal2 = dataReader.GetOrdinal("TCAUS_SDOCU");
-                int ordinal3 = dataReader.GetOrdinal("CTIPO_DDOCU");
-                int ordinal4 = dataReader.GetOrdinal("BUSAT_XSALD");
-                int ordinal5 = dataReader.GetOrdinal("BUSAT_XCTVI");
-                int ordinal6 = dataReader.GetOrdinal("BUSAT_XCTRI");
-                int ordinal7 = dataReader.GetOrdinal("BFATT_SACCO");
+                int ordinalCodice = dataReader.GetOrdinal("CCAUS_SDOCU");
+                int ordinalDescrizione = dataReader.GetOrdinal("TCAUS_SDOCU");
+                int ordinalTipoDoc = dataReader.GetOrdinal("CTIPO_DDOCU");
+                int ordinalUsataXSaldo = dataReader.GetOrdinal("BUSAT_XSALD");
+                int ordinalUsataXContoVisione = dataReader.GetOrdinal("BUSAT_XCTVI");
+                int ordinalUsataXContoRiparazione = dataReader.GetOrdinal("BUSAT_XCTRI");
+                int ordinalFatturaAccompagnatoria = dataReader.GetOrdinal("BFATT_SACCO");
                 while (dataReader.Read())
                 {
                     CausaleDocumento causaleDocumento = new CausaleDocumento();
-                    causaleDocumento.Codice = SQLUtility.GetString(dataReader[ordinal1]);
-                    causaleDocumento.Descrizione = SQLUtility.GetString(dataReader[ordinal2]);
+                    causaleDocumento.Codice = SQLUtility.GetString(dataReader[ordinalCodice]);
+                    causaleDocumento.Descrizione = SQLUtility.GetString(dataReader[ordinalDescrizione]);
                     // The stored CTIPO_DDOCU text is parsed back into the enum. A value that is
                     // not a defined name or number of TipoDocumento throws an exception and ends
                     // the whole list.
-                    causaleDocumento.TipoDoc = (TipoDocumento)Enum.Parse(typeof(TipoDocumento), SQLUtility.GetString(dataReader[ordinal3]));
+                    causaleDocumento.TipoDoc = (TipoDocumento)Enum.Parse(typeof(TipoDocumento), SQLUtility.GetString(dataReader[ordinalTipoDoc]));
                     // A null or unreadable flag is treated as false.
-                    causaleDocumento.IsUsataXSaldoOrdine = SQLUtility.GetBoolean(dataReader[ordinal4], false);
-                    causaleDocumento.IsUsataXContoVisione = SQLUtility.GetBoolean(dataReader[ordinal5], false);
-                    causaleDocumento.IsUsataXContoRiparazione = SQLUtility.GetBoolean(dataReader[ordinal6], false);
-                    causaleDocumento.IsCausaleXFatturaAccompagnatoria = SQLUtility.GetBoolean(dataReader[ordinal7], false);
+                    causaleDocumento.IsUsataXSaldoOrdine = SQLUtility.GetBoolean(dataReader[ordinalUsataXSaldo], false);
+                    causaleDocumento.IsUsataXContoVisione = SQLUtility.GetBoolean(dataReader[ordinalUsataXContoVisione], false);
+                    causaleDocumento.IsUsataXContoRiparazione = SQLUtility.GetBoolean(dataReader[ordinalUsataXContoRiparazione], false);
+                    causaleDocumento.IsCausaleXFatturaAccompagnatoria = SQLUtility.GetBoolean(dataReader[ordinalFatturaAccompagnatoria], false);
                     causaleDocumentoList.Add(causaleDocumento);
                 }
                 return causaleDocumentoList;
@@ -278,33 +268,32 @@ namespace Login.BraneLio.DAL.SQLite
         /// </summary>
         public List<string> GetArticoliNonInDDTDaNrGiorni(string CodiceInternoCliente, List<string> ListaCodiciInterniArticolo, int NrGG)
         {
-            List<string> stringList = new List<string>();
+            List<string> articoliInDDT = new List<string>();
             string sqlStatement = string.Empty;
-            DateTime dateTime1 = DateTime.Now;
-            dateTime1 = dateTime1.Date;
+            DateTime oggi = DateTime.Now;
+            oggi = oggi.Date;
             // The window starts at midnight NrGG days before today. For example, NrGG = 30
             // includes every document from the start of the day 30 days ago, and NrGG = 0 covers
             // today only.
-            DateTime dateTime2 = dateTime1.AddDays((double)-NrGG);
+            DateTime dataInizio = oggi.AddDays(-NrGG);
             // Only document headers whose causale has CTIPO_DDOCU '105' and BUSAT_XSALD 'N' are
             // considered. The start date is written into the text in the same "yyyy-MM-dd
             // 00:00:00" form used for the invoice filter.
-            string strSQL = "   SELECT DISTINCT\r\n                                            RIG.OARTI                     AS OARTI\r\n                                        FROM\r\n                                            MYBOCLRI RIG\r\n                                           ,MYBOCLTE TES\r\n                                           ,MYCAUDOC CAD\r\n                                        WHERE\r\n                                            TES.CSOCI = @csoci\r\n                                        AND TES.CANAG_SCLIE = @canag_sclie\r\n                                        AND RIG.CSOCI = TES.CSOCI\r\n                                        AND RIG.CCAUS_SDOCU = TES.CCAUS_SDOCU\r\n                                        AND RIG.YCALE = TES.YCALE\r\n                                        AND RIG.NPROT_DDOCU = TES.NPROT_DDOCU\r\n                                        AND CAD.CSOCI = TES.CSOCI\r\n                                        AND CAD.CCAUS_SDOCU = TES.CCAUS_SDOCU\r\n                                        AND CAD.CTIPO_DDOCU = '105'\r\n                                        AND CAD.BUSAT_XSALD = 'N'\r\n                                        AND TES.DREGI_DDOCU >= DATETIME('" + dateTime2.ToString("yyyy-MM-dd") + " 00:00:00')\r\n";
-            string str1 = string.Empty;
+            string strSQL = "   SELECT DISTINCT\r\n                                            RIG.OARTI                     AS OARTI\r\n                                        FROM\r\n                                            MYBOCLRI RIG\r\n                                           ,MYBOCLTE TES\r\n                                           ,MYCAUDOC CAD\r\n                                        WHERE\r\n                                            TES.CSOCI = @csoci\r\n                                        AND TES.CANAG_SCLIE = @canag_sclie\r\n                                        AND RIG.CSOCI = TES.CSOCI\r\n                                        AND RIG.CCAUS_SDOCU = TES.CCAUS_SDOCU\r\n                                        AND RIG.YCALE = TES.YCALE\r\n                                        AND RIG.NPROT_DDOCU = TES.NPROT_DDOCU\r\n                                        AND CAD.CSOCI = TES.CSOCI\r\n                                        AND CAD.CCAUS_SDOCU = TES.CCAUS_SDOCU\r\n                                        AND CAD.CTIPO_DDOCU = '105'\r\n                                        AND CAD.BUSAT_XSALD = 'N'\r\n                                        AND TES.DREGI_DDOCU >= DATETIME('" + dataInizio.ToString("yyyy-MM-dd") + " 00:00:00')\r\n";
+            string segnaposto = string.Empty;
             sqlStatement = "AND RIG.OARTI IN ( ";
-            int num = 0;
-            // The placeholder names built here must match the ones bound in the loop at 254, index
-            // by index.
-            foreach (string listaCodiciInternoArticolo1 in ListaCodiciInterniArticolo)
+            int indiceParametro = 0;
+            // The placeholder names built here must match the ones bound in the loop further down,
+            // index by index.
+            foreach (string codiceInternoArticolo in ListaCodiciInterniArticolo)
             {
-                str1 = "@oarti" + num;
-                if (num > 0)
-                    str1 = "," + str1;
-                ++num;
-                SupportDAL.AccodaSQLStatement(ref sqlStatement, str1);
+                segnaposto = "@oarti" + indiceParametro;
+                if (indiceParametro > 0)
+                    segnaposto = "," + segnaposto;
+                ++indiceParametro;
+                SupportDAL.AccodaSQLStatement(ref sqlStatement, segnaposto);
             }
-            string str2 = string.Format("{0}\r\n) ", (object)sqlStatement);
-            SupportDAL.AccodaSQLStatement(ref strSQL, str2);
+            SupportDAL.AccodaSQLStatement(ref strSQL, string.Format("{0}\r\n) ", sqlStatement));
             using (SqliteCommand sqLiteCommand = SQLiteUtility.SQLiteCommand(strSQL, SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
             {
                 SupportDAL.AddParameter(sqLiteCommand, "csoci", (object)Ambiente.UtenteCorrente.CodiceSocietario);
@@ -315,13 +304,12 @@ namespace Login.BraneLio.DAL.SQLite
                 int ordinal = dataReader.GetOrdinal("OARTI");
                 while (dataReader.Read())
                 {
-                    string listaCodiciInternoArticolo = SQLUtility.GetString(dataReader[ordinal]);
-                    stringList.Add(listaCodiciInternoArticolo);
+                    articoliInDDT.Add(SQLUtility.GetString(dataReader[ordinal]));
                 }
                 // This keeps the input codes that did not appear in the query result. It preserves
                 // the input order and any duplicates, and compares codes by exact, case-sensitive
                 // string equality.
-                return ListaCodiciInterniArticolo.Where<string>((Func<string, bool>)(x => !stringList.Any<string>((Func<string, bool>)(y => x == y)))).ToList<string>();
+                return ListaCodiciInterniArticolo.Where<string>(x => !articoliInDDT.Any<string>(y => x == y)).ToList<string>();
             }
         }
 
@@ -345,7 +333,7 @@ namespace Login.BraneLio.DAL.SQLite
           int IdElaborazione,
           int ProgressivoElaborazione)
         {
-            List<string> stringList = new List<string>();
+            List<string> riferimentiArticoli = new List<string>();
             // Each item appears once, however many rows of the run refer to it.
             using (SqliteCommand sqLiteCommand = SQLiteUtility.SQLiteCommand("   SELECT DISTINCT\r\n                                            RIG.OARTI AS OARTI\r\n                                        FROM\r\n                                            A_MYRIGDOC RIG\r\n                                        WHERE\r\n                                            RIG.CSOCI = @csoci\r\n                                        AND RIG.OELEN = @oelen\r\n                                        AND RIG.NPROG_IELEN = @nprog_ielen", SQLiteSingleConnection.GetConnection(Ambiente.SQLiteConnectionString)))
             {
@@ -356,10 +344,9 @@ namespace Login.BraneLio.DAL.SQLite
                 while (dataReader.Read())
                 {
                     // Column 0 is OARTI, the only column selected.
-                    string listaRiferimentiArticoli = SQLUtility.GetString(dataReader[0]);
-                    stringList.Add(listaRiferimentiArticoli);
+                    riferimentiArticoli.Add(SQLUtility.GetString(dataReader[0]));
                 }
-                return stringList;
+                return riferimentiArticoli;
             }
         }
     }

@@ -384,8 +384,7 @@ namespace Login.BraneLio.DAL.SQLite {
             // se non c'è lo sconto globale, lo valorizzo a zero
             //
             if (ScontoGlobaleApplicato == null) {
-                decimal decAppo = 0;
-                ScontoGlobaleApplicato = decAppo;
+                ScontoGlobaleApplicato = 0;
             }
             // When more than one commission table is valid on the date, ORDER BY SUTIL DESC makes
             // the most recently started one win, and only the first row is read.

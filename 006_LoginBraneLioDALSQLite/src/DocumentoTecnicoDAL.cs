@@ -96,9 +96,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                 if (ute.TipoUtente == TipoUtente.Cliente)
                 {
-                    // The cast to Soggetto assumes a customer user's Cliente is a Soggetto. If it
-                    // is not, the cast throws before any query runs.
-                    SupportDAL.AddParameter(cmd, "canag", ((Soggetto)ute.Cliente).CodiceInterno);
+                    SupportDAL.AddParameter(cmd, "canag", ute.Cliente.CodiceInterno);
                 }
                 // A null here makes "@bpres_indis IS NULL" true in the SQL, so the presence filter
                 // is switched off rather than matching rows whose flag is null.
@@ -212,7 +210,7 @@ AND STE.CSOCI = SXT.CSOCI
                 if (ute != null && ute.TipoUtente == TipoUtente.Cliente)
                 {
                     // The parameter is bound only on the path whose SQL contains @canag.
-                    SupportDAL.AddParameter(cmd, "canag", ((Soggetto)ute.Cliente).CodiceInterno);
+                    SupportDAL.AddParameter(cmd, "canag", ute.Cliente.CodiceInterno);
                 }
 
                 SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd);
@@ -395,7 +393,7 @@ AND STE.CSOCI = SXT.CSOCI
                 SupportDAL.AddParameter(cmd, "idstr", IdStruttura);
                 if (ute != null && ute.TipoUtente == TipoUtente.Cliente)
                 {
-                    SupportDAL.AddParameter(cmd, "canag", ((Soggetto)ute.Cliente).CodiceInterno);
+                    SupportDAL.AddParameter(cmd, "canag", ute.Cliente.CodiceInterno);
                 }
 
                 SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd);
@@ -489,7 +487,7 @@ AND STE.CSOCI = SXT.CSOCI
                 SupportDAL.AddParameter(cmd, "idcat", IdCatalogo);
                 if (ute != null && ute.TipoUtente == TipoUtente.Cliente)
                 {
-                    SupportDAL.AddParameter(cmd, "canag", ((Soggetto)ute.Cliente).CodiceInterno);
+                    SupportDAL.AddParameter(cmd, "canag", ute.Cliente.CodiceInterno);
                 }
 
                 SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd);
@@ -650,7 +648,7 @@ AND STE.CSOCI = SXT.CSOCI
                 SupportDAL.AddParameter(cmd, "idstr", IdStruttura);
                 if (ute != null && ute.TipoUtente == TipoUtente.Cliente)
                 {
-                    SupportDAL.AddParameter(cmd, "canag_cliente", ((Soggetto)ute.Cliente).CodiceInterno);
+                    SupportDAL.AddParameter(cmd, "canag_cliente", ute.Cliente.CodiceInterno);
                 }
                 if (PkRecord != null)
                 {

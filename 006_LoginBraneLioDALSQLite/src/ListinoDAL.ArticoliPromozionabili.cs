@@ -8,7 +8,6 @@ using System.Linq;
 using Login.SQL.Utility;
 using Login.BraneLio.DAL.Common;
 using Articolo = Login.BraneLio.Entity.Articolo;
-using Soggetto = Login.BraneLio.Entity.Soggetto;
 
 namespace Login.BraneLio.DAL.SQLite
 {
@@ -237,9 +236,7 @@ AND (   IFNULL(RIG.NIMBA, 0) = 0
                 SupportDAL.AddParameter(command, "dprzc_ddocu", to.DataPrezzatura.Date);
                 SupportDAL.AddParameter(command, "ccate_satti", to.ClienteDoc.CategoriaAttivita);
                 SupportDAL.AddParameter(command, "ccate_sclie", to.ClienteDoc.CategoriaScontoCliente);
-                // This cast throws InvalidCastException if ClienteDoc is not a Soggetto. Nothing
-                // here guards against it.
-                SupportDAL.AddParameter(command, "canag_sclie", ((Soggetto)to.ClienteDoc).CodiceInterno);
+                SupportDAL.AddParameter(command, "canag_sclie", to.ClienteDoc.CodiceInterno);
                 SupportDAL.AddParameter(command, "cindi_dclie", to.IndirizzoDoc.Codice);
                 SupportDAL.AddParameter(command, "ctipo_darti", art.CodiceTipoArticolo);
                 SupportDAL.AddParameter(command, "cprec_darti", art.CodiceMarca);
@@ -482,9 +479,7 @@ AND (   IFNULL(RIG.NIMBA, 0) = 0
                 SupportDAL.AddParameter(command, "dprzc_ddocu", to.DataPrezzatura.Date);
                 SupportDAL.AddParameter(command, "ccate_satti", to.ClienteDoc.CategoriaAttivita);
                 SupportDAL.AddParameter(command, "ccate_sclie", to.ClienteDoc.CategoriaScontoCliente);
-                // The same Soggetto cast as in the first overload. It throws if ClienteDoc is of
-                // another type.
-                SupportDAL.AddParameter(command, "canag_sclie", ((Soggetto)to.ClienteDoc).CodiceInterno);
+                SupportDAL.AddParameter(command, "canag_sclie", to.ClienteDoc.CodiceInterno);
                 SupportDAL.AddParameter(command, "cindi_dclie", to.IndirizzoDoc.Codice);
                 SupportDAL.AddParameter(command, "ctipo_darti", art.CodiceTipoArticolo);
                 SupportDAL.AddParameter(command, "cprec_darti", art.CodiceMarca);

@@ -106,7 +106,7 @@ namespace Login.BraneLio.DAL.SQLite
                 {
                     SupportDAL.AddParameter(Comando, "cindi_dclie", pIndirizzoSoggetto.Codice);
                 }
-                SupportDAL.AddParameter(Comando, "dregi_ddocu", (DateTime)pDataPrezzatura);
+                SupportDAL.AddParameter(Comando, "dregi_ddocu", pDataPrezzatura);
 
                 using (SqliteDataReader Reader = SupportDAL.GetDataReader(Comando))
                 if (Reader.HasRows)

@@ -240,12 +240,12 @@ namespace Login.BraneLio.DAL.SQLite
                 SupportDAL.AddParameter(cmd, "csoci", this.Ambiente.UtenteCorrente.CodiceSocietario);
                 SupportDAL.AddParameter(cmd, "cvalu", CodiceValuta);
                 SupportDAL.AddParameter(cmd, "dcamb", DataCambio);
-                object obj = SupportDAL.GetSQLiteExecuteScalar(cmd);
+                object cambio = SupportDAL.GetSQLiteExecuteScalar(cmd);
                 // No matching row returns 0, so callers must treat 0 as "no rate" and not divide
                 // by it.
-                if (obj != null)
+                if (cambio != null)
                 {
-                    RetValue = SQLUtility.GetDecimalWithNulleq0(obj);
+                    RetValue = SQLUtility.GetDecimalWithNulleq0(cambio);
                 }
                 else
                 {

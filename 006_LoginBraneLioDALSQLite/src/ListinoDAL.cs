@@ -417,8 +417,8 @@ namespace Login.BraneLio.DAL.SQLite
                     lValuta.Descrizione = Convert.ToString(lDR["TVALU"]);
                     // The SQL already turns NULL into 0 with IFNULL, so the null check here is
                     // never the branch taken for a NULL column.
-                    lValuta.NumeroDecimaliXValore = (int)(lDR["NDECI"] == null ? 0 : Convert.ToInt32(lDR["NDECI"]));
-                    lValuta.NumeroDecimaliXPrezzo = (int)(lDR["NDECI_XCOST"] == null ? 0 : Convert.ToInt32(lDR["NDECI_XCOST"]));
+                    lValuta.NumeroDecimaliXValore = lDR["NDECI"] == null ? 0 : Convert.ToInt32(lDR["NDECI"]);
+                    lValuta.NumeroDecimaliXPrezzo = lDR["NDECI_XCOST"] == null ? 0 : Convert.ToInt32(lDR["NDECI_XCOST"]);
                     lValuta.CambioTeorico = SQLUtility.GetDecimalWithNulleq0(lDR["ACAMB_STEOR"]);
                 }
             }

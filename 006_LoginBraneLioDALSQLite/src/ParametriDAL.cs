@@ -56,8 +56,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteNumerico(Ambiente.CodiceFunzione, "0", "0", 26);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteNumerico(Ambiente.CodiceFunzione, "0", "0", 26);
             }
         }
 
@@ -167,8 +166,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 05);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 05);
             }
         }
 
@@ -179,8 +177,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 06);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 06);
             }
         }
 
@@ -191,8 +188,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 07);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 07);
             }
         }
 
@@ -204,8 +200,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 08);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 08);
             }
         }
 
@@ -216,8 +211,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 09);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 09);
             }
         }
 
@@ -228,8 +222,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 10);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 10);
             }
         }
 
@@ -504,8 +497,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 100);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, "0", "0", 100);
             }
         }
 
@@ -1065,8 +1057,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, Ambiente.UtenteCorrente.Ruolo, Ambiente.UtenteCorrente.CodiceInterno, 169);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, Ambiente.UtenteCorrente.Ruolo, Ambiente.UtenteCorrente.CodiceInterno, 169);
             }
         }
 
@@ -1088,8 +1079,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, Ambiente.UtenteCorrente.Ruolo, Ambiente.UtenteCorrente.CodiceInterno, 181);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, Ambiente.UtenteCorrente.Ruolo, Ambiente.UtenteCorrente.CodiceInterno, 181);
             }
         }
 
@@ -1251,8 +1241,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, Ambiente.UtenteCorrente.Ruolo, Ambiente.UtenteCorrente.CodiceInterno, 204);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, Ambiente.UtenteCorrente.Ruolo, Ambiente.UtenteCorrente.CodiceInterno, 204);
             }
         }
 
@@ -1263,8 +1252,7 @@ namespace Login.BraneLio.DAL.SQLite
         {
             get
             {
-                var valore = Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, Ambiente.UtenteCorrente.Ruolo, Ambiente.UtenteCorrente.CodiceInterno, 205);
-                return valore;
+                return Ambiente.UtilityDAL.GetProfiloUtenteAlfanumerico(Ambiente.CodiceFunzione, Ambiente.UtenteCorrente.Ruolo, Ambiente.UtenteCorrente.CodiceInterno, 205);
             }
         }
 

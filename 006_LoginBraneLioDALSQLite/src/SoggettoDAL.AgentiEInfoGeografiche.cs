@@ -288,7 +288,7 @@ namespace Login.BraneLio.DAL.SQLite
 			else if(Ambiente.UtenteCorrente.TipoUtente == TipoUtente.Cliente)
             {
                 //Cliente
-				DALParametro DALParametro = new DALParametro("CANAG_SCLIE", ((Login.BraneLio.Entity.Soggetto)Ambiente.UtenteCorrente.Cliente).CodiceInterno, TipoRicercaStringa.Esatta, "INC");
+				DALParametro DALParametro = new DALParametro("CANAG_SCLIE", Ambiente.UtenteCorrente.Cliente.CodiceInterno, TipoRicercaStringa.Esatta, "INC");
                 Appo = SupportDAL.GetSQLStatement(this.Ambiente, DALParametro, false);
                 SupportDAL.AccodaSQLStatement(ref SQLStatement, Appo);
             }
@@ -470,7 +470,7 @@ namespace Login.BraneLio.DAL.SQLite
 			else if(Ambiente.UtenteCorrente.TipoUtente == TipoUtente.Cliente)
             {
                 //Cliente
-                DALParametro param = new DALParametro("CANAG_SCLIE", ((Login.BraneLio.Entity.Soggetto)Ambiente.UtenteCorrente.Cliente).CodiceInterno, TipoRicercaStringa.Esatta, "I");
+                DALParametro param = new DALParametro("CANAG_SCLIE", Ambiente.UtenteCorrente.Cliente.CodiceInterno, TipoRicercaStringa.Esatta, "I");
                 Appo = SupportDAL.GetSQLStatement(this.Ambiente, param, false);
                 SupportDAL.AccodaSQLStatement(ref SQLStatement, Appo);
             }

@@ -384,9 +384,8 @@ namespace Login.BraneLio.DAL.SQLite
                 }
                 else if (Ambiente.UtenteCorrente.TipoUtente == TipoUtente.Cliente)
                 {
-                    // A customer user sees only their own record. This cast assumes
-                    // UtenteCorrente.Cliente is a Soggetto.
-                    var p = new DALParametro("CANAG_SCLIE", ((Soggetto)Ambiente.UtenteCorrente.Cliente).CodiceInterno, TipoRicercaStringa.UGUALE, "C");
+                    // A customer user sees only their own record.
+                    var p = new DALParametro("CANAG_SCLIE", Ambiente.UtenteCorrente.Cliente.CodiceInterno, TipoRicercaStringa.UGUALE, "C");
                     sqlStatement = SupportDAL.GetSQLStatement(Ambiente, p, false);
                     SupportDAL.AccodaSQLStatement(ref query, sqlStatement);
                 }

@@ -35,9 +35,9 @@ namespace Login.BraneLio.DAL.SQLite
                 daUtilizzarePuntoTestata = true;
 
 
-            // The flag decides which column list and join the base query has, and line 406 passes
-            // the same flag to the reader. The two must agree, or the reader expects columns the
-            // select does not return.
+            // The flag decides which column list and join the base query has, and the reader call
+            // at the end passes the same flag to the reader. The two must agree, or the reader
+            // expects columns the select does not return.
             String SQL = SQLGetElencoCampiClientiRidottiIndirizzi(daUtilizzarePuntoTestata);
 
             String statment = String.Empty;
@@ -375,9 +375,10 @@ namespace Login.BraneLio.DAL.SQLite
 
                     // This matches customers whose activity category belongs to the requested
                     // statistical category in MYCATATT, for the current company. It uses the
-                    // @csoci and @ccatesstat placeholders, which are bound at lines 398 and 401.
+                    // @csoci and @ccatesstat placeholders, which are bound when the command is
+                    // built below.
                     statment = "AND C.CCATE_SATTI IN (\r\n                                            SELECT \r\n                                                CAI.CCATE_SATTI\r\n                                            FROM \r\n                                                MYCATATT CAI\r\n                                            WHERE \r\n                                                CAI.CSOCI=@csoci\r\n                                                AND CAI.CCATE_SSTAT=@ccatesstat)";
-                    // This flag is the only thing that makes line 401 bind @ccatesstat. If the
+                    // This flag is the only thing that makes the command bind @ccatesstat. If the
                     // subquery is appended without setting it, the command runs with an unbound
                     // parameter.
                     flagCategoriaStatistica = true;
@@ -421,10 +422,8 @@ namespace Login.BraneLio.DAL.SQLite
                     }
                     else if (this.Ambiente.UtenteCorrente.TipoUtente == TipoUtente.Cliente)
                     {
-                        // A customer user only ever sees its own record. The user's Cliente is
-                        // cast to Soggetto to read its internal code, so it must be that type here
-                        // or the cast throws.
-                        Login.BraneLio.Entity.DALParametro parametro = new Login.BraneLio.Entity.DALParametro("CANAG_SCLIE", ((Login.BraneLio.Entity.Soggetto)this.Ambiente.UtenteCorrente.Cliente).CodiceInterno, TipoRicercaStringa.Uguale, "C");
+                        // A customer user only ever sees its own record.
+                        Login.BraneLio.Entity.DALParametro parametro = new Login.BraneLio.Entity.DALParametro("CANAG_SCLIE", this.Ambiente.UtenteCorrente.Cliente.CodiceInterno, TipoRicercaStringa.Uguale, "C");
                         statment = LoginSQLite.GetSQLStatement(this.Ambiente, parametro, false);
                         LoginSQLite.AccodaSQLStatement(ref SQL, statment);
                     }
@@ -437,13 +436,13 @@ namespace Login.BraneLio.DAL.SQLite
                     if (la != null)
                         if (la.Count > 0)
                         {
-                            string statment1 = string.Empty;
+                            string filtroAgenti = string.Empty;
 
                             // The filter is built for table alias "C". It is appended with
                             // AccodaSQLStatement like the other conditions.
-                            statment1 = GetFiltroAgenti(this.Ambiente, la, "C", null);
+                            filtroAgenti = GetFiltroAgenti(this.Ambiente, la, "C", null);
 
-                            LoginSQLite.AccodaSQLStatement(ref SQL, statment1);
+                            LoginSQLite.AccodaSQLStatement(ref SQL, filtroAgenti);
                         }
 
             // The shared connection comes from SQLiteSingleConnection, so this using block

@@ -8,7 +8,6 @@ using System.Data.Common;
 using Login.BraneLio.Interface;
 using Login.BraneLio.DAL.SQLite;
 using Login.BraneLio.DAL.Common;
-using Soggetto = Login.BraneLio.Entity.Soggetto;
 
 namespace Login.BraneLio.DAL.SQLite
 {
@@ -135,8 +134,8 @@ namespace Login.BraneLio.DAL.SQLite
                                                      "WHERE " +
                                                          "AGE.CSOCI = @csoci";
                     DALParametro parametro = new DALParametro("CUSER", Ambiente.UtenteCorrente.CodiceInterno, TipoRicercaStringa.UgualeA, "AGE");
-                    String strSQLWhereAgenti0 = SupportDAL.GetSQLStatement(Ambiente, parametro);
-                    SupportDAL.AccodaSQLStatement(ref strSQLWhereAgenti, strSQLWhereAgenti0);
+                    String filtroUtente = SupportDAL.GetSQLStatement(Ambiente, parametro);
+                    SupportDAL.AccodaSQLStatement(ref strSQLWhereAgenti, filtroUtente);
 
                     // Closes the parenthesis opened by the IN subquery after the user filter has
                     // been appended inside it.
@@ -148,7 +147,7 @@ namespace Login.BraneLio.DAL.SQLite
                     // A customer user is further restricted to its own customer code, on top of
                     // the codiceInternoCliente already required by the base query; a different
                     // requested customer yields an empty list.
-                    DALParametro parametro = new DALParametro( "CANAG_SCLIE" , ( ( Soggetto ) Ambiente.UtenteCorrente.Cliente ).CodiceInterno , TipoRicercaStringa.UgualeA , "C" );
+                    DALParametro parametro = new DALParametro( "CANAG_SCLIE" , Ambiente.UtenteCorrente.Cliente.CodiceInterno , TipoRicercaStringa.UgualeA , "C" );
                     strSQLWhere = SupportDAL.GetSQLStatement( Ambiente , parametro );
                     SupportDAL.AccodaSQLStatement( ref strSQL , strSQLWhere );
                 }
@@ -203,7 +202,7 @@ namespace Login.BraneLio.DAL.SQLite
                 SqliteDataReader reader = SupportDAL.GetDataReader(cmd);
                 while (reader.Read())
                 {
-                    Indirizzo o = new Indirizzo()
+                    Indirizzo indirizzo = new Indirizzo()
                     {
                         Codice = SQLUtility.GetString(reader["CINDI_DCLIE"], false),
                         Descrizione = SQLUtility.GetString(reader["TINDI"], false),
@@ -218,20 +217,20 @@ namespace Login.BraneLio.DAL.SQLite
                     };
                     // The agent's internal code is written both here and to CodiceInternoAgente on
                     // the address, from the same column.
-                    o.AgenteXIndirizzo.CodiceInterno = SQLUtility.GetString(reader["CANAG_SAGEN"], false);
-                    o.AgenteXIndirizzo.RagioneSociale = SQLUtility.GetString(reader["TRASO_SAGEN"], false);
-                    o.AgenteXIndirizzo.Cognome = SQLUtility.GetString(reader["RCOGN_SAGEN"], false);
-                    o.AgenteXIndirizzo.Nome = SQLUtility.GetString(reader["RNOME_SAGEN"], false);
-                    o.AgenteXIndirizzo.isPersonaFisicaOGiuridica = SQLUtility.GetBoolean(reader["BPEFI_OPEGI_A"], false, false);
-                    o.AgenteXIndirizzo.Codice = SQLUtility.GetString(reader["CAGEN"], false);
+                    indirizzo.AgenteXIndirizzo.CodiceInterno = SQLUtility.GetString(reader["CANAG_SAGEN"], false);
+                    indirizzo.AgenteXIndirizzo.RagioneSociale = SQLUtility.GetString(reader["TRASO_SAGEN"], false);
+                    indirizzo.AgenteXIndirizzo.Cognome = SQLUtility.GetString(reader["RCOGN_SAGEN"], false);
+                    indirizzo.AgenteXIndirizzo.Nome = SQLUtility.GetString(reader["RNOME_SAGEN"], false);
+                    indirizzo.AgenteXIndirizzo.isPersonaFisicaOGiuridica = SQLUtility.GetBoolean(reader["BPEFI_OPEGI_A"], false, false);
+                    indirizzo.AgenteXIndirizzo.Codice = SQLUtility.GetString(reader["CAGEN"], false);
 
                     // Null amounts and percentages are read as zero, so a missing transport or
                     // commission value cannot be told apart from an explicit zero.
-                    o.PercentualeTrasporto = SQLUtility.GetDecimalWithNulleq0(reader["PPERC_DTRAS"]);
-                    o.ValoreMinimoTassabileTrasporto = SQLUtility.GetDecimalWithNulleq0(reader["AMINX_STRAS"]);
-                    o.PercentualeProvvigioneAgente = SQLUtility.GetDecimalWithNulleq0(reader["PPROV_SAGEN"]);
+                    indirizzo.PercentualeTrasporto = SQLUtility.GetDecimalWithNulleq0(reader["PPERC_DTRAS"]);
+                    indirizzo.ValoreMinimoTassabileTrasporto = SQLUtility.GetDecimalWithNulleq0(reader["AMINX_STRAS"]);
+                    indirizzo.PercentualeProvvigioneAgente = SQLUtility.GetDecimalWithNulleq0(reader["PPROV_SAGEN"]);
 
-                    elenco.Add(o);
+                    elenco.Add(indirizzo);
                 }
                 reader.Dispose();
             }

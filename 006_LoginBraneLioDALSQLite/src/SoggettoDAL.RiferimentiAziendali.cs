@@ -243,9 +243,9 @@ namespace Login.BraneLio.DAL.SQLite
 
                 // Status 10 stamps the sending start time and status 99 stamps the end time. Any
                 // other non-zero status changes neither timestamp.
-                if (Stato == 10)
+                if (Stato == (int)Login.BraneLio.Entity.Stato.RichiestoInoltroABMS)
                     SupportDAL.AccodaSQLStatement(ref strSQL, ",DINIZ_DINOL = DATETIME('NOW', 'LOCALTIME')");
-                else if (Stato == 99)
+                else if (Stato == (int)Login.BraneLio.Entity.Stato.DaAcquisireDaBMS)
                     SupportDAL.AccodaSQLStatement(ref strSQL, ",DFINE_DINOL = DATETIME('NOW', 'LOCALTIME')");
             }
 

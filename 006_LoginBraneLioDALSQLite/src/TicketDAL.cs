@@ -1609,14 +1609,14 @@ namespace Login.BraneLio.DAL.SQLite
 
                 using (SqliteDataReader dr = SupportDAL.GetSQLiteDataReader(cmd))
                 {
-                    int temp = 0;
+                    int ordinalBlob = 0;
 
                     // The blob ordinal is looked up once, before the loop, and only when the
                     // column was selected, since GetOrdinal throws for a column missing from the
                     // result.
                     if (IsEstraiAncheContenutoBLOB)
                     {
-                        temp = dr.GetOrdinal("LALLE_DBLOB");
+                        ordinalBlob = dr.GetOrdinal("LALLE_DBLOB");
                     }
 
                     while (dr.Read())
@@ -1637,7 +1637,7 @@ namespace Login.BraneLio.DAL.SQLite
                         a.EstensioneFile = Login.SQL.Utility.SQLUtility.GetString(dr["TESTN_DFILE"], false);
                         if (IsEstraiAncheContenutoBLOB)
                         {
-                            object val = dr[temp];
+                            object val = dr[ordinalBlob];
 
                             // A stored NULL gives a null Blob. When the content was not requested,
                             // Blob keeps the entity's default value.

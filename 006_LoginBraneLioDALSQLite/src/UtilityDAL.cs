@@ -2378,8 +2378,7 @@ namespace Login.BraneLio.DAL.SQLite
             }
 
             //ORDINAMENTO
-            List<RecordMyCache> listaOrdinata = lstRecord.OrderBy(x => x.IdOrdinamento).ToList();
-            return listaOrdinata;
+            return lstRecord.OrderBy(x => x.IdOrdinamento).ToList();
         }
 
         /// <summary>
