@@ -329,7 +329,7 @@ namespace Login.BraneLio.Entity
             int contatore = 1;
             // Physical 1 starts at printed 2-NumeroPaginaInizio, so the first printed page is 1
             // when NumeroPaginaInizio is 1.
-            int num = 2 - this.NumeroPaginaInizio;
+            int paginaStampata = 2 - this.NumeroPaginaInizio;
 
 
             // Gaps must be processed in ascending DaPagina order, or the keys would be added out
@@ -340,9 +340,9 @@ namespace Login.BraneLio.Entity
             {
                 foreach (SaltoPagina sp in saltiPags)
                 {
-                    while (num < sp.DaPagina)
+                    while (paginaStampata < sp.DaPagina)
                     {
-                        retVal.Add(contatore++, new CoppiaInteri(num++, 0));
+                        retVal.Add(contatore++, new CoppiaInteri(paginaStampata++, 0));
                     }
                     int j = 0;
                     // Adds NumPagine+1 entries for a gap, with offsets 0 through NumPagine, all on
@@ -351,11 +351,11 @@ namespace Login.BraneLio.Entity
                     {
                         retVal.Add(contatore++, new CoppiaInteri(sp.DaPagina, j++));
                     }
-                    num++;
+                    paginaStampata++;
                 }
                 while (contatore <= this.TotPagine)
                 {
-                    retVal.Add(contatore++, new CoppiaInteri(num++, 0));
+                    retVal.Add(contatore++, new CoppiaInteri(paginaStampata++, 0));
                 }
             }
             else
@@ -364,12 +364,12 @@ namespace Login.BraneLio.Entity
                 {
                     // When the first page is single, printed numbers step back by one once, so
                     // later spreads start on odd pages.
-                    if (!this.isPaginaInizialeDoppia && num == 4 - this.NumeroPaginaInizio)
-                        num--;
-                    while (num < sp.DaPagina)
+                    if (!this.isPaginaInizialeDoppia && paginaStampata == 4 - this.NumeroPaginaInizio)
+                        paginaStampata--;
+                    while (paginaStampata < sp.DaPagina)
                     {
-                        retVal.Add(contatore++, new CoppiaInteri(num, 0));
-                        num += 2;
+                        retVal.Add(contatore++, new CoppiaInteri(paginaStampata, 0));
+                        paginaStampata += 2;
                     }
                     for (int j = 1; j <= sp.NumPagine * 2; j += 2)
                     {
@@ -378,10 +378,10 @@ namespace Login.BraneLio.Entity
                 }
                 while (contatore <= this.TotPagine)
                 {
-                    if (!this.isPaginaInizialeDoppia && num == 4 - this.NumeroPaginaInizio)
-                        num--;
-                    retVal.Add(contatore++, new CoppiaInteri(num, 0));
-                    num += 2;
+                    if (!this.isPaginaInizialeDoppia && paginaStampata == 4 - this.NumeroPaginaInizio)
+                        paginaStampata--;
+                    retVal.Add(contatore++, new CoppiaInteri(paginaStampata, 0));
+                    paginaStampata += 2;
                 }
             }
             return retVal;
