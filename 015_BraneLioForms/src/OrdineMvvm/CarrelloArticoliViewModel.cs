@@ -1010,14 +1010,14 @@ namespace BraneLio.Forms.OrdineMvvm
         /// When only availability is short it saves and also warns. For every other outcome it only
         /// warns and leaves the quantity untouched.
         /// </summary>
-        void ModificaQuantita(RigaOrdine rigaOrdine, Decimal dummy)
+        void ModificaQuantita(RigaOrdine rigaOrdine, Decimal nuovaQuantita)
         {
             String titolo = String.Empty;
             String messaggio = String.Empty;
-            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine, dummy, null))
+            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine, nuovaQuantita, null))
             {
                 case ControlloQuantitaInseritaReturnValues.NessunProblema:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = nuovaQuantita;
                     // Prices are recalculated before the cell reloads its price, drawing and
                     // promotion. This keeps the cell showing the new quantity's values.
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, this.TestataOrdine, rigaOrdine);
@@ -1030,7 +1030,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 // The quantity is accepted even above availability. The warning is shown after the
                 // save.
                 case ControlloQuantitaInseritaReturnValues.QuantitaNonDisponibile:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, this.TestataOrdine, rigaOrdine);
                     SelectedItem.LoadPrezzaturaRigaOrdine();
                     SelectedItem.LoadVisibilitaDisegnoGrafico();

@@ -35,7 +35,7 @@ namespace BraneLio.Forms.OrdineMvvm
             }
         }
 
-        private void ScrollToStartCollectionView(string obj)
+        private void ScrollToStartCollectionView(string message)
         {
             CollectionViewRicercaArticolo.ScrollTo(0, position: ScrollToPosition.MakeVisible, animate: true);
         }

@@ -115,13 +115,13 @@ namespace BraneLio.Forms.OrdineMvvm
             // here.
             _nuovoClienteView = new NuovoClienteContentView1(_functionModel.TestataOrdine, message.CampiNuovoCliente, message.IdElaborazioneNuovoCliente);
             _nuovoClienteView.eventoConferma += eventoConferma;
-            _nuovoClienteView.eventoChiudi += (sender1, e1) => _functionModel.IsVisibleContentXSchedaCliente = false;
+            _nuovoClienteView.eventoChiudi += (sender, e) => _functionModel.IsVisibleContentXSchedaCliente = false;
             FunctionNuovoCliente.SetContent(_nuovoClienteView);
             _functionModel.IsVisibleContentXSchedaCliente = true;
             PopUpManager.ClosePopUpCaricamento();
         }
 
-        private void eventoConferma(object sender1, EventArgs e1)
+        private void eventoConferma(object sender, EventArgs e)
         {
             _functionModel.IsVisibleContentXSchedaCliente = false;
 

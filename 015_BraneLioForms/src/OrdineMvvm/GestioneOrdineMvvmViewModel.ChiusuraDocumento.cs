@@ -634,8 +634,8 @@ namespace BraneLio.Forms.OrdineMvvm
 
                 OldPanelTCePromoRicerca.PannelloPromozioni.PromozioneSelected += PannelloPromozioniRicerca_PromozioneSelected;
 
-                OldPanelTCePromoRicerca.ClosePressed += PannelloTaglieColoriRicerca_ClosePressed2;
-                OldPanelTCePromoRicerca.ConfirmPressed += (s, e) => PannelloTaglieColoriRicerca_ConfirmPressed2(listaRigheRicera);
+                OldPanelTCePromoRicerca.ClosePressed += OldPanelTCePromoRicerca_ClosePressed;
+                OldPanelTCePromoRicerca.ConfirmPressed += (s, e) => OldPanelTCePromoRicerca_ConfirmPressed(listaRigheRicera);
                 OldPanelTCePromoRicerca.AggiungiAlCarrelloPressed += (s, e) => PannelloTaglieColoriRicerca_AggiungiAlCarrelloPressed(listaRigheRicera);
 
                 PopUpManager.ClosePopUpCaricamento();

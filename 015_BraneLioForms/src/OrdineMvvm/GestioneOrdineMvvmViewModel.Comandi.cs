@@ -40,11 +40,11 @@ namespace BraneLio.Forms.OrdineMvvm
                 {
                     // The popup opens before ConfirmCommand and CloseCommand are assigned. The
                     // handlers must exist before the user can press a button.
-                    NotaInternaPopUpViewModel pop = new NotaInternaPopUpViewModel(((TestataDocumento)TestataOrdine).NotaEstesa, 600, 400);
+                    NotaInternaPopUpViewModel pop = new NotaInternaPopUpViewModel(TestataOrdine.NotaEstesa, 600, 400);
                     PopUpManager.OpenPopUp(pop);
                     pop.ConfirmCommand = new Command(() =>
                     {
-                        ((TestataDocumento)TestataOrdine).NotaEstesa = pop.NotaInternaText;
+                        TestataOrdine.NotaEstesa = pop.NotaInternaText;
 
                         GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
 
@@ -71,7 +71,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         // RefreshSwitchNote runs on this path, so the toggle stays off.
                         PopUpManager.ClosePopUp();
 
-                        ((TestataDocumento)TestataOrdine).NotaEstesa = string.Empty;
+                        TestataOrdine.NotaEstesa = string.Empty;
 
                         GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
                     });
@@ -100,11 +100,11 @@ namespace BraneLio.Forms.OrdineMvvm
                 if (!IsNotaInternaToggled)
                     return;
 
-                NotaInternaPopUpViewModel pop = new NotaInternaPopUpViewModel(((TestataDocumento)TestataOrdine).NotaEstesa, 600, 400);
+                NotaInternaPopUpViewModel pop = new NotaInternaPopUpViewModel(TestataOrdine.NotaEstesa, 600, 400);
                 PopUpManager.OpenPopUp(pop);
                 pop.ConfirmCommand = new Command(() =>
                 {
-                    ((TestataDocumento)TestataOrdine).NotaEstesa = pop.NotaInternaText;
+                    TestataOrdine.NotaEstesa = pop.NotaInternaText;
                     GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
 
                     RefreshSwitchNote();
@@ -225,7 +225,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     // deliveries are possible.
                     var NumeroGiorni = Ambiente.ambienteCorrente.ParametriDAL.NumeroGiorniDefaultPerDataDiConsegna == 0 ? 1 : Ambiente.ambienteCorrente.ParametriDAL.NumeroGiorniDefaultPerDataDiConsegna;
                     // GiroDiConsegna must not be null here, because its Codice is read directly.
-                    var dataConsegna = GestioneDocumento.GetPrimoGiornoUtileXconsegna(Ambiente.ambienteCorrente, DateTime.Now.AddDays(NumeroGiorni), ((TestataDocumento)TestataOrdine).CodicPuntoVendita, ((TestataDocumento)TestataOrdine).GiroDiConsegna.Codice);
+                    var dataConsegna = GestioneDocumento.GetPrimoGiornoUtileXconsegna(Ambiente.ambienteCorrente, DateTime.Now.AddDays(NumeroGiorni), TestataOrdine.CodicPuntoVendita, TestataOrdine.GiroDiConsegna.Codice);
 
                     MessagingCenter.Send(new OpenPopUpDataConsegnaMessage { DataConsegna = dataConsegna }, $"OpenPopUpDataConsegna_{FunctionId}");
                 }
@@ -242,7 +242,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         // culture, or the confirm throws.
                         var originalDateTime = DateTime.Parse(DataConsegnaOriginal);
 
-                        ((TestataDocumento)TestataOrdine).DataConsegna = originalDateTime;
+                        TestataOrdine.DataConsegna = originalDateTime;
 
                         GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, TestataOrdine);
 
@@ -250,9 +250,9 @@ namespace BraneLio.Forms.OrdineMvvm
                         // the DataPartenza message both read the restored value.
                         CarrelloModel.SetDataConsegnaTestata();
 
-                        LabelDataConsegna = ((TestataDocumento)TestataOrdine).DataConsegna.ToString("dd/MM/yyyy");
+                        LabelDataConsegna = TestataOrdine.DataConsegna.ToString("dd/MM/yyyy");
 
-                        MessagingCenter.Send(new ResultValueMessage { Value = ((TestataDocumento)TestataOrdine).DataConsegna }, $"DataPartenza_{FunctionId}");
+                        MessagingCenter.Send(new ResultValueMessage { Value = TestataOrdine.DataConsegna }, $"DataPartenza_{FunctionId}");
 
 
                     });
@@ -280,7 +280,7 @@ namespace BraneLio.Forms.OrdineMvvm
                     return;
 
                 var NumeroGiorni = Ambiente.ambienteCorrente.ParametriDAL.NumeroGiorniDefaultPerDataDiConsegna == 0 ? 1 : Ambiente.ambienteCorrente.ParametriDAL.NumeroGiorniDefaultPerDataDiConsegna;
-                var dataConsegna = GestioneDocumento.GetPrimoGiornoUtileXconsegna(Ambiente.ambienteCorrente, DateTime.Now.AddDays(NumeroGiorni), ((TestataDocumento)TestataOrdine).CodicPuntoVendita, ((TestataDocumento)TestataOrdine).GiroDiConsegna.Codice);
+                var dataConsegna = GestioneDocumento.GetPrimoGiornoUtileXconsegna(Ambiente.ambienteCorrente, DateTime.Now.AddDays(NumeroGiorni), TestataOrdine.CodicPuntoVendita, TestataOrdine.GiroDiConsegna.Codice);
 
                 MessagingCenter.Send(new OpenPopUpDataConsegnaMessage { DataConsegna = dataConsegna }, $"OpenPopUpDataConsegna_{FunctionId}");
             }));
@@ -350,7 +350,7 @@ namespace BraneLio.Forms.OrdineMvvm
                         // With foreign-model customer choice enabled, the form comes from the
                         // customer's country mapping. If no mapping matches, form is null and
                         // reading NomeForm throws.
-                        var form = GestioneSoggetto.GetInfoFormClienteModelloXNazioni(Ambiente.ambienteCorrente).Where(i => i.CodiceCliente == ((Soggetto)TestataOrdine.ClienteDoc).Codice).FirstOrDefault();
+                        var form = GestioneSoggetto.GetInfoFormClienteModelloXNazioni(Ambiente.ambienteCorrente).Where(i => i.CodiceCliente == TestataOrdine.ClienteDoc.Codice).FirstOrDefault();
                         IDForm = form.NomeForm;
                     }
                     else
@@ -506,7 +506,7 @@ namespace BraneLio.Forms.OrdineMvvm
 
                     GestioneDocumento.AggiornaPrezzaturaRigheOrdine(Ambiente.ambienteCorrente, TestataOrdine);
 
-                    ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).LoadPrezzaturaRigaOrdine();
+                    RicercaModel.SelectedItem.LoadPrezzaturaRigaOrdine();
 
 
                     RaisePropertyChanged("LabelHeaderContratti");
@@ -598,7 +598,7 @@ namespace BraneLio.Forms.OrdineMvvm
             {
                 Task.Factory.StartNew(() =>
                 {
-                    RigaOrdine rigaOrdineToMove = ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).RigaOrdine;
+                    RigaOrdine rigaOrdineToMove = RicercaModel.SelectedItem.RigaOrdine;
 
                     // The row gets its IdRiga from InsertRigaOrdine before stock is released, so
                     // the row that is repriced and saved below carries the new id.
@@ -624,9 +624,9 @@ namespace BraneLio.Forms.OrdineMvvm
 
                         GestioneDocumento.UpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineToMove, TestataOrdine);
 
-                        ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).LoadPrezzaturaRigaOrdine();
-                        ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).LoadVisibilitaDisegnoGrafico();
-                        ((ModelliRiga.RigaOrdineRicercaViewModel)RicercaModel.SelectedItem).LoadPromozioneRigaOrdine(TestataOrdine, _promozioniDisponibili, _articoliInPromozioneDisponibili);
+                        RicercaModel.SelectedItem.LoadPrezzaturaRigaOrdine();
+                        RicercaModel.SelectedItem.LoadVisibilitaDisegnoGrafico();
+                        RicercaModel.SelectedItem.LoadPromozioneRigaOrdine(TestataOrdine, _promozioniDisponibili, _articoliInPromozioneDisponibili);
 
                         RaisePropertyChanged("LabelHeaderContratti");
 
@@ -906,7 +906,7 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             // For the search grid, the row is no longer kept at minimum size before its height is
             // set again. Any other grid value resizes the cart.
-            if ((DocumentoGrid)(object)message.Value == DocumentoGrid.Ricerca)
+            if ((DocumentoGrid)message.Value == DocumentoGrid.Ricerca)
             {
                 IsMinimumSizeGridRicercaRow = false;
                 SetHeightRicercaModelXPAndamento();
@@ -917,7 +917,7 @@ namespace BraneLio.Forms.OrdineMvvm
             }
 
             //Messaggio che aggiorna il modello taglia/colore/promo (viene chiamato anche per il modello dettaglio per usare la stessa chiamata nella doppia cattura dalla videata dettagli)
-            MessagingCenter.Send(new UpdateRigheTagliaColoreMessage((DocumentoGrid)(object)message.Value, _promozioniDisponibili), $"GetResultValuesForRiga_{FunctionId}");
+            MessagingCenter.Send(new UpdateRigheTagliaColoreMessage((DocumentoGrid)message.Value, _promozioniDisponibili), $"GetResultValuesForRiga_{FunctionId}");
         }
 
         /// <summary>

@@ -87,25 +87,25 @@ namespace BraneLio.Forms.OrdineMvvm
         /// Metodo per Modificare la quantità riga
         /// </summary>
         /// <param name="rigaOrdine"></param>
-        /// <param name="dummy"></param>
-        public void ModificaQuantita(RigaOrdine rigaOrdine, decimal dummy)
+        /// <param name="nuovaQuantita"></param>
+        public void ModificaQuantita(RigaOrdine rigaOrdine, decimal nuovaQuantita)
         {
             var title = string.Empty;
             var content = string.Empty;
 
             // Only the first two results store the quantity and recalculate prices; every other
             // result leaves the row unchanged and only shows a warning.
-            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, _testataOrdine, rigaOrdine, dummy))
+            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, _testataOrdine, rigaOrdine, nuovaQuantita))
             {
                 case ControlloQuantitaInseritaReturnValues.InserisciDummy:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Login.BraneLio.Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine);
                     // Returns early so that this result, unlike the others, opens no alert.
                     return;
                 // The quantity is stored and priced here, yet a warning is still shown after the
                 // switch.
                 case ControlloQuantitaInseritaReturnValues.InserisciConAllert:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Login.BraneLio.Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine);
                     title = TranslateHelper.GetLabel("GestioneOrdineMvvm.Attenzione");
                     content = TranslateHelper.GetLabel("GestioneOrdineMvvm.QuantitaInseritaMaggioreDellaDisp");

@@ -81,11 +81,11 @@ namespace BraneLio.Forms.OrdineMvvm
                     InfoFormSchedaCliente client = sceltaNuovoCliente.ClienteSelezionato;
                     TitleFunction = sceltaNuovoCliente.ClienteSelezionato.Descrizione;
 
-                    Cliente c = Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodice(client.CodiceCliente, true);
+                    Cliente cliente = Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodice(client.CodiceCliente, true);
 
                     // Here the order header is updated for the chosen model customer with the last
                     // argument true, while the closing variant passes false.
-                    TestataOrdine testata = GestioneDocumento.AggiornaDocumentoPerCambioCliente(Ambiente.ambienteCorrente, TestataOrdine, c, true);
+                    TestataOrdine testata = GestioneDocumento.AggiornaDocumentoPerCambioCliente(Ambiente.ambienteCorrente, TestataOrdine, cliente, true);
                     GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, testata);
 
                     RaisePropertyChanged("IsNuovoClienteVisible");
@@ -127,9 +127,9 @@ namespace BraneLio.Forms.OrdineMvvm
                     InfoFormSchedaCliente client = sceltaNuovoCliente.ClienteSelezionato;
                     TitleFunction = sceltaNuovoCliente.ClienteSelezionato.Descrizione;
 
-                    Cliente c = Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodice(client.CodiceCliente, true);
+                    Cliente cliente = Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodice(client.CodiceCliente, true);
 
-                    TestataOrdine testata = GestioneDocumento.AggiornaDocumentoPerCambioCliente(Ambiente.ambienteCorrente, TestataOrdine, c, false);
+                    TestataOrdine testata = GestioneDocumento.AggiornaDocumentoPerCambioCliente(Ambiente.ambienteCorrente, TestataOrdine, cliente, false);
                     GestioneDocumento.UpdateTestataOrdine(Ambiente.ambienteCorrente, testata);
 
                     RaisePropertyChanged("IsNuovoClienteVisible");

@@ -76,8 +76,8 @@ namespace BraneLio.Forms.OrdineMvvm
                 OldPanelTCePromoRicerca = new TagliaColore.GestionePannelloTagliaColoreEPromoViewModel(TestataOrdine, rigaOrdine, listaRigheRicera, true, isAggiuntaPromoDiretta, isDaPromo, FunctionId);
                 OldPanelTCePromoRicerca.PannelloPromozioni.PromozioneSelected += PannelloPromozioniRicerca_PromozioneSelected;
 
-                OldPanelTCePromoRicerca.ClosePressed += PannelloTaglieColoriRicerca_ClosePressed2;
-                OldPanelTCePromoRicerca.ConfirmPressed += (s, e) => PannelloTaglieColoriRicerca_ConfirmPressed2(listaRigheRicera);
+                OldPanelTCePromoRicerca.ClosePressed += OldPanelTCePromoRicerca_ClosePressed;
+                OldPanelTCePromoRicerca.ConfirmPressed += (s, e) => OldPanelTCePromoRicerca_ConfirmPressed(listaRigheRicera);
                 OldPanelTCePromoRicerca.AggiungiAlCarrelloPressed += (s, e) => PannelloTaglieColoriRicerca_AggiungiAlCarrelloPressed(listaRigheRicera);
 
                 PopUpManager.ClosePopUpCaricamento();
@@ -131,13 +131,13 @@ namespace BraneLio.Forms.OrdineMvvm
             RicercaModel.CollegamentiModel.DeleteCollegamentiPannelloPromozione();
         }
 
-        private void PannelloTaglieColoriRicerca_ClosePressed2(object sender, EventArgs e)
+        private void OldPanelTCePromoRicerca_ClosePressed(object sender, EventArgs e)
         {
             OldPanelTCePromoRicerca = null;
             RicercaModel.CollegamentiModel.DeleteCollegamentiPannelloPromozione();
         }
 
-        private void PannelloTaglieColoriRicerca_ConfirmPressed2(List<RigaOrdine> listaRigheRicera)
+        private void OldPanelTCePromoRicerca_ConfirmPressed(List<RigaOrdine> listaRigheRicera)
         {
             var pannelloPromozioni = OldPanelTCePromoRicerca.PannelloPromozioni;
             // Unlike the newer panel, this one reports whether a promotion was applied through
@@ -172,7 +172,7 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             // Adding to the cart from the older panel follows exactly the same path as confirming
             // it.
-            PannelloTaglieColoriRicerca_ConfirmPressed2(listaRigheRicera);
+            OldPanelTCePromoRicerca_ConfirmPressed(listaRigheRicera);
         }
 
         private void ChiudiVariantiPanelCarrello()

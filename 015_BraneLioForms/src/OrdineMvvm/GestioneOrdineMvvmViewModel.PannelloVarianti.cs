@@ -313,12 +313,12 @@ namespace BraneLio.Forms.OrdineMvvm
 
                         // Cancel only closes the alert, so the variants panel stays open with its
                         // quantities.
-                        alertPopUpViewModel.CloseCommand = new Command(new Action(() =>
+                        alertPopUpViewModel.CloseCommand = new Command(() =>
                         {
                             PopUpManager.ClosePopUp();
-                        }));
+                        });
 
-                        alertPopUpViewModel.ConfirmCommand = new Command(new Action(() =>
+                        alertPopUpViewModel.ConfirmCommand = new Command(() =>
                         {
                             PopUpManager.ClosePopUp();
                             // The external link is reset on the catalogue view model when the
@@ -334,7 +334,7 @@ namespace BraneLio.Forms.OrdineMvvm
                                 RicercaModel.CollegamentiModel.Articolo = RicercaModel.SelectedItem?.RigaOrdine.art;
                             }
                             this.CloseVariantiPanel();
-                        }));
+                        });
                     }
                     else
                     {

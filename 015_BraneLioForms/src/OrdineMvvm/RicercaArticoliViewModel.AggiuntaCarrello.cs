@@ -186,8 +186,8 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             foreach (var rigaOrdine in righeDaAggiungere)
             {
-                int index = 0;
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, TestataOrdine, ref index);
+                int idNuovaRigaInserita = 0;
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, TestataOrdine, ref idNuovaRigaInserita);
             }
             // Set after the insert so that the next cleanup check is skipped;
             // RefreshBindingPulsanteAggiungiCarrello resets it to false.
@@ -215,8 +215,8 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             foreach (RigaOrdine rigaSupp in righeSupplementari)
             {
-                int index1 = 0;
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaSupp, TestataOrdine, ref index1, null, true);
+                int idNuovaRigaInserita = 0;
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaSupp, TestataOrdine, ref idNuovaRigaInserita, null, true);
             }
             if (rigaOrdine.listaRigheTagliaColore != null && promoApplicata != null && promoApplicata.testata.IsTotaleQtaSuSingoloColoreETaglia)
             {
@@ -224,8 +224,8 @@ namespace BraneLio.Forms.OrdineMvvm
             }
             else
             {
-                int index = 0;
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, TestataOrdine, ref index, promoApplicata, true);
+                int idNuovaRigaInserita = 0;
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, TestataOrdine, ref idNuovaRigaInserita, promoApplicata, true);
             }
             Xamarin.Forms.MessagingCenter.Send(String.Empty, $"UpdateTotaliDocumento_{ConversationId}");
             Xamarin.Forms.MessagingCenter.Send(String.Empty, $"AddCarrello_{ConversationId}");
@@ -249,8 +249,8 @@ namespace BraneLio.Forms.OrdineMvvm
         {
             foreach (RigaOrdine rigaSupp in righeSupplementari)
             {
-                int index1 = 0;
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaSupp, TestataOrdine, ref index1, null, true);
+                int idNuovaRigaInserita = 0;
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaSupp, TestataOrdine, ref idNuovaRigaInserita, null, true);
             }
             foreach (Tuple<RigaOrdine, RigaPromozioneXVisualizzazione> rigaPromo in righePromo)
             {
@@ -260,8 +260,8 @@ namespace BraneLio.Forms.OrdineMvvm
                 }
                 else
                 {
-                    int index = 0;
-                    GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaPromo.Item1, TestataOrdine, ref index, rigaPromo.Item2, true);
+                    int idNuovaRigaInserita = 0;
+                    GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaPromo.Item1, TestataOrdine, ref idNuovaRigaInserita, rigaPromo.Item2, true);
                 }
             }
             Xamarin.Forms.MessagingCenter.Send(String.Empty, $"UpdateTotaliDocumento_{ConversationId}");
@@ -388,15 +388,15 @@ namespace BraneLio.Forms.OrdineMvvm
             // packages adds no empty unpromoted row, and one below a package adds no promoted row.
             if (rigaOrdineConPromo.QuantitaImputata > 0)
             {
-                int index = 0;
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineConPromo, TestataOrdine, ref index, promoApplicata, true);
+                int idNuovaRigaInserita = 0;
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineConPromo, TestataOrdine, ref idNuovaRigaInserita, promoApplicata, true);
             }
 
             rigaOrdineSenzaPromo.QuantitaImputata = rigaOrdineSenzaPromo.listaRigheTagliaColore.Sum(i => i.QuantitaImputata);
             if (rigaOrdineSenzaPromo.QuantitaImputata > 0)
             {
-                int index = 0;
-                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineSenzaPromo, TestataOrdine, ref index, null, true);
+                int idNuovaRigaInserita = 0;
+                GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, rigaOrdineSenzaPromo, TestataOrdine, ref idNuovaRigaInserita, null, true);
             }
         }
 

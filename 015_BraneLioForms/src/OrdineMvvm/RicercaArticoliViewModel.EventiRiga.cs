@@ -128,8 +128,8 @@ namespace BraneLio.Forms.OrdineMvvm
                                     }
 
                                     //Incremento contenuto
-                                    decimal quantita1 = SelectedItem.RigaOrdine.QuantitaImputata + Login.BraneLio.BLL.GestioneDocumento.GetImballoMinimo(Login.BraneLio.Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
-                                    ModificaQuantita(SelectedItem.RigaOrdine, quantita1);
+                                    decimal nuovaQuantita = SelectedItem.RigaOrdine.QuantitaImputata + Login.BraneLio.BLL.GestioneDocumento.GetImballoMinimo(Login.BraneLio.Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
+                                    ModificaQuantita(SelectedItem.RigaOrdine, nuovaQuantita);
                                     RaisePropertyChanged(nameof(RigaOrdineRicercaViewModel.IsMenoVisible));
                                 }
                             });

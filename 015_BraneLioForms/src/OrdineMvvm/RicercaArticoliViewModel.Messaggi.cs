@@ -495,7 +495,7 @@ namespace BraneLio.Forms.OrdineMvvm
             int idRiga = SelectedItem.RigaOrdine.IdRiga;
 
             // idRiga is passed by reference, so the save can assign or change the row id.
-            GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine, TestataOrdine, ref idRiga, (RigaPromozioneXVisualizzazione)null, true);
+            GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine, TestataOrdine, ref idRiga, null, true);
 
             MessagingCenter.Send<string>(string.Empty, string.Format("UpdateTotaliDocumento_{0}", ConversationId));
             MessagingCenter.Send<string>(string.Empty, string.Format("AddCarrello_{0}", ConversationId));

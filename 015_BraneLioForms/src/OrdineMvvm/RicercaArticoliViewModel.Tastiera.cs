@@ -17,7 +17,7 @@ namespace BraneLio.Forms.OrdineMvvm
 {
     public partial class RicercaArticoliViewModel : ViewModelBase, IDisposable
     {
-        private void ModificaQuantita(RigaOrdine rigaOrdine, decimal dummy)
+        private void ModificaQuantita(RigaOrdine rigaOrdine, decimal nuovaQuantita)
         {
             string title = string.Empty;
             string message = string.Empty;
@@ -25,10 +25,10 @@ namespace BraneLio.Forms.OrdineMvvm
             // QuantitaConDecimali, ErroreArticoloBloccatoInVendita and
             // WarningArticoloBloccatoInVendita assign QuantitaImputata and reprice. Every other
             // case only sets the alert text and leaves the line's quantity as it was.
-            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine, dummy, null))
+            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine, nuovaQuantita, null))
             {
                 case ControlloQuantitaInseritaReturnValues.QuantitaConDecimali:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = nuovaQuantita;
                     // Repricing must follow the assignment of QuantitaImputata because it works
                     // from the row; the selected item then reloads its pricing and drawing
                     // visibility from the repriced row, and the cart button binding is refreshed
@@ -44,7 +44,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 // Despite the "Errore" prefix this outcome still accepts the quantity and
                 // reprices, then also warns that the quantity exceeds availability.
                 case ControlloQuantitaInseritaReturnValues.ErroreArticoloBloccatoInVendita:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine);
 
                     (SelectedItem as ModelliRiga.RigaOrdineViewModelBase).LoadPrezzaturaRigaOrdine();
@@ -65,7 +65,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 case ControlloQuantitaInseritaReturnValues.WarningArticoloBloccatoInVendita:
                     title = TranslateHelper.GetLabel("RicercaArticoli.Attenzione");
                     message = TranslateHelper.GetLabel("RicercaArticoli.LArticoloPuoEssereInseritoMaRitarderaLaSpedizioneDellInteroOrdine");
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine);
 
                     (SelectedItem as ModelliRiga.RigaOrdineViewModelBase).LoadPrezzaturaRigaOrdine();

@@ -1137,17 +1137,17 @@ namespace BraneLio.Forms.OrdineMvvm.AlternativiAccessori
                 Utility_view.CallServiceAggiornamentoDisponibilita(rigaOrdineRicerca.RigaOrdine, true);
         }
 
-        private void ModificaQuantita(RigaOrdineRicercaViewModel rigaOrdineRicercaViewModel, RigaOrdine rigaOrdine, decimal dummy)
+        private void ModificaQuantita(RigaOrdineRicercaViewModel rigaOrdineRicercaViewModel, RigaOrdine rigaOrdine, decimal nuovaQuantita)
         {
             var message = string.Empty;
             var title = string.Empty;
             // With OK the quantity and price are applied and no alert appears. When the quantity
             // is above availability it is still applied, but the user is warned. For every other
             // outcome the row keeps its old quantity and only the alert is shown.
-            switch (GestioneDocumento.ControlloQuantitaInserita(ambienteCorrente, _testataOrdine, rigaOrdine, dummy))
+            switch (GestioneDocumento.ControlloQuantitaInserita(ambienteCorrente, _testataOrdine, rigaOrdine, nuovaQuantita))
             {
                 case ControlloQuantitaInseritaReturnValues.OK:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = nuovaQuantita;
                     // The price is recomputed after the quantity changes, since the price can
                     // depend on the quantity. The cell then reloads its price and graphics.
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(ambienteCorrente, _testataOrdine, rigaOrdine);
@@ -1156,7 +1156,7 @@ namespace BraneLio.Forms.OrdineMvvm.AlternativiAccessori
                     SetConfirmVisibility();
                     return;
                 case ControlloQuantitaInseritaReturnValues.InseritaQtaMaggioreDispButtoCarrello:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(ambienteCorrente, _testataOrdine, rigaOrdine);
                     rigaOrdineRicercaViewModel.LoadPrezzaturaRigaOrdine();
                     rigaOrdineRicercaViewModel.LoadVisibilitaDisegnoGrafico();

@@ -398,8 +398,8 @@ namespace BraneLio.Forms.OrdineMvvm.FacetPanel
 
                 if (criterioRicercaBarcode != null)
                 {
-                    var parMinimiArt2 = new Entity.ParametroRicercaStringa(criterioRicercaBarcode, Entity.TipoRicercaStringa.EscludiDaConfigurazione);
-                    listaArticoli = BLL.GestioneArticolo.GetListaArticoloFromRicercaBarcode(Login.BraneLio.Ambiente.ambienteCorrente, parMinimiArt2);
+                    var parametroRicercaBarcode = new Entity.ParametroRicercaStringa(criterioRicercaBarcode, Entity.TipoRicercaStringa.EscludiDaConfigurazione);
+                    listaArticoli = BLL.GestioneArticolo.GetListaArticoloFromRicercaBarcode(Login.BraneLio.Ambiente.ambienteCorrente, parametroRicercaBarcode);
                 }
             }
             //Ho trovato un articolo con ricerca barcode e carico la lista nel picking

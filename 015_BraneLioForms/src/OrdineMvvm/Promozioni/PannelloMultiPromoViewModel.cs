@@ -316,10 +316,10 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni
         {
             // Cart rows with no promotion code and no promotion row id (null or 0) are plain item
             // rows; each gets its own quantity cell.
-            List<RigaOrdine> list = righeCollection.Where(i => (string.IsNullOrWhiteSpace(i.CodicePromozione) && ((i.IdRigaPromozione == null) || (i.IdRigaPromozione == 0)))).ToList();
+            List<RigaOrdine> righeSenzaPromozione = righeCollection.Where(i => (string.IsNullOrWhiteSpace(i.CodicePromozione) && ((i.IdRigaPromozione == null) || (i.IdRigaPromozione == 0)))).ToList();
             // With no plain row in the cart, a blank row built from the article at quantity 0 is
             // added, so the item cell is always first in the list.
-            if (!list.Any())
+            if (!righeSenzaPromozione.Any())
             {
                 RigaOrdine rigaAnagrafica = new RigaOrdine();
                 GestioneDocumento.PopolaRigaDaArticolo(Ambiente.ambienteCorrente, ref rigaAnagrafica, this.Articolo, 0, this.TestataOrdine);
@@ -327,11 +327,11 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni
                 // which ties it to the current order.
                 rigaAnagrafica.IDElaborazione = this.TestataOrdine.IDElaborazione;
                 rigaAnagrafica.ProgressivoElaborazione = this.TestataOrdine.ProgressivoElaborazione;
-                list.Add(rigaAnagrafica);
+                righeSenzaPromozione.Add(rigaAnagrafica);
             }
 
 
-            foreach (RigaOrdine rigaOrdine in list)
+            foreach (RigaOrdine rigaOrdine in righeSenzaPromozione)
             {
                 // CELLA ARTICOLO PER QUANTITA' IMPUTATA
                 CellRigaOrdineNoPromoViewModel cellRigaOrdine = new CellRigaOrdineNoPromoViewModel(rigaOrdine, this.TestataOrdine);

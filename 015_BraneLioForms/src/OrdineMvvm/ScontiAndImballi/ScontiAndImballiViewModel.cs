@@ -2923,11 +2923,11 @@ namespace BraneLio.Forms.OrdineMvvm.ScontiAndImballi
         /// Imposta la nuova quantita sulla riga ordine dopo averne verificato l'ammissibilita;
         /// in caso di anomalia mostra un avviso.
         /// </summary>
-        /// <param name="dummy">La nuova quantita.</param>
-        public void ModificaQuantita(decimal dummy)
+        /// <param name="nuovaQuantita">La nuova quantita.</param>
+        public void ModificaQuantita(decimal nuovaQuantita)
         {
             // A negative value is dropped without any alert.
-            if (dummy < 0)
+            if (nuovaQuantita < 0)
             {
                 return;
             }
@@ -2935,18 +2935,18 @@ namespace BraneLio.Forms.OrdineMvvm.ScontiAndImballi
             var titolo = string.Empty;
             var messaggio = string.Empty;
 
-            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, _testataOrdine, RigaOrdine, dummy, null))
+            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, _testataOrdine, RigaOrdine, nuovaQuantita, null))
             {
                 // Only the two AllOk results change the quantity. Every other result leaves the
                 // line as it was and only shows an alert.
                 case ControlloQuantitaInseritaReturnValues.AllOk:
-                    RigaOrdine.QuantitaImputata = dummy;
+                    RigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, _testataOrdine, RigaOrdine);
                     return;
 
                 // An excess over availability is accepted, but a warning follows.
                 case ControlloQuantitaInseritaReturnValues.AllOkQuantitaMaggioreDisponibilita:
-                    RigaOrdine.QuantitaImputata = dummy;
+                    RigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, _testataOrdine, RigaOrdine);
                     titolo = TranslateHelper.GetLabel("ScontiEImballi.Attenzione");
                     messaggio = TranslateHelper.GetLabel("ScontiEImballi.LaQuantitaInseritaEMaggioreDellaDisponibilita");

@@ -116,11 +116,11 @@ namespace BraneLio.Forms.OrdineMvvm.SelezioneTipoRicerca
 			// follows the same path as a tap; nothing happens if that cell is missing.
 			MessagingCenter.Subscribe<string>(this, $"SetRicercaCatalogoDefault_{this._conversationId}", (msg) =>
 			{
-				var obj = this.ListaTipiRicerca.FirstOrDefault(i => i.FieldGUI?.IdField == "Catalogo");
+				var cellaCatalogo = this.ListaTipiRicerca.FirstOrDefault(i => i.FieldGUI?.IdField == "Catalogo");
 
-				if (obj != null)
+				if (cellaCatalogo != null)
 				{
-					obj.SetTipoRicerca?.Execute(null);
+					cellaCatalogo.SetTipoRicerca?.Execute(null);
 				}
 			});
 

@@ -153,7 +153,7 @@ namespace BraneLio.Forms.OrdineMvvm.TagliaColore
       get
       {
         // Any state other than the zero value counts as a promotion being handled.
-        return TipoStatoPromozione != 0;
+        return TipoStatoPromozione != TipoStatoPromozione.Empty;
       }
     }
 

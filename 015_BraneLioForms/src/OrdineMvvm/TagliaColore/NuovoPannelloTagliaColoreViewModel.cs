@@ -223,7 +223,7 @@ namespace BraneLio.Forms.OrdineMvvm.TagliaColore
                 // mean is 2 and matches the first cell, so 2 is shown. With 1, 3 the mean is 2,
                 // does not match the first cell's 1, and -1 is shown. Some unequal sets also pass,
                 // for example 2, 1, 3: the mean is 2, the same as the first cell.
-                var mediaQt = ((decimal)ListaTaglieColori.Where(i => i.IsSelected).Sum(i => i.RigaOrdine.QuantitaImputata)) / selCount;
+                var mediaQt = ListaTaglieColori.Where(i => i.IsSelected).Sum(i => i.RigaOrdine.QuantitaImputata) / selCount;
 
                 if (mediaQt == qtaDaCella)
                 {

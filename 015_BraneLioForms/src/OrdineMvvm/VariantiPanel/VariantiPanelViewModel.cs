@@ -652,8 +652,8 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
                             // quantity 12 and a minimum packaging of 6, the candidate is 6. The
                             // value is only a candidate: ModificaQuantita checks it and applies it
                             // only when the check accepts it.
-                            decimal dummy = SelectedItem.RigaOrdine.QuantitaImputata - GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
-                            ModificaQuantita(SelectedItem.RigaOrdine, dummy);
+                            decimal nuovaQuantita = SelectedItem.RigaOrdine.QuantitaImputata - GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
+                            ModificaQuantita(SelectedItem.RigaOrdine, nuovaQuantita);
                         }
                     });
 
@@ -663,8 +663,8 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
             }
             else
             {
-                decimal dummy = SelectedItem.RigaOrdine.QuantitaImputata - GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
-                ModificaQuantita(SelectedItem.RigaOrdine, dummy);
+                decimal nuovaQuantita = SelectedItem.RigaOrdine.QuantitaImputata - GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
+                ModificaQuantita(SelectedItem.RigaOrdine, nuovaQuantita);
             }
         }
 
@@ -707,8 +707,8 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
                             // Increasing adds one minimum packaging unit. For example, 6 plus a
                             // minimum of 6 gives 12, and this is still checked by
                             // ModificaQuantita.
-                            decimal dummy = SelectedItem.RigaOrdine.QuantitaImputata + GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
-                            ModificaQuantita(SelectedItem.RigaOrdine, dummy);
+                            decimal nuovaQuantita = SelectedItem.RigaOrdine.QuantitaImputata + GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
+                            ModificaQuantita(SelectedItem.RigaOrdine, nuovaQuantita);
                         }
                     });
                 });
@@ -722,8 +722,8 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
                     SetPromoRigaSelezionata(SelectedItem);
                 }
 
-                decimal dummy = SelectedItem.RigaOrdine.QuantitaImputata + GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
-                ModificaQuantita(SelectedItem.RigaOrdine, dummy);
+                decimal nuovaQuantita = SelectedItem.RigaOrdine.QuantitaImputata + GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, SelectedItem.RigaOrdine);
+                ModificaQuantita(SelectedItem.RigaOrdine, nuovaQuantita);
             }
         }
 
@@ -886,7 +886,7 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
             }
         }
 
-        void ModificaQuantita(RigaOrdine rigaOrdine, decimal dummy)
+        void ModificaQuantita(RigaOrdine rigaOrdine, decimal nuovaQuantita)
         {
             var titolo = string.Empty;
             var descrizione = string.Empty;
@@ -894,14 +894,14 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
             // Only Corretta and Disponibilita apply the quantity. Disponibilita applies it and
             // still warns that the quantity is above what is available. Every other result rejects
             // the quantity, and the row is left unchanged.
-            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine, dummy))
+            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine, nuovaQuantita))
             {
                 case ControlloQuantitaInseritaReturnValues.Corretta:
                     {
                         // The quantity is assigned before the price is recalculated, so the
                         // pricing is computed for the new quantity. The cell binding is then
                         // refreshed, and the parent total and the confirm button follow.
-                        rigaOrdine.QuantitaImputata = dummy;
+                        rigaOrdine.QuantitaImputata = nuovaQuantita;
                         GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine);
 
                         SelectedItem.RefreshBinding();
@@ -914,7 +914,7 @@ namespace BraneLio.Forms.OrdineMvvm.VariantiPanel
 
                 case ControlloQuantitaInseritaReturnValues.Disponibilita:
                     {
-                        rigaOrdine.QuantitaImputata = dummy;
+                        rigaOrdine.QuantitaImputata = nuovaQuantita;
                         GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, TestataOrdine, rigaOrdine);
 
                         SelectedItem.RefreshBinding();

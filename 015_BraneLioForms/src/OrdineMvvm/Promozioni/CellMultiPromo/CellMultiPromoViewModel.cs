@@ -778,15 +778,15 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.CellMultiPromo
         /// result is Ok or over-availability; every other result leaves the old quantity in place
         /// and just shows a warning.
         /// </summary>
-        private void ModificaQuantita(decimal dummy)
+        private void ModificaQuantita(decimal nuovaQuantita)
         {
             string labelErrore = string.Empty;
             string labelMotivoErrore = string.Empty;
 
-            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, this.TestataOrdine, this.RigaOrdine, dummy, null))
+            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, this.TestataOrdine, this.RigaOrdine, nuovaQuantita, null))
             {
                 case ControlloQuantitaInseritaReturnValues.Ok:
-                    this.RigaOrdine.QuantitaImputata = dummy;
+                    this.RigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, this.TestataOrdine, this.RigaOrdine);
                     this.RefreshDatiRigaOrdine();
                     return;
@@ -794,7 +794,7 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.CellMultiPromo
                 case ControlloQuantitaInseritaReturnValues.QtaInseritaMaggioreDellaDisponibilita:
                     // Going over availability is accepted but still triggers the warning, so this
                     // case uses break instead of return.
-                    this.RigaOrdine.QuantitaImputata = dummy;
+                    this.RigaOrdine.QuantitaImputata = nuovaQuantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, this.TestataOrdine, this.RigaOrdine);
                     this.RefreshDatiRigaOrdine();
 

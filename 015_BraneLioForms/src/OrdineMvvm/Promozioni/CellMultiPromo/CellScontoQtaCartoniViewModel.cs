@@ -17,16 +17,15 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.CellMultiPromo
             Login.BraneLio.BLL.GestioneDocumento.GetSituazioneCartoniXRigaQuantitaCartoneSconto(Login.BraneLio.Ambiente.ambienteCorrente, TestataOrdine, RigaPromo, RigaOrdine, ref QECartoni, ref quantitaCartoni, ref quantitaCartoniPassatiNellaPromo, null);
             Login.BraneLio.BLL.GestioneListino.GetPrezzoNettoPerPromoConSconto(Login.BraneLio.Ambiente.ambienteCorrente, this.RigaPromo, this.TestataOrdine, this.RigaOrdine.art, ref prezzoArticoloLordo, ref prezzoArticoloNetto, ref listino, ref prezzatura);
 
-            Login.BraneLio.Entity.Prezzatura prez = new Login.BraneLio.Entity.Prezzatura();
-            Login.BraneLio.Entity.Prezzatura temp_prezzatura = prez;
+            Login.BraneLio.Entity.Prezzatura prezzaturaPromo = new Login.BraneLio.Entity.Prezzatura();
 
-            temp_prezzatura.ScontiORicariche.AccodaSconto(rigaPromo.riga.ScontoORicarica1);
-            temp_prezzatura.ScontiORicariche.AccodaSconto(rigaPromo.riga.ScontoORicarica2);
-            temp_prezzatura.ScontiORicariche.AccodaSconto(rigaPromo.riga.ScontoORicarica3);
+            prezzaturaPromo.ScontiORicariche.AccodaSconto(rigaPromo.riga.ScontoORicarica1);
+            prezzaturaPromo.ScontiORicariche.AccodaSconto(rigaPromo.riga.ScontoORicarica2);
+            prezzaturaPromo.ScontiORicariche.AccodaSconto(rigaPromo.riga.ScontoORicarica3);
 
             // The shown net price comes from the promo row's three discounts applied in order to a
             // fresh Prezzatura, not from the price-list result above.
-            decimal prezzoArticoloNettoRigaPromoPrezzoNetto = temp_prezzatura.PrezzoNettoXVisualizzazione;
+            decimal prezzoArticoloNettoRigaPromoPrezzoNetto = prezzaturaPromo.PrezzoNettoXVisualizzazione;
 
             this.QuantitaNecessaria = quantitaCartoni;
             // Articles needed is cartons times pack size, e.g. 3 cartons × 12 = "36"; the format

@@ -241,10 +241,10 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.PromoAssortimento
             // that case, and also when no brand matches.
             var marca = _marcheCollection?.Find(m => m.Codice == rigaOrdine.art.CodiceMarca)?.Descrizione;
             // Flag IsPrezzaturaMancante impostato qui per riuso della logica in GestioneDocumento
-            var flag = GestioneDocumento.IsPrezzaturaMancanteRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, _testataOrdine);
+            var isPrezzaturaMancante = GestioneDocumento.IsPrezzaturaMancanteRigaOrdine(Ambiente.ambienteCorrente, rigaOrdine, _testataOrdine);
 
             // compongo la riga da passare alla view
-            var rigaXAssortimento = new RigaOrdineAssortimentoViewModel(rigaOrdine, marca, flag, isArticoloDaRigaPromo);
+            var rigaXAssortimento = new RigaOrdineAssortimentoViewModel(rigaOrdine, marca, isPrezzaturaMancante, isArticoloDaRigaPromo);
             // Each command captures its own row, so the buttons act on that row whatever the
             // current selection is.
             rigaXAssortimento.ShowImgArticoloCommand = new Command(() => ShowImageArticolo(rigaXAssortimento));
@@ -274,11 +274,11 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.PromoAssortimento
 
             // The new quantity is one minimum pack lower. For example, 12 with a pack of 6 gives
             // 6.
-            var dummy = rigaXAssortimento.RigaOrdine.QuantitaImputata - GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, rigaXAssortimento.RigaOrdine);
+            var nuovaQuantita = rigaXAssortimento.RigaOrdine.QuantitaImputata - GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, rigaXAssortimento.RigaOrdine);
             // Reaching exactly zero on a promotion that is already applied removes the promotion
             // before the quantity changes. Other results go through the applicability check
             // further down.
-            if (CellAssortimentoSelezionata.IsApplicata && dummy == decimal.Zero)
+            if (CellAssortimentoSelezionata.IsApplicata && nuovaQuantita == decimal.Zero)
             {
                 // elimino la promo multipla se era applicata, la ritengo a questo punto non più valida
                 GestioneDocumento.EliminaPromozioneRigaQuantitaAssortimentoSconto(Ambiente.ambienteCorrente, _testataOrdine, null, CellAssortimentoSelezionata.RigaPromo, new List<RigaOrdine> { rigaXAssortimento.RigaOrdine });
@@ -286,7 +286,7 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.PromoAssortimento
             // The row being edited is left out of the other rows passed to the quantity check, so
             // its old quantity is not counted twice.
             var righeCoinvolte = _listaRigheCoinvolteModificate.Where(i => i.art.CodiceInterno != rigaXAssortimento.RigaOrdine.art.CodiceInterno).ToList();
-            ModificaQuantita(rigaXAssortimento, righeCoinvolte, dummy);
+            ModificaQuantita(rigaXAssortimento, righeCoinvolte, nuovaQuantita);
 
             // Applicability is evaluated after the change. If it no longer holds while the
             // promotion is applied, the promotion is removed and every visible row is refreshed.
@@ -320,9 +320,9 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.PromoAssortimento
 
             // The new quantity is one minimum pack higher. For example, 6 with a pack of 6 gives
             // 12.
-            var dummy = rigaXAssortimento.RigaOrdine.QuantitaImputata + GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, rigaXAssortimento.RigaOrdine);
+            var nuovaQuantita = rigaXAssortimento.RigaOrdine.QuantitaImputata + GestioneDocumento.GetImballoMinimo(Ambiente.ambienteCorrente, rigaXAssortimento.RigaOrdine);
             var righeCoinvolte = _listaRigheCoinvolteModificate.Where(i => i.art.CodiceInterno != rigaXAssortimento.RigaOrdine.art.CodiceInterno).ToList();
-            ModificaQuantita(rigaXAssortimento, righeCoinvolte, dummy);
+            ModificaQuantita(rigaXAssortimento, righeCoinvolte, nuovaQuantita);
 
             var result = GestioneDocumento.IsPromozioneConRigaQuantitaAssortimentoScontoApplicabile(Ambiente.ambienteCorrente, _testataOrdine, CellAssortimentoSelezionata.RigaPromo, null, _listaRigheCoinvolteModificate,
                                                                                                     out var totArticoliAssortiti, out var totRipetizioniXPromo, out decimal qtaUsataPerValore);
@@ -347,16 +347,16 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.PromoAssortimento
         /// The proposed quantity is applied only on Ok or ScortaNonMinimaKit. In every other case
         /// the row keeps its quantity and only a warning is shown.
         /// </summary>
-        private void ModificaQuantita(RigaOrdineAssortimentoViewModel rigaXAssortimento, List<RigaOrdine> righeCoinvolte, decimal dummy)
+        private void ModificaQuantita(RigaOrdineAssortimentoViewModel rigaXAssortimento, List<RigaOrdine> righeCoinvolte, decimal nuovaQuantita)
         {
             var titolo = string.Empty;
             var description = string.Empty;
 
             // aggiorno la quantita dell'articolo
-            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, _testataOrdine, rigaXAssortimento.RigaOrdine, dummy, righeCoinvolte))
+            switch (GestioneDocumento.ControlloQuantitaInserita(Ambiente.ambienteCorrente, _testataOrdine, rigaXAssortimento.RigaOrdine, nuovaQuantita, righeCoinvolte))
             {
                 case ControlloQuantitaInseritaReturnValues.Ok:
-                    rigaXAssortimento.RigaOrdine.QuantitaImputata = dummy;
+                    rigaXAssortimento.RigaOrdine.QuantitaImputata = nuovaQuantita;
                     // verifico se l'articolo sta già nelle righe coinvolte altrimenti lo aggiungo
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, _testataOrdine, rigaXAssortimento.RigaOrdine);
                     // Rows with a non-zero quantity are added to or updated in the working set,
@@ -384,7 +384,7 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.PromoAssortimento
                     // Ok returns early, so it is the only case that shows no alert.
                     return;
                 case ControlloQuantitaInseritaReturnValues.ScortaNonMinimaKit:
-                    rigaXAssortimento.RigaOrdine.QuantitaImputata = dummy;
+                    rigaXAssortimento.RigaOrdine.QuantitaImputata = nuovaQuantita;
                     // verifico se l'articolo sta già nelle righe coinvolte altrimenti lo aggiungo
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(Ambiente.ambienteCorrente, _testataOrdine, rigaXAssortimento.RigaOrdine);
                     if (rigaXAssortimento.RigaOrdine.QuantitaImputata != decimal.Zero)

@@ -98,14 +98,14 @@ namespace BraneLio.Forms.OrdineMvvm.FacetPanel.ImpostazioniFiltri.TipiFiltro
             TextFilter = string.Empty;
             // The searcher is rebuilt on every load, so calling this again reloads the counts from
             // the index and keeps no earlier tick or visibility state.
-            var rickerca = new LuceneArticoliSearcher(Ambiente.ambienteCorrente, BraneLioLuceneDefaults.TipoRicerca.CategoriaStatistica, null, false, false);
-            rickerca.Initialize();
-            var l = rickerca.GetFacetingLivelloOrListCT(0);
+            var luceneArticoliSearcher = new LuceneArticoliSearcher(Ambiente.ambienteCorrente, BraneLioLuceneDefaults.TipoRicerca.CategoriaStatistica, null, false, false);
+            luceneArticoliSearcher.Initialize();
+            var listFacet = luceneArticoliSearcher.GetFacetingLivelloOrListCT(0);
             var listaCategorieStat = Ambiente.ambienteCorrente.AmministrazioneEStatisticheDAL.GetCategorieStatistiche();
             // Left join: a facet value with no matching statistics record is still listed, under
             // "Articoli senza categoria". The facet count is cast to int, so NrSottoElementi is
             // the article count shown in the cell.
-            var resultStat = from facet in l
+            var resultStat = from facet in listFacet
                              join categoria in listaCategorieStat on facet.FieldValue equals categoria.Codice into recordsInner
                              from recordInner in recordsInner.DefaultIfEmpty()
                              select new CoppiaValori
