@@ -185,7 +185,7 @@ namespace BraneLio.Forms
         /// </summary>
         public void SetDatiDettaglioEstrattoContoCliente()
         {
-            if (rigaEstrattoConto.TipoVisualizzazione == 0)
+            if (rigaEstrattoConto.TipoVisualizzazione == (int)EnumTipoVisualizzazioneEC.Riga)
             {
                 isDettaglioPartita = true;
                 isRaggruppatoPerTotalePartita = false;
@@ -228,7 +228,7 @@ namespace BraneLio.Forms
                 // in en-US and "1.234,50" in it-IT.
                 Importo = ImportoInt.ToString("N2", CultureInfo.CurrentCulture);
             }
-            if (rigaEstrattoConto.TipoVisualizzazione == 1)
+            if (rigaEstrattoConto.TipoVisualizzazione == (int)EnumTipoVisualizzazioneEC.Saldo)
             {
                 isDettaglioPartita = false;
                 isRaggruppatoPerTotalePartita = true;

@@ -346,7 +346,7 @@ namespace BraneLio.Forms
             lsupp = new List<DettaglioEstrattoContoClienteCellModel>();
             List<RigaEstrattoConto> listaTotaliAperti = new List<RigaEstrattoConto>();
 
-            listaTotaliAperti = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == 1).ToList();
+            listaTotaliAperti = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == (int)EnumTipoVisualizzazioneEC.Saldo).ToList();
             
             foreach (var rek in listaTotaliAperti)
             {
@@ -378,7 +378,7 @@ namespace BraneLio.Forms
 
                 // An item counts as open when a TipoVisualizzazione 1 row with its NumeroPartita,
                 // AnnoPartita and SuffissoPartita has a nonzero Ammontare.
-                listaTotaliAperti = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == 1 && x.Ammontare != 0).ToList();
+                listaTotaliAperti = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == (int)EnumTipoVisualizzazioneEC.Saldo && x.Ammontare != 0).ToList();
 
                 // Keeps every row of an open item, zero rows included, and drops every row of the
                 // other items. Example: if item 12's TipoVisualizzazione 1 row has Ammontare 0,
@@ -389,12 +389,12 @@ namespace BraneLio.Forms
             else if(!swd && swp)
             {
                 // Detail switch on, all items: only TipoVisualizzazione 1 rows.
-                ls = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == 1).ToList();
+                ls = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == (int)EnumTipoVisualizzazioneEC.Saldo).ToList();
             }
             else if(!swd && !swp)
             {
                 // Both switches on: only TipoVisualizzazione 1 rows with a nonzero Ammontare.
-                ls = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == 1 && x.Ammontare != 0).ToList();
+                ls = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == (int)EnumTipoVisualizzazioneEC.Saldo && x.Ammontare != 0).ToList();
             }
 
             lsupp = new List<DettaglioEstrattoContoClienteCellModel>();
@@ -429,7 +429,7 @@ namespace BraneLio.Forms
         {
             List<RigaEstrattoConto> listaTotaliAperti = new List<RigaEstrattoConto>();
 
-            listaTotaliAperti = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == 1 && x.Ammontare != 0).ToList();
+            listaTotaliAperti = listaDettaglioCliente.Where(x => x.TipoVisualizzazione == (int)EnumTipoVisualizzazioneEC.Saldo && x.Ammontare != 0).ToList();
 
             List<RigaEstrattoConto> ls = listaDettaglioCliente.Where(rf => listaTotaliAperti.Any(rp => rp.NumeroPartita == rf.NumeroPartita && rp.AnnoPartita == rf.AnnoPartita && rp.SuffissoPartita == rf.SuffissoPartita)).ToList();
 

@@ -20,7 +20,7 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
 
         private ListView ListView;
 
-        private class asj
+        private class ItemTemplateLoader
         {
             internal object[] parentValues;
             internal ListaStatisticaOrdinatoArticoloFullScreenView root;

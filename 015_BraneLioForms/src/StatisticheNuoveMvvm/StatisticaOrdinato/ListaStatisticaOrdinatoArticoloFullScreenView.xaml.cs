@@ -236,7 +236,7 @@ namespace BraneLio.Forms.StatisticheNuoveMvvm.StatisticaOrdinato
 
             // The template loader gets the template, the list, its container, the main grid and
             // this view before the template is assigned to the list.
-            var itemTemplateLoader = new asj();
+            var itemTemplateLoader = new ItemTemplateLoader();
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, listView, listContainer, mainGrid, this };
             itemTemplateLoader.root = this;

@@ -575,9 +575,7 @@ namespace BraneLio.Forms.StatoEconomico.Residuo
                 listaTestateOrdini = listaTestateOrdini.Where(i => i.AgenteDoc.CodiceInterno == RiferimentoAgenteSelezionato).ToList();
             }
 
-            var result = IsActiveSelectedAll ? listaTestateOrdini.Select(i => i.ClienteDoc.CodiceInterno).Distinct().Count() > 1 : listaTestateOrdini.Where(i => i.ClienteDoc.CodiceInterno == ItemSelezionato?.TestataOrdine.ClienteDoc.CodiceInterno).Select(i => i.IndirizzoDoc.Codice).Distinct().Count() > 1;
-
-            return result;
+            return IsActiveSelectedAll ? listaTestateOrdini.Select(i => i.ClienteDoc.CodiceInterno).Distinct().Count() > 1 : listaTestateOrdini.Where(i => i.ClienteDoc.CodiceInterno == ItemSelezionato?.TestataOrdine.ClienteDoc.CodiceInterno).Select(i => i.IndirizzoDoc.Codice).Distinct().Count() > 1;
         }
     }
 }

@@ -52,8 +52,8 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
 
             // A TipoRecord of 1 marks an item row. Any other value is treated as a document row,
             // so the two flags are always opposite.
-            IsGestioneArticolo = rigaOrdineRaggruppata.TipoRecord == 1;
-            IsGestioneDocumento = !(rigaOrdineRaggruppata.TipoRecord == 1);
+            IsGestioneArticolo = rigaOrdineRaggruppata.TipoRecord == (int)TipoRecordXListaArticoliRaggruppati.ArticoloRaggruppato;
+            IsGestioneDocumento = !(rigaOrdineRaggruppata.TipoRecord == (int)TipoRecordXListaArticoliRaggruppati.ArticoloRaggruppato);
 
             TestataOrdine = rigaOrdineRaggruppata.Testata;
             RigaOrdine = rigaOrdineRaggruppata.Riga;

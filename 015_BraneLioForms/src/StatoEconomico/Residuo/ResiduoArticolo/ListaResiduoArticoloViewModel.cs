@@ -205,7 +205,7 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
                     // A row with TipoRecord 1 never loads detail. The detail rows are reloaded
                     // only when the document or the quantity filter changed since the last load.
                     // Otherwise the view just scrolls to the row, and -1 means no row.
-                    if (ItemSelezionato.RigaOrdineRaggruppata.TipoRecord != 1 && (DettaglioDocumento.RiferimentoChiaveDocumento != chiaveDocumento || DettaglioDocumento.RiferimentoTipoFiltroValore != filtroArticolo))
+                    if (ItemSelezionato.RigaOrdineRaggruppata.TipoRecord != (int)TipoRecordXListaArticoliRaggruppati.ArticoloRaggruppato && (DettaglioDocumento.RiferimentoChiaveDocumento != chiaveDocumento || DettaglioDocumento.RiferimentoTipoFiltroValore != filtroArticolo))
                     {
                         DettaglioDocumento.LoadRigheDocumento(chiaveDocumento, filtroArticolo, ItemSelezionato?.RigaOrdineRaggruppata.Riga.IdRiga ?? -1);
                         SetRiferimentoDettaglioArticoloSelezionato();
@@ -335,10 +335,10 @@ namespace BraneLio.Forms.StatoEconomico.Residuo.ResiduoArticolo
             // Builds the display order: each item header (TipoRecord 1), by descending first
             // residual quantity, is followed by its order rows by delivery date. Headers and rows
             // are matched by the item's internal code.
-            foreach (var rigaRaggruppata in righeOrdineCollection.Where(i => i.TipoRecord == 1).OrderByDescending(i => i.Riga.ValoreQuantitaResidua[0]))
+            foreach (var rigaRaggruppata in righeOrdineCollection.Where(i => i.TipoRecord == (int)TipoRecordXListaArticoliRaggruppati.ArticoloRaggruppato).OrderByDescending(i => i.Riga.ValoreQuantitaResidua[0]))
             {
                 righeOrdineOrdinateCollection.Add(rigaRaggruppata);
-                var righeCollection = righeOrdineCollection.Where(i => i.TipoRecord != 1 && i.Riga.art.CodiceInterno == rigaRaggruppata.Riga.art.CodiceInterno).OrderBy(i => i.Riga.DataConsegna);
+                var righeCollection = righeOrdineCollection.Where(i => i.TipoRecord != (int)TipoRecordXListaArticoliRaggruppati.ArticoloRaggruppato && i.Riga.art.CodiceInterno == rigaRaggruppata.Riga.art.CodiceInterno).OrderBy(i => i.Riga.DataConsegna);
                 // The last row of each item is marked with TipoRecord 3. Cell creation and
                 // SetTipoVisualizzazione use that value to show the separator line under an item's
                 // block. Last() throws if a header has no rows with the same item code.

@@ -200,10 +200,10 @@ namespace BraneLio.Forms.StatoEconomico.Scadenziario.Incassi
             Scadenza = scadenza;
             _idIncasso = idIncasso;
 
-            IsCellaTotaleScadenza = Scadenza.TipoVisualizzazione == -1;
-            IsCellaDettaglioDocumento = Scadenza.TipoVisualizzazione == 1;
+            IsCellaTotaleScadenza = Scadenza.TipoVisualizzazione == (int)TipoVisualizzazioneIncassiDetail.GRUPPO_TESTATA;
+            IsCellaDettaglioDocumento = Scadenza.TipoVisualizzazione == (int)TipoVisualizzazioneIncassiDetail.ELEMENTO;
             IsCellaAcconto = false;
-            IsFineRiga = Scadenza.TipoVisualizzazione == 2;
+            IsFineRiga = Scadenza.TipoVisualizzazione == (int)TipoVisualizzazioneIncassiDetail.GRUPPO_TOTALE;
 
             if (IsCellaTotaleScadenza)
             {
