@@ -143,10 +143,9 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm
                 filters.ForEach(i =>
                 {
                     // Every document starts visible and the &= hides it when a term fails to match,
-                    // so a new search starts from all documents. ClienteDoc must be a Soggetto, or
-                    // the cast throws.
+                    // so a new search starts from all documents.
                     cellaListaDocumenti.IsVisible &=
-                        rex.Replace(((Soggetto)cellaListaDocumenti.TestataOrdine.ClienteDoc).Codice, "").ToUpper().Contains(i) ||
+                        rex.Replace(cellaListaDocumenti.TestataOrdine.ClienteDoc.Codice, "").ToUpper().Contains(i) ||
                         rex.Replace(cellaListaDocumenti.DescrizioneCliente, "").ToUpper().Contains(i);
                 });
             }
@@ -371,14 +370,14 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm
                 // The sort is applied to the backing collection, so hidden documents are ordered
                 // too. They appear in place when ClearFilter runs.
                 _documentiNonInoltratiCollection = _documentiNonInoltratiCollection
-                    .OrderBy(i => ((Soggetto)i.TestataOrdine.ClienteDoc).Codice)
+                    .OrderBy(i => i.TestataOrdine.ClienteDoc.Codice)
                     .ToList();
                 OrderListaByParametro();
             }
             else
             {
                 _documentiNonInoltratiCollection = _documentiNonInoltratiCollection
-                    .OrderByDescending(i => ((Soggetto)i.TestataOrdine.ClienteDoc).Codice)
+                    .OrderByDescending(i => i.TestataOrdine.ClienteDoc.Codice)
                     .ToList();
                 OrderListaByParametro();
             }
@@ -446,14 +445,14 @@ namespace BraneLio.Forms.DocumentiMvvm.DocumentiNonInoltratiMvvm
             if (IsOrdinamentoCrescente)
             {
                 _documentiNonInoltratiCollection = _documentiNonInoltratiCollection
-                    .OrderBy(i => ((Soggetto)i.TestataOrdine.AgenteDoc).Codice)
+                    .OrderBy(i => i.TestataOrdine.AgenteDoc.Codice)
                     .ToList();
                 OrderListaByParametro();
             }
             else
             {
                 _documentiNonInoltratiCollection = _documentiNonInoltratiCollection
-                    .OrderByDescending(i => ((Soggetto)i.TestataOrdine.AgenteDoc).Codice)
+                    .OrderByDescending(i => i.TestataOrdine.AgenteDoc.Codice)
                     .ToList();
                 OrderListaByParametro();
             }

@@ -223,8 +223,8 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
                 PopUpManager.ClosePopUp();
                 // The mail subject carries the company name and its code, so support can tell
                 // which company reported the sync error.
-                string obj = GestioneAmministrazioneEStatistiche.GetSocieta(Ambiente.ambienteCorrente, Ambiente.ambienteCorrente.UtenteCorrente.CodiceSocietario).RagioneSociale + " CSOCI = " + Ambiente.ambienteCorrente.UtenteCorrente.CodiceSocietario + " errore sincronizzazione venduto per reso";
-                Ambiente.ambienteCorrente.Platform.SendEmail(null, "", obj, messaggio, new string[]
+                string oggetto = GestioneAmministrazioneEStatistiche.GetSocieta(Ambiente.ambienteCorrente, Ambiente.ambienteCorrente.UtenteCorrente.CodiceSocietario).RagioneSociale + " CSOCI = " + Ambiente.ambienteCorrente.UtenteCorrente.CodiceSocietario + " errore sincronizzazione venduto per reso";
+                Ambiente.ambienteCorrente.Platform.SendEmail(null, "", oggetto, messaggio, new string[]
                 {
                     "support@helpdesk.example"
                 }, null, null, null);

@@ -610,10 +610,10 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.DDT
 			{
 				arrayParole.ForEach(i =>
 				{
-					// Assumes ClienteDoc is a Soggetto with non-null Codice and Descrizione;
-					// otherwise the cast or the Replace call throws.
-					cellLista.IsVisible &= rex.Replace(((Soggetto)cellLista.TestataDocumento.ClienteDoc).Codice, "").ToUpper().Contains(i)
-						|| rex.Replace(((Soggetto)cellLista.TestataDocumento.ClienteDoc).Descrizione, "").ToUpper().Contains(i);
+					// Assumes ClienteDoc and its Codice and Descrizione are non-null; otherwise
+					// the Replace call throws.
+					cellLista.IsVisible &= rex.Replace(cellLista.TestataDocumento.ClienteDoc.Codice, "").ToUpper().Contains(i)
+						|| rex.Replace(cellLista.TestataDocumento.ClienteDoc.Descrizione, "").ToUpper().Contains(i);
 				});
 			}
 
@@ -752,9 +752,9 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.DDT
 			// The complete collection is replaced by a new sorted list. LINQ OrderBy is stable, so
 			// rows with equal keys keep the order of the previous sort.
 			if (IsOrdinamentoCrescente)
-				DocumentiDDTCompleteCollection = DocumentiDDTCompleteCollection.OrderBy(i => ((Soggetto)i.TestataDocumento.ClienteDoc).Descrizione).ToList();
+				DocumentiDDTCompleteCollection = DocumentiDDTCompleteCollection.OrderBy(i => i.TestataDocumento.ClienteDoc.Descrizione).ToList();
 			else
-				DocumentiDDTCompleteCollection = DocumentiDDTCompleteCollection.OrderByDescending(i => ((Soggetto)i.TestataDocumento.ClienteDoc).Descrizione).ToList();
+				DocumentiDDTCompleteCollection = DocumentiDDTCompleteCollection.OrderByDescending(i => i.TestataDocumento.ClienteDoc.Descrizione).ToList();
 
 			OrderListaByParametro();
 		}

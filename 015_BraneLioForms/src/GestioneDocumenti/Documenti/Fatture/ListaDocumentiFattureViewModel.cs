@@ -550,8 +550,8 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Fatture
                     // description matches. Fields are upper-cased, so the terms are expected in
                     // upper case as well.
                     cellLista.IsVisible &=
-                    rex.Replace(((Soggetto)cellLista.TestataDocumento.ClienteDoc).Codice, "").ToUpper().Contains(i)
-                    || rex.Replace(((Soggetto)cellLista.TestataDocumento.ClienteDoc).Descrizione, "").ToUpper().Contains(i);
+                    rex.Replace(cellLista.TestataDocumento.ClienteDoc.Codice, "").ToUpper().Contains(i)
+                    || rex.Replace(cellLista.TestataDocumento.ClienteDoc.Descrizione, "").ToUpper().Contains(i);
                 });
             }
 
@@ -688,12 +688,12 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Fatture
             {
                 // Sorts the full collection in place of the shown list, so the order persists
                 // across later tab switches and searches. The list is then rebuilt from it.
-                DocumentiFatureCompleteCollection = DocumentiFatureCompleteCollection.OrderBy(i => ((Soggetto)i.TestataDocumento.ClienteDoc).Descrizione).ToList();
+                DocumentiFatureCompleteCollection = DocumentiFatureCompleteCollection.OrderBy(i => i.TestataDocumento.ClienteDoc.Descrizione).ToList();
                 OrderListaByParametro();
             }
             else
             {
-                DocumentiFatureCompleteCollection = DocumentiFatureCompleteCollection.OrderByDescending(i => ((Soggetto)i.TestataDocumento.ClienteDoc).Descrizione).ToList();
+                DocumentiFatureCompleteCollection = DocumentiFatureCompleteCollection.OrderByDescending(i => i.TestataDocumento.ClienteDoc.Descrizione).ToList();
                 OrderListaByParametro();
             }
         }

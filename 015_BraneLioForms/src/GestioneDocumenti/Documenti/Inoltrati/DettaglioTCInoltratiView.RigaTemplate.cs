@@ -5,7 +5,7 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.Inoltrati
 {
     public partial class DettaglioTCInoltratiView : ContentView
     {
-        private sealed partial class cdt
+        private sealed partial class RigaTemplate
         {
             internal object[] parentValues;
 

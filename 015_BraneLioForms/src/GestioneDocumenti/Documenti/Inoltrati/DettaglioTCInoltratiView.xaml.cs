@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Login.BraneLio.Entity;
 
 namespace BraneLio.Forms.GestioneDocumenti.Documenti.Inoltrati
 {

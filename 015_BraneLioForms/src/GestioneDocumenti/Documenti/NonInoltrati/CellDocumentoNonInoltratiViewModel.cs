@@ -191,16 +191,16 @@ namespace BraneLio.Forms.GestioneDocumenti.Documenti.NonInoltrati
             }
             else if (this.TestataOrdine.FaseOrdineNonInoltrato == FaseTestataOrdine.InErroreAttesa)
             {
-                AlertPopUpViewModel alertPopUp2 = new AlertPopUpViewModel(
+                AlertPopUpViewModel alertPopUp = new AlertPopUpViewModel(
                     TranslateHelper.GetLabel("CellDocumentoNonInoltrati.ErroreInoltroDocumento"),
                     this.TestataOrdine.DescrizioneErroreInoltro,
                     TranslateHelper.GetLabel("CellDocumentoNonInoltrati.Chiudi"),
                     TranslateHelper.GetLabel("CellDocumentoNonInoltrati.Supporto"),
                     600,
                     500);
-                PopUpManager.OpenPopUp(alertPopUp2);
-                alertPopUp2.CloseCommand = new Command(new Action(PopUpManager.ClosePopUp));
-                alertPopUp2.ConfirmCommand = new Command(
+                PopUpManager.OpenPopUp(alertPopUp);
+                alertPopUp.CloseCommand = new Command(new Action(PopUpManager.ClosePopUp));
+                alertPopUp.ConfirmCommand = new Command(
                     () =>
                         {
                             PopUpManager.ClosePopUp();
