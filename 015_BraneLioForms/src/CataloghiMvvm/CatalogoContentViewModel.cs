@@ -573,15 +573,15 @@ namespace BraneLio.Forms.CataloghiMvvm
             Desiderato_ClearDesiderato();
         }
 
-        private void Desiderato_AddPromoToCart(object[] obj)
+        private void Desiderato_AddPromoToCart(object[] parametri)
         {
             // A length of 3 means the call comes from the multi-promo path, and index 2 holds
             // supplementary rows. Those rows are saved before the main row. Index 0 must be a
             // RigaOrdine and index 1 a RigaPromozioneXVisualizzazione, which may be null.
-            if(obj.Length == 3)
+            if(parametri.Length == 3)
             {
                 ////gestione lista mulpromo
-                var listaSupplementari = (List<RigaOrdine>)obj[2];
+                var listaSupplementari = (List<RigaOrdine>)parametri[2];
                 foreach(var rigaSupplementare in listaSupplementari)
                 {
                     int idRigaTemp = 0;
@@ -591,7 +591,7 @@ namespace BraneLio.Forms.CataloghiMvvm
 
             int idRiga = 0;
             //Gestione riga principale
-            GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, (RigaOrdine)obj[0], DesideratoViewModel.TestataOrdine, ref idRiga, (RigaPromozioneXVisualizzazione)obj[1], false);
+            GestioneDocumento.InsertOrUpdateRigaOrdine(Ambiente.ambienteCorrente, (RigaOrdine)parametri[0], DesideratoViewModel.TestataOrdine, ref idRiga, (RigaPromozioneXVisualizzazione)parametri[1], false);
 
             MessagingCenter.Send(string.Empty, $"UpdateTotaliDocumento_{FunctionId}");
             IsSaltaControllo = true;

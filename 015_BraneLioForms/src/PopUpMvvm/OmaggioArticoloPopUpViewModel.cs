@@ -239,20 +239,18 @@ namespace BraneLio.Forms.PopUpMvvm
                 // The step is 1 for a free gift when gifts are free and their quantity does not
                 // follow packaging. Otherwise it is the minimum packaging, e.g. a packaging of 6
                 // takes a quantity of 12 to 18.
-                decimal dummy = RigaOrdine.IsRigaOmaggio && _isOmaggioLibero && !_isQtaPerOmaggioLibero ? 1 : GestioneDocumento.GetImballoMinimo(ambienteCorrente, RigaOrdine);
+                decimal passo = RigaOrdine.IsRigaOmaggio && _isOmaggioLibero && !_isQtaPerOmaggioLibero ? 1 : GestioneDocumento.GetImballoMinimo(ambienteCorrente, RigaOrdine);
                 IsAbilitatoPiuReturnValues isAbilitatoPiu = GestioneDocumento.IsErrorePiu_CambioQuantitaRicerca(ambienteCorrente, RigaOrdine);
                 // Both enabled results add the same step. The out-of-stock result only shows an
                 // alert and leaves the quantity unchanged. Any other result does nothing.
                 switch (isAbilitatoPiu)
                 {
                     case IsAbilitatoPiuReturnValues.UnNonAbilitato:
-                        decimal val = RigaOrdine.QuantitaImputata + dummy;
-                        ModificaQuantita(RigaOrdine, val);
+                        ModificaQuantita(RigaOrdine, RigaOrdine.QuantitaImputata + passo);
                         RaisePropertyChanged(nameof(IsMenoVisible));
                         break;
                     case IsAbilitatoPiuReturnValues.OkAbilitato:
-                        decimal val1 = RigaOrdine.QuantitaImputata + dummy;
-                        ModificaQuantita(RigaOrdine, val1);
+                        ModificaQuantita(RigaOrdine, RigaOrdine.QuantitaImputata + passo);
                         RaisePropertyChanged(nameof(IsMenoVisible));
                         break;
                     case IsAbilitatoPiuReturnValues.OkAbilitatoArticoloInEsaurimento:
@@ -273,18 +271,17 @@ namespace BraneLio.Forms.PopUpMvvm
             {
                 // The step rule is the same as for plus. Going below zero is rejected in
                 // ModificaQuantita, so at 3 with a step of 6 the press does nothing.
-                decimal dummy = RigaOrdine.IsRigaOmaggio && _isOmaggioLibero && !_isQtaPerOmaggioLibero ? 1 : GestioneDocumento.GetImballoMinimo(ambienteCorrente, RigaOrdine);
-                decimal val = RigaOrdine.QuantitaImputata - dummy;
-                ModificaQuantita(RigaOrdine, val);
+                decimal passo = RigaOrdine.IsRigaOmaggio && _isOmaggioLibero && !_isQtaPerOmaggioLibero ? 1 : GestioneDocumento.GetImballoMinimo(ambienteCorrente, RigaOrdine);
+                ModificaQuantita(RigaOrdine, RigaOrdine.QuantitaImputata - passo);
                 RaisePropertyChanged(nameof(IsMenoVisible));
             }
         }
 
-        private void ModificaQuantita(RigaOrdine rigaOrdine, decimal dummy)
+        private void ModificaQuantita(RigaOrdine rigaOrdine, decimal quantita)
         {
             // A negative target is dropped silently with no alert. Zero is still passed on to the
             // check.
-            if (dummy < 0)
+            if (quantita < 0)
             {
                 return;
             }
@@ -294,11 +291,11 @@ namespace BraneLio.Forms.PopUpMvvm
 
             // The quantity and price are written back only for Ok and OkArticoloInEsaurimento.
             // Every other result leaves the row as it was and only shows why.
-            ControlloQuantitaInseritaReturnValues controlloInserimentoQtaRigaOrdine = GestioneDocumento.ControlloQuantitaInserita(ambienteCorrente, _testataOrdine, rigaOrdine, dummy, null);
+            ControlloQuantitaInseritaReturnValues controlloInserimentoQtaRigaOrdine = GestioneDocumento.ControlloQuantitaInserita(ambienteCorrente, _testataOrdine, rigaOrdine, quantita, null);
             switch (controlloInserimentoQtaRigaOrdine)
             {
                 case ControlloQuantitaInseritaReturnValues.Ok:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = quantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(ambienteCorrente, _testataOrdine, rigaOrdine);
                     // Going through the setter raises every dependent notification, so the value,
                     // the buttons and the confirm state refresh after the new price.
@@ -308,7 +305,7 @@ namespace BraneLio.Forms.PopUpMvvm
                     // reaches the alert with an empty title and message.
                     return;
                 case ControlloQuantitaInseritaReturnValues.OkArticoloInEsaurimento:
-                    rigaOrdine.QuantitaImputata = dummy;
+                    rigaOrdine.QuantitaImputata = quantita;
                     GestioneDocumento.RicalcolaPrezzaturaDaRigaOrdine(ambienteCorrente, _testataOrdine, rigaOrdine);
                     RigaOrdine = rigaOrdine;
 

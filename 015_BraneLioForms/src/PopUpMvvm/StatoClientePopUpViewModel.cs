@@ -190,11 +190,11 @@ namespace BraneLio.Forms.PopUpMvvm
             var indirizzoCliente = _clienteSelezionato.IndirizzoSedeLegale.EMailAddress ?? string.Empty;
 
             var titolo = TranslateHelper.GetLabel("StatoClientePopUp.ScadenziarioClienti");
-            var params1 = new VisualizzatoreAllegatoViewModel(titolo, pathPdf);
-            params1.SetRiferimentiMail(new string[] {indirizzoCliente}, null, titolo, string.Empty);
+            var visualizzatore = new VisualizzatoreAllegatoViewModel(titolo, pathPdf);
+            visualizzatore.SetRiferimentiMail(new string[] {indirizzoCliente}, null, titolo, string.Empty);
 
             // The message name must match the subscriber's key exactly, or the viewer never opens.
-            MessagingCenter.Send(params1, "openAllegatoBacheca");
+            MessagingCenter.Send(visualizzatore, "openAllegatoBacheca");
         }
 
         #endregion Metodi

@@ -358,8 +358,7 @@ namespace BraneLio.Forms.CataloghiMvvm.LateralPanels
         {
             get
             {
-                bool ret = Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataNotaEsternaTestataOrdine;
-                return ret;
+                return Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataNotaEsternaTestataOrdine;
             }
         }
 
@@ -378,8 +377,7 @@ namespace BraneLio.Forms.CataloghiMvvm.LateralPanels
         {
             get
             {
-                bool ret = Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataNotaRiferimentoCliente;
-                return ret;
+                return Ambiente.ambienteCorrente.ParametriDAL.IsAbilitataNotaRiferimentoCliente;
             }
         }
 

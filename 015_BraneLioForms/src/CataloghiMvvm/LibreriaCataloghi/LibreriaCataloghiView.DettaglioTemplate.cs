@@ -4,7 +4,7 @@ namespace BraneLio.Forms.CataloghiMvvm.LibreriaCataloghi {
 
     public partial class LibreriaCataloghiView : Xamarin.Forms.ContentView {
         
-        private sealed partial class miledex {
+        private sealed partial class DettaglioTemplate {
             
             internal object LoadDataTemplate() {
                 CustomViewCell customViewCell = new CustomViewCell();
@@ -12,137 +12,135 @@ namespace BraneLio.Forms.CataloghiMvvm.LibreriaCataloghi {
                 // looked up in another row's scope.
                 Xamarin.Forms.Internals.NameScope.SetNameScope(customViewCell, new Xamarin.Forms.Internals.NameScope());
 
-                Grid grid2 = new Grid();
-                grid2.BackgroundColor = Color.Transparent;
+                Grid rowGrid = new Grid();
+                rowGrid.BackgroundColor = Color.Transparent;
                 // Both tap recognizers sit on the outer grid, so single and double taps anywhere
                 // in the row reach the row's commands. The image is the exception, because the
                 // button above it takes the tap.
                 TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
                 tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("TapCommand"));
-                grid2.GestureRecognizers.Add(tapGestureRecognizer);
-                TapGestureRecognizer tapGestureRecognizer0 = new TapGestureRecognizer { NumberOfTapsRequired = 2 };
-                tapGestureRecognizer0.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("DoubleTapCommand"));
-                grid2.GestureRecognizers.Add(tapGestureRecognizer0);
+                rowGrid.GestureRecognizers.Add(tapGestureRecognizer);
+                TapGestureRecognizer doubleTapGestureRecognizer = new TapGestureRecognizer { NumberOfTapsRequired = 2 };
+                doubleTapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("DoubleTapCommand"));
+                rowGrid.GestureRecognizers.Add(doubleTapGestureRecognizer);
 
-                Grid grid1 = new Grid();
+                Grid variantGrid = new Grid();
                 // The grids for the two modes are stacked in the same cell of the outer grid. This
                 // grid binds IsGestioneVarianti directly and the other binds it through
                 // BoolToNotBool, so exactly one of them is shown.
-                grid1.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsGestioneVarianti"));
-                AddRows(grid1);
+                variantGrid.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsGestioneVarianti"));
+                AddRows(variantGrid);
                 // The star widths add up to 100, so each one works as a percentage of the row
                 // width. For example, column 4 gets 20/100 of the width.
-                AddColumns(grid1, 10, 20, 10, 10, 20, 20, 10);
+                AddColumns(variantGrid, 10, 20, 10, 10, 20, 20, 10);
 
-                Label lbl0 = CreateLabel(0, 0, 2, "CatalogoArticoli.ID", "labelNera12B(T)");
-                lbl0.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
-                lbl0.LineBreakMode = LineBreakMode.TailTruncation;
-                lbl0.VerticalTextAlignment = TextAlignment.Center;
-                grid1.Children.Add(lbl0);
+                Label variantIdLabel = CreateLabel(0, 0, 2, "CatalogoArticoli.ID", "labelNera12B(T)");
+                variantIdLabel.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
+                variantIdLabel.LineBreakMode = LineBreakMode.TailTruncation;
+                variantIdLabel.VerticalTextAlignment = TextAlignment.Center;
+                variantGrid.Children.Add(variantIdLabel);
 
-                Label lbl1 = CreateLabel(1, 0, 2, "CatalogoArticoli.Codice", "labelNera12(T)");
-                lbl1.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
-                lbl1.LineBreakMode = LineBreakMode.TailTruncation;
-                grid1.Children.Add(lbl1);
+                Label variantCodiceLabel = CreateLabel(1, 0, 2, "CatalogoArticoli.Codice", "labelNera12(T)");
+                variantCodiceLabel.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
+                variantCodiceLabel.LineBreakMode = LineBreakMode.TailTruncation;
+                variantGrid.Children.Add(variantCodiceLabel);
 
-                Label lbl2 = CreateLabel(0, 2, 1, "NumeroPagina", "labelNera12(T)");
-                lbl2.VerticalTextAlignment = TextAlignment.Center;
-                lbl2.HorizontalTextAlignment = TextAlignment.Center;
-                grid1.Children.Add(lbl2);
+                Label variantPaginaLabel = CreateLabel(0, 2, 1, "NumeroPagina", "labelNera12(T)");
+                variantPaginaLabel.VerticalTextAlignment = TextAlignment.Center;
+                variantPaginaLabel.HorizontalTextAlignment = TextAlignment.Center;
+                variantGrid.Children.Add(variantPaginaLabel);
 
-                Label lbl3 = CreateLabel(0, 3, 1, "CodicePadreVarianti", "labelNera12B(T)");
-                lbl3.LineBreakMode = LineBreakMode.TailTruncation;
-                lbl3.VerticalTextAlignment = TextAlignment.Center;
-                lbl3.HorizontalTextAlignment = TextAlignment.Center;
-                grid1.Children.Add(lbl3);
+                Label variantPadreLabel = CreateLabel(0, 3, 1, "CodicePadreVarianti", "labelNera12B(T)");
+                variantPadreLabel.LineBreakMode = LineBreakMode.TailTruncation;
+                variantPadreLabel.VerticalTextAlignment = TextAlignment.Center;
+                variantPadreLabel.HorizontalTextAlignment = TextAlignment.Center;
+                variantGrid.Children.Add(variantPadreLabel);
 
-                Label lbl4 = CreateLabel(0, 4, 2, "CodiceFiglioVarianti", "labelNera12B(T)");
+                Label variantFiglioLabel = CreateLabel(0, 4, 2, "CodiceFiglioVarianti", "labelNera12B(T)");
                 // The child code and the description below it appear only for linked articles.
                 // Otherwise the context label fills the same columns.
-                lbl4.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLinkArticolo"));
-                lbl4.LineBreakMode = LineBreakMode.TailTruncation;
-                lbl4.VerticalTextAlignment = TextAlignment.Center;
-                grid1.Children.Add(lbl4);
+                variantFiglioLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLinkArticolo"));
+                variantFiglioLabel.LineBreakMode = LineBreakMode.TailTruncation;
+                variantFiglioLabel.VerticalTextAlignment = TextAlignment.Center;
+                variantGrid.Children.Add(variantFiglioLabel);
 
-                Label lbl5 = CreateLabel(1, 4, 2, "PaginaCatologo.rifLink.DescrizioneArticolo", "labelNera12(T)");
-                lbl5.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLinkArticolo"));
-                lbl5.LineBreakMode = LineBreakMode.WordWrap;
-                grid1.Children.Add(lbl5);
+                Label variantDescrizioneLabel = CreateLabel(1, 4, 2, "PaginaCatologo.rifLink.DescrizioneArticolo", "labelNera12(T)");
+                variantDescrizioneLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLinkArticolo"));
+                variantDescrizioneLabel.LineBreakMode = LineBreakMode.WordWrap;
+                variantGrid.Children.Add(variantDescrizioneLabel);
 
                 // The button is added before the image, so the image draws on top of it. The image
                 // is input-transparent, so a tap on the picture passes through to the button and
                 // runs ShowImageCommand.
-                grid1.Children.Add(CreateImageButton(6));
-                grid1.Children.Add(CreateImage(6));
+                variantGrid.Children.Add(CreateImageButton(6));
+                variantGrid.Children.Add(CreateImage(6));
 
                 // The context label starts at the same column as the article labels and spans two
                 // columns. It is shown only when IsLinkArticolo is false, so it never overlaps
                 // them.
-                Label lbl6 = CreateContextLabel(4);
-                grid1.Children.Add(lbl6);
+                variantGrid.Children.Add(CreateContextLabel(4));
 
-                BoxView box0 = new BoxView { Color = Color.Black };
-                Grid.SetRow(box0, 2);
-                Grid.SetColumn(box0, 0);
+                BoxView variantSeparator = new BoxView { Color = Color.Black };
+                Grid.SetRow(variantSeparator, 2);
+                Grid.SetColumn(variantSeparator, 0);
                 // The separator spans all 7 columns of this grid. It sits in the 1-unit-high third
                 // row.
-                Grid.SetColumnSpan(box0, 7);
-                grid1.Children.Add(box0);
-                grid2.Children.Add(grid1);
+                Grid.SetColumnSpan(variantSeparator, 7);
+                variantGrid.Children.Add(variantSeparator);
+                rowGrid.Children.Add(variantGrid);
 
-                Grid grid0 = new Grid();
+                Grid plainGrid = new Grid();
                 // This is the inverse of the variant grid's visibility. It depends on the
                 // BoolToNotBool resource being reachable from FindResource.
-                grid0.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsGestioneVarianti", converter: (IValueConverter)FindResource("BoolToNotBool")));
-                AddRows(grid0);
+                plainGrid.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsGestioneVarianti", converter: (IValueConverter)FindResource("BoolToNotBool")));
+                AddRows(plainGrid);
                 // These widths also add up to 100, but with one column fewer, because this mode
                 // has no variant parent code column.
-                AddColumns(grid0, 10, 20, 10, 30, 20, 10);
+                AddColumns(plainGrid, 10, 20, 10, 30, 20, 10);
 
-                Label lbl7 = CreateLabel(0, 0, 2, "CatalogoArticoli.ID", "labelNera12B(T)");
-                lbl7.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
-                lbl7.LineBreakMode = LineBreakMode.TailTruncation;
-                lbl7.VerticalTextAlignment = TextAlignment.Center;
-                grid0.Children.Add(lbl7);
+                Label plainIdLabel = CreateLabel(0, 0, 2, "CatalogoArticoli.ID", "labelNera12B(T)");
+                plainIdLabel.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
+                plainIdLabel.LineBreakMode = LineBreakMode.TailTruncation;
+                plainIdLabel.VerticalTextAlignment = TextAlignment.Center;
+                plainGrid.Children.Add(plainIdLabel);
 
-                Label lbl8 = CreateLabel(1, 0, 2, "CatalogoArticoli.Codice", "labelNera12(T)");
-                lbl8.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
-                lbl8.LineBreakMode = LineBreakMode.TailTruncation;
-                grid0.Children.Add(lbl8);
+                Label plainCodiceLabel = CreateLabel(1, 0, 2, "CatalogoArticoli.Codice", "labelNera12(T)");
+                plainCodiceLabel.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
+                plainCodiceLabel.LineBreakMode = LineBreakMode.TailTruncation;
+                plainGrid.Children.Add(plainCodiceLabel);
 
-                Label lbl9 = CreateLabel(0, 2, 1, "NumeroPagina", "labelNera12(T)");
-                lbl9.VerticalTextAlignment = TextAlignment.Center;
-                lbl9.HorizontalTextAlignment = TextAlignment.Center;
-                grid0.Children.Add(lbl9);
+                Label plainPaginaLabel = CreateLabel(0, 2, 1, "NumeroPagina", "labelNera12(T)");
+                plainPaginaLabel.VerticalTextAlignment = TextAlignment.Center;
+                plainPaginaLabel.HorizontalTextAlignment = TextAlignment.Center;
+                plainGrid.Children.Add(plainPaginaLabel);
 
                 // In this mode the article code takes columns 3 and 4, where the variant grid
                 // shows the parent and child codes.
-                Label lbl10 = CreateLabel(0, 3, 2, "PaginaCatologo.rifLink.CodiceArticolo", "labelNera12B(T)");
-                lbl10.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLinkArticolo"));
-                lbl10.LineBreakMode = LineBreakMode.TailTruncation;
-                lbl10.VerticalTextAlignment = TextAlignment.Center;
-                grid0.Children.Add(lbl10);
+                Label plainArticoloLabel = CreateLabel(0, 3, 2, "PaginaCatologo.rifLink.CodiceArticolo", "labelNera12B(T)");
+                plainArticoloLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLinkArticolo"));
+                plainArticoloLabel.LineBreakMode = LineBreakMode.TailTruncation;
+                plainArticoloLabel.VerticalTextAlignment = TextAlignment.Center;
+                plainGrid.Children.Add(plainArticoloLabel);
 
-                Label lbl11 = CreateLabel(1, 3, 2, "PaginaCatologo.rifLink.DescrizioneArticolo", "labelNera12(T)");
-                lbl11.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLinkArticolo"));
-                lbl11.LineBreakMode = LineBreakMode.WordWrap;
-                grid0.Children.Add(lbl11);
+                Label plainDescrizioneLabel = CreateLabel(1, 3, 2, "PaginaCatologo.rifLink.DescrizioneArticolo", "labelNera12(T)");
+                plainDescrizioneLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsLinkArticolo"));
+                plainDescrizioneLabel.LineBreakMode = LineBreakMode.WordWrap;
+                plainGrid.Children.Add(plainDescrizioneLabel);
 
-                grid0.Children.Add(CreateImageButton(5));
-                grid0.Children.Add(CreateImage(5));
+                plainGrid.Children.Add(CreateImageButton(5));
+                plainGrid.Children.Add(CreateImage(5));
 
-                Label lbl12 = CreateContextLabel(3);
-                grid0.Children.Add(lbl12);
+                plainGrid.Children.Add(CreateContextLabel(3));
 
-                BoxView box1 = new BoxView { Color = Color.Black };
-                Grid.SetRow(box1, 2);
-                Grid.SetColumn(box1, 0);
+                BoxView plainSeparator = new BoxView { Color = Color.Black };
+                Grid.SetRow(plainSeparator, 2);
+                Grid.SetColumn(plainSeparator, 0);
                 // The span matches the 6 columns defined for this grid.
-                Grid.SetColumnSpan(box1, 6);
-                grid0.Children.Add(box1);
-                grid2.Children.Add(grid0);
+                Grid.SetColumnSpan(plainSeparator, 6);
+                plainGrid.Children.Add(plainSeparator);
+                rowGrid.Children.Add(plainGrid);
 
-                customViewCell.View = grid2;
+                customViewCell.View = rowGrid;
                 return customViewCell;
             }
 

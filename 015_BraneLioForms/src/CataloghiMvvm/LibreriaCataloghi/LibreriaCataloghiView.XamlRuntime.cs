@@ -15,13 +15,13 @@ namespace BraneLio.Forms.CataloghiMvvm.LibreriaCataloghi
 			FiltroArticolo = this.FindByName<Entry>("FiltroArticolo");
 		}
 
-		private sealed partial class miledex
+		private sealed partial class DettaglioTemplate
 		{
 			internal object[] parentValues;
 			internal LibreriaCataloghiView root;
 		}
 
-		private sealed class clz
+		private sealed class PreviewTemplate
 		{
 			internal object[] parentValues;
 			internal LibreriaCataloghiView root;

@@ -226,7 +226,7 @@ namespace BraneLio.Forms.CataloghiMvvm.LibreriaCataloghi
 			var previewTemplate = new DataTemplate();
 			// parentValues lists the ancestors from the template up to this view, in that order,
 			// for the template loader to use; keep the order if the tree changes.
-			var previewTemplateLoader = new clz
+			var previewTemplateLoader = new PreviewTemplate
 			{
 				parentValues = new object[] { previewTemplate, previewLayout, previewScroll, mainGrid, frame, this },
 				root = this
@@ -318,7 +318,7 @@ namespace BraneLio.Forms.CataloghiMvvm.LibreriaCataloghi
 			detailList.SetBinding(ListView.SelectedItemProperty, "SelectedCatalogo", BindingMode.TwoWay);
 
 			var detailTemplate = new DataTemplate();
-			var detailTemplateLoader = new miledex
+			var detailTemplateLoader = new DettaglioTemplate
 			{
 				parentValues = new object[] { detailTemplate, detailList, detailContainer, mainGrid, frame, this },
 				root = this

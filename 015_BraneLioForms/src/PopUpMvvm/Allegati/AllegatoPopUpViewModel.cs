@@ -126,12 +126,12 @@ namespace BraneLio.Forms.PopUpMvvm.Allegati
 
         private CellPreviewFileViewModel GetCellPreviewFile(byte[] byteArray)
         {
-            var obj = new CellPreviewFileViewModel(byteArray);
+            var cella = new CellPreviewFileViewModel(byteArray);
             // The index is looked up at tap time rather than captured, so it stays right after
             // earlier items are removed.
-            obj.ShowImageByPositionCommand = new Command(() => { PositionSelected = AllegatiCollection.IndexOf(obj); });
+            cella.ShowImageByPositionCommand = new Command(() => { PositionSelected = AllegatiCollection.IndexOf(cella); });
 
-            return obj;
+            return cella;
         }
 
 

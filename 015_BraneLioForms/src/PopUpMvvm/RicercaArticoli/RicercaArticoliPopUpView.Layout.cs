@@ -279,7 +279,7 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoli
 			listaVarianti.BackgroundColor = Color.Transparent;
 			listaVarianti.HasUnevenRows = true;
 			listaVarianti.SeparatorVisibility = SeparatorVisibility.None;
-			listaVarianti.ItemTemplate = new DataTemplate(new bed().LoadDataTemplate);
+			listaVarianti.ItemTemplate = new DataTemplate(new VariantiTemplate().LoadDataTemplate);
 
 			var contenitoreVarianti = new ContentView
 			{

@@ -6,7 +6,7 @@ namespace BraneLio.Forms.PopUpMvvm.RicercaArticoli
 {
     public partial class RicercaArticoliPopUpView : ContentView
     {
-        private sealed partial class bed
+        private sealed partial class VariantiTemplate
         {
             internal object[] parentValues;
 

@@ -75,11 +75,11 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
             // Hidden fields get no cell but stay in dynamicFields. They still count in
             // SetConfirmVisibility and are still mapped onto the ticket. Cells are added in row
             // order, then column order, so the layout follows the grid position.
-            using (var enumerator = dynamicFields.Where(i => !i.IsNascosto).OrderBy(i => i.IdRiga).ThenBy(i => i.IdColonna).GetEnumerator()) //N:B i campi sono stati ordinati dal DAL per Riga, cmq si è decisa un ulteriore ordinamento
+            using (var campiVisibili = dynamicFields.Where(i => !i.IsNascosto).OrderBy(i => i.IdRiga).ThenBy(i => i.IdColonna).GetEnumerator()) //N:B i campi sono stati ordinati dal DAL per Riga, cmq si è decisa un ulteriore ordinamento
             {
-                while (enumerator.MoveNext())
+                while (campiVisibili.MoveNext())
                 {
-                    var field = enumerator.Current;
+                    var field = campiVisibili.Current;
                     // A Tipo with no case here produces no cell, but the field still stays in
                     // dynamicFields.
                     switch (field.Tipo)
@@ -135,8 +135,8 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
 
                             // An empty value gives no description. A value whose code is not in
                             // the list also gives null, so the button starts without a caption.
-                            var description1 = !string.IsNullOrEmpty(field.Value) ? listSiNo.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
-                            var fieldTypeSiNo = new CellTypeButtonViewModel(field, description1, listSiNo);
+                            var descriptionSiNo = !string.IsNullOrEmpty(field.Value) ? listSiNo.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
+                            var fieldTypeSiNo = new CellTypeButtonViewModel(field, descriptionSiNo, listSiNo);
                             fieldTypeSiNo.DataModified += CellText_DataModified; ;
                             this.ListDynamicFields.Add(fieldTypeSiNo);
                             break;
@@ -146,8 +146,8 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
                             // loaded, not from a fixed list.
                             List<CoppiaValori> listCategCliente = Ambiente.ambienteCorrente.SoggettoDAL.GetListaCategorieCliente(null);
 
-                            var description2 = !string.IsNullOrEmpty(field.Value) ? listCategCliente.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
-                            var fieldTypeCategorieClienti = new CellTypeButtonViewModel(field, description2, listCategCliente);
+                            var descriptionCategorieClienti = !string.IsNullOrEmpty(field.Value) ? listCategCliente.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
+                            var fieldTypeCategorieClienti = new CellTypeButtonViewModel(field, descriptionCategorieClienti, listCategCliente);
                             fieldTypeCategorieClienti.DataModified += CellText_DataModified; ;
                             this.ListDynamicFields.Add(fieldTypeCategorieClienti);
                             break;
@@ -155,8 +155,8 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
                         case TipoCampoGui.CATEGORIE_ATTIVITA:
                             List<CoppiaValori> listCategAttivita = Ambiente.ambienteCorrente.SoggettoDAL.GetListaCategorieAttivita(null);
 
-                            var description3 = !string.IsNullOrEmpty(field.Value) ? listCategAttivita.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
-                            var fieldTypeCategorieAttivita = new CellTypeButtonViewModel(field, description3, listCategAttivita);
+                            var descriptionCategorieAttivita = !string.IsNullOrEmpty(field.Value) ? listCategAttivita.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
+                            var fieldTypeCategorieAttivita = new CellTypeButtonViewModel(field, descriptionCategorieAttivita, listCategAttivita);
                             fieldTypeCategorieAttivita.DataModified += CellText_DataModified; ;
                             this.ListDynamicFields.Add(fieldTypeCategorieAttivita);
                             break;
@@ -168,8 +168,8 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
                                     new CoppiaValori("2", TranslateHelper.GetLabel("SceltaMultiplaSplitPayment.No"))
                                 };
 
-                            var description4 = !string.IsNullOrEmpty(field.Value) ? listSplitPayment.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
-                            var fieldTypeSplitPayment = new CellTypeButtonViewModel(field, description4, listSplitPayment);
+                            var descriptionSplitPayment = !string.IsNullOrEmpty(field.Value) ? listSplitPayment.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
+                            var fieldTypeSplitPayment = new CellTypeButtonViewModel(field, descriptionSplitPayment, listSplitPayment);
                             fieldTypeSplitPayment.DataModified += CellText_DataModified; ;
                             this.ListDynamicFields.Add(fieldTypeSplitPayment);
                             break;
@@ -181,8 +181,8 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
                                     new CoppiaValori("2", TranslateHelper.GetLabel("SceltaMultiplaClasseConfezione.Rivendita"))
                                 };
 
-                            var description5 = !string.IsNullOrEmpty(field.Value) ? listClasseConfezione.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
-                            var fieldTypeClasseConfezione = new CellTypeButtonViewModel(field, description5, listClasseConfezione);
+                            var descriptionClasseConfezione = !string.IsNullOrEmpty(field.Value) ? listClasseConfezione.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
+                            var fieldTypeClasseConfezione = new CellTypeButtonViewModel(field, descriptionClasseConfezione, listClasseConfezione);
                             fieldTypeClasseConfezione.DataModified += CellText_DataModified; ;
                             this.ListDynamicFields.Add(fieldTypeClasseConfezione);
                             break;
@@ -196,8 +196,8 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
                                     new CoppiaValori("4", TranslateHelper.GetLabel("SceltaMultiplaModalitaPagamento.Rimessa60gg")),
                                 };
 
-                            var description6 = !string.IsNullOrEmpty(field.Value) ? listModalitaPagamento.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
-                            var fieldTypeMetodoPagamento = new CellTypeButtonViewModel(field, description6, listModalitaPagamento);
+                            var descriptionMetodoPagamento = !string.IsNullOrEmpty(field.Value) ? listModalitaPagamento.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
+                            var fieldTypeMetodoPagamento = new CellTypeButtonViewModel(field, descriptionMetodoPagamento, listModalitaPagamento);
                             fieldTypeMetodoPagamento.DataModified += CellText_DataModified; ;
                             this.ListDynamicFields.Add(fieldTypeMetodoPagamento);
                             break;
@@ -206,8 +206,8 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
 
                             var listaMpVisibili = Ambiente.ambienteCorrente.ListinoDAL.GetListaModalitaPagamento().Select(i => new CoppiaValori(i?.Codice,i?.Descrizione)).ToList(); ;
 
-                            var description7 = !string.IsNullOrEmpty(field.Value) ? listaMpVisibili.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
-                            var fieldTypeModalitaPagamento = new CellTypeButtonViewModel(field, description7, listaMpVisibili);
+                            var descriptionModalitaPagamento = !string.IsNullOrEmpty(field.Value) ? listaMpVisibili.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
+                            var fieldTypeModalitaPagamento = new CellTypeButtonViewModel(field, descriptionModalitaPagamento, listaMpVisibili);
                             fieldTypeModalitaPagamento.DataModified += CellText_DataModified;
                             this.ListDynamicFields.Add(fieldTypeModalitaPagamento);
                             break;
@@ -226,8 +226,8 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
                                     new CoppiaValori("7", TranslateHelper.GetLabel("SceltaGiorniDellaSettimana.Domenica"))
                                 };
 
-                            var description8 = !string.IsNullOrEmpty(field.Value) ? listSceltaGiorniSettimana.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
-                            var fieldTypeSceltaGiorniSettimana = new CellTypeButtonViewModel(field, description8, listSceltaGiorniSettimana);
+                            var descriptionSceltaGiorniSettimana = !string.IsNullOrEmpty(field.Value) ? listSceltaGiorniSettimana.FirstOrDefault(i => i.Codice == field.Value)?.Descrizione : null;
+                            var fieldTypeSceltaGiorniSettimana = new CellTypeButtonViewModel(field, descriptionSceltaGiorniSettimana, listSceltaGiorniSettimana);
                             fieldTypeSceltaGiorniSettimana.DataModified += CellText_DataModified; ;
                             this.ListDynamicFields.Add(fieldTypeSceltaGiorniSettimana);
                             break;
@@ -316,9 +316,9 @@ namespace BraneLio.Forms.RicercaProspect.NuovoProspect
             // Confirm is shown only when no required field is empty and no field is flagged wrong.
             // A wrong flag counts only on a non-empty value, so an empty optional field never
             // blocks confirmation. The check runs over all fields, hidden ones included.
-            var tmpObb = dynamicFields.Where(x => x.IsObbligatorio && string.IsNullOrEmpty(x.Value)).Count();
-            var tmpErr = dynamicFields.Where(x => x.IsErrato && !string.IsNullOrEmpty(x.Value)).Count();
-            IsConfirmVisible = (tmpObb == 0 && tmpErr == 0);
+            var obbligatoriVuoti = dynamicFields.Where(x => x.IsObbligatorio && string.IsNullOrEmpty(x.Value)).Count();
+            var erratiValorizzati = dynamicFields.Where(x => x.IsErrato && !string.IsNullOrEmpty(x.Value)).Count();
+            IsConfirmVisible = (obbligatoriVuoti == 0 && erratiValorizzati == 0);
         }
 
         public void UpdateSizeRequested(double newSizeWidth, double newSizeHeight)

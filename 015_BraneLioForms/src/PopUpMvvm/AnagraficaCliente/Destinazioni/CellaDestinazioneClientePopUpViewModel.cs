@@ -22,9 +22,9 @@ namespace BraneLio.Forms.PopUpMvvm.AnagraficaCliente.Destinazioni
 
         public Indirizzo Indirizzo { get; private set; }
         /// <summary>
-        /// Reads the agent's code and description through Soggetto.
+        /// The address agent's code and description.
         /// </summary>
-        public string Agente => $"{TranslateHelper.GetLabel("CellaDestinazioneClientePopUp.Agente")} {((Soggetto)Indirizzo.AgenteXIndirizzo).Codice} - {((Soggetto)Indirizzo.AgenteXIndirizzo).Descrizione}";
+        public string Agente => $"{TranslateHelper.GetLabel("CellaDestinazioneClientePopUp.Agente")} {Indirizzo.AgenteXIndirizzo.Codice} - {Indirizzo.AgenteXIndirizzo.Descrizione}";
         /// <summary>
         /// Price lists are shown only when both conditions hold: prices are not taken from the
         /// registered office or the current address, and settings allow price lists in the customer
