@@ -31,8 +31,8 @@ namespace BraneLio.Forms
                 {
                     // The sub-list panel is shown only in state 2, and then only for the selected
                     // bar or when the whole menu is open. Any other state hides it.
-                    content2.IsVisible = (stato == 2 && MasterContent.GetMasterContent.lateralPanel.BarFuncionSelected == this)
-                        || (stato == 2 && MasterContent.GetMasterContent.lateralPanel.statoMenuAperto);
+                    content2.IsVisible = (stato == (int)LeftBarState.LeftBarMax && MasterContent.GetMasterContent.lateralPanel.BarFuncionSelected == this)
+                        || (stato == (int)LeftBarState.LeftBarMax && MasterContent.GetMasterContent.lateralPanel.statoMenuAperto);
                 }
                 if (content1 != null)
                 {
@@ -42,7 +42,7 @@ namespace BraneLio.Forms
                     {
                         // Extra children are visible in state 1, or in state 2 while the menu is
                         // not fully open.
-                        content1.Children[i].IsVisible = stato == 1 || (stato == 2 && !MasterContent.GetMasterContent.lateralPanel.statoMenuAperto);
+                        content1.Children[i].IsVisible = stato == (int)LeftBarState.LeftBarNormal || (stato == (int)LeftBarState.LeftBarMax && !MasterContent.GetMasterContent.lateralPanel.statoMenuAperto);
                     }
                 }
                 if (content2 != null)
@@ -51,7 +51,7 @@ namespace BraneLio.Forms
                     // itself is never hidden by this loop.
                     for (int i = 1; i < content2.Children.Count; i++)
                     {
-                        content2.Children[i].IsVisible = stato == 1 || (stato == 2 && !MasterContent.GetMasterContent.lateralPanel.statoMenuAperto);
+                        content2.Children[i].IsVisible = stato == (int)LeftBarState.LeftBarNormal || (stato == (int)LeftBarState.LeftBarMax && !MasterContent.GetMasterContent.lateralPanel.statoMenuAperto);
                     }
                 }
                 if (button != null)
@@ -198,7 +198,7 @@ namespace BraneLio.Forms
         /// The starting state is 2, but the setter is not run here, so visibility is applied only
         /// on the first assignment.
         /// </summary>
-        public int _stato = 2;
+        public int _stato = (int)LeftBarState.LeftBarMax;
         public Color ledColor = Color.FromRgb(0, 0, 0);
         public Color led2Color = Color.FromRgb(0, 0, 0);
 
@@ -243,10 +243,10 @@ namespace BraneLio.Forms
 
                     // Tapping the entry that is already expanded collapses the panel to state 1 if
                     // favourites are open, or to state 0 if not.
-                    if (MasterContent.GetMasterContent.lateralPanel.stato == 2 && MasterContent.GetMasterContent.lateralPanel.BarFuncionSelected == this)
+                    if (MasterContent.GetMasterContent.lateralPanel.stato == (int)LeftBarState.LeftBarMax && MasterContent.GetMasterContent.lateralPanel.BarFuncionSelected == this)
                     {
                         MasterContent.GetMasterContent.lateralPanel.statoMenuAperto = false;
-                        MasterContent.GetMasterContent.lateralPanel.stato = LateralPanel.statoPreferitoAperto ? 1 : 0;
+                        MasterContent.GetMasterContent.lateralPanel.stato = LateralPanel.statoPreferitoAperto ? (int)LeftBarState.LeftBarNormal : (int)LeftBarState.LeftBarHidden;
                       
                         MasterContent.GetMasterContent.lateralPanel.BarFuncionSelected = barFunctionOpened;
                     }
@@ -256,7 +256,7 @@ namespace BraneLio.Forms
                         // already sees this bar as the selected one.
                         MasterContent.GetMasterContent.lateralPanel.BarFuncionSelected = this;
                         MasterContent.GetMasterContent.lateralPanel.statoMenuAperto = false;
-                        MasterContent.GetMasterContent.lateralPanel.stato = 2;
+                        MasterContent.GetMasterContent.lateralPanel.stato = (int)LeftBarState.LeftBarMax;
 
 
                     }
@@ -557,7 +557,7 @@ namespace BraneLio.Forms
         /// </summary>
         public static double GetWidth(RelativeLayout p, int stato)
         {
-            if (stato == 0)
+            if (stato == (int)LeftBarState.LeftBarHidden)
                 return MasterContent.WidthLatBarSmall;
             else
                 return MasterContent.WidthLatBarNormal;

@@ -87,7 +87,7 @@ namespace BraneLio.Forms
                         string codice = Login.BraneLio.Ambiente.ambienteCorrente.UtenteCorrente.CodiceInstallazione;
                         // The instance list is read before the connection is disposed, so the
                         // lookup still works afterwards.
-                        List<Instance> list1 = InstancesManager.ListCurrentInstances;
+                        List<Instance> istanze = InstancesManager.ListCurrentInstances;
                         Login.BraneLio.Ambiente.ambienteCorrente.Platform.DisposeConnection();
                         
                         if (!string.IsNullOrEmpty(codice))
@@ -95,12 +95,12 @@ namespace BraneLio.Forms
 
                             // SingleOrDefault throws if two instances share the code; OpenFunction
                             // swallows that exception.
-                            Instance inst_ = list1.SingleOrDefault(x => x.CodiceInstallazione.Equals(codice));
+                            Instance istanza = istanze.SingleOrDefault(x => x.CodiceInstallazione.Equals(codice));
                             //controllo che vengano individuate le istanze da eliminare
-                            if (inst_ != null && !string.IsNullOrEmpty(inst_.Folder))
+                            if (istanza != null && !string.IsNullOrEmpty(istanza.Folder))
                             {
                                 //elimino tutti i file e le cartelle
-                                App.AmbienteBase.Platform.DeleteDirectory(Path.Combine(App.AmbienteBase.Platform.GetDirectoryParentPath(App.AmbienteBase.baseDirectory), "MyMB_" + inst_.CodiceInstallazione));
+                                App.AmbienteBase.Platform.DeleteDirectory(Path.Combine(App.AmbienteBase.Platform.GetDirectoryParentPath(App.AmbienteBase.baseDirectory), "MyMB_" + istanza.CodiceInstallazione));
                                 //aggiorno la lista delle installazioni
                                 InstancesManager.ReloadInstances();
 

@@ -75,15 +75,15 @@ namespace BraneLio.Forms
             };
         }
 
-        double few(RelativeLayout p) { return GetWidth(); }
-        double fex(RelativeLayout p) { return p.Width - GetWidth(); }
+        double LateralPanelWidth(RelativeLayout p) { return GetWidth(); }
+        double ContentWidth(RelativeLayout p) { return p.Width - GetWidth(); }
 
         public void InitMasterContent() {
         }
         public double GetWidth() {
             // lateralPanel must be set before this is called; state 0 is the small bar, any other
             // value the normal one.
-            return lateralPanel.stato==0? WidthLatBarSmall : WidthLatBarNormal;
+            return lateralPanel.stato==(int)LeftBarState.LeftBarHidden? WidthLatBarSmall : WidthLatBarNormal;
         }
 
         public void UpdateState()

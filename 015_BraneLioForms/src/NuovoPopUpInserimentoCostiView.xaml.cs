@@ -181,32 +181,32 @@ namespace BraneLio.Forms
             {
                 var orePicker = piov.model.ItemSelected1;
                 var minutiPicker = piov.model.ItemSelected2;
-                string s1;
-                string s2;
+                string ore;
+                string minuti;
                 if (orePicker != null)
                 {
-                    s1 = orePicker.Descrizione;
+                    ore = orePicker.Descrizione;
                 }
                 else
                 {
-                    s1 = "0";
+                    ore = "0";
                 }
 
 
                 if (minutiPicker != null)
                 {
-                    s2 = minutiPicker.Descrizione;
+                    minuti = minutiPicker.Descrizione;
                 }
                 else
                 {
-                    s2 = "0";
+                    minuti = "0";
                 }
 
                 // Only the hour and minute matter; the date is today's so that both ends of a
                 // range share the same day. Hours and minutes come from the pickers' Descrizione
                 // text, which must parse as integers, and an empty picker counts as 0. For
                 // example, hour 9 with no minute picked gives 09:00.
-                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(s1), int.Parse(s2),0);
+                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(ore), int.Parse(minuti),0);
 
                 // The time is stored as the current culture's short-time text, so every later
                 // comparison has to parse it back with DateTime.Parse under that same culture.
@@ -272,30 +272,30 @@ namespace BraneLio.Forms
             {
                 var orePicker = piov.model.ItemSelected1;
                 var minutiPicker = piov.model.ItemSelected2;
-                string s1;
-                string s2;
+                string ore;
+                string minuti;
                 if (orePicker != null)
                 {
-                    s1 = orePicker.Descrizione;
+                    ore = orePicker.Descrizione;
                 }
                 else
                 {
-                    s1 = "0";
+                    ore = "0";
                 }
 
 
                 if (minutiPicker != null)
                 {
-                    s2 = minutiPicker.Descrizione;
+                    minuti = minutiPicker.Descrizione;
                 }
                 else
                 {
-                    s2 = "0";
+                    minuti = "0";
                 }
 
                 // This uses the same construction as the start time: today's date plus the picked
                 // hour and minute, with 0 for any empty picker.
-                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(s1), int.Parse(s2), 0);
+                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(ore), int.Parse(minuti), 0);
 
                 this.model.FineViaggioAndata = orario.ToString("t");
                 // An end time earlier than the start time is reported but not rejected. An equal
@@ -338,28 +338,28 @@ namespace BraneLio.Forms
             {
                 var orePicker = piov.model.ItemSelected1;
                 var minutiPicker = piov.model.ItemSelected2;
-                string s1;
-                string s2;
+                string ore;
+                string minuti;
                 if (orePicker != null)
                 {
-                    s1 = orePicker.Descrizione;
+                    ore = orePicker.Descrizione;
                 }
                 else
                 {
-                    s1 = "0";
+                    ore = "0";
                 }
 
 
                 if (minutiPicker != null)
                 {
-                    s2 = minutiPicker.Descrizione;
+                    minuti = minutiPicker.Descrizione;
                 }
                 else
                 {
-                    s2 = "0";
+                    minuti = "0";
                 }
                 // Return-leg times are stored without comparing them against each other.
-                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(s1), int.Parse(s2), 0);
+                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(ore), int.Parse(minuti), 0);
 
                 this.model.InizioViaggioRitorno = orario.ToString("t");
                 PopUpManager.CloseOldPopUp();
@@ -384,28 +384,28 @@ namespace BraneLio.Forms
             {
                 var orePicker = piov.model.ItemSelected1;
                 var minutiPicker = piov.model.ItemSelected2;
-                string s1;
-                string s2;
+                string ore;
+                string minuti;
                 if (orePicker != null)
                 {
-                    s1 = orePicker.Descrizione;
+                    ore = orePicker.Descrizione;
                 }
                 else
                 {
-                    s1 = "0";
+                    ore = "0";
                 }
 
 
                 if (minutiPicker != null)
                 {
-                    s2 = minutiPicker.Descrizione;
+                    minuti = minutiPicker.Descrizione;
                 }
                 else
                 {
-                    s2 = "0";
+                    minuti = "0";
                 }
 
-                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(s1), int.Parse(s2), 0);
+                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(ore), int.Parse(minuti), 0);
 
                 this.model.FineViaggioRitorno = orario.ToString("t");
                 PopUpManager.CloseOldPopUp();
@@ -430,30 +430,30 @@ namespace BraneLio.Forms
             {
                 var orePicker = piov.model.ItemSelected1;
                 var minutiPicker = piov.model.ItemSelected2;
-                string s1;
-                string s2;
+                string ore;
+                string minuti;
                 if (orePicker != null)
                 {
-                    s1 = orePicker.Descrizione;
+                    ore = orePicker.Descrizione;
                 }
                 else
                 {
-                    s1 = "0";
+                    ore = "0";
                 }
 
 
                 if (minutiPicker != null)
                 {
-                    s2 = minutiPicker.Descrizione;
+                    minuti = minutiPicker.Descrizione;
                 }
                 else
                 {
-                    s2 = "0";
+                    minuti = "0";
                 }
 
                 // Work-hour pickers are opened with different constructor flags from the travel
                 // pickers. The value is built the same way and is stored without a range check.
-                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(s1), int.Parse(s2), 0);
+                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(ore), int.Parse(minuti), 0);
 
                 this.model.InizioLavoroMattina = orario.ToString("t");
                 PopUpManager.CloseOldPopUp();
@@ -478,28 +478,28 @@ namespace BraneLio.Forms
             {
                 var orePicker = piov.model.ItemSelected1;
                 var minutiPicker = piov.model.ItemSelected2;
-                string s1;
-                string s2;
+                string ore;
+                string minuti;
                 if (orePicker != null)
                 {
-                    s1 = orePicker.Descrizione;
+                    ore = orePicker.Descrizione;
                 }
                 else
                 {
-                    s1 = "0";
+                    ore = "0";
                 }
 
 
                 if (minutiPicker != null)
                 {
-                    s2 = minutiPicker.Descrizione;
+                    minuti = minutiPicker.Descrizione;
                 }
                 else
                 {
-                    s2 = "0";
+                    minuti = "0";
                 }
 
-                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(s1), int.Parse(s2), 0);
+                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(ore), int.Parse(minuti), 0);
 
                 this.model.FineLavoroMattina = orario.ToString("t");
                 PopUpManager.CloseOldPopUp();
@@ -524,27 +524,27 @@ namespace BraneLio.Forms
             {
                 var orePicker = piov.model.ItemSelected1;
                 var minutiPicker = piov.model.ItemSelected2;
-                string s1;
-                string s2;
+                string ore;
+                string minuti;
                 if (orePicker != null)
                 {
-                    s1 = orePicker.Descrizione;
+                    ore = orePicker.Descrizione;
                 }
                 else
                 {
-                    s1 = "0";
+                    ore = "0";
                 }
 
 
                 if (minutiPicker != null)
                 {
-                    s2 = minutiPicker.Descrizione;
+                    minuti = minutiPicker.Descrizione;
                 }
                 else
                 {
-                    s2 = "0";
+                    minuti = "0";
                 }
-                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(s1), int.Parse(s2), 0);
+                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(ore), int.Parse(minuti), 0);
 
                 this.model.InizioLavoroPomeriggio = orario.ToString("t");
                 PopUpManager.CloseOldPopUp();
@@ -569,28 +569,28 @@ namespace BraneLio.Forms
             {
                 var orePicker = piov.model.ItemSelected1;
                 var minutiPicker = piov.model.ItemSelected2;
-                string s1;
-                string s2;
+                string ore;
+                string minuti;
                 if (orePicker != null)
                 {
-                    s1 = orePicker.Descrizione;
+                    ore = orePicker.Descrizione;
                 }
                 else
                 {
-                    s1 = "0";
+                    ore = "0";
                 }
 
 
                 if (minutiPicker != null)
                 {
-                    s2 = minutiPicker.Descrizione;
+                    minuti = minutiPicker.Descrizione;
                 }
                 else
                 {
-                    s2 = "0";
+                    minuti = "0";
                 }
 
-                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(s1), int.Parse(s2), 0);
+                DateTime orario = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, int.Parse(ore), int.Parse(minuti), 0);
 
                 this.model.FineLavoroPomeriggio = orario.ToString("t");
                 PopUpManager.CloseOldPopUp();

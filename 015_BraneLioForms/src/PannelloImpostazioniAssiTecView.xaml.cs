@@ -376,7 +376,7 @@ namespace BraneLio.Forms
             modelRicerca.ConfirmCommand = new Command(() =>
             {
                 this.clienteRid = modelRicerca.ItemSelezionato.Cliente;
-                if ((object)this.clienteRid != null)
+                if (this.clienteRid != null)
                 {
                     this.model.ClienteSel = Login.BraneLio.Ambiente.ambienteCorrente.SoggettoDAL.GetClienteFromCodiceInterno(this.clienteRid.CodiceInterno, false);
                     // The display text is "<Codice> <Descrizione>". It is stored apart from

@@ -14,7 +14,7 @@ namespace BraneLio.Forms
             };
             swCausale = new SuperSwitch { HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center };
             swCausale.SetBinding(Switch.IsToggledProperty, "Causale_IsToggled", BindingMode.TwoWay);
-            swCausale.Clicked += fru;
+            swCausale.Clicked += swCausaleClicked;
             LabelExt lDescrizione = new LabelExt
             {
                 VerticalTextAlignment = TextAlignment.Center,
@@ -22,7 +22,7 @@ namespace BraneLio.Forms
             };
             lDescrizione.SetBinding(Label.TextProperty, "lDescrCausale_Text");
             TapGestureRecognizer tap = new TapGestureRecognizer();
-            tap.Tapped += frt;
+            tap.Tapped += lDescrCausaleTapped;
             lDescrizione.GestureRecognizers.Add(tap);
 
             Grid gr = new Grid { Padding = new Thickness(5, 5, 0, 0), ColumnSpacing = 15 };

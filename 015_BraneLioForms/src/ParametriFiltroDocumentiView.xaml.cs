@@ -1108,7 +1108,7 @@ namespace BraneLio.Forms
 
         #region EVENT MyFrame
 
-        private void frt(object s, EventArgs e)
+        private void lDescrCausaleTapped(object s, EventArgs e)
         {
             // The causale picker opens only while the switch is on. Switching it off does nothing
             // here.
@@ -1117,7 +1117,7 @@ namespace BraneLio.Forms
                 SelezioneCausale();
             }
         }
-        private void fru(object sender, EventArgs e)
+        private void swCausaleClicked(object sender, EventArgs e)
         {
             //Toggle on
             if (model.Causale_IsToggled)

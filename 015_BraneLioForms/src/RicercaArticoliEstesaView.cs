@@ -1319,14 +1319,12 @@ namespace BraneLio.Forms
         {
             // Where no key matches, SingleOrDefault returns a default KeyValuePair whose Value is
             // null; keys in a dictionary are unique, so Single cannot find two.
-            var tastiera = dicRicercaEstesaArticolo.Where(x => x.Key == "tastiera_" + idField).SingleOrDefault().Value;
-            return tastiera;
+            return dicRicercaEstesaArticolo.Where(x => x.Key == "tastiera_" + idField).SingleOrDefault().Value;
         }
 
         public string GetStringTipoRicercaStringaFromIdFiled(string idField)
         {
-            var criterio = dicRicercaEstesaArticolo.Where(x => x.Key == "criterio_" + idField).SingleOrDefault().Value;
-            return criterio;
+            return dicRicercaEstesaArticolo.Where(x => x.Key == "criterio_" + idField).SingleOrDefault().Value;
         }
 
         /// <summary>

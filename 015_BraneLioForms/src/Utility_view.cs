@@ -659,26 +659,26 @@ namespace BraneLio.Forms
                     mainStart = textIndex;
                 }
 
-                var zzz = text.Substring(textIndex, 1);
+                var textActualChar = text.Substring(textIndex, 1);
                 string filtroActualChar = null;
                 // Once filtroIndex passes the end of filtro, filtroActualChar stays null and can
-                // never equal zzz, which forces the mismatch branch and a restart.
+                // never equal textActualChar, which forces the mismatch branch and a restart.
                 if (filtroIndex <= (filtro.Length - 1))
                     filtroActualChar = filtro.Substring(filtroIndex, 1).ToUpper();
 
-                if (filtroActualChar == zzz)
+                if (filtroActualChar == textActualChar)
                 {
                     // A hit is recorded when the last filtro character matches; Length counts the
                     // skipped spaces too, because textChunkIndex grows on both branches.
                     if ((filtroIndex + 1) == filtro.Length)
                     {
-                        var xxx = new IndexLength
+                        var match = new IndexLength
                         {
                             Index = mainStart,
                             Length = textChunkIndex
                         };
 
-                        myList.Add(xxx);
+                        myList.Add(match);
                     }
 
                     textChunkIndex++;
@@ -686,7 +686,7 @@ namespace BraneLio.Forms
                     textIndex++;
                     lastState = true;
                 }
-                else if (lastState && zzz == " ")
+                else if (lastState && textActualChar == " ")
                 {
                     textChunkIndex++;
                     textIndex++;

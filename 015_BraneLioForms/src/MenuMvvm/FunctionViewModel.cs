@@ -244,7 +244,7 @@ namespace BraneLio.Forms.MenuMvvm
                 this._parent.Parent.CloseFunctionsOpened();
             };
 
-            popUpImpostazioni.eventoChiudi += (s2, e2) =>
+            popUpImpostazioni.eventoChiudi += (s, e) =>
             {
                 PopUpManager.CloseOldPopUp();
                 this._parent.Parent.CloseFunctionsOpened();

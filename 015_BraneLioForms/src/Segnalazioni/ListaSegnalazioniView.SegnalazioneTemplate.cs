@@ -7,7 +7,7 @@ namespace BraneLio.Forms.Segnalazioni
 {
     public partial class ListaSegnalazioniView : ContentView
     {
-        private sealed partial class avo
+        private sealed partial class SegnalazioneTemplate
         {
             internal object[] parentValues;
             internal object LoadDataTemplate()

@@ -113,7 +113,7 @@ namespace BraneLio.Forms.Segnalazioni
 			};
 			listaSegnalazioni.SetBinding(ListView.ItemsSourceProperty, new Binding("ListaSegnalazioni"));
 			listaSegnalazioni.SetBinding(ListView.SelectedItemProperty, new Binding("ItemSelected", BindingMode.TwoWay));
-			listaSegnalazioni.ItemTemplate = new DataTemplate(new avo().LoadDataTemplate);
+			listaSegnalazioni.ItemTemplate = new DataTemplate(new SegnalazioneTemplate().LoadDataTemplate);
 			contenitoreLista.Content = listaSegnalazioni;
 			RefillableSegnalazioniListView = listaSegnalazioni;
 			grigliaSegnalazioni.Children.Add(contenitoreLista);

@@ -279,7 +279,7 @@ namespace BraneLio.Forms.Garmeza.GestioneIntervento.Materiali
         /// Also clears the list's "select all" flag, so DettaglioRigheDDT_Clicked falls back to the
         /// checked or single DDT.
         /// </summary>
-        private void DDTDeselezionati(object sender2, EventArgs e2)
+        private void DDTDeselezionati(object sender, EventArgs e)
         {
             
             DDTSelezionato = null;
