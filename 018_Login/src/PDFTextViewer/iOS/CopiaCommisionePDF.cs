@@ -284,30 +284,30 @@ namespace Login.PDFTextViewer.iOS
                 }
                 else
                 {
-                    numeroDocumento = ((TestataDocumento)ordine).PkDocDefinitivo.ToString();
+                    numeroDocumento = ordine.PkDocDefinitivo.ToString();
                     etichetta = Utility_PDF.GetLabel("CopiaCommissionePDF.Ordine:", _labelDictionary);
                 }
 
                 orderInfoTable.AddCell(new Phrase(etichetta, boldTableFont));
-                orderInfoTable.AddCell(new Phrase(numeroDocumento + "  -  " + ((TestataDocumento)ordine).DataRegistrazione.ToShortDateString(), boldTableFont));
+                orderInfoTable.AddCell(new Phrase(numeroDocumento + "  -  " + ordine.DataRegistrazione.ToShortDateString(), boldTableFont));
             }
 
             // Empty spacer cell for the third column.
             orderInfoTable.AddCell(new Phrase("", bodyFont));
             orderInfoTable.AddCell(new Phrase(Utility_PDF.GetLabel("CopiaCommissionePDF.Agente:", _labelDictionary), boldTableFont));
 
-            if (((Soggetto)((TestataDocumento)ordine).AgenteDoc).isPersonaFisicaOGiuridica)
+            if (ordine.AgenteDoc.isPersonaFisicaOGiuridica)
             {
-                orderInfoTable.AddCell(new Phrase(((Soggetto)((TestataDocumento)ordine).AgenteDoc).Codice + " " + ((Soggetto)((TestataDocumento)ordine).AgenteDoc).Nome + " " + ((Soggetto)((TestataDocumento)ordine).AgenteDoc).Cognome, this.bodyFont));
+                orderInfoTable.AddCell(new Phrase(ordine.AgenteDoc.Codice + " " + ordine.AgenteDoc.Nome + " " + ordine.AgenteDoc.Cognome, this.bodyFont));
             }
             else
             {
-                orderInfoTable.AddCell(new Phrase(((Soggetto)((TestataDocumento)ordine).AgenteDoc).Codice + " " + ((Soggetto)((TestataDocumento)ordine).AgenteDoc).RagioneSociale, this.bodyFont));
+                orderInfoTable.AddCell(new Phrase(ordine.AgenteDoc.Codice + " " + ordine.AgenteDoc.RagioneSociale, this.bodyFont));
             }
 
             // The DateTime minimum value means no delivery date has been set. In that case a "to
             // be confirmed" label is printed instead of a date.
-            DateTime dataDaStampare = ((TestataDocumento)ordine).DataConsegna;
+            DateTime dataDaStampare = ordine.DataConsegna;
 
             string dataConsegnaHeader = null;
             if (dataDaStampare.Date == DateTime.MinValue.Date)
@@ -330,17 +330,17 @@ namespace Login.PDFTextViewer.iOS
             // for new-customer or default-customer documents; other customers use their own VAT
             // fields.
             if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitatoNuovoCliente
-                || ((Soggetto)((TestataDocumento)ordine).ClienteDoc).CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
-                || GestioneSoggetto.IsClienteDiDefault(((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice))
+                || ordine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
+                || GestioneSoggetto.IsClienteDiDefault(ordine.ClienteDoc.Codice))
             {
                 //Caso di nuovo cliente.
                 Cliente clienteDiDefault = GestioneSoggetto.GetClienteDiDefault(Ambiente.ambienteCorrente);
                 // && binds tighter than ||. The default-customer comparison is therefore guarded
                 // by the null check, while the other two tests apply on their own.
                 if (clienteDiDefault != null
-                    && ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice == clienteDiDefault.Codice
-                    || ((Soggetto)((TestataDocumento)ordine).ClienteDoc).CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
-                    || GestioneSoggetto.IsClienteDiDefault(((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice))
+                    && ordine.ClienteDoc.Codice == clienteDiDefault.Codice
+                    || ordine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
+                    || GestioneSoggetto.IsClienteDiDefault(ordine.ClienteDoc.Codice))
                 {
                     TestataTicket ticketDelDocumento = GestioneTicket.GetTestataTicketClienteFromDocumento(Ambiente.ambienteCorrente, ordine);
                     if (ticketDelDocumento != null)
@@ -353,37 +353,37 @@ namespace Login.PDFTextViewer.iOS
                     {
                         // When an EU VAT number is present it is appended, for example
                         // "01234567890 - IT01234567890".
-                        if (!string.IsNullOrEmpty(((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVACee))
+                        if (!string.IsNullOrEmpty(ordine.ClienteDoc.PartitaIVACee))
                         {
-                            partitaIvaPrintBase = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVA + " - " + ((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVACee;
+                            partitaIvaPrintBase = ordine.ClienteDoc.PartitaIVA + " - " + ordine.ClienteDoc.PartitaIVACee;
                         }
                         else
                         {
-                            partitaIvaPrintBase = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVA;
+                            partitaIvaPrintBase = ordine.ClienteDoc.PartitaIVA;
                         }
                     }
                 }
                 else
                 {
-                    if (!string.IsNullOrEmpty(((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVACee))
+                    if (!string.IsNullOrEmpty(ordine.ClienteDoc.PartitaIVACee))
                     {
-                        partitaIvaPrintBase = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVA + " - " + ((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVACee;
+                        partitaIvaPrintBase = ordine.ClienteDoc.PartitaIVA + " - " + ordine.ClienteDoc.PartitaIVACee;
                     }
                     else
                     {
-                        partitaIvaPrintBase = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVA;
+                        partitaIvaPrintBase = ordine.ClienteDoc.PartitaIVA;
                     }
                 }
             }
             else
             {
-                if (!string.IsNullOrEmpty(((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVACee))
+                if (!string.IsNullOrEmpty(ordine.ClienteDoc.PartitaIVACee))
                 {
-                    partitaIvaPrintBase = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVA + " - " + ((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVACee;
+                    partitaIvaPrintBase = ordine.ClienteDoc.PartitaIVA + " - " + ordine.ClienteDoc.PartitaIVACee;
                 }
                 else
                 {
-                    partitaIvaPrintBase = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).PartitaIVA;
+                    partitaIvaPrintBase = ordine.ClienteDoc.PartitaIVA;
                 }
             }
 
@@ -398,33 +398,33 @@ namespace Login.PDFTextViewer.iOS
 
             string clienteDescrizione = null;
             if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitatoNuovoCliente
-                || ((Soggetto)((TestataDocumento)ordine).ClienteDoc).CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
-                || GestioneSoggetto.IsClienteDiDefault(((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice))
+                || ordine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
+                || GestioneSoggetto.IsClienteDiDefault(ordine.ClienteDoc.Codice))
             {
                 Cliente clienteDiDefault = GestioneSoggetto.GetClienteDiDefault(Ambiente.ambienteCorrente);
                 if (clienteDiDefault != null
-                    && ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice == clienteDiDefault.Codice
-                    || ((Soggetto)((TestataDocumento)ordine).ClienteDoc).CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
-                    || GestioneSoggetto.IsClienteDiDefault(((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice))
+                    && ordine.ClienteDoc.Codice == clienteDiDefault.Codice
+                    || ordine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
+                    || GestioneSoggetto.IsClienteDiDefault(ordine.ClienteDoc.Codice))
                 {
                     TestataTicket ticketDelDocumento = GestioneTicket.GetTestataTicketClienteFromDocumento(Ambiente.ambienteCorrente, ordine);
                     if (ticketDelDocumento != null)
                     {
-                        clienteDescrizione = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice + " - " + ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Descrizione + " - " + ticketDelDocumento.NoteAlfaNumeriche[0];
+                        clienteDescrizione = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione + " - " + ticketDelDocumento.NoteAlfaNumeriche[0];
                     }
                     else
                     {
-                        clienteDescrizione = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice + " - " + ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Descrizione;
+                        clienteDescrizione = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione;
                     }
                 }
                 else
                 {
-                    clienteDescrizione = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice + " - " + ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Descrizione;
+                    clienteDescrizione = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione;
                 }
             }
             else
             {
-                clienteDescrizione = ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice + " - " + ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Descrizione;
+                clienteDescrizione = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione;
             }
             // Colspan 4 makes the customer text fill the rest of the five-column row after its
             // label.
@@ -435,14 +435,14 @@ namespace Login.PDFTextViewer.iOS
             // Same customer test as for the VAT number. Here the ticket supplies the address from
             // its notes 2 and 3.
             if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitatoNuovoCliente
-                || ((Soggetto)((TestataDocumento)ordine).ClienteDoc).CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
-                || GestioneSoggetto.IsClienteDiDefault(((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice))
+                || ordine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
+                || GestioneSoggetto.IsClienteDiDefault(ordine.ClienteDoc.Codice))
             {
                 Cliente clienteDiDefault = GestioneSoggetto.GetClienteDiDefault(Ambiente.ambienteCorrente);
                 if (clienteDiDefault != null
-                    && ((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice == clienteDiDefault.Codice
-                    || ((Soggetto)((TestataDocumento)ordine).ClienteDoc).CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
-                    || GestioneSoggetto.IsClienteDiDefault(((Soggetto)((TestataDocumento)ordine).ClienteDoc).Codice))
+                    && ordine.ClienteDoc.Codice == clienteDiDefault.Codice
+                    || ordine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico
+                    || GestioneSoggetto.IsClienteDiDefault(ordine.ClienteDoc.Codice))
                 {
                     TestataTicket ticketDelDocumentoIndirizzo = GestioneTicket.GetTestataTicketClienteFromDocumento(Ambiente.ambienteCorrente, ordine);
                     if (ticketDelDocumentoIndirizzo != null)
@@ -451,17 +451,17 @@ namespace Login.PDFTextViewer.iOS
                     }
                     else
                     {
-                        indirizzo = ((TestataDocumento)ordine).IndirizzoDoc.IndirizzoCompleto;
+                        indirizzo = ordine.IndirizzoDoc.IndirizzoCompleto;
                     }
                 }
                 else
                 {
-                    indirizzo = ((TestataDocumento)ordine).IndirizzoDoc.IndirizzoCompleto;
+                    indirizzo = ordine.IndirizzoDoc.IndirizzoCompleto;
                 }
             }
             else
             {
-                indirizzo = ((TestataDocumento)ordine).IndirizzoDoc.IndirizzoCompleto;
+                indirizzo = ordine.IndirizzoDoc.IndirizzoCompleto;
             }
             orderInfoTable.AddCell(new Phrase(Utility_PDF.GetLabel("CopiaCommissionePDF.Indirizzo:", _labelDictionary), boldTableFont));
             PdfPCell indirizzoPrint = new PdfPCell(new Phrase(indirizzo, bodyFont)) { Border = 0, Colspan = 4 };
@@ -470,14 +470,14 @@ namespace Login.PDFTextViewer.iOS
             string pagamentoNotaStampa = null;
             // The payment text is empty unless the header has a payment method and that code is
             // found in the payment list.
-            if (((TestataDocumento)testata_).PagamentoDoc.InfoModalitaPagamento != null)
+            if (testata_.PagamentoDoc.InfoModalitaPagamento != null)
             {
                 List<ModalitaPagamento> listaModPag = Ambiente.ambienteCorrente.ListinoDAL.GetListaModalitaPagamento();
                 if (listaModPag != null)
                 {
                     // SingleOrDefault throws if the list holds two entries with the same code. It
                     // returns null if none matches.
-                    var itemModalitaPagamento = listaModPag.Where(x => x.Codice.Equals(((TestataDocumento)testata_).PagamentoDoc.InfoModalitaPagamento.Codice)).SingleOrDefault();
+                    var itemModalitaPagamento = listaModPag.Where(x => x.Codice.Equals(testata_.PagamentoDoc.InfoModalitaPagamento.Codice)).SingleOrDefault();
                     if (itemModalitaPagamento != null)
                     {
                         // For this one company code, the payment method is replaced by an "as
@@ -516,7 +516,7 @@ namespace Login.PDFTextViewer.iOS
             if (listaP != null)
             {
                 // SingleOrDefault throws on duplicate port codes.
-                var itemPorto = listaP.Where(x => x.Codice.Equals(((TestataDocumento)testata_).CodicePorto)).SingleOrDefault();
+                var itemPorto = listaP.Where(x => x.Codice.Equals(testata_.CodicePorto)).SingleOrDefault();
                 if (itemPorto != null)
                 {
                     // For the same company code, only the port code "FRAN" is replaced by an "as
@@ -583,10 +583,10 @@ namespace Login.PDFTextViewer.iOS
 
             // Totals are recomputed and stored on the header only when it is not definitive.
             // Definitive documents use the totals already on the header.
-            if (!((TestataDocumento)ordine).IsDefinitivoOProvvisorio)
+            if (!ordine.IsDefinitivoOProvvisorio)
             {
-                ((TestataDocumento)ordine).TotaliDocumento = GestioneDocumento.GetTotaliDocumento(Ambiente.ambienteCorrente,
-                                                                                         ((TestataDocumento)ordine).IsDefinitivoOProvvisorio,
+                ordine.TotaliDocumento = GestioneDocumento.GetTotaliDocumento(Ambiente.ambienteCorrente,
+                                                                                         ordine.IsDefinitivoOProvvisorio,
                                                                                          ordine.IDElaborazione,
                                                                                          ordine.ProgressivoElaborazione,
                                                                                          null);

@@ -287,8 +287,8 @@ namespace Login.PDFTextViewer.iOS
                 70f,
                 200f
             });
-            string value;
-            string text;
+            string numeroDocumento;
+            string etichetta;
             // Returns show a red "Richiesta reso" title spanning the label and value columns
             // instead of a document number; that two column span keeps the row at five cells.
             if (!isOrdineDiReso)
@@ -297,20 +297,20 @@ namespace Login.PDFTextViewer.iOS
                 // document key.
                 if (this.isPreventivo_)
                 {
-                    value = ordine.IDElaborazione.ToString();
-                    text = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.Proposta:", _labelDictionary);
+                    numeroDocumento = ordine.IDElaborazione.ToString();
+                    etichetta = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.Proposta:", _labelDictionary);
                 }
                 else
                 {
-                    value = ordine.PkDocDefinitivo.ToString();
-                    text = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.Ordine:", _labelDictionary);
+                    numeroDocumento = ordine.PkDocDefinitivo.ToString();
+                    etichetta = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.Ordine:", _labelDictionary);
                 }
-                this.orderInfoTable.AddCell(new Phrase(text, this.boldTableFont));
-                this.orderInfoTable.AddCell(new Phrase(value + "  -  " + ordine.DataRegistrazione.ToShortDateString(), boldTableFont));
+                this.orderInfoTable.AddCell(new Phrase(etichetta, this.boldTableFont));
+                this.orderInfoTable.AddCell(new Phrase(numeroDocumento + "  -  " + ordine.DataRegistrazione.ToShortDateString(), boldTableFont));
             }
             else {
-                text = "Richiesta reso";
-                PdfPCell rogo = new PdfPCell(new Phrase(text, this.boldEtichettaFontRED)) { Border = 0, Colspan=2 };
+                etichetta = "Richiesta reso";
+                PdfPCell rogo = new PdfPCell(new Phrase(etichetta, this.boldEtichettaFontRED)) { Border = 0, Colspan=2 };
                 this.orderInfoTable.AddCell(rogo);
             }
             this.orderInfoTable.AddCell(new Phrase("", this.bodyFont));
@@ -323,27 +323,27 @@ namespace Login.PDFTextViewer.iOS
             {
                 this.orderInfoTable.AddCell(new Phrase(ordine.AgenteDoc.Codice + " " + ordine.AgenteDoc.RagioneSociale, bodyFont));
             }
-            string value2 = null;
+            string dataConsegna = null;
             // An unset delivery date is compared as text in the current culture's short date
             // format; when it renders as 01/01/0001 the "to be confirmed" label is printed
             // instead.
             if (ordine.DataConsegna.ToShortDateString() == "01/01/0001")
             {
 
-                value2 = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.DaConfermare", _labelDictionary);
+                dataConsegna = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.DaConfermare", _labelDictionary);
             }
             else
             {
-                value2 = ordine.DataConsegna.ToShortDateString();
+                dataConsegna = ordine.DataConsegna.ToShortDateString();
             }
             this.orderInfoTable.AddCell(new Phrase(Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.DataConsegna:", _labelDictionary), this.boldTableFont));
-            PdfPCell cell = new PdfPCell(new Phrase(value2, this.bodyFont))
+            PdfPCell cell = new PdfPCell(new Phrase(dataConsegna, this.bodyFont))
             {
                 Border = 0
             };
             this.orderInfoTable.AddCell(cell);
             this.orderInfoTable.AddCell(new Phrase("", this.bodyFont));
-            string value3 = null;
+            string partitaIva = null;
             // New or default customers carry their real data in the linked ticket's notes: index 1
             // holds the VAT number, index 0 extra name text, and indices 2 and 3 the address.
             // Without a ticket the customer master data is used. The same test is repeated for
@@ -356,27 +356,27 @@ namespace Login.PDFTextViewer.iOS
                     TestataTicket testTicket = GestioneTicket.GetTestataTicketClienteFromDocumento(Ambiente.ambienteCorrente, ordine);
                     if (testTicket != null)
                     {
-                        value3 = testTicket.NoteAlfaNumeriche[1];
+                        partitaIva = testTicket.NoteAlfaNumeriche[1];
                     }
                     else if (!String.IsNullOrEmpty(ordine.ClienteDoc.PartitaIVACee))
                     {
                         // The EU VAT number is appended after a dash only when it is present.
-                        value3 = ordine.ClienteDoc.PartitaIVA + " - " + ordine.ClienteDoc.PartitaIVACee;
+                        partitaIva = ordine.ClienteDoc.PartitaIVA + " - " + ordine.ClienteDoc.PartitaIVACee;
                     }
                     else
                     {
-                        value3 = ordine.ClienteDoc.PartitaIVA;
+                        partitaIva = ordine.ClienteDoc.PartitaIVA;
                     }
                 }
                 else
                 {
                     if (!String.IsNullOrEmpty(ordine.ClienteDoc.PartitaIVACee))
                     {
-                        value3 = ordine.ClienteDoc.PartitaIVA + " - " + ordine.ClienteDoc.PartitaIVACee;
+                        partitaIva = ordine.ClienteDoc.PartitaIVA + " - " + ordine.ClienteDoc.PartitaIVACee;
                     }
                     else
                     {
-                        value3 = ordine.ClienteDoc.PartitaIVA;
+                        partitaIva = ordine.ClienteDoc.PartitaIVA;
                     }
                 }
             }
@@ -384,21 +384,21 @@ namespace Login.PDFTextViewer.iOS
             {
                 if (!String.IsNullOrEmpty(ordine.ClienteDoc.PartitaIVACee))
                 {
-                    value3 = ordine.ClienteDoc.PartitaIVA + " - " + ordine.ClienteDoc.PartitaIVACee;
+                    partitaIva = ordine.ClienteDoc.PartitaIVA + " - " + ordine.ClienteDoc.PartitaIVACee;
                 }
                 else
                 {
-                    value3 = ordine.ClienteDoc.PartitaIVA;
+                    partitaIva = ordine.ClienteDoc.PartitaIVA;
                 }
             }
             this.orderInfoTable.AddCell(new Phrase(Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.PIva:", _labelDictionary), this.boldTableFont));
-            PdfPCell cell2 = new PdfPCell(new Phrase(value3, this.bodyFont))
+            PdfPCell cell2 = new PdfPCell(new Phrase(partitaIva, this.bodyFont))
             {
                 Border = 0
             };
             this.orderInfoTable.AddCell(cell2);
             this.orderInfoTable.AddCell(new Phrase(Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.Cliente:", _labelDictionary), this.boldTableFont));
-            string value4 = null;
+            string descrizioneCliente = null;
             if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitatoNuovoCliente || ordine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico || GestioneSoggetto.IsClienteDiDefault(ordine.ClienteDoc.Codice))
             {
                 Cliente clienteDefault2 = GestioneSoggetto.GetClienteDiDefault(Ambiente.ambienteCorrente);
@@ -407,30 +407,30 @@ namespace Login.PDFTextViewer.iOS
                     TestataTicket testTicket2 = GestioneTicket.GetTestataTicketClienteFromDocumento(Ambiente.ambienteCorrente, ordine);
                     if (testTicket2 != null)
                     {
-                        value4 = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione + " - " + testTicket2.NoteAlfaNumeriche[0];
+                        descrizioneCliente = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione + " - " + testTicket2.NoteAlfaNumeriche[0];
                     }
                     else
                     {
-                        value4 = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione;
+                        descrizioneCliente = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione;
                     }
                 }
                 else
                 {
-                    value4 = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione;
+                    descrizioneCliente = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione;
                 }
             }
             else
             {
-                value4 = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione;
+                descrizioneCliente = ordine.ClienteDoc.Codice + " - " + ordine.ClienteDoc.Descrizione;
             }
             // Spans the remaining four columns so the name row stays five cells wide.
-            PdfPCell cell3 = new PdfPCell(new Phrase(value4, this.bodyFont))
+            PdfPCell cell3 = new PdfPCell(new Phrase(descrizioneCliente, this.bodyFont))
             {
                 Border = 0,
                 Colspan = 4
             };
             this.orderInfoTable.AddCell(cell3);
-            string value5 = null;
+            string indirizzo = null;
             if (Ambiente.ambienteCorrente.ParametriDAL.IsAbilitatoNuovoCliente || ordine.ClienteDoc.CodiceInterno == Ambiente.ambienteCorrente.ParametriDAL.CodiceInternoNuovoClienteSpecifico || GestioneSoggetto.IsClienteDiDefault(ordine.ClienteDoc.Codice))
             {
                 Cliente clienteDefault3 = GestioneSoggetto.GetClienteDiDefault(Ambiente.ambienteCorrente);
@@ -439,30 +439,30 @@ namespace Login.PDFTextViewer.iOS
                     TestataTicket testTicket3 = GestioneTicket.GetTestataTicketClienteFromDocumento(Ambiente.ambienteCorrente, ordine);
                     if (testTicket3 != null)
                     {
-                        value5 = testTicket3.NoteAlfaNumeriche[2] + " " + testTicket3.NoteAlfaNumeriche[3];
+                        indirizzo = testTicket3.NoteAlfaNumeriche[2] + " " + testTicket3.NoteAlfaNumeriche[3];
                     }
                     else
                     {
-                        value5 = ordine.IndirizzoDoc.IndirizzoCompleto;
+                        indirizzo = ordine.IndirizzoDoc.IndirizzoCompleto;
                     }
                 }
                 else
                 {
-                    value5 = ordine.IndirizzoDoc.IndirizzoCompleto;
+                    indirizzo = ordine.IndirizzoDoc.IndirizzoCompleto;
                 }
             }
             else
             {
-                value5 = ordine.IndirizzoDoc.IndirizzoCompleto;
+                indirizzo = ordine.IndirizzoDoc.IndirizzoCompleto;
             }
             this.orderInfoTable.AddCell(new Phrase(Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.Indirizzo:", _labelDictionary), this.boldTableFont));
-            PdfPCell cell4 = new PdfPCell(new Phrase(value5, this.bodyFont))
+            PdfPCell cell4 = new PdfPCell(new Phrase(indirizzo, this.bodyFont))
             {
                 Border = 0,
                 Colspan = 4
             };
             this.orderInfoTable.AddCell(cell4);
-            string value6 = null;
+            string descrizionePagamento = null;
             if (testata_.PagamentoDoc.InfoModalitaPagamento != null)
             {
                 List<ModalitaPagamento> listaModalitaPagamentoPadre = Ambiente.ambienteCorrente.ListinoDAL.GetListaModalitaPagamento();
@@ -477,35 +477,35 @@ namespace Login.PDFTextViewer.iOS
                         // label.
                         if (Ambiente.ambienteCorrente.CodiceSocietario == "SYDENIX")
                         {
-                            value6 = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.PagamentoComeDaAccordi", _labelDictionary);
+                            descrizionePagamento = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.PagamentoComeDaAccordi", _labelDictionary);
                         }
                         else
                         {
-                            value6 = modalitaPag.Codice + " " + modalitaPag.Descrizione;
+                            descrizionePagamento = modalitaPag.Codice + " " + modalitaPag.Descrizione;
                         }
                     }
                     else
                     {
-                        value6 = "";
+                        descrizionePagamento = "";
                     }
                 }
                 else
                 {
-                    value6 = "";
+                    descrizionePagamento = "";
                 }
             }
             else
             {
-                value6 = "";
+                descrizionePagamento = "";
             }
             this.orderInfoTable.AddCell(new Phrase(Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.Pagamento:", _labelDictionary), this.boldTableFont));
-            PdfPCell cell5 = new PdfPCell(new Phrase(value6, this.bodyFont))
+            PdfPCell cell5 = new PdfPCell(new Phrase(descrizionePagamento, this.bodyFont))
             {
                 Border = 0
             };
             this.orderInfoTable.AddCell(cell5);
             this.orderInfoTable.AddCell(new Phrase("", this.bodyFont));
-            string value7 = null;
+            string descrizionePorto = null;
             List<Porto> portiList = Ambiente.ambienteCorrente.ListinoDAL.GetListaPorti();
             if (portiList != null)
             {
@@ -518,24 +518,24 @@ namespace Login.PDFTextViewer.iOS
                     // of its description.
                     if (Ambiente.ambienteCorrente.CodiceSocietario == "SYDENIX" && porto.Codice == "FRAN")
                     {
-                        value7 = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.PortoComeDaAccordi", _labelDictionary);
+                        descrizionePorto = Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.PortoComeDaAccordi", _labelDictionary);
                     }
                     else
                     {
-                        value7 = porto.Codice + " " + porto.Descrizione;
+                        descrizionePorto = porto.Codice + " " + porto.Descrizione;
                     }
                 }
                 else
                 {
-                    value7 = "";
+                    descrizionePorto = "";
                 }
             }
             else
             {
-                value7 = "";
+                descrizionePorto = "";
             }
             this.orderInfoTable.AddCell(new Phrase(Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.Porto:", _labelDictionary), this.boldTableFont));
-            PdfPCell cell6 = new PdfPCell(new Phrase(value7, this.bodyFont))
+            PdfPCell cell6 = new PdfPCell(new Phrase(descrizionePorto, this.bodyFont))
             {
                 Border = 0
             };
@@ -704,28 +704,26 @@ namespace Login.PDFTextViewer.iOS
                     445f
                 });
                 this.notaClienteTable.AddCell(new Phrase(Utility_PDF.GetLabel("CopiaCommissioneConFotoPDF.NotaRifCliente:", _labelDictionary), boldTableFont));
-                string text = this.testata_.IdOrdineXCliente.ToString();
-                string text2;
+                string idOrdine = this.testata_.IdOrdineXCliente.ToString();
+                string suffisso;
                 if (!string.IsNullOrEmpty(this.testata_.SuffissoOrdineXcliente))
                 {
-                    text2 = this.testata_.SuffissoOrdineXcliente;
+                    suffisso = this.testata_.SuffissoOrdineXcliente;
                 }
                 else
                 {
-                    text2 = "";
+                    suffisso = "";
                 }
-                string text3;
+                string dataDocumento;
                 if (this.testata_.DataDocumentoXCliente != null)
                 {
-                    DateTime? dataDocumentoXCliente = this.testata_.DataDocumentoXCliente;
-                    text3 = dataDocumentoXCliente.ToString();
+                    dataDocumento = this.testata_.DataDocumentoXCliente.ToString();
                 }
                 else
                 {
-                    text3 = "";
+                    dataDocumento = "";
                 }
-                string notaDoc = this.testata_.NotaDoc;
-                string phrase = text + "   " + text2 + "   " + text3 + "   " + notaDoc;
+                string phrase = idOrdine + "   " + suffisso + "   " + dataDocumento + "   " + this.testata_.NotaDoc;
                 this.notaClienteTable.AddCell(new Phrase(phrase, this.bodyFont));
             }
             this.document.Add(this.notaClienteTable);
@@ -740,40 +738,40 @@ namespace Login.PDFTextViewer.iOS
         {
             this.addItemsListTable();
             this.addNotaEsterna();
-            int num = 0;
-            foreach (RigaOrdine current in righeOrdine)
+            int numeroRiga = 0;
+            foreach (RigaOrdine riga in righeOrdine)
             {
-                if (current.TipoVisualizzazione == TipoVisualizzazioneRiga.Normale)
+                if (riga.TipoVisualizzazione == TipoVisualizzazioneRiga.Normale)
                 {
-                    num++;
-                    this.addItem2Table(current, num);
+                    numeroRiga++;
+                    this.addItem2Table(riga, numeroRiga);
                     // When per-row delivery dates are enabled, the date goes right under the item
                     // row.
                     if (Ambiente.ambienteCorrente.ParametriDAL.IsAttivaGestioneDataConsegnaSuSingolaRiga)
                     {
-                        AddDataConsegnaSuRiga(current);
+                        AddDataConsegnaSuRiga(riga);
                     }
 
                     // The size grid follows only for articles managed by size or colour.
-                    if (current.art.IsGestitoATaglie || current.art.IsGestitoAColori)
+                    if (riga.art.IsGestitoATaglie || riga.art.IsGestitoAColori)
                     {
-                        this.addGridTaglie(current);
+                        this.addGridTaglie(riga);
                     }
 
-                    this.controllaAltezza(num, righeOrdine);
+                    this.controllaAltezza(numeroRiga, righeOrdine);
                 }
-                else if (current.TipoVisualizzazione == TipoVisualizzazioneRiga.DataBlocco)
+                else if (riga.TipoVisualizzazione == TipoVisualizzazioneRiga.DataBlocco)
                 {
-                    num++;
-                    this.addDescrizineAggiuntive(testata_, current, num);
+                    numeroRiga++;
+                    this.addDescrizineAggiuntive(testata_, riga, numeroRiga);
                    
-                    this.controllaAltezza(num, righeOrdine);
+                    this.controllaAltezza(numeroRiga, righeOrdine);
                 }
-                else if (current.TipoVisualizzazione == TipoVisualizzazioneRiga.Divisiore)
+                else if (riga.TipoVisualizzazione == TipoVisualizzazioneRiga.Divisiore)
                 {
-                    num++;
+                    numeroRiga++;
                     this.addSeparatore();
-                    this.controllaAltezza(num, righeOrdine);
+                    this.controllaAltezza(numeroRiga, righeOrdine);
                 }
             }
         }
@@ -1678,33 +1676,33 @@ namespace Login.PDFTextViewer.iOS
                 rigaOverloaded = GestioneDocumento.GetRighe(Ambiente.ambienteCorrente, testata_.IsDefinitivoOProvvisorio, testata_.IDElaborazione, testata_.ProgressivoElaborazione, testata_.PkDocDefinitivo, 0, false, null, true, riga.IdRiga, true);
             }
             
-            int num = rigaOverloaded.Count<RigaOrdine>();
-            float value2 = 37f;
+            int numeroTaglie = rigaOverloaded.Count<RigaOrdine>();
+            float larghezzaColonna = 37f;
             Font boldFont = new Font(Font.HELVETICA, 8f, Font.NORMAL, Color.BLACK);
             Font font = new Font(Font.HELVETICA, 8f, Font.BOLD, Color.BLACK);
-            PdfPTable table = new PdfPTable(num);
+            PdfPTable table = new PdfPTable(numeroTaglie);
             table.HorizontalAlignment = 0;
             table.DefaultCell.Border = 0;
             table.DefaultCell.BorderColor = Color.LIGHT_GRAY;
             table.DefaultCell.BorderWidth = 1f;
             table.DefaultCell.PaddingBottom = 5f;
             table.LockedWidth = true;
-            table.TotalWidth = value2 * (float)num;
-            float[] colWidths = new float[num];
-            int num2 = 0;
-            foreach (RigaOrdine current in rigaOverloaded)
+            table.TotalWidth = larghezzaColonna * numeroTaglie;
+            float[] colWidths = new float[numeroTaglie];
+            int indice = 0;
+            foreach (RigaOrdine taglia in rigaOverloaded)
             {
-                colWidths[num2] = value2;
-                num2++;
+                colWidths[indice] = larghezzaColonna;
+                indice++;
             }
             table.SetWidths(colWidths);
             PdfPCell cellEmpty = new PdfPCell(new Phrase("", boldFont))
             {
                 Border = 0
             };
-            foreach (RigaOrdine current2 in rigaOverloaded)
+            foreach (RigaOrdine taglia in rigaOverloaded)
             {
-                PdfPCell cell = new PdfPCell(new Phrase(current2.DescrizioneTaglia.ToString(), font))
+                PdfPCell cell = new PdfPCell(new Phrase(taglia.DescrizioneTaglia.ToString(), font))
                 {
                     BorderWidth = 1f,
                     HorizontalAlignment = 1,
@@ -1714,9 +1712,9 @@ namespace Login.PDFTextViewer.iOS
                 };
                 table.AddCell(cell);
             }
-            foreach (RigaOrdine current3 in rigaOverloaded)
+            foreach (RigaOrdine taglia in rigaOverloaded)
             {
-                PdfPCell cell2 = new PdfPCell(new Phrase(current3.QuantitaImputata.ToString(), boldFont))
+                PdfPCell cell2 = new PdfPCell(new Phrase(taglia.QuantitaImputata.ToString(), boldFont))
                 {
                     BorderWidth = 1f,
                     HorizontalAlignment = 1,
@@ -1829,14 +1827,14 @@ namespace Login.PDFTextViewer.iOS
                     PaddingBottom = 5f
                 };
                 this.itemsListTable.AddCell(cellPrezzoBlankCell3);
-                string value = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica1 == 0) ? "" : riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica1.ToString();
-                string value2 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica2 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica2.ToString());
-                string value3 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica3 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica3.ToString());
-                string value4 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica4 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica4.ToString());
-                string value5 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica5 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica5.ToString());
-                string value6 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica6 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica6.ToString());
-                string str = value + value2 + value3 + value4 + value5 + value6;
-                PdfPCell cellScontiBlankCell = new PdfPCell(new Phrase(str, fontMio))
+                string sconto1 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica1 == 0) ? "" : riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica1.ToString();
+                string sconto2 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica2 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica2.ToString());
+                string sconto3 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica3 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica3.ToString());
+                string sconto4 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica4 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica4.ToString());
+                string sconto5 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica5 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica5.ToString());
+                string sconto6 = (riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica6 == 0) ? "" : (" " + riga.PrezzaturaImputata.ScontiORicariche.ScontoORicarica6.ToString());
+                string sconti = sconto1 + sconto2 + sconto3 + sconto4 + sconto5 + sconto6;
+                PdfPCell cellScontiBlankCell = new PdfPCell(new Phrase(sconti, fontMio))
                 {
                     Border = 0,
                     HorizontalAlignment = 1,
@@ -1878,12 +1876,12 @@ namespace Login.PDFTextViewer.iOS
                     flagEseingibleIva = inputType.FirstOrDefault().FlagTipoMerce == "S" || inputType.FirstOrDefault().FlagTipoMerce == "N";
                 }
             }
-            string value8 = riga.PrezzaturaImputata.IVAdiRiga.Percentuale.ToString();
+            string percentualeIva = riga.PrezzaturaImputata.IVAdiRiga.Percentuale.ToString();
             if (flagEseingibleIva)
             {
-                value8 = " ";
+                percentualeIva = " ";
             }
-            PdfPCell cellIva = new PdfPCell(new Phrase(value8, fontMio))
+            PdfPCell cellIva = new PdfPCell(new Phrase(percentualeIva, fontMio))
             {
                 Border = 0,
                 HorizontalAlignment = 1,

@@ -101,31 +101,31 @@ namespace Login.PDFTextViewer.iOS
             tableInfoAg.AddCell(new Phrase(DateTime.Today.ToLocalTime().ToLongDateString(), bodyFont));
 
             tableInfoAg.AddCell(new Phrase(GetLabel("Utility_PDF.Cliente:", _labelDictionary), boldTableFont));
-            tableInfoAg.AddCell(new Phrase(((Soggetto)cliente).Codice, bodyFont));
+            tableInfoAg.AddCell(new Phrase(cliente.Codice, bodyFont));
             
             // The empty label cell keeps the description in the value column, under the customer
             // code.
             tableInfoAg.AddCell(new Phrase("", boldTableFont));
-            tableInfoAg.AddCell(new Phrase(((Soggetto)cliente).Descrizione, bodyFont));
+            tableInfoAg.AddCell(new Phrase(cliente.Descrizione, bodyFont));
             
             string descrizione = "";
             string valore = "";
             // Subjects with isPersonaFisicaOGiuridica set show the fiscal code under a fixed
             // "C.F." label. All others show the translated VAT label. A missing code leaves the
             // value cell empty.
-            if (((Soggetto)cliente).isPersonaFisicaOGiuridica)
+            if (cliente.isPersonaFisicaOGiuridica)
             {
-                if (!String.IsNullOrEmpty(((Soggetto)cliente).CodiceFiscale))
+                if (!String.IsNullOrEmpty(cliente.CodiceFiscale))
                 {
-                    valore = "" + ((Soggetto)cliente).CodiceFiscale;
+                    valore = "" + cliente.CodiceFiscale;
                 }
                 descrizione = "C.F. :";
             }
             else
             {
-                if (!String.IsNullOrEmpty(((Soggetto)cliente).PartitaIVA))
+                if (!String.IsNullOrEmpty(cliente.PartitaIVA))
                 {
-                    valore = "" + ((Soggetto)cliente).PartitaIVA;
+                    valore = "" + cliente.PartitaIVA;
                 }
                 descrizione = GetLabel("Utility_PDF.PIva:", _labelDictionary);
             }
@@ -658,13 +658,13 @@ namespace Login.PDFTextViewer.iOS
 				return Default;
 			}
 
-			int num = int.Parse(hexString.Substring(0, 2),
+			int rosso = int.Parse(hexString.Substring(0, 2),
 				System.Globalization.NumberStyles.HexNumber);
-			int num2 = int.Parse(hexString.Substring(2, 2),
+			int verde = int.Parse(hexString.Substring(2, 2),
 				System.Globalization.NumberStyles.HexNumber);
-			int num3 = int.Parse(hexString.Substring(4, 2),
+			int blu = int.Parse(hexString.Substring(4, 2),
 				System.Globalization.NumberStyles.HexNumber);
-			return new Color(num, num2, num3);
+			return new Color(rosso, verde, blu);
 		}
 
 		/// <summary>
@@ -741,7 +741,7 @@ namespace Login.PDFTextViewer.iOS
             tableInfo.DefaultCell.Border = 0;
             tableInfo.SetWidths(new float[] { 50, 300, 80, 130 });
 
-            PdfPCell cell1 = new PdfPCell(new Phrase(((Soggetto)cliente).Codice, boldTableFont))
+            PdfPCell cell1 = new PdfPCell(new Phrase(cliente.Codice, boldTableFont))
             {
                 BorderWidthLeft = 1,
                 BorderWidthTop = 1,
@@ -751,7 +751,7 @@ namespace Login.PDFTextViewer.iOS
             };
             tableInfo.AddCell(cell1);
 
-            PdfPCell cell2 = new PdfPCell(new Phrase(((Soggetto)cliente).Descrizione, bodyFont))
+            PdfPCell cell2 = new PdfPCell(new Phrase(cliente.Descrizione, bodyFont))
             {
                 BorderWidthTop = 1,
                 BorderWidthRight = 0,
@@ -784,7 +784,7 @@ namespace Login.PDFTextViewer.iOS
             };
             tableInfo.AddCell(cell4);
 
-            PdfPCell cell5 = new PdfPCell(new Phrase(string.Format("{0}", ((Soggetto)cliente).IndirizzoSedeLegale), bodyFont))
+            PdfPCell cell5 = new PdfPCell(new Phrase(string.Format("{0}", cliente.IndirizzoSedeLegale), bodyFont))
             {
                 BorderWidthRight = 1,
                 BorderWidthLeft = 0,
@@ -798,19 +798,19 @@ namespace Login.PDFTextViewer.iOS
             // Linea corta
             string descrizione = "";
             string valore = "";
-            if (((Soggetto)cliente).isPersonaFisicaOGiuridica)
+            if (cliente.isPersonaFisicaOGiuridica)
             {
-                if (!String.IsNullOrEmpty(((Soggetto)cliente).CodiceFiscale))
+                if (!String.IsNullOrEmpty(cliente.CodiceFiscale))
                 {
-                    valore = "" + ((Soggetto)cliente).CodiceFiscale;
+                    valore = "" + cliente.CodiceFiscale;
                 }
                 descrizione = "C.F. :";
             }
             else
             {
-                if (!String.IsNullOrEmpty(((Soggetto)cliente).PartitaIVA))
+                if (!String.IsNullOrEmpty(cliente.PartitaIVA))
                 {
-                    valore = "" + ((Soggetto)cliente).PartitaIVA;
+                    valore = "" + cliente.PartitaIVA;
                 }
                 descrizione = GetLabel("Utility_PDF.PIva:", _labelDictionary);
             }

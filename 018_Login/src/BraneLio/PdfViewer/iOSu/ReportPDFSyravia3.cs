@@ -243,21 +243,21 @@ namespace Login.BraneLio.PdfViewer.iOSu
             // are shown.
             if (intervento.ChiamataTestata.MacchinaChiamata.IndirizzoMacchina.IsSedeLegale)
             {
-                tronco = string.Format("\n{0}\n{1} - {2}\n\n{3}", ((Soggetto)intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina).RagioneSociale,
+                tronco = string.Format("\n{0}\n{1} - {2}\n\n{3}", intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina.RagioneSociale,
                                                                  intervento.ChiamataTestata.MacchinaChiamata.IndirizzoMacchina,
                                                                  intervento.ChiamataTestata.MacchinaChiamata.Descrizione,
                                                                  intervento.ChiamataTestata.MacchinaChiamata.IndirizzoMacchina.Comune);
             }
             else
             {
-                tronco = string.Format("\n{0}\n{1}\n\n{2}", ((Soggetto)intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina).RagioneSociale,
+                tronco = string.Format("\n{0}\n{1}\n\n{2}", intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina.RagioneSociale,
                                                             intervento.ChiamataTestata.MacchinaChiamata.IndirizzoMacchina,
                                                             intervento.ChiamataTestata.MacchinaChiamata.IndirizzoMacchina.Comune);
             }
 
             Phrase frase1 = new Phrase
             {
-                new Chunk(string.Format("Cliente:               {0}",((Soggetto)intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina).Codice), boldTableFont),
+                new Chunk(string.Format("Cliente:               {0}",intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina.Codice), boldTableFont),
                 new Chunk(tronco, bodyFont)
             };
             cellIntervento.AddElement(frase1);

@@ -219,8 +219,8 @@ namespace Login.BraneLio.PdfViewer.iOSu
             c1.PaddingLeft = 5;
 
             Phrase phrase = new Phrase();
-            phrase.Add(new Chunk(string.Format("Customer:               {0}", ((Soggetto)intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina).Codice), boldTableFont));
-            phrase.Add(new Chunk(string.Format("\n{0}\n{1}\n\n{2}", ((Soggetto)intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina).RagioneSociale, intervento.ChiamataTestata.MacchinaChiamata.IndirizzoMacchina, intervento.ChiamataTestata.MacchinaChiamata.IndirizzoMacchina.Comune), bodyFont));            
+            phrase.Add(new Chunk(string.Format("Customer:               {0}", intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina.Codice), boldTableFont));
+            phrase.Add(new Chunk(string.Format("\n{0}\n{1}\n\n{2}", intervento.ChiamataTestata.MacchinaChiamata.ClienteMacchina.RagioneSociale, intervento.ChiamataTestata.MacchinaChiamata.IndirizzoMacchina, intervento.ChiamataTestata.MacchinaChiamata.IndirizzoMacchina.Comune), bodyFont));            
             c1.AddElement(phrase);
             dettaglioTestata.AddCell(c1);
 
