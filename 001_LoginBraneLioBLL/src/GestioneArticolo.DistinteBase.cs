@@ -219,7 +219,7 @@ namespace Login.BraneLio.BLL
             comp.IsDistintaDaAnagraficaProvvisori = true;
             comp.IdPosizioneLegame = 0;
             comp.TNotaLegame1 = NotaLegame;
-            comp.NNotaLegame1 = PercentualeNelloStrato;
+            comp.NNotaLegame2 = PercentualeNelloStrato;
             comp.DataInizioUtilizzo = dataInizioValidita;
             comp.DataFineUtilizzo = dataFineValidita;
             comp.NNotaLegame1 = PercentualeStrato;
