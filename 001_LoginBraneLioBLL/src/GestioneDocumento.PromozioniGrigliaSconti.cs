@@ -633,11 +633,11 @@ namespace Login.BraneLio.BLL
             /**************************************************************************/
 
             List<RigaOrdine> l = new List<RigaOrdine>();
-            // When lroOrig is null, the lines read from storage go into lroOrig while l stays
-            // empty. In that case only lRigheAncoraInCarrello feeds the evaluation below.
+            // When lroOrig is null, the lines are read from storage; caller lines are cloned so
+            // that the rows appended below never change the caller's objects.
             if (lroOrig == null)
             {
-                lroOrig = GetRighe(Ambiente, to, false);
+                l = GetRighe(Ambiente, to, false);
             }
             else
             {
