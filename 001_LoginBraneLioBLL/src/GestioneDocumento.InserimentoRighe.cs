@@ -75,10 +75,9 @@ namespace Login.BraneLio.BLL
             // The query is deferred and is evaluated here, before the loop body changes the list.
             foreach (var gruppo in groupedRigheOrdine)
             {
-                // The parent is a clone of the first row that has no grouping parent, so it
-                // inherits that row's fields before quantity, value and ids are overwritten;
-                // First() throws if no such row remains in the list.
-                RigaDDT roMadre = lro.Where(x => x.RigaMadreRaggruppamentoTaglieColori == null).First().Clone() as RigaDDT;
+                // The parent is a clone of the group's first row, so it inherits that row's item
+                // and fields before quantity, value and ids are overwritten.
+                RigaDDT roMadre = gruppo.lstRiga.First().Clone() as RigaDDT;
                 // The virtual parent's IdRiga is (smallest IdRiga in the group + 1) * 100000, e.g.
                 // group minimum 37 gives 3800000, so it lands far above real row ids and stays
                 // distinct per group as long as real ids stay below 99999.
