@@ -288,5 +288,42 @@ namespace BraneLio.Tests
             Assert.Equal(125m, nuova.PrezzaturaImputata.PrezzoInValuta);
             Assert.Equal(80m, nuova.PrezzaturaImputata.PrezzoNettoXVisualizzazione);
         }
+
+        [Fact]
+        public void IlComponenteInseritoNelloStratoTieneLaSuaPercentualeAccantoAQuellaDelloStrato()
+        {
+            LegameFiglioPadreInDistintaBase salvato = null;
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["InsertLegameDistintaBase"] = a => { salvato = (LegameFiglioPadreInDistintaBase)a[0]; return null; }
+            });
+
+            GestioneArticolo.InsertComponenteInDistintaBase(ambiente, "P1", false, 1, "STRATO A", 40m, "F1", 25m, new DateTime(1999, 1, 1), new DateTime(2999, 1, 1));
+
+            Assert.Equal(40m, salvato.NNotaLegame1);
+            Assert.Equal(25m, salvato.NNotaLegame2);
+        }
+
+        [Fact]
+        public void NelDdtRaggruppatoLaMadreVirtualeMostraLArticoloDelSuoGruppo()
+        {
+            RigaDDT Riga(int id, string articolo, string taglia) => new RigaDDT
+            {
+                IdRiga = id, CodiceTaglia = taglia, QuantitaImputata = 2, Valore = new[] { 10m, 2m, 12m },
+                art = new Articolo { CodiceInterno = articolo, IsGestitoATaglie = taglia != null }
+            };
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["GetRigheDDT"] = a => new List<RigaDDT> { Riga(1, "A", null), Riga(2, "B", "S"), Riga(3, "B", "M") },
+                ["get_IsRaggruppamentoRigheDocTagliaEColoreNoBMS"] = a => true,
+                ["get_DataBaseType"] = a => DBType.MSSQLServer
+            });
+
+            var righe = GestioneDocumento.GetRigheDDT(ambiente, new TestataDocumento(), true, null, 0, true, null, null);
+
+            Assert.Equal(new[] { "A", "B" }, righe.Select(x => x.art.CodiceInterno));
+            Assert.Equal(4m, righe[1].QuantitaImputata);
+            Assert.Equal(300000, righe[1].IdRiga);
+        }
     }
 }
