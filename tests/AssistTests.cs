@@ -115,6 +115,18 @@ namespace BraneLio.Tests
             Assert.Contains(chiamate, c => c.Id == "CH1");
         }
 
+        // J53's call row: the work note shows when it has text, and not when it is empty.
+        [Fact]
+        public void J53LaNotaDiLavorazioneEVisibileSoloSeHaTesto()
+        {
+            var chiamata = new BraneLio.Forms.ChiamataAssiTecModel(null, null, null, false, false) { NotaXLavorazione = "Frizione regolata" };
+            chiamata.SetNotaLavorazioneVisibile();
+            Assert.True(chiamata.isNotaLavorazioneVisibile);
+            chiamata.NotaXLavorazione = "";
+            chiamata.SetNotaLavorazioneVisibile();
+            Assert.False(chiamata.isNotaLavorazioneVisibile);
+        }
+
         [Fact]
         public void J54DagliInterventiMaterialiCostiNotaEFirmaSonoSalvatiEIlCostoSenzaOraDiFineERifiutato()
         {

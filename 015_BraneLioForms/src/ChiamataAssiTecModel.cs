@@ -291,10 +291,10 @@ namespace BraneLio.Forms
             // this after the intervention data is set.
             if (String.IsNullOrEmpty(NotaXLavorazione))
             {
-                this.isNotaLavorazioneVisibile = true;
+                this.isNotaLavorazioneVisibile = false;
                 return;
             }
-            this.isNotaLavorazioneVisibile = false;
+            this.isNotaLavorazioneVisibile = true;
             return;
         }
 
