@@ -53,5 +53,18 @@ namespace BraneLio.Tests
             Assert.True(ricevuto);
             Assert.Equal(Color.White, ((BoxView)((ContentView)cornice).Content).Color);
         }
+
+        [Fact]
+        public void PopUpInoltroInterventiChiudiEConfermaAlzanoCiascunoIlProprioEvento()
+        {
+            var popup = new BraneLio.Forms.Garmeza.PopUpInoltroInterventiView();
+            var alzati = "";
+            popup.Chiudi += (s, e) => alzati += "chiudi ";
+            popup.Conferma += (s, e) => alzati += "conferma ";
+
+            popup.eventoChiudiClicked(null, null);
+            popup.eventoConfermaClicked(null, null);
+            Assert.Equal("chiudi conferma ", alzati);
+        }
     }
 }

@@ -37,17 +37,17 @@ namespace BraneLio.Forms.Garmeza
         public void eventoChiudiClicked(object sender, EventArgs e)
         {
             // The null check skips raising when no handler is attached.
-            if (Conferma != null)
+            if (Chiudi != null)
             {
-                Conferma(sender, e);
+                Chiudi(sender, e);
             }
 
         }
         public void eventoConfermaClicked(object sender, EventArgs e)
         {
-            if (Chiudi != null)
+            if (Conferma != null)
             {
-                Chiudi(sender, e);
+                Conferma(sender, e);
             }
          
         }
