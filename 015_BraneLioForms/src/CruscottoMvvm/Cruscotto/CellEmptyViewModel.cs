@@ -126,9 +126,9 @@ namespace BraneLio.Forms.CruscottoMvvm.Cruscotto
                         IndicatoriFunzioniItemType.STATO_CLIENTE_SCADUTO_BANNER);
                     break;
                 case IndicatoriFunzioniItemType.STATO_CLIENTE_ESPOSIZIONE_FUORI_FIDO:
-                    // The over-limit tile opens the FuoriFido view model but registers it under
-                    // STATO_CLIENTE_ESPOSIZIONE. If an exposure function is already open under
-                    // that key, this tap shows that one instead, and the reverse also holds.
+                    // The over-limit tile opens the FuoriFido view model in the exposure slot,
+                    // STATO_CLIENTE_ESPOSIZIONE. An exposure function open there is not reused
+                    // (SetNewFunction matches the view model too): this one takes the slot.
                     this.SetNewFunction("BraneLio.Forms.StatoEconomico.StatoCliente.FuoriFido.FunctionFuoriFidoViewModel",
                         TranslateHelper.GetLabel("LateralPanelView.StatoClienti"),
                         TranslateHelper.GetLabel("LateralPanelView.Esposizione"),
@@ -362,9 +362,9 @@ namespace BraneLio.Forms.CruscottoMvvm.Cruscotto
                                      string title, IndicatoriFunzioniItemType functionEnum)
         {
             //Verifico se funzione è gia aperta
-            var functionOpen = MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == functionEnum);
-            // Open functions are unique per FunctionEnum. If one exists it is shown through the
-            // "ShowFunction" message and no new view model is built.
+            var functionOpen = MenuModel.FunzioniAperte.FirstOrDefault(i => i.FunctionEnum == functionEnum && i.GetType().FullName == typeModel);
+            // Open functions are unique per FunctionEnum. If one of the same view model exists it
+            // is shown through the "ShowFunction" message and no new view model is built.
             if (functionOpen is null)
             {
                 //Verifico se è disponibile slot per aggiungere funzione
