@@ -489,9 +489,11 @@ namespace BraneLio.Forms.EstrattoContoMvvm
 		protected void PannelloImpostazioni_Search()
 		{
 			var target = PannelloParametriFiltro.ParametriFiltroCliente.Cliente;
+			Cliente cliente = null;
 			if (target != null)
 			{
 				var codiceCliente = target.CodiceInterno;
+				cliente = GestioneSoggetto.GetClienteFromCodiceInterno(Ambiente.ambienteCorrente, codiceCliente);
 				var codiceIndirizzo = PannelloParametriFiltro.ParametriFiltroCliente.Indirizzo?.Codice;
 			}
 			else
@@ -506,7 +508,7 @@ namespace BraneLio.Forms.EstrattoContoMvvm
 
 			CloseAllPanels();
 			ShowTabClienti();
-			ListaClienti.LoadEstrattoContoCliente();
+			ListaClienti.LoadEstrattoContoCliente(cliente);
 
 			// Called directly because loading may leave ItemSelezionato unchanged and therefore
 			// raise no change event.

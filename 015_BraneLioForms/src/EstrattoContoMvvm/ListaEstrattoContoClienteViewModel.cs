@@ -106,11 +106,12 @@ namespace BraneLio.Forms.EstrattoContoMvvm
 
 
         /// <summary>
-        /// Reloads from scratch, clearing the filter, the selection and the page. The
+        /// Reloads from scratch the statement of the customer given (all when null), clearing the
+        /// text filter, the selection and the page. The
         /// amount-descending order of the loaded data matches the TipoOrdinamento of -3 set
         /// afterwards.
         /// </summary>
-        public async void LoadEstrattoContoCliente()
+        public async void LoadEstrattoContoCliente(Cliente cliente)
         {
             PopUpManager.OpenPopUpCaricamento("");
             StatoPannello = StatePanel.Caricamento;
@@ -127,7 +128,7 @@ namespace BraneLio.Forms.EstrattoContoMvvm
             await Task.Delay(150);
 
             var estrattoContoCollection = GestioneAmministrazioneEStatistiche.GetTotaliEstrattoContoXCliente(
-                    GestioneAmministrazioneEStatistiche.GetRigheEstrattoConto(Ambiente.ambienteCorrente, null,
+                    GestioneAmministrazioneEStatistiche.GetRigheEstrattoConto(Ambiente.ambienteCorrente, cliente,
                         null, null, null,
                         null, null, null,
                         null,
