@@ -511,7 +511,7 @@ namespace Login.BraneLio.DAL.Common
                 a.IsEscluso = SQLUtility.GetBoolean(dr[BinteSescl], false, false);
                 a.IsForfait = SQLUtility.GetBoolean(dr[BforF], false, false);
                 a.QtaOreInterventoXFatturazione = SQLUtility.GetDecimalOrNull(dr[HinteXcost]);
-                a.QtaOreInterventoXFatturazione = SQLUtility.GetDecimalOrNull(dr[HviagXcost]);
+                a.QtaOreViaggioXFatturazione = SQLUtility.GetDecimalOrNull(dr[HviagXcost]);
                 l.Add(a);
             }
 
