@@ -251,18 +251,19 @@ namespace Login.BraneLio.DAL.SQLite
                                             // block.
                                             SqliteDataReader dr = SupportDAL.GetDataReader(cmd);
 
-                                            DDTeFatturaFromTestataOrdine ddte = new DDTeFatturaFromTestataOrdine();
-                                            TestataDocumento fatt = new TestataDocumento();
-                                            TestataDocumento ddt = new TestataDocumento();
-                                            // The reader is handed over whole, so every matching
-                                            // row is consumed here and the result list always
-                                            // holds exactly one pair, even when the query returns
-                                            // no rows.
-                                            Documento.GetDDTeFattureFromOrdineFromReader(dr, ref fatt, ref ddt);
-                                            ddte.DDT = ddt;
-                                            ddte.Fattura = fatt;
+                                            // One pair per row, read from the row the reader is on,
+                                            // so an order with no delivery note gives an empty list.
+                                            while (dr.Read())
+                                            {
+                                                DDTeFatturaFromTestataOrdine ddte = new DDTeFatturaFromTestataOrdine();
+                                                TestataDocumento fatt = new TestataDocumento();
+                                                TestataDocumento ddt = new TestataDocumento();
+                                                Documento.GetDDTeFattureFromOrdineFromReader(dr, ref fatt, ref ddt);
+                                                ddte.DDT = ddt;
+                                                ddte.Fattura = fatt;
 
-                                            ListaDDTeFatture.Add(ddte);
+                                                ListaDDTeFatture.Add(ddte);
+                                            }
 
                                         }
 
