@@ -25,10 +25,27 @@ namespace Login.BraneLio.DAL.SQLite
         public UtilityDAL(IAmbiente ambiente)
         {
             this.Ambiente = ambiente;
-            // The per-instance parameter cache. Every GetProfiloUtente* overload checks it before
-            // querying and writes into it afterwards, so one cached result per parameter type and
-            // row is reused for the whole life of this object.
+            // The per-instance parameter cache. Every GetProfiloUtente* overload checks the one of
+            // its function, role and user before querying and writes into it afterwards, so one
+            // cached result per parameter type and row of each of them is reused for the whole
+            // life of this object.
             _parametriDictionary = new ParametriDictionary();
+        }
+
+        /// <summary>
+        /// The parameter cache of one function, role and user; an empty role or user is "0", as in
+        /// the lookups.
+        /// </summary>
+        private ParametriDictionary GetParametri(int CodiceFunzione, string CodiceRuolo, string CodiceUtente)
+        {
+            string chiave = CodiceFunzione + "|" + (string.IsNullOrEmpty(CodiceRuolo) ? "0" : CodiceRuolo) + "|" + (string.IsNullOrEmpty(CodiceUtente) ? "0" : CodiceUtente);
+            ParametriDictionary parametri;
+            if (!_parametriXProfilo.TryGetValue(chiave, out parametri))
+            {
+                parametri = new ParametriDictionary();
+                _parametriXProfilo.Add(chiave, parametri);
+            }
+            return parametri;
         }
 
 
@@ -36,6 +53,7 @@ namespace Login.BraneLio.DAL.SQLite
 
         private IAmbiente Ambiente;
         private readonly ParametriDictionary _parametriDictionary;
+        private readonly Dictionary<string, ParametriDictionary> _parametriXProfilo = new Dictionary<string, ParametriDictionary>();
         private object thisLock = new object();
         #endregion
 
@@ -92,9 +110,9 @@ namespace Login.BraneLio.DAL.SQLite
         public string GetProfiloUtenteStatoTestata(int CodiceFunzione, string CodiceRuolo, string CodiceUtente, int NrRiga)
         {
             string val;
-            // A cached entry for this parameter type and row short-circuits the whole user/role
-            // fallback below.
-            var trovato = _parametriDictionary.GetValore(TipoParametro.StatoTestata, NrRiga, out val);
+            // A cached entry for this function, role, user, parameter type and row short-circuits
+            // the whole user/role fallback below.
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.StatoTestata, NrRiga, out val);
             if (trovato)
                 return val;
 
@@ -127,7 +145,7 @@ namespace Login.BraneLio.DAL.SQLite
             }
             // The value is stored together with the found flag, so a lookup that found nothing is
             // cached as well and the chain is not repeated for this row.
-            _parametriDictionary.SetValore(TipoParametro.StatoTestata, NrRiga, val, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.StatoTestata, NrRiga, val, IsTrovato);
             return val;
         }
 
@@ -137,9 +155,9 @@ namespace Login.BraneLio.DAL.SQLite
         public string GetProfiloUtenteTipiRiga(int CodiceFunzione, string CodiceRuolo, string CodiceUtente, int NrRiga)
         {
             string val;
-            // Same cache-then-fallback pattern as the header status, keyed by TipoRiga
-            // and the row number.
-            var trovato = _parametriDictionary.GetValore(TipoParametro.TipoRiga, NrRiga, out val);
+            // Same cache-then-fallback pattern as the header status, keyed by the function, role,
+            // user, TipoRiga and the row number.
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.TipoRiga, NrRiga, out val);
             if (trovato)
                 return val;
 
@@ -165,7 +183,7 @@ namespace Login.BraneLio.DAL.SQLite
                     }
                 }
             }
-            _parametriDictionary.SetValore(TipoParametro.TipoRiga, NrRiga, val, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.TipoRiga, NrRiga, val, IsTrovato);
             return val;
         }
 
@@ -187,7 +205,7 @@ namespace Login.BraneLio.DAL.SQLite
             string val = null;
             // On a cache hit, the cache also fills tnota_defa, so both outputs come from the same
             // cached entry.
-            var trovato = _parametriDictionary.GetValore(TipoParametro.Alfanumerico, NrRiga, out val, out tnota_defa);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.Alfanumerico, NrRiga, out val, out tnota_defa);
             if (trovato)
                 return val;
 
@@ -217,7 +235,7 @@ namespace Login.BraneLio.DAL.SQLite
                 }
             }
             // The note is cached with the value so that later cache hits can hand it back.
-            _parametriDictionary.SetValore(TipoParametro.Alfanumerico, NrRiga, val, IsTrovato, tnota_defa);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.Alfanumerico, NrRiga, val, IsTrovato, tnota_defa);
             return val;
         }
 
@@ -238,7 +256,7 @@ namespace Login.BraneLio.DAL.SQLite
             string val = null;
             // Same pattern as the alphanumeric value: the cache returns both the status and its
             // default note.
-            var trovato = _parametriDictionary.GetValore(TipoParametro.StatoArticolo, NrRiga, out val, out tnota_defa);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.StatoArticolo, NrRiga, out val, out tnota_defa);
             if (trovato)
                 return val;
 
@@ -266,7 +284,7 @@ namespace Login.BraneLio.DAL.SQLite
                 }
             }
 
-            _parametriDictionary.SetValore(TipoParametro.StatoArticolo, NrRiga, val, IsTrovato, tnota_defa);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.StatoArticolo, NrRiga, val, IsTrovato, tnota_defa);
             return val;
         }
 
@@ -279,7 +297,7 @@ namespace Login.BraneLio.DAL.SQLite
             // Numeric variant. When no level finds a row, the private lookup returns 0, so 0 is
             // both "not configured" and a possible real value; the cached found flag is the only
             // way to tell them apart.
-            var trovato = _parametriDictionary.GetValore(TipoParametro.Numerico, NrRiga, out val);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.Numerico, NrRiga, out val);
             if (trovato)
                 return val;
 
@@ -304,7 +322,7 @@ namespace Login.BraneLio.DAL.SQLite
                 }
             }
 
-            _parametriDictionary.SetValore(TipoParametro.Numerico, NrRiga, val, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.Numerico, NrRiga, val, IsTrovato);
             return val;
         }
 
@@ -314,7 +332,7 @@ namespace Login.BraneLio.DAL.SQLite
         public string GetProfiloUtentePrinter(int CodiceFunzione, string CodiceRuolo, string CodiceUtente, int NrRiga)
         {
             string val;
-            var trovato = _parametriDictionary.GetValore(TipoParametro.Printer, NrRiga, out val);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.Printer, NrRiga, out val);
             if (trovato)
                 return val;
 
@@ -339,7 +357,7 @@ namespace Login.BraneLio.DAL.SQLite
                 }
             }
 
-            _parametriDictionary.SetValore(TipoParametro.Printer, NrRiga, val, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.Printer, NrRiga, val, IsTrovato);
             return val;
         }
 
@@ -351,7 +369,7 @@ namespace Login.BraneLio.DAL.SQLite
             Listino listino;
             // Single price list for one row. When nothing is found, the result is an empty Listino
             // object, not null.
-            var trovato = _parametriDictionary.GetValore(TipoParametro.Listino, NrRiga, out listino);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.Listino, NrRiga, out listino);
             if (trovato)
                 return listino;
 
@@ -375,7 +393,7 @@ namespace Login.BraneLio.DAL.SQLite
                     }
                 }
             }
-            _parametriDictionary.SetValore(TipoParametro.Listino, NrRiga, listino, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.Listino, NrRiga, listino, IsTrovato);
             return listino;
         }
 
@@ -387,7 +405,7 @@ namespace Login.BraneLio.DAL.SQLite
             List<Listino> lstList;
             // The list cache is keyed by the whole row range, so ranges 1–5 and 1–6 are cached
             // separately.
-            var trovato = _parametriDictionary.GetValore(TipoParametro.Listino, NrRigaIniziale, NrRigaFinale, out lstList);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.Listino, NrRigaIniziale, NrRigaFinale, out lstList);
             if (trovato)
                 return lstList;
 
@@ -415,7 +433,7 @@ namespace Login.BraneLio.DAL.SQLite
                     }
                 }
             }
-            _parametriDictionary.SetValore(TipoParametro.Listino, NrRigaIniziale, NrRigaFinale, lstList, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.Listino, NrRigaIniziale, NrRigaFinale, lstList, IsTrovato);
             return lstList;
         }
 
@@ -425,7 +443,7 @@ namespace Login.BraneLio.DAL.SQLite
         public string GetProfiloUtenteCausaleDocumento(int CodiceFunzione, string CodiceRuolo, string CodiceUtente, int NrRiga)
         {
             string val;
-            var trovato = _parametriDictionary.GetValore(TipoParametro.CausaleDocumento, NrRiga, out val);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.CausaleDocumento, NrRiga, out val);
             if (trovato)
                 return val;
 
@@ -449,7 +467,7 @@ namespace Login.BraneLio.DAL.SQLite
                     }
                 }
             }
-            _parametriDictionary.SetValore(TipoParametro.CausaleDocumento, NrRiga, val, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.CausaleDocumento, NrRiga, val, IsTrovato);
             return val;
         }
 
@@ -490,7 +508,7 @@ namespace Login.BraneLio.DAL.SQLite
         public string GetProfiloUtenteTipoArticolo(int CodiceFunzione, string CodiceRuolo, string CodiceUtente, int NrRiga)
         {
             string val;
-            var trovato = _parametriDictionary.GetValore(TipoParametro.TipoArticolo, NrRiga, out val);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.TipoArticolo, NrRiga, out val);
             if (trovato)
                 return val;
 
@@ -514,7 +532,7 @@ namespace Login.BraneLio.DAL.SQLite
                     }
                 }
             }
-            _parametriDictionary.SetValore(TipoParametro.TipoArticolo, NrRiga, val, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.TipoArticolo, NrRiga, val, IsTrovato);
             return val;
         }
 
@@ -1232,7 +1250,7 @@ namespace Login.BraneLio.DAL.SQLite
         public List<string> GetProfiloUtenteAlfanumerico(int CodiceFunzione, string CodiceRuolo, string CodiceUtente, int NrRigaIniziale, int NrRigaFinale)
         {
             List<string> lstList;
-            var trovato = _parametriDictionary.GetValore(TipoParametro.Alfanumerico, NrRigaIniziale, NrRigaFinale, out lstList);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.Alfanumerico, NrRigaIniziale, NrRigaFinale, out lstList);
             if (trovato)
                 return lstList;
 
@@ -1259,7 +1277,7 @@ namespace Login.BraneLio.DAL.SQLite
                 }
             }
 
-            _parametriDictionary.SetValore(TipoParametro.Alfanumerico, NrRigaIniziale, NrRigaFinale, lstList, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.Alfanumerico, NrRigaIniziale, NrRigaFinale, lstList, IsTrovato);
             return lstList;
         }
 
@@ -1269,7 +1287,7 @@ namespace Login.BraneLio.DAL.SQLite
         public List<string> GetProfiloUtenteStatoArticolo(int CodiceFunzione, string CodiceRuolo, string CodiceUtente, int NrRigaIniziale, int NrRigaFinale)
         {
             List<string> lstList;
-            var trovato = _parametriDictionary.GetValore(TipoParametro.StatoArticolo, NrRigaIniziale, NrRigaFinale, out lstList);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.StatoArticolo, NrRigaIniziale, NrRigaFinale, out lstList);
             if (trovato)
                 return lstList;
 
@@ -1294,7 +1312,7 @@ namespace Login.BraneLio.DAL.SQLite
                 }
             }
 
-            _parametriDictionary.SetValore(TipoParametro.StatoArticolo, NrRigaIniziale, NrRigaFinale, lstList, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.StatoArticolo, NrRigaIniziale, NrRigaFinale, lstList, IsTrovato);
             return lstList;
         }
 
@@ -1304,7 +1322,7 @@ namespace Login.BraneLio.DAL.SQLite
         public List<string> GetProfiloUtentePrinter(int CodiceFunzione, string CodiceRuolo, string CodiceUtente, int NrRigaIniziale, int NrRigaFinale)
         {
             List<string> lstList;
-            var trovato = _parametriDictionary.GetValore(TipoParametro.Printer, NrRigaIniziale, NrRigaFinale, out lstList);
+            var trovato = GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).GetValore(TipoParametro.Printer, NrRigaIniziale, NrRigaFinale, out lstList);
             if (trovato)
                 return lstList;
 
@@ -1329,7 +1347,7 @@ namespace Login.BraneLio.DAL.SQLite
                 }
             }
 
-            _parametriDictionary.SetValore(TipoParametro.Printer, NrRigaIniziale, NrRigaFinale, lstList, IsTrovato);
+            GetParametri(CodiceFunzione, CodiceRuolo, CodiceUtente).SetValore(TipoParametro.Printer, NrRigaIniziale, NrRigaFinale, lstList, IsTrovato);
             return lstList;
         }
 
