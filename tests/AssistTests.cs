@@ -115,6 +115,21 @@ namespace BraneLio.Tests
             Assert.Contains(chiamate, c => c.Id == "CH1");
         }
 
+        // J54: an hours row with billable hours of work and of travel reads both back, each as saved.
+        [Fact]
+        public void J54LaRigaOrariaRileggeDistinteLeOreFatturabiliDiLavoroEDiViaggio()
+        {
+            var amb = AmbienteTecnico(Path.Combine(Tecnico(), "MyMB_DEMO01"));
+            new MyMBForms_Android.Platform().SetAmbienteDAL(amb, true);
+            amb.AssistenzaTecnicaDAL.InsertDettaglioOrario(new DettaglioOrario { IdElaborazione = 90, ProgressivoElaborazione = 1, IdRiga = 1, QtaOreInterventoXFatturazione = 3, QtaOreViaggioXFatturazione = 1 });
+
+            var riga = amb.AssistenzaTecnicaDAL.GetListaDettaglioOrario(false, null, 90, 1, null).Single();
+            SQLiteSingleConnection.Dispose();
+
+            Assert.Equal(3m, riga.QtaOreInterventoXFatturazione);
+            Assert.Equal(1m, riga.QtaOreViaggioXFatturazione);
+        }
+
         [Fact]
         public void J54DagliInterventiMaterialiCostiNotaEFirmaSonoSalvatiEIlCostoSenzaOraDiFineERifiutato()
         {

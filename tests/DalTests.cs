@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Login.BraneLio;
@@ -233,6 +234,57 @@ namespace BraneLio.Tests
                     Assert.Equal(2L, new SqliteCommand(sql, c).ExecuteScalar());
                 }
             }
+        }
+
+        // A customer searched only on the city given as an alternative (OR) is found at its address in that city.
+        [Fact]
+        public void RicercaClientiSullaSolaCittaInAlternativaTrovaIlCliente()
+        {
+            var dbinit = Path.Combine(AppContext.BaseDirectory, "../../../../015_BraneLioForms/DBInit/");
+            var amb = new Ambiente { ParametriDAL = (IParametriDAL)new NonCaseSensitive().GetTransparentProxy(), UtenteCorrente = new Utente { CodiceSocietario = "01" },
+                SQLiteConnectionString = NewDb(NewDir(), "MYMB.s3db", File.ReadAllText(dbinit + "MYMB_ANA01.sql") +
+                    "INSERT INTO MYCLIENT (CSOCI, CANAG_SCLIE, NCOCG, TRASO, BDELE_SCLIE, BDELE_SANAG) VALUES ('01', 'C1', 'C001', 'Rossi', 'S', 'S');" +
+                    "INSERT INTO MYINDCLI (CSOCI, CANAG_SCLIE, CINDI_DCLIE, BUSAT_XSDLG, BDELE_SCLIE, BDELE_SINDI, RCITT) VALUES ('01', 'C1', '0', 'S', 'S', 'S', 'MILANO')") };
+            SQLiteSingleConnection.Dispose();
+            var citta = new ParametroRicercaStringa("MILANO", TipoRicercaStringa.Uguale);
+            // Customer-level and OR filters all empty but the OR city.
+            var clienti = new SoggettoDAL(amb).GetAnagraficaClientiRidotti(null, null, null, null, null, null, null, null, null, null, null,
+                null, null, null, null, null, null, null, null, null, citta, null, null, null, null, null, null, null, null, null, null, null, null);
+            SQLiteSingleConnection.Dispose();
+            Assert.Equal("C1", Assert.Single(clienti).CodiceInterno);
+        }
+
+        // An order delivered with two notes, each invoiced: both notes come back, each with its own invoice.
+        [Fact]
+        public void DdtEFattureDellOrdineSonoUnaCoppiaPerOgniDdt()
+        {
+            var dbinit = Path.Combine(AppContext.BaseDirectory, "../../../../015_BraneLioForms/DBInit/");
+            var amb = new Ambiente { UtenteCorrente = new Utente { CodiceSocietario = "01" },
+                SQLiteConnectionString = NewDb(NewDir(), "MYMB.s3db", File.ReadAllText(dbinit + "MYMB_DOC01.sql") + File.ReadAllText(dbinit + "MYMB_ANA01.sql") +
+                    "INSERT INTO MYVALUTE (CSOCI, CVALU, BDELE, NDECI, NDECI_XCOST) VALUES ('01', 'EUR', 'S', 2, 2);" +
+                    "INSERT INTO MYCAUDOC (CSOCI, CCAUS_SDOCU, BUSAT_XSALD) VALUES ('01', 'DT', 'N');" +
+                    "INSERT INTO MYBOCLTE (CSOCI, CCAUS_SDOCU, YCALE, NPROT_DDOCU, DREGI_DDOCU, CVALU) VALUES ('01', 'DT', 2025, 9, '2025-10-15', 'EUR'), ('01', 'DT', 2025, 10, '2025-10-20', 'EUR');" +
+                    "INSERT INTO MYFATTTE (CSOCI, CRIVA, YCALE_DRIVA, NPROT_DRIVA, DREGI_DMOCG, CVALU) VALUES ('01', 'FT', 2025, 5, '2025-10-31', 'EUR'), ('01', 'FT', 2025, 6, '2025-10-31', 'EUR');" +
+                    "INSERT INTO MYTRRIDO (CSOCI, CCAUS_SDOCU_2, YCALE_XXXXX_2, NPROT_DDOCU_2, CCAUS_SDOCU_4, YCALE_XXXXX_4, NPROT_DDOCU_4, CRIVA, YCALE_DRIVA, NPROT_DRIVA) VALUES " +
+                    "('01', 'OC', 2025, 1, 'DT', 2025, 9, 'FT', 2025, 5), ('01', 'OC', 2025, 1, 'DT', 2025, 10, 'FT', 2025, 6)") };
+            SQLiteSingleConnection.Dispose();
+            var coppie = new DocumentoDAL(amb).GetDDTeFattureFromOrdine(new ChiaveDocumento { CausaleDocumento = "OC", AnnoDocumento = 2025, NumeroDocumento = 1 });
+            SQLiteSingleConnection.Dispose();
+            Assert.Equal(new[] { "9 5", "10 6" }, coppie.Select(c => c.DDT.PkDocDefinitivo.NumeroDocumento + " " + c.Fattura.PkDocDefinitivo.NumeroDocumento));
+        }
+
+        // The same profile row set for two functions: each function reads its own value.
+        [Fact]
+        public void IlProfiloUtenteDiOgniFunzioneELaSuaRiga()
+        {
+            var amb = new Ambiente { UtenteCorrente = new Utente { CodiceSocietario = "01" },
+                SQLiteConnectionString = NewDb(NewDir(), "MYMB.s3db", "CREATE TABLE MYPUINTE (CSOCI TEXT, CRULE TEXT, CUSER TEXT, CFUNZ INTEGER, NRIGA_DSEZI INTEGER, CINTE INTEGER);" +
+                    "INSERT INTO MYPUINTE VALUES ('01', '0', '0', 101, 1, 5), ('01', '0', '0', 102, 1, 7)") };
+            SQLiteSingleConnection.Dispose();
+            var dal = new UtilityDAL(amb);
+            Assert.Equal(5, dal.GetProfiloUtenteNumerico(101, null, null, 1));
+            Assert.Equal(7, dal.GetProfiloUtenteNumerico(102, null, null, 1));
+            SQLiteSingleConnection.Dispose();
         }
     }
 }
