@@ -29,14 +29,15 @@ namespace Login.BraneLio.ClientService
         {
             this.ambiente = ambiente;
             host = ambiente.ParametriDAL.BaseAddressHostServices + "Service/web/";
-            // Set true at creation and cleared only by an exception, after which later successful
-            // results are no longer reported.
+            // Set true at creation and again at each call; cleared by an exception or by the caller
+            // to drop the pending result.
             isWorking = true;
              
         }
 
         public async void SincronizzaUltimoVendutoXReso(string codiceInternoCliente, string codiceIndirizzo, string dataRegistrazioneIniziale, string dataRegistrazioneFinale, string codiceInternoArticolo)
         {
+            isWorking = true;
             try
             {
                 var service = new MyMBWebClient(host, Ambiente.ambienteCorrente.UtenteCorrente);

@@ -31,6 +31,7 @@ namespace Login.BraneLio.ClientService {
         /// </summary>
         public async void SincronizzaUltimoVendutoXReso(string codiceInternoCliente, string codiceIndirizzo,
             string dataRegistrazioneIniziale, string dataRegistrazioneFinale, string codiceInternoArticolo) {
+            isWorking = true;
             try {
                 var myWebClient = new MyMBWebClient(host, Ambiente.ambienteCorrente.UtenteCorrente);
                 var response = await myWebClient.GetListaRigheDDTClienteIndirizzoXArticolo(codiceInternoCliente, codiceIndirizzo, dataRegistrazioneIniziale, dataRegistrazioneFinale,codiceInternoArticolo);
@@ -45,8 +46,7 @@ namespace Login.BraneLio.ClientService {
                     eventoErrore?.Invoke(response.cstat, response.rmess);
                 }
             } catch (Exception e) {
-                // An exception leaves the instance with isWorking false, so later successful calls
-                // on it never raise eventoTerminato.
+                // An exception clears isWorking until the next call sets it again.
                 isWorking = false;
                 if (eventoErrore != null) { eventoErrore(1, e.Message); }
             }
