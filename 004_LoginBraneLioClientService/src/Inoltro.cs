@@ -323,7 +323,7 @@ namespace Login.BraneLio.ClientService
 
                     client.GetListaRigheOrdiniInoltratiCompleted += (object sender2, GetListaRigheOrdiniInoltratiCompletedEventArgs e2) =>
                     {
-                        if (!this.isWorking) { return; }
+                        if (!this.isWorking) { this.semaphore.Release(1); return; }
                         DettaglioOrdine ddoc = e2.Result;
                         int idelab = this.DoTestataERighe(ddoc);
 
