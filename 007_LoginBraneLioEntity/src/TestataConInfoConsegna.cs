@@ -79,8 +79,11 @@ namespace Login.BraneLio.Entity
             this.DescrizioneCliente = t.ClienteDoc.Descrizione;
             this.CodiceIndirizzo = t.IndirizzoDoc.Codice;
             this.DescrizioneIndirizzo = t.IndirizzoDoc.Descrizione;
+            this.CAPIndirizzo = t.IndirizzoDoc.CAP;
+            this.ProvinciaIndirizzo = t.IndirizzoDoc.Provincia;
             this.DescrizioneEstesaIndirizzo = t.IndirizzoDoc.IndirizzoEsteso;
             this.CittaIndirizzo = t.IndirizzoDoc.Citta;
+            this.ComuneIndirizzo = t.IndirizzoDoc.Comune;
             this.RegioneIndirizzo = t.IndirizzoDoc.Regione;
             this.NazioneIndirizzo = t.IndirizzoDoc.Nazione;
             this.IdOrdineCliente = t.IdOrdineXCliente;
