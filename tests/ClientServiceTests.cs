@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Login.BraneLio.ClientService;
 using Login.BraneLio.ClientService.Json;
 using Login.BraneLio.Entity;
+using Login.BraneLio.Interface;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -15,11 +20,13 @@ namespace BraneLio.Tests
 {
     public class ClientServiceTests
     {
-        // Answers each operation (last path segment) with a status and a body, and records the requests.
+        // Answers each operation (last path segment, or the SOAP action's) with a status and a body, and
+        // records the requests; Arrivo sees each operation before it is answered.
         sealed class Server : IDisposable
         {
             readonly HttpListener listener = new HttpListener();
             public readonly string Url;
+            public Action<string> Arrivo;
             public readonly Dictionary<string, Tuple<int, string>> Answers = new Dictionary<string, Tuple<int, string>>();
             public readonly List<Tuple<string, string, string, string>> Requests = new List<Tuple<string, string, string, string>>();
 
@@ -42,11 +49,13 @@ namespace BraneLio.Tests
                     HttpListenerContext ctx;
                     try { ctx = await listener.GetContextAsync(); } catch { return; }
                     string body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-                    string op = ctx.Request.Url.Segments[ctx.Request.Url.Segments.Length - 1];
+                    string op = ctx.Request.Headers["SOAPAction"]?.Trim('"').Split('/').Last() ?? ctx.Request.Url.Segments[ctx.Request.Url.Segments.Length - 1];
+                    Arrivo?.Invoke(op);
                     lock (Requests) Requests.Add(Tuple.Create(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery, ctx.Request.Headers["mymbuser"], ctx.Request.ContentType, body));
                     Tuple<int, string> a;
                     if (!Answers.TryGetValue(op, out a)) a = Tuple.Create(404, "");
                     ctx.Response.StatusCode = a.Item1;
+                    if (a.Item2.StartsWith("<")) ctx.Response.ContentType = "text/xml; charset=utf-8";
                     byte[] bytes = Encoding.UTF8.GetBytes(a.Item2);
                     ctx.Response.ContentLength64 = bytes.Length;
                     ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -55,6 +64,19 @@ namespace BraneLio.Tests
             }
 
             public void Dispose() { listener.Close(); }
+        }
+
+        // The current environment, with the company server's address as every parameter.
+        sealed class Parametri : RealProxy
+        {
+            readonly string url;
+            public Parametri(string url) : base(typeof(IParametriDAL)) { this.url = url; }
+            public override IMessage Invoke(IMessage msg) => new ReturnMessage(url, null, 0, null, (IMethodCallMessage)msg);
+        }
+
+        static void Ambiente(string url)
+        {
+            Login.BraneLio.Ambiente.ambienteCorrente = new Login.BraneLio.Ambiente { ParametriDAL = (IParametriDAL)new Parametri(url).GetTransparentProxy(), UtenteCorrente = new Utente() };
         }
 
         static DateTime Ms(long ms) { return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(ms); }
@@ -126,6 +148,51 @@ namespace BraneLio.Tests
                     Assert.Same(t, await Task.WhenAny(t, Task.Delay(15000)));
                     Assert.Equal(0, t.Result.cstat);
                 }
+            }
+        }
+
+        // A reply cut short fails one call; the next call on the same instance still delivers its rows.
+        [Fact]
+        public void UltimoVendutoXResoDopoUnaRispostaTroncataConsegnaLaSuccessiva()
+        {
+            using (var server = new Server())
+            {
+                Ambiente(server.Url);
+                var sync = new SincronizzazioneUltimoVedutoReso(Login.BraneLio.Ambiente.ambienteCorrente);
+                string esito = null;
+                var fatto = new SemaphoreSlim(0);
+                sync.eventoErrore += (stato, mess) => { esito = "errore " + stato; fatto.Release(); };
+                sync.eventoTerminato += l => { esito = "righe " + l.ListaRigheDDTConInfo.Count; fatto.Release(); };
+
+                server.Answers["GetListaRigheDDTClienteIndirizzoXArticolo"] = Tuple.Create(200, "{\"GetListaRighe");
+                sync.SincronizzaUltimoVendutoXReso("C1", "1", "1900,01,01", "2999,01,01", "A1");
+                Assert.True(fatto.Wait(15000));
+                Assert.Equal("errore 1", esito);
+
+                server.Answers["GetListaRigheDDTClienteIndirizzoXArticolo"] = Tuple.Create(200, "{\"GetListaRigheDDTClienteIndirizzoXArticoloResult\":{\"ListaRigheDDTConInfo\":[{}]}}");
+                sync.SincronizzaUltimoVendutoXReso("C1", "1", "1900,01,01", "2999,01,01", "A1");
+                Assert.True(fatto.Wait(15000));
+                Assert.Equal("righe 1", esito);
+            }
+        }
+
+        // Stopping while a quote's rows are on their way ends the job with "Operazione Annullata".
+        [Fact]
+        public void OrdiniInAccettazioneFermatiDuranteLeRigheFinisconoAnnullati()
+        {
+            using (var server = new Server())
+            {
+                Ambiente(server.Url);
+                server.Answers["GetListaPreventiviInAccettazione"] = Tuple.Create(200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetListaPreventiviInAccettazioneResponse xmlns=\"http://tempuri.org/\"><GetListaPreventiviInAccettazioneResult xmlns:a=\"http://schemas.datacontract.org/2004/07/Login.BraneLio.Entity\"><a:TestataOrdine/></GetListaPreventiviInAccettazioneResult></GetListaPreventiviInAccettazioneResponse></s:Body></s:Envelope>");
+                var sync = new SincronizzazioneOrdiniInAccettazione(Login.BraneLio.Ambiente.ambienteCorrente);
+                server.Arrivo = op => { if (op == "GetListaRigheOrdiniInoltrati") sync.isWorking = false; };
+                var fine = new TaskCompletionSource<string>();
+                sync.eventoErrore += (stato, mess) => fine.TrySetResult(stato + " " + mess);
+
+                sync.Start("", 0, 0, "", null, null, "");
+
+                Assert.True(fine.Task.Wait(15000));
+                Assert.Equal("-100 Operazione Annullata", fine.Task.Result);
             }
         }
     }

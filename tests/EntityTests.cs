@@ -33,5 +33,20 @@ namespace BraneLio.Tests
             Assert.True(r.IsCambiatoPrezzoNetto && r.IsCambiatoScontoORicarica2);
             Assert.False(r.IsCambiatoPrezzoLordo || r.IsCambiatoScontoORicarica1);
         }
+
+        // The flat exchange views of a header carry the delivery address's postal code, province and
+        // municipality with the rest of the address.
+        [Fact]
+        public void LeTestatePiatteRiportanoCapProvinciaEComuneDellIndirizzo()
+        {
+            var t = new TestataOrdine();
+            t.IndirizzoDoc = new Indirizzo { CAP = "24121", Provincia = "BG", Comune = "Bergamo", Citta = "Bergamo" };
+
+            var ddt = new TestataDocumentoDDTFATTConInfo(t);
+            var ordine = new TestataConInfoConsegna(t);
+
+            Assert.Equal(new[] { "24121", "BG", "Bergamo" }, new[] { ddt.CAPIndirizzo, ddt.ProvinciaIndirizzo, ddt.ComuneIndirizzo });
+            Assert.Equal(new[] { "24121", "BG", "Bergamo" }, new[] { ordine.CAPIndirizzo, ordine.ProvinciaIndirizzo, ordine.ComuneIndirizzo });
+        }
     }
 }
