@@ -686,17 +686,13 @@ namespace Login.BraneLio.BLL
                     rpv.testata = tp;
                     rpv.riga = rr;
 
-                    // Qualifying lines are selected here, but only whether any exist matters for
-                    // the quantity total.
                     List<RigaOrdine> lroPromozionabiliXRigaPromozione = GetRighePromozionabiliXRigaQuantitaOmaggioCompresaInerenteConQtaMinimeXGrigliaSconti(Ambiente, to, rpv, l, ListinoBase);
 
                     if ((lroPromozionabiliXRigaPromozione != null)
                             && (lroPromozionabiliXRigaPromozione.Count > 0))
                     {
-                        // The total sums QuantitaImputata over every line in l, not only the
-                        // qualifying lines. Any qualifying line is enough to count the whole
-                        // order's quantity toward QtaNecessaria.
-                        QtaTotaleCartoni = l.Sum(x => x.QuantitaImputata);
+                        // Only the quantities of the qualifying lines count toward QtaNecessaria.
+                        QtaTotaleCartoni = lroPromozionabiliXRigaPromozione.Sum(x => x.QuantitaImputata);
                     }
                     else
                     {
