@@ -20,13 +20,15 @@ namespace BraneLio.Tests
 {
     public class ClientServiceTests
     {
-        // Answers each operation (last path segment, or the SOAP action's) with a status and a body, and
-        // records the requests; Arrivo sees each operation before it is answered.
+        // Answers each operation (last path segment, or the SOAP action's) with a status and a body (from a
+        // Range's start, as the company server), and records the requests; Arrivo sees each operation before
+        // it is answered; a Taglio above 0 drops the next answer's connection after that many bytes.
         sealed class Server : IDisposable
         {
             readonly HttpListener listener = new HttpListener();
             public readonly string Url;
             public Action<string> Arrivo;
+            public int Taglio;
             public readonly Dictionary<string, Tuple<int, string>> Answers = new Dictionary<string, Tuple<int, string>>();
             public readonly List<Tuple<string, string, string, string>> Requests = new List<Tuple<string, string, string, string>>();
 
@@ -56,9 +58,11 @@ namespace BraneLio.Tests
                     if (!Answers.TryGetValue(op, out a)) a = Tuple.Create(404, "");
                     ctx.Response.StatusCode = a.Item1;
                     if (a.Item2.StartsWith("<")) ctx.Response.ContentType = "text/xml; charset=utf-8";
-                    byte[] bytes = Encoding.UTF8.GetBytes(a.Item2);
+                    byte[] bytes = Encoding.UTF8.GetBytes(a.Item2).Skip(int.Parse(System.Text.RegularExpressions.Regex.Match(ctx.Request.Headers["Range"] ?? "0", @"\d+").Value)).ToArray();
                     ctx.Response.ContentLength64 = bytes.Length;
-                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    int n = Taglio > 0 ? Taglio : bytes.Length;
+                    ctx.Response.OutputStream.Write(bytes, 0, n);
+                    if (Taglio > 0) { Taglio = 0; ctx.Response.OutputStream.Flush(); ctx.Response.Abort(); continue; }
                     ctx.Response.Close();
                 }
             }
@@ -148,6 +152,24 @@ namespace BraneLio.Tests
                     Assert.Same(t, await Task.WhenAny(t, Task.Delay(15000)));
                     Assert.Equal(0, t.Result.cstat);
                 }
+            }
+        }
+
+        // A body of known size whose connection drops comes whole on the retry, which asks for it from its start.
+        [Fact]
+        public async Task StreamManagerRipeteDaCapoUnaRispostaInterrotta()
+        {
+            using (var server = new Server())
+            {
+                string corpo = "{\"GetSupervisorMediaFilesResult\":[" + string.Join(",", Enumerable.Range(0, 2000)) + "]}";
+                server.Answers["GetSupervisorMediaFiles"] = Tuple.Create(200, corpo);
+                server.Taglio = 100;
+                var call = new HttpCall(server.Url + "Service/web/", new Utente());
+                var t = call.HttpStreamManagerAsync("GetSupervisorMediaFiles", "{}", null, null, "", corpo.Length, false, 2);
+                bool finito = t == await Task.WhenAny(t, Task.Delay(15000));
+                call.work = false;
+                Assert.True(finito);
+                Assert.Equal(corpo, Encoding.UTF8.GetString(t.Result.result.ToArray()));
             }
         }
 

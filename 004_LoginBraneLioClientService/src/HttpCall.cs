@@ -266,9 +266,9 @@ namespace Login.BraneLio.ClientService
                         else { wr.Method = "POST"; }
 
                         wr.Headers["mymbuser"] = SupportoJson.MyMBUserToKeyUserHeader(utente);
-                        // Asks the server to resume from the bytes already received. The first
-                        // attempt asks from 0.
-                        wr.AddRange(totDownCur);
+                        // With seek, asks the server to resume from the bytes already received;
+                        // without it, and on the first attempt, asks from 0.
+                        wr.AddRange(seek ? totDownCur : 0);
                         
                         if (headers != null)
                         {
