@@ -198,6 +198,8 @@ namespace BraneLio.Tests
             }
         }
 
+        const string UnPreventivo = "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetListaPreventiviInAccettazioneResponse xmlns=\"http://tempuri.org/\"><GetListaPreventiviInAccettazioneResult xmlns:a=\"http://schemas.datacontract.org/2004/07/Login.BraneLio.Entity\"><a:TestataOrdine/></GetListaPreventiviInAccettazioneResult></GetListaPreventiviInAccettazioneResponse></s:Body></s:Envelope>";
+
         // Stopping while a quote's rows are on their way ends the job with "Operazione Annullata".
         [Fact]
         public void OrdiniInAccettazioneFermatiDuranteLeRigheFinisconoAnnullati()
@@ -205,7 +207,7 @@ namespace BraneLio.Tests
             using (var server = new Server())
             {
                 Ambiente(server.Url);
-                server.Answers["GetListaPreventiviInAccettazione"] = Tuple.Create(200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetListaPreventiviInAccettazioneResponse xmlns=\"http://tempuri.org/\"><GetListaPreventiviInAccettazioneResult xmlns:a=\"http://schemas.datacontract.org/2004/07/Login.BraneLio.Entity\"><a:TestataOrdine/></GetListaPreventiviInAccettazioneResult></GetListaPreventiviInAccettazioneResponse></s:Body></s:Envelope>");
+                server.Answers["GetListaPreventiviInAccettazione"] = Tuple.Create(200, UnPreventivo);
                 var sync = new SincronizzazioneOrdiniInAccettazione(Login.BraneLio.Ambiente.ambienteCorrente);
                 server.Arrivo = op => { if (op == "GetListaRigheOrdiniInoltrati") sync.isWorking = false; };
                 var fine = new TaskCompletionSource<string>();
@@ -215,6 +217,27 @@ namespace BraneLio.Tests
 
                 Assert.True(fine.Task.Wait(15000));
                 Assert.Equal("-100 Operazione Annullata", fine.Task.Result);
+            }
+        }
+
+        // A failed request for a quote's rows ends the job with its error.
+        [Fact]
+        public void OrdiniInAccettazioneConRigheInErroreFinisconoConLErrore()
+        {
+            using (var server = new Server())
+            {
+                Ambiente(server.Url);
+                server.Answers["GetListaPreventiviInAccettazione"] = Tuple.Create(200, UnPreventivo);
+                server.Answers["GetListaRigheOrdiniInoltrati"] = Tuple.Create(500, "");
+                var sync = new SincronizzazioneOrdiniInAccettazione(Login.BraneLio.Ambiente.ambienteCorrente);
+                var fine = new TaskCompletionSource<int>();
+                sync.eventoErrore += (stato, mess) => fine.TrySetResult(stato);
+                sync.eventoInoltroTerminato += () => fine.TrySetResult(0);
+
+                sync.Start("", 0, 0, "", null, null, "");
+
+                Assert.True(fine.Task.Wait(15000));
+                Assert.Equal(1, fine.Task.Result);
             }
         }
     }

@@ -324,15 +324,27 @@ namespace Login.BraneLio.ClientService
                     client.GetListaRigheOrdiniInoltratiCompleted += (object sender2, GetListaRigheOrdiniInoltratiCompletedEventArgs e2) =>
                     {
                         if (!this.isWorking) { this.semaphore.Release(1); return; }
-                        DettaglioOrdine ddoc = e2.Result;
-                        int idelab = this.DoTestataERighe(ddoc);
-
-                        if (this.eventoTestataSincronizzata != null)
+                        try
                         {
-                            this.eventoTestataSincronizzata(index, listaTestate.Count(), ddoc.TestataOrdine.PkDocDefinitivo, idelab);
+                            DettaglioOrdine ddoc = e2.Result;
+                            int idelab = this.DoTestataERighe(ddoc);
+
+                            if (this.eventoTestataSincronizzata != null)
+                            {
+                                this.eventoTestataSincronizzata(index, listaTestate.Count(), ddoc.TestataOrdine.PkDocDefinitivo, idelab);
+                            }
                         }
-                        // Releasing here lets the loop below go on to the next quote; if a call
-                        // never completes, the loop stays blocked on WaitOne.
+                        catch (Exception ex)
+                        {
+                            // A failed request ends the job, as a failed list request does.
+                            this.isWorking = false;
+                            if (this.eventoErrore != null)
+                            {
+                                this.eventoErrore(1, ex.Message);
+                            }
+                        }
+                        // Releasing here lets the loop below go on to the next quote, or end after
+                        // a failure; if a call never completes, the loop stays blocked on WaitOne.
                         this.semaphore.Release(1);
                     };
                     client.GetListaRigheOrdiniInoltratiAsync(this.utente, cv.PkDocDefinitivo);
