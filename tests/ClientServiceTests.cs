@@ -20,13 +20,15 @@ namespace BraneLio.Tests
 {
     public class ClientServiceTests
     {
-        // Answers each operation (last path segment, or the SOAP action's) with a status and a body, and
-        // records the requests; Arrivo sees each operation before it is answered.
+        // Answers each operation (last path segment, or the SOAP action's) with a status and a body (from a
+        // Range's start, as the company server), and records the requests; Arrivo sees each operation before
+        // it is answered; a Taglio above 0 drops the next answer's connection after that many bytes.
         sealed class Server : IDisposable
         {
             readonly HttpListener listener = new HttpListener();
             public readonly string Url;
             public Action<string> Arrivo;
+            public int Taglio;
             public readonly Dictionary<string, Tuple<int, string>> Answers = new Dictionary<string, Tuple<int, string>>();
             public readonly List<Tuple<string, string, string, string>> Requests = new List<Tuple<string, string, string, string>>();
 
@@ -56,9 +58,11 @@ namespace BraneLio.Tests
                     if (!Answers.TryGetValue(op, out a)) a = Tuple.Create(404, "");
                     ctx.Response.StatusCode = a.Item1;
                     if (a.Item2.StartsWith("<")) ctx.Response.ContentType = "text/xml; charset=utf-8";
-                    byte[] bytes = Encoding.UTF8.GetBytes(a.Item2);
+                    byte[] bytes = Encoding.UTF8.GetBytes(a.Item2).Skip(int.Parse(System.Text.RegularExpressions.Regex.Match(ctx.Request.Headers["Range"] ?? "0", @"\d+").Value)).ToArray();
                     ctx.Response.ContentLength64 = bytes.Length;
-                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    int n = Taglio > 0 ? Taglio : bytes.Length;
+                    ctx.Response.OutputStream.Write(bytes, 0, n);
+                    if (Taglio > 0) { Taglio = 0; ctx.Response.OutputStream.Flush(); ctx.Response.Abort(); continue; }
                     ctx.Response.Close();
                 }
             }
@@ -151,6 +155,24 @@ namespace BraneLio.Tests
             }
         }
 
+        // A body of known size whose connection drops comes whole on the retry, which asks for it from its start.
+        [Fact]
+        public async Task StreamManagerRipeteDaCapoUnaRispostaInterrotta()
+        {
+            using (var server = new Server())
+            {
+                string corpo = "{\"GetSupervisorMediaFilesResult\":[" + string.Join(",", Enumerable.Range(0, 2000)) + "]}";
+                server.Answers["GetSupervisorMediaFiles"] = Tuple.Create(200, corpo);
+                server.Taglio = 100;
+                var call = new HttpCall(server.Url + "Service/web/", new Utente());
+                var t = call.HttpStreamManagerAsync("GetSupervisorMediaFiles", "{}", null, null, "", corpo.Length, false, 2);
+                bool finito = t == await Task.WhenAny(t, Task.Delay(15000));
+                call.work = false;
+                Assert.True(finito);
+                Assert.Equal(corpo, Encoding.UTF8.GetString(t.Result.result.ToArray()));
+            }
+        }
+
         // A reply cut short fails one call; the next call on the same instance still delivers its rows.
         [Fact]
         public void UltimoVendutoXResoDopoUnaRispostaTroncataConsegnaLaSuccessiva()
@@ -176,6 +198,8 @@ namespace BraneLio.Tests
             }
         }
 
+        const string UnPreventivo = "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetListaPreventiviInAccettazioneResponse xmlns=\"http://tempuri.org/\"><GetListaPreventiviInAccettazioneResult xmlns:a=\"http://schemas.datacontract.org/2004/07/Login.BraneLio.Entity\"><a:TestataOrdine/></GetListaPreventiviInAccettazioneResult></GetListaPreventiviInAccettazioneResponse></s:Body></s:Envelope>";
+
         // Stopping while a quote's rows are on their way ends the job with "Operazione Annullata".
         [Fact]
         public void OrdiniInAccettazioneFermatiDuranteLeRigheFinisconoAnnullati()
@@ -183,7 +207,7 @@ namespace BraneLio.Tests
             using (var server = new Server())
             {
                 Ambiente(server.Url);
-                server.Answers["GetListaPreventiviInAccettazione"] = Tuple.Create(200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetListaPreventiviInAccettazioneResponse xmlns=\"http://tempuri.org/\"><GetListaPreventiviInAccettazioneResult xmlns:a=\"http://schemas.datacontract.org/2004/07/Login.BraneLio.Entity\"><a:TestataOrdine/></GetListaPreventiviInAccettazioneResult></GetListaPreventiviInAccettazioneResponse></s:Body></s:Envelope>");
+                server.Answers["GetListaPreventiviInAccettazione"] = Tuple.Create(200, UnPreventivo);
                 var sync = new SincronizzazioneOrdiniInAccettazione(Login.BraneLio.Ambiente.ambienteCorrente);
                 server.Arrivo = op => { if (op == "GetListaRigheOrdiniInoltrati") sync.isWorking = false; };
                 var fine = new TaskCompletionSource<string>();
@@ -193,6 +217,27 @@ namespace BraneLio.Tests
 
                 Assert.True(fine.Task.Wait(15000));
                 Assert.Equal("-100 Operazione Annullata", fine.Task.Result);
+            }
+        }
+
+        // A failed request for a quote's rows ends the job with its error.
+        [Fact]
+        public void OrdiniInAccettazioneConRigheInErroreFinisconoConLErrore()
+        {
+            using (var server = new Server())
+            {
+                Ambiente(server.Url);
+                server.Answers["GetListaPreventiviInAccettazione"] = Tuple.Create(200, UnPreventivo);
+                server.Answers["GetListaRigheOrdiniInoltrati"] = Tuple.Create(500, "");
+                var sync = new SincronizzazioneOrdiniInAccettazione(Login.BraneLio.Ambiente.ambienteCorrente);
+                var fine = new TaskCompletionSource<int>();
+                sync.eventoErrore += (stato, mess) => fine.TrySetResult(stato);
+                sync.eventoInoltroTerminato += () => fine.TrySetResult(0);
+
+                sync.Start("", 0, 0, "", null, null, "");
+
+                Assert.True(fine.Task.Wait(15000));
+                Assert.Equal(1, fine.Task.Result);
             }
         }
     }
