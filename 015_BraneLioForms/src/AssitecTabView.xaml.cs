@@ -61,12 +61,11 @@ namespace BraneLio.Forms
             {
                 ChiamataAssiTecModel chiamataSelezionataModel = sender as ChiamataAssiTecModel;
 
-                // Tapping the call that is already selected only clears IsSelezionatoNuovaChiamata
-                // and leaves both tabs as they are, so interventiTab_Clicked will not reload
-                // interventions for it.
+                // Tapping the call that is already selected leaves both tabs and
+                // IsSelezionatoNuovaChiamata as they are, so interventions still to load for it
+                // load when its tab opens.
                 if (chiamataSelezionata != null && chiamataSelezionata.IdChiamata == chiamataSelezionataModel.IdChiamata)
                 {
-                    IsSelezionatoNuovaChiamata = false;
                     return;
                 }
                 else if (chiamataSelezionata == null)
