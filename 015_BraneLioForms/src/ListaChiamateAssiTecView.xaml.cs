@@ -83,8 +83,6 @@ namespace BraneLio.Forms
                 item.isSelezionato = false;
             }
 
-            this.chiamataSelezionata.isSelezionato = true;
-
             if (sender is ChiamataAssiTecModel)
             {
                 this.chiamataSelezionata = sender as ChiamataAssiTecModel;
@@ -93,6 +91,8 @@ namespace BraneLio.Forms
             {
                 this.chiamataSelezionata = (sender as SuperListView).SelectedItem as ChiamataAssiTecModel;
             }
+
+            this.chiamataSelezionata.isSelezionato = true;
         }
 
         private async void BtGestione_Clicked(object sender, EventArgs e)
