@@ -1643,8 +1643,8 @@ namespace BraneLio.Forms
             {
                 isOrdineCrescenteRicette = (isOrdineCrescenteRicette == true ? false : true);
             }
-            // Sends code ±3, which DBLoadRicetteData sorts by creation date text.
-            TipoOrdinamentoRicette = isOrdineCrescenteRicette == true ? 3 : -3;
+            // Sends code ±4, which DBLoadRicetteData sorts by IsArticoloDaAnagraficaProvvisori.
+            TipoOrdinamentoRicette = isOrdineCrescenteRicette == true ? 4 : -4;
 
             LoadData_Ricette(filtroRicette, TipoOrdinamentoRicette);
         }
@@ -1661,8 +1661,8 @@ namespace BraneLio.Forms
             {
                 isOrdineCrescenteRicette = (isOrdineCrescenteRicette == true ? false : true);
             }
-            // Sends code ±4, which DBLoadRicetteData sorts by IsArticoloDaAnagraficaProvvisori.
-            TipoOrdinamentoRicette = isOrdineCrescenteRicette == true ? 4 : -4;
+            // Sends code ±3, which DBLoadRicetteData sorts by creation date text.
+            TipoOrdinamentoRicette = isOrdineCrescenteRicette == true ? 3 : -3;
 
             LoadData_Ricette(filtroRicette, TipoOrdinamentoRicette);
         }
