@@ -101,20 +101,18 @@ namespace BraneLio.Forms
 
             bMinusNumeri.Clicked += (s, e) =>
             {
-                // The sign is stripped before parsing and reapplied from isNegativo; parsing uses
-                // the current culture, so a comma entry like "12,5" depends on the device's
-                // decimal separator.
-                var val = decimal.Parse(lNumero.Text.Replace('-',' ').Trim()) - 1;
-                // Decrementing works on the magnitude, so on a negative value it moves towards
-                // zero; at 1 or below it lands on a positive "0" and drops the sign, e.g. "-1"
-                // becomes "0".
-                if (val <= 0)
+                // The value is parsed with its sign; parsing uses the current culture, so a comma
+                // entry like "12,5" depends on the device's decimal separator.
+                var val = decimal.Parse(lNumero.Text) - 1;
+                // A positive value at 1 or below lands on "0"; a negative one goes further below
+                // zero, e.g. "-3" becomes "-4".
+                if (val <= 0 && !isNegativo)
                 {
                     lNumero.Text = "0";
                     isNegativo = false;
                 }
                 else
-                    lNumero.Text = isNegativo ? "-" + val.ToString() : val.ToString();
+                    lNumero.Text = val.ToString();
                 // Clears any red over-limit highlight because the value has shrunk.
                 lNumero.BackgroundColor = Color.White;
                 (s as ButtonExt).BackgroundColor = Color.FromHex("00A9E4");
@@ -126,14 +124,18 @@ namespace BraneLio.Forms
 
             bPlusNumeri.Clicked += (s, e) =>
             {
-                var val = decimal.Parse(lNumero.Text.Replace('-', ' ').Trim()) + 1;
+                var val = decimal.Parse(lNumero.Text) + 1;
                 // Going past 999999 leaves the text unchanged and only highlights it; no check is
                 // made against the six-character digit cap, so plus can reach a value of that many
-                // digits while typing cannot exceed six characters.
+                // digits while typing cannot exceed six characters. A negative value moves towards
+                // zero and takes the sign off when it passes it.
                 if (val > 999999)
                     lNumero.BackgroundColor = Color.FromHex("99FF0000");
                 else
-                    lNumero.Text = isNegativo ? "-" + val.ToString() : val.ToString();
+                {
+                    lNumero.Text = val.ToString();
+                    isNegativo = val < 0;
+                }
                 (s as ButtonExt).BackgroundColor = Color.FromHex("00A9E4");
                 Task.Factory.StartNew(() => { Task.Delay(50).Wait(); Device.BeginInvokeOnMainThread(() => { (s as ButtonExt).BackgroundColor = Color.White; }); });
             };
