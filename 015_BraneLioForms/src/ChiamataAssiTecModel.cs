@@ -301,15 +301,14 @@ namespace BraneLio.Forms
         public ChiamataAssiTecModel(ContentView controller,ChiamataAssTec chiamata,InterventoAssTec intervento,bool IsNotaEspansa, bool IsInterventoInGestione)
         {
             this.controller = controller;
-            // The chiamata setter already runs SetData. At that point IsNotaEspansa and intervento
-            // still hold their defaults, so notes are cut to 50 characters and intervention data
-            // is skipped.
-            this.chiamata = chiamata;
+            // The chiamata setter already runs SetData. At that point intervento still holds its
+            // default, so intervention data is skipped; the notes already take the mode asked for.
             this.IsNotaEspansa = IsNotaEspansa;
+            this.chiamata = chiamata;
             this.intervento = intervento;
             this.IsInterventoInGestione = IsInterventoInGestione;
-            // A second run, now that every field is set, replaces the values from the first run
-            // with the real note length and the intervention data.
+            // A second run, now that every field is set, adds the intervention data to the values
+            // from the first run.
             SetData();
         }
 
