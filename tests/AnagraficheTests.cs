@@ -178,5 +178,13 @@ namespace BraneLio.Tests
             Assert.Contains("list - 0 rows", elenco);
             Assert.DoesNotContain("Bar Centrale snc", elenco);
         }
+
+        // J22: the recipes' date button sorts them by creation date (tapped twice, ascending, as dd/MM/yy text: RIC-100 of 12/03/24 first).
+        [Fact]
+        public void J22IlBottoneDataOrdinaLeRicettePerData()
+        {
+            var schermo = Schermo("tap LATERALPANELVIEW.MESCOLE\ntap DATA\ntap DATA\nshow\n");
+            Assert.Matches("list ContentListaRicette 2 rows\n.*\n *label - \"RIC-100\"", Dopo(schermo, "show"));
+        }
     }
 }

@@ -127,6 +127,31 @@ namespace BraneLio.Tests
             Assert.False(chiamata.isNotaLavorazioneVisibile);
         }
 
+        // J53: a call chosen after another and tapped once more shows its own interventions when their tab opens.
+        [Fact]
+        public void J53LaChiamataToccataDueVolteMostraIPropriInterventi()
+        {
+            var schermo = StartTests.Run(Tecnico(), Chiamate + "select listaChiamate 0\ntap interventiTab\ntap chiamateTab\nselect listaChiamate 1\nselect listaChiamate 1\ntap interventiTab\nshow\n");
+            Assert.Contains("list listaInterventi 2 rows", Ultimo(schermo));
+            Assert.DoesNotContain("label - \"IN1\"", Ultimo(schermo));
+        }
+
+        // J53's call row with its notes expanded, as the call list builds it, takes a call with no note.
+        [Fact]
+        public void J53LaRigaANoteEspansePrendeUnaChiamataSenzaNota()
+        {
+            var amb = AmbienteTecnico(Path.Combine(Tecnico(), "MyMB_DEMO01"));
+            new MyMBForms_Android.Platform().SetAmbienteDAL(amb, true);
+            var giorno = DateTime.Parse(MyMBServerProcess.Data("2026-12-14"));
+            var chiamata = amb.AssistenzaTecnicaDAL.GetListaChiamate(giorno, giorno, null, null, null, null, null, null).First(c => c.Id == "CH1");
+            SQLiteSingleConnection.Dispose();
+            chiamata.NotaChiamata = null;
+
+            var riga = new BraneLio.Forms.ChiamataAssiTecModel(null, chiamata, null, true, false);
+            Assert.Null(riga.Nota);
+            Assert.Equal("Ferramenta Verdi srl", riga.Cliente);
+        }
+
         // J54: an hours row with billable hours of work and of travel reads both back, each as saved.
         [Fact]
         public void J54LaRigaOrariaRileggeDistinteLeOreFatturabiliDiLavoroEDiViaggio()
@@ -189,6 +214,18 @@ namespace BraneLio.Tests
                 "tap sbAggiugniDaDocumenti\ntap switch#2\ntap sbDettaglioRigheDDT\ntap checkbox#2\nshow\ntap checkbox#2\nshow\n");
             Assert.Contains("\"LBCONFERMA\"", schermo.Substring(schermo.IndexOf("> show")));
             Assert.DoesNotContain("\"LBCONFERMA\"", Ultimo(schermo));
+        }
+
+        // J54: the keypad on a delivery-note row whose usable quantity is negative (a piece returned, -2): plus goes towards zero, minus below.
+        [Fact]
+        public void J54IlTastierinoSuUnaQuantitaNegativaSommaESottrae()
+        {
+            var home = Tecnico();
+            Sql(Path.Combine(home, "MyMB_DEMO01", "MYMB_DOC01.s3db"), "UPDATE MYBOCLRI SET QMOMA = -2, QMOMA_DDOCU = -2 WHERE NPROT_DDOCU = 15 AND NRIGA_DDOCU = 1");
+            var schermo = StartTests.Run(home, Chiamate + "select listaChiamate 1\ntap interventiTab\nselect listaInterventi 0\ntap GESTIONE\n" +
+                "tap sbAggiugniDaDocumenti\ntap switch#2\ntap sbDettaglioRigheDDT\ntap AV-200>button\ntap +\nshow\ntap -\ntap -\nshow\n");
+            Assert.Contains("button lNumero \"-1\"", schermo.Substring(schermo.IndexOf("> show")));
+            Assert.Contains("button lNumero \"-3\"", Ultimo(schermo));
         }
 
         [Fact]
