@@ -78,5 +78,39 @@ namespace BraneLio.Tests
                 SQLiteSingleConnection.Dispose();
             }
         }
+
+        // The extended article search's criteria popup opens for a field with no saved keyboard or criterion, and the
+        // criterion picked in it (Contiene) is the one the field then searches with.
+        [Fact]
+        public void IlPopupDeiCriteriSiApreSenzaSceltaSalvataEApplicaIlCriterioScelto()
+        {
+            DocsTests.Workspace(";");
+            Login.BraneLio.BLL.CacheUtility.LabelDictionary = new System.Collections.Generic.Dictionary<string, string> { ["RicercaArticoliEstesaView.Contiene"] = "Contiene" };
+            Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
+            // The main thread's looper, as the device has, for the popup's layout.
+            typeof(Xamarin.Forms.Platform.Android.FormsApplicationActivity).Assembly.GetType("Xamarin.Forms.Platform.Android.Looper").GetMethod("Prepare").Invoke(null, null);
+            try
+            {
+                var vista = new BraneLio.Forms.RicercaArticoliEstesaView { IDForm = "RicercaArticoliEstesa" };
+                var layout = new BraneLio.Forms.BaseLayout { Content = vista };
+                vista.MostraPopOverCriteri("campoNuovo", null);
+                vista.MostraPopOverCriteri("codiceArticolo", null);
+
+                var pop = (BraneLio.Forms.PopUpGenericoDoppiaListaView)layout.LastPopup.Content;
+                var criteri = Tutti(pop).OfType<Xamarin.Forms.ListView>().Last().ItemsSource.Cast<CoppiaValori>();
+                pop.model.ItemSelected2 = criteri.Single(c => c.Descrizione == BraneLio.Forms.TranslateHelper.GetLabel(vista, "Contiene"));
+                ((Xamarin.Forms.IButtonController)Tutti(pop).OfType<Xamarin.Forms.Button>().Last()).SendClicked();
+                Assert.Equal(TipoRicercaStringa.Contiene, vista.model.TipoRicerca_codiceArticolo);
+            }
+            finally
+            {
+                Xamarin.Forms.Application.Current = null;
+                Login.BraneLio.BLL.CacheUtility.InitCache();
+                SQLiteSingleConnection.Dispose();
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Xamarin.Forms.Element> Tutti(Xamarin.Forms.Element e) =>
+            new[] { e }.Concat(((Xamarin.Forms.IElementController)e).LogicalChildren.SelectMany(Tutti));
     }
 }

@@ -1034,9 +1034,9 @@ namespace BraneLio.Forms
         public void BuildListaTipiRicerca()
         {
             listaTipiRicerca = new List<CoppiaValori>();
-            listaTipiRicerca.Add(new CoppiaValori("0", TipoRicercaStringa.Contengono.ToString()));
-            listaTipiRicerca.Add(new CoppiaValori("1", TipoRicercaStringa.Inizino.ToString()));
-            listaTipiRicerca.Add(new CoppiaValori("2", TipoRicercaStringa.Finiscano.ToString()));
+            listaTipiRicerca.Add(new CoppiaValori("2", TipoRicercaStringa.Contengono.ToString()));
+            listaTipiRicerca.Add(new CoppiaValori("0", TipoRicercaStringa.Inizino.ToString()));
+            listaTipiRicerca.Add(new CoppiaValori("1", TipoRicercaStringa.Finiscano.ToString()));
             listaTipiRicerca.Add(new CoppiaValori("3", TipoRicercaStringa.Uguale.ToString()));
         }
 
@@ -1133,9 +1133,8 @@ namespace BraneLio.Forms
             var keyboard = GetStringKeyboardFromIdFiled(NomePopUp);
 
             // With no saved keyboard for this field, keyboard is null, no description matches, and
-            // cp_tastiera_df is null; the later cp_tastiera_df.Codice then throws. The same holds
-            // for cp_criterio_df, so every field opened here needs both a "tastiera_" and a
-            // "criterio_" entry in the cache.
+            // cp_tastiera_df is null, so the popup opens with no keyboard preselected. The same
+            // holds for cp_criterio_df and the criterion.
             var cp_tastiera_df = listaTipiTastiera.Where(x => x.Descrizione == keyboard).SingleOrDefault();
 
             var tiporicerca = GetStringTipoRicercaStringaFromIdFiled(NomePopUp);
@@ -1155,7 +1154,7 @@ namespace BraneLio.Forms
             }
             // The popup shows translated descriptions, so the preselected item is found by code in
             // the translated copy rather than reusing the untranslated pair.
-            var cpProvTastiere = coppieProvvTastiere.FirstOrDefault(x => x.Codice == cp_tastiera_df.Codice);
+            var cpProvTastiere = coppieProvvTastiere.FirstOrDefault(x => x.Codice == cp_tastiera_df?.Codice);
 
             var coppieProvvCriteri = new List<CoppiaValori>();
             foreach (var item in listaTipiRicerca)
@@ -1165,7 +1164,7 @@ namespace BraneLio.Forms
                 temp.Descrizione = TranslateHelper.GetLabel(this, item.Descrizione);
                 coppieProvvCriteri.Add(temp);
             }
-            var cpProvCriteri = coppieProvvCriteri.FirstOrDefault(x => x.Codice == cp_criterio_df.Codice);
+            var cpProvCriteri = coppieProvvCriteri.FirstOrDefault(x => x.Codice == cp_criterio_df?.Codice);
 
 
             var pop = new PopUpGenericoDoppiaListaView(TranslateHelper.GetLabel(this, NomePopUp), TranslateHelper.GetLabel(this, "Tastiera"), cpProvTastiere, coppieProvvTastiere, TranslateHelper.GetLabel(this, "Criterio"), cpProvCriteri, coppieProvvCriteri);
