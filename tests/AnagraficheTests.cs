@@ -141,11 +141,13 @@ namespace BraneLio.Tests
         }
 
         // With the company-data lookup on, a VAT number it does not know is refused; a known one fills the new prospect's form.
+        // A search of the list that matches no prospect shows the no-results state and a total of 0.
         [Fact]
         public void J21IlProspectDellaPartitaIvaTrovataSiSalvaESiElenca()
         {
             var schermo = Schermo("tap LATERALPANELVIEW.PROSPECT\ntap Crea prospect\ntype \"Obbligatorio\" 09999999999\ntap Cerca\n" +
-                                  "type \"Obbligatorio\" 03344556677\ntap Cerca\ntap Nuovo Prospect\ntap NUOVOPROSPECT.CONFERMA\ntap FUNCTIONRICERCAPROSPECT.OK\nshow\n");
+                                  "type \"Obbligatorio\" 03344556677\ntap Cerca\ntap Nuovo Prospect\ntap NUOVOPROSPECT.CONFERMA\ntap FUNCTIONRICERCAPROSPECT.OK\nshow\n" +
+                                  "type LISTAPROSPECT.FILTRO zzzz\n");
 
             Assert.Contains("La Partita IVA selezionata non risulta essere corretta", schermo);
             var modulo = Dopo(schermo, "tap NUOVOPROSPECT.CONFERMA");
@@ -153,6 +155,7 @@ namespace BraneLio.Tests
             var elenco = Dopo(schermo, "show");
             Assert.Contains("label - \"Bar Centrale snc\"", elenco);
             Assert.Contains("label - \"Via Dante 3  Como ()\"", elenco);
+            Assert.Contains("list - 0 rows @LISTAPROSPECT.PULISCI>list\nlabel LabelIndicator \"LISTAPROSPECT.NESSUNPROSPECTTROVATO\"\nlabel - \"0\"", Dopo(schermo, "type LISTAPROSPECT.FILTRO zzzz"));
         }
 
         // A VAT number typed anew after a found one is searched again, not made a prospect with the found company's data.

@@ -185,10 +185,9 @@ namespace BraneLio.Forms.RicercaProspect
                 ProspectCompleteCollection.Where(i => i.IsVisible).ForEach(i => ProspectCollection.Add(i));
 
 
-            // The total and the final state use the full list, not the filtered one, so a search
-            // that matches nothing still shows the full count and the success state.
-            TotaleProspect = ProspectCompleteCollection.Count.ToString("#,0");
-            StatoPannello = ProspectCompleteCollection.Any() ? StatePanel.Visualizzazione : StatePanel.NessunElemento;
+            // The total and the final state count the prospects the search leaves visible.
+            TotaleProspect = ProspectCompleteCollection.Count(i => i.IsVisible).ToString("#,0");
+            StatoPannello = ProspectCompleteCollection.Any(i => i.IsVisible) ? StatePanel.Visualizzazione : StatePanel.NessunElemento;
 
         }
 
