@@ -216,9 +216,9 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
                 TipoOrdinamento = IsOrdinamentoCrescente ? 2 : -2;
 
             if (IsOrdinamentoCrescente)
-                DettaglioDestinazioniCompleteCollection = DettaglioDestinazioniCompleteCollection.OrderBy(i => i.DettaglioDatiAmministrativi.FatturatoTotaleAC).ToList();
+                DettaglioDestinazioniCompleteCollection = DettaglioDestinazioniCompleteCollection.OrderBy(i => i.Indirizzo.IsBloccoFido || i.Indirizzo.IsBloccoOrdini).ToList();
             else
-                DettaglioDestinazioniCompleteCollection = DettaglioDestinazioniCompleteCollection.OrderByDescending(i => i.DettaglioDatiAmministrativi.FatturatoTotaleAC).ToList();
+                DettaglioDestinazioniCompleteCollection = DettaglioDestinazioniCompleteCollection.OrderByDescending(i => i.Indirizzo.IsBloccoFido || i.Indirizzo.IsBloccoOrdini).ToList();
 
             OrderListaByParametro();
         }
