@@ -142,14 +142,14 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
             {
                 if (indirizzoDocumento.FlagPrezziNettiInFattura == "N")
                 {
-                    IsVisualizzaLordoScontiNettoNonModificabile = false;
-                    IsVisualizzaSoloNettoNonModificabile = true;
+                    IsVisualizzaLordoScontiNettoNonModificabile = true;
+                    IsVisualizzaSoloNettoNonModificabile = false;
                     IsVisualizzaSoloNetto = false;
                 }
                 else
                 {
-                    IsVisualizzaLordoScontiNettoNonModificabile = true;
-                    IsVisualizzaSoloNettoNonModificabile = false;
+                    IsVisualizzaLordoScontiNettoNonModificabile = false;
+                    IsVisualizzaSoloNettoNonModificabile = true;
                     IsVisualizzaSoloNetto = true;
                 }
             }
