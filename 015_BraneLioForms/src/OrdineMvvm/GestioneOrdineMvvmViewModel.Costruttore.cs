@@ -642,7 +642,7 @@ namespace BraneLio.Forms.OrdineMvvm
                 ChiusuraDocumento_QuintoLivello();
                 if (CarrelloModel.DatabaseRowCollection == null || CarrelloModel.DatabaseRowCollection.Count <= 0)
                 {
-                    InitializeMultiLivello();
+                    return;
                 }
                 else
                 {
