@@ -407,11 +407,11 @@ namespace BraneLio.Forms.OrdineMvvm
                 else
                 {
                     // The search grid opens only for a selected item that already has a quantity.
-                    // The other rows passed on are those with a positive quantity different from
-                    // the selected one.
+                    // The other rows passed on are those with a positive quantity, excluding any
+                    // row for the selected article.
                     if (RicercaModel.SelectedItem.RigaOrdine.QuantitaImputata != 0)
                     {
-                        var lstRigheTagliaColoreDaPassare = RicercaModel.Results.Where(r => r.RigaOrdine.QuantitaImputata > 0 && r.RigaOrdine.QuantitaImputata != RicercaModel.SelectedItem.RigaOrdine.QuantitaImputata)
+                        var lstRigheTagliaColoreDaPassare = RicercaModel.Results.Where(r => r.RigaOrdine.QuantitaImputata > 0 && r.RigaOrdine.art.CodiceInterno != RicercaModel.SelectedItem.RigaOrdine.art.CodiceInterno)
                                                                                         .Select(r => r.RigaOrdine).ToList();
 
                         OpenPannelloTagliaColorePromozioneXRicerca(RicercaModel.SelectedItem.RigaOrdine, lstRigheTagliaColoreDaPassare, false, true);
