@@ -17,14 +17,14 @@ namespace BraneLio.Forms.OrdineMvvm.Promozioni.CellMultiPromo
             Login.BraneLio.BLL.GestioneDocumento.GetSituazioneCartoniXRigaQuantitaCartoneSconto(Login.BraneLio.Ambiente.ambienteCorrente, TestataOrdine, RigaPromo, RigaOrdine, ref QECartoni, ref quantitaCartoni, ref quantitaCartoniPassatiNellaPromo, null);
             Login.BraneLio.BLL.GestioneListino.GetPrezzoNettoPerPromoConSconto(Login.BraneLio.Ambiente.ambienteCorrente, this.RigaPromo, this.TestataOrdine, this.RigaOrdine.art, ref prezzoArticoloLordo, ref prezzoArticoloNetto, ref listino, ref prezzatura);
 
-            Login.BraneLio.Entity.Prezzatura prezzaturaPromo = new Login.BraneLio.Entity.Prezzatura();
+            Login.BraneLio.Entity.Prezzatura prezzaturaPromo = prezzatura.Clone() as Login.BraneLio.Entity.Prezzatura;
 
             prezzaturaPromo.ScontiORicariche.AccodaSconto(rigaPromo.riga.ScontoORicarica1);
             prezzaturaPromo.ScontiORicariche.AccodaSconto(rigaPromo.riga.ScontoORicarica2);
             prezzaturaPromo.ScontiORicariche.AccodaSconto(rigaPromo.riga.ScontoORicarica3);
 
-            // The shown net price comes from the promo row's three discounts applied in order to a
-            // fresh Prezzatura, not from the price-list result above.
+            // The shown net price comes from the promo row's three discounts appended in order to a
+            // copy of the price-list pricing above.
             decimal prezzoArticoloNettoRigaPromoPrezzoNetto = prezzaturaPromo.PrezzoNettoXVisualizzazione;
 
             this.QuantitaNecessaria = quantitaCartoni;
