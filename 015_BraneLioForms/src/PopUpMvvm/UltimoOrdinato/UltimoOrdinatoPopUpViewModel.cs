@@ -348,7 +348,7 @@ namespace BraneLio.Forms.PopUpMvvm.UltimoOrdinato
         private void OrderByPrezzoNetto()
         {
             SetNewOrderType(5);
-            UltimoOrdinatoCompleteCollection = IsOrdinamentoCrescente ? UltimoOrdinatoCompleteCollection.OrderBy(i => i.RigaOrdineConInfo.PrezzaturaImputata.PrezzoNettoFormatted).ToList() : UltimoOrdinatoCompleteCollection.OrderByDescending(i => i.RigaOrdineConInfo.PrezzaturaImputata.PrezzoNettoFormatted).ToList();
+            UltimoOrdinatoCompleteCollection = IsOrdinamentoCrescente ? UltimoOrdinatoCompleteCollection.OrderBy(i => i.RigaOrdineConInfo.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList() : UltimoOrdinatoCompleteCollection.OrderByDescending(i => i.RigaOrdineConInfo.PrezzaturaImputata.PrezzoNettoXVisualizzazione).ToList();
             OrderListaByParametro();
         }
 
