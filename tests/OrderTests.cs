@@ -379,5 +379,40 @@ namespace BraneLio.Tests
             Assert.DoesNotContain("TASTIERINOPOPUP", popup);
             Assert.Contains("Attenzione, il prezzo netto non risulta modificabile", popup);
         }
+
+        // J27's print settings with the price choice locked (user profile 382 'S') for a customer address that wants no net-only
+        // prices (BPRNT_IFATT 'N'): the popup shows the gross, discounts and net layout as the one locked, as it prints.
+        [Fact]
+        public void J27LaSceltaPrezziBloccataMostraLordoScontiNettoPerLIndirizzoSenzaSoloNetto()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+            Valore(Path.Combine(ws, "MYMB_SYS01.s3db"), "INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 382, '0', '0', 'S')");
+            Valore(Path.Combine(ws, "MYMB_ANA01.s3db"), "UPDATE MYINDCLI SET BPRNT_IFATT = 'N' WHERE CANAG_SCLIE = 'C001'");
+
+            var popup = StartTests.Run(home, NuovoOrdine + DueTrapani + "tap BOTTOMBARFUNCTION.PDF\nshow\n");
+
+            popup = popup.Substring(popup.LastIndexOf("> show"));
+            Assert.Contains("switch - off @CONFIGURAZIONESTAMPAORDINEPDFPOPUP.ISVISUALIZZASOLONETTO>switch", popup);
+            Assert.Contains("switch - off @CONFIGURAZIONESTAMPAORDINEPDFPOPUP.ISVISUALIZZASOLONETTONONMODIFICABILE>switch", popup);
+            Assert.Contains("switch - on @CONFIGURAZIONESTAMPAORDINEPDFPOPUP.ISVISUALIZZALORDOSCONTINETTONONMODIFICABILE>switch", popup);
+        }
+
+        // The last ordered of an article (the order's Chiamate Web), sorted on Netto: descending by the net price's value, 89 before 80
+        // before 9, not by its text. The stand-in sends no list price, so the rows are given here.
+        [Fact]
+        public void UltimoOrdinatoPerNettoOrdinaIPrezziPerValore()
+        {
+            Workspace(NuovaCartella(), server.Url);
+            Xamarin.Forms.Forms.Init(null, null);
+            RigaOrdineConInfo Riga(decimal netto) => new RigaOrdineConInfo { PkDoc = new ChiaveDocumento("OC", 2024, 1), DataRegistrazioneDoc = "2024-03-15", PrezzaturaImputata = new Prezzatura { PrezzoInValuta = netto } };
+            var popup = new BraneLio.Forms.PopUpMvvm.UltimoOrdinato.UltimoOrdinatoPopUpViewModel(new TestataOrdine { ClienteDoc = new Cliente { CodiceInterno = "C001" } },
+                new RigaOrdine { art = new Articolo { CodiceInterno = "A100" } }, new System.Collections.Generic.List<RigaOrdineConInfo> { Riga(80), Riga(9), Riga(89) });
+
+            popup.OrderByPrezzoNettoCommand.Execute(null);
+
+            Assert.Equal(new[] { 89m, 80m, 9m }, popup.UltimoOrdinatoCompleteCollection.ConvertAll(c => c.RigaOrdineConInfo.PrezzaturaImputata.PrezzoInValuta));
+        }
     }
 }
