@@ -130,7 +130,8 @@ namespace MyMBServer
             if (!S.Has(testate) || !S.Has(righe)) return new List<object>();
             string da = c.Q("dataRegistrazioneIniziale"), a = c.Q("dataRegistrazioneFinale"), ind = c.Q("codiceIndirizzo");
             var art = S.Has("MYARTMAG") ? ", (SELECT CARTI FROM MYARTMAG A WHERE A.CSOCI=R.CSOCI AND A.OARTI=R.OARTI) AS CARTI_X, (SELECT TARTI FROM MYARTMAG A WHERE A.CSOCI=R.CSOCI AND A.OARTI=R.OARTI) AS TARTI_X" : "";
-            return S.Rows("SELECT R.*, T.DREGI_DDOCU AS DREGI_X" + art + " FROM " + testate + " T JOIN " + righe + " R ON R.CSOCI=T.CSOCI AND R.CCAUS_SDOCU=T.CCAUS_SDOCU AND R.YCALE=T.YCALE AND R.NPROT_DDOCU=T.NPROT_DDOCU"
+            var val = S.Has("MYVALUTE") ? ", (SELECT NDECI_XCOST FROM MYVALUTE V WHERE V.CSOCI=T.CSOCI AND V.CVALU=T.CVALU) AS NDECI_X" : "";
+            return S.Rows("SELECT R.*, T.DREGI_DDOCU AS DREGI_X" + art + val + " FROM " + testate + " T JOIN " + righe + " R ON R.CSOCI=T.CSOCI AND R.CCAUS_SDOCU=T.CCAUS_SDOCU AND R.YCALE=T.YCALE AND R.NPROT_DDOCU=T.NPROT_DDOCU"
                 + " WHERE T.CSOCI=@p0 AND T.CANAG_SCLIE=@p1 AND R.OARTI=@p2 AND (@p3 IS NULL OR @p3='' OR substr(T.DREGI_DDOCU,1,10)>=@p3) AND (@p4 IS NULL OR @p4='' OR substr(T.DREGI_DDOCU,1,10)<=@p4)"
                 + " AND (@p5 IS NULL OR @p5='' OR T.CINDI_DCLIE=@p5) ORDER BY T.DREGI_DDOCU DESC, R.NRIGA_DDOCU",
                 c.Csoci, c.Q("codiceInternoCliente"), c.Q("codiceInternoArticolo"), Day(da), Day(a), ind).Select(r =>
@@ -142,7 +143,8 @@ namespace MyMBServer
                     ["IdRiga"] = I(r["NRIGA_DDOCU"]), ["CodiceInternoArticolo"] = Str(r, "OARTI"), ["CodiceArticolo"] = Str(r, "CARTI_X"), ["DescrizioneArticolo"] = Str(r, "TARTI_X"),
                     ["CodiceColore"] = Str(r, "CCOLO"), ["CodiceTaglia"] = Str(r, "CTAGL"), ["CodiceFondo"] = Str(r, "CFOND"), ["CodiceForma"] = Str(r, "CFORM"),
                     ["Quantita"] = M(Str(r, qta)), ["DataRegistrazione"] = Str(r, "DREGI_X"), ["CodiceIva"] = Str(r, "CAIVA"),
-                    ["PrezzaturaImputata"] = new D { ["Prezzo"] = prezzo, ["PrezzoNettoXVisualizzazione"] = Math.Round(netto, 4) },
+                    ["PrezzaturaImputata"] = new D { ["Prezzo"] = prezzo, ["PrezzoNettoXVisualizzazione"] = Math.Round(netto, 4), ["PrezzoInValuta"] = prezzo, ["ValutaListino"] = new D { ["NumeroDecimaliXPrezzo"] = I(Str(r, "NDECI_X")) },
+                        ["ScontiORicariche"] = Enumerable.Range(1, 6).ToDictionary(i => "ScontoORicarica" + i, i => sconti[i - 1]) },
                     ["PrezzoNettoConScontiDiTestataApplicata"] = Math.Round(netto, 4), ["Valore"] = new[] { Math.Round(netto * M(Str(r, qta)), 2) },
                     ["PkDoc"] = new D { ["CausaleDocumento"] = Str(r, "CCAUS_SDOCU"), ["AnnoDocumento"] = I(r["YCALE"]), ["NumeroDocumento"] = I(r["NPROT_DDOCU"]) },
                 };
