@@ -137,7 +137,7 @@ namespace MyMBServer
                 c.Csoci, c.Q("codiceInternoCliente"), c.Q("codiceInternoArticolo"), Day(da), Day(a), ind).Select(r =>
             {
                 var sconti = Enumerable.Range(1, 6).Select(i => M(Str(r, "PSCON_ORICA_" + i))).ToArray();
-                decimal prezzo = M(Str(r, "APREZ_IVALU") ?? Str(r, "APREZ")), netto = sconti.Aggregate(prezzo, (p, s) => p * (1 - s / 100m));
+                decimal prezzo = M(Str(r, "APREZ_IVALU") ?? Str(r, "APREZ")), netto = sconti.Aggregate(prezzo, (p, s) => p * (1 + s / 100m));
                 var d = new D
                 {
                     ["IdRiga"] = I(r["NRIGA_DDOCU"]), ["CodiceInternoArticolo"] = Str(r, "OARTI"), ["CodiceArticolo"] = Str(r, "CARTI_X"), ["DescrizioneArticolo"] = Str(r, "TARTI_X"),
