@@ -142,7 +142,8 @@ namespace MyMBServer
                 {
                     ["IdRiga"] = I(r["NRIGA_DDOCU"]), ["CodiceInternoArticolo"] = Str(r, "OARTI"), ["CodiceArticolo"] = Str(r, "CARTI_X"), ["DescrizioneArticolo"] = Str(r, "TARTI_X"),
                     ["CodiceColore"] = Str(r, "CCOLO"), ["CodiceTaglia"] = Str(r, "CTAGL"), ["CodiceFondo"] = Str(r, "CFOND"), ["CodiceForma"] = Str(r, "CFORM"),
-                    ["Quantita"] = M(Str(r, qta)), ["DataRegistrazione"] = Str(r, "DREGI_X"), ["CodiceIva"] = Str(r, "CAIVA"),
+                    ["Quantita"] = M(Str(r, qta)), ["DataRegistrazione"] = Str(r, "DREGI_X"), ["DataRegistrazioneDoc"] = Day(Str(r, "DREGI_X")), ["CodiceIva"] = Str(r, "CAIVA"),
+                    ["TipoRiga"] = Str(r, "CTIPO_DRIGD"), ["QuantitaSaldata"] = M(Str(r, "QSALD")), ["QuantitaResiduaDaPreparare"] = M(Str(r, "QRESI_DAPRE")),
                     ["PrezzaturaImputata"] = new D { ["Prezzo"] = prezzo, ["PrezzoNettoXVisualizzazione"] = Math.Round(netto, 4), ["PrezzoInValuta"] = prezzo, ["ValutaListino"] = new D { ["NumeroDecimaliXPrezzo"] = I(Str(r, "NDECI_X")) },
                         ["ScontiORicariche"] = Enumerable.Range(1, 6).ToDictionary(i => "ScontoORicarica" + i, i => sconti[i - 1]) },
                     ["PrezzoNettoConScontiDiTestataApplicata"] = Math.Round(netto, 4), ["Valore"] = new[] { Math.Round(netto * M(Str(r, qta)), 2) },
