@@ -400,7 +400,7 @@ namespace BraneLio.Tests
         }
 
         // The last ordered of an article (the order's Chiamate Web), sorted on Netto: descending by the net price's value, 89 before 80
-        // before 9, not by its text. The stand-in sends no list price, so the rows are given here.
+        // before 9, not by its text. The sample data opens no such popup (no settings 462/465, no MYUOXART row), so the rows are given here.
         [Fact]
         public void UltimoOrdinatoPerNettoOrdinaIPrezziPerValore()
         {
