@@ -506,7 +506,7 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
                         // This uses the description of the entry whose code equals userCulture.
                         // LinguaSelezionataCV keeps the code chosen last, so the code and the
                         // description can differ after this line runs.
-                        LinguaSelezionata = ListaLingueCV.Where((CoppiaValori i) => i.Codice == ambienteCorrente.UtenteCorrente.userCulture).FirstOrDefault().Descrizione;
+                        LinguaSelezionata = ListaLingueCV.Where((CoppiaValori i) => i.Codice == ambienteCorrente.UtenteCorrente.userCulture).FirstOrDefault()?.Descrizione;
                     }
                     else
                     {
@@ -688,7 +688,7 @@ namespace BraneLio.Forms.OrdineMvvm.ChiusuraDocumento
                     RaisePropertyChanged("IsAbilitataSceltaLinguaOrdine");
                     if (!_isAbilitataSceltaLinguaOrdine)
                     {
-                        LinguaSelezionataOrdine = ListaLingueCVOrdine.Where((CoppiaValori i) => i.Codice == ambienteCorrente.UtenteCorrente.userCulture).FirstOrDefault().Descrizione;
+                        LinguaSelezionataOrdine = ListaLingueCVOrdine.Where((CoppiaValori i) => i.Codice == ambienteCorrente.UtenteCorrente.userCulture).FirstOrDefault()?.Descrizione;
                     }
                     else
                     {
