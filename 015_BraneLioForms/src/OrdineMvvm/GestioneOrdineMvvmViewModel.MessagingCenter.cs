@@ -962,23 +962,23 @@ namespace BraneLio.Forms.OrdineMvvm
 
         /// <summary>
         /// A promotion with articles whose selected item applies it goes straight to the second
-        /// level. Otherwise, a non-blocking promotion, or a blocking one not yet applied, without
-        /// NomeAzione shows "not activable". Example: a blocking promotion already applied, or any
-        /// promotion with a NomeAzione, reaches the second level.
+        /// level. Otherwise, no promotion, or a non-blocking promotion or a blocking one not yet
+        /// applied without NomeAzione, shows "not activable". Example: a blocking promotion
+        /// already applied, or any promotion with a NomeAzione, reaches the second level.
         /// </summary>
         private void SelectedRigheOrdineInPromozione_PrimoLivello(List<RigaOrdine> righeOrdine, TestataPromozioneRidotta selectedPromozione, string idPromozione, PromozioniView applicaStoricoPromozioni)
         {
             // A SECONDO LIVELLO GESTISCO SELECTED - APPLICA PROMO O STORICO PROMO //
 
             //Nel metodo non viene fatto il controllo della riuscita dell'inserimento delle righe ricercate (eventuale)
-            if (selectedPromozione != null && selectedPromozione.PromozioniArticoli.Trim().Length > 0 && applicaStoricoPromozioni.ItemSelezionato.IsApplicaPromo)
+            if (selectedPromozione != null && selectedPromozione.PromozioniArticoli?.Trim().Length > 0 && applicaStoricoPromozioni.ItemSelezionato.IsApplicaPromo)
                 SelectedRigheOrdineInPromozione_SecondoLivello(righeOrdine, selectedPromozione, idPromozione, applicaStoricoPromozioni);//STORICO PROMO //
             else
             {
                 //SE LA PROMO PROPOSTA NON E ATTIVABILE DALL'UTENTE (PROMO GIÀ APPLICATA IN DOCUMENTO) 
-                if ((!selectedPromozione.Bloccante ||
+                if ((selectedPromozione?.Bloccante != true ||
                       (selectedPromozione.Bloccante && !TestataOrdine.PromozioniBloccanti.Any(x => x.IDPromozione.Equals(selectedPromozione.CodicePromozione) && x.Applicata)))
-                    && String.IsNullOrEmpty(selectedPromozione.NomeAzione))
+                    && String.IsNullOrEmpty(selectedPromozione?.NomeAzione))
                 {
 
                     AlertPopUpViewModel alert = new AlertPopUpViewModel("Attenzione", "Promozione non attivabile",
