@@ -277,6 +277,26 @@ namespace BraneLio.Tests
             Assert.Matches(@"DT/2026/16 - Qt.\. : 2 ", testo);
         }
 
+        // J37 on a provisional return whose row also holds a gift text (an "O" description row): reopened from the list, the row's
+        // note popup takes a ticked delivery note and a note, and its confirm saves the note beside the gift text, which stays.
+        [Fact]
+        public void J37LaNotaPerResoTieneLeAltreDescrizioniDellaRiga()
+        {
+            var home = NuovaCartella();
+            var ws = Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+            const string Resi = "tap ACCEDI\ntap LATERALPANELVIEW.DOCUMENTI\ntap LATERALPANELVIEW.RICHIESTARESI\n";
+            StartTests.Run(home, Resi + "tap Crea nuovo reso\ntype \"Filtro\" verdi\ntap Ferramenta Verdi srl\ntap SELEZIONECLIENTI.CREADOCUMENTO\n" + DueTrapani);
+            var doc = Path.Combine(ws, "MYMB_DOC02.s3db");
+            Valore(doc, "INSERT INTO A_MYDEADOC (CSOCI, OELEN, NPROG_IELEN, NRIGA_DDOCU, NRIGA_DDEAG, TRIGA_DDEAG, BTIPO_DDEAG) "
+                + "SELECT CSOCI, OELEN, NPROG_IELEN, NRIGA_DDOCU, 10, 'Omaggio campione', 'O' FROM A_MYRIGDOC");
+
+            StartTests.Run(home, Resi + "tap CELLALISTADOCUMENTINONINOLTRATI.PROVVISORIO>area\ntap TABLISTADOCUMENTINONINOLTRATIMVVM.MODIFICA\ntap TR-100\n"
+                + "tap NOTEORDINE.NOTAPERRESO\ntap ULTIMOVENDUTOPOPUP.NETTO>area\ntap Note di Riga\ntype \"Note di Riga, minimo 5 caratteri>editor\" Motore difettoso\ntap RightButton\n");
+
+            Assert.Equal("O Omaggio campione|D Motore difettoso", Valore(doc, "SELECT GROUP_CONCAT(BTIPO_DDEAG || ' ' || TRIGA_DDEAG, '|') FROM (SELECT * FROM A_MYDEADOC ORDER BY NRIGA_DDEAG)"));
+        }
+
         // J38: the sent returns list Ferramenta Verdi's return held by the server (the sample's RS/4) and, loaded, its line.
         [Fact]
         public void J38IResiInoltratiElencanoIlResoDelServerConLaSuaRiga()

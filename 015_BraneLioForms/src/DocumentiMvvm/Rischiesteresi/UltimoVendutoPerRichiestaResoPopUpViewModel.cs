@@ -277,15 +277,18 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
             _originalNoteDiRiga = string.Join("", _rigaOrdine.DescrizioniAggiuntive.Where(i => i.TipoDescrizioneAggiuntiva == "D").Select(i => i.Descrizione));
 
             // This goes through the property setter, so the same length and line rules apply and
-            // the line's descriptions are rebuilt from the text. Because the text equals
+            // the line's "D" rows are rebuilt from the text. Because the text equals
             // _originalNoteDiRiga, unchanged notes alone do not enable confirm.
             LabelNoteDiRiga = _originalNoteDiRiga;
         }
 
         private void AggiornaDescrizioniAggiuntive()
         {
-            // Notes that are blank or shorter than 5 characters leave the line with no additional
-            // descriptions at all, rather than an empty list.
+            // Rows of other types (a gift's "O" text) are kept with their ids, ahead of the notes, so
+            // the save writes them back. Notes that are blank or shorter than 5 characters leave the
+            // line with only those rows, or with no additional descriptions at all, rather than an
+            // empty list.
+            List<RigaDescrizioneAggiuntiva> altre = _rigaOrdine.DescrizioniAggiuntive?.Where(i => i.TipoDescrizioneAggiuntiva != "D").ToList() ?? new List<RigaDescrizioneAggiuntiva>();
             if (!String.IsNullOrWhiteSpace(LabelNoteDiRiga) && LabelNoteDiRiga.Length >= 5)
             {
                 List<RigaDescrizioneAggiuntiva> desc = new List<RigaDescrizioneAggiuntiva>();
@@ -320,12 +323,12 @@ namespace BraneLio.Forms.DocumentiMvvm.Rischiesteresi
                     desc.Add(rigaAggiuntiva);
                 }
                 _rigaOrdine.IsRigaConDescrizioniAggiuntive = true;
-                _rigaOrdine.DescrizioniAggiuntive = desc;
+                _rigaOrdine.DescrizioniAggiuntive = altre.Concat(desc).ToList();
             }
             else
             {
-                _rigaOrdine.IsRigaConDescrizioniAggiuntive = false;
-                _rigaOrdine.DescrizioniAggiuntive = null;
+                _rigaOrdine.IsRigaConDescrizioniAggiuntive = altre.Any();
+                _rigaOrdine.DescrizioniAggiuntive = altre.Any() ? altre : null;
             }
         }
 
