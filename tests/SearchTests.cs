@@ -110,6 +110,36 @@ namespace BraneLio.Tests
             }
         }
 
+        // The extended article search's article switch, on with an article given from outside, turned off clears the
+        // article's description with its code.
+        [Fact]
+        public void SpegnereLInterruttoreDellArticoloNeTogliePureLaDescrizione()
+        {
+            DocsTests.Workspace(";");
+            Login.BraneLio.BLL.CacheUtility.LabelDictionary = new System.Collections.Generic.Dictionary<string, string> { ["RicercaArticoliEstesaView.Contiene"] = "Contiene" };
+            Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
+            typeof(Xamarin.Forms.Platform.Android.FormsApplicationActivity).Assembly.GetType("Xamarin.Forms.Platform.Android.Looper").GetMethod("Prepare").Invoke(null, null);
+            try
+            {
+                var vista = new BraneLio.Forms.RicercaArticoliEstesaView { IDForm = "RicercaArticoliEstesa" };
+                new BraneLio.Forms.BaseLayout { Content = vista };
+                vista.AddRigaSelettoreArticolo(new FieldGUI { IdField = "CodiceArticolo", Tipo = TipoCampoGui.SelettoreArticolo, IdRiga = 9 });
+                vista.SetParametriEsterni(null, null, null, null, null, null, null, null, null, new Articolo { Codice = "TR-100", Descrizione = "Trapano" });
+
+                vista.swCodArticolo.IsToggled = false;
+
+                Assert.Equal(vista.model.defaultCodArticolo, vista.model.lDescrCodArticolo_Text);
+                Assert.Null(vista.ArticoloSel);
+                Assert.Null(vista.model.DescrioneArticolo);
+            }
+            finally
+            {
+                Xamarin.Forms.Application.Current = null;
+                Login.BraneLio.BLL.CacheUtility.InitCache();
+                SQLiteSingleConnection.Dispose();
+            }
+        }
+
         static System.Collections.Generic.IEnumerable<Xamarin.Forms.Element> Tutti(Xamarin.Forms.Element e) =>
             new[] { e }.Concat(((Xamarin.Forms.IElementController)e).LogicalChildren.SelectMany(Tutti));
     }

@@ -1690,9 +1690,7 @@ namespace BraneLio.Forms
             else
             {
                 model.lDescrCodArticolo_Text = model.defaultCodArticolo;
-                // ArticoloSel is read before being cleared, so turning the switch off when no
-                // article was chosen throws.
-                model.DescrioneArticolo = ArticoloSel.Descrizione.ToString();
+                model.DescrioneArticolo = null;
                 ArticoloSel = null;
             }
 
