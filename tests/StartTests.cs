@@ -93,8 +93,9 @@ namespace BraneLio.Tests
             Assert.Contains("button - \"mario\"", schermo);
         }
 
-        // J04 on the login screen: with two workspaces the company name's list makes the other one the default; with points of sale
-        // and languages enabled (user profile 101 and 248) the point of sale chosen is saved and the language chosen is shown.
+        // J04 on the login screen: with two workspaces the company name's list makes the other one the default; with points of sale,
+        // the choice of all of them and languages enabled (user profile 101, 116 and 248) the point of sale chosen is saved and the
+        // language chosen is shown.
         [Fact]
         public void J04IlLoginCambiaWorkspacePuntoVenditaELingua()
         {
@@ -103,7 +104,7 @@ namespace BraneLio.Tests
             {
                 c.Open();
                 new SqliteCommand("UPDATE MYUTENTI SET CPVEN = 'PV1'; INSERT INTO MYPUNVEN (CSOCI, CPVEN, TPVEN, BUSAT_XRICE) VALUES ('01', 'PV1', 'Sede', 'S');" +
-                    "INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 101, '0', '0', 'S'), ('01', '9101', 248, '0', '0', 'S');" +
+                    "INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 101, '0', '0', 'S'), ('01', '9101', 116, '0', '0', 'S'), ('01', '9101', 248, '0', '0', 'S');" +
                     "INSERT INTO ANLINGUE (BATTI, BUSAT_XDEFA, CLING, TLING) VALUES ('S', 'S', 'it-IT', 'Italiano'), ('S', 'N', 'en-GB', 'English')", c).ExecuteNonQuery();
             }
             // The point of sale of an earlier login, with points of sale off: all of them.
@@ -146,6 +147,31 @@ namespace BraneLio.Tests
 
             // After the removal the app lists its workspaces again and, finding none, asks for one.
             Assert.Contains("placeholder \"CODICEINSTALLAZIONE\"", schermo.Substring(schermo.LastIndexOf("> answer OK")));
+        }
+
+        // J04 on the login screen: the user sees one point of sale and may not choose all of them (user profile 101 on, 116 off),
+        // and all of them were saved at an earlier login: his one point of sale is set in their place.
+        [Fact]
+        public void J04ConUnSoloPuntoVenditaESenzaLaSceltaDiTuttiSiImpostaQuello()
+        {
+            var home = Workspace("mario", "pw");
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(home, "MyMB_TEST", "MYMB_SYS01.s3db")))
+            {
+                c.Open();
+                new SqliteCommand("UPDATE MYUTENTI SET CPVEN = 'PV1'; INSERT INTO MYPUNVEN (CSOCI, CPVEN, TPVEN, BUSAT_XRICE) VALUES ('01', 'PV1', 'Sede', 'S');" +
+                    "INSERT INTO MYPUALFA (CSOCI, CFUNZ, NRIGA_DSEZI, CRULE, CUSER, CALFA) VALUES ('01', '9101', 101, '0', '0', 'S')", c).ExecuteNonQuery();
+            }
+            LoginDAL.SetPuntoVenditaImpostato(new Ambiente { SQLiteConnectionString = "Data Source=" + Path.Combine(home, "MyMB_TEST", "MYMB.s3db") }, "ALL_PV");
+            SQLiteSingleConnection.Dispose();
+
+            var schermo = Run(home, "show\n");
+
+            Assert.DoesNotContain("TUTTIPVDESC", schermo);
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(home, "MyMB_TEST", "MYMB.s3db")))
+            {
+                c.Open();
+                Assert.Equal("PV1", new SqliteCommand("SELECT TVALO FROM MYCONFIG WHERE CPARA = 'PUNTO_VENDITA_LOGIN'", c).ExecuteScalar());
+            }
         }
     }
 }

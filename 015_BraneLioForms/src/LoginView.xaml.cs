@@ -154,7 +154,7 @@ namespace BraneLio.Forms
                         }
                         else // Altrimenti inizializzo quello della lista
                         {
-                            if (tmpAmbiente.ParametriDAL.IsAbilitataGestionePuntiVendita)
+                            if (tmpAmbiente.ParametriDAL.IsAbilitataTuttiPuntiVendita)
                             {
                                 model.enPV = CPVENTUTTIDESC;
                                 model.enPV_isEnabled = true;
