@@ -67,5 +67,18 @@ namespace BraneLio.Tests
             Assert.Null(presenter.LoadingProgressViewModel);
             Assert.False(presenter.IsOpened);
         }
+
+        // Of two stacks, the one that pushes a page becomes the current stack, whichever was made last.
+        [Fact]
+        public void LoStackCorrenteEQuelloCheHaApertoLaPagina()
+        {
+            var primo = new ContentViewStack();
+            var secondo = new ContentViewStack();
+
+            primo.Push(new ContentView());
+
+            Assert.Same(primo, MasterContent.GetMasterContent.CurrentContentViewStack);
+            System.GC.KeepAlive(secondo);
+        }
     }
 }

@@ -10,8 +10,8 @@ namespace BraneLio.Forms
     public class ContentViewStack : ContentViewStackControl
     {
         /// <summary>
-        /// DonePop and DonePush are static events, so each instance marks itself as the current
-        /// stack whenever any stack pushes or pops.
+        /// DonePop and DonePush are static events, so each instance checks the sender and marks
+        /// itself as the current stack only when it is the stack that pushed or popped.
         /// </summary>
         public ContentViewStack()
         {
@@ -22,7 +22,7 @@ namespace BraneLio.Forms
             ContentViewStackControl.DonePop += (object sender, EventArgs e) =>
             {
                 ContentViewStack self;
-                if (!weakSelf.TryGetTarget(out self))
+                if (!weakSelf.TryGetTarget(out self) || sender != self)
                 {
                     return;
                 }
@@ -31,7 +31,7 @@ namespace BraneLio.Forms
             ContentViewStackControl.DonePush += (object sender, EventArgs e) =>
             {
                 ContentViewStack self;
-                if (!weakSelf.TryGetTarget(out self))
+                if (!weakSelf.TryGetTarget(out self) || sender != self)
                 {
                     return;
                 }
