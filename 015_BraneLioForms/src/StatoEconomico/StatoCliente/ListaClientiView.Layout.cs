@@ -26,6 +26,7 @@ namespace BraneLio.Forms.StatoEconomico.StatoCliente
             };
             ListView.SetBinding(ListView.ItemsSourceProperty, "ListaDatiAmministrativiCliente");
             ListView.SetBinding(ListView.SelectedItemProperty, "ItemSelezionato", BindingMode.TwoWay);
+            ListView.PropertyChanged += ListView_PropertyChanged;
             Content = ListView;
         }
 
