@@ -554,9 +554,7 @@ namespace BraneLio.Forms
                     listaRicette = listaRicette.OrderBy(x => x.Descrizione).ToList();
                     break;
                 case 3:
-                    // The dates are sorted as dd/MM/yy text, so the day comes first. For example,
-                    // "02/01/24" sorts before "15/12/23".
-                    listaRicette = listaRicette.OrderBy(x => x.DataCreazione.Value.ToString("dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture)).ToList();
+                    listaRicette = listaRicette.OrderBy(x => x.DataCreazione.Value).ToList();
                     break;
                 case 4:
                     // Booleans sort false before true ascending. Code -4 therefore lists recipes
@@ -570,7 +568,7 @@ namespace BraneLio.Forms
                     listaRicette = listaRicette.OrderByDescending(x => x.Descrizione).ToList();
                     break;
                 case -3:
-                    listaRicette = listaRicette.OrderByDescending(x => x.DataCreazione.Value.ToString("dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture)).ToList();
+                    listaRicette = listaRicette.OrderByDescending(x => x.DataCreazione.Value).ToList();
                     break;
                 case -4:
                     listaRicette = listaRicette.OrderByDescending(x => x.IsArticoloDaAnagraficaProvvisori).ToList();
@@ -1042,9 +1040,7 @@ namespace BraneLio.Forms
                     listaMescole = listaMescole.OrderBy(x => x.DescrizioneDistintaBase).ToList();
                     break;
                 case 3:
-                    // The cost is sorted as formatted text, not as a number. For example, "10,000"
-                    // sorts before "9,000".
-                    listaMescole = listaMescole.OrderBy(x => x.CostoUnitario.ToString("N3", System.Globalization.CultureInfo.CurrentCulture)).ToList();
+                    listaMescole = listaMescole.OrderBy(x => x.CostoUnitario).ToList();
                     break;
                 case -1:
                     listaMescole = listaMescole.OrderByDescending(x => x.CodiceTipoDistintaBase).ToList();
@@ -1053,7 +1049,7 @@ namespace BraneLio.Forms
                     listaMescole = listaMescole.OrderByDescending(x => x.DescrizioneDistintaBase).ToList();
                     break;
                 case -3:
-                    listaMescole = listaMescole.OrderByDescending(x => x.CostoUnitario.ToString("N3", System.Globalization.CultureInfo.CurrentCulture)).ToList();
+                    listaMescole = listaMescole.OrderByDescending(x => x.CostoUnitario).ToList();
                     break;
             }
 
@@ -1661,7 +1657,7 @@ namespace BraneLio.Forms
             {
                 isOrdineCrescenteRicette = (isOrdineCrescenteRicette == true ? false : true);
             }
-            // Sends code ±3, which DBLoadRicetteData sorts by creation date text.
+            // Sends code ±3, which DBLoadRicetteData sorts by creation date.
             TipoOrdinamentoRicette = isOrdineCrescenteRicette == true ? 3 : -3;
 
             LoadData_Ricette(filtroRicette, TipoOrdinamentoRicette);
@@ -1880,7 +1876,7 @@ namespace BraneLio.Forms
             {
                 isOrdineCrescenteMescole = (isOrdineCrescenteMescole == true ? false : true);
             }
-            // Code ±3 sorts by the formatted cost text.
+            // Code ±3 sorts by the cost.
             TipoOrdinamentoMescole = isOrdineCrescenteMescole == true ? 3 : -3;
 
             LoadData_Mescole(model.RicettaSelezionata, filtroMescole, TipoOrdinamentoMescole);
@@ -1954,8 +1950,8 @@ namespace BraneLio.Forms
         }
         private void BModificaArticolo_Clicked(object sender, EventArgs e)
         {
-            // Edits the selected recipe. The description is written to model.RicettaSelezionata,
-            // and that object is the one sent to UpdateArticolo.
+            // Edits the selected recipe. The code and description are written to
+            // model.RicettaSelezionata, and that object is the one sent to UpdateArticolo.
             var take = new PopUpMescoleNuovoArticoloView("Modifica ricetta", model.RicettaSelezionata.Codice, model.RicettaSelezionata.Descrizione, false, true, false);
             var pop = FindBaseLayout(this).OpenPopup(take, 450, 300);
             take.eventoConferma += (senderP, eP) =>
@@ -1963,7 +1959,7 @@ namespace BraneLio.Forms
                 var  p = senderP as PopUpMescoleNuovoArticoloModel;
                 pop.Close();
                 nuovoArticolo = Ambiente.ambienteCorrente.ArticoloDAL.GetArticoloFromCodiceInterno(model.RicettaSelezionata.CodiceInterno);
-                nuovoArticolo.Codice = p.Codice;
+                model.RicettaSelezionata.Codice = p.Codice;
                 model.RicettaSelezionata.Descrizione = p.Descrizione;
                 nuovoArticolo.IsArticoloDaAnagraficaProvvisori = true;
                 GestioneArticolo.UpdateArticolo(Ambiente.ambienteCorrente, model.RicettaSelezionata);
