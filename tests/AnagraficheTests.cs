@@ -182,12 +182,33 @@ namespace BraneLio.Tests
             Assert.DoesNotContain("Bar Centrale snc", elenco);
         }
 
-        // J22: the recipes' date button sorts them by creation date (tapped twice, ascending, as dd/MM/yy text: RIC-100 of 12/03/24 first).
+        // J22: the recipes' date button sorts them by creation date (tapped twice, ascending: AFM 42 of 15/01/24 before RIC-100 of 12/03/24).
         [Fact]
         public void J22IlBottoneDataOrdinaLeRicettePerData()
         {
             var schermo = Schermo("tap LATERALPANELVIEW.MESCOLE\ntap DATA\ntap DATA\nshow\n");
-            Assert.Matches("list ContentListaRicette 2 rows\n.*\n *label - \"RIC-100\"", Dopo(schermo, "show"));
+            Assert.Matches("list ContentListaRicette 2 rows\n.*\n *label - \"AFM 42\"", Dopo(schermo, "show"));
+        }
+
+        // J22: the compounds' cost button sorts them by cost (tapped once, descending): with a standard cost of 10 for TR-100,
+        // Battistrada invernale (all TR-100) costs 10 and Base battistrada (40% TR-100) 4, so 10 comes before 4.
+        [Fact]
+        public void J22IlBottoneCostoOrdinaLeMescolePerCosto()
+        {
+            var home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var ws = OrderTests.Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+            foreach (var (db, sql) in new[] { ("MYMB_ART01.s3db", "INSERT INTO MYCOSSTD (CSOCI, OARTI, CTIPO_DCOSD, ACOST_DMATE_C) VALUES ('01', 'A100', 'CSMP', 10)"),
+                                              ("MYMB_DOC01.s3db", "INSERT INTO MYLEGAMI (CSOCI, OARTI, NDIBA, NPOSI_DLEGA, OARTI_SCOMP, NNOTA_DLEGA_1, NNOTA_DLEGA_2, SUTIL, FUTIL) " +
+                                                                  "VALUES ('01', 'R100', 2, 1, 'A100', 100, 100, '2024-01-01 00:00:00', '2099-12-31 00:00:00')") })
+                using (var c = new SqliteConnection("Data Source=" + Path.Combine(ws, db)))
+                {
+                    c.Open();
+                    Assert.Equal(1, new SqliteCommand(sql, c).ExecuteNonQuery());
+                }
+
+            var schermo = StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.MESCOLE\ntap RIC-100\ntap COSTO\n");
+            Assert.Matches("list ContentListaMescole 2 rows\n.*\n.*\n *label - \"Battistrada invernale\"\n *label - \"10\"", Dopo(schermo, "tap COSTO"));
         }
     }
 }
