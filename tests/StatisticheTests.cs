@@ -235,5 +235,18 @@ namespace BraneLio.Tests
             Assert.Matches("label - \"febbraio \\d+\"", febbraio);
             Assert.Matches("\"Trapano 800W\"\\s+button - \"0,00\"", febbraio);
         }
+
+        // The residual by customer launched again while open, confirmed: the open one is closed and the new one listed once in its group.
+        [Fact]
+        public void J48ResiduoPerClienteRilanciatoChiudeQuelloApertoENeApreUno()
+        {
+            var schermi = Schermi(Avvia(Lancia("RESIDUO") + "tap LATERALPANELVIEW.STATISTICHE\ntap PARAMETRIDILANCIO.RESIDUO\ntap FUNCTIONLANCIOSTATISTICA.CLIENTE\n" +
+                "tap RightButton\ntap PANNELLOPARAMETRIFILTROSTATISTICA.CERCA\ntap Bar Sport snc\nshow\n"));
+
+            var residuo = Funzione(schermi[1]);
+            Assert.Contains("label titolo \"FUNCTIONLANCIOSTATISTICARESIDUO.STATISTICARESIDUOCLIENTE\"", residuo);
+            Assert.Matches("Bar Sport snc\"\\s+button - \"800,00\"", residuo);
+            Assert.Single(Regex.Matches(schermi[1].Substring(0, schermi[1].IndexOf("btChiudiTutto")), "label - \"FUNCTIONLANCIOSTATISTICARESIDUO.STATISTICARESIDUOCLIENTE\""));
+        }
     }
 }
