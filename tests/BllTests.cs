@@ -325,5 +325,56 @@ namespace BraneLio.Tests
             Assert.Equal(4m, righe[1].QuantitaImputata);
             Assert.Equal(300000, righe[1].IdRiga);
         }
+    
+
+        [Fact]
+        public void LePromozioniGrigliaScontiScontanoLaRigaSenzaToccareLaSuaPrezzaturaStandard()
+        {
+            var listinoBase = new Listino("B", "LB");
+            var salvate = new List<RigaOrdine>();
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_ListinoBaseXPromozioni"] = a => listinoBase,
+                ["GetTipiRigaXCausaleDocumento"] = a => new List<TipoRiga>
+                {
+                    new TipoRiga { Codice = "N1", FlagTipoMerce = "V", FlagTipoRiga = "N" },
+                    new TipoRiga { Codice = "OM", FlagTipoMerce = "I", FlagTipoRiga = "N" }
+                }.Where(x => string.IsNullOrEmpty((string)a[2]) || x.Codice == (string)a[2]).ToList(),
+                ["GetRighe"] = a =>
+                {
+                    var r = new RigaOrdine { IdRiga = 1, TipoRiga = "N1", QuantitaImputata = 20 };
+                    r.PrezzaturaStandard = new Prezzatura { PrezzoInValuta = 10, ListinoUtilizzato = listinoBase, ScontiORicariche = new GrigliaSconti(-10, 0, 0, 0, 0, 0) };
+                    r.PrezzaturaImputata = r.PrezzaturaStandard.Clone() as Prezzatura;
+                    return new List<RigaOrdine> { r };
+                },
+                ["GetRighePromozione"] = a => new List<RigaPromozione> { new RigaPromozione { IdRiga = 7 } },
+                ["GetArticoloCliente"] = a => new string[2],
+                ["GetKitOSet"] = a => new bool[2],
+                ["get_UtenteCorrente"] = a => new Utente { CodicePuntoVendita = "PV" },
+                ["GetInfoRigaListino"] = a => new InfoListino { IsTrovato = true, ValutaListino = new Valuta { Codice = "EUR" } },
+                ["UpdateRiga"] = a => { if (((RigaOrdine)a[0]).IdRiga == 1) salvate.Add((RigaOrdine)a[0]); return true; }
+            });
+            var promo = new RigaPromozioneXVisualizzazione
+            {
+                testata = new TestataPromozione { Codice = "PR1" },
+                riga = new RigaPromozione { IdRiga = 7, ScontoORicarica2 = -5, QtaNecessaria = 10, QtaOmaggio = 1 },
+                ListaRigheOmaggio = new List<RigaOrdine> { new RigaOrdine { QuantitaImputata = 2 } }
+            };
+
+            var indirizzo = new Indirizzo { Codice = "I1" };
+            var to = new TestataOrdine { ClienteDoc = new Cliente { CodiceInterno = "C1", IndirizzoSedeLegale = indirizzo }, IndirizzoDoc = indirizzo };
+            to.PagamentoDoc.ValutaModalitaDiPagamento.Codice = "EUR";
+            to.PagamentoDoc.ListinoBase = listinoBase;
+
+            GestioneDocumento.GestisciPromozioneRigaQuantitaCartoniOmaggioInerenteConQtaMinimeXGrigliaScontiApplicabile(ambiente, new RigaOrdine(), to, promo);
+            GestioneDocumento.GestisciPromozioneRigaQuantitaOmaggioCompresoInerenteConQtaMinimeXGrigliaScontiApplicabile(ambiente, new RigaOrdine(), to, promo);
+            var riga = new RigaOrdine();
+            riga.PrezzaturaStandard.ScontiORicariche = new GrigliaSconti(-10, 0, 0, 0, 0, 0);
+            salvate.Add(GestioneDocumento.GetPrezzaturaRigaQuantitaOmaggioCompresoInerenteConQtaMinimeXGrigliaScontiApplicabile(riga, promo));
+
+            Assert.Equal(3, salvate.Count);
+            Assert.All(salvate, r => Assert.Equal(new GrigliaSconti(-10, -5, 0, 0, 0, 0), r.PrezzaturaImputata.ScontiORicariche));
+            Assert.All(salvate, r => Assert.Equal(new GrigliaSconti(-10, 0, 0, 0, 0, 0), r.PrezzaturaStandard.ScontiORicariche));
+        }
     }
 }

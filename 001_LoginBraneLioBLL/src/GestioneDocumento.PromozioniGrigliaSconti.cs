@@ -76,9 +76,9 @@ namespace Login.BraneLio.BLL
             {
                 ro.CodicePromozione = rigaPromozione.testata.Codice;
                 ro.IdRigaPromozione = rigaPromozione.riga.IdRiga;
-                // This assigns the standard pricing object itself, not a copy. Setting
-                // ScontoORicarica2 on the next line therefore also changes PrezzaturaStandard.
-                ro.PrezzaturaImputata = ro.PrezzaturaStandard;
+                // A copy of the standard pricing, so setting ScontoORicarica2 on the next line
+                // leaves PrezzaturaStandard as it is.
+                ro.PrezzaturaImputata = ro.PrezzaturaStandard.Clone() as Prezzatura;
                 ro.PrezzaturaImputata.ScontiORicariche.ScontoORicarica2 = rigaPromozione.riga.ScontoORicarica2;
 
                 // Commission is reset for every line, and recomputed only when one of the two
@@ -474,8 +474,8 @@ namespace Login.BraneLio.BLL
 
         /// <summary>
         /// Reprices the line in place and returns the same instance. The later assignments win, so
-        /// the code is set from the promotion header and the pricing object is shared with the
-        /// standard pricing.
+        /// the code is set from the promotion header and the imputed pricing is a copy of the
+        /// standard pricing with discount 2 taken from the promotion row.
         /// </summary>
         public static RigaOrdine GetPrezzaturaRigaQuantitaOmaggioCompresoInerenteConQtaMinimeXGrigliaScontiApplicabile(RigaOrdine rigaOrdine, RigaPromozioneXVisualizzazione rigaPromozione)
         {
@@ -485,7 +485,7 @@ namespace Login.BraneLio.BLL
 
             rigaOrdine.CodicePromozione = rigaPromozione.testata.Codice;
             rigaOrdine.IdRigaPromozione = rigaPromozione.riga.IdRiga;
-            rigaOrdine.PrezzaturaImputata = rigaOrdine.PrezzaturaStandard;
+            rigaOrdine.PrezzaturaImputata = rigaOrdine.PrezzaturaStandard.Clone() as Prezzatura;
             rigaOrdine.PrezzaturaImputata.ScontiORicariche.ScontoORicarica2 = rigaPromozione.riga.ScontoORicarica2;
             return rigaOrdine;
         }
@@ -555,7 +555,7 @@ namespace Login.BraneLio.BLL
                 ro.IdRigaPromozione = rigaPromozione.riga.IdRiga;
 
 
-                ro.PrezzaturaImputata = ro.PrezzaturaStandard;
+                ro.PrezzaturaImputata = ro.PrezzaturaStandard.Clone() as Prezzatura;
                 ro.PrezzaturaImputata.ScontiORicariche.ScontoORicarica2 = rigaPromozione.riga.ScontoORicarica2;
 
                 ro.Provvigione = new RigaProvvigioneXRigaOrdine();
