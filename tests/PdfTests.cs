@@ -200,5 +200,38 @@ namespace BraneLio.Tests
             Assert.Contains("|ART01|", testo);
             Assert.Single(Regex.Matches(testo, Regex.Escape("|1.234,56|")).Cast<Match>());
         }
+    
+
+        // Two customers whose internal codes are C1 and C10: C1's due-dates report holds only C1's deadlines.
+        [Fact]
+        public void ScadenziarioDelClienteNonMostraLeScadenzeDiUnClienteIlCuiCodiceContieneIlSuo()
+        {
+            var dbinit = Path.Combine(AppContext.BaseDirectory, "../../../../015_BraneLioForms/DBInit/");
+            var db = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(db);
+            var cs = "Data Source=" + Path.Combine(db, "MYMB.s3db");
+            using (var c = new Mono.Data.Sqlite.SqliteConnection(cs))
+            {
+                c.Open();
+                new Mono.Data.Sqlite.SqliteCommand(File.ReadAllText(dbinit + "MYMB_DOC01.sql") + File.ReadAllText(dbinit + "MYMB_ANA01.sql") +
+                    "INSERT INTO MYCLIENT (CSOCI, CANAG_SCLIE, NCOCG, BDELE_SCLIE, BDELE_SANAG) VALUES ('01', 'C1', 'C001', 'S', 'S'), ('01', 'C10', 'C010', 'S', 'S');" +
+                    "INSERT INTO MYSCADEN (CSOCI, OSCAD, CANAG_SCLIE, NCOCG, CTIPO_DSCAD, DSCAD_ISCAD, DDOCU_DPART_A, YPART_DCOCG, NPART_DCOCG, NPART_SSUFF, AMOCG, ASCAD) VALUES " +
+                    "('01', 1, 'C1', 'C001', 'RB', '2026-01-31 00:00:00', '2025-12-01 00:00:00', 2025, 11, 'FT', 100, 100), ('01', 2, 'C10', 'C010', 'RB', '2026-01-31 00:00:00', '2025-12-01 00:00:00', 2025, 22, 'FT', 200, 200)", c).ExecuteNonQuery();
+            }
+            var amb = new Ambiente { UtenteCorrente = new Utente { CodiceSocietario = "01" }, SQLiteConnectionString = cs,
+                ParametriDAL = (IParametriDAL)new Finto(typeof(IParametriDAL), new Dictionary<string, Func<object[], object>>()).GetTransparentProxy() };
+            Login.SQLite.Utility.SQLiteSingleConnection.Dispose();
+            var dir = Workspace(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_AmministrazioneEStatisticheDAL"] = a => new Login.BraneLio.DAL.SQLite.AmministrazioneEStatisticheDAL(amb)
+            });
+
+            var nome = new GeneraPDF().PDFScadenziario(new Cliente { Codice = "C001", CodiceInterno = "C1" }, null, null, null, null, null, null);
+            Login.SQLite.Utility.SQLiteSingleConnection.Dispose();
+
+            var testo = string.Concat(Pagine(Path.Combine(dir, nome + ".pdf")));
+            Assert.Contains("|FT/2025/11|", testo);
+            Assert.DoesNotContain("FT/2025/22", testo);
+        }
     }
 }

@@ -132,9 +132,8 @@ namespace Login.PDFTextViewer.iOS
 
 
         /// <summary>
-        /// Stores the result in objects. The customer filter is a "contains" match on
-        /// CodiceInterno; the other arguments are passed through unchanged, and null leaves that
-        /// filter unset.
+        /// Stores the result in objects. The customer filter is an exact match on CodiceInterno;
+        /// the other arguments are passed through unchanged, and null leaves that filter unset.
         /// </summary>
         public void calcolaScadenzeCliente(Cliente cliente,
            DateTime? DataDocDa,
@@ -149,7 +148,7 @@ namespace Login.PDFTextViewer.iOS
                 Ambiente.ambienteCorrente,
                 null,
                 null,
-                new ParametroRicercaStringa(cliente.CodiceInterno, TipoRicercaStringa.Contiene),
+                new ParametroRicercaStringa(cliente.CodiceInterno, TipoRicercaStringa.UgualeA),
                 null,
                 null,
                 DataDocDa,
