@@ -376,5 +376,34 @@ namespace BraneLio.Tests
             Assert.All(salvate, r => Assert.Equal(new GrigliaSconti(-10, -5, 0, 0, 0, 0), r.PrezzaturaImputata.ScontiORicariche));
             Assert.All(salvate, r => Assert.Equal(new GrigliaSconti(-10, 0, 0, 0, 0, 0), r.PrezzaturaStandard.ScontiORicariche));
         }
+    
+
+        // Only customer C10 has a deadline: from C1's customer menu the due-dates link stays off.
+        [Fact]
+        public void IlCollegamentoScadenziarioNonSiAccendePerLeScadenzeDiUnClienteIlCuiCodiceContieneIlSuo()
+        {
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
+            System.IO.Directory.CreateDirectory(dir);
+            var cs = "Data Source=" + System.IO.Path.Combine(dir, "MYMB.s3db");
+            var dbinit = System.IO.Path.Combine(AppContext.BaseDirectory, "../../../../015_BraneLioForms/DBInit/");
+            using (var c = new Mono.Data.Sqlite.SqliteConnection(cs))
+            {
+                c.Open();
+                new Mono.Data.Sqlite.SqliteCommand(System.IO.File.ReadAllText(dbinit + "MYMB_DOC01.sql") + System.IO.File.ReadAllText(dbinit + "MYMB_ANA01.sql") +
+                    "INSERT INTO MYCLIENT (CSOCI, CANAG_SCLIE, BDELE_SCLIE, BDELE_SANAG) VALUES ('01', 'C1', 'S', 'S'), ('01', 'C10', 'S', 'S');" +
+                    "INSERT INTO MYSCADEN (CSOCI, OSCAD, CANAG_SCLIE, CTIPO_DSCAD, DSCAD_ISCAD, DDOCU_DPART_A, ASCAD) VALUES ('01', 1, 'C10', 'RB', '2026-01-31 00:00:00', '2025-12-01 00:00:00', 200)", c).ExecuteNonQuery();
+            }
+            var dal = new Login.BraneLio.Ambiente { UtenteCorrente = new Utente { CodiceSocietario = "01" }, SQLiteConnectionString = cs, ParametriDAL = Ambiente(new Dictionary<string, Func<object[], object>>()).ParametriDAL };
+            Login.SQLite.Utility.SQLiteSingleConnection.Dispose();
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_AmministrazioneEStatisticheDAL"] = a => new Login.BraneLio.DAL.SQLite.AmministrazioneEStatisticheDAL(dal)
+            });
+
+            var attivo = GestioneUtility.SetIsAbilitatoCollegamentoFromIDField(ambiente, NodoListaFieldGUI.TipoCollegamenti.Cliente, "bScadenzarioCliente", true, null, new Cliente { CodiceInterno = "C1" }, null, false);
+            Login.SQLite.Utility.SQLiteSingleConnection.Dispose();
+
+            Assert.False(attivo);
+        }
     }
 }

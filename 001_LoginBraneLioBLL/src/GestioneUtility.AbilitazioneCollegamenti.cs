@@ -186,12 +186,11 @@ namespace Login.BraneLio.BLL
                     return true;
                case "bScadenzarioCliente":
                      // From the main menu the due-dates link is always shown; elsewhere it needs
-                     // at least one due date of display type 1 whose internal code contains the
-                     // customer's code.
+                     // at least one due date of display type 1 of this customer's internal code.
                      if (tipoCollegamenti == NodoListaFieldGUI.TipoCollegamenti.Main)
                         return true;
                      else
-                        return GestioneAmministrazioneEStatistiche.GetScadenze(ambiente, codiceInternoCliente: new ParametroRicercaStringa(cliente.CodiceInterno, TipoRicercaStringa.Contiene)).Any(i => i.TipoVisualizzazione == (int)TipoVisualizzazioneIncassiDetail.ELEMENTO);
+                        return GestioneAmministrazioneEStatistiche.GetScadenze(ambiente, codiceInternoCliente: new ParametroRicercaStringa(cliente.CodiceInterno, TipoRicercaStringa.UgualeA)).Any(i => i.TipoVisualizzazione == (int)TipoVisualizzazioneIncassiDetail.ELEMENTO);
                case "bCatalogo":
                     return articolo != null && (ambiente.ArticoloDAL.GetListaLinkArticoloInCataloghi(articolo.Codice).Any() || (articolo.IsArticoloFiglioVarianti() && ambiente.ArticoloDAL.GetListaLinkArticoloInCataloghi(articolo.CodiceRiferimentoXVarianti).Any()));
                case "bResiduo":
