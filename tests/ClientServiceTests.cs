@@ -155,6 +155,46 @@ namespace BraneLio.Tests
             }
         }
 
+        // Downloads stopped by the caller, then calls answered with an error status: each gives its connection back,
+        // so the call after them still reaches the host.
+        [Fact]
+        public async Task StreamManagerLiberaLaConnessioneAncheQuandoSiFermaOFallisce()
+        {
+            using (var server = new Server())
+            {
+                server.Answers["GetSupervisorMediaFiles"] = Tuple.Create(200, "{\"GetSupervisorMediaFilesResult\":[]}");
+                server.Answers["GetMediaXChannels"] = Tuple.Create(500, "down");
+                var call = new HttpCall(server.Url + "Service/web/", new Utente());
+                async Task<T> Entro<T>(Task<T> t) { Assert.Same(t, await Task.WhenAny(t, Task.Delay(15000))); return t.Result; }
+                HttpCall.DelegateTimeDownload ferma = (d, c, s) => call.work = false;
+
+                call.BeginDownload += ferma;
+                for (int i = 0; i < 3; i++) await Entro(call.HttpStreamManagerAsync("GetSupervisorMediaFiles", "{}", null));
+                call.BeginDownload -= ferma;
+                for (int i = 0; i < 3; i++) Assert.Equal(1234, (await Entro(call.HttpStreamManagerAsync("GetMediaXChannels", "{}", null, null, "", -1, false, 1))).cstat);
+
+                Assert.Equal(0, (await Entro(call.HttpStreamManagerAsync("GetSupervisorMediaFiles", "{}", null))).cstat);
+            }
+        }
+
+        // A stream body whose first sending fails goes whole again with the retry.
+        [Fact]
+        public async Task StreamManagerRimandaTuttoIlCorpoStreamAlTentativoSuccessivo()
+        {
+            using (var server = new Server())
+            {
+                server.Answers["GetSupervisorMediaReferencesStream"] = Tuple.Create(500, "down");
+                int arrivi = 0;
+                server.Arrivo = op => { if (arrivi++ == 1) server.Answers[op] = Tuple.Create(200, "{}"); };
+                var call = new HttpCall(server.Url + "Service/web/", new Utente());
+
+                var esito = await call.HttpStreamManagerAsync("GetSupervisorMediaReferencesStream", null, new MemoryStream(Encoding.UTF8.GetBytes("lista zippata")), null, "", -1, false, 2);
+
+                Assert.Equal(0, esito.cstat);
+                Assert.Equal(new[] { "lista zippata", "lista zippata" }, server.Requests.Select(r => r.Item4));
+            }
+        }
+
         // A body of known size whose connection drops comes whole on the retry, which asks for it from its start.
         [Fact]
         public async Task StreamManagerRipeteDaCapoUnaRispostaInterrotta()

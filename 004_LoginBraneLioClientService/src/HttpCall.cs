@@ -292,8 +292,10 @@ namespace Login.BraneLio.ClientService
                                 }
                                 else
                                 {
-                                    // A stream body is read from its current position, so on a
-                                    // retry only what remains is sent.
+                                    // A seekable stream body is read from its start on every
+                                    // attempt, so a retry sends it whole again.
+                                    if (streamdata.CanSeek)
+                                        streamdata.Seek(0, SeekOrigin.Begin);
                                     await Task.Factory.StartNew(() =>
                                     {
                                         byte[] buf = new byte[16384];
@@ -312,8 +314,10 @@ namespace Login.BraneLio.ClientService
                             }
                         }
 
-                        WebResponse response = await wr.GetResponseAsync();
-                        Stream streamResult = response.GetResponseStream();
+                        // Disposed on every way out of this attempt (end, stop, short or failed
+                        // transfer), so the connection goes back to the host's pool.
+                        using WebResponse response = await wr.GetResponseAsync();
+                        using Stream streamResult = response.GetResponseStream();
 
                         byte[] buffer = new byte[16384];
 
