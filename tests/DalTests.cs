@@ -286,5 +286,24 @@ namespace BraneLio.Tests
             Assert.Equal(7, dal.GetProfiloUtenteNumerico(102, null, null, 1));
             SQLiteSingleConnection.Dispose();
         }
+    
+
+        // A payment not yet sent, linked to one due item: changing the amount paid on that item is saved.
+        [Fact]
+        public void LImportoCambiatoSullaScadenzaDiUnIncassoProvvisorioVieneSalvato()
+        {
+            var amb = Modelli();
+            new UpdateDAL(amb).UpdateAll();
+            amb.UtenteCorrente = new Utente { CodiceSocietario = "01", CodiceInterno = "U1" };
+            var dal = new IncassoDAL(amb);
+            var sxi = new ScadenzaXIncasso { IdIncasso = 5, ProgressivoXIncasso = 1, IdScadenza = 9, PkPartita = new ChiaveDocumento("FT", 2026, 3), Importo = 100m };
+            dal.InsertScadenzeXIncasso(new System.Collections.Generic.List<ScadenzaXIncasso> { sxi });
+
+            sxi.Importo = 60m;
+            dal.UpdateScadenzeXIncasso(new System.Collections.Generic.List<ScadenzaXIncasso> { sxi });
+
+            Assert.Equal(60m, Assert.Single(dal.GetScadenzeXincasso(false, 5)).Importo);
+            SQLiteSingleConnection.Dispose();
+        }
     }
 }

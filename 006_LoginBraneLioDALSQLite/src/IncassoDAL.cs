@@ -545,8 +545,8 @@ namespace Login.BraneLio.DAL.SQLite
         }
 
         /// <summary>
-        /// Rows are matched by collection id and progressive number. Provisional rows are also
-        /// matched on processing id, so a wrong OELEN_DBMSX leaves the row untouched.
+        /// Rows are matched by collection id and progressive number, the key of both tables, as
+        /// InsertScadenzeXIncasso writes them.
         /// </summary>
         public void UpdateScadenzeXIncasso(List<ScadenzaXIncasso> scadenzeXIncasso)
         {
@@ -601,7 +601,6 @@ namespace Login.BraneLio.DAL.SQLite
                                        ,BACCO = @bacco
                                     WHERE
                                         CSOCI = @csoci
-                                       AND OELEN_DBMSX = @oelen_dbmsx
                                        AND OINCA = @oinca
                                        AND NPROG_DINCA = @nprog_dinca";
             }
@@ -621,12 +620,6 @@ namespace Login.BraneLio.DAL.SQLite
 
                 cmd.Parameters.Clear();
                 SupportDAL.AddParameter(cmd, "csoci", Ambiente.UtenteCorrente.CodiceSocietario);
-
-                // The processing id is bound only for provisional items, which matches the extra
-                // predicate in the A_MYSCXINC statement.
-                if (!sxi.IsDefinitivoOProvvisorio)
-                    SupportDAL.AddParameter(cmd, "oelen_dbmsx", sxi.IdElaborazioneBMS);
-
                 SupportDAL.AddParameter(cmd, "oinca", sxi.IdIncasso);
                 SupportDAL.AddParameter(cmd, "nprog_dinca", sxi.ProgressivoXIncasso);
                 SupportDAL.AddParameter(cmd, "oscad", sxi.IdScadenza);
