@@ -325,5 +325,85 @@ namespace BraneLio.Tests
             Assert.Equal(4m, righe[1].QuantitaImputata);
             Assert.Equal(300000, righe[1].IdRiga);
         }
+    
+
+        [Fact]
+        public void LePromozioniGrigliaScontiScontanoLaRigaSenzaToccareLaSuaPrezzaturaStandard()
+        {
+            var listinoBase = new Listino("B", "LB");
+            var salvate = new List<RigaOrdine>();
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_ListinoBaseXPromozioni"] = a => listinoBase,
+                ["GetTipiRigaXCausaleDocumento"] = a => new List<TipoRiga>
+                {
+                    new TipoRiga { Codice = "N1", FlagTipoMerce = "V", FlagTipoRiga = "N" },
+                    new TipoRiga { Codice = "OM", FlagTipoMerce = "I", FlagTipoRiga = "N" }
+                }.Where(x => string.IsNullOrEmpty((string)a[2]) || x.Codice == (string)a[2]).ToList(),
+                ["GetRighe"] = a =>
+                {
+                    var r = new RigaOrdine { IdRiga = 1, TipoRiga = "N1", QuantitaImputata = 20 };
+                    r.PrezzaturaStandard = new Prezzatura { PrezzoInValuta = 10, ListinoUtilizzato = listinoBase, ScontiORicariche = new GrigliaSconti(-10, 0, 0, 0, 0, 0) };
+                    r.PrezzaturaImputata = r.PrezzaturaStandard.Clone() as Prezzatura;
+                    return new List<RigaOrdine> { r };
+                },
+                ["GetRighePromozione"] = a => new List<RigaPromozione> { new RigaPromozione { IdRiga = 7 } },
+                ["GetArticoloCliente"] = a => new string[2],
+                ["GetKitOSet"] = a => new bool[2],
+                ["get_UtenteCorrente"] = a => new Utente { CodicePuntoVendita = "PV" },
+                ["GetInfoRigaListino"] = a => new InfoListino { IsTrovato = true, ValutaListino = new Valuta { Codice = "EUR" } },
+                ["UpdateRiga"] = a => { if (((RigaOrdine)a[0]).IdRiga == 1) salvate.Add((RigaOrdine)a[0]); return true; }
+            });
+            var promo = new RigaPromozioneXVisualizzazione
+            {
+                testata = new TestataPromozione { Codice = "PR1" },
+                riga = new RigaPromozione { IdRiga = 7, ScontoORicarica2 = -5, QtaNecessaria = 10, QtaOmaggio = 1 },
+                ListaRigheOmaggio = new List<RigaOrdine> { new RigaOrdine { QuantitaImputata = 2 } }
+            };
+
+            var indirizzo = new Indirizzo { Codice = "I1" };
+            var to = new TestataOrdine { ClienteDoc = new Cliente { CodiceInterno = "C1", IndirizzoSedeLegale = indirizzo }, IndirizzoDoc = indirizzo };
+            to.PagamentoDoc.ValutaModalitaDiPagamento.Codice = "EUR";
+            to.PagamentoDoc.ListinoBase = listinoBase;
+
+            GestioneDocumento.GestisciPromozioneRigaQuantitaCartoniOmaggioInerenteConQtaMinimeXGrigliaScontiApplicabile(ambiente, new RigaOrdine(), to, promo);
+            GestioneDocumento.GestisciPromozioneRigaQuantitaOmaggioCompresoInerenteConQtaMinimeXGrigliaScontiApplicabile(ambiente, new RigaOrdine(), to, promo);
+            var riga = new RigaOrdine();
+            riga.PrezzaturaStandard.ScontiORicariche = new GrigliaSconti(-10, 0, 0, 0, 0, 0);
+            salvate.Add(GestioneDocumento.GetPrezzaturaRigaQuantitaOmaggioCompresoInerenteConQtaMinimeXGrigliaScontiApplicabile(riga, promo));
+
+            Assert.Equal(3, salvate.Count);
+            Assert.All(salvate, r => Assert.Equal(new GrigliaSconti(-10, -5, 0, 0, 0, 0), r.PrezzaturaImputata.ScontiORicariche));
+            Assert.All(salvate, r => Assert.Equal(new GrigliaSconti(-10, 0, 0, 0, 0, 0), r.PrezzaturaStandard.ScontiORicariche));
+        }
+    
+
+        // Only customer C10 has a deadline: from C1's customer menu the due-dates link stays off.
+        [Fact]
+        public void IlCollegamentoScadenziarioNonSiAccendePerLeScadenzeDiUnClienteIlCuiCodiceContieneIlSuo()
+        {
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
+            System.IO.Directory.CreateDirectory(dir);
+            var cs = "Data Source=" + System.IO.Path.Combine(dir, "MYMB.s3db");
+            var dbinit = System.IO.Path.Combine(AppContext.BaseDirectory, "../../../../015_BraneLioForms/DBInit/");
+            using (var c = new Mono.Data.Sqlite.SqliteConnection(cs))
+            {
+                c.Open();
+                new Mono.Data.Sqlite.SqliteCommand(System.IO.File.ReadAllText(dbinit + "MYMB_DOC01.sql") + System.IO.File.ReadAllText(dbinit + "MYMB_ANA01.sql") +
+                    "INSERT INTO MYCLIENT (CSOCI, CANAG_SCLIE, BDELE_SCLIE, BDELE_SANAG) VALUES ('01', 'C1', 'S', 'S'), ('01', 'C10', 'S', 'S');" +
+                    "INSERT INTO MYSCADEN (CSOCI, OSCAD, CANAG_SCLIE, CTIPO_DSCAD, DSCAD_ISCAD, DDOCU_DPART_A, ASCAD) VALUES ('01', 1, 'C10', 'RB', '2026-01-31 00:00:00', '2025-12-01 00:00:00', 200)", c).ExecuteNonQuery();
+            }
+            var dal = new Login.BraneLio.Ambiente { UtenteCorrente = new Utente { CodiceSocietario = "01" }, SQLiteConnectionString = cs, ParametriDAL = Ambiente(new Dictionary<string, Func<object[], object>>()).ParametriDAL };
+            Login.SQLite.Utility.SQLiteSingleConnection.Dispose();
+            var ambiente = Ambiente(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_AmministrazioneEStatisticheDAL"] = a => new Login.BraneLio.DAL.SQLite.AmministrazioneEStatisticheDAL(dal)
+            });
+
+            var attivo = GestioneUtility.SetIsAbilitatoCollegamentoFromIDField(ambiente, NodoListaFieldGUI.TipoCollegamenti.Cliente, "bScadenzarioCliente", true, null, new Cliente { CodiceInterno = "C1" }, null, false);
+            Login.SQLite.Utility.SQLiteSingleConnection.Dispose();
+
+            Assert.False(attivo);
+        }
     }
 }
