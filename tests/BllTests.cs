@@ -325,8 +325,9 @@ namespace BraneLio.Tests
             Assert.Equal(4m, righe[1].QuantitaImputata);
             Assert.Equal(300000, righe[1].IdRiga);
         }
-    
 
+        // The carton and included-free-goods promotions, and the line repricing for the latter, put the promotion's discount 2
+        // on the line's imputed pricing and leave its standard pricing as it was.
         [Fact]
         public void LePromozioniGrigliaScontiScontanoLaRigaSenzaToccareLaSuaPrezzaturaStandard()
         {
@@ -376,7 +377,6 @@ namespace BraneLio.Tests
             Assert.All(salvate, r => Assert.Equal(new GrigliaSconti(-10, -5, 0, 0, 0, 0), r.PrezzaturaImputata.ScontiORicariche));
             Assert.All(salvate, r => Assert.Equal(new GrigliaSconti(-10, 0, 0, 0, 0, 0), r.PrezzaturaStandard.ScontiORicariche));
         }
-    
 
         // Only customer C10 has a deadline: from C1's customer menu the due-dates link stays off.
         [Fact]

@@ -286,7 +286,6 @@ namespace BraneLio.Tests
             Assert.Equal(7, dal.GetProfiloUtenteNumerico(102, null, null, 1));
             SQLiteSingleConnection.Dispose();
         }
-    
 
         // A payment not yet sent, linked to one due item: changing the amount paid on that item is saved.
         [Fact]

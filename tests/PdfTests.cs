@@ -200,7 +200,6 @@ namespace BraneLio.Tests
             Assert.Contains("|ART01|", testo);
             Assert.Single(Regex.Matches(testo, Regex.Escape("|1.234,56|")).Cast<Match>());
         }
-    
 
         // Two customers whose internal codes are C1 and C10: C1's due-dates report holds only C1's deadlines.
         [Fact]

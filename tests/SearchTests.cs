@@ -84,15 +84,8 @@ namespace BraneLio.Tests
         [Fact]
         public void IlPopupDeiCriteriSiApreSenzaSceltaSalvataEApplicaIlCriterioScelto()
         {
-            DocsTests.Workspace(";");
-            Login.BraneLio.BLL.CacheUtility.LabelDictionary = new System.Collections.Generic.Dictionary<string, string> { ["RicercaArticoliEstesaView.Contiene"] = "Contiene" };
-            Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
-            // The main thread's looper, as the device has, for the popup's layout.
-            typeof(Xamarin.Forms.Platform.Android.FormsApplicationActivity).Assembly.GetType("Xamarin.Forms.Platform.Android.Looper").GetMethod("Prepare").Invoke(null, null);
-            try
+            ConLaRicercaEstesa((vista, layout) =>
             {
-                var vista = new BraneLio.Forms.RicercaArticoliEstesaView { IDForm = "RicercaArticoliEstesa" };
-                var layout = new BraneLio.Forms.BaseLayout { Content = vista };
                 vista.MostraPopOverCriteri("campoNuovo", null);
                 vista.MostraPopOverCriteri("codiceArticolo", null);
 
@@ -101,13 +94,7 @@ namespace BraneLio.Tests
                 pop.model.ItemSelected2 = criteri.Single(c => c.Descrizione == BraneLio.Forms.TranslateHelper.GetLabel(vista, "Contiene"));
                 ((Xamarin.Forms.IButtonController)Tutti(pop).OfType<Xamarin.Forms.Button>().Last()).SendClicked();
                 Assert.Equal(TipoRicercaStringa.Contiene, vista.model.TipoRicerca_codiceArticolo);
-            }
-            finally
-            {
-                Xamarin.Forms.Application.Current = null;
-                Login.BraneLio.BLL.CacheUtility.InitCache();
-                SQLiteSingleConnection.Dispose();
-            }
+            });
         }
 
         // The extended article search's article switch, on with an article given from outside, turned off clears the
@@ -115,14 +102,8 @@ namespace BraneLio.Tests
         [Fact]
         public void SpegnereLInterruttoreDellArticoloNeTogliePureLaDescrizione()
         {
-            DocsTests.Workspace(";");
-            Login.BraneLio.BLL.CacheUtility.LabelDictionary = new System.Collections.Generic.Dictionary<string, string> { ["RicercaArticoliEstesaView.Contiene"] = "Contiene" };
-            Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
-            typeof(Xamarin.Forms.Platform.Android.FormsApplicationActivity).Assembly.GetType("Xamarin.Forms.Platform.Android.Looper").GetMethod("Prepare").Invoke(null, null);
-            try
+            ConLaRicercaEstesa((vista, layout) =>
             {
-                var vista = new BraneLio.Forms.RicercaArticoliEstesaView { IDForm = "RicercaArticoliEstesa" };
-                new BraneLio.Forms.BaseLayout { Content = vista };
                 vista.AddRigaSelettoreArticolo(new FieldGUI { IdField = "CodiceArticolo", Tipo = TipoCampoGui.SelettoreArticolo, IdRiga = 9 });
                 vista.SetParametriEsterni(null, null, null, null, null, null, null, null, null, new Articolo { Codice = "TR-100", Descrizione = "Trapano" });
 
@@ -131,6 +112,20 @@ namespace BraneLio.Tests
                 Assert.Equal(vista.model.defaultCodArticolo, vista.model.lDescrCodArticolo_Text);
                 Assert.Null(vista.ArticoloSel);
                 Assert.Null(vista.model.DescrioneArticolo);
+            });
+        }
+
+        // The extended article search on a workspace, in a layout, with the device's main looper for its popups' layout.
+        private static void ConLaRicercaEstesa(Action<BraneLio.Forms.RicercaArticoliEstesaView, BraneLio.Forms.BaseLayout> prova)
+        {
+            DocsTests.Workspace(";");
+            Login.BraneLio.BLL.CacheUtility.LabelDictionary = new System.Collections.Generic.Dictionary<string, string> { ["RicercaArticoliEstesaView.Contiene"] = "Contiene" };
+            Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
+            typeof(Xamarin.Forms.Platform.Android.FormsApplicationActivity).Assembly.GetType("Xamarin.Forms.Platform.Android.Looper").GetMethod("Prepare").Invoke(null, null);
+            try
+            {
+                var vista = new BraneLio.Forms.RicercaArticoliEstesaView { IDForm = "RicercaArticoliEstesa" };
+                prova(vista, new BraneLio.Forms.BaseLayout { Content = vista });
             }
             finally
             {
