@@ -125,6 +125,26 @@ namespace BraneLio.Tests
             Assert.Contains("label - \"Spalla rinforzata\"", dopo);
         }
 
+        // A compound created after one was modified (a copy, which carries a code) gets no fields of that one.
+        [Fact]
+        public void J22LaMescolaNuovaDopoUnaModificaNonNePrendeIlCodice()
+        {
+            var home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var ws = OrderTests.Workspace(home, server.Url).baseDirectory;
+            SQLiteSingleConnection.Dispose();
+
+            StartTests.Run(home, "tap ACCEDI\ntap LATERALPANELVIEW.ANAGRAFICHE\ntap LATERALPANELVIEW.MESCOLE\ntap RIC-100\ntap Base battistrada\ntap LBCOPIAMESCOLA\n" +
+                                 "type CODICE X1\ntype DESCRIZIONE Spalla\ntap CONFERMA\ntap Copia_Spalla\ntap LBMODIFICA\ntap CONFERMA\n" +
+                                 "tap LBCREANUOVO#2\ntype DESCRIZIONE Tallone\ntap CONFERMA\n");
+
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(ws, "MYMB_DOC02.s3db")))
+            {
+                c.Open();
+                Assert.Equal("c_X1", new SqliteCommand("SELECT CDIBA FROM A_MYDISBAS WHERE TDIBA='Copia_Spalla'", c).ExecuteScalar());
+                Assert.Equal(System.DBNull.Value, new SqliteCommand("SELECT CDIBA FROM A_MYDISBAS WHERE TDIBA='Tallone'", c).ExecuteScalar());
+            }
+        }
+
         // The compound's PDF made twice in one run: the second Mescola.pdf is written over the first and holds the second compound.
         [Fact]
         public void J22IlPdfDellaMescolaSiRifaNellaStessaSessione()

@@ -2031,8 +2031,8 @@ namespace BraneLio.Forms
         }
 
         /// <summary>
-        /// dbase is a field shared with modify and delete. A new mixture is provisional, starts
-        /// with Ndiba 0 and defaults to one layer.
+        /// dbase is a field shared with modify and delete, so a new mixture starts from a new
+        /// object. A new mixture is provisional, starts with Ndiba 0 and defaults to one layer.
         /// </summary>
         private void BCreaMescola_Clicked(object sender, EventArgs e)
         {
@@ -2045,6 +2045,7 @@ namespace BraneLio.Forms
             {
                 var p = senderP as PopUpMescoleNuovaMescolaModel;
                 pop.Close();
+                dbase = new DistintaBase();
                 dbase.CodiceArticoloPadre = model.RicettaSelezionata.Codice;
                 dbase.CodiceInternoArticoloPadre = model.RicettaSelezionata.CodiceInterno;
                 dbase.IsArticoloDaAnagraficaProvvisori = model.RicettaSelezionata.IsArticoloDaAnagraficaProvvisori;                
